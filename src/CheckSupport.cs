@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class CheckSupport : MonoBehaviour
+{
+	private void Awake()
+	{
+	}
+}

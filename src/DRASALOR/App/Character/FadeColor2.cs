@@ -1,0 +1,67 @@
+using LiquidVolumeFX;
+using UnityEngine;
+
+namespace DRASALOR.App.Character
+{
+    /// <summary>
+    /// Same tint as FadeColor3, but driving a Liquid Volume's first liquid colour.
+    /// </summary>
+    public class FadeColor2 : MonoBehaviour
+    {
+        private float t = 0f;
+        public float ChangeTimeLength = 1.5f;
+        /// <summary>
+        /// r, g and b are 0 to 255 values; they are divided by 255 into Unity's 0 to 1 range.
+        /// </summary>
+        public float r;
+        public float g;
+        public float b;
+        public LiquidVolume water;
+        private Color orgColor;
+        private bool bChange = false;
+        // Start is called before the first frame update
+        void Start()
+        {
+            // The start colour is captured once, so resetColor always returns to the colour seen
+            // at Start.
+            orgColor = water.liquidColor1;
+        }
+        public void reStart()
+        {
+            t = 0f;
+            bChange = true;
+        }
+        public void resetColor()
+        {
+            // Only restores when a tint was started, so calling it twice or before reStart does
+            // nothing.
+            if (bChange)
+            {
+                bChange = false;
+                water.liquidColor1 = orgColor;
+            }
+        }
+        // Update is called once per frame
+        void Update()
+        {
+
+            if (!bChange)
+                return;
+            // t is passed straight to Lerp, which clamps at 1; with the default 1.5 s length the
+            // colour reaches the target at 1 s and holds.
+            t += Time.deltaTime;
+            if (t < ChangeTimeLength)
+            {
+
+
+                // Target alpha is fixed at 100/255, about 0.39, whatever the start alpha was.
+                Color newColor = new Color(r / 255, g / 255, b / 255, 100f / 255.0f);
+
+                water.liquidColor1 = Color.Lerp(orgColor, newColor, t);
+
+            }
+
+
+        }
+    }
+}

@@ -1,0 +1,87 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Networking;
+using UnityEngine.SceneManagement;
+
+public class ResourceTest : MonoBehaviour
+{
+    public string sceneName;
+
+    string _Path;
+
+    void Start()
+    {
+        StartCoroutine(LoadScene());
+        
+        
+    }
+
+    void Update()
+    {
+    }
+
+    /// <summary>
+    /// Loads the bundle named sceneName from StreamingAssets, then opens the scene named after the
+    /// bundle file.
+    /// </summary>
+    IEnumerator LoadScene()
+    {
+        var name = sceneName;
+
+        string path = Application.streamingAssetsPath + "/" + name;
+        PublicFunction.Log("path  " + path);
+        AssetBundleCreateRequest sssss = AssetBundle.LoadFromFileAsync(path);
+        
+        yield return sssss;
+
+        // A null bundle means the load failed, and no scene is opened.
+        if (sssss.assetBundle == null)
+        {
+            PublicFunction.Log("加载失败");
+
+            yield break;
+        }
+
+
+        // The scene name is the last path segment cut at its first dot. For example,
+        // ".../lesson1.unity3d" gives "lesson1".
+        int a = path.LastIndexOf("/");
+        string b = path.Substring(a+1);
+        Debug.Log(b);
+        var bs = b.Split('.');
+        string c = bs[0];
+        Debug.Log(c);
+        
+        SceneManager.LoadScene(c);
+    }
+
+    public void toupiao()
+    {
+        WebRequestModel.toupiao();
+    }
+
+    IEnumerator Startss()
+    {
+        _Path = "file://" + Application.streamingAssetsPath + "/" + sceneName;
+        {
+            UnityWebRequest request = UnityWebRequestAssetBundle.GetAssetBundle(_Path);
+            yield return request.SendWebRequest();
+            //判断是否加载成功
+            if (string.IsNullOrEmpty(request.error))
+            {
+                // This loads the bundle into memory, which lets LoadScene find its scene by name
+                // below.
+                DownloadHandlerAssetBundle.GetContent(request);
+
+                yield return new WaitForSeconds(1);
+                int a = _Path.LastIndexOf("/");
+                string b = _Path.Substring(a + 1);
+                Debug.Log(b);
+                string c = b.Split('.')[0];
+                Debug.Log(c);
+                SceneManager.LoadScene(c);
+            }
+        }
+    }
+}

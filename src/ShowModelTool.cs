@@ -1,0 +1,10 @@
+using UnityEngine;
+using DG.Tweening;
+
+
+/// <summary>
+/// Empty component with no members.
+/// </summary>
+public class ShowModelTool : MonoBehaviour
+{
+}

@@ -1,0 +1,45 @@
+using HedgehogTeam.EasyTouch;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Reports this Toggle's changes to the "Character" object as a TestSolidMassToggleParam, carrying
+/// the toggle, this object's name and the new value.
+/// </summary>
+public class TestSolidMassFamaToggle : MonoBehaviour
+{
+    Toggle toggle;
+    string name;
+    // Start is called before the first frame update
+    void Start()
+    {
+        name = gameObject.name;
+        toggle = gameObject.GetComponent<Toggle>();
+        toggle.onValueChanged.AddListener(OnValueChanged);
+    }
+
+    void OnValueChanged(bool s)
+    {
+        TestSolidMassToggleParam d = new TestSolidMassToggleParam();
+        d.toggle = toggle;
+        d.name = name;
+        d.change = s;
+        GameObject.Find("Character").SendMessage("toggleChanged", d);
+    }
+
+    public void setStillisOn()
+    {
+        // Listeners are removed so setting isOn below sends no "toggleChanged"; every listener is
+        // dropped, and only OnValueChanged is added back.
+        toggle.onValueChanged.RemoveAllListeners();
+        toggle.isOn = true;
+        toggle.onValueChanged.AddListener(OnValueChanged);
+    }
+}
+
+public class TestSolidMassToggleParam
+{
+    public Toggle toggle;
+    public bool change;
+    public string name;
+}
