@@ -12,6 +12,7 @@ public partial class ARArrowTip : MonoBehaviour
     private int zone = 1;
 
     private float fixedV = 0.2f;
+    private Vector3 TargerPosition;
     public GameObject selfChild;
     // Use this for initialization
     void Start()

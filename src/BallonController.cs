@@ -31,6 +31,7 @@ public partial class BallonController : MonoBehaviour
     public Transform arCamera; //AR模式使用的相机
     public GameObject skyboxCamera;
     public Transform ReQiQiu;
+    private Vector3 modelOrginalP;
     GameObject dialog;
     GameObject playImg;
     private float arriveTopDownV = -0.03f;

@@ -37,6 +37,7 @@ public partial class BaolongRunController : MonoBehaviour
     /// 击中恐龙时的特效
     /// </summary>
     public GameObject clickBodyEffect;
+    private Vector3 clickPosion;
     /// <summary>
     /// 恐龙会走路时才响应用户点击地面
     /// </summary>

@@ -6,6 +6,7 @@ public partial class BeDrag : MonoBehaviour
     public int Index;
 
     public GameObject[] yuanzhi;
+    private Vector3 Beyuanzhi, Beyuanzhi1;
     public BeCount int_Time;
 
     public BeOnTrageer[] beOnTrageer;

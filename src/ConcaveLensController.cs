@@ -32,6 +32,7 @@ public class ConcaveLensController : PhysicsCharacterBase
 	public MeshRenderer[] yanjingmeshs;
 
 	private Tweener startTweener;
+	private Vector3 yanjingInitPosition;
 	protected override void ClickBtnRight(BtnState btnState, int progress)
 	{
 		switch (btnState)

@@ -23,6 +23,7 @@ public partial class CopterController : MonoBehaviour
     ETCJoystick upDownControl;
 
     float minHeight = 0.019f;
+    Vector3 originalPosition, originalRotate;
     Animation copterAni;
     Tweener playingTween;
     AudioSource commonBtnAudio;

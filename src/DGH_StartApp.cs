@@ -1,3 +1,4 @@
+using DALVIDOR;
 using UnityEngine;
 
 

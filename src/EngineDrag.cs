@@ -6,6 +6,7 @@ public partial class EngineDrag : MonoBehaviour
     public bool isFinish = false;
     public PlaneType typeIndex;
     public Transform bujian;
+    private Vector3[] Beyuanzhi = new Vector3[5];
 
     protected Vector3 CalMousePos()
     {

@@ -45,7 +45,7 @@ public class ExamPicItemView : MonoBehaviour
 
         if (mclickListener!=null)
         {
-            mclickListener(mdata.questionid,mdata.id,isright,mdata.xuanxiang);
+            mclickListener((int)mdata.questionid,(int)mdata.id,isright,mdata.xuanxiang);
         }
 
         if (mclickedListener!=null)

@@ -47,7 +47,7 @@ public class ExamTextItemView : MonoBehaviour
 
         if (mclickListener!=null)
         {
-            mclickListener(mdata.questionid,mdata.id,isright,mdata.xuanxiang);
+            mclickListener((int)mdata.questionid,(int)mdata.id,isright,mdata.xuanxiang);
         }
 
         if (mclickedListener!=null)

@@ -22,6 +22,8 @@ public partial class FloodPot : MonoBehaviour
     [Header("注水壶的旋转速度：")]
     [SerializeField]
     private float rotateSpeed;
+    [SerializeField]
+    private Vector3 vectorFloodWater, vectorStopFloodWater;
 
     public bool isFlooding = false;
     private void Awake()

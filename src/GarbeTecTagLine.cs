@@ -95,6 +95,7 @@ public partial class GarbeTecTagLine : MonoBehaviour
 
     private Transform _CurrTarget;
     private Camera _Camera;
+    private Vector3 _StartPos, _EndPos, _Forward;
 
     void Awake()
     {

@@ -1,6 +1,5 @@
 using DRASALOR.App;
 using DRASALOR.Core;
-using DRASALOR.Module;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -8,6 +8,7 @@ public partial class LGSCDrag : MonoBehaviour
     public bool isFinish;
     public ShuiNianPlaneType typeIndex;
     public Transform bujian;
+    private Vector3[] Beyuanzhi = new Vector3[4];
     /// <summary>
     /// Returns the cursor point at bujian's depth along the camera's forward axis, so the dragged
     /// item stays in the plane of bujian.

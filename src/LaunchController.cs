@@ -8,6 +8,7 @@ public partial class LaunchController : MonoBehaviour
 {
     private bool istracked = false; //判断跟踪到设备没有
      public float chuachangY;
+     private Vector3 modelOrginalP, originalPosition, originalRotate;
     void Awake(){
         // Saved before anything moves the model, so onfound can return it to this height.
         modelOrginalP = FeiTing.localPosition;

@@ -13,6 +13,7 @@ public partial class LeanTouchRotate : MonoBehaviour
 
     [Header("是否开启上下旋转")]
     public bool vertical_rotate = true;
+    private Vector3 offset, previousPosition;
 
     /// <summary>
     /// Use this function to update this component.

@@ -4,6 +4,7 @@ using UnityEngine.SceneManagement;
 
 public partial class LeanTouchRotateX : MonoBehaviour
 {
+    private Vector3 offset, previousPosition;
     /// <summary>
     /// Use this function to update this component.
     /// </summary>

@@ -1,6 +1,7 @@
 using UnityEngine;
 
 public partial class LensInitPositionReset : MonoBehaviour {
+    private Vector3 initPosition;
 
     public void onStart()
     {

@@ -951,7 +951,7 @@ public class MainPageController : MonoBehaviour
 	{
 		// Purchase state is copied onto the matching cards in this grid. Other item types are
 		// passed on to the other list.
-		if (newItemBean.zhishiType == ZhiShiItemBean.zhishiType.BANBEN)
+		if (newItemBean.zhishiType == zhishiType.BANBEN)
 		{
 			foreach (ZhiShiItemBean itemBean in mGridViewDatas)
 			{
@@ -963,19 +963,19 @@ public class MainPageController : MonoBehaviour
 			}
 			mLoopListView.RefreshAllShownItem();
 		}
-		else if (newItemBean.zhishiType == ZhiShiItemBean.zhishiType.XUEKE)
+		else if (newItemBean.zhishiType == zhishiType.XUEKE)
 		{
 			GetComponent<DownPullRefreshListView>().notifyRefreshBuyState(newItemBean);
 		}
 	}
 	public void refreshDownloadState(ZhiShiItemBean newItemBean)
 	{
-		if (newItemBean.zhishiType == ZhiShiItemBean.zhishiType.BANBEN)
+		if (newItemBean.zhishiType == zhishiType.BANBEN)
 		{
 
 			mLoopListView.RefreshAllShownItem();
 		}
-		else if (newItemBean.zhishiType == ZhiShiItemBean.zhishiType.XUEKE)
+		else if (newItemBean.zhishiType == zhishiType.XUEKE)
 		{
 			GetComponent<DownPullRefreshListView>().mLoopListView.RefreshAllShownItem();
 		}

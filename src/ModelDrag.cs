@@ -6,6 +6,7 @@ public partial class ModelDrag : MonoBehaviour
     private Camera cam;
     private GameObject go;
     private bool isDrage;
+    private Vector3 screenSpace, offset;
     void Start()
     {
         cam = Camera.main;

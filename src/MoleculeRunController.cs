@@ -3,7 +3,6 @@ using HighlightPlus;
 using DRASALOR.App;
 using DRASALOR.App.Character;
 using DRASALOR.Core;
-using DRASALOR.Module;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -38,7 +38,7 @@ public class NavigationBase : MonoBehaviour {
 
     void itemBtnClick(ZhiShiItemBean btn)
     {
-        PublicFunction.toLoadItemScene(btn,true);
+        PublicFunction.toLoadItemScene(btn,true,"");
     }
 
     void ondrag(Vector2 eventData)

@@ -716,6 +716,16 @@ public class PublicFunction : MonoBehaviour
     }
 
     /// <summary>
+    /// Size text of a resource: the size of its downloaded bundle in the knowledge cache, or "" when
+    /// it is not downloaded.
+    /// </summary>
+    public static string GetInfo(string url)
+    {
+        string path = Path.Combine(AppSetting.getZhishiCacheRootPathNew(), getUrlNameWithExt(url));
+        return !string.IsNullOrEmpty(url) && File.Exists(path) ? GetSize(new FileInfo(path).Length) : "";
+    }
+
+    /// <summary>
     /// Adds file sizes recursively through every subfolder. A missing path gives 0.
     /// </summary>
     public static long getDirSize(string path)

@@ -8,6 +8,7 @@ public partial class SMDrag : MonoBehaviour
     public bool isFinish;
     public PlaneType typeIndex;
     public Transform bujian;
+    private Vector3[] Beyuanzhi = new Vector3[3];
     /// <summary>
     /// Keeps the dragged item at bujian's depth along the camera's forward axis.
     /// </summary>

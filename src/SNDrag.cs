@@ -10,6 +10,7 @@ public partial class SNDrag : MonoBehaviour
     public SN.PlaneType Index;
     public Transform bujian;
     public Button Image;
+    private Vector3[] Beyuanzhi = new Vector3[4];
     protected Vector3 CalMousePos()
     {
         Transform camTransform = Camera.main.transform;

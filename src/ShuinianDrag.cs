@@ -6,6 +6,7 @@ public partial class ShuinianDrag : MonoBehaviour
     public bool isFinish = false;
     public Shuinian.ShuiNianPlaneType typeIndex;
     public Transform bujian;
+    private Vector3[] Beyuanzhi = new Vector3[4];
     /// <summary>
     /// Returns the mouse position in world space at the same camera depth as bujian, so the dragged
     /// part stays in that plane instead of jumping toward the camera.

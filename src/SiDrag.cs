@@ -7,6 +7,7 @@ public partial class SiDrag : MonoBehaviour
 
     public Transform targetPos;
     public int _index;
+    Vector3 _vec3TargetScreenSpace, _vec3MouseScreenSpace, _vec3Offset, _vec3TargetWorldSpace;
     private void Awake()
     {
         _trans = transform;

@@ -10,6 +10,7 @@ public partial class SiDragBaoshi : MonoBehaviour
     public bool IsDrag;
     public int Index;
     public GameObject[] yuanzhi;
+    private Vector3 Beyuanzhi, Beyuanzhi1, Beyuanzhi2;
     /// <summary>
     /// Projects the pointer onto the camera-facing plane through this object's current position, so
     /// the dragged object keeps its depth from the camera while following the pointer.

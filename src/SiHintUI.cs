@@ -11,6 +11,7 @@ public partial class SiHintUI : MonoBehaviour
     public Camera mCamera;
     public bool isStart = false;
     Tweener move;
+    Vector3 startPosToScreen, endPosToScreen;
     void Update()
     {
         if (Input.GetKeyDown(KeyCode.A))

@@ -6,7 +6,6 @@ using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using UnityEngine.UI.Extensions;
 using UnityEngine.EventSystems;
 using UnityEngine.U2D;
 using BestHTTP;

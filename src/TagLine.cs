@@ -102,6 +102,7 @@ public partial class TagLine : MonoBehaviour
     private RectTransform _TagRect;
 
     private Transform _CurrTarget;
+    private Vector3 _StartPos, _EndPos;
     private void Awake()
     {
         _TagRect = GetComponent<RectTransform>();

@@ -14,6 +14,7 @@ public class TestStoneDensity : PhysicsCharacterBase
     public GameObject shiyanqicai1;
     public GameObject shiyanqicai2;
     public GameObject kapian;
+    private Vector3[] cardsPosition;
 
     private TestStoneCardCollider[] cardTrack;
 

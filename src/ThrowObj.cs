@@ -10,6 +10,7 @@ public partial class ThrowObj : MonoBehaviour {
     public float jumpTime= 1.5f;
 
     private bool jumpInit = false;
+    private Vector3 posStart, posEnd;
 
     public void Throw(Transform jumpFrom)
     {

@@ -82,7 +82,7 @@ public class TushuPeiTaoDemo : MonoBehaviour
 		GameObject gameObject = GameObject.Find("FirstSceneManager");
 		if (gameObject != null)
 		{
-			gameObject.GetComponent<MainPageController>().toResourseItemView(isShow: true);
+			gameObject.GetComponent<MainPageController>().toResourseItemView(true);
 		}
 		scanUI.SetActive(true);
 		ScanQRCodeCompont.SetActive(true);
@@ -94,7 +94,7 @@ public class TushuPeiTaoDemo : MonoBehaviour
 		GameObject gameObject = GameObject.Find("FirstSceneManager");
 		if (gameObject != null)
 		{
-			gameObject.GetComponent<MainPageController>().toResourseItemView(isShow: true);
+			gameObject.GetComponent<MainPageController>().toResourseItemView(true);
 		}
 		rootUI.SetActive(false);
 		StartCoroutine(LoadScene());
@@ -120,7 +120,7 @@ public class TushuPeiTaoDemo : MonoBehaviour
 		GameObject gameObject = GameObject.Find("FirstSceneManager");
 		if (gameObject != null)
 		{
-			gameObject.GetComponent<MainPageController>().toResourseItemView(isShow: false);
+			gameObject.GetComponent<MainPageController>().toResourseItemView(false);
 		}
 		rootUI.SetActive(true);
 	}
@@ -143,7 +143,7 @@ public class TushuPeiTaoDemo : MonoBehaviour
 		GameObject gameObject = GameObject.Find("FirstSceneManager");
 		if (gameObject != null)
 		{
-			gameObject.GetComponent<MainPageController>().toResourseItemView(isShow: false);
+			gameObject.GetComponent<MainPageController>().toResourseItemView(false);
 		}
 	}
 

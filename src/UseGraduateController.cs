@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DRASALOR.Core;
 using DRASALOR.App;
-using Debug = DRASALOR.Core.Debug;
 using HighlightPlus;
 using DG.Tweening;
 using NPinyin;

@@ -418,7 +418,7 @@ public class UserCenterController : MonoBehaviour
             }
             else
             {
-                diquText.text = uib.userarea;
+                diquText.text = uib.userarea.ToString();
             }
 
             if (uib.aliasname == null || uib.aliasname == "")

@@ -1,5 +1,3 @@
-using Extension;
-using Framework;
 using UnityEngine.UI;
 using jixie;
 using UnityEngine;

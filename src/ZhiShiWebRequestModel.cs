@@ -39,7 +39,7 @@ public class ZhiShiWebRequestModel : NewWebRequestModel
                 {
                     // On a backend error the data is null and the message comes from the code, not
                     // from the body's message field.
-                    callback.Invoke(false, null, ShowToastMessageByCode(baseDataObj["code"].i));
+                    callback.Invoke(false, null, ShowToastMessageByCode(baseDataObj["code"].i, baseDataObj["message"].str));
                 }
             }
             else
@@ -92,7 +92,7 @@ public class ZhiShiWebRequestModel : NewWebRequestModel
                 }
                 else
                 {
-                    callback.Invoke(false, null, ShowToastMessageByCode(baseDataObj["code"].i));
+                    callback.Invoke(false, null, ShowToastMessageByCode(baseDataObj["code"].i, baseDataObj["message"].str));
                 }
             }
             else
@@ -128,7 +128,7 @@ public class ZhiShiWebRequestModel : NewWebRequestModel
                 }
                 else
                 {
-                    callback.Invoke(false, null, ShowToastMessageByCode(baseDataObj["code"].i));
+                    callback.Invoke(false, null, ShowToastMessageByCode(baseDataObj["code"].i, baseDataObj["message"].str));
                 }
             }
             else
@@ -164,7 +164,7 @@ public class ZhiShiWebRequestModel : NewWebRequestModel
                 }
                 else
                 {
-                    callback.Invoke(false, null, ShowToastMessageByCode(baseDataObj["code"].i));
+                    callback.Invoke(false, null, ShowToastMessageByCode(baseDataObj["code"].i, baseDataObj["message"].str));
                 }
             }
             else
@@ -201,7 +201,7 @@ public class ZhiShiWebRequestModel : NewWebRequestModel
                 }
                 else
                 {
-                    callback.Invoke(false, null, ShowToastMessageByCode(baseDataObj["code"].i));
+                    callback.Invoke(false, null, ShowToastMessageByCode(baseDataObj["code"].i, baseDataObj["message"].str));
                 }
             }
             else
@@ -237,7 +237,7 @@ public class ZhiShiWebRequestModel : NewWebRequestModel
                 }
                 else
                 {
-                    callback.Invoke(false, null, ShowToastMessageByCode(baseDataObj["code"].i));
+                    callback.Invoke(false, null, ShowToastMessageByCode(baseDataObj["code"].i, baseDataObj["message"].str));
                 }
             }
             else
@@ -276,7 +276,7 @@ public class ZhiShiWebRequestModel : NewWebRequestModel
                 }
                 else
                 {
-                    callback.Invoke(false, null, ShowToastMessageByCode(baseDataObj["code"].i));
+                    callback.Invoke(false, null, ShowToastMessageByCode(baseDataObj["code"].i, baseDataObj["message"].str));
                 }
             }
             else
@@ -321,7 +321,7 @@ public class ZhiShiWebRequestModel : NewWebRequestModel
                 }
                 else
                 {
-                    callback.Invoke(false, null, ShowToastMessageByCode(baseDataObj["code"].i));
+                    callback.Invoke(false, null, ShowToastMessageByCode(baseDataObj["code"].i, baseDataObj["message"].str));
                 }
             }
             else
@@ -359,7 +359,7 @@ public class ZhiShiWebRequestModel : NewWebRequestModel
                 }
                 else
                 {
-                    callback.Invoke(false, null, ShowToastMessageByCode(baseDataObj["code"].i));
+                    callback.Invoke(false, null, ShowToastMessageByCode(baseDataObj["code"].i, baseDataObj["message"].str));
                 }
             }
             else
@@ -396,7 +396,7 @@ public class ZhiShiWebRequestModel : NewWebRequestModel
                 }
                 else
                 {
-                    callback.Invoke(false, null, ShowToastMessageByCode(baseDataObj["code"].i));
+                    callback.Invoke(false, null, ShowToastMessageByCode(baseDataObj["code"].i, baseDataObj["message"].str));
                 }
             }
             else
@@ -435,7 +435,7 @@ public class ZhiShiWebRequestModel : NewWebRequestModel
                 {
                     // Unlike the other calls, this failure passes the raw content object instead
                     // of null, so the caller can read what the backend returned.
-                    callback.Invoke(false, baseDataObj["content"], ShowToastMessageByCode(baseDataObj["code"].i));
+                    callback.Invoke(false, baseDataObj["content"], ShowToastMessageByCode(baseDataObj["code"].i, baseDataObj["message"].str));
                 }
             }
             else
@@ -487,7 +487,7 @@ public class ZhiShiWebRequestModel : NewWebRequestModel
                 }
                 else
                 {
-                    callback.Invoke(false, null, ShowToastMessageByCode(baseDataObj["code"].i));
+                    callback.Invoke(false, null, ShowToastMessageByCode(baseDataObj["code"].i, baseDataObj["message"].str));
                 }
             }
             else

@@ -321,7 +321,7 @@ public class ZhuTiSceneController : MonoBehaviour
 
     private void doResourseItemClickAction(ZhiShiItemBean it)
     {
-        PublicFunction.toLoadItemScene(it, true);
+        PublicFunction.toLoadItemScene(it, true, "");
        
 
     }

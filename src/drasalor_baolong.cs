@@ -38,6 +38,7 @@ public partial class drasalor_baolong : MonoBehaviour
 	GameObject treeElements;
 
     public GameObject doorParticle;
+    Vector3 doorParticleScale, treeElementScale, rouScale, orginalScale, konglongScaleV, showPosition, endShowPosition;
 
     public GameObject chufaqi;
 

@@ -37,6 +37,7 @@ public partial class drasalor_chunfen : MonoBehaviour
     public Text itemIntroduceText;
     //球模型
     public GameObject diqiuModel;
+    private Vector3 orginalP;
     //标志模型
     public GameObject chunfunModel;
 

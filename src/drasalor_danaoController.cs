@@ -19,6 +19,7 @@ public partial class drasalor_danaoController : MonoBehaviour
     /// Local Y the model starts from before it bounces down to its rest position.
     /// </summary>
     public float chuachangY;
+    private Vector3 modelOrginalP;
     bool istracked;
     public GameObject chuchangCube;
     public Transform danao;

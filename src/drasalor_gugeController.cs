@@ -36,6 +36,7 @@ public partial class drasalor_gugeController : MonoBehaviour
     public GameObject chuchangParticle;
     public float chuachangY;
     public Transform guge;
+    private Vector3 modelOrginalP, clickPosion;
     private int mCurIndex = 0;
     public Text itemIntroduceText;
     public Text progressText;
@@ -60,6 +61,7 @@ public partial class drasalor_gugeController : MonoBehaviour
     private LeanTouchRotateX rotateScript;
     private LeanScale scaleScript;
     public Transform GuanjieCamera;
+    public Vector3 anzhuangCameraPosition, anzhuangCameraRotate, chezhouCameraPosition, chezhouCameraRotate, qiuwoCameraPosition, qiuwoCameraRotate, qushuCameraPosition, qushuCameraRotate, tuoyuanCameraPosition, tuoyuanCameraRotate;
     public GameObject qushuObj;
     public GameObject chezhouObj;
     public GameObject qiuwoObj;

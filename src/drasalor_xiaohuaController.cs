@@ -38,6 +38,7 @@ public partial class drasalor_xiaohuaController : MonoBehaviour
     bool inDetailState = true;
     public float aniDuration = 3;//动画时长
     public Transform moveModel;
+    private Vector3 modelOrginalP;
     /*放大缩小相关 */
     private int mCurIndex = 0;
     public Text itemIntroduceText;
@@ -56,6 +57,7 @@ public partial class drasalor_xiaohuaController : MonoBehaviour
     };
     string xiaohuaOrginalTxt = "<color=#FFFFFF00>缩进</color>请将水果拖动到口腔位置，查看完整消化过程.";
     public GameObject panziObj;
+    private Vector3[] shuiguoPosition;
     public GameObject panziobjHongchaObj;
     bool isAnimating = false;
 

@@ -6,6 +6,7 @@ public partial class foodOndeselectListener : MonoBehaviour
 	public Transform chouti;
 	public Transform imageTarget;
 	public drasalor_xiaohuaController xiaohuaScript;
+	private Vector3 orginalPosition;
 
 	void Start()
 	{

@@ -8,6 +8,7 @@ namespace C
     public partial class Drag : MonoBehaviour
     {
         private Transform _trans;
+        private Vector3 _vec3TargetScreenSpace, _vec3MouseScreenSpace, _vec3Offset, _vec3TargetWorldSpace;
         private void Awake()
         {
             // The transform is cached once in Awake.

@@ -14,6 +14,7 @@ namespace C
         public float speed = 120f;
 
         private Tweener move;
+        private Vector3 startPosToScreen, endPosToScreen;
         private void Update()
         {
             if (Input.GetKeyDown(KeyCode.A))

@@ -6,6 +6,7 @@ namespace C
 {
     public partial class LeanTouchRotateX : MonoBehaviour
     {
+        private Vector3 previousPosition, offset;
         void Update()
         {
             // Rotation is blocked whenever that scene is loaded.

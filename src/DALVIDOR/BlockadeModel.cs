@@ -23,6 +23,7 @@ namespace DALVIDOR
         public float offsetX = 0.1f;
         public float offsetZ = 0.1f;
         public float moveTime = 0.2f; 
+        Vector3 startPos;
 
         /// <summary>
         /// True only between StartDrag and EndDrag; while set, Update moves the piece to the
@@ -135,7 +136,7 @@ namespace DALVIDOR
         Vector3 SetPosition()
         {
             Transform cameraTransform = Camera.main.transform;
-            float cameraCenter_target = Vector3.Dot(targetPos.position - cameraTransform.position, cameraTransform.forward);
+            float cameraCenter_target = Vector3.Dot(this.targetPos.position - cameraTransform.position, cameraTransform.forward);
             // This local hides the targetPos field; the field was used in the line above.
             Vector3 targetPos = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, cameraCenter_target));
             return targetPos;

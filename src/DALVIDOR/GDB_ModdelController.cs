@@ -173,7 +173,7 @@ namespace DALVIDOR {
             });
         }
 
-        public void SetModelRotate(float _angle, float _offsetY) {
+        public void SetModelRotate(float _angle, float _offsetY = 0f) {
             // Sets the rotation instantly about world Y but tweens the height over 0.2 s.
             pot.transform.rotation = Quaternion.AngleAxis(_angle, new Vector3(0, 1, 0));
             pot.transform.DOLocalMoveY(_offsetY, 0.2f);
@@ -184,7 +184,7 @@ namespace DALVIDOR {
         /// When _isShow is false, only baizis[0] and baizis[1] are touched, so at least two entries
         /// are needed.
         /// </summary>
-        public void IsCompletelyShow(bool _isShow, bool _neidan) {
+        public void IsCompletelyShow(bool _isShow, bool _neidan = false) {
             if (_isShow) {
                 for (int i = 0; i < baizis.Length; i++) {
                     baizis[i].SetActive(true);
@@ -203,7 +203,7 @@ namespace DALVIDOR {
             }
         }
 
-        public void IsOnModelZoom(bool _isFlag, float _scale) {
+        public void IsOnModelZoom(bool _isFlag, float _scale = 1f) {
             modelZoom.isCheck = _isFlag;
             pot.transform.DOScale(_scale, 0.2f);
         }

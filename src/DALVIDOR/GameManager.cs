@@ -31,6 +31,10 @@ namespace DALVIDOR
         private Camera mCamera;//点燃镜头摄像机
 
         [SerializeField]
+        private Vector3 cameraPos;//点燃镜头的位置
+        private Vector3 cameraStartPos;//摄像机初始位置
+
+        [SerializeField]
         private LiquidVolumeFX.LiquidVolume liqVolume;//液体
 
         //记录动画播放时间

@@ -56,6 +56,7 @@ namespace DALVIDOR
         public float offsetY;
         public float offsetZ = 0.1f;
         public float moveTime = 0.2f;
+        private Vector3 startPos;
         /// <summary>
         /// 开始
         /// </summary>

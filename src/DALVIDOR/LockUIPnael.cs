@@ -59,7 +59,7 @@ namespace DALVIDOR
         {
             // Replay resets the same state as Back but goes straight into assembly mode without
             // going back to the home panel.
-            LockManager.Instance.ResetAssembleModelData();
+            LockManager.Instance.ResetAssembleModelData(true);
             LockManager.Instance.lockbase.ResetData();
             // The panel must have at least two items, and the first two are reset to their
             // starting names.
@@ -145,7 +145,7 @@ namespace DALVIDOR
             backBtn.gameObject.SetActive(false);
             // The material is reset before the model data, matching the order of the replay path.
             LockManager.Instance.lockbase.ChangedMaterial(0);
-            LockManager.Instance.ResetAssembleModelData();
+            LockManager.Instance.ResetAssembleModelData(false);
             LockManager.Instance.lockbase.ResetData();
             modelPanel.items[0].ResetName();
             modelPanel.items[1].ResetName();

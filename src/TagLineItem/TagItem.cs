@@ -71,6 +71,7 @@ namespace TagLineItem
         //目标点
         [Header("对应目标位置")]
         public Transform[] targets;
+        private Vector3 _OriginalRot, _OriginalScale, _StartPos, _EndPos, _Forward;
         private float _Timer;
         private float _CrossY;
         private float _StartPosY;

@@ -15,6 +15,7 @@ namespace ZENNOTIA
         public Camera mCamera;
         public bool isStart;
         Tweener move;
+        Vector3 startPosToScreen, endPosToScreen;
         private void Update()
         {
             if (Input.GetKeyDown(KeyCode.A))

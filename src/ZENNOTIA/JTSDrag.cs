@@ -11,6 +11,7 @@ namespace ZENNOTIA
         public JTSPlaneType typeIndex;
         public Transform bujian;
         public JTSOnTrageer One;
+        private Vector3[] Beyuanzhi = new Vector3[9];
 
         private bool isDrag;
 

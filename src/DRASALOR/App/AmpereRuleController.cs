@@ -1,6 +1,6 @@
 using DRASALOR.Core;
 using UnityEngine;
-using BtnState = DRASALOR.App.PhysicsTextData.BtnState;
+using BtnState = DRASALOR.App.BtnState;
 using DG.Tweening;
 // ReSharper disable All
 

@@ -1,3 +1,4 @@
+using DG.Tweening;
 using DRASALOR.Core;
 using UnityEngine;
 using Button = UnityEngine.UI.Button;

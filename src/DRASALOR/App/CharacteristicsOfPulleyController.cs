@@ -54,6 +54,7 @@ namespace DRASALOR.App
         private bool _IsWeiZhi1;
         private bool _IsWeiZhi2;
         private float _PosRecord;
+        private Vector3 _LunHuaOriginalPos;
         private CharacteristicsOfPulleyOperatePanel _OperatePanel;
         private CharacteristicsOfPulleyShowPanel _ShowPanel;
         private PhysicsGuidePanel _GuidePanel;

@@ -18,6 +18,7 @@ namespace DRASALOR.App
         /// </summary>
         [Foldout("ShowPanel Params", true)]
         public GameObject dongJei;
+        protected Vector3 m_LocalPos;
         public GameObject dingJei;
         public Transform dong;
         public Transform ding;

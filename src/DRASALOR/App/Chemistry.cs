@@ -5,7 +5,6 @@ using DG.Tweening;
 using Sequence = DG.Tweening.Sequence;
 using static DG.Tweening.DOTweenModuleUI;
 using DRASALOR.Core;
-using DRASALOR.UI3D;
 using static DRASALOR.Core.RectTransformEx;
 
 namespace DRASALOR.App
@@ -217,6 +216,7 @@ namespace DRASALOR.App
         protected bool m_IsCanClick = false;
 
         protected float m_BGHeight;
+        protected Vector3 m_LocalPos;
 
         protected Text m_TitleTxt;
         protected Button m_AgainBtn;

@@ -52,7 +52,7 @@ namespace DRASALOR.App
             m_Swipe = this.GetT<QuickSwipe>();
 
             //子类可以订阅的消息,由SendMsg发送，不建议订阅常规消息
-            (this as ApplicationBase).Bind(
+            Bind(
                 (ushort) EventMsgEnum.DisableSwipeAndPinch
                ,(ushort) EventMsgEnum.EnableSwipeAndPinch
                ,(ushort) EventMsgEnum.DisablePinch

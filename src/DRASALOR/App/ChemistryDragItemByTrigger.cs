@@ -18,6 +18,8 @@ namespace DRASALOR.App
         [Foldout("Drag Params", true)]
         [Tooltip("松手后还原位置移动时长")]
         public float resetMoveDuration = 0.2f;
+        private Vector3 _LocalPos;
+        private Vector3 _LocalRot;
 
         /// <summary>
         /// Names of trigger colliders this item may be dropped on; matching compares GameObject

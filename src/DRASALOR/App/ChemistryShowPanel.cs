@@ -1,6 +1,5 @@
 using DG.Tweening;
 using DRASALOR.Core;
-using DRASALOR.Core.View;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
@@ -16,6 +15,7 @@ namespace DRASALOR.App
 		[Foldout("ShowPanel Params", true)]
 		//是否有总结UI
 		public bool isHasSummary = false;
+		protected Vector3 m_LocalPos;
 		//实验项item父物体父物体
 		public GameObject expItem;
 		//打开界面结束事件

@@ -31,6 +31,7 @@ namespace DRASALOR.App
         public Transform qi;
         public Transform zhuan;
         public GameObject[] abcd;
+        public Vector3 abPos, abRot, bcPos, bcRot, cdPos, cdRot, acPos, acRot;
 
         private string _AnimName = "AB";
         private bool _T1 = false;

@@ -107,22 +107,22 @@ namespace DRASALOR.App
                         case 0:
                             SetObjActive(anim3, false);
                             SetObjActive(anim2, true);
-                            DOShowCharacter(endCallback: true);
+                            DOShowCharacter(isKill: true);
                             break;
                         case 1:
                             SetObjActive(anim4, false);
                             SetObjActive(anim3, true);
-                            DOShowCharacter(endCallback: true);
+                            DOShowCharacter(isKill: true);
                             break;
                         case 2:
                             SetObjActive(anim5, false);
                             SetObjActive(anim4, true);
-                            DOShowCharacter(endCallback: true);
+                            DOShowCharacter(isKill: true);
                             break;
                         case 3:
                             SetObjActive(anim6, false);
                             SetObjActive(anim5, true);
-                            DOShowCharacter(endCallback: true);
+                            DOShowCharacter(isKill: true);
                             break;
                         case 4:
                             // Going back from the last step resets everything through
@@ -130,7 +130,7 @@ namespace DRASALOR.App
                             // swapping two objects.
                             InitAllCharacter();
                             SetObjActive(anim6, true);
-                            DOShowCharacter(endCallback: true);
+                            DOShowCharacter(isKill: true);
                             break;
                     }
 
@@ -151,27 +151,27 @@ namespace DRASALOR.App
                         case 0:
                             SetObjActive(anim1, false);
                             SetObjActive(anim2, true);
-                            DOShowCharacter(endCallback: true);
+                            DOShowCharacter(isKill: true);
                             break;
                         case 1:
                             SetObjActive(anim2, false);
                             SetObjActive(anim3, true);
-                            DOShowCharacter(endCallback: true);
+                            DOShowCharacter(isKill: true);
                             break;
                         case 2:
                             SetObjActive(anim3, false);
                             SetObjActive(anim4, true);
-                            DOShowCharacter(endCallback: true);
+                            DOShowCharacter(isKill: true);
                             break;
                         case 3:
                             SetObjActive(anim4, false);
                             SetObjActive(anim5, true);
-                            DOShowCharacter(endCallback: true);
+                            DOShowCharacter(isKill: true);
                             break;
                         case 4:
                             SetObjActive(anim5, false);
                             SetObjActive(anim6, true);
-                            DOShowCharacter(endCallback: true);
+                            DOShowCharacter(isKill: true);
                             break;
                     }
 

@@ -100,32 +100,32 @@ namespace DRASALOR.App
                         case 0:
                             SetObjActive(anim3, false);
                             SetObjActive(anim2, true);
-                            DOShowCharacter(endCallback: true);
+                            DOShowCharacter(isKill: true);
                             break;
                         case 1:
                             SetObjActive(anim4, false);
                             SetObjActive(anim3, true);
-                            DOShowCharacter(endCallback: true);
+                            DOShowCharacter(isKill: true);
                             break;
                         case 2:
                             SetObjActive(anim5, false);
                             SetObjActive(anim4, true);
-                            DOShowCharacter(endCallback: true);
+                            DOShowCharacter(isKill: true);
                             break;
                         case 3:
                             SetObjActive(anim6, false);
                             SetObjActive(anim5, true);
-                            DOShowCharacter(endCallback: true);
+                            DOShowCharacter(isKill: true);
                             break;
                         case 4:
                             SetObjActive(anim7, false);
                             SetObjActive(anim6, true);
-                            DOShowCharacter(endCallback: true);
+                            DOShowCharacter(isKill: true);
                             break;
                         case 5:
                             InitAllCharacter();
                             SetObjActive(anim7, true);
-                            DOShowCharacter(endCallback: true);
+                            DOShowCharacter(isKill: true);
                             break;
                     }
 
@@ -147,32 +147,32 @@ namespace DRASALOR.App
                         case 0:
                             SetObjActive(anim1, false);
                             SetObjActive(anim2, true);
-                            DOShowCharacter(endCallback: true);
+                            DOShowCharacter(isKill: true);
                             break;
                         case 1:
                             SetObjActive(anim2, false);
                             SetObjActive(anim3, true);
-                            DOShowCharacter(endCallback: true);
+                            DOShowCharacter(isKill: true);
                             break;
                         case 2:
                             SetObjActive(anim3, false);
                             SetObjActive(anim4, true);
-                            DOShowCharacter(endCallback: true);
+                            DOShowCharacter(isKill: true);
                             break;
                         case 3:
                             SetObjActive(anim4, false);
                             SetObjActive(anim5, true);
-                            DOShowCharacter(endCallback: true);
+                            DOShowCharacter(isKill: true);
                             break;
                         case 4:
                             SetObjActive(anim5, false);
                             SetObjActive(anim6, true);
-                            DOShowCharacter(endCallback: true);
+                            DOShowCharacter(isKill: true);
                             break;
                         case 5:
                             SetObjActive(anim6, false);
                             SetObjActive(anim7, true);
-                            DOShowCharacter(endCallback: true);
+                            DOShowCharacter(isKill: true);
                             break;
                     }
 

@@ -62,14 +62,14 @@ namespace DRASALOR.App
         }
 
 
-        protected override void ClickBtnLeft(PhysicsUIBase.BtnState btnState, int progress)
+        protected override void ClickBtnLeft(BtnState btnState, int progress)
         {
             switch (btnState)
             {
-                case PhysicsUIBase.BtnState.Introduce:
+                case BtnState.Introduce:
                     ClickIntroduce();
                     break;
-                case PhysicsUIBase.BtnState.Concept:
+                case BtnState.Concept:
                     switch (progress)
                     {
                         // Step 0 only plays "step1" since there is no earlier step to stop or
@@ -118,7 +118,7 @@ namespace DRASALOR.App
         {
             switch (btnState)
             {
-                case PhysicsUIBase.BtnState.Concept:
+                case BtnState.Concept:
                     switch (progress)
                     {
                         case 0:
@@ -164,7 +164,7 @@ namespace DRASALOR.App
                             break;
                     }
                     break;
-                case PhysicsUIBase.BtnState.App:
+                case BtnState.App:
                     ClickApp();
                     break;
             }

@@ -45,14 +45,14 @@ namespace DRASALOR.App
             yield return new WaitForSeconds(GetAnimLength("caozuo"));
             PlayAnim("loop", 1, PlayMode.StopAll);
         }
-        protected override void ClickBtnLeft(PhysicsUIBase.BtnState btnState, int progress)
+        protected override void ClickBtnLeft(BtnState btnState, int progress)
         {
             switch (btnState)
             {
-                case PhysicsUIBase.BtnState.Introduce:
+                case BtnState.Introduce:
                     ClickIntroduce();
                     break;
-                case PhysicsUIBase.BtnState.Concept:
+                case BtnState.Concept:
                     switch (progress)
                     {
                         case 0:
@@ -92,7 +92,7 @@ namespace DRASALOR.App
         {
             switch (btnState)
             {
-                case PhysicsUIBase.BtnState.Concept:
+                case BtnState.Concept:
                     switch (progress)
                     {
                         case 0:
@@ -121,7 +121,7 @@ namespace DRASALOR.App
                             break;
                     }
                     break;
-                case PhysicsUIBase.BtnState.App:
+                case BtnState.App:
                     ClickApp();
                     break;
             }

@@ -20,6 +20,8 @@ namespace DRASALOR.App
         /// occupies the slot. _IsDraging: trigger events count only during a drag.
         /// </summary>
         private bool _IsMatch = false;
+        private Vector3 _MovePos;
+        private Vector3 _MoveRot;
         private bool _IsCanCheck = true;
         private bool _IsDraging = false;
 

@@ -356,12 +356,12 @@ namespace DRASALOR.App
 
         protected void SwitchExtendTxt(int index = 0)
         {
-            MgrCenter.Instance.SendMsg(new MsgParam<BtnState, int>((ushort)MsgId.MSG_Btn_ExtendDisplay, BtnState.ExtendClick, index));
+            MgrCenter.Instance.SendMsg(new MsgParam<BtnState, int>((ushort)MsgId.MSG_Btn_ExtendDisplay, BtnState.Extend, index));
         }
 
         protected void SwitchAppTxt(int index = 0)
         {
-            MgrCenter.Instance.SendMsg(new MsgParam<BtnState, int>((ushort)MsgId.MSG_Btn_ExtendDisplay, BtnState.AppClick, index));
+            MgrCenter.Instance.SendMsg(new MsgParam<BtnState, int>((ushort)MsgId.MSG_Btn_ExtendDisplay, BtnState.App, index));
         }
 
         public void SendMsg(int msgId)

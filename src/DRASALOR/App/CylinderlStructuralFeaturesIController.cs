@@ -23,6 +23,7 @@ namespace DRASALOR.App
         public MIIIToggle toggle2, toggle3, toggle4;
         public Transform qi, zhuan;
         public GameObject[] abcd;
+        public Vector3 abPos, abRot, bcPos, bcRot, cdPos, cdRot, adPos, adRot, acPos, acRot, bdPos, bdRot;
 
         private string _AnimName = "AB";
         private List<string> _Match = new List<string>(2);

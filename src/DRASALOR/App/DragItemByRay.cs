@@ -13,6 +13,7 @@ namespace DRASALOR.App
         [Foldout("Drag Params", true)]
         [Tooltip("是否变色")]
         public bool isChangeRed = true;
+        private Vector3 _OriginalPos;
         [Tooltip("松手后还原位置移动时长")]
         public float resetMoveDuration = 0.2f;
 

@@ -12,6 +12,7 @@ namespace DRASALOR.App
     {
         [Tooltip("松手后还原位置移动时长")]
         public float resetMoveDuration = 0.2f;
+        private Vector3 _OriginalPos;
 
         private bool _IsMatch;
         private bool _IsCanDrag;

@@ -1,3 +1,4 @@
+using DG.Tweening;
 namespace DRASALOR.App
 {
     using System.Collections;

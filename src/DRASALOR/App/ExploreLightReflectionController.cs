@@ -236,7 +236,7 @@ namespace DRASALOR.App
         {
             InitCharacter();
             PlayAnim("step7");
-            DOShowCharacter(delay: 1f,openDoMove: false);
+            DOShowCharacter(scale: 1f, isKill: false);
         }
 
         protected override void ClickConcept()
@@ -244,14 +244,14 @@ namespace DRASALOR.App
             InitCharacter();
             SetObjActive(heiban, true);
             PlayAnim("step1");
-            DOShowCharacter(delay: 1f, openDoMove: false);
+            DOShowCharacter(scale: 1f, isKill: false);
         }
 
         protected override void ClickApp()
         {
             InitCharacter();
             PlayAnim("app");
-            DOShowCharacter(delay: 1f, openDoMove: false);
+            DOShowCharacter(scale: 1f, isKill: false);
         }
 
         protected override void OpenAnim()

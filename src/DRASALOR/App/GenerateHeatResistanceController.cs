@@ -1,3 +1,4 @@
+using DG.Tweening;
 using HighlightPlus;
 using DRASALOR.Core;
 using System;

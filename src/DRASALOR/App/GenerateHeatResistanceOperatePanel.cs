@@ -1,6 +1,5 @@
 using DG.Tweening;
 using DRASALOR.Core;
-using DRASALOR.Event;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

@@ -15,6 +15,7 @@ namespace DRASALOR.App
         #region 参数
         [Foldout("ShowPanel Params", true)]
         public GameObject        jei;
+        protected Vector3 m_LocalPos;
         /// <summary>
         /// Indexed directly by the value of a ClickBtnFoldout message, so that value must lie in
         /// 0..details.Length-1; the jei object is revealed once every entry has been opened.

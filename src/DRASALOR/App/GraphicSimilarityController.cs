@@ -1,3 +1,4 @@
+using DG.Tweening;
 using UnityEngine;
 using DRASALOR.Core;
 using UnityEngine.UI;

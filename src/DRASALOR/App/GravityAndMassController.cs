@@ -5,7 +5,6 @@ using UnityEngine.EventSystems;
 using HighlightPlus;
 using DRASALOR.Core;
 using DG.Tweening;
-using UVC.UI;
 
 namespace DRASALOR.App
 {

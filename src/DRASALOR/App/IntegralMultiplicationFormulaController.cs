@@ -330,14 +330,14 @@ namespace DRASALOR.App
         {
             InitCharacter();
             SetObjActive(anim1);
-            DOShowCharacter(1f, 0.5f, isPlayAnim: false);
+            DOShowCharacter(1f, 0.5f, false);
         }
 
         protected override void ClickConcept()
         {
             InitCharacter();
             SetObjActive(anim2);
-            DOShowCharacter(1f, 0.5f, isPlayAnim: false);
+            DOShowCharacter(1f, 0.5f, false);
         }
 
         protected override void ClickApp()
@@ -345,7 +345,7 @@ namespace DRASALOR.App
             InitCharacter();
             _IsExcute = true;
             SetObjActive(app);
-            DOShowCharacter(1f, 0.5f, isPlayAnim: false);
+            DOShowCharacter(1f, 0.5f, false);
         }
 
         protected override void OnStart()

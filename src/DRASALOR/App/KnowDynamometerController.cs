@@ -115,7 +115,7 @@ namespace DRASALOR.App
         protected override void ClickIntroduce()
         {
             InitCharacter();
-            PlayAnim("normal", duration: 0.35f);
+            PlayAnim("normal", speed: 0.35f);
             
             DOShowCharacter();
         }
@@ -164,7 +164,7 @@ namespace DRASALOR.App
         protected override void ClickApp()
         {
             InitCharacter();
-            PlayAnim("app1", duration: 0.35f);
+            PlayAnim("app1", speed: 0.35f);
             DOShowCharacter();
         }
         
@@ -177,7 +177,7 @@ namespace DRASALOR.App
         /// </summary>
         protected override void OpenAnim()
         {
-            PlayAnim("normal", duration: 0.35f);
+            PlayAnim("normal", speed: 0.35f);
             
             base.OpenAnim();
         }

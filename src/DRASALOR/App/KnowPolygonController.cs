@@ -185,13 +185,13 @@ namespace DRASALOR.App
         {
             InitCharacter();
             SetObjActive(anim1);
-            DOShowCharacter(maintainTime: false);
+            DOShowCharacter(isKill: false);
         }
         protected override void ClickConcept()
         {
             InitCharacter();
             SetObjActive(anim2);
-            DOShowCharacter(maintainTime: false);
+            DOShowCharacter(isKill: false);
         }
         /// <summary>
         /// Starts the practice view in its first mode, with the first bian1 choice shown and a1 set
@@ -217,7 +217,7 @@ namespace DRASALOR.App
             SetObjActive(bian1[0]);
             StopAllAnim(a1);
             ResetAnim(a1,"idle");
-           var t= DOShowCharacter(maintainTime: false);
+           var t= DOShowCharacter(isKill: false);
             t?.OnComplete(() => { OpenUIView(UIPanelName.OperatePanel); });
         }
 

@@ -55,14 +55,14 @@ namespace DRASALOR.App
         /// Left steps back: the progress value is the step being entered, so each case hides the
         /// later step's objects and restores the ones this step needs.
         /// </summary>
-        protected override void ClickBtnLeft(PhysicsUIBase.BtnState btnState, int progress)
+        protected override void ClickBtnLeft(BtnState btnState, int progress)
         {
             switch (btnState)
             {
-                case PhysicsUIBase.BtnState.Introduce:
+                case BtnState.Introduce:
                     ClickIntroduce();
                     break;
-                case PhysicsUIBase.BtnState.Concept:
+                case BtnState.Concept:
                     switch (progress)
                     {
                         // Stepping back to step 0 restores the same set that ClickConcept shows,
@@ -112,7 +112,7 @@ namespace DRASALOR.App
         {
             switch (btnState)
             {
-                case PhysicsUIBase.BtnState.Concept:
+                case BtnState.Concept:
                     switch (progress)
                     {
                         // Entering the concept page from the introduction, so the introduction
@@ -150,7 +150,7 @@ namespace DRASALOR.App
                             break;
                     }
                     break;
-                case PhysicsUIBase.BtnState.App:
+                case BtnState.App:
                     ClickApp();
                     break;
             }

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using DRASALOR.AR;
 using DRASALOR.Core;
 using UnityEngine;
 using UnityEngine.UI;

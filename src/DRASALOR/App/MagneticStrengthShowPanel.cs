@@ -16,6 +16,7 @@ namespace DRASALOR.App
     {
         //是否可以点击
         private bool _IsCanClick;
+        protected Vector3 m_LocalPos;
         //已吸引的次数
         private int _Count;
         //总背景的长度

@@ -7,7 +7,6 @@ using DRASALOR.Core;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
 using DRASALOR.Manager;
-using DRASALOR.Base;
 
 namespace DRASALOR.App
 {
@@ -15,6 +14,7 @@ namespace DRASALOR.App
     {
         [Foldout("ShowPanel Params", true)]
         public GameObject jei;
+        protected Vector3 m_LocalPos;
         public Transform[] details;
 
         private bool _IsCanClick;

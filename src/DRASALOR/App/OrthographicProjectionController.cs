@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using DG.Tweening;
 using DRASALOR.Core;
 using UnityEngine;
-using QAssetBundle;
 using UnityEngine.Events;
 
 namespace DRASALOR.App

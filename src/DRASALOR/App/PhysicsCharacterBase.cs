@@ -173,7 +173,7 @@ namespace DRASALOR.App
         {
             if (m_MsgP == null)
                 m_MsgP = new MsgParam<BtnState, int>();
-            this.SendParamMsg(m_MsgP, MsgIdAppUI.BtnEvent, BtnState.Application, index);
+            this.SendParamMsg(m_MsgP, MsgIdAppUI.BtnEvent, BtnState.App, index);
         }
 
         /// <summary>
@@ -557,6 +557,9 @@ namespace DRASALOR.App
         protected Animation PlayAnim(string clipName, float speed = 1,
             PlayMode playMode = PlayMode.StopSameLayer) => PlayAnim(m_Animation, clipName, speed, playMode);
 
+        protected Animation PlayAnim(string clipName, float speed, bool stopAll) =>
+            PlayAnim(clipName, speed, stopAll ? PlayMode.StopAll : PlayMode.StopSameLayer);
+
         protected Animation PlayAnimBackRunSetTime(string clipName, float time = -1, float speed = -1,
             PlayMode playMode = PlayMode.StopSameLayer) =>
             PlayAnimSetTime(m_Animation, clipName, time, speed, playMode);
@@ -679,9 +682,8 @@ namespace DRASALOR.App
                 tran.localScale.x + zoom * (m_BaseAttr?.ScaleFactor ?? 0.01f),
                 m_ClampScaleMin,
                 (IsARMode || IsUseImageTarget) && m_BaseAttr != null ? m_BaseAttr.ARScaleFactor : m_ClampScaleMax);
-                // Always scales this object uniformly, even when another transform supplied the
-                // current x value.
-                DOScale(Vector3.one * zoomVec, m_BaseAttr?.ScaleDuration ?? 0.6f);
+                // Scales tran uniformly, the transform whose x value was clamped.
+                DOScale(tran, Vector3.one * zoomVec, m_BaseAttr?.ScaleDuration ?? 0.6f);
             }
             return tran;
         }

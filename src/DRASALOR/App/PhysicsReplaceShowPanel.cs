@@ -49,6 +49,7 @@ namespace DRASALOR.App
         [Core.Foldout("ShowPanel Params", true)]
         [TextArea]
         public string[] jeiluns;
+        private Vector3 _LocalPos;
 
         public Transform[] details;
 

@@ -16,6 +16,7 @@ namespace DRASALOR.App
         [Foldout("ShowPanel Params", true)] public bool isHasSummary = true;
         
         public GameObject expItem;
+        protected Vector3 m_LocalPos;
         public float expItemHeight = 420f;
         
         protected bool m_IsCanClick;

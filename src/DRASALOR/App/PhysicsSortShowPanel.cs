@@ -18,6 +18,7 @@ namespace DRASALOR.App
         public bool isSort = true;                               //是否排序 true 给第一个字符串添加排序编号
 
         public GameObject jeilun;
+        private Vector3 _LocalPos;
         public Transform[] details;
         #endregion;
 

@@ -23,6 +23,7 @@ namespace DRASALOR.App
 
         [Foldout("ShowPanel Params", true)]
         public GameObject jeilun;
+        private Vector3 _LocalPos;
         public GameObject[] details;
 
         private bool _IsCanClick;

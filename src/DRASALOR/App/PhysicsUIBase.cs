@@ -135,7 +135,7 @@ namespace DRASALOR.App
             {
                 m_MsgP = new MsgParam<BtnState, int>();
             }
-            SendParamMsg(m_MsgP, SwitchTextMsgId, BtnState.ClickExtra, index);
+            SendParamMsg(m_MsgP, SwitchTextMsgId, BtnState.Extend, index);
         }
 
         protected void SwitchAppTxt(int index = 0)
@@ -144,7 +144,7 @@ namespace DRASALOR.App
             {
                 m_MsgP = new MsgParam<BtnState, int>();
             }
-            SendParamMsg(m_MsgP, SwitchTextMsgId, BtnState.ClickApp, index);
+            SendParamMsg(m_MsgP, SwitchTextMsgId, BtnState.App, index);
         }
 
         #endregion

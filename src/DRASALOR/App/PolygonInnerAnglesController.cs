@@ -158,13 +158,13 @@ namespace DRASALOR.App
         {
             InitCharacter();
             SetObjActive(anim1);
-            DOShowCharacter(maintainTime: false);
+            DOShowCharacter(isKill: false);
         }
         protected override void ClickConcept()
         {
             InitCharacter();
             SetObjActive(anim2);
-            DOShowCharacter(maintainTime: false);
+            DOShowCharacter(isKill: false);
         }
         /// <summary>
         /// Starts practice in the "h" mode with the shared animation set back to "hidle". The
@@ -185,7 +185,7 @@ namespace DRASALOR.App
             SetObjActive(o1);
             StopAllAnim();
             ResetAnim("hidle");
-           var t= DOShowCharacter(maintainTime: false);
+           var t= DOShowCharacter(isKill: false);
             t?.OnComplete(() => { OpenUIView(UIPanelName.OperatePanel); });
         }
 

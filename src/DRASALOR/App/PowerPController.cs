@@ -91,7 +91,7 @@ namespace DRASALOR.App
                             SetObjActive(che1, false);
                             SetObjActive(che2, false);
                             PlayAnim("qiu", 0.36f);
-                            DOShowCharacter(cb: true);
+                            DOShowCharacter(isKill: true);
                             break;
 
                         case 2:
@@ -101,7 +101,7 @@ namespace DRASALOR.App
                             SetObjActive(che1, true);
                             SetObjActive(che2, true);
                             PlayAnim("che", 0.36f);
-                            DOShowCharacter(cb: true);
+                            DOShowCharacter(isKill: true);
                             break;
 
                         // Going back to the egg step resets everything first, because the cart
@@ -111,7 +111,7 @@ namespace DRASALOR.App
                             SetObjActive(jidan, true);
                             SetObjActive(heiban, true);
                             PlayAnim("dan", 0.36f);
-                            DOShowCharacter(cb: true);
+                            DOShowCharacter(isKill: true);
                             break;
                     }
                     break;
@@ -134,7 +134,7 @@ namespace DRASALOR.App
                             SetObjActive(tanhuang, false);
                             SetObjActive(qiu, true);
                             PlayAnim("qiu", 0.36f);
-                            DOShowCharacter(cb: true);
+                            DOShowCharacter(isKill: true);
                             break;
 
                         case 1:
@@ -150,7 +150,7 @@ namespace DRASALOR.App
                             SetObjActive(che1, true);
                             SetObjActive(che2, true);
                             PlayAnim("che", 0.36f);
-                            DOShowCharacter(cb: true);
+                            DOShowCharacter(isKill: true);
                             break;
 
                         case 3:
@@ -159,7 +159,7 @@ namespace DRASALOR.App
                             SetObjActive(jidan, true);
                             SetObjActive(heiban, true);
                             PlayAnim("dan", 0.36f);
-                            DOShowCharacter(cb: true);
+                            DOShowCharacter(isKill: true);
                             break;
                     }
                     break;

@@ -32,6 +32,7 @@ namespace DRASALOR.App
         private bool _IsS40;
         private bool _IsWeiZhi1;      /// 之前在位置1
         private bool _IsWeiZhi2;      /// 之前在位置2
+        private Vector3 _LunHuaOriginalPos;
         private PhysicsReplaceShowPanel _ShowPanel;
         private ProvincialWorkOperatePanel _OperatePanel;
         #endregion

@@ -41,6 +41,7 @@ namespace DRASALOR.App
         #region Variables
         private bool _IsWeiZhi1 = false;
         private bool _IsWeiZhi2 = false;
+        private Vector3 _LunHuaOriginalPos;
         private PulleyOperatePanel _OperatePanel;
         #endregion
         #region Public

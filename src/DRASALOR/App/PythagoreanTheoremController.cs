@@ -1,6 +1,5 @@
 using DG.Tweening;
 using DRASALOR.Core;
-using MELVAVEX;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,7 +1,6 @@
 using DG.Tweening;
 using DRASALOR.Core;
 using UnityEngine;
-using QAssetBundle;
 using UnityEngine.Events;
 using UnityEngine.UI;
 

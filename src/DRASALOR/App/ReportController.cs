@@ -12,6 +12,7 @@ namespace DRASALOR.App
     {
         [Foldout("ShowPanel Params", true)]
         public bool isHasSummary = true;
+        protected Vector3 m_LocalPos;
         public float expItemHeight = 420f;
         public GameObject expItem;
         protected bool m_IsCanClick;

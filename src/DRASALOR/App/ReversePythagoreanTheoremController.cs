@@ -1,7 +1,6 @@
 using DG.Tweening;
 using DRASALOR.App;
 using DRASALOR.Core;
-using MELVAVEX;
 using UnityEngine;
 
 namespace DRASALOR.App

@@ -39,6 +39,7 @@ namespace DRASALOR.App
         private bool _IsLookAt;
         private bool _IsAim;
         private readonly string BAZI = "bazi";
+        private Vector3 ARPos, ARRot, NOARPos, NOARRot, camPos, camRot;
 
         public RoerController()
         {

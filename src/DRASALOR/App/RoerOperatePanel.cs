@@ -17,6 +17,7 @@ namespace DRASALOR.App
         [TextArea] public string[] detailArr;
 
         private Text _DetailsTxt;
+        private Vector3 _OriginalPos;
 
         private Button _OperateBtn;
 

@@ -14,6 +14,7 @@ namespace DRASALOR.App
     {
         [Foldout("ShowPanel Params", true)]
         public GameObject jei;
+        protected Vector3 m_LocalPos;
         public GameObject[] details;
 
         private bool _IsCanClick;

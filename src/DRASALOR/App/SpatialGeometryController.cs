@@ -5,7 +5,6 @@ using DG.Tweening;
 using HighlightPlus;
 
 using DRASALOR.Core;
-using DRASALOR.Core.Interface;
 
 using UnityEngine;
 

@@ -215,7 +215,7 @@ namespace DRASALOR.App
             SetObjActive(fangdajing, true);
             SetObjActive(heiban, true);
             PlayAnim("fangda", 0.3f);
-            DOShowCharacter(openDoMove: false);
+            DOShowCharacter(isKill: false);
         }
 
         protected override void ClickConcept()
@@ -224,7 +224,7 @@ namespace DRASALOR.App
             SetObjActive(UI, true);
             SetObjActive(fadianji, true);
             PlayAnim("fadian", 0.45f);
-            DOShowCharacter(openDoMove: false);
+            DOShowCharacter(isKill: false);
         }
 
         /// <summary>
@@ -238,7 +238,7 @@ namespace DRASALOR.App
             // "app" is started at speed 0 so only the slider's normalized time moves it.
             ResetAnim("idle");
             PlayAnim("app", 0f);
-            DOShowCharacter(openDoMove: false)?.OnComplete(() =>
+            DOShowCharacter(isKill: false)?.OnComplete(() =>
             {
                 OpenUIView(Core.UIPanelName.OperatePanel);
             });

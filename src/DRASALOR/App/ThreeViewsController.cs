@@ -95,14 +95,14 @@ namespace DRASALOR.App
         {
             InitCharacter();
             PlayAnim("anim1", speed[0]);
-            DOShowCharacter(1f, 0.5f, isPlayAnim: false);
+            DOShowCharacter(1f, 0.5f, false);
         }
 
         protected override void ClickConcept()
         {
             InitCharacter();
             PlayAnim("anim2", speed[1]);
-            DOShowCharacter(1f, 0.5f, isPlayAnim: false);
+            DOShowCharacter(1f, 0.5f, false);
         }
 
         protected override void ClickApp()
@@ -141,7 +141,7 @@ namespace DRASALOR.App
             PlayAnim("idle");
             // The pulse hint starts only after the character has finished showing. The ?. skips
             // the whole hint if DOShowCharacter returns null.
-            DOShowCharacter(1f, 0.5f, isPlayAnim: false)?.OnComplete(() =>
+            DOShowCharacter(1f, 0.5f, false)?.OnComplete(() =>
             {
                 OpenUIView(UIPanelName.OperatePanel);
                 // The colour chain and the scale chain below run in parallel with equal 0.5 s

@@ -4,7 +4,6 @@ using DG.Tweening;
 using HighlightPlus;
 using DRASALOR.App;
 using DRASALOR.Core;
-using DRASALOR.Controller;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -3,7 +3,6 @@ using System.Collections;
 using DG.Tweening;
 
 using DRASALOR.Core;
-using DRASALOR.Core.Interface;
 
 using UnityEngine;
 

@@ -1,6 +1,6 @@
 using DRASALOR.Core;
 using UnityEngine;
-using BtnState = DRASALOR.App.PhysicsTextData.BtnState;
+using BtnState = DRASALOR.App.BtnState;
 using DG.Tweening;
 // ReSharper disable All
 
@@ -208,14 +208,14 @@ namespace DRASALOR.App
         {
             InitCharacter();
             SetObjActive(shu);
-            DOShowCharacter(orient: false);
+            DOShowCharacter(isKill: false);
         }
 
         protected override void ClickConcept()
         {
             InitCharacter();
             SetObjActive(he);
-            DOShowCharacter(orient: false);
+            DOShowCharacter(isKill: false);
         }
 
         /// <summary>
@@ -228,7 +228,7 @@ namespace DRASALOR.App
             SetObjActive(app);
 
             ResetAnim("idle");
-            DOShowCharacter(orient: false)
+            DOShowCharacter(isKill: false)
                 .OnComplete(() =>
                 {
                     OpenUIView(UIPanelName.OperatePanel);

@@ -34,34 +34,34 @@ namespace DRASALOR.App
                         case 0:
                             SetObjActive(shu, false);
                             SetObjActive(seshang);
-                            PlayAnim(S2, showDealy: 0.3f);
+                            PlayAnim(S2, speed: 0.3f);
                             DOShowCharacter(1f, 0.5f, true);
                             break;
                         case 1:
                             SetObjActive(chuang, false);
                             SetObjActive(shu);
                             SetObjActive(m_Desk);
-                            PlayAnim("shu", showDealy: 0.3f);
+                            PlayAnim("shu", speed: 0.3f);
                             DOShowCharacter(1f, 0.5f, true);
                             break;
                         case 2:
                             SetObjActive(pifu, false);
                             SetObjActive(m_Desk, false);
                             SetObjActive(chuang);
-                            PlayAnim("chuang", showDealy: 0.3f);
+                            PlayAnim("chuang", speed: 0.3f);
                             DOShowCharacter(1f, 0.5f, true);
                             break;
                         // Step 3 only changes the clip. The pifu object is shown by the right
                         // button's step 3 or by step 4 here.
                         case 3:
-                            PlayAnim("pifu1", showDealy: 0.3f);
+                            PlayAnim("pifu1", speed: 0.3f);
                             break;
                         case 4:
                             // Going back to step 4 resets everything first because InitCharacter
                             // hides pifu, which is then re-shown.
                             InitCharacter();
                             SetObjActive(pifu);
-                            PlayAnim("pifu2", showDealy: 0.3f);
+                            PlayAnim("pifu2", speed: 0.3f);
                             DOShowCharacter(1f, 0.5f, true);
                             break;
                     }
@@ -77,31 +77,31 @@ namespace DRASALOR.App
                     switch(progress)
                     {
                         case 0:
-                            PlayAnim(S2, showDealy: 0.3f);
+                            PlayAnim(S2, speed: 0.3f);
                             break;
                         case 1:
                             SetObjActive(seshang, false);
                             SetObjActive(shu);
-                            PlayAnim("shu", showDealy: 0.3f);
+                            PlayAnim("shu", speed: 0.3f);
                             DOShowCharacter(1f, 0.5f, true);
                             break;
                         case 2:
                             SetObjActive(m_Desk, false);
                             SetObjActive(shu, false);
                             SetObjActive(chuang);
-                            PlayAnim("chuang", showDealy: 0.3f);
+                            PlayAnim("chuang", speed: 0.3f);
                             DOShowCharacter(1f, 0.5f, true);
                             break;
                         case 3:
                             SetObjActive(chuang, false);
                             SetObjActive(pifu);
                             SetObjActive(m_Desk);
-                            PlayAnim("pifu1", showDealy: 0.3f);
+                            PlayAnim("pifu1", speed: 0.3f);
                             DOShowCharacter(1f, 0.5f, true);
                             break;
                         // Step 4 reuses the props from step 3 and only switches the animation.
                         case 4:
-                            PlayAnim("pifu2", showDealy: 0.3f);
+                            PlayAnim("pifu2", speed: 0.3f);
                             break;
                     }
                     break;
@@ -138,7 +138,7 @@ namespace DRASALOR.App
         {
             InitCharacter();
             SetObjActive(seshang);
-            PlayAnim(S1, showDealy: 0.3f);
+            PlayAnim(S1, speed: 0.3f);
             DOShowCharacter(1);
         }
 
@@ -149,7 +149,7 @@ namespace DRASALOR.App
         {
             InitCharacter();
             SetObjActive(seshang);
-            PlayAnim(S2, showDealy: 0.3f);
+            PlayAnim(S2, speed: 0.3f);
             DOShowCharacter(1);
         }
 
@@ -182,7 +182,7 @@ namespace DRASALOR.App
                     // the light animation plays. ClickClose re-enables them.
                     m_TriggerDragItems.ForEach((i, p) => p.DisableDrag());
                     SetObjActive(guang);
-                    PlayAnim("guang", showDealy: 0.3f);
+                    PlayAnim("guang", speed: 0.3f);
                     break;
                 default:
                     OpenUIView(UIPanelName.TipPanel, 0);
@@ -193,7 +193,7 @@ namespace DRASALOR.App
         protected override void OpenAnim()
         {
             base.OpenAnim();
-            PlayAnim(S1, showDealy: 0.3f);
+            PlayAnim(S1, speed: 0.3f);
         }
 
         protected override void OnAwake()

@@ -9,6 +9,13 @@ namespace DRASALOR.Core
     public class AppMgr : MgrSingletonBase<AppMgr>
     {
         #region Function
+        protected override void Awake()
+        {
+            base.Awake();
+            // The message centre lives with the app manager (as the Legacy app manager adds its
+            // managers) unless the scene has one.
+            if (!MgrCenter.Instance) AddT<MgrCenter>(false);
+        }
 
         public void SendMsg(MsgBase msg)
         {

@@ -19,6 +19,14 @@ namespace DRASALOR.Core
         }
 
         /// <summary>
+        /// 数组是否包含指定对象
+        /// </summary>
+        public static bool Contain<T>(this T[] arr, T obj)
+        {
+            return !arr.IsNullOrEmpty() && Array.IndexOf(arr, obj) >= 0;
+        }
+
+        /// <summary>
         /// 获取索引index是否越界
         /// </summary>
         public static bool IsIndexOutOfBounds<T>(this T[] arr, int index)

@@ -4,6 +4,10 @@ namespace DRASALOR.Core
 {
     public static partial class ComponentEx
     {
+        private static Vector3 _LocalPos;
+        private static Vector3 _Scale;
+        private static Vector3 _Pos;
+
         /// <summary>
         /// Throughout this class, "!x" uses Unity's overloaded check, which is true both for null
         /// and for destroyed objects. Such calls return null instead of throwing.

@@ -389,7 +389,7 @@ namespace DRASALOR.Core
         /// <param name="index"></param>
         protected void SwitchAppTxt(int index = 0)
         {
-            MgrCenter.Instance.SendMsg(new MsgParam<BtnState, int>(3008, BtnState.Apply, index));
+            MgrCenter.Instance.SendMsg(new MsgParam<BtnState, int>(3008, BtnState.App, index));
         }
 
         /// <summary>

@@ -47,6 +47,9 @@ namespace DRASALOR.Core
         private float _LookAt;
         private float _Angle;
         private float _CrossY;
+        private Vector3 _TargetPos;
+        private Vector3 _Forward;
+        private Vector3 _TargetForward;
 
         private RectMesh[] _RectMeshes;
         private RingMesh[] _RingMeshes;

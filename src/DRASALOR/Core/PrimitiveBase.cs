@@ -14,6 +14,8 @@ namespace DRASALOR.Core
 
         [UnityEngine.SerializeField] protected float m_Delay;
 
+        protected Vector3[] m_Vertices;
+
         protected int[] m_Triangles;
 
         protected MeshFilter m_MeshFilter;

@@ -71,6 +71,10 @@ namespace DRASALOR.Core
         private float _CrossY;
         private float _StartPosY;
         private float _TagPosY;
+        private Vector3 _StartPos;
+        private Vector3 _EndPos;
+        private Vector3 _Forward;
+        private Vector3 _TargetForward;
         /// <summary>
         /// 大于0指向了角色
         /// </summary>

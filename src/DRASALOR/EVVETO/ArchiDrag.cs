@@ -26,6 +26,7 @@ namespace DRASALOR.EVVETO
         public ArchimedesController b;
 
         public Transform firstPos;
+        private Vector3 first;
 
         public Button btn_first;//最初自定义检测当方块在水槽附近
         public Button btn_1;//放砝码的

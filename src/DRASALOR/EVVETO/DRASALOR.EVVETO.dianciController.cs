@@ -31,6 +31,7 @@ namespace DRASALOR.EVVETO
         int z;
         public Transform dianCiTie;
         public Transform feiTie;
+        Vector3 ciTieStartPos, feiTieStartPos;
         Transform tongDianLuoXianQuan;
         public Transform all;
         public Transform ciGanXian;

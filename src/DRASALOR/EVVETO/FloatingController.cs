@@ -1,6 +1,5 @@
 using DG.Tweening;
 using DRASALOR.App;
-using DRASALOR.Audio;
 using DRASALOR.Core;
 using UnityEngine;
 using UnityEngine.UI;

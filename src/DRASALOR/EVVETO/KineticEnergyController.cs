@@ -4,7 +4,6 @@ using DRASALOR.Core;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using DRASALOR.MTCore;
 namespace DRASALOR.EVVETO
 {
     /// <summary>

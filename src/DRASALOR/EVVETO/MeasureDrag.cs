@@ -24,6 +24,7 @@ namespace DRASALOR.EVVETO
         public Button btn_right;
         public Transform mytip;
         public Transform appRuler;
+        private Vector3 ooooooooooooo;
         public float _mytime;
         public Transform pos1; // 选择失败的提示位置
         public Transform pos; // 选择成功的提示位置

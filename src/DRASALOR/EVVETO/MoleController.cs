@@ -2,7 +2,6 @@ using DG.Tweening;
 using DRASALOR.App;
 using UnityEngine;
 using UnityEngine.UI;
-using Soltalin;
 using DRASALOR.Core;
 
 namespace DRASALOR.EVVETO

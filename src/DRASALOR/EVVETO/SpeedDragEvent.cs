@@ -14,6 +14,7 @@ namespace DRASALOR.EVVETO
         public Transform currentObj;
         public QuickDrag q;
         public Transform parents, R, dengyu, U, chu, I, firstPos;
+        private Vector3 first;
         public Transform myTip, myTip1;
 
         /// <summary>

@@ -15,6 +15,7 @@ namespace DRASALOR.EVVETO
         public Transform currentObj;
         public QuickDrag q;
         public Transform parents, liPos, force1, force2, firstPos;
+        private Vector3 first;
         public Transform fangxiangTip, liTip, endTip;
         public Transform obj; //可旋转拖动的物体
         public Button btn_choose;

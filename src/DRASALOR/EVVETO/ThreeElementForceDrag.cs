@@ -18,6 +18,7 @@ namespace DRASALOR.EVVETO
         public Transform force1;
         public Transform force2;
         public Transform firstPos;
+        private Vector3 first;
         public Transform liTip, endTip;
         public Transform f1Pos;
         public Transform f2Pos;

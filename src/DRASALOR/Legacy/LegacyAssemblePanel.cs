@@ -19,6 +19,7 @@ namespace DRASALOR.Legacy
         protected System.Collections.Generic.List<string> m_MatchItem = new System.Collections.Generic.List<string>();
         protected int m_Len = 0;
         protected float m_OriginalPosX = 0;
+        protected Vector3 m_OriginalDragItemPos;
         protected Transform m_DragItem = null;
         protected Image[] m_DragItems = null;
         protected Tweener m_Tweener = null;

@@ -13,6 +13,9 @@ namespace DRASALOR.Legacy
         public LegacyClickEffectType type;
         public AudioSource audioSource;
         public AudioClip clickSound;
+        private Vector3 _DefaultPos;
+        private Vector3 _DefaultScale;
+        private Vector3 _DefaultEuler;
 
         public void OnPointerDown(PointerEventData eventData)
         {

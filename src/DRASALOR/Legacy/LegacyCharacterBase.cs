@@ -55,6 +55,11 @@ namespace DRASALOR.Legacy
         protected Animator m_Animator;
         protected Transform m_Character;
         protected LegacyRecordPRS m_CharacterPRS;
+        protected Vector3 m_OriginalPos;
+        protected Quaternion m_OriginalRot;
+        protected Vector3 m_OriginalScale;
+        protected Vector3 m_MoveSpeed;
+        protected Vector3 m_MoveDir;
 
         protected LegacyCharacterBase()
         {

@@ -21,6 +21,7 @@ namespace DRASALOR.Legacy
         private RaycastHit _Hit;
         private string _CurrentHitName = "";
         private Transform _MeshObj;
+        private Vector3 _OriginalPos;
         private Renderer[] _Meshes;
         public bool isChangeRed = true;
         [Tooltip("松手后还原位置移动时长")]

@@ -14,6 +14,7 @@ namespace DRASALOR.Legacy
         private BoxCollider _Box;
         private Renderer _Mesh;
         private Transform _MeshObj;
+        private Vector3 _OriginalPos;
         [Tooltip("松手后还原位置移动时长")]
         public float resetMoveDuration = 0.2f;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using HedgehogTeam.EasyTouch;
-using DRASALOR.UI;
 
 namespace DRASALOR.Legacy
 {

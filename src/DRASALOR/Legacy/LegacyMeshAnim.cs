@@ -26,6 +26,9 @@ namespace DRASALOR.Legacy
         private float _LookAt;
         private float _Angle;
         private float _CrossY;
+        private Vector3 _TargetPos;
+        private Vector3 _Forward;
+        private Vector3 _TargetForward;
         private LegacyRectMesh[] _RectMeshes;
         private LegacyRingMesh[] _RingMeshes;
         private LegacyTxtMesh[] _TxtMeshes;

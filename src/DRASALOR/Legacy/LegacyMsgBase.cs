@@ -198,6 +198,8 @@ namespace DRASALOR.Legacy
 
     public partial class LegacyMsgVector3 : LegacyMsgBase
     {
+        private Vector3 _Pos;
+
         public Vector3 Pos { get { return _Pos; } }
 
         public LegacyMsgVector3()

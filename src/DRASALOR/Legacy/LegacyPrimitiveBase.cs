@@ -15,6 +15,7 @@ namespace DRASALOR.Legacy
         protected MeshFilter m_MeshFilter;
         protected Transform m_CacheTransform;
         protected Vector2[] m_UVs;
+        protected Vector3[] m_Vertices;
 
         protected virtual void InitMesh() { }
         protected virtual void UpdateShape() { }

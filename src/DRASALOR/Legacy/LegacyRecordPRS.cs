@@ -5,6 +5,9 @@ namespace DRASALOR.Legacy
     public partial class LegacyRecordPRS
     {
         private Transform _Tran;
+        private Vector3 _OriginalPos;
+        private Vector3 _OriginalRot;
+        private Vector3 _OriginalScale;
 
         public Vector3 Pos
         {

@@ -82,6 +82,10 @@ namespace DRASALOR.Legacy
         private float _CrossY;
         private bool _IsUpFlag = true;
         private float _StartPosY;
+        private Vector3 _StartPos;
+        private Vector3 _EndPos;
+        private Vector3 _Forward;
+        private Vector3 _TargetForward;
         private float _TagPosY;
         //look at
         private float _LookAt;

@@ -63,6 +63,7 @@ namespace DALVIDOR.Assemble.Model
         /// </summary>
         Transform targetParent;
         EventTrigger eventTrigger;
+        Vector3 startPos, startRotate;
         BoxCollider _boxCollider;
         public BoxCollider ThisBoxCollider
         {

@@ -1,7 +1,5 @@
 using DG.Tweening;
-using GaldaVik.Qj.Data;
 using DRASALOR.Core;
-using DRASALOR.Core.QJ;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -18,6 +16,7 @@ namespace DRASALOR.App.Character
 
         [Foldout("氧气分子放大倍数", true)]
         public int o2FenziScale = 10;
+        public Vector3 o2Position;
 
         #endregion
 
@@ -30,6 +29,7 @@ namespace DRASALOR.App.Character
 
         [Foldout("水分子放大倍数", true)]
         public int shuiFenziScale = 10;
+        public Vector3 shuiPosition;
         #endregion
 
         #region 铁
@@ -41,6 +41,7 @@ namespace DRASALOR.App.Character
 
         [Foldout("铁分子放大倍数", true)]
         public int tieFenziScale = 10;
+        public Vector3 tiePosition;
         #endregion
 
         [Foldout("氧气分子按钮", true)]
@@ -67,6 +68,9 @@ namespace DRASALOR.App.Character
         private bool isO2Ok;
         private bool isShuiOk;
         private bool isTieOk;
+        private Vector3 localPosition;
+        private Vector3 localScale;
+        private Quaternion localRotation;
 
         protected override void OnStart()
         {

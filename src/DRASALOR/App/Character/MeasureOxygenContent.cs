@@ -1,8 +1,6 @@
 using HighlightPlus;
 using DRASALOR.App;
 using DRASALOR.Core;
-using DRASALOR.Core.UGUIShader;
-using DRASALOR.Utils;
 using System;
 using UnityEngine;
 using UnityEngine.Events;

@@ -18,6 +18,8 @@ namespace DRASALOR.App.Effectofforce
         private float m_scale = 1.0f;
 
         private bool orgFlag = false;
+        private Vector3 clickDownPosition, lastpos, orginPosition;
+        private Quaternion orginRotation;
 
 
         #region arui

@@ -47,6 +47,7 @@ namespace DRASALOR.Legacy.App
 
         // 放置的临时数据
         private LegacyRecordPRS _PlacePRS;
+        private Vector3 camMovePos;
 
         public ElementHController()
         {

@@ -96,6 +96,7 @@ namespace DRASALOR.Legacy.App
 
         private Transform _Replace;
         private Transform _Drag;
+        private Vector3 _YaoShi1Pos, _YaoShi2Pos, _YaoShiReady1Pos, _YaoShiReady2Pos, _UpPartPos;
 
         /// <summary>
         /// 可拖拽的弹子集合

@@ -1,7 +1,5 @@
-using DRASALOR.Legacy.UI;
 using System.Collections;
 using DG.Tweening;
-using DRASALOR.Legacy.Click;
 using UnityEngine;
 
 namespace DRASALOR.Legacy.App
@@ -195,6 +193,10 @@ namespace DRASALOR.Legacy.App
         /// 地球材质组件
         /// </summary>
         private MeshRenderer _Mesh;
+        private Vector3 planePos;
+        private Vector3 slowDownAngle;
+        private Vector3 adjust1, adjust2, adjust3, adjust4, adjust5, adjust6;
+        private Vector3 _DiqiuScale;
 
         #endregion
         #endregion

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using LegacyAppLib;
 using UnityEngine;
 
 namespace DRASALOR.Legacy.App

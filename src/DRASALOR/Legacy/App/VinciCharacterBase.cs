@@ -18,6 +18,7 @@ namespace DRASALOR.Legacy.App
         [Tooltip("移动动画速度"), SerializeField] protected float m_MoveAnimSpeed = 0.5f;
         [Tooltip("距离相机检测距离（平方）"), SerializeField] protected float m_CameraResetDistancePow = 25;
         [SerializeField] protected float m_OpenAnimStartPos = 0.4f;
+        [SerializeField] protected float m_OpenAnimRotateY;
         [SerializeField] protected float m_OpenAnimAnimSpeed = 0.5f;
         [SerializeField] protected float m_OpenAnimMoveDuration = 2.5f;
         [SerializeField] protected float m_DragFinishScaleDuration = 0.3f;

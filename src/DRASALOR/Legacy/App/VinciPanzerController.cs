@@ -31,6 +31,7 @@ namespace DRASALOR.Legacy.App
 
         private BoxCollider _Box;
         private MeshRenderer[] _GaiZiMesh;
+        private Vector3 _DragGaiZiPos;
 
         /// <summary>
         /// Setting Alpha also recolours the cover's shared materials, so tweens drive it through

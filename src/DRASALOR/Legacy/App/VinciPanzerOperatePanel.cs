@@ -24,6 +24,7 @@ namespace DRASALOR.Legacy.App
         public Transform gaizi;
         private bool _IsShowGuide = true;
         private Transform _Guide;
+        private Vector3 _GuideOriginalPos;
         private Transform _Hand;
         private Tweener _Move;
 

@@ -1,0 +1,145 @@
+// Rig of the AR layer: the scenes that the AR library loads by name (start-up, resource opening, QR
+// scans, card book, the shared lesson toolbar, the card book's loading screen), and ARLayer, the AR
+// start that a lesson scene holds: the object tagged "Interface" (ARInterface, whose check result
+// and placement go to the lesson) and DeviceSupportCheck with the AR roots it may turn on (left
+// inactive, as in the scene files), the toolbar, the exam buttons and the non-AR orbit camera.
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using UnityEngine.XR.ARFoundation;
+
+namespace Host
+{
+    public static class ARRig
+    {
+        public static void Register()
+        {
+            SceneTable.Register("ARLibStartUp", typeof(ARLibStartUp));
+            SceneTable.Register("ARLibResourceOpen", typeof(ARLibOpenResource));
+            SceneTable.Register("QRcodeScanScene", typeof(QRImageScanController));
+            SceneTable.Register("TushuBQRcodeScanScene", typeof(TushuQRcodeController));
+            SceneTable.Register("MemberCodeScanScene", typeof(MemBerCodeScanController));
+            SceneTable.Register("cardbookLoadingScene", typeof(LoadingScreen));
+            SceneTable.Register("CardBookMain", () =>
+            {
+                Camera();
+                ARSession();
+                var main = new GameObject("CardBookMainController");
+                main.AddComponent<ImageTragetAddAndTrackInterface>();
+                main.AddComponent<CardBookMainController>();
+            });
+            // The card book's content scene: its Interface loads CardBookCommonUIscene over it.
+            SceneTable.Register("CardBookCommonUISceneInterface", () =>
+            {
+                Camera();
+                ARSession();
+                new GameObject("Interface").AddComponent<CardBookCommonUISceneInterface>();
+            });
+            SceneTable.Register("CardBookCommonUIscene", () =>
+            {
+                var panel = new GameObject("CardBookPanel");
+                panel.AddComponent<CardBookPanel>();
+                panel.AddComponent<CloseSlefCommon>();
+            });
+            SceneTable.Register("ResourceCommonUIScene", () => Toolbar(null));
+        }
+
+        // The AR start of a lesson scene; call it from the lesson's scene builder after its main
+        // camera. model is the lesson's shown model; onCheck gets (AR or not, AR camera) and
+        // onPlaced the placement, e.g. SceneMgr.CheckARCallBack / PlacedCallBack or the lesson's
+        // checkAREnable / groundPlaneFirstUse.
+        public static DeviceSupportCheck ARLayer(GameObject model, UnityAction<bool, Camera> onCheck, UnityAction onPlaced)
+        {
+            var inter = new GameObject("Interface");
+            inter.tag = "Interface";
+            var ar = inter.AddComponent<ARInterface>();
+            ar.mainShowModel = model;
+            ar.onARCheckAction.AddListener(onCheck);
+            if (onPlaced != null)
+                ar.onPlacedAction.AddListener(onPlaced);
+            inter.AddComponent<CommonUISceneInterface>();
+
+            var root = new GameObject("DeviceSupportCheck");
+            var check = root.AddComponent<DeviceSupportCheck>();
+            check.uiController = Toolbar(root.transform);
+            check.examBtnParent = Child(root, "examBtnParent");
+            Child(check.examBtnParent, "examBtn");
+            check.noARrotateBtn = Child(root, "noARrotateBtn");
+            check.CameraControl = UnityEngine.Camera.main.gameObject.AddComponent<CameraRotateAround>();
+
+            check.vuforia = Child(root, "Vuforia", false);
+            check.vuforiaPlane = Child(check.vuforia, "GroundPlaneStage").transform;
+            check.ARKit = Child(root, "ARFoundation", false);
+            check.ARKitSetting = check.ARKit.AddComponent<PlaceOnPlane>();
+            check.ARKitSetting.mpc = check.ARKit.AddComponent<PlaneDetectionController>();
+            check.m_ARPlaneManager = check.ARKit.GetComponent<ARPlaneManager>();
+            check.ARKitSetting.onPlacedAction.AddListener(check.arkitOnContentPlaced);
+            check.ARCore = Child(root, "ARCore", false);
+            check.ARCoreSetting = check.ARCore.AddComponent<EasyArCoreController>();
+            check.ARCoreSetting.onPlacedAction.AddListener(check.arcoreOnContentPlaced);
+            check.huaweiar = Child(root, "HuaweiAR", false);
+            check.mHuaweiController = check.huaweiar.AddComponent<Preview.WorldARController>();
+            check.mHuaweiController.audio = check;
+            check.mHuaweiController.onPlacedAction.AddListener(check.HuaweiAROnContentPlaced);
+            check.arCameras = new[] { check.vuforia, check.ARKit, check.ARCore, check.huaweiar }
+                .Select(g => Child(g, "ARCamera").AddComponent<Camera>()).ToArray();
+            check.ARCoreSetting.FirstPersonCamera = check.arCameras[2];
+
+            var arrow = Child(root, "arrowTip");
+            arrow.AddComponent<Image>();
+            check.arrowTip = arrow.AddComponent<ARArrowTip>();
+            check.arrowTip.selfChild = Child(arrow, "tip");
+            check.arrowTip.selfChild.AddComponent<Image>();
+            return check;
+        }
+
+        // The toolbar (refresh, AR, sky) with its four refresh sprites: relocate, relocate pressed,
+        // refresh, refresh pressed.
+        public static AutoScaledPanel Toolbar(Transform parent)
+        {
+            var bar = new GameObject("AutoScaledPanel");
+            bar.transform.SetParent(parent, false);
+            var panel = bar.AddComponent<AutoScaledPanel>();
+            panel.extendObj = Child(bar, "extendObj");
+            panel.extendRT = panel.extendObj.AddComponent<RectTransform>();
+            panel.shrinkObj = Child(bar, "shrinkObj", false);
+            panel.toolBtns = new[] { "refreshBtn", "arBtn", "skyBtn" }.Select(n =>
+            {
+                var b = Child(panel.extendObj, n, false);
+                b.AddComponent<Image>();
+                b.AddComponent<Button>();
+                return b;
+            }).ToArray();
+            panel.refreshImg = panel.toolBtns[0].GetComponent<Image>();
+            panel.refreshText = Child(panel.toolBtns[0], "refreshText").AddComponent<Text>();
+            panel.refreshSprites = new[] { "relocate", "relocatePressed", "refresh", "refreshPressed" }
+                .Select(n => Resources.Load<Sprite>(n)).ToArray();
+            return panel;
+        }
+
+        static void Camera()
+        {
+            var cam = new GameObject("Main Camera");
+            cam.tag = "MainCamera";
+            cam.AddComponent<Camera>();
+        }
+
+        // easyar's session with its image tracker, where the card targets are added.
+        static void ARSession()
+        {
+            var session = new GameObject("ARSession");
+            session.AddComponent<easyar.ARSession>();
+            Child(session, "ImageTracker").AddComponent<easyar.ImageTrackerFrameFilter>();
+        }
+
+        static GameObject Child(GameObject parent, string name, bool active = true)
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent.transform, false);
+            go.SetActive(active);
+            return go;
+        }
+    }
+}

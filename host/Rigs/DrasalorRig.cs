@@ -1,0 +1,257 @@
+// Lesson rig of the DRASALOR lessons (DRASALOR.App, DRASALOR.EVVETO and the top-level lessons on
+// DRASALOR.Core): one scene per lesson root class (every non-abstract CharacterBase), named after it.
+// A scene holds the main camera (tagged MainCamera), the shadow plane, the managers (AppMgr adds
+// MgrCenter; UIMgr, CharacterMgr, SceneMgr, AudioMgr), the lesson's texts (PhysicsTextData) with the
+// narration clips named after its pages, the lesson root on the object "Character" under the plane,
+// and its panels: the main panel "MainPanel" (<Lesson>MainPanel, else ChemistryAppMainPanel for
+// chemistry lessons, else PhysicsAppMainPanel) and each panel class of the lesson's namespace named
+// <Lesson><PanelName>, on an object named <PanelName> (e.g. AmpereRuleOperatePanel on "OperatePanel").
+// Panels and the root get the children they look up by name: each identifier-like string literal of
+// their classes (and of their App bases) becomes a child (a path "a/b" nested children), with a
+// Button, Text, Image, Slider or Toggle by its suffix, digits aside (the root's other children are
+// its models, with an Animation). After the build the AR layer's no-AR start runs:
+// SceneMgr.CheckARCallBack(false, null), posted at the load so that it runs after Start; it opens
+// MainPanel and shows the character.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using DRASALOR.App;
+using DRASALOR.Core;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static class DrasalorRig
+    {
+        public const int Pages = 4;
+        public static readonly string[] Sections = { "Introduce", "Concept", "App", "Extend" };
+
+        static readonly Assembly App = typeof(CharacterBase).Assembly;
+        static readonly HashSet<string> Reserved = new HashSet<string>(Enum.GetNames(typeof(UIPanelName)))
+        {
+            "Character", "Main Camera", "MainCamera", "shadowPlane", "DrasalorMgr", "TextData", "Interface",
+        };
+        static readonly BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public
+            | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+        static Type[] types;
+
+        static Type[] Types
+        {
+            get
+            {
+                if (types == null)
+                {
+                    try
+                    {
+                        types = App.GetTypes();
+                    }
+                    catch (ReflectionTypeLoadException e)
+                    {
+                        types = e.Types.Where(t => t != null).ToArray();
+                    }
+                }
+                return types;
+            }
+        }
+
+        public static void Register()
+        {
+            foreach (Type t in Types.Where(t => t.IsClass && !t.IsAbstract && typeof(CharacterBase).IsAssignableFrom(t)))
+            {
+                Type root = t;
+                SceneTable.Register(t.Name, () => Build(root));
+            }
+        }
+
+        public static void Build(Type root)
+        {
+            var cam = new GameObject("Main Camera");
+            cam.tag = "MainCamera";
+            Camera camera = cam.AddComponent<Camera>();
+            var plane = new GameObject("shadowPlane");
+
+            var mgr = new GameObject("DrasalorMgr");
+            mgr.AddComponent<AppMgr>();
+            mgr.AddComponent<UIMgr>();
+            mgr.AddComponent<CharacterMgr>();
+            AudioMgr audio = mgr.AddComponent<AudioMgr>();
+            SceneMgr sceneMgr = mgr.AddComponent<SceneMgr>();
+            Texts(new GameObject("TextData").AddComponent<PhysicsTextData>(), audio);
+
+            var character = new GameObject("Character");
+            character.transform.SetParent(plane.transform, false);
+            Children(character.transform, root, true);
+            character.AddComponent(root);
+            Set(sceneMgr, "m_MainCam", camera);
+            Set(sceneMgr, "m_Character", character.transform);
+            Set(sceneMgr, "m_ShadowPlane", plane.transform);
+
+            string prefix = Prefix(root.Name);
+            Type main = Find(prefix + "MainPanel", root.Namespace)
+                ?? (Derives(root, "ChemistryCharacterBase") ? Find("ChemistryAppMainPanel", "DRASALOR.App") : null)
+                ?? typeof(PhysicsAppMainPanel);
+            Panel("MainPanel", main);
+            foreach (Type p in Types.Where(t => t.IsClass && !t.IsAbstract && typeof(UIBase).IsAssignableFrom(t)
+                && t.Namespace == root.Namespace && t != main && t.Name.StartsWith(prefix) && t.Name.EndsWith("Panel")))
+            {
+                string rest = p.Name.Substring(prefix.Length);
+                string name = Enum.GetNames(typeof(UIPanelName)).Where(rest.EndsWith).OrderByDescending(n => n.Length).FirstOrDefault();
+                Panel(name ?? rest, p);
+            }
+            EngineLoop.Post(() =>
+            {
+                if (sceneMgr)
+                    sceneMgr.CheckARCallBack(false, null);
+            });
+        }
+
+        // The lesson's name without its role suffix: AmpereRuleController -> AmpereRule.
+        static string Prefix(string name)
+        {
+            foreach (string suffix in new[] { "Controller", "Character", "App" })
+            {
+                if (name.EndsWith(suffix) && name.Length > suffix.Length)
+                    return name.Substring(0, name.Length - suffix.Length);
+            }
+            return name;
+        }
+
+        static Type Find(string name, string ns)
+        {
+            return Types.FirstOrDefault(t => t.Name == name && t.Namespace == ns && !t.IsAbstract && typeof(UIBase).IsAssignableFrom(t));
+        }
+
+        static bool Derives(Type t, string baseName)
+        {
+            for (Type b = t.BaseType; b != null; b = b.BaseType)
+            {
+                if (b.Name == baseName)
+                    return true;
+            }
+            return false;
+        }
+
+        static void Panel(string name, Type type)
+        {
+            var go = new GameObject(name);
+            Children(go.transform, type, false);
+            go.AddComponent(type);
+        }
+
+        // Page texts of every section and the clip each page narrates ("Title", "Introduce0", ...),
+        // 2 s each, as the scene's AudioMgr holds them.
+        static void Texts(PhysicsTextData data, AudioMgr audio)
+        {
+            data.HeadStr = "Head";
+            data.TitleStr = "Title";
+            data.SummaryHeadStr = "SummaryHead";
+            data.SummaryStr = "Summary";
+            TextData[] Section(string s) => Enumerable.Range(0, Pages)
+                .Select(i => new TextData { titleTxt = s + " title " + i, detailTxt = s + " detail " + i, isPoint = i == 0 }).ToArray();
+            data.IntroduceStrArr = Section("Introduce");
+            data.ConceptStrArr = Section("Concept");
+            data.AppStrArr = Section("App");
+            data.ExtendStrArr = Section("Extend");
+            data.MainBtnArr = new[] { "Introduce", "Concept", "App" };
+            string[] Strings(string s) => Enumerable.Range(0, 2 * Pages).Select(i => s + " " + i).ToArray();
+            data.OtherTxtArr = Strings("Other");
+            data.TagDetailTxtArr = Strings("TagDetail");
+            data.TitleDetailTxtArr = Strings("TitleDetail");
+            data.ShowStrArr = Strings("Show");
+            audio.audioClip = new[] { "Title" }.Concat(Sections.SelectMany(s => Enumerable.Range(0, Pages).Select(i => s + i)))
+                .Select(n => AudioClip.Create(n, 2 * 44100, 1, 44100, false)).ToArray();
+        }
+
+        static readonly Regex Identifier = new Regex("^[A-Za-z][A-Za-z0-9_]{1,39}(/[A-Za-z0-9_]{1,40})*$");
+
+        // One child per identifier-like literal that the class (and its App bases) uses, a path
+        // "a/b" as nested children; the lesson root's plain children are its models, with an
+        // Animation.
+        static void Children(Transform parent, Type type, bool models)
+        {
+            foreach (string path in Literals(type).Where(s => Identifier.IsMatch(s) && !Reserved.Contains(s)).Distinct())
+            {
+                Transform at = parent;
+                foreach (string name in path.Split('/'))
+                {
+                    Transform c = at.Find(name);
+                    if (!c)
+                    {
+                        c = new GameObject(name).transform;
+                        c.SetParent(at, false);
+                        Kind(c.gameObject, name, models);
+                    }
+                    at = c;
+                }
+            }
+        }
+
+        static void Kind(GameObject c, string name, bool models)
+        {
+            string kind = name.TrimEnd('0', '1', '2', '3', '4', '5', '6', '7', '8', '9');
+            if (kind.EndsWith("Btn") || kind.EndsWith("Button"))
+                c.AddComponent<Button>();
+            else if (kind.EndsWith("Txt") || kind.EndsWith("Text"))
+                c.AddComponent<Text>();
+            else if (kind.EndsWith("Img") || kind.EndsWith("Image"))
+                c.AddComponent<Image>();
+            else if (kind.EndsWith("Slider"))
+                c.AddComponent<Slider>();
+            else if (kind.EndsWith("Toggle"))
+                c.AddComponent<Toggle>();
+            else if (models)
+                c.AddComponent<Animation>();
+        }
+
+        // The string literals (ldstr) of the methods of a type, its nested types and its bases up to
+        // DRASALOR.Core.
+        static IEnumerable<string> Literals(Type type)
+        {
+            for (Type t = type; t != null && t.Assembly == App && t.Namespace != "DRASALOR.Core"; t = t.BaseType)
+            {
+                foreach (Type n in new[] { t }.Concat(t.GetNestedTypes(BindingFlags.NonPublic | BindingFlags.Public)))
+                {
+                    foreach (MethodBase m in n.GetMethods(All).Cast<MethodBase>().Concat(n.GetConstructors(All)))
+                    {
+                        byte[] il = m.GetMethodBody()?.GetILAsByteArray();
+                        if (il == null)
+                            continue;
+                        for (int i = 0; i + 4 < il.Length; i++)
+                        {
+                            if (il[i] != 0x72 || il[i + 4] != 0x70)
+                                continue;
+                            string s = null;
+                            try
+                            {
+                                s = m.Module.ResolveString(BitConverter.ToInt32(il, i + 1));
+                            }
+                            catch (Exception)
+                            {
+                            }
+                            if (s != null)
+                                yield return s;
+                        }
+                    }
+                }
+            }
+        }
+
+        static void Set(object target, string field, object value)
+        {
+            for (Type t = target.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+                if (f != null)
+                {
+                    f.SetValue(target, value);
+                    return;
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,132 @@
+// The host's scene table: which root objects, with which of the app's classes, make each scene that
+// the code loads, and the app's URL settings pointed at the web-server stand-in. The host and the
+// tests both call Setup. The splash also holds the toast box that every scene's toasts use. A root is written "Type", "Name=Type" or "Name=TypeA+TypeB" (one object
+// with several components). Classes are found by name in the app's assembly; a scene whose classes
+// are not all built yet is left out. A null serialized field whose type is one of the app's classes
+// is wired to the root of that class, as the scene file would; the engine fills the rest with
+// placeholders.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static class Scenes
+    {
+        public const string Splash = "SplashScene";
+
+        static readonly Assembly App = typeof(splashController).Assembly;
+
+        // Told the name of each scene as it is built (the host prints it).
+        public static Action<string> Log = s => { };
+
+        static readonly string[][] Table =
+        {
+            new[] { "LoginScene", "yzmWebRequest", "LoginScript", "LoginScriptExe" },
+            new[] { "RegistScene", "yzmWebRequest", "RegistScript" },
+            new[] { "ForgetPsdScene", "yzmWebRequest", "ForgetPsdController" },
+            new[] { "FirstPage", "FirstSceneManager=MainPageController+ZhuTiDataSource+ZhuTiPullDownRefreshListView+BookDataSource+BookPullDownRefreshListView+NewCategaryDataSource+TuiJianXinPinDataSource+MainPageTabProvider+DownPullRefreshDataSource+DownPullRefreshListView+XueKeCategaryDataSource+JiGouPullDownRefreshListViewDataSource+SearchController", "NavigationBase", "shuxue=ShuxueDateSource+DownPullRefreshListView+XueKeCategaryDataSource" },
+            new[] { "ItemScene", "ItemSceneManager=ItemSceneController" },
+            new[] { "zhutiItemScene", "zhutiSceneManager=ZhuTiSceneController" },
+            new[] { "UserSettingScene", "UserCenter=UserCenterController+BindAndPhoneController" },
+            new[] { "ChargePage", "ChargePageController" },
+            new[] { "bookItemScene", "BookController" },
+            new[] { "LoadingScene", "LoadingScreen" },
+        };
+
+        public static void Setup(string serverBaseUrl)
+        {
+            NewUrlUtils.baseUrl = serverBaseUrl + "app/";
+            NewUrlUtils.isDebug = true;
+            UrlUtils.baseUrl = serverBaseUrl;
+            UrlUtils.jihuoUrl = serverBaseUrl + "web/license/activeDeviceV1.json";
+            UrlUtils.checkJihuoUrl = serverBaseUrl + "web/license/deviceActiveCheck.json";
+            UrlUtils.leftJihuoTimes = serverBaseUrl + "web/license/licenseactiveCheck.json";
+            UrlUtils.wxOrderGet = serverBaseUrl + "pay/unifiedorder";
+            foreach (string[] row in Table)
+                Add(row[0], row.Skip(1).ToArray());
+            SceneTable.Register(Splash, () =>
+            {
+                Log("loading scene " + Splash);
+                ToastCanvas();
+                new GameObject("splashController").AddComponent<splashController>();
+            });
+            ARRig.Register();
+            DrasalorRig.Register();
+            LegacyRig.Register();
+            DalvidorRig.Register();
+            ZennotiaRig.Register();
+            TopLessonsRig.Register();
+        }
+
+        // The toast box that PublicFunction.Toast finds by name: kept across scenes, hidden until a
+        // toast, with the size fitters that ToastUtils reads.
+        static void ToastCanvas()
+        {
+            var canvas = new GameObject("ToastCanvas");
+            var toast = canvas.AddComponent<ToastUtils>();
+            canvas.AddComponent<DoNotDestroyOnLoad_perName>();
+            var box = new GameObject("rt");
+            box.transform.SetParent(canvas.transform, false);
+            toast.rt = box.AddComponent<RectTransform>();
+            box.AddComponent<ContentSizeFitter>();
+            var label = new GameObject("toastText");
+            label.transform.SetParent(box.transform, false);
+            toast.toastText = label.AddComponent<Text>();
+            label.AddComponent<ContentSizeFitter>();
+            box.SetActive(false);
+        }
+
+        public static void OpenSplash()
+        {
+            SceneManager.LoadScene(Splash);
+        }
+
+        static void Add(string scene, string[] roots)
+        {
+            var spec = new List<KeyValuePair<string, Type[]>>();
+            foreach (string root in roots)
+            {
+                string[] parts = root.Split('=');
+                Type[] types = parts[parts.Length - 1].Split('+').Select(n => App.GetType(n)).ToArray();
+                if (types.Any(t => t == null))
+                    return;
+                spec.Add(new KeyValuePair<string, Type[]>(parts.Length > 1 ? parts[0] : types[0].Name, types));
+            }
+            SceneTable.Register(scene, () =>
+            {
+                Log("loading scene " + scene);
+                Build(spec);
+            });
+        }
+
+        static void Build(List<KeyValuePair<string, Type[]>> spec)
+        {
+            var made = new List<Component>();
+            foreach (var root in spec)
+            {
+                var go = new GameObject(root.Key);
+                foreach (Type t in root.Value)
+                    made.Add(go.AddComponent(t));
+            }
+            foreach (Component c in made)
+            {
+                for (Type t = c.GetType(); t != null && t.Assembly == App; t = t.BaseType)
+                {
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    {
+                        if (f.FieldType.Assembly != App || (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) || f.GetValue(c) != null)
+                            continue;
+                        Component other = made.FirstOrDefault(o => o != c && f.FieldType.IsInstanceOfType(o));
+                        if (other != null)
+                            f.SetValue(c, other);
+                    }
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace DRASALOR.App
+{
+    /// <summary>
+    /// 棱柱类型 (SolidAndPlaneGraphics)
+    /// </summary>
+    public enum ZType
+    {
+        SanLengZhu,
+        SiLengZhu,
+        WuLengZhu,
+        LiuLengZhu,
+    }
+}

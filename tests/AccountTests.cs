@@ -1,0 +1,206 @@
+// Account jobs (issue 3), each through its scene's own script as the host opens it, against the
+// web-server stand-in: captcha and SMS codes are read from the server object.
+using System;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Tests
+{
+    public class AccountTests : AppTest
+    {
+        const string Phone = "13800000001", Pwd = "secret1";
+
+        static bool Wait(Func<bool> done) { return EngineLoop.RunUntil(done, 10); }
+        static bool Loaded(string scene) { return SceneManager.GetSceneByName(scene).isLoaded; }
+        static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
+        int Captchas { get { lock (Server.Requests) return Server.Requests.FindAll(r => r.EndsWith("common/randCode")).Count; } }
+        static string Toast { get { return GameObject.Find("ToastCanvas").GetComponent<ToastUtils>().toastText.text; } }
+
+        // The splash as the host opens it, handing over to LoginScene.
+        LoginScript OpenLogin()
+        {
+            Host.Scenes.OpenSplash();
+            Assert.True(Wait(() => Loaded("LoginScene")));
+            EngineLoop.RunFrames(2);
+            return Find<LoginScript>();
+        }
+
+        Server.User LogIn()
+        {
+            var u = Server.AddUser(Phone, Pwd);
+            var login = OpenLogin();
+            login.phoneNum.text = Phone;
+            login.psd.text = Pwd;
+            login.doLogin();
+            Assert.True(Wait(() => Loaded("FirstPage")));
+            return u;
+        }
+
+        [Fact]
+        public void RegisterCreatesAccountAndLogsIn()
+        {
+            OpenLogin().toRegistPage();
+            Assert.True(Wait(() => Loaded("RegistScene") && Captchas == 2));
+            var reg = Find<RegistScript>();
+            Assert.Contains("用户协议", reg.protocolText.text);
+            reg.phoneNum.text = Phone;
+            reg.yzm.text = Server.Captcha;
+            reg.getSmsCode();
+            Assert.True(Wait(() => Server.SmsCode(Phone) != null));
+            reg.sms.text = Server.SmsCode(Phone);
+            reg.psd.text = Pwd;
+            reg.doRegist();
+            Assert.True(Wait(() => Loaded("FirstPage")));
+            var u = Server.FindUser(Phone);
+            Assert.Equal(Pwd, u.Password);
+            Assert.StartsWith(u.Id + "_", PlayerPrefs.GetString(AppSetting.Token));
+        }
+
+        [Fact]
+        public void PasswordLoginStoresToken()
+        {
+            var u = LogIn();
+            Assert.Equal(u.Id.ToString(), NewWebRequestModel.UserId);
+            Assert.Equal(NewWebRequestModel.Token, PlayerPrefs.GetString(AppSetting.Token));
+            Assert.False(Loaded("LoginScene"));
+        }
+
+        [Fact]
+        public void SmsLoginStoresToken()
+        {
+            var u = Server.AddUser(Phone, Pwd);
+            OpenLogin();
+            var exe = Find<LoginScriptExe>();
+            exe.phoneInput.text = Phone;
+            exe.yzmBtn.onClick.Invoke();
+            Assert.True(Wait(() => Server.SmsCode(Phone) != null));
+            exe.smsInput.text = Server.SmsCode(Phone);
+            exe.LoginBtn.onClick.Invoke();
+            Assert.True(Wait(() => Loaded("FirstPage")));
+            Assert.Equal(u.Id.ToString(), NewWebRequestModel.UserId);
+        }
+
+        [Fact]
+        public void GuestLoginByDeviceId()
+        {
+            OpenLogin().noAcountLogin();
+            Assert.True(Wait(() => Loaded("FirstPage")));
+            var guest = Assert.Single(Server.Users);
+            Assert.Equal(DeviceIdGetUtils.deviceUniqueIdentifier(), guest.DeviceId);
+            Assert.Equal(guest.Id.ToString(), NewWebRequestModel.UserId);
+        }
+
+        [Fact]
+        public void WrongPasswordShowsServerReason()
+        {
+            Server.AddUser(Phone, Pwd);
+            var login = OpenLogin();
+            login.phoneNum.text = Phone;
+            login.psd.text = "wrong";
+            login.doLogin();
+            Assert.True(Wait(() => Toast == "用户名或密码错误"));
+            Assert.Equal("", NewWebRequestModel.Token);
+            Assert.True(login.LoginBtn.interactable);
+            Assert.True(Loaded("LoginScene"));
+        }
+
+        [Fact]
+        public void EmptyPhoneIsCaughtBeforeRequest()
+        {
+            var login = OpenLogin();
+            login.phoneNum.text = "";
+            login.psd.text = Pwd;
+            login.doLogin();
+            EngineLoop.RunFrames(5);
+            Assert.Equal("请输入正确的手机号", Toast);
+            Assert.DoesNotContain(Server.Requests, r => r.EndsWith("account/login"));
+        }
+
+        [Fact]
+        public void LogoutEndsSessionAndOpensLogin()
+        {
+            var u = LogIn();
+            SceneManager.LoadScene("UserSettingScene", LoadSceneMode.Additive);
+            Assert.True(Wait(() => Loaded("UserSettingScene")));
+            Find<UserCenterController>().loginOut();
+            Assert.True(Wait(() => Loaded("LoginScene") && NewWebRequestModel.Token == ""));
+            Assert.DoesNotContain(u.Id, Server.Sessions.Values);
+        }
+
+        [Fact]
+        public void ForgotPasswordResetsIt()
+        {
+            var u = Server.AddUser(Phone, Pwd);
+            OpenLogin().toFindPsdPage();
+            Assert.True(Wait(() => Loaded("ForgetPsdScene") && Captchas == 2));
+            var page = Find<ForgetPsdController>();
+            page.phoneNum.text = Phone;
+            page.yzm.text = Server.Captcha;
+            page.getSmsCode();
+            Assert.True(Wait(() => Server.SmsCode(Phone) != null));
+            page.sms.text = Server.SmsCode(Phone);
+            page.psd.text = "newpass1";
+            page.doFindPsd();
+            Assert.True(Wait(() => !Loaded("ForgetPsdScene")));
+            Assert.Equal("newpass1", u.Password);
+            var login = Find<LoginScript>();
+            login.phoneNum.text = Phone;
+            login.psd.text = Pwd;
+            login.doLogin();
+            Assert.True(Wait(() => Toast == "用户名或密码错误"));
+        }
+
+        [Fact]
+        public void ChangePhoneAndUnbindThirdParty()
+        {
+            var u = LogIn();
+            u.Third[10] = "wx-account";
+            SceneManager.LoadScene("UserSettingScene", LoadSceneMode.Additive);
+            Assert.True(Wait(() => Loaded("UserSettingScene")));
+            EngineLoop.RunFrames(2);
+            var bind = Find<BindAndPhoneController>();
+            bind.phoneInput.text = "13900000002";
+            bind.getSmsBtn.onClick.Invoke();
+            Assert.True(Wait(() => Server.SmsCode("13900000002") != null));
+            bind.yzmInput.text = Server.SmsCode("13900000002");
+            bind.changeConfirmBtn.onClick.Invoke();
+            Assert.True(Wait(() => u.Phone == "13900000002"));
+            bind.jiebangBtn.onClick.Invoke();
+            Assert.True(Wait(() => u.Third.Count == 0 && Toast == "解绑成功"));
+        }
+
+        [Fact]
+        public void SplashRestoresStoredSession()
+        {
+            var u = LogIn();
+            string token = NewWebRequestModel.Token;
+            EngineLoop.Reset();
+            NewWebRequestModel.Token = NewWebRequestModel.UserId = "";
+            OpenLogin();
+            Assert.Equal(token, NewWebRequestModel.Token);
+            Assert.Equal(u.Id.ToString(), NewWebRequestModel.UserId);
+        }
+
+        [Fact]
+        public void VersionCheckReadsServerVersion()
+        {
+            OpenLogin();
+            VersionBean version = null;
+            NewWebRequestModel.checkVersion((ok, result, reason) => version = result as VersionBean);
+            Assert.True(Wait(() => version != null));
+            Assert.Equal("1.0.0", version.versionName);
+        }
+
+        [Fact]
+        public void TokenTimeoutOpensLogin()
+        {
+            LogIn();
+            Server.Sessions.Clear();
+            UserWebRequestModel.feedBack("me", Phone, "", "hello", (ok, result, reason) => { });
+            Assert.True(Wait(() => Loaded("LoginScene")));
+            Assert.Equal("", PlayerPrefs.GetString(AppSetting.Token));
+            Assert.Equal("账号认证失败，请重新登陆", Toast);
+        }
+    }
+}

@@ -1,0 +1,200 @@
+// Tests of the DRASALOR.Legacy lessons: each opens its scene through LegacyRig (the non-AR start runs
+// one frame after the load), then drives a step through the handler its button, slider or message
+// calls, and checks the clip played, the panel shown or the message sent.
+using System.Collections.Generic;
+using DRASALOR.Legacy;
+using DRASALOR.Legacy.App;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    public class LegacyTests
+    {
+        // Listens on a manager for the given ids and keeps what arrives (the int values as they
+        // arrive, since senders reuse one message object).
+        class Probe : LegacyMonoBase
+        {
+            public readonly List<LegacyMsgBase> Got = new List<LegacyMsgBase>();
+            public readonly List<int> Ints = new List<int>();
+            public override void ProcessEvent(LegacyMsgBase msg)
+            {
+                Got.Add(msg);
+                if (msg is LegacyMsgInt i) Ints.Add(i.Value);
+            }
+        }
+
+        static void Open(string scene)
+        {
+            EngineLoop.Reset();
+            Host.LegacyRig.Register();
+            SceneManager.LoadScene(scene);
+            EngineLoop.RunFrames(5);
+        }
+
+        static Probe Listen(bool ui, params ushort[] ids)
+        {
+            Probe p = new GameObject("probe").AddComponent<Probe>();
+            if (ui) LegacyUIMgr.Instance.RegistMsg(p, ids);
+            else LegacyCharacterMgr.Instance.RegistMsg(p, ids);
+            return p;
+        }
+
+        static void Send(LegacyMsgBase msg)
+        {
+            LegacyAppMgr.Instance.SendMsg(msg);
+            EngineLoop.RunFrames(2);
+        }
+
+        static T Child<T>(string panel, string child) where T : Component
+        {
+            return LegacyUIMgr.Instance.GetPanel(panel).transform.Find(child).GetComponent<T>();
+        }
+
+        static LegacyCharacterBase Character()
+        {
+            return LegacyCharacterMgr.Instance.GetCharacter("Character");
+        }
+
+        static Animation Clips()
+        {
+            return Character().transform.Find("character").GetComponent<Animation>();
+        }
+
+        // Solar system: the non-AR start shows the planet and its introduce panel; the structure
+        // button opens the planet (a clip plays) and the info panel; its right arrow sends step 1.
+        [Theory]
+        [InlineData("SolarSystemSunController")]
+        [InlineData("SolarSystemMercuryController")]
+        [InlineData("SolarSystemVenusController")]
+        [InlineData("SolarSystemEarthController")]
+        [InlineData("SolarSystemMoonController")]
+        [InlineData("SolarSystemMarsController")]
+        [InlineData("SolarSystemJupiterController")]
+        [InlineData("SolarSystemSaturnController")]
+        [InlineData("SolarSystemUranusController")]
+        [InlineData("SolarSystemNeptuneController")]
+        public void PlanetOpensStructure(string scene)
+        {
+            Open(scene);
+            Assert.True(Character().gameObject.activeSelf);
+            Assert.True(LegacyUIMgr.Instance.GetPanel("IntroducePanel").gameObject.activeSelf);
+            Probe p = Listen(false, 6012);
+            Child<Button>("IntroducePanel", "StruBtn").onClick.Invoke();
+            EngineLoop.RunFrames(2);
+            Assert.True(LegacyUIMgr.Instance.GetPanel("InfoPanel").gameObject.activeSelf);
+            Child<Button>("InfoPanel", "SwitchRBtn").onClick.Invoke();
+            Assert.Equal(1, ((LegacyMsgInt)Assert.Single(p.Got)).Value);
+            EngineLoop.RunFrames(2);
+            Assert.True(Clips().isPlaying);
+        }
+
+        // Elements: the info panel's step 1 (message 6012) sets the lesson's progress and fades the
+        // shell out; step 2 shows the electron to drag; the feature button (6014) shows the demo.
+        [Theory]
+        [InlineData("ElementHController")]
+        [InlineData("ElementOController")]
+        [InlineData("ElementClController")]
+        public void ElementSteps(string scene)
+        {
+            Open(scene);
+            ElementCharacterBase element = (ElementCharacterBase)Character();
+            Send(new LegacyMsgInt(6012, 1));
+            EngineLoop.RunFrames(60);
+            Assert.Equal(1, element.Progress);
+            Assert.Equal(0f, element.Alpha);
+            Send(new LegacyMsgInt(6012, 2));
+            Assert.True(element.transform.Find("drag").gameObject.activeSelf);
+            Send(new LegacyMsgBase(6014));
+            Assert.True(element.transform.Find("m_Test").gameObject.activeSelf);
+        }
+
+        // Lock: a click on the model plays its clip and tells the UI (3014).
+        [Fact]
+        public void LockClickModel()
+        {
+            Open("LockController");
+            Probe ui = Listen(true, 3014);
+            Send(new LegacyMsgInt(6024, 1));
+            Assert.True(Clips().isPlaying);
+            Assert.Contains(ui.Got, m => m.MsgId == 3014);
+        }
+
+        // Shenzhou: the feature button starts the launch (step 0), which moves the craft onto its
+        // launch pose and then asks the UI for the next-step button (3003).
+        [Fact]
+        public void ShenZhouLaunches()
+        {
+            Open("ShenZhouController");
+            Probe ui = Listen(true, 3003);
+            Send(new LegacyMsgBase(6014));
+            Assert.Empty(ui.Got);
+            EngineLoop.RunFrames(60);
+            Assert.Single(ui.Got);
+        }
+
+        // Da Vinci tank: the left wheel slider below its centre drives slowly forward (6049 with
+        // the distance from the centre); both back at the centre stops it (6059).
+        [Fact]
+        public void PanzerSliderDrives()
+        {
+            Open("VinciPanzerController");
+            Probe p = Listen(false, 6049, 6059);
+            Slider left = Child<Slider>("OperatePanel", "SliderL");
+            left.value = 0.2f;
+            Assert.Equal(0.3f, ((LegacyMsgFloat)p.Got[0]).Value, 3);
+            left.value = 0.5f;
+            Assert.Equal(6059, p.Got[1].MsgId);
+        }
+
+        // Da Vinci milemeter: the operate click slides the gun in, then enables the machine-gun
+        // panel (the lesson's Start id, 3019).
+        [Fact]
+        public void MilemeterEnablesOperate()
+        {
+            Open("VinciMilemeterController");
+            Probe ui = Listen(true, LegacyMsgId.MSGID_3019);
+            Send(new LegacyMsgBase(VinciConst.MsgCode.ClickOperate));
+            EngineLoop.RunFrames(120);
+            Assert.Single(ui.Got);
+        }
+
+        // Shared rule: a step past the last text of an info panel goes back to step 0.
+        [Fact]
+        public void InfoPanelWrapsPastLastStep()
+        {
+            Open("SolarSystemEarthController");
+            Child<Button>("IntroducePanel", "StruBtn").onClick.Invoke();
+            EngineLoop.RunFrames(2);
+            typeof(LegacyTagInfoPanel).GetField("m_DetailsTxtArr", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .SetValue(LegacyUIMgr.Instance.GetPanel("InfoPanel"), new[] { "a", "b" });
+            Probe p = Listen(false, 6012);
+            Button right = Child<Button>("InfoPanel", "SwitchRBtn");
+            right.onClick.Invoke();
+            right.onClick.Invoke();
+            Assert.Equal(new[] { 1, 0 }, p.Ints.ToArray());
+            Assert.False(Child<Button>("InfoPanel", "SwitchLBtn").interactable);
+        }
+
+        // Shared rule: a drag released away from the electron's slot returns it to where the drag
+        // began, and the lesson stays on its step.
+        [Fact]
+        public void WrongDragReturns()
+        {
+            Open("ElementClController");
+            ElementCharacterBase element = (ElementCharacterBase)Character();
+            Send(new LegacyMsgInt(6012, 2));
+            EngineLoop.RunFrames(60);
+            Transform drag = element.transform.Find("drag");
+            Vector3 start = drag.localPosition;
+            Send(new LegacyMsgInt(6022, 0));
+            drag.localPosition = start + new Vector3(5, 0, 0);
+            Send(new LegacyMsgInt(6023, 0));
+            EngineLoop.RunFrames(30);
+            Assert.Equal(start.x, drag.localPosition.x, 3);
+            Assert.Equal(2, element.Progress);
+        }
+    }
+}

@@ -1,0 +1,20 @@
+// The start: the splash restores the stored session and hands over to LoginScene.
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Tests
+{
+    public class StartTests : AppTest
+    {
+        [Fact]
+        public void SplashRestoresTokenAndOpensLogin()
+        {
+            PlayerPrefs.SetString(AppSetting.Token, "42_abc");
+            Host.Scenes.OpenSplash();
+            Assert.True(EngineLoop.RunUntil(() => SceneManager.GetSceneByName("LoginScene").isLoaded, 10));
+            Assert.Equal("42", NewWebRequestModel.UserId);
+            Assert.Equal("42_abc", NewWebRequestModel.Token);
+        }
+    }
+}
