@@ -29,12 +29,14 @@ namespace Host
             new[] { "LoginScene", "yzmWebRequest", "LoginScript", "LoginScriptExe" },
             new[] { "RegistScene", "yzmWebRequest", "RegistScript" },
             new[] { "ForgetPsdScene", "yzmWebRequest", "ForgetPsdController" },
-            new[] { "FirstPage", "FirstSceneManager=MainPageController+ZhuTiDataSource+ZhuTiPullDownRefreshListView+BookDataSource+BookPullDownRefreshListView+NewCategaryDataSource+TuiJianXinPinDataSource+MainPageTabProvider+DownPullRefreshDataSource+DownPullRefreshListView+XueKeCategaryDataSource+JiGouPullDownRefreshListViewDataSource+SearchController", "NavigationBase", "shuxue=ShuxueDateSource+DownPullRefreshListView+XueKeCategaryDataSource" },
+            new[] { "FirstPage", "FirstSceneManager=MainPageController+ZhuTiDataSource+ZhuTiPullDownRefreshListView+BookDataSource+BookPullDownRefreshListView+NewCategaryDataSource+TuiJianXinPinDataSource+MainPageTabProvider+DownPullRefreshDataSource+DownPullRefreshListView+XueKeCategaryDataSource+SearchController", "NavigationBase", "shuxue=ShuxueDateSource+DownPullRefreshListView+XueKeCategaryDataSource", "jigou=JiGouPullDownRefreshListViewDataSource+DownPullRefreshListView", "wuli=WuliNavigationController", "tabs=ToggleChange" },
             new[] { "ItemScene", "ItemSceneManager=ItemSceneController" },
             new[] { "zhutiItemScene", "zhutiSceneManager=ZhuTiSceneController" },
-            new[] { "UserSettingScene", "UserCenter=UserCenterController+BindAndPhoneController" },
-            new[] { "ChargePage", "ChargePageController" },
+            new[] { "UserSettingScene", "userCenterManager=UserCenterController+BindAndPhoneController+MyDownloadPage+MessagePageController", "MemberController", "ZhiShiFeedBackController", "OrderController", "OrderDetailPage", "QiuZhiShiManager" },
+            new[] { "ChargePage", "chargeManager=ChargePageController+iOSAppStorePay" },
+            new[] { "zz_ForceWaitTime", "relaxPageCutdown" },
             new[] { "bookItemScene", "BookController" },
+            new[] { "bookDemoScene", "bookDemoManager=NewBookController" },
             new[] { "LoadingScene", "LoadingScreen" },
         };
 
@@ -119,9 +121,14 @@ namespace Host
                 {
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
+                        // A sprite set is art, lost with the scene file: two blank sprites (a normal and a pressed one).
+                        if (f.FieldType == typeof(Sprite[]) && f.IsPublic && f.GetValue(c) == null)
+                            f.SetValue(c, new[] { Resources.Load<Sprite>(f.Name + "0"), Resources.Load<Sprite>(f.Name + "1") });
                         if (f.FieldType.Assembly != App || (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) || f.GetValue(c) != null)
                             continue;
-                        Component other = made.FirstOrDefault(o => o != c && f.FieldType.IsInstanceOfType(o));
+                        // One on the same object first, as a scene's lists and their data sources are wired.
+                        Component other = made.FirstOrDefault(o => o != c && o.gameObject == c.gameObject && f.FieldType.IsInstanceOfType(o))
+                            ?? made.FirstOrDefault(o => o != c && f.FieldType.IsInstanceOfType(o));
                         if (other != null)
                             f.SetValue(c, other);
                     }

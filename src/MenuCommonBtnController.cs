@@ -27,10 +27,10 @@ public class MenuCommonBtnController : MonoBehaviour
 
     public Canvas[] needHideUIs;
 
-    private GameObject shareUI;
+    public GameObject shareUI;
     private string screenImgPath;
-    private GameObject toastUI;
-    private Text toastText;
+    public GameObject toastUI;
+    public Text toastText;
 
     private bool screenshotSave = false;
 
@@ -216,6 +216,7 @@ public class MenuCommonBtnController : MonoBehaviour
 
         byte[] bytes = texture.EncodeToPNG();
         File.WriteAllBytes(path, bytes);
+        ScreenshotSaved(path);
 
         screenshotFilename = path;
 

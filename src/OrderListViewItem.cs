@@ -81,7 +81,7 @@ public class OrderListViewItem : MonoBehaviour
             coinTypeObj.SetActive(false);
         }
         
-        else if (bean.type == OrderType.vip)
+        else if (bean.type == OrderType.huiyuan)
         {
             memberText.text = bean.mainName;
             memberTypeObj.SetActive(true);

@@ -1,11 +1,9 @@
 /// <summary>
-/// Kind of an order, set by the OrderBean parse method that read it: product, membership, coins;
-/// vip is the membership kind the order list also checks for.
+/// Kind of an order, set by the OrderBean parse method that read it: product, membership, coins.
 /// </summary>
 public enum OrderType
 {
     chanpin,
     huiyuan,
-    kexuebi,
-    vip
+    kexuebi
 }

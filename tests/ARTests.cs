@@ -215,5 +215,56 @@ namespace Tests
             GameObject.Find("ARLibOpenResource").SendMessage("open", path);
             Assert.True(EngineLoop.RunUntil(() => SceneManager.GetSceneByName(scene).isLoaded, 20));
         }
+
+        // The ARCore install prompt: off Android no check runs; "cancel" goes on without AR.
+        [Fact]
+        public void ARCorePromptCancelGoesOnWithoutAR()
+        {
+            SceneTable.Register("ARCoreDig", typeof(AndroidARcoreCheckDig));
+            SceneManager.LoadScene("ARCoreDig");
+            EngineLoop.RunFrames(2);
+            var dig = Object.FindObjectOfType<AndroidARcoreCheckDig>();
+            bool goneOn = false;
+            dig.onPlacedAction.AddListener(() => goneOn = true);
+            dig.androidCheckArcore();
+            EngineLoop.RunFrames(2);
+            Assert.False(goneOn);
+            dig.cancelClickEvent();
+            Assert.True(goneOn);
+            Assert.False(dig.dig.activeSelf);
+            Assert.False(AppSetting.showARCoreStatusWindow);
+            AppSetting.showARCoreStatusWindow = true;
+        }
+
+        // The toolbar's plane toggle (CommonPlaneGroundScript, DeviceTrackModeUtil) in a lesson
+        // scene: on puts the model on the floor plane, off back on the page's image target.
+        [Fact]
+        public void PlaneToggleMovesTheModelBetweenFloorAndPage()
+        {
+            SceneManager.LoadScene("CopterController");
+            EngineLoop.RunFrames(3);
+            var gps = Object.FindObjectOfType<CommonPlaneGroundScript>();
+            Assert.True(gps.imagePlaneToggle.gameObject.activeSelf);
+            gps.imagePlaneToggle.isOn = true;
+            gps.ImagePlaneToogle();
+            Assert.Same(gps.planeTransform, gps.mainModel.parent);
+            Assert.True(gps.planeFinder.activeSelf);
+            Assert.False(gps.imageTargetTransform.gameObject.activeSelf);
+            gps.imagePlaneToggle.isOn = false;
+            gps.ImagePlaneToogle();
+            Assert.Same(gps.imageTargetTransform, gps.mainModel.parent);
+            Assert.False(gps.planeFinder.activeSelf);
+        }
+
+        // The native bridge on this (desktop) player takes its non-mobile branches.
+        [Fact]
+        public void NativeBridgeFallsBackOffMobile()
+        {
+            Assert.Equal(SystemInfo.deviceUniqueIdentifier, DeviceIdGetUtils.deviceUniqueIdentifier());
+            Assert.Equal("", DeviceIdGetUtils.getUserToken11());
+            Assert.Equal("", DeviceIdGetUtils.getAppVersion11());
+            Assert.False(DeviceIdGetUtils.isHuaWeiDevice());
+            DeviceIdGetUtils.closeUnity11();
+        }
     }
 }

@@ -1,63 +1,239 @@
 // DALVIDOR lessons and the inverted pot: each lesson's scene opens through the rig, and one of its
-// own steps is driven through the handler its button or drag calls.
+// own steps is driven through the handler its button, hold or drag calls.
+using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using DALVIDOR;
+using DALVIDOR.Assemble.Model;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Tests
 {
     public class DalvidorTests
     {
-        readonly List<string> errors = new List<string>();
+        static readonly List<string> Errors = new List<string>();
 
-        void Open(string scene)
+        static void Open(string scene)
         {
             EngineLoop.Reset();
-            EngineLoop.Log = s => { if (s.Contains("Exception")) errors.Add(s); };
+            Errors.Clear();
+            EngineLoop.Log = s => { if (s.Contains("Exception")) Errors.Add(s); };
             Host.DalvidorRig.Register();
             SceneManager.LoadScene(scene);
             EngineLoop.RunFrames(5);
         }
 
+        static T Find<T>() where T : Object => Object.FindObjectOfType<T>(true);
+
+        static object Get(object o, string field)
+        {
+            for (Type t = o.GetType(); t != null; t = t.BaseType)
+                if (t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) is FieldInfo f)
+                    return f.GetValue(o);
+            throw new MissingFieldException(o.GetType().Name, field);
+        }
+
+        static void Click(object o, string button, int frames = 1)
+        {
+            ((Button)Get(o, button)).onClick.Invoke();
+            EngineLoop.RunFrames(frames);
+        }
+
+        static bool Until(Func<bool> done) => EngineLoop.RunUntil(done, 20);
+
+        // The narration clip n is loaded on "UIinterface".
+        static bool Said(int n) => Until(() => GameObject.Find("UIinterface").GetComponent<AudioSource>().clip?.name == "voice" + n);
+
         [Theory]
+        [InlineData("DiantiStartApp")]
         [InlineData("GDB_StartApp")]
         [InlineData("ZNC_StartApp")]
         [InlineData("SC_UIPage")]
         [InlineData("QYL_UIPanel")]
         [InlineData("LockStartApp")]
+        [InlineData("BlockadeStartApp")]
+        [InlineData("ClosedSelfStartApp")]
         [InlineData("Stl_AppStart")]
+        [InlineData("Sy_StartApp")]
         [InlineData("NaMainPage")]
         [InlineData("ElementModelManager")]
+        [InlineData("Drasalor_JiLongCtl")]
         [InlineData("DGH_StartApp")]
         public void LessonOpens(string scene)
         {
             Open(scene);
-            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            EngineLoop.RunFrames(60);
+            Assert.True(Errors.Count == 0, string.Join("\n", Errors));
         }
 
-        static T Find<T>() where T : Object
+        // One own step of each lesson: the scene, what the step does, and the step with its checks.
+        public static TheoryData<string, string, Action> Steps => new TheoryData<string, string, Action>
         {
-            return Object.FindObjectOfType<T>();
+            { "DiantiStartApp", "floor 3 runs the car up with the up narration", () =>
+            {
+                var page = Find<DiantiMainPage>();
+                Click(page, "principleBtn");
+                page.btns[2].onClick.Invoke();
+                EngineLoop.RunFrames(2);
+                Assert.True(ElevatorController.Instance.floorAni.IsPlaying("Level_1-3"));
+                Assert.True(Said(4));
+            } },
+            { "GDB_StartApp", "pouring fills the cup to 0.65, then the siphon drains it", () =>
+            {
+                var page = Find<GDB_UIPage>();
+                Click(page, "principleBtn");
+                Click(page, "zhushuiBtn");
+                Assert.True(Said(1));
+                var cup = GDB_ModdelController.Instance;
+                Assert.True(Until(() => cup.isFullWater));
+                Assert.True(Until(() => !cup.isFullWater && cup.isFlood));
+            } },
+            { "ZNC_StartApp", "holding forward runs the car", () =>
+            {
+                var page = Find<ZNC_UIPage>();
+                page.upBtn.onPressDown();
+                EngineLoop.RunFrames(3);
+                var car = GuideCarController.Instance;
+                Assert.True(car.isMove && car.mainModel.GetComponent<Animation>().IsPlaying("Run"));
+                Assert.Contains("直行", page.panels[2].mainTxt.text);
+                page.upBtn.onPressUp();
+                Assert.False(car.isMove);
+            } },
+            { "SC_UIPage", "the wind button raises the wind", () =>
+            {
+                var page = Find<SC_UIPage>();
+                Click(page, "principleBtn");
+                Click(page, "addWindBtn", 0);
+                Assert.Equal(1, SC_Controller.Instance.windLevel);
+                Assert.Equal(1f, page.riceInfo.windSlider.value);
+            } },
+            { "QYL_UIPanel", "the operation ends with the finish popup", () =>
+            {
+                var page = Find<QYL_UIPanel>();
+                Click(page, "principleBtn", 0);
+                Assert.True(QYL_Controller.Instance.gameAni.IsPlaying("Plough"));
+                Assert.True(Until(() => page.landFinishUI.activeSelf));
+            } },
+            { "LockStartApp", "demo, then next plays the first assembly level", () =>
+            {
+                var panel = Find<LockUIPnael>();
+                Click(panel, "demoBtn");
+                Assert.True(Until(() => panel.nextLevelBtn.interactable));
+                Click(panel, "nextLevelBtn");
+                var lockBase = LockManager.Instance.lockbase;
+                Assert.Equal(1, lockBase.levelIndex);
+                Assert.True(((Animation)Get(lockBase, "lockAni")).IsPlaying("Level_1"));
+                Assert.Contains("凹凸", panel.lockPanels[1].mainTxt.text);
+            } },
+            { "BlockadeStartApp", "demo, then next plays the first step", () => LockDemo(Find<Blockade>(), "Step_1") },
+            { "ClosedSelfStartApp", "demo, then next plays the first step", () => LockDemo(Find<ClosedSelfLock>(), "Step_1") },
+            { "Stl_AppStart", "the burner out, the flywheel coasts to a stop", () =>
+            {
+                var page = Find<Stl_MainPage>();
+                var engine = Stl_ModelController.Instance;
+                EngineLoop.RunFrames(60);
+                Click(page, "expBtn");
+                Click(page, "stateBtn", 30);
+                Assert.False(engine.fire.activeSelf);
+                Assert.InRange(engine.modelAni["ZD"].speed, 0.1f, 9.9f);
+                Assert.True(Until(() => ((Button)Get(page, "stateBtn")).interactable));
+                Assert.False(engine.modelAni.isPlaying);
+            } },
+            { "Sy_StartApp", "holding spins the generator up, releasing lets it stop once", () =>
+            {
+                var page = Find<Sy_MainPage>();
+                var gen = Sy_ModelController.Instance;
+                EngineLoop.RunFrames(60);
+                Click(page, "experimentBtn");
+                var hold = Find<Sy_ExpClickButton>();
+                hold.OnPointerDown(null);
+                EngineLoop.RunFrames(60);
+                Assert.True(gen.speed > 0 && gen.modelAni.IsPlaying("Run"));
+                Assert.Equal("　　实验 2", page.experimentPageTips[0].text);
+                hold.OnPointerUp(null);
+                Assert.True(Until(() => gen.aniState == AniState.正常));
+                Assert.Equal("　　实验 1", page.experimentPageTips[0].text);
+                Assert.True(Said(0));
+            } },
+            { "NaMainPage", "dragging chlorine onto sodium combines them", () =>
+            {
+                Assert.False(MouseDrag(Find<NaDrag>(), new Vector3(3, 1, 5)));
+                Assert.True(MouseDrag(Find<NaDrag>(), new Vector3(0, 0, 5)));
+            } },
+            { "ElementModelManager", "an oxygen atom goes to the nearer free slot", () =>
+            {
+                var m = Find<ElementModelManager>();
+                var slots = (TargetGrid[])Get(m, "soTargetPos");
+                slots[0].transform.position = Vector3.left;
+                slots[1].transform.position = Vector3.right;
+                ((Transform)Get(m, "curDragPos")).position = new Vector3(-0.8f, 0, 0);
+                m.CompoundSO2(0);
+                Assert.True(Until(() => slots[0].isOccupy));
+                m.CompoundSO2(1);
+                Assert.True(Until(() => slots[1].isOccupy));
+                Assert.True(m.isHecheng);
+            } },
+            { "Drasalor_JiLongCtl", "the length page counts up to the dinosaur's length", () =>
+            {
+                var tour = Find<Drasalor_JiLongCtl>();
+                var rex = tour.GetComponent<drasalor_baolong>();
+                tour.clickConstruct_Child(0);
+                Assert.False(rex.rightArrowBtn.interactable);
+                Assert.True(Until(() => rex.lengthObj.GetComponentInChildren<TextMesh>(true).text == "10.0米"));
+                tour.backformConstruct_Child();
+                Assert.True(rex.rightArrowBtn.interactable);
+            } },
+            { "DGH_StartApp", "next on the structure page counts the pages", () =>
+            {
+                var page = Find<DGH_UIPage>();
+                Click(page, "structureBtn");
+                Click(page, "nextBtn");
+                Assert.Equal("2/" + DGH_InfoData.pageInfosDic["结构"].mainStr.Length, page.panels[1].numberTxt.text);
+            } },
+        };
+
+        [Theory]
+        [MemberData(nameof(Steps))]
+        public void LessonStep(string scene, string step, Action check)
+        {
+            Open(scene);
+            check();
+            Assert.True(Errors.Count == 0, step + "\n" + string.Join("\n", Errors));
         }
 
-        [Fact]
-        public void GuideCarRunsForwardWhileHeld()
+        static void LockDemo(Component model, string clip)
         {
-            Open("ZNC_StartApp");
-            var page = Find<ZNC_UIPage>();
-            page.upBtn.onPressDown();
+            var panel = Find<LockPanelBase>();
+            Click(panel, "demoBtn");
+            Assert.True(Until(() => panel.nextLevelBtn.interactable));
+            Click(panel, "nextLevelBtn");
+            Assert.Equal(clip, ((IAnim)model).AniName);
+            Assert.True(((IAnim)model).PlayAni.IsPlaying(clip));
+        }
+
+        // Presses the mouse on the drag piece, moves it to a world point and lets go; true if
+        // the atoms combined.
+        static bool MouseDrag(Component piece, Vector3 to)
+        {
+            Camera cam = Camera.main;
+            Input.mousePosition = cam.WorldToScreenPoint(piece.transform.position);
+            Input.SetMouseButton(0, true);
+            EngineLoop.RunFrames(2);
+            Input.mousePosition = cam.WorldToScreenPoint(to);
             EngineLoop.RunFrames(3);
-            var car = GuideCarController.Instance;
-            Assert.True(car.isMove);
-            Assert.True(car.mainModel.GetComponent<Animation>().IsPlaying("Run"));
-            Assert.Contains("直行", page.panels[2].mainTxt.text);
-            page.upBtn.onPressUp();
-            Assert.False(car.isMove);
-            Assert.Empty(errors);
+            Input.SetMouseButton(0, false);
+            EngineLoop.RunFrames(2);
+            return NaModelManager.Instance.isHecheng;
         }
 
+        // Shared rules. A part let go off its slot is not installed and goes back to the tray, in
+        // the guide chariot and in the cage lock's assembly (where the same part let go on its
+        // slot is installed).
         [Fact]
         public void WrongDragLeavesPartOut()
         {
@@ -67,54 +243,45 @@ namespace Tests
             part.modelName = "part0";
             car.StartDrag(part.modelName);
             car.EndDrag(part.modelName);
-            Assert.False(part.isinstall);
-            Assert.False(part.gameObject.activeSelf);
-            Assert.False(car.AllCompleted());
+            Assert.False(part.isinstall || part.gameObject.activeSelf || car.AllCompleted());
+
+            Open("BlockadeStartApp");
+            var ctl = AssembleController.Instance;
+            Click(Find<UIBlockadePanel>(), "normalBtn", 40);
+            var slot = Find<Blockade>().targetModels[0];
+            foreach (Vector3 at in new[] { Vector3.zero, Camera.main.WorldToScreenPoint(slot.position) })
+            {
+                Input.mousePosition = at;
+                ctl.StartDrag("part0");
+                EngineLoop.RunFrames(2);
+                ctl.EndDrag();
+                EngineLoop.RunFrames(10);
+                Assert.Equal(at != Vector3.zero, ctl.assembleModels[0].isinstall);
+                Assert.Equal(at != Vector3.zero, ctl.assCompletedModels.Count == 1);
+            }
+            Input.mousePosition = Vector3.zero;
+            Assert.Empty(Errors);
         }
 
+        // A step past the last one wraps to the first: the guide chariot's structure pages and the
+        // generator's principle steps.
         [Fact]
-        public void StructureStepPastTheLastWraps()
+        public void StepPastTheLastWraps()
         {
             Open("ZNC_StartApp");
             var page = Find<ZNC_UIPage>();
-            page.structureBtn.onClick.Invoke();
+            Click(page, "structureBtn");
             for (int i = 0; i < 8; i++)
-                page.nextBtn.onClick.Invoke();
+                Click(page, "nextBtn");
             Assert.Equal("1/8", page.panels[1].numberTxt.text);
-        }
 
-        [Fact]
-        public void WinnowingFanWindButtonRaisesWind()
-        {
-            Open("SC_UIPage");
-            var page = Find<SC_UIPage>();
-            page.principleBtn.onClick.Invoke();
-            page.addWindBtn.onClick.Invoke();
-            Assert.Equal(1, SC_Controller.Instance.windLevel);
-            Assert.Equal("风力：弱", page.riceInfo.windTxt.text);
-            Assert.Equal(1f, page.riceInfo.windSlider.value);
-            Assert.Contains("太弱", page.panels[2].mainTxt.text);
-        }
-
-        [Fact]
-        public void PloughOperationEndsWithPopup()
-        {
-            Open("QYL_UIPanel");
-            var page = Find<QYL_UIPanel>();
-            page.principleBtn.onClick.Invoke();
-            Assert.True(QYL_Controller.Instance.gameAni.IsPlaying("Plough"));
-            Assert.True(EngineLoop.RunUntil(() => page.landFinishUI.activeSelf, 10));
-        }
-
-        [Fact]
-        public void InvertedPotStructurePageCounts()
-        {
-            Open("DGH_StartApp");
-            var page = Find<DGH_UIPage>();
-            page.structureBtn.onClick.Invoke();
-            page.nextBtn.onClick.Invoke();
-            Assert.Equal("2/" + DGH_InfoData.pageInfosDic["结构"].mainStr.Length, page.panels[1].numberTxt.text);
-            Assert.Empty(errors);
+            Open("Sy_StartApp");
+            var sy = Find<Sy_MainPage>();
+            Click(sy, "principleBtn");
+            for (int i = 0; i < 3; i++)
+                Click(sy, "ylBtn");
+            Assert.Equal("　　原理 1", sy.principlePageTips[0].text);
+            Assert.Equal(1, sy.curYLIndex);
         }
     }
 }

@@ -11,15 +11,240 @@ namespace Tests
 {
     public class TopLessonsTests : IDisposable
     {
+        readonly System.Collections.Generic.List<string> errors = new System.Collections.Generic.List<string>();
+
         public TopLessonsTests()
         {
             EngineLoop.Reset();
             Host.TopLessonsRig.Register();
+            EngineLoop.Log = s => { if (s.StartsWith("Exception")) errors.Add(s); };
         }
 
         public void Dispose()
         {
             EngineLoop.Reset();
+            EngineLoop.Log = Console.WriteLine;
+        }
+
+        void NoErrors()
+        {
+            Assert.True(errors.Count == 0, errors.FirstOrDefault());
+        }
+
+        static void Run(int frames)
+        {
+            EngineLoop.RunFrames(frames);
+        }
+
+        // Every lesson opens as its scene and runs a while without an exception.
+        [Theory]
+        [InlineData("BallonController")]
+        [InlineData("LaunchController")]
+        [InlineData("CopterController")]
+        [InlineData("DaFenQiController")]
+        [InlineData("BaolongRunController")]
+        [InlineData("BeStartManager")]
+        [InlineData("WLStartApp")]
+        [InlineData("SiStartManager")]
+        [InlineData("HLPMainUI")]
+        [InlineData("drasalor_danaoController")]
+        [InlineData("drasalor_feiController")]
+        [InlineData("drasalor_gugeController")]
+        [InlineData("drasalor_xiaohuaController")]
+        [InlineData("drasalor_xueyexunhuanController")]
+        [InlineData("xitongController")]
+        [InlineData("drasalor_baolong")]
+        [InlineData("drasalor_BaolongAnimatorSceneController")]
+        [InlineData("drasalor_jilongController")]
+        [InlineData("drasalor_chunfen")]
+        [InlineData("GameManager")]
+        public void LessonOpensWithoutErrors(string scene)
+        {
+            SceneManager.LoadScene(scene);
+            Run(60);
+            NoErrors();
+            Assert.NotNull(GameObject.Find(scene) ?? GameObject.Find("Manager"));
+        }
+
+        // One step of each lesson, driven through the handler its button, slider or control calls.
+        public static TheoryData<string, Action> Steps => new TheoryData<string, Action>
+        {
+            { "CopterController: fly opens the flight scene behind a fade", () =>
+            {
+                CopterController c = Open<CopterController>("CopterController");
+                c.toPlayScene();
+                Run(40);
+                Assert.True(c.playMain.activeSelf && c.playBtns.activeSelf && c.Joystick.activeSelf);
+                Assert.False(c.showMain.activeSelf);
+                Assert.True(c.stopFlag); // on the ground: the rotors spin down for 4 s
+                ETCInput.GetControlJoystick("upDownController").axisY.axisValue = 1;
+                Run(240);
+                Assert.True(c.copter.transform.localPosition.y > 0.05f);
+                ETCInput.GetControlJoystick("upDownController").axisY.axisValue = 0;
+                c.toShowScene();
+                Run(40);
+                Assert.True(c.showMain.activeSelf && c.showBtns.activeSelf);
+            } },
+            { "DaFenQiController: holding PressBtn shows the tip, release coasts the spinner", () =>
+            {
+                DaFenQiController c = Open<DaFenQiController>("DaFenQiController");
+                ETCButton press = UnityEngine.Object.FindObjectOfType<ETCButton>();
+                press.OnPointerDown(null);
+                Run(3);
+                Assert.True(c.tipImage.activeSelf);
+                Quaternion before = c.rotateObj.localRotation;
+                press.OnPointerUp(null);
+                Run(2);
+                Assert.NotEqual(before, c.rotateObj.localRotation);
+                Run(20);
+                Assert.False(c.tipImage.activeSelf);
+            } },
+            { "BaolongRunController: attack sets the animator's Attack for 2 s", () =>
+            {
+                BaolongRunController c = Open<BaolongRunController>("BaolongRunController");
+                c.aniAttack();
+                Run(1);
+                Assert.True(c.ani.GetBool("Attack"));
+                Run(70);
+                Assert.False(c.ani.GetBool("Attack"));
+            } },
+            { "drasalor_baolong: details page steps its text and locks the arrows for the construct", () =>
+            {
+                drasalor_baolong c = Open<drasalor_baolong>("drasalor_baolong");
+                Text progress = c.detailsUI.transform.GetChild(0).Find("progressText").GetComponent<Text>();
+                int n = c.GetComponent<drasalor_baolongTexts>().introduceTexts.Length;
+                c.textControlClick();
+                Assert.True(c.detailsUI.activeSelf);
+                Assert.Equal("1/" + n, progress.text);
+                c.nextZhishi();
+                Assert.Equal("2/" + n, progress.text);
+                Assert.False(c.rightArrowBtn.interactable);
+                Run(60);
+                Assert.True(c.rightArrowBtn.interactable);
+            } },
+            { "drasalor_baolongAniTextShowController: attack shows one of the attack captions", () =>
+            {
+                var c = Open<drasalor_baolongAniTextShowController>("drasalor_baolong");
+                c.jingongtext();
+                Run(2);
+                Assert.Contains(((Text)Field(c, "text")).text, c.GetComponent<drasalor_baolongTexts>().attackTexts);
+            } },
+            { "drasalor_baolongTrack/ThrowObj: the camera entering the portal, then feeding", () =>
+            {
+                drasalor_baolong c = Open<drasalor_baolong>("drasalor_baolong");
+                GameObject tracker = new GameObject("tracker"), root = new GameObject("root");
+                tracker.AddComponent<BoxCollider>();
+                tracker.AddComponent<Rigidbody>().isKinematic = true;
+                tracker.AddComponent<drasalor_baolongTrack>();
+                root.AddComponent<BoxCollider>().isTrigger = true;
+                Run(3);
+                Assert.False(c.chufaqi.activeSelf);
+                Assert.True(c.dixing.activeSelf && c.fallowCamera.activeSelf);
+                c.introduceEat();
+                Run(120);
+                Assert.True(c.rouObj.activeSelf);
+                Assert.Equal(c.rouObj.GetComponent<ThrowObj>().jumpTo.localPosition, c.rouObj.transform.localPosition);
+            } },
+            { "drasalor_BaolongAnimatorSceneController: play, then next, then nothing past the last step", () =>
+            {
+                var c = Open<drasalor_BaolongAnimatorSceneController>("drasalor_BaolongAnimatorSceneController");
+                string[] texts = c.GetComponent<drasalor_baolongTexts>().aniStepTexts;
+                c.startPlay();
+                Assert.False(c.nextBtn.activeSelf);
+                Assert.Equal(texts[0], c.introduceText.text);
+                Run(130);
+                Assert.True(c.nextBtn.activeSelf);
+                c.clickNextBtn();
+                Assert.Equal(texts[1], c.introduceText.text);
+                for (int i = 0; i < 4; i++)
+                    c.clickNextBtn();
+                Assert.Equal(texts[5], c.introduceText.text);
+                Assert.True(c.yunshiObj.activeSelf);
+                Run(190);
+                Assert.True(c.backBtn.activeSelf && c.baozhaEffect.activeSelf);
+            } },
+            { "drasalor_chunfen: next shows the ecliptic page", () =>
+            {
+                drasalor_chunfen c = Open<drasalor_chunfen>("drasalor_chunfen");
+                c.nextZhishi();
+                Run(2);
+                Assert.Equal("黄道", c.firstTitleText.text);
+                c.preZhishi();
+                Assert.Equal("赤道", c.firstTitleText.text);
+            } },
+            { "xitongController: the slider names the system and ends on the flag", () =>
+            {
+                xitongController c = Open<xitongController>("xitongController");
+                c.mainSlideChangeListener(2.3f);
+                Assert.Equal("骨骼系统", c.sliderText.text);
+                Assert.False(c.flagEffect.activeSelf);
+                c.mainSlideChangeListener(8);
+                Assert.True(c.flagEffect.activeSelf);
+            } },
+            { "SiMainUI: next shows fact 2 of 3 with its tip", () =>
+            {
+                SiMainUI c = Open<SiMainUI>("SiStartManager");
+                c.nextBtn.onClick.Invoke();
+                Run(2);
+                Assert.Equal("2/3", c.progressText.text);
+                Assert.True(c.itemTishi[0].gameObject.activeSelf);
+                c.nextBtn.onClick.Invoke();
+                c.nextBtn.onClick.Invoke();
+                Assert.Equal("1/3", c.progressText.text);
+            } },
+            { "EngineMainUI1: the principle page steps to the intake clip", () =>
+            {
+                EngineMainUI1 c = Open<EngineMainUI1>("WLStartApp");
+                c.principleBtn.onClick.Invoke();
+                Assert.Equal("\u3000\u3000原理Describe0", c.principlePageTips[1].text);
+                Assert.False(c.btn_xiayibu.interactable);
+                Run(100);
+                c.btn_xiayibu.onClick.Invoke();
+                Assert.True(c.anim_yuanli.IsPlaying("进气"));
+            } },
+        };
+
+        [Theory]
+        [MemberData(nameof(Steps))]
+        public void LessonStep(string name, Action step)
+        {
+            Assert.NotNull(name);
+            step();
+            NoErrors();
+        }
+
+        // Drags a jet engine part to the place of the given type and lets go.
+        static void Drag(EngineDrag part, PlaneType to)
+        {
+            Transform place = GameObject.Find("place" + (int)to).transform;
+            Input.mousePosition = Camera.main.WorldToScreenPoint(place.position);
+            part.BeginDrag();
+            Run(3);
+            part.EndDrag((int)part.typeIndex);
+        }
+
+        [Fact]
+        public void JetEngineWrongDragSendsThePartBackAndRightOnesFinish()
+        {
+            Open<EngineMainUI1>("WLStartApp");
+            PlaneController planes = PlaneController.Instance;
+            EngineDrag part = planes.planes[0].onDrag;
+            Vector3 start = part.transform.position;
+            Drag(part, PlaneType.压气机);
+            Assert.False(part.isFinish);
+            Assert.Equal(start, part.transform.position);
+            Assert.NotEqual(planes.material[3], planes.planes[0].zujian[0].GetComponent<MeshRenderer>().sharedMaterial);
+            foreach (ZuZhuang z in planes.planes)
+            {
+                Drag(z.onDrag, z._type);
+                Assert.True(z.onDrag.isFinish);
+                Assert.False(z.btn.interactable);
+                Assert.Equal(planes.material[z._type == PlaneType.外罩 ? 2 : 3], z.zujian[0].GetComponent<MeshRenderer>().sharedMaterial);
+            }
+            Assert.False(EngineMainUI1.Instance.backBtn.interactable);
+            Run(200);
+            Assert.True(EngineMainUI1.Instance.wancheng.activeSelf);
+            NoErrors();
         }
 
         static T Open<T>(string scene) where T : Component

@@ -1,7 +1,9 @@
 // Tests of the ZENNOTIA/SM/SN/Shuinian/ShuiDui/jixie lessons: each opens its scene through ZennotiaRig
 // (the AR host's skybox start runs one frame after the load), then drives a step through the
 // handler its button calls.
+using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using Xunit;
 using ZENNOTIA;
@@ -10,12 +12,34 @@ namespace Tests
 {
     public class ZennotiaTests
     {
-        static void Open(string scene)
+        static readonly System.Collections.Generic.List<string> Errors = new System.Collections.Generic.List<string>();
+
+        static void Open(string scene, System.Action register = null)
         {
             EngineLoop.Reset();
-            Host.ZennotiaRig.Register();
+            Errors.Clear();
+            EngineLoop.Log = s => { if (s.Contains("Exception")) Errors.Add(s); };
+            (register ?? Host.ZennotiaRig.Register)();
             SceneManager.LoadScene(scene);
             EngineLoop.RunFrames(5);
+        }
+
+        // Every lesson opens and runs without an exception.
+        [Theory]
+        [InlineData("SMStartApp")]
+        [InlineData("SNStartApp")]
+        [InlineData("StartAppShuinian")]
+        [InlineData("LGSCStartApp")]
+        [InlineData("JTStartApp")]
+        [InlineData("SLPStartApp")]
+        [InlineData("StartAppShuiDui")]
+        [InlineData("ZENNOTIA.StartManager")]
+        [InlineData("C.StartManager")]
+        public void Opens(string scene)
+        {
+            Open(scene);
+            EngineLoop.RunFrames(60);
+            Assert.True(Errors.Count == 0, string.Join("\n", Errors));
         }
 
         static jixie.UIBaseMachine Page()
@@ -82,6 +106,135 @@ namespace Tests
             ui.Btn_GUwu.onClick.Invoke();
             Assert.True(ui.Btn_Zhuandong.gameObject.activeSelf);
             Assert.Equal(1f, ui.Btn_Zhuandong.image.fillAmount);
+        }
+
+        static Button Btn(string name) => Object.FindObjectsOfType<Button>(true).First(b => b.name == name);
+        static GameObject Go(string name) => Object.FindObjectsOfType<Transform>(true).First(t => t.name == name).gameObject;
+
+        // Copper and nitrogen: on page 3 the second atom comes in; dragging it so that its bond
+        // point reaches the main atom bonds them (tag 1 shows, the bond effect plays); a drag the
+        // other way leaves them apart.
+        [Theory]
+        [InlineData("ZENNOTIA.StartManager", -0.2f, true)]
+        [InlineData("ZENNOTIA.StartManager", 0.3f, false)]
+        [InlineData("C.StartManager", -0.5f, true)]
+        [InlineData("C.StartManager", 0.3f, false)]
+        public void ElementDragBonds(string scene, float dx, bool bonds)
+        {
+            Open(scene);
+            Btn("nextBtn").onClick.Invoke();
+            Btn("nextBtn").onClick.Invoke();
+            EngineLoop.RunFrames(60);
+            Assert.True(Btn("nextBtn").interactable);
+            Transform n = Go("N_Mode").transform;
+            Camera cam = Camera.main;
+            Input.mousePosition = cam.WorldToScreenPoint(n.position);
+            Input.SetMouseButton(0, true);
+            EngineLoop.RunFrames(2);
+            Input.mousePosition = cam.WorldToScreenPoint(n.position + new Vector3(dx, 0, 0));
+            EngineLoop.RunFrames(3);
+            Input.SetMouseButton(0, false);
+            EngineLoop.RunFrames(60);
+            Assert.Equal(bonds, Go("Tags1").activeSelf);
+            Assert.Equal(bonds, Go(scene[0] == 'C' ? "game_texiao0" : "Part_lizhi2").activeSelf);
+            Assert.Empty(Errors);
+        }
+
+        // Copper experiment: the start button lifts the iron block over the beaker, a tap lowers it
+        // and the liquid turns green; nitrogen: the slider at the end of the apple clip shows the
+        // explanation.
+        [Fact]
+        public void CopperExperimentTurnsLiquidGreen()
+        {
+            Open("ZENNOTIA.StartManager");
+            Btn("playSceneBtn").onClick.Invoke();
+            Assert.True(Go("AppleCamera").activeSelf);
+            dianji.Instance.btn_kaishi.onClick.Invoke();
+            EngineLoop.RunFrames(60);
+            Assert.Equal(0.1485f, dianji.Instance.game_01.transform.localPosition.y, 3);
+            dianji.Instance.shiyan();
+            EngineLoop.RunFrames(200);
+            Assert.Equal(1, dianji.Instance.index);
+            Assert.Equal(125f / 255f, dianji.Instance.liquidVolume.liquidColor1.g, 3);
+            Assert.True(Errors.Count == 0, string.Join("\n", Errors));
+        }
+
+        [Fact]
+        public void NitrogenAppleSliderEnd()
+        {
+            Open("C.StartManager");
+            Btn("playSceneBtn").onClick.Invoke();
+            var atom = Object.FindObjectOfType<C.F_atom>();
+            atom.sli_01.value = atom.sli_01.maxValue;
+            Assert.True(atom.jieshi.activeSelf);
+            Assert.False(atom.sli_01.gameObject.activeSelf);
+        }
+
+        // Wood blocks: the demo's next button goes through the 13 steps; the step past the last
+        // locks it and starts over at step 1.
+        [Fact]
+        public void WoodBlockDemoSteps()
+        {
+            Open("JTStartApp");
+            var ui = Object.FindObjectOfType<JTMinUI>();
+            ui.Btn_Yanshi.onClick.Invoke();
+            Assert.Equal("拆装演示 1", ui.structPageTips[1].text);
+            ui.btn_Xiayibu.onClick.Invoke();
+            Assert.Equal("拆装演示 2", ui.structPageTips[1].text);
+            for (int i = 1; i < 13; i++)
+                ui.btn_Xiayibu.onClick.Invoke();
+            EngineLoop.RunFrames(5);
+            Assert.Equal("拆装演示 1", ui.structPageTips[1].text);
+            Assert.False(ui.btn_Xiayibu.interactable);
+            Assert.Empty(Errors);
+        }
+
+        // Spoon compass: the principle button opens its panel (no pick-up button outside AR);
+        // water compass: the type button shows type 1, next goes on and wraps past the last type.
+        [Fact]
+        public void SpoonCompassPrinciple()
+        {
+            Open("SNStartApp");
+            var ui = Object.FindObjectOfType<SNMainUI>();
+            ui.Btn_Yuanli.onClick.Invoke();
+            Assert.True(ui.Panel[1].activeSelf);
+            Assert.False(ui.Btn_naqi.gameObject.activeSelf);
+            Assert.Empty(Errors);
+        }
+
+        [Fact]
+        public void WaterCompassTypesWrap()
+        {
+            Open("SLPStartApp");
+            var ui = Object.FindObjectOfType<SLPMainUI>();
+            ui.Btn_Leixing.onClick.Invoke();
+            Assert.True(ui.Panel[1].activeSelf);
+            Assert.Equal("\u3000\u3000类型1", ui.Text_Leixing.text);
+            ui.Btn_You.onClick.Invoke();
+            Assert.Equal("\u3000\u3000类型2", ui.Text_Leixing.text);
+            ui.Btn_You.onClick.Invoke();
+            ui.Btn_You.onClick.Invoke();
+            Assert.Equal("\u3000\u3000类型1", ui.Text_Leixing.text);
+            Assert.Empty(Errors);
+        }
+
+        // Dinosaur construct shows: the first feature step drops the person in and counts the
+        // length labels up to 4.5 m.
+        [Theory]
+        [InlineData(typeof(drasalor_DingZhuangConstructShow), "4.5米")]
+        [InlineData(typeof(drasalor_JianLongConstructShow), "9米")]
+        [InlineData(typeof(drasalor_SnajiaoLongConstructShow), "7～10米")]
+        public void DinosaurLengthStep(System.Type show, string length)
+        {
+            Open("drasalor_baolong", Host.TopLessonsRig.Register);
+            Component c = Host.ZennotiaRig.ConstructShow(show);
+            EngineLoop.RunFrames(2);
+            show.GetMethod("clickConstruct_Child").Invoke(c, new object[] { 0 });
+            EngineLoop.RunFrames(60);
+            var root = Object.FindObjectOfType<drasalor_baolong>();
+            Assert.True(root.renObj.activeSelf);
+            Assert.Equal(length, root.lengthObj.GetComponentsInChildren<TextMesh>(true)[0].text);
+            Assert.Empty(Errors);
         }
     }
 }

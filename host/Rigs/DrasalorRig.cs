@@ -11,7 +11,10 @@
 // Button, Text, Image, Slider or Toggle by its suffix, digits aside (the root's other children are
 // its models, with an Animation). After the build the AR layer's no-AR start runs:
 // SceneMgr.CheckARCallBack(false, null), posted at the load so that it runs after Start; it opens
-// MainPanel and shows the character.
+// MainPanel and shows the character. The root and the panels also get the scene data their code
+// reads (SceneData): each array of objects that it indexes by a constant is sized to hold that index,
+// with blank placeholder objects, and each label that it parses as a number shows the number it
+// resets the label to (else 0).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -86,7 +89,7 @@ namespace Host
             var character = new GameObject("Character");
             character.transform.SetParent(plane.transform, false);
             Children(character.transform, root, true);
-            character.AddComponent(root);
+            SceneData(character.AddComponent(root));
             Set(sceneMgr, "m_MainCam", camera);
             Set(sceneMgr, "m_Character", character.transform);
             Set(sceneMgr, "m_ShadowPlane", plane.transform);
@@ -140,7 +143,7 @@ namespace Host
         {
             var go = new GameObject(name);
             Children(go.transform, type, false);
-            go.AddComponent(type);
+            SceneData(go.AddComponent(type));
         }
 
         // Page texts of every section and the clip each page narrates ("Title", "Introduce0", ...),
@@ -212,6 +215,20 @@ namespace Host
         // DRASALOR.Core.
         static IEnumerable<string> Literals(Type type)
         {
+            foreach ((Module module, byte[] il) in Bodies(type))
+            {
+                for (int i = 0; i + 4 < il.Length; i++)
+                {
+                    string s = il[i] == 0x72 && il[i + 4] == 0x70 ? Token(module, il, i + 1, true) : null;
+                    if (s != null)
+                        yield return s;
+                }
+            }
+        }
+
+        // The method bodies (IL) of a type, its nested types and its bases up to DRASALOR.Core.
+        static IEnumerable<(Module, byte[])> Bodies(Type type)
+        {
             for (Type t = type; t != null && t.Assembly == App && t.Namespace != "DRASALOR.Core"; t = t.BaseType)
             {
                 foreach (Type n in new[] { t }.Concat(t.GetNestedTypes(BindingFlags.NonPublic | BindingFlags.Public)))
@@ -219,26 +236,98 @@ namespace Host
                     foreach (MethodBase m in n.GetMethods(All).Cast<MethodBase>().Concat(n.GetConstructors(All)))
                     {
                         byte[] il = m.GetMethodBody()?.GetILAsByteArray();
-                        if (il == null)
-                            continue;
-                        for (int i = 0; i + 4 < il.Length; i++)
-                        {
-                            if (il[i] != 0x72 || il[i + 4] != 0x70)
-                                continue;
-                            string s = null;
-                            try
-                            {
-                                s = m.Module.ResolveString(BitConverter.ToInt32(il, i + 1));
-                            }
-                            catch (Exception)
-                            {
-                            }
-                            if (s != null)
-                                yield return s;
-                        }
+                        if (il != null)
+                            yield return (m.Module, il);
                     }
                 }
             }
+        }
+
+        // The name of the member, or the string, that the token at il[at] names.
+        static string Token(Module module, byte[] il, int at, bool str = false)
+        {
+            try
+            {
+                int token = BitConverter.ToInt32(il, at);
+                return str ? module.ResolveString(token) : module.ResolveMember(token).Name;
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        // What the lost scene file held for the code of c, in its plainest form: arrays of objects
+        // indexed by a constant (ldfld a; ldc.i4 n; ldelem) sized n + 1 with placeholder objects, and
+        // numeric labels (ldfld t; get_text; Parse) showing the digits the code sets them to
+        // (ldfld t; ldstr "1"; set_text), else "0".
+        static void SceneData(Component c)
+        {
+            var size = new Dictionary<int, int>();
+            var parsed = new HashSet<int>();
+            var digits = new Dictionary<int, string>();
+            foreach ((Module module, byte[] il) in Bodies(c.GetType()))
+            {
+                for (int i = 0; i + 10 < il.Length; i++)
+                {
+                    if (il[i] != 0x7B)
+                        continue;
+                    int field = BitConverter.ToInt32(il, i + 1), j = i + 5, n = -1;
+                    if (il[j] >= 0x16 && il[j] <= 0x1E)
+                        n = il[j++] - 0x16;
+                    else if (il[j] == 0x1F)
+                    {
+                        n = (sbyte)il[j + 1];
+                        j += 2;
+                    }
+                    if (n >= 0 && (il[j] == 0x9A || il[j] == 0xA3 || il[j] == 0x8F))
+                        size[field] = Math.Max(size.TryGetValue(field, out int m) ? m : 0, n + 1);
+                    if (il[i + 5] == 0x6F && il[i + 10] == 0x28 && Token(module, il, i + 6) == "get_text"
+                        && Token(module, il, i + 11) == "Parse")
+                        parsed.Add(field);
+                    if (il[i + 5] == 0x72 && il[i + 10] == 0x6F && Token(module, il, i + 11) == "set_text")
+                    {
+                        string v = Token(module, il, i + 6, true);
+                        if (!string.IsNullOrEmpty(v) && v.All(char.IsDigit) && !digits.ContainsKey(field))
+                            digits[field] = v;
+                    }
+                }
+            }
+            for (Type t = c.GetType(); t != null && t.Assembly == App; t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.GetValue(c) != null || (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)))
+                        continue;
+                    Type e = f.FieldType.GetElementType();
+                    if (f.FieldType.IsArray && size.TryGetValue(f.MetadataToken, out int n)
+                        && (e == typeof(GameObject) || typeof(Component).IsAssignableFrom(e)))
+                    {
+                        Array a = Array.CreateInstance(e, n);
+                        for (int i = 0; i < n; i++)
+                        {
+                            GameObject go = Blank(f.Name + i, c.transform);
+                            a.SetValue(e == typeof(GameObject) ? go : (object)go.GetComponent(e), i);
+                        }
+                        f.SetValue(c, a);
+                    }
+                    else if (f.FieldType == typeof(Text) && parsed.Contains(f.MetadataToken))
+                    {
+                        Text label = Blank(f.Name, c.transform).GetComponent<Text>();
+                        label.text = digits.TryGetValue(f.MetadataToken, out string v) ? v : "0";
+                        f.SetValue(c, label);
+                    }
+                }
+            }
+        }
+
+        // A blank placeholder object (one that answers GetComponent and Find with blank ones, as the
+        // engine makes for lost scene data): a copy of the placeholder asset Resources gives.
+        static GameObject Blank(string name, Transform parent)
+        {
+            GameObject go = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(name), parent);
+            go.name = name;
+            return go;
         }
 
         static void Set(object target, string field, object value)

@@ -23,10 +23,12 @@ namespace Host
             Lesson("LaunchController", typeof(LaunchController));
             Lesson("CopterController", typeof(CopterController));
             Lesson("DaFenQiController", typeof(DaFenQiController));
-            Lesson("BaolongRunController", typeof(BaolongRunController));
+            Type[] rex = { typeof(drasalor_baolong), typeof(BaolongRunController), typeof(drasalor_baolongTexts), typeof(drasalor_baolongConstructShow),
+                typeof(drasalor_baolongAniTextShowController), typeof(drasalor_BaolongAnimatorSceneController) };
+            Lesson("BaolongRunController", rex, typeof(PeiYinAudioManager));
             Lesson("BeStartManager", typeof(BeStartManager), typeof(BeMainUI), typeof(BeModeManager), typeof(BeCount), typeof(BeGesture));
-            Lesson("WLStartApp", typeof(WLStartApp), typeof(EngineMainUI1), typeof(EngineModeManager), typeof(PlaneController), typeof(EngineAnimaModelPlay), typeof(EngineTagsManager));
-            Lesson("SiStartManager", typeof(SiStartManager), typeof(SiMainUI), typeof(SiModeManager), typeof(SiCount), typeof(SiGesture));
+            Lesson("WLStartApp", typeof(jixie.StartManager), typeof(WLStartApp), typeof(EngineMainUI1), typeof(EngineModeManager), typeof(PlaneController), typeof(EngineAnimaModelPlay), typeof(EngineTagsManager));
+            Lesson("SiStartManager", typeof(SiStartManager), typeof(SiMainUI), typeof(SiModeManager), typeof(SiCount), typeof(SiGesture), typeof(ZENNOTIA.HandTopicUI));
             Lesson("HLPMainUI", typeof(HLPMainUI), typeof(HLPModelManager));
             Lesson("drasalor_danaoController", typeof(drasalor_danaoController));
             Lesson("drasalor_feiController", typeof(drasalor_feiController));
@@ -34,8 +36,8 @@ namespace Host
             Lesson("drasalor_xiaohuaController", typeof(drasalor_xiaohuaController));
             Lesson("drasalor_xueyexunhuanController", typeof(drasalor_xueyexunhuanController));
             Lesson("xitongController", typeof(xitongController));
-            Lesson("drasalor_baolong", typeof(drasalor_baolong), typeof(BaolongRunController), typeof(PeiYinAudioManager));
-            Lesson("drasalor_BaolongAnimatorSceneController", typeof(drasalor_BaolongAnimatorSceneController), typeof(drasalor_baolongTexts));
+            Lesson("drasalor_baolong", rex, typeof(PeiYinAudioManager));
+            Lesson("drasalor_BaolongAnimatorSceneController", new[] { typeof(drasalor_BaolongAnimatorSceneController), typeof(drasalor_baolongTexts) });
             Lesson("drasalor_jilongController", typeof(drasalor_jilongController));
             Lesson("drasalor_chunfen", typeof(drasalor_chunfen));
             Lesson("GameManager", typeof(GameManager));
@@ -47,6 +49,8 @@ namespace Host
             GameObject cam = new GameObject("Main Camera");
             cam.tag = "MainCamera";
             cam.AddComponent<Camera>();
+            cam.AddComponent<UnityStandardAssets.ImageEffects.ColorCorrectionCurves>();
+            new GameObject("GroundPlaneManager").AddComponent<CommonPlaneGroundScript>();
             GameObject audio = new GameObject("CommonAudioManager");
             audio.AddComponent<AudioSource>();
             audio.AddComponent<CommonAudioManager>();
@@ -54,7 +58,9 @@ namespace Host
             textCanvas.AddComponent<Image>();
             Child(textCanvas, "dialog");
             Child(textCanvas, "playImg");
-            new GameObject("CommonUICanvas").AddComponent<Canvas>();
+            GameObject ui = new GameObject("CommonUICanvas");
+            ui.AddComponent<Canvas>();
+            ui.AddComponent<Image>();
         }
 
         static GameObject Child(GameObject parent, string name)
@@ -75,6 +81,51 @@ namespace Host
                 c.cardBtn = card.AddComponent<Button>();
                 game.CardPre = card;
             }
+            if (root is drasalor_baolong rex)
+            {
+                rex.detailsUI = new GameObject("detailsUI");
+                GameObject panel = Child(rex.detailsUI, "panel");
+                Child(panel, "progressText").AddComponent<Text>();
+                Child(panel, "mianIntroduceText").AddComponent<Text>();
+            }
+            if (root is drasalor_jilongController)
+            {
+                root.gameObject.AddComponent<Lean.Touch.LeanTouch>();
+                root.gameObject.AddComponent<LeanTouchRotate>();
+            }
+            if (root is ZENNOTIA.HandTopicUI)
+            {
+                Child(Child(root.gameObject, "hand"), "handImg");
+            }
+            if (root is EngineMainUI1 engine)
+            {
+                new GameObject("UIinterface");
+                // The page texts of the scene, one page per UIPageType.
+                engine.pages = Array.ConvertAll((UIPageType[])Enum.GetValues(typeof(UIPageType)), t => new jixie.TablePage
+                {
+                    pageName = t, pageObj = Child(engine.gameObject, t + "Page"),
+                    topTips = (string[])Entries(engine, t + "TopTip", typeof(string)),
+                    describe = (string[])Entries(engine, t + "Describe", typeof(string)),
+                    bottomTips = (string[])Entries(engine, t + "BottomTip", typeof(string)),
+                });
+            }
+            if (root is PlaneController planes)
+            {
+                Assembly(planes);
+            }
+            if (root is CopterController)
+            {
+                new GameObject("moveController").AddComponent<ETCJoystick>();
+                new GameObject("upDownController").AddComponent<ETCJoystick>();
+            }
+            if (root is DaFenQiController)
+            {
+                new GameObject("PressBtn").AddComponent<ETCButton>();
+            }
+            if (root is EngineAnimaModelPlay)
+            {
+                root.gameObject.AddComponent<Animation>();
+            }
             if (root is SiModeManager si)
             {
                 si.MainMode.game_waike = Child(si.MainMode.gameObject, "game_waike");
@@ -82,14 +133,53 @@ namespace Host
             }
         }
 
+        // The jet engine's assembly: per part type, the part to drag (EngineDrag, below the model, 10
+        // in front of the camera) and its place in the model (EngineOnTrageer's trigger, above it),
+        // the pieces it recolours and its button, as the scene lists them in PlaneController.planes.
+        static void Assembly(PlaneController planes)
+        {
+            planes.planes = new ZuZhuang[5];
+            for (int i = 0; i < 5; i++)
+            {
+                PlaneType type = (PlaneType)(i + 1);
+                GameObject part = Child(planes.gameObject, "part" + (i + 1));
+                part.transform.position = new Vector3(i * 3, -3, 10);
+                part.AddComponent<BoxCollider>();
+                part.AddComponent<Rigidbody>().isKinematic = true;
+                EngineDrag drag = part.AddComponent<EngineDrag>();
+                drag.typeIndex = type;
+                drag.bujian = part.transform;
+                GameObject place = Child(planes.gameObject, "place" + (i + 1));
+                place.transform.position = new Vector3(i * 3, 3, 10);
+                place.AddComponent<BoxCollider>().isTrigger = true;
+                place.AddComponent<EngineOnTrageer>().thisType = type;
+                GameObject[] pieces = { Child(place, "piece0"), Child(place, "piece1") };
+                Array.ForEach(pieces, p => p.AddComponent<MeshRenderer>());
+                planes.planes[i] = new ZuZhuang { onDrag = drag, btn = Child(planes.gameObject, "btn" + (i + 1)).AddComponent<Button>(), _type = type, zujian = pieces };
+            }
+        }
+
         // The first type is the lesson's root; the others are the managers of its scene, each on
         // its own object named after it.
-        static void Lesson(string scene, params Type[] types)
+        static void Lesson(string scene, Type root, params Type[] types)
+        {
+            Lesson(scene, new[] { root }, types);
+        }
+
+        // The scripts in "manager" find each other by GetComponent, so the scene holds them on one
+        // object, "Manager"; the root (first) alone is on an object named after it.
+        static void Lesson(string scene, Type[] manager, params Type[] types)
         {
             SceneTable.Register(scene, () =>
             {
                 Shared();
                 var roots = new List<Component>();
+                GameObject main = new GameObject(manager.Length > 1 ? "Manager" : manager[0].Name);
+                main.AddComponent<AudioSource>();
+                foreach (Type t in manager)
+                {
+                    roots.Add(main.AddComponent(t));
+                }
                 foreach (Type t in types)
                 {
                     GameObject go = new GameObject(t.Name);
@@ -101,7 +191,7 @@ namespace Host
                     SceneData(c, roots, 0);
                     Setup(c);
                 }
-                if (Interface(roots[0]))
+                if (roots.Exists(Interface))
                 {
                     new GameObject("DeviceSupportCheck").AddComponent<NoARDeviceCheck>();
                 }
@@ -201,7 +291,7 @@ namespace Host
             return a;
         }
 
-        // A blank asset, a text, or a child object (with the component asked for).
+        // A blank asset, a text, a child object (with the component asked for) or an object.
         static object Entry(Component owner, string name, Type type)
         {
             if (type == typeof(string))
@@ -210,11 +300,35 @@ namespace Host
             }
             if (type == typeof(GameObject) || (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract))
             {
-                GameObject go = new GameObject(name);
+                GameObject go = Blank(new GameObject(name));
                 go.transform.SetParent(owner.transform, false);
                 return type == typeof(GameObject) ? go : (object)go.AddComponent(type);
             }
+            if (type.IsClass && type.IsSerializable && type.Assembly == typeof(Card).Assembly && type.GetConstructor(Type.EmptyTypes) != null)
+            {
+                // An entry of a serialized class of the app's, with its own fields' entries.
+                object o = Activator.CreateInstance(type);
+                foreach (FieldInfo f in type.GetFields())
+                {
+                    if (f.GetValue(o) == null)
+                    {
+                        f.SetValue(o, f.FieldType.IsArray ? Entries(owner, name + f.Name, f.FieldType.GetElementType()) : Entry(owner, name + f.Name, f.FieldType));
+                    }
+                }
+                return o;
+            }
             return Asset(type) ? Resources.Load(name, type) : null;
+        }
+
+        // An entry stands for a scene object whose data was lost, as the engine's placeholders do:
+        // marked as one, it answers GetComponent and Find with blank parts (the engine has no public
+        // setter for that mark).
+        static readonly FieldInfo PlaceholderMark = typeof(GameObject).GetField("placeholder", BindingFlags.Instance | BindingFlags.NonPublic);
+
+        static GameObject Blank(GameObject go)
+        {
+            PlaceholderMark?.SetValue(go, true);
+            return go;
         }
 
         static bool Asset(Type type)

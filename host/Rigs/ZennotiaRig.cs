@@ -19,12 +19,105 @@ namespace Host
         public static void Register()
         {
             Jixie("SMStartApp", typeof(SMStartApp), typeof(SMMainUI), typeof(SMModelManager), typeof(SM.SMZhuzhuangManager), typeof(SM.SMPlaneController));
-            Jixie("SNStartApp", typeof(SNStartApp), typeof(SNMainUI), typeof(SNModelManager), typeof(SN.SNPlaneController));
+            Jixie("SNStartApp", typeof(SNStartApp), typeof(SNMainUI), typeof(SNModelManager), typeof(SN.SNPlaneController), typeof(SNOnTrageer), typeof(SNOnTrageer1));
             Jixie("StartAppShuinian", typeof(StartAppShuinian), typeof(MainUISuinian), typeof(Suinian_ModelManager), typeof(Shuinian.ShuinianPlaneController));
             Jixie("LGSCStartApp", typeof(LGSCStartApp), typeof(LGSCMainUIManager), typeof(LGSCModeManager), typeof(LGSCZuzhuang), typeof(LGSC.LGSCPlaneController));
             Jixie("JTStartApp", typeof(JTStartApp), typeof(JTMinUI), typeof(JTMondelManager), typeof(JTSPlaneController));
             Jixie("SLPStartApp", typeof(SLPStartApp), typeof(SLPMainUI), typeof(SLPModelManager), typeof(FollowWorldObj1));
             Jixie("StartAppShuiDui", typeof(ShuiDui.StartAppShuiDui), typeof(ShuiDui.MainUIShuidui), typeof(ShuiDui.ModelManagerShuiDui), typeof(ShuiDui.BulletPool));
+            Element("ZENNOTIA.StartManager", "uiInterface", typeof(ZENNOTIA.StartManager), typeof(ZENNOTIA.MainUI), typeof(ZENNOTIA.ModeManager), typeof(dianji), typeof(HandTopicUI), typeof(ZENNOTIA.Gesture), typeof(HintUI), typeof(FingerController), typeof(FollowWorldObj));
+            Element("C.StartManager", "UIinterface", typeof(C.StartManager), typeof(C.MainUI), typeof(C.ModeManager), typeof(C.F_atom), typeof(HandTopicUI), typeof(C.Gesture), typeof(C.HintUI));
+        }
+
+        // The copper and nitrogen element scenes: the camera (and the experiment camera, off), the
+        // narration object under the name the lesson finds it by, the atom group in front of the
+        // camera with the main atom and the second atom that is dragged (its bond points, or the
+        // one bond point of N, one atom width away), the hand hint with its hand image, and the
+        // lesson's StartManager started in skybox mode one frame after the load.
+        static void Element(string scene, string narration, params Type[] roots)
+        {
+            SceneTable.Register(scene, () =>
+            {
+                Camera();
+                var apple = new GameObject("AppleCamera");
+                apple.AddComponent<Camera>();
+                apple.SetActive(false);
+                var voice = new GameObject(narration).AddComponent<PeiYinAudioManager>();
+                voice.anuclips = Enumerable.Range(0, Count).Select(i => new PeiYinAudioManager.AniAudioData { ac = new AudioClip { name = "voice" + i } }).ToArray();
+                new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+                var atom = new GameObject("Game_Atom");
+                atom.transform.position = new Vector3(0, 0, 2);
+                string ns = roots[0].Namespace;
+                Type atomType = roots[0].Assembly.GetType(ns + ".yuansu"), dragType = roots[0].Assembly.GetType(ns + ".Drag");
+                Type rotate = ns == "C" ? typeof(C.LeanTouchRotateX) : typeof(LeanTouchRotateX);
+                Component main = Atom(atomType, "MainMode", atom, Vector3.zero, 0.005f);
+                Component second = Atom(atomType, "N_Mode", atom, new Vector3(0.35f, 0, 0), 0.05f);
+                Component drag = second.gameObject.AddComponent(dragType);
+                List<Component> made = Roots(roots);
+                HandTopicUI hand = made.OfType<HandTopicUI>().First();
+                Transform img = Child(Child(hand.gameObject, "hand"), "img").transform;
+                Set(hand, "startPos", img.parent);
+                Set(hand, "endPos", second.transform);
+                foreach (Component c in made.Append(drag))
+                {
+                    Set(c, "MainMode", main);
+                    Set(c, "mainModel", main);
+                    Set(c, "N_Mode", second);
+                    Set(c, "Game_Atom", atom);
+                    Set(c, "skyboxCamera", UnityEngine.Camera.main.gameObject);
+                    Set(c, "AppleCamera", apple);
+                    Set(c, "AppleCamera", apple.GetComponent<Camera>());
+                    Set(c, "MainCamera", UnityEngine.Camera.main);
+                    Set(c, "Lean_01", main.GetComponent(rotate));
+                    Set(c, "Lean_01", new[] { (C.LeanTouchRotateX)main.GetComponent<C.LeanTouchRotateX>() });
+                }
+                if (made[2] is ZENNOTIA.ModeManager cu)
+                    cu.Pos = new[] { Child(second.gameObject, "Pos0").transform };
+                if (made[2] is C.ModeManager n)
+                    n.Pos = Child(atom, "Pos").transform;
+                foreach (Component c in made.Append(main).Append(second).Append(drag))
+                    Arrays(c);
+                foreach (dianji d in made.OfType<dianji>())
+                    d.game_01.AddComponent<BoxCollider>();
+                foreach (Transform pos in made[2] is ZENNOTIA.ModeManager m ? m.Pos : new[] { ((C.ModeManager)made[2]).Pos })
+                    pos.localPosition = new Vector3(pos.parent == atom.transform ? -0.3f : -0.1f, 0, 0);
+                Component start = made[0];
+                EngineLoop.Post(() => start.GetType().GetMethod("checkAREnable").Invoke(start, new object[] { false, null }));
+            });
+        }
+
+        // A dinosaur construct show sits on the root of the loaded drasalor_baolong scene (with its
+        // run controller); its length labels each hold two 3D texts.
+        public static Component ConstructShow(Type show)
+        {
+            drasalor_baolong root = UnityEngine.Object.FindObjectOfType<drasalor_baolong>();
+            foreach (GameObject label in new[] { root.lengthObj, root.renLengthObj })
+            {
+                Child(label, "m0").AddComponent<TextMesh>();
+                Child(label, "m1").AddComponent<TextMesh>();
+            }
+            return root.gameObject.AddComponent(show);
+        }
+
+        static Component Atom(Type type, string name, GameObject parent, Vector3 at, float radius)
+        {
+            GameObject go = Renderer(name, parent);
+            if (type.Namespace == "C")
+                go.AddComponent<C.LeanTouchRotateX>();
+            go.transform.localPosition = at;
+            SphereCollider sphere = go.AddComponent<SphereCollider>();
+            sphere.radius = radius;
+            Component c = go.AddComponent(type);
+            Set(c, "Sphere_Collider", sphere);
+            Set(c, "Anim_qiu", go.AddComponent<Animation>());
+            return c;
+        }
+
+        static void Set(object target, string field, object value)
+        {
+            FieldInfo f = target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (f != null && f.FieldType.IsInstanceOfType(value))
+                f.SetValue(target, value);
         }
 
         static void Jixie(string scene, params Type[] roots)
@@ -37,6 +130,15 @@ namespace Host
                     Arrays(c);
                 foreach (jixie.UIBaseMachine ui in made.OfType<jixie.UIBaseMachine>())
                     Pages(ui);
+                foreach (JTMinUIBase ui in made.OfType<JTMinUIBase>())
+                    Pages(ui);
+                foreach (SLPMainUI slp in made.OfType<SLPMainUI>())
+                {
+                    // The texts of the three compass types, the making steps and their tips.
+                    slp.Star_Leixing = new[] { "类型1", "类型2", "类型3" };
+                    slp.Star_ZhijiPingzhuang = new[] { "制作1", "制作2", "制作3" };
+                    slp.Star_Tishi = new[] { "提示1", "提示2", "提示3" };
+                }
                 var start = new GameObject("StartManager").AddComponent<jixie.StartManager>();
                 start.plane = new Material(Shader.Find("Standard"));
                 start.skyboxCamera = UnityEngine.Camera.main.gameObject;
@@ -137,6 +239,22 @@ namespace Host
             ui.structPageTips = Texts(ui.gameObject, 2);
             ui.principlePageTips = Texts(ui.gameObject, 1);
             ui.experimentPageTips = Texts(ui.gameObject, 2);
+        }
+
+        // The page data of the wood-block pages: the three pages, a title and a text for each of the
+        // 13 demo steps, and the title and text labels of each page.
+        static void Pages(JTMinUIBase ui)
+        {
+            ui.Pages = Enum.GetValues(typeof(JTMinUIBase.JTMType)).Cast<JTMinUIBase.JTMType>().Select(p => new JTMinUIBase.TablePage
+            {
+                type = p,
+                pageObj = Child(ui.gameObject, p.ToString()),
+                DINGbu = Enumerable.Range(1, 13).Select(i => p + " " + i).ToArray(),
+                Miaoshu = Enumerable.Repeat("", 13).ToArray(),
+            }).ToArray();
+            ui.mainPageTips = Texts(ui.gameObject, 2);
+            ui.structPageTips = Texts(ui.gameObject, 2);
+            ui.principlePageTips = Texts(ui.gameObject, 2);
         }
 
         // A button with its image (the fill and sprite states read it).

@@ -123,9 +123,11 @@ namespace DALVIDOR
             }
             else
             {
-                // Reached every frame once speed is not above zero, until aniState changes; the
-                // subscriber in Sy_ExpClickButton must be set or this throws.
+                // Reached once speed is not above zero: the state goes back to normal, so the text
+                // and narration are not restarted every frame. The subscriber in Sy_ExpClickButton
+                // must be set or this throws.
                 changedText();//修改文本
+                aniState = AniState.正常;
                 StopAni();
                 imgQuan.DORotate(Vector3.zero, 0.1f);
             }

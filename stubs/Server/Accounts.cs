@@ -13,6 +13,9 @@ namespace Server
     {
         public int Id;
         public string Phone = "", Password = "", DeviceId, Alias = "";
+        public int Coins;  // coin balance, spent by the store's coin purchases
+        public string Sex = "", Education = "", Birthday = "";  // profile labels, set by the user centre
+        public DateTime? KepuEnd, WuliEnd;  // membership ends (popular science, school physics), set by paid member orders
         public readonly Dictionary<int, string> Third = new Dictionary<int, string>();
     }
 
@@ -227,9 +230,10 @@ namespace Server
         {
             return new
             {
-                id = u.Id, username = u.Phone != "" ? u.Phone : u.DeviceId, password = "", coinsAndroid = 0, coinsIos = 0,
-                aliasname = u.Alias, telphone = u.Phone, usersex = "", avatar = "", userstatus = 1, education = "",
-                formatedBirthday = "", createdatetime = "", modifydatetime = "", KXnumber = "",
+                id = u.Id, username = u.Phone != "" ? u.Phone : u.DeviceId, password = "", coinsAndroid = u.Coins, coinsIos = u.Coins,
+                aliasname = u.Alias, telphone = u.Phone, usersex = u.Sex, avatar = "", userstatus = 1, education = u.Education,
+                formatedBirthday = u.Birthday, createdatetime = "", modifydatetime = "", KXnumber = "",
+                memberEnddateAndroid = End(u.KepuEnd), memberEnddateIos = End(u.KepuEnd), czwlEnddateAndroid = End(u.WuliEnd), czwlEnddateIos = End(u.WuliEnd),
                 kepuMemberProductIds = new int[0], czwlMemberProductIds = new int[0]
             };
         }

@@ -100,9 +100,12 @@ namespace UnityEngine
             }
             var before = touching;
             touching = now;
+            // As in Unity, a collider that is disabled, deactivated or destroyed inside another sends no Exit.
+            var alive = new HashSet<Collider>(live);
             foreach (var pair in before)
             {
-                if (!now.ContainsKey(pair.Key) && !now.ContainsKey((pair.Key.Item2, pair.Key.Item1)))
+                if (!now.ContainsKey(pair.Key) && !now.ContainsKey((pair.Key.Item2, pair.Key.Item1))
+                    && alive.Contains(pair.Value.Item1) && alive.Contains(pair.Value.Item2))
                     Notify(pair.Value.Item1, pair.Value.Item2, pair.Value.Item3, "Exit");
             }
             foreach (var pair in now)

@@ -414,13 +414,24 @@ namespace UnityEngine.SceneManagement
                 type = typeof(MeshRenderer);
             else if (type == typeof(Collider))
                 type = typeof(BoxCollider);
-            if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.ContainsGenericParameters)
+            if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.ContainsGenericParameters || !adding.Add((go, type)))
                 return null;
-            Component c = go.AddComponent(type);
+            Component c;
+            try
+            {
+                c = go.AddComponent(type);
+            }
+            finally
+            {
+                adding.Remove((go, type));
+            }
             if (c != null)
                 Fill(c, 1);
             return c;
         }
+
+        // AddComponent looks the type up itself (the one-per-object rule): that lookup must not add it again.
+        static readonly HashSet<(GameObject, Type)> adding = new HashSet<(GameObject, Type)>();
 
         internal static Transform Child(Transform parent, string name)
         {
@@ -483,6 +494,17 @@ namespace UnityEngine.SceneManagement
                 {
                     if (ft.IsAbstract || depth >= MaxDepth)
                         continue;
+                    // A field of the holder's own class (the same script on sibling objects) gets
+                    // the holder; one of a scene's root class (a scene is named after its root class)
+                    // gets the scene's own instance, or stays null: never a second lesson or set.
+                    if (ft == target.GetType() || SceneTable.Get(ft.Name) != null)
+                    {
+                        v = ft == target.GetType() ? target
+                            : Object.FindAll(ft, true).OfType<Component>().FirstOrDefault(c => !c.gameObjectRef.placeholder);
+                        if (v != null)
+                            f.SetValue(target, v);
+                        continue;
+                    }
                     GameObject go = new GameObject(f.Name);
                     go.transformRef.SetParent(owner.transformRef, false);
                     go.placeholder = true;

@@ -1,0 +1,404 @@
+// User centre, orders, coins and membership, quiz, notifications and the small shell jobs (issue 5),
+// each through its scene's own script against the web-server stand-in. Scene data that the lost
+// scene files held (toggles of a group, list row prefabs, star sprites) is given as placeholders.
+// Logout is tested in AccountTests.
+using System;
+using System.IO;
+using System.Linq;
+using SuperScrollView;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    public class UserCentreTests : AppTest
+    {
+        const string Phone = "13800000005", Pwd = "secret5";
+
+        public UserCentreTests()
+        {
+            UserCenterController.cacheUserData = null;
+            UserCenterController.toDownloadPageFlag = false;
+        }
+
+        static bool Wait(Func<bool> done, double seconds = 10) { return EngineLoop.RunUntil(done, seconds); }
+        static bool Loaded(string scene) { return SceneManager.GetSceneByName(scene).isLoaded; }
+        static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
+        static string Toast { get { return GameObject.Find("ToastCanvas").GetComponent<ToastUtils>().toastText.text; } }
+        // A part of a placeholder object that the scene file held, e.g. one toggle of a group.
+        static T Part<T>(Component parent, string name) { return parent.transform.Find(name).GetComponent<T>(); }
+        static T[] Parts<T>(Component parent, int n) { return Enumerable.Range(0, n).Select(i => Part<T>(parent, "p" + i)).ToArray(); }
+        static GameObject Prefab(string name) { return Resources.Load<GameObject>(name); }
+
+        // The splash (with the toast box) hands over to LoginScene; the user logs in through the app's model.
+        Server.User LogIn()
+        {
+            Host.Scenes.OpenSplash();
+            Assert.True(Wait(() => Loaded("LoginScene")));
+            var u = Server.AddUser(Phone, Pwd);
+            bool ok = false;
+            NewWebRequestModel.doLogin(Phone, Pwd, (s, r, m) => ok = s);
+            Assert.True(Wait(() => ok));
+            return u;
+        }
+
+        UserCenterController OpenUserCentre()
+        {
+            SceneManager.LoadScene("UserSettingScene");
+            EngineLoop.RunFrames(2);
+            var uc = Find<UserCenterController>();
+            Assert.True(Wait(() => uc.kexuebiNum.text != ""));
+            return uc;
+        }
+
+        [Fact]
+        public void ProfileEditsAreStoredAndShown()
+        {
+            var u = LogIn();
+            var uc = OpenUserCentre();
+            Assert.Equal("未设置", uc.xingbieText.text);
+            uc.nichengClick();
+            uc.ziliao2Input.text = "小明";
+            uc.page2Submit();
+            Assert.True(Wait(() => uc.nichengText.text == "小明" && Toast == "修改成功"));
+            var sex = Parts<Toggle>(uc.checkGroup.transform, 2);
+            uc.xingbieClick();
+            sex[1].isOn = true;
+            uc.page2Submit();
+            Assert.True(Wait(() => uc.xingbieText.text == "女"));
+            var edu = Parts<Toggle>(uc.xueliCheckGroup.transform, 5);
+            uc.xueliClick();
+            edu[2].isOn = true;
+            uc.page2Submit();
+            Assert.True(Wait(() => uc.xueliText.text == "初中"));
+            uc.birthdayClick();
+            uc.datePicker.GetComponent<Calendar>().clickDay(new DateTime(2010, 3, 5, 8, 0, 0));
+            uc.page2Submit();
+            Assert.True(Wait(() => uc.shengriText.text == "2010年3月5日"));
+            Assert.Equal(("小明", "女", "初中", "2010年3月5日"), (u.Alias, u.Sex, u.Education, u.Birthday));
+            UserCenterController.cacheUserData = null;
+            uc = OpenUserCentre();
+            Assert.True(Wait(() => uc.nichengText.text == "小明" && uc.xueliText.text == "初中"));
+        }
+
+        [Fact]
+        public void FeedbackIsSentAndEmptyOneRefused()
+        {
+            LogIn();
+            var uc = OpenUserCentre();
+            (uc.name.text, uc.tel.text, uc.email.text, uc.message.text) = ("张三", Phone, "a@b.cn", "");
+            uc.feedBackBtnClick();
+            Assert.Equal("未填写完整信息", Toast);
+            uc.message.text = "   ";
+            uc.feedBackBtnClick();
+            Assert.True(Wait(() => uc.feedbackCommitBtn.interactable && Toast != "未填写完整信息"));
+            Assert.Empty(Server.Feedback);
+            uc.message.text = "希望增加化学实验";
+            uc.feedBackBtnClick();
+            Assert.True(Wait(() => Toast == "提交成功"));
+            Assert.EndsWith(": 希望增加化学实验", Assert.Single(Server.Feedback));
+            Assert.Equal("", uc.message.text);
+        }
+
+        [Fact]
+        public void CachedResourcesAreListedAndDeleted()
+        {
+            LogIn();
+            var items = new[] { "a", "b" }.Select(n => new ZhiShiItemBean { title = "课" + n, resourcefileAndroid = "http://x/res/" + n + ".unity3d", version = "1" }).ToList();
+            NewCategaryDataSource.totalDatas = items;
+            TuiJianXinPinDataSource.tuijianAndxinpinDatas = new System.Collections.Generic.List<ZhiShiItemBean>();
+            foreach (var it in items)
+                ZhishiCacheManager.getInstance().saveCache(it, new byte[2048]);
+            var uc = OpenUserCentre();
+            uc.tohuancunPage();
+            var rows = uc.cacheUiParent.GetComponentsInChildren<UserCenterCacheItemUI>();
+            Assert.Equal(new[] { "课b", "课a" }, rows.Select(r => r.titleText.text));
+            EngineLoop.RunFrames(1);
+            Assert.False(uc.deleteCacheBtn.interactable);
+            rows[1].check.isOn = true;
+            EngineLoop.RunFrames(1);
+            Assert.True(uc.deleteCacheBtn.interactable);
+            uc.deleteCache();
+            EngineLoop.RunFrames(1);
+            Assert.False(ZhishiCacheManager.getInstance().resourceHaveExist(items[0]));
+            Assert.True(ZhishiCacheManager.getInstance().resourceHaveExist(items[1]));
+            Assert.Single(uc.cacheUiParent.GetComponentsInChildren<UserCenterCacheItemUI>());
+            Assert.Equal("删除成功！", Toast);
+        }
+
+        [Fact]
+        public void CoinRechargeStaysUnpaidUntilPaid()
+        {
+            var u = LogIn();
+            SceneManager.LoadScene("ChargePage");
+            EngineLoop.RunFrames(1);
+            var page = Find<ChargePageController>();
+            page.monerOptionsToggle = Parts<Toggle>(page.mainRectTransform, 2);
+            var options = page.monerOptionsToggle.Select(t => t.GetComponent<ChargePageToggleTextColor>()).ToArray();
+            (options[0].coinName, options[0].kexuebi.text, options[1].coinName, options[1].kexuebi.text) = ("18科学币", "18科学币", "48科学币", "48科学币");
+            Assert.True(Wait(() => page.CoinValueText.text == "0" && options[0].coinId == 1));
+            page.monerOptionsToggle[0].isOn = true;
+            page.Pay();
+            Assert.True(page.androidSelectPage.activeSelf);
+            // The Android pay page orders through the app's model and hands over to the pay SDK.
+            string order = null;
+            PayWebRequestModel.coinPurchase(options[0].coinId + "", PayWebRequestModel.payType_weixin + "", options[0].androidPrice, (s, r, m) => order = (string)r);
+            Assert.True(Wait(() => order != null));
+            Assert.False(Assert.Single(Server.Orders).Paid);
+            PaySuccessNotify.notify(true);
+            Assert.True(page.progress.activeSelf);
+            Assert.True(Wait(() => !page.progress.activeSelf));
+            Assert.Equal("0", page.CoinValueText.text);
+            Assert.True(Server.MarkPaid(order));
+            PaySuccessNotify.notify(true);
+            Assert.True(Wait(() => page.CoinValueText.text == "18"));
+            Assert.Equal(18, u.Coins);
+        }
+
+        [Fact]
+        public void MembershipOrderAndRedeemCodeShowMembership()
+        {
+            var u = LogIn();
+            u.Coins = 30;
+            var uc = OpenUserCentre();
+            Assert.Equal("30科学币", uc.kexuebiNum.text);
+            var member = uc.memberController;
+            Assert.Equal("未开通", member.kepuStateText.text);
+            member.ScancodeBack("NOPE");
+            Assert.True(Wait(() => Toast == "你输入的激活码不存在"));
+            member.memberTypeToggles = Parts<Toggle>(member.buyPage.transform, 2);
+            member.showBuyPageWithDefaultValue(0);
+            Assert.True(Wait(() => member.memberTypeToggles[1].GetComponentInChildren<Text>().text == "初中物理会员 298元/年"));
+            member.buy();
+            Assert.True(Wait(() => Server.Orders.Count == 1));
+            PaySuccessNotify.notify(true);
+            EngineLoop.RunFrames(90);
+            Assert.Equal("未开通", member.kepuStateText.text);
+            Assert.Null(u.KepuEnd);
+            Server.MarkPaid(Server.Orders[0].Number);
+            PaySuccessNotify.notify(true);
+            Assert.True(Wait(() => member.kepuStateText.text != "未开通"));
+            string end = DateTime.Now.AddDays(365).ToString("yyyy-MM-dd");
+            Assert.Equal(("科普会员 有效期至" + end, "我的会员", "会员有效期:" + end), (member.kepuStateText.text, uc.memberTitle.text, uc.memberTime.text));
+            Server.RedeemCodes["WULI2024"] = 2;
+            member.ScancodeBack("WULI2024");
+            Assert.True(Wait(() => Toast == "会员兑换成功"));
+            Assert.NotNull(u.WuliEnd);
+        }
+
+        [Fact]
+        public void OrdersShowInTheirTabs()
+        {
+            var u = LogIn();
+            u.Coins = 100;
+            string coin = null, vip = null;
+            bool bought = false;
+            PayWebRequestModel.coinPurchase("1", "10", "18", (s, r, m) => coin = (string)r);
+            PayWebRequestModel.huiyuanPurchase("10", "1", (s, r, m) => vip = (string)r);
+            Assert.True(Wait(() => coin != null && vip != null));
+            Server.MarkPaid(coin);
+            Server.MarkPaid(vip);
+            PayWebRequestModel.buyZhiShiItem("1", "20", (s, r, m) => bought = s);
+            Assert.True(Wait(() => bought));
+            var uc = OpenUserCentre();
+            var orders = Find<OrderController>();
+            orders.mLisetVeiw.mItemPrefabDataList.Add(new ItemPrefabConfData { mItemPrefab = Prefab("item0") });
+            uc.toOrderPage();
+            orders.initData();
+            Func<OrderListViewItem> row = () => orders.mLisetVeiw.GetShownItemByIndex(0)?.GetComponent<OrderListViewItem>();
+            Assert.True(Wait(() => row() != null));
+            Assert.Equal(("18科学币", true, "充值成功"), (row().coinNameText.text, row().coinTypeObj.activeSelf, row().BuyText.text));
+            orders.changeTab(1);
+            Assert.Equal(("科普知识会员", true, false), (row().memberText.text, row().memberTypeObj.activeSelf, row().coinTypeObj.activeSelf));
+            Assert.Same(orders.kepuSprite, row().memberImage.sprite);
+            orders.changeTab(2);
+            Assert.Equal(("火箭升空", true, false), (row().productNameText.text, row().productTypeObj.activeSelf, row().memberTypeObj.activeSelf));
+            Assert.Equal(1, orders.mLisetVeiw.ShownItemCount);
+            row().clickBtn.onClick.Invoke();
+            Assert.Equal(("火箭升空", "<color=#333333>实付：</color>10科学币", true), (orders.detailPage.mainName_chanpin.text, orders.detailPage.shifu_chanpin.text, orders.detailPage.objProduct.activeSelf));
+            Assert.Equal(108, u.Coins);
+        }
+
+        [Fact]
+        public void AskForKnowledgeListsAnswersAndReplies()
+        {
+            LogIn();
+            var uc = OpenUserCentre();
+            var ask = Find<QiuZhiShiManager>();
+            (ask.name.text, ask.content.text) = ("火山", "想看火山喷发的实验");
+            ask.submit();
+            Assert.True(Wait(() => Toast == "提交成功，该知识上架后将通知您"));
+            var q = Assert.Single(Server.Questions);
+            Assert.Equal("想看火山喷发的实验", q.Detail);
+            Server.Answer(q.Id, "下月上架");
+            var fb = uc.zhiShiFeedBackController;
+            fb.mLoopListView.mItemPrefabDataList.Add(new ItemPrefabConfData { mItemPrefab = Prefab("ItemPrefab1") });
+            fb.mLoopListView.mItemPrefabDataList.Add(new ItemPrefabConfData { mItemPrefab = Prefab("ItemPrefab2") });
+            fb.initData();
+            Assert.True(Wait(() => fb.mLoopListView.ShownItemCount == 1));
+            var head = fb.mLoopListView.GetShownItemByIndex(0).GetComponent<ListItem12>();
+            Assert.Equal(("火山", true, true), (head.mTitleText.text, head.newMessageFlag.activeSelf, fb.unreadDot.activeSelf));
+            head.mButton.onClick.Invoke();
+            Assert.Equal(4, fb.mLoopListView.ShownItemCount);
+            Assert.False(fb.unreadDot.activeSelf);
+            var answer = fb.mLoopListView.GetShownItemByIndex(1).GetComponent<ListItem13>();
+            Assert.Equal(("下月上架", "pelrorex:"), (answer.mNameText.text, answer.formUser.text));
+            var input = fb.mLoopListView.GetShownItemByIndex(3).GetComponent<ListItem13>();
+            Assert.True(input.inputObj.activeSelf);
+            input.inputText.text = "能加上岩浆吗";
+            input.replyBtn.onClick.Invoke();
+            Assert.True(Wait(() => q.Answers.Count == 2 && fb.mLoopListView.ShownItemCount == 5));
+            Assert.Equal(("能加上岩浆吗", "您："), (fb.mLoopListView.GetShownItemByIndex(2).GetComponent<ListItem13>().mNameText.text, fb.mLoopListView.GetShownItemByIndex(2).GetComponent<ListItem13>().formUser.text));
+            Assert.Equal(20, q.ReadStatus);
+            fb.mLoopListView.GetShownItemByIndex(0).GetComponent<ListItem12>().mdeleteBtn.onClick.Invoke();
+            Assert.True(Wait(() => Server.Questions.Count == 0 && fb.mLoopListView.ShownItemCount == 0));
+        }
+
+        [Fact]
+        public void QuizAfterLessonScoresAnswers()
+        {
+            LogIn();
+            OpenItemAction.libOPenType = "path";
+            OpenItemAction.mData = new ZhiShiItemBean { id = 1 };
+            SceneTable.Register("Quiz", () =>
+            {
+                var v = new GameObject("ExamView").AddComponent<ExamView>();
+                new GameObject("ExamController").AddComponent<ExamController>().mExamView = v;
+            });
+            SceneManager.LoadScene("Quiz", LoadSceneMode.Additive);
+            EngineLoop.RunFrames(1);
+            var view = Find<ExamView>();
+            view.examBtn.gameObject.SetActive(false);
+            view.examRightClip = view.examErrorClip = view.exam2Clip = Resources.Load<AudioClip>("examclip");
+            view.btnStarsTg = Parts<Toggle>(view.bg, 3);
+            view.startImgs = new Sprite[4];
+            Part<RectTransform>(view.bg, "panel");
+            foreach (var item in Parts<ExamTextItemView>(view.textViewShort, 4))
+            {
+                item.stateController = Part<ExamOptionStateController>(item, "state");
+                view.textViewShort.mList.Add(item);
+            }
+            Assert.True(Wait(() => view.examBtn.gameObject.activeSelf));
+            view.examBtn.onClick.Invoke();
+            Assert.True(view.bg.gameObject.activeSelf);
+            Assert.Equal("水在标准大气压下的沸点是多少？", view.questionText.text);
+            foreach (var (pick, next) in new[] { (2, "光在真空中的传播速度约为多少？"), (1, "地球绕太阳公转一周约需多长时间？"), (2, "") })
+            {
+                view.textViewShort.mList[pick].button.onClick.Invoke();
+                Assert.True(Wait(() => next == "" ? view.resultPage.activeSelf : view.questionText.text == next));
+            }
+            Assert.Equal(new[] { true, true, false }, view.btnStarsTg.Select(t => t.isOn));
+            Assert.True(Wait(() => { lock (Server.Requests) return Server.Requests.Contains("POST app/product/exam/commit"); }));
+            ExamBean again = null;
+            UserWebRequestModel.exam(1, (s, r, m) => again = (ExamBean)r);
+            Assert.True(Wait(() => again != null));
+            Assert.Equal(2, again.score);
+        }
+
+        [Fact]
+        public void NotificationsAreStoredAndListed()
+        {
+            LogIn();
+            var cb = new GameObject("notice").AddComponent<AndroidiOSNoticationCallBack>();
+            cb.SendMessage("callBack", "{\"title\":\"新课上架\",\"content\":\"火山实验已上线\",\"website\":\"\"}");
+            cb.callBack("{\"title\":\"活动\",\"content\":\"会员八折\",\"website\":\"http://x\"}");
+            var path = Path.Combine(Application.persistentDataPath, "Notification", "Notification.json");
+            Assert.Contains("火山实验已上线", File.ReadAllText(path));
+            var uc = OpenUserCentre();
+            var page = uc.GetComponent<MessagePageController>();
+            uc.toXiaoxiPage();
+            EngineLoop.RunFrames(1);
+            var rows = page.messageContent.GetComponentsInChildren<NotificationListViewItem>();
+            Assert.Equal(new[] { "活动", "新课上架" }, rows.Select(r => r.title.text));
+            Assert.True(rows[0].weiduObj.activeSelf);
+            Assert.False(rows[1].detailBtn.gameObject.activeSelf);
+            Assert.All(MessageJsonManager.getSavedMessage().data, b => Assert.True(b.opened));
+        }
+
+        [Fact]
+        public void OnScreenKeyboardTypesIntoFocusedField()
+        {
+            KeyBoard kb = null;
+            SceneTable.Register("Keyboard", () =>
+            {
+                kb = new GameObject("KeyBoard").AddComponent<KeyBoard>();
+                kb.inputRT = new GameObject("InputKeyboard");
+                kb.inputRT.AddComponent<InputKeyboard>();
+                kb.zimus = new[] { "a", "b" }.Select(k => new GameObject(k).AddComponent<Text>()).ToArray();
+                kb.btns = kb.zimus.Select(t =>
+                {
+                    var key = new GameObject("key").AddComponent<Button>();
+                    t.transform.SetParent(key.transform);
+                    return key;
+                }).ToArray();
+                (kb.zimus[0].text, kb.zimus[1].text) = ("a", "b");
+                kb.daxiaoxieSprites = new Sprite[2];
+            });
+            SceneManager.LoadScene("Keyboard");
+            EngineLoop.RunFrames(2);
+            var input = Find<InputKeyboard>();
+            var field = Part<HideVirtualKeyboard>(input.input, "phone");
+            input.setCurInput(field);
+            Assert.Equal(6, field.transform.Find("bg").GetComponent<RectTransform>().sizeDelta.y);
+            kb.btns[0].onClick.Invoke();
+            kb.changeDaxiaoxie();
+            kb.btns[1].onClick.Invoke();
+            kb.btns[0].onClick.Invoke();
+            Assert.Equal("aBA", field.text);
+            kb.backClick();
+            Assert.Equal("aB", field.text);
+        }
+
+        [Fact]
+        public void ToastShowsTextForTwoSeconds()
+        {
+            Host.Scenes.OpenSplash();
+            EngineLoop.RunFrames(2);
+            PublicFunction.Toast("已保存");
+            var toast = GameObject.Find("ToastCanvas").GetComponent<ToastUtils>();
+            Assert.Equal(("已保存", true), (toast.toastText.text, toast.rt.gameObject.activeSelf));
+            EngineLoop.RunFrames(65);
+            Assert.Equal(("", false), (toast.toastText.text, toast.rt.gameObject.activeSelf));
+        }
+
+        [Fact]
+        public void ForcedRestBreakAfterFifteenMinutes()
+        {
+            new GameObject("TimeAlarm").AddComponent<TimeAlarm>();
+            Assert.True(Wait(() => Loaded("zz_ForceWaitTime"), 120));
+            Assert.InRange(Time.time, 900f, 911f);
+            EngineLoop.RunFrames(45);
+            Assert.Equal("快快休息29秒！", Find<relaxPageCutdown>().cutdownText.text);
+            Assert.True(Wait(() => !Loaded("zz_ForceWaitTime"), 60));
+            Assert.InRange(Time.time, 930f, 942f);
+        }
+
+        [Fact]
+        public void PhotoIsWrittenAsPng()
+        {
+            // As on Android, persistentDataPath lies four folders below the storage root holding DCIM.
+            var storage = Path.Combine(DataDir, "sd");
+            Environment.SetEnvironmentVariable("UNITY_DATA_DIR", Path.Combine(storage, "Android", "data", "app"));
+            SceneTable.Register("PhotoMenu", () =>
+            {
+                new GameObject("CommonAudioManager").AddComponent<AudioSource>();
+                new GameObject("Menu").AddComponent<MenuCommonBtnController>().photoDirName = "AppPhotos";
+            });
+            SceneManager.LoadScene("PhotoMenu");
+            EngineLoop.RunFrames(1);
+            var menu = Find<MenuCommonBtnController>();
+            menu.needHideUIs = new[] { new GameObject("ui").AddComponent<Canvas>() };
+            EngineLoop.RunFrames(2);
+            menu.takePhotoBtnClick();
+            Assert.False(menu.needHideUIs[0].enabled);
+            EngineLoop.RunFrames(2);
+            var photo = Assert.Single(Directory.GetFiles(Path.Combine(storage, "DCIM", "AppPhotos")));
+            Assert.Matches(@"photo_\d+_\d\d-\d\d-\d\d\.png$", photo);
+            Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, File.ReadAllBytes(photo).Take(4));
+            Assert.True(menu.shareUI.activeSelf);
+            Assert.True(menu.needHideUIs[0].enabled);
+        }
+    }
+}
