@@ -9,6 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using SuperScrollView;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -31,13 +32,39 @@ namespace Host
             new[] { "ForgetPsdScene", "yzmWebRequest", "ForgetPsdController" },
             new[] { "FirstPage", "FirstSceneManager=MainPageController+ZhuTiDataSource+ZhuTiPullDownRefreshListView+BookDataSource+BookPullDownRefreshListView+NewCategaryDataSource+TuiJianXinPinDataSource+MainPageTabProvider+DownPullRefreshDataSource+DownPullRefreshListView+XueKeCategaryDataSource+SearchController", "NavigationBase", "shuxue=ShuxueDateSource+DownPullRefreshListView+XueKeCategaryDataSource", "jigou=JiGouPullDownRefreshListViewDataSource+DownPullRefreshListView", "wuli=WuliNavigationController", "tabs=ToggleChange" },
             new[] { "ItemScene", "ItemSceneManager=ItemSceneController" },
-            new[] { "zhutiItemScene", "zhutiSceneManager=ZhuTiSceneController" },
+            new[] { "zhutiItemScene", "zhutiSceneManager=ZhuTiSceneController", "listView=zhutiDetailListView" },
             new[] { "UserSettingScene", "userCenterManager=UserCenterController+BindAndPhoneController+MyDownloadPage+MessagePageController", "MemberController", "ZhiShiFeedBackController", "OrderController", "OrderDetailPage", "QiuZhiShiManager" },
             new[] { "ChargePage", "chargeManager=ChargePageController+iOSAppStorePay" },
             new[] { "zz_ForceWaitTime", "relaxPageCutdown" },
             new[] { "bookItemScene", "BookController" },
             new[] { "bookDemoScene", "bookDemoManager=NewBookController" },
             new[] { "LoadingScene", "LoadingScreen" },
+        };
+
+        // The scene file's lists: an owner's LoopListView2 gets the row prefab "RowPrefab", the row
+        // script holding that many cards.
+        static readonly Dictionary<Type, (Type row, Type card, int count)> Lists = new Dictionary<Type, (Type, Type, int)>
+        {
+            { typeof(MainPageController), (typeof(ListViewInit), typeof(ResourceItem), 4) },
+            { typeof(DownPullRefreshListView), (typeof(ListViewInit), typeof(ResourceItem), 4) },
+            { typeof(BookPullDownRefreshListView), (typeof(BookListViewInit), typeof(BookItem), 5) },
+            { typeof(ZhuTiPullDownRefreshListView), (typeof(ZhuTiListViewInit), typeof(ZhuTiItem), 2) },
+            { typeof(zhutiDetailListView), (typeof(zhutiDetailViewInit), typeof(zhutiDetailViewItem), 3) },
+        };
+
+        // The card prefabs that pages instantiate: owner, field, card script.
+        static readonly (Type owner, string field, Type card)[] CardPrefabs =
+        {
+            (typeof(MainPageController), "ZhiShiCard", typeof(ResourceItem)),
+            (typeof(BookDataSource), "bookPrefab", typeof(BookItem)),
+        };
+
+        // A card's children that it finds by name or whose parent it hides; the last part of a path
+        // that names a field of the card gets that field's component. The engine gives the card's
+        // other fields their Text/Image/Button children.
+        static readonly Dictionary<Type, string[]> CardParts = new Dictionary<Type, string[]>
+        {
+            { typeof(ResourceItem), new[] { "bg", "priceDayFreeBadge/priceDayFreeText" } },
         };
 
         public static void Setup(string serverBaseUrl)
@@ -134,6 +161,61 @@ namespace Host
                     }
                 }
             }
+            // The prefabs are kept in the scene under an inactive holder: never awake there, active once copied.
+            GameObject prefabs = null;
+            foreach (Component c in made.Where(c => Lists.ContainsKey(c.GetType()) || CardPrefabs.Any(p => p.owner == c.GetType())))
+            {
+                if (prefabs == null)
+                {
+                    prefabs = new GameObject("Prefabs");
+                    prefabs.SetActive(false);
+                }
+                if (Lists.TryGetValue(c.GetType(), out var kind))
+                    GiveList(c, kind.row, kind.card, kind.count, prefabs.transform);
+                foreach (var p in CardPrefabs.Where(p => p.owner == c.GetType()))
+                    c.GetType().GetField(p.field).SetValue(c, Card(p.card, prefabs.transform, p.field).gameObject);
+            }
+        }
+
+        static void GiveList(Component owner, Type rowType, Type cardType, int count, Transform prefabs)
+        {
+            var go = new GameObject("mLoopListView", typeof(RectTransform));
+            go.transform.SetParent(owner.transform, false);
+            var list = go.AddComponent<LoopListView2>();
+            owner.GetType().GetField("mLoopListView").SetValue(owner, list);
+            var row = new GameObject("RowPrefab", typeof(RectTransform));
+            row.transform.SetParent(prefabs, false);
+            var script = row.AddComponent(rowType);
+            FieldInfo cards = rowType.GetFields().First(f => f.FieldType == typeof(List<>).MakeGenericType(cardType));
+            var items = (System.Collections.IList)Activator.CreateInstance(cards.FieldType);
+            for (int i = 0; i < count; i++)
+                items.Add(Card(cardType, row.transform, cardType.Name + i));
+            cards.SetValue(script, items);
+            list.mItemPrefabDataList.Add(new ItemPrefabConfData { mItemPrefab = row });
+        }
+
+        static Component Card(Type type, Transform parent, string name)
+        {
+            var go = new GameObject(name, typeof(RectTransform));
+            go.transform.SetParent(parent, false);
+            var card = go.AddComponent(type);
+            foreach (string path in CardParts.Where(p => p.Key.IsAssignableFrom(type)).SelectMany(p => p.Value))
+            {
+                Transform t = go.transform;
+                foreach (string part in path.Split('/'))
+                {
+                    var child = new GameObject(part, typeof(RectTransform));
+                    child.transform.SetParent(t, false);
+                    t = child.transform;
+                }
+                FieldInfo f = type.GetField(t.name);
+                if (f != null)
+                    f.SetValue(card, t.gameObject.AddComponent(f.FieldType));
+            }
+            // Its sprites are art: blank ones named after the fields.
+            foreach (FieldInfo f in type.GetFields().Where(f => f.FieldType == typeof(Sprite)))
+                f.SetValue(card, Resources.Load<Sprite>(f.Name));
+            return card;
         }
     }
 }

@@ -256,6 +256,194 @@ namespace Tests
             Assert.False(gps.planeFinder.activeSelf);
         }
 
+        bool? lessonSawAR;
+        bool placed;
+
+        // A lesson scene with its AR start (ARRig.ARLayer): camera, model 10 in front, no AR here.
+        DeviceSupportCheck OpenARLesson()
+        {
+            SceneTable.Register("PlainARLesson", () =>
+            {
+                var cam = new GameObject("Main Camera");
+                cam.tag = "MainCamera";
+                cam.AddComponent<Camera>();
+                var model = new GameObject("Character");
+                model.transform.position = new Vector3(0, 0, 10);
+                Host.ARRig.ARLayer(model, (isAR, c) => lessonSawAR = isAR, () => placed = true);
+            });
+            SceneManager.LoadScene("PlainARLesson");
+            EngineLoop.RunFrames(10);
+            return Object.FindObjectOfType<DeviceSupportCheck>();
+        }
+
+        // The shared toolbar scene (ResourceCommonUIScene, loaded by the lesson's Interface): in the
+        // sky state without AR; its sky and close buttons reach the lesson's Interface, and refresh
+        // reloads the lesson scene, which loads the toolbar again.
+        [Fact]
+        public void ToolbarSkyCloseAndRefreshReachTheLesson()
+        {
+            OpenARLesson();
+            AutoScaledPanel bar = SceneManager.GetSceneByName("ResourceCommonUIScene").GetRootGameObjects()[0].GetComponent<AutoScaledPanel>();
+            Assert.Equal("刷新", bar.refreshText.text);
+            Assert.False(bar.toolBtns[2].GetComponent<UnityEngine.UI.Button>().interactable);
+            Assert.True(bar.toolBtns[1].GetComponent<UnityEngine.UI.Button>().interactable);
+            var inter = GameObject.FindGameObjectWithTag("Interface").GetComponent<CommonUISceneInterface>();
+            var heard = new List<string>();
+            inter.onSkyBoxClickAction.AddListener(() => heard.Add("sky"));
+            inter.onCloseClickAction.AddListener(() => heard.Add("close"));
+            bar.skyClick();
+            Assert.False(DeviceSupportCheck.inArmodel);
+            bar.closeClick();
+            Assert.True(DeviceSupportCheck.inArmodel);
+            Assert.Equal(new[] { "sky", "close" }, heard);
+            lessonSawAR = null;
+            bar.refresh();
+            EngineLoop.RunFrames(10);
+            Assert.False(inter);
+            Assert.False(lessonSawAR);
+            Assert.NotNull(GameObject.FindGameObjectWithTag("Interface"));
+            Assert.True(SceneManager.GetSceneByName("ResourceCommonUIScene").isLoaded);
+        }
+
+        // Vuforia's floor tap (GroundPlaneClickWhenWaitTime) places the stage, but not while the
+        // forced rest page (zz_ForceWaitTime) is up.
+        [Fact]
+        public void FloorTapPlacesTheStageExceptDuringTheRestPage()
+        {
+            OpenARLesson();
+            var tap = Object.FindObjectOfType<GroundPlaneClickWhenWaitTime>(true);
+            Transform stage = tap.cpb.AnchorStage.transform;
+            tap.PositionContentAtPlaneAnchor(new Vuforia.HitTestResult(new Vector3(1, 0, 3), Quaternion.identity));
+            Assert.Equal(new Vector3(1, 0, 3), stage.position);
+            SceneManager.LoadScene("zz_ForceWaitTime", LoadSceneMode.Additive);
+            EngineLoop.RunFrames(1);
+            tap.PositionContentAtPlaneAnchor(new Vuforia.HitTestResult(new Vector3(-2, 0, 5), Quaternion.identity));
+            Assert.Equal(new Vector3(1, 0, 3), stage.position);
+        }
+
+        // Huawei place-on-plane: on a device without the AR Engine the check goes on to the no-AR
+        // start; the controller itself, with no plane ever tracked, keeps giving its search tips and
+        // never places the model.
+        [Fact]
+        public void HuaweiPlacementWithoutAREngineStaysNonAR()
+        {
+            DeviceSupportCheck check = OpenARLesson();
+            DeviceSupportCheck.inArmodel = true;
+            lessonSawAR = null;
+            check.CheckHuaweiARSupport();
+            EngineLoop.RunFrames(5);
+            Assert.False(lessonSawAR);
+            Assert.False(check.huaweiar.activeSelf);
+            Assert.True(GameObject.Find("Character").activeSelf);
+
+            Preview.WorldARController huawei = check.mHuaweiController;
+            check.huaweiar.SetActive(true);
+            EngineLoop.RunFrames(2);
+            Assert.Equal("trackString1", check.trackTipText.text);
+            Assert.True(huawei.findAni.activeSelf);
+            Assert.False(huawei.placedAni.activeSelf);
+            EngineLoop.RunFrames(300);
+            Assert.Equal("trackString2", check.trackTipText.text);
+            Assert.Same(check.trackAudio2, check.tipAudioPlayer.clip);
+            Assert.False(huawei.isPalced());
+            Assert.False(placed);
+        }
+
+        // Image targets from the data set's XML (Vuforia.CreaterImageTarget): it reads the target
+        // names from persistentDataPath/Vuforia/ARwall.xml; Vuforia is off here, so no scene object
+        // is turned into a target.
+        [Fact]
+        public void ImageTargetNamesAreReadFromTheDataSetXml()
+        {
+            string dir = Path.Combine(Application.persistentDataPath, "Vuforia");
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "ARwall.xml"), "<?xml version=\"1.0\"?><QCARConfig><Tracking>"
+                + "<ImageTarget name=\"huojian\" size=\"1 1\"/><ImageTarget name=\"feichuan\" size=\"1 1\"/></Tracking></QCARConfig>");
+            var logs = new List<string>();
+            EngineLoop.Log = logs.Add;
+            SceneTable.Register("ARwall", () =>
+            {
+                new GameObject("ImageTargetCreater").AddComponent<Vuforia.CreaterImageTarget>();
+                new GameObject("New Game Object");
+            });
+            SceneManager.LoadScene("ARwall");
+            EngineLoop.RunFrames(3);
+            EngineLoop.Log = System.Console.WriteLine;
+            Assert.Contains(logs, l => l.Contains("NAME :Tracking"));
+            Assert.Contains(logs, l => l.Contains("识别图总量:2"));
+            Assert.NotNull(GameObject.Find("ImageTargetCreater/ImageTargets"));
+            Assert.NotNull(GameObject.Find("New Game Object"));
+        }
+
+        // The guide page of a book scene (guidePageController): help opens the page with its
+        // narration, close hides it and shows the dotted frame, which turns still after 5 s; losing
+        // the book page shows the "find the page" window and hides the UI, finding it undoes that.
+        [Fact]
+        public void GuidePageHelpCloseAndPageTracking()
+        {
+            Canvas ui = null;
+            SceneTable.Register("GuideBook", () =>
+            {
+                ui = new GameObject("CommonUICanvas").AddComponent<Canvas>();
+                new GameObject("guidePage").AddComponent<guidePageController>().needHideUIs = new[] { ui };
+                new GameObject("page1").AddComponent<Vuforia.TrackableBehaviour>().gameObject.AddComponent<DefaultTrackableEventHandler>();
+            });
+            SceneManager.LoadScene("GuideBook");
+            EngineLoop.RunFrames(2);
+            var guide = Object.FindObjectOfType<guidePageController>();
+            Assert.False(guide.guiPageMain.activeSelf);
+            guide.visiableGuidePage();
+            AudioSource voice = guide.GetComponent<AudioSource>();
+            Assert.True(guide.guiPageMain.activeSelf && guide.btns.activeSelf && voice.isPlaying);
+            Assert.False(guide.suggestArea.activeSelf);
+            Assert.Equal("0-3.使用说明", voice.clip.name);
+            guide.closePage();
+            Assert.False(voice.isPlaying || guide.guiPageMain.activeSelf);
+            Assert.True(guide.suggestArea.activeSelf);
+            EngineLoop.RunFrames(160);
+            Assert.Equal("图书虚线框7", guide.suggestArea.transform.Find("Image").GetComponent<UnityEngine.UI.Image>().sprite.name);
+
+            var page = Object.FindObjectOfType<Vuforia.TrackableBehaviour>();
+            page.OnTrackerUpdate(Vuforia.TrackableBehaviour.Status.TRACKED);
+            Assert.False(guide.windowUIMain.activeSelf);
+            Assert.True(ui.enabled);
+            page.OnTrackerUpdate(Vuforia.TrackableBehaviour.Status.NO_POSE);
+            Assert.True(guide.windowUIMain.activeSelf);
+            Assert.False(ui.enabled);
+        }
+
+        // CacheManager: a picture is downloaded once into persistentDataPath/Cache/<ext>/<id>.<ext>,
+        // and asked again it comes from that file.
+        [Fact]
+        public void CacheManagerDownloadsOnceThenReadsItsFile()
+        {
+            byte[] png = new Texture2D(3, 2).EncodeToPNG();
+            Server.Route("img/cover.png", r => new global::Server.Reply { ContentType = "image/png", Data = png });
+            string url = Server.BaseUrl + "img/cover.png";
+            var got = new List<Sprite>();
+            CacheManager.GetCache().DownLoad(url, "42", (Sprite s) => got.Add(s));
+            Assert.True(EngineLoop.RunUntil(() => got.Count == 1, 10));
+            Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "Cache", "png", "42.png")));
+            int asked = Server.Requests.Count;
+            CacheManager.GetCache().DownLoad(url, "42", (Sprite s) => got.Add(s));
+            Assert.True(EngineLoop.RunUntil(() => got.Count == 2, 10));
+            Assert.Equal(asked, Server.Requests.Count);
+            Assert.All(got, s => Assert.Equal(new Rect(0, 0, 3, 2), s.rect));
+        }
+
+        // The splash scene's toast box (DoNotDestroyOnLoad_perName) is kept across scenes; opening
+        // the splash again does not add a second one.
+        [Fact]
+        public void ToastBoxIsKeptOncePerName()
+        {
+            Host.Scenes.OpenSplash();
+            EngineLoop.RunFrames(2);
+            ToastUtils kept = Object.FindObjectOfType<ToastUtils>();
+            Host.Scenes.OpenSplash();
+            EngineLoop.RunFrames(2);
+            Assert.Same(kept, Object.FindObjectsOfType<ToastUtils>(true).Single());
+        }
+
         // The native bridge on this (desktop) player takes its non-mobile branches.
         [Fact]
         public void NativeBridgeFallsBackOffMobile()

@@ -18,19 +18,7 @@ namespace Tests
     {
         const string Lesson = "AmpereRuleController";
 
-        class Probe : MonoBase
-        {
-            public readonly List<ushort> Got = new List<ushort>();
-            public override void ProcessEvent(MsgBase msg) { Got.Add(msg.MsgId); }
-        }
-
-        static void Open()
-        {
-            EngineLoop.Reset();
-            Host.DrasalorRig.Register();
-            SceneManager.LoadScene(Lesson);
-            EngineLoop.RunFrames(5);
-        }
+        static void Open() => AppLesson.Open(Lesson, 5);
 
         static void Run(float seconds)
         {
@@ -62,8 +50,7 @@ namespace Tests
         public void MessageBusRoutesByIdBlock()
         {
             Open();
-            Probe app = new GameObject("probe").AddComponent<Probe>();
-            AppMgr.Instance.RegistMsg(app, 5);
+            AppLesson.Probe app = AppLesson.Probe.On(5);
             AppMgr.Instance.SendMsg(new MsgBase(5));
             // 3022 goes to the UI block, where the main panel registered it; the panel then sends
             // 6065 to the character block, where the lesson registered it.
@@ -80,8 +67,7 @@ namespace Tests
         public void UnregisteredIdIsDropped()
         {
             Open();
-            Probe ui = new GameObject("probe").AddComponent<Probe>();
-            UIMgr.Instance.RegistMsg(ui, 3998);
+            AppLesson.Probe ui = AppLesson.Probe.On(3998);
             UIMgr.Instance.UnRegistMsg(ui, 3998);
             foreach (ushort id in new ushort[] { 3998, 3999, 6999, 2999, 12000 })
                 AppMgr.Instance.SendMsg(new MsgBase(id));

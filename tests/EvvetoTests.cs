@@ -17,32 +17,7 @@ namespace Tests
 {
     public class EvvetoTests
     {
-        readonly List<string> errors = new List<string>();
-
-        void Open(string scene)
-        {
-            EngineLoop.Reset();
-            EngineLoop.Log = s => { if (s.Contains("Exception")) errors.Add(s); };
-            Host.DrasalorRig.Register();
-            SceneManager.LoadScene(scene);
-            EngineLoop.RunFrames(5);
-        }
-
-        static Button MainBtn(string name)
-        {
-            return UIMgr.Instance.GetPanel("MainPanel").transform.Find(name).GetComponent<Button>();
-        }
-
-        static void Click(Button b)
-        {
-            b.onClick.Invoke();
-            EngineLoop.RunFrames(2);
-        }
-
-        static bool Playing(string clip)
-        {
-            return Object.FindObjectsOfType<Animation>(true).Any(a => a.IsPlaying(clip));
-        }
+        static void Click(string button) => AppLesson.Click(button, 2);
 
         static T Lesson<T>() where T : Component
         {
@@ -90,12 +65,12 @@ namespace Tests
         [InlineData("VoltammterController", "Concept", "_voltmmConcept1")]
         public void LessonStepPlaysClip(string scene, string section, string clip)
         {
-            Open(scene);
+            AppLesson.Open(scene, 5);
             Assert.True(Assert.Single(Object.FindObjectsOfType<CharacterBase>(true)).gameObject.activeSelf);
-            Click(MainBtn(section + "Btn"));
-            Click(MainBtn("SwitchRBtn"));
-            Assert.True(Playing(clip), scene + " does not play " + clip);
-            Assert.Empty(errors);
+            Click(section + "Btn");
+            Click("SwitchRBtn");
+            Assert.True(AppLesson.Playing(clip), scene + " does not play " + clip);
+            Assert.Empty(AppLesson.Errors);
         }
 
         // Caliper: in the app step each press of the right rotate button turns the ruler 15 degrees;
@@ -103,14 +78,14 @@ namespace Tests
         [Fact]
         public void CaliperRotatesToMarker()
         {
-            Open("LengthController");
-            Click(MainBtn("AppBtn"));
+            AppLesson.Open("LengthController", 5);
+            Click("AppBtn");
             LengthController lesson = Lesson<LengthController>();
             for (int i = 0; i < 6; i++)
-                Click(lesson.btn_right);
+                AppLesson.Click(lesson.btn_right, 2);
             Assert.True(lesson.pos4.gameObject.activeSelf);
             Assert.False(lesson.pos1.gameObject.activeSelf);
-            Assert.Empty(errors);
+            Assert.Empty(AppLesson.Errors);
         }
 
         // Shared drag rule: released away from its slot the caliper goes back to its start; released
@@ -118,7 +93,7 @@ namespace Tests
         [Fact]
         public void WrongDragReturnsToStart()
         {
-            Open("LengthController");
+            AppLesson.Open("LengthController", 5);
             LengthDrag drag = Lesson<LengthController>().ldrag;
             drag.firstPos.SetParent(null);
             drag.parents.SetParent(null);
@@ -135,7 +110,7 @@ namespace Tests
             drag.q.onDragEnd.Invoke(new Gesture());
             Assert.Equal(slot.transform, drag.transform.parent);
             Assert.True(LengthDrag.enterPos);
-            Assert.Empty(errors);
+            Assert.Empty(AppLesson.Errors);
         }
 
         // Shared step rule: past the last concept page the right arrow moves on to the app section
@@ -143,15 +118,15 @@ namespace Tests
         [Fact]
         public void StepPastTheLast()
         {
-            Open("ElasticController");
-            Click(MainBtn("ConceptBtn"));
+            AppLesson.Open("ElasticController", 5);
+            Click("ConceptBtn");
             for (int i = 0; i < Host.DrasalorRig.Pages; i++)
-                Click(MainBtn("SwitchRBtn"));
-            Assert.True(Playing("_elast7"));
+                Click("SwitchRBtn");
+            Assert.True(AppLesson.Playing("_elast7"));
             for (int i = 1; i < Host.DrasalorRig.Pages; i++)
-                Click(MainBtn("SwitchRBtn"));
-            Assert.False(MainBtn("SwitchRBtn").interactable);
-            Assert.Empty(errors);
+                Click("SwitchRBtn");
+            Assert.False(AppLesson.Btn("SwitchRBtn").interactable);
+            Assert.Empty(AppLesson.Errors);
         }
     }
 }

@@ -289,6 +289,274 @@ namespace Tests
             Assert.Equal("1/" + n, progress.text);
         }
 
+        // A scene of one helper object (and the main camera), built as its scene holds it.
+        static GameObject Scene(string name, Action<GameObject> build)
+        {
+            GameObject made = null;
+            SceneTable.Register("Helper", () =>
+            {
+                GameObject cam = new GameObject("Main Camera");
+                cam.tag = "MainCamera";
+                cam.AddComponent<Camera>();
+                made = new GameObject(name);
+                build(made);
+            });
+            SceneManager.LoadScene("Helper");
+            Run(2);
+            return made;
+        }
+
+        static GameObject Child(GameObject parent, string name)
+        {
+            GameObject go = new GameObject(name);
+            go.transform.SetParent(parent.transform, false);
+            return go;
+        }
+
+        // A one-finger (mouse) drag of dx pixels.
+        static void Swipe(float dx)
+        {
+            Input.mousePosition = new Vector3(500, 500, 0);
+            Input.SetMouseButton(0, true);
+            Run(2);
+            Input.mousePosition = new Vector3(500 + dx, 500, 0);
+            Run(1);
+            Input.SetMouseButton(0, false);
+            Run(1);
+        }
+
+        static Touch Finger(int id, float x, TouchPhase phase)
+        {
+            return new Touch { fingerId = id, position = new Vector2(x, 500), phase = phase };
+        }
+
+        // A formula picker as the burning lesson's scene holds it: a looping list of names whose row
+        // prefab is a Text.
+        static ChemistryItemCheck Picker(string name, params string[] items)
+        {
+            GameObject go = new GameObject(name);
+            go.SetActive(false);
+            go.AddComponent<ScrollRect>();
+            var list = go.AddComponent<SuperScrollView.LoopListView2>();
+            GameObject row = Child(go, "ItemPrefab1");
+            row.AddComponent<Text>();
+            row.SetActive(false);
+            list.mItemPrefabDataList.Add(new SuperScrollView.ItemPrefabConfData { mItemPrefab = row });
+            ChemistryItemCheck check = go.AddComponent<ChemistryItemCheck>();
+            check.mLoopListView = list;
+            check.mitemArray = items;
+            go.SetActive(true);
+            return check;
+        }
+
+        // A callout label on a part 5 in front of the camera that faces it: shown; with the camera
+        // moved behind the part it hides.
+        static void LabelHidesFromBehind(Action<GameObject, Transform[]> make)
+        {
+            GameObject label = Scene("label", g =>
+            {
+                GameObject part = new GameObject("part");
+                part.transform.position = new Vector3(0, 0, 5);
+                part.transform.rotation = Quaternion.Euler(0, 180, 0);
+                g.AddComponent<RectTransform>();
+                Child(g, "Circle").AddComponent<RectTransform>().gameObject.AddComponent<Image>();
+                make(g, new[] { part.transform });
+            });
+            CanvasGroup group = label.GetComponent<CanvasGroup>();
+            Run(20);
+            Assert.Equal(1f, group.alpha);
+            Camera.main.transform.position = new Vector3(0, 0, 10);
+            Camera.main.transform.rotation = Quaternion.Euler(0, 180, 0);
+            Run(60);
+            Assert.Equal(0f, group.alpha);
+        }
+
+        // The small helpers of the top-level scripts, each in the lesson that uses it, or else on a
+        // scene object as its scene holds it.
+        public static TheoryData<string, Action> Helpers => new TheoryData<string, Action>
+        {
+            { "ChemistryItemCheck: the burning lesson's formula; sulphur to sulphur dioxide fills the tick", () =>
+            {
+                var lesson = (S_BurnTestController)AppLesson.Open("S_BurnTestController");
+                // The rig's blank pickers (no items) fail in Awake; the scene's own have their items.
+                AppLesson.Errors.Clear();
+                lesson.check1 = Picker("check1", "碳", "硫", "铁");
+                lesson.check2 = Picker("check2", "二氧化碳", "二氧化硫", "四氧化三铁");
+                // The formula step (as the app step leaves it: tick empty, pickers unselected); a wrong
+                // product leaves the tick empty.
+                lesson.gongshi.SetActive(true);
+                lesson.rightImg.fillAmount = 0;
+                Assert.Equal("", lesson.check1.CurSelected);
+                lesson.check1.mLoopListView.SetSnapTargetItemIndex(1);
+                lesson.check2.mLoopListView.SetSnapTargetItemIndex(2);
+                Run(30);
+                Assert.Equal(0f, lesson.rightImg.fillAmount);
+                lesson.check2.mLoopListView.SetSnapTargetItemIndex(1);
+                Run(30);
+                Assert.Equal("硫 二氧化硫", lesson.check1.CurSelected + " " + lesson.check2.CurSelected);
+                Assert.Equal(1f, lesson.rightImg.fillAmount);
+                Assert.False(lesson.check1.GetComponent<ScrollRect>().enabled);
+                Assert.Empty(AppLesson.Errors);
+            } },
+            { "ButtonUtil: a click on a weight of the gravity lesson reopens its operation tag", () =>
+            {
+                var lesson = (DRASALOR.App.GravityAndMassController)AppLesson.Open("GravityAndMassController");
+                lesson.caoZuoTag.SetActive(false);
+                ButtonUtil weight = new GameObject("gouma").AddComponent<ButtonUtil>();
+                Run(2);
+                weight.GetComponent<UnityEngine.EventSystems.EventTrigger>().OnPointerClick(null);
+                Assert.True(lesson.caoZuoTag.activeSelf);
+                Assert.Empty(AppLesson.Errors);
+            } },
+            { "LeanTouchRotateX: the digestion model turns under a drag, not on the fun-fact page", () =>
+            {
+                drasalor_xiaohuaController c = Open<drasalor_xiaohuaController>("drasalor_xiaohuaController");
+                Transform model = c.rotateScript.transform;
+                c.intoQuwei(true);
+                Swipe(50);
+                Assert.Equal(0f, model.eulerAngles.y, 2);
+                c.intoQuwei(false);
+                Swipe(50);
+                Assert.Equal(-10f, Mathf.DeltaAngle(0, model.eulerAngles.y), 2);
+            } },
+            { "LeanTouchRotate: on the details page a one-finger drag turns the joystick dinosaur", () =>
+            {
+                LeanTouchRotate r = Open<LeanTouchRotate>("drasalor_jilongController");
+                r.GetComponent<drasalor_jilongController>().showDetailsTxts(true);
+                Quaternion start = r.transform.rotation;
+                Swipe(-50);
+                Assert.Equal(10f, Quaternion.Angle(start, r.transform.rotation), 2);
+            } },
+            { "GarbeTecTagLine: a label hidden from behind its part (OnOppositeDirHide)", () => LabelHidesFromBehind((g, t) =>
+            {
+                GarbeTecTagLine l = g.AddComponent<GarbeTecTagLine>();
+                l.targets = t;
+                l.tagHideStrategy = GarbeTecTagHideStrategy.OnOppositeDirHide;
+            }) },
+            { "TagLine: a label hidden from behind its part (isHideAtOnce)", () => LabelHidesFromBehind((g, t) =>
+            {
+                TagLine l = g.AddComponent<TagLine>();
+                l.targets = t;
+                l.isHideAtOnce = true;
+            }) },
+            { "BillboardObject: a label turns to face the camera", () =>
+            {
+                GameObject label = Scene("billboard", g => g.AddComponent<BillboardObject>().mainCam = Camera.main);
+                Camera.main.transform.rotation = Quaternion.Euler(20, 30, 0);
+                Run(1);
+                Assert.True(Vector3.Angle(-Camera.main.transform.forward, label.transform.forward) < 0.1f);
+            } },
+            { "ModelDrag: the model under the pointer follows the drag", () =>
+            {
+                Scene("ModelDrag", g => g.AddComponent<ModelDrag>());
+                GameObject cube = new GameObject("cube");
+                cube.transform.position = new Vector3(0, 0, 10);
+                cube.AddComponent<BoxCollider>();
+                Input.mousePosition = Camera.main.WorldToScreenPoint(cube.transform.position);
+                Run(1);
+                Assert.Equal("cube", ModelDrag.btnName);
+                Input.SetMouseButton(0, true);
+                Run(1);
+                Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(2, 1, 10));
+                Run(2);
+                Input.SetMouseButton(0, false);
+                Assert.True(Vector3.Distance(new Vector3(2, 1, 10), cube.transform.position) < 1e-3f);
+            } },
+            { "ClickEffectAni: the click effect plays at double speed", () =>
+            {
+                Animation a = Scene("ClickEffect", g => { g.AddComponent<Animation>(); g.AddComponent<ClickEffectAni>(); }).GetComponent<Animation>();
+                a.Play("ClickEffect2");
+                Run(12);
+                Assert.True(a.IsPlaying("ClickEffect2"));
+                Run(6);
+                Assert.False(a.IsPlaying("ClickEffect2"));
+            } },
+            { "AdjustToastBgSize: the toast box sits left by half its width", () =>
+            {
+                RectTransform box = Scene("toastBg", g => g.AddComponent<AdjustToastBgSize>().rt = g.AddComponent<RectTransform>()).GetComponent<RectTransform>();
+                box.anchoredPosition = new Vector2(0, 40);
+                box.sizeDelta = new Vector2(300, 80);
+                Run(1);
+                Assert.Equal(new Vector2(-150, 40), box.anchoredPosition);
+            } },
+            { "ScaleRotate: one finger turns the model, two fingers pinching apart scale it up", () =>
+            {
+                Transform model = Scene("model", g => g.AddComponent<ScaleRotate>()).transform;
+                Input.SetTouches(new Touch { phase = TouchPhase.Moved, deltaPosition = new Vector2(100, 0) });
+                Run(1);
+                Assert.Equal(-10f, Mathf.DeltaAngle(0, model.eulerAngles.y), 2);
+                Input.SetTouches(Finger(0, 400, TouchPhase.Began), Finger(1, 600, TouchPhase.Began));
+                Run(1);
+                Input.SetTouches(Finger(0, 350, TouchPhase.Moved), Finger(1, 650, TouchPhase.Moved));
+                Run(1);
+                Input.SetTouches();
+                Assert.Equal(2f, model.localScale.x, 3);
+            } },
+            { "SelfRotate: turns 60 degrees a second", () =>
+            {
+                Transform t = Scene("planet", g => g.AddComponent<SelfRotate>()).transform;
+                float y = t.eulerAngles.y;
+                Run(15);
+                Assert.Equal(30f, Mathf.DeltaAngle(y, t.eulerAngles.y), 1);
+            } },
+            { "progressBar: the loading spinner turns 90 degrees a second", () =>
+            {
+                RawImage spinner = Scene("progressBar", g => { g.AddComponent<progressBar>(); Child(g, "spinner").AddComponent<RawImage>(); }).GetComponentInChildren<RawImage>();
+                float z = spinner.rectTransform.eulerAngles.z;
+                Run(30);
+                Assert.Equal(90f, Mathf.DeltaAngle(z, spinner.rectTransform.eulerAngles.z), 1);
+            } },
+            { "ObjectPool: a bubble is cloned under its parent, scaled to it and slid into place; recycled it hides and is reused", () =>
+            {
+                GameObject parent = Scene("bubbles", g => { });
+                ObjectPool pool = ObjectPool.GetInstance();
+                GameObject b = pool.GetObj("bubble1", Vector3.one, true, parent, Resources.Load<GameObject>("bubble"));
+                Assert.Same(parent.transform, b.transform.parent);
+                Assert.Equal(1.6f, b.transform.localScale.x, 3);
+                Run(30);
+                Assert.True(Vector3.Distance(new Vector3(-0.29f, 0.12f, -0.8f), b.transform.localPosition) < 1e-3f);
+                pool.RecycleObj(b);
+                Assert.False(b.activeSelf);
+                Assert.Same(b, pool.GetObj("bubble1", Vector3.zero, false, parent, b));
+                Assert.True(b.activeSelf);
+            } },
+            { "PeiyinStepExtrea: next plays the next step's voice; back from the first wraps to the last", () =>
+            {
+                PeiyinStepExtrea p = Scene("peiyin", g =>
+                {
+                    var v = g.AddComponent<PeiyinStepExtrea>();
+                    v.audioPlayer = g.AddComponent<AudioSource>();
+                    v.stepClips = new[] { "step0", "step1", "step2" }.Select(n => Resources.Load<AudioClip>(n)).ToArray();
+                }).GetComponent<PeiyinStepExtrea>();
+                p.intoConstruct();
+                Assert.Equal("step0", p.audioPlayer.clip.name);
+                p.nextZhishi();
+                Assert.True(p.audioPlayer.isPlaying);
+                Assert.Equal("step1", p.audioPlayer.clip.name);
+                p.preZhishi();
+                p.preZhishi();
+                Assert.Equal("step2", p.audioPlayer.clip.name);
+            } },
+            { "lamSmoke: the helicopter's rotor smoke, three levels under the copter, runs through a flight", () =>
+            {
+                CopterController c = Open<CopterController>("CopterController");
+                GameObject smoke = Child(Child(Child(c.copter, "body"), "rotor"), "smoke");
+                smoke.AddComponent<lamSmoke>().cc = c;
+                c.toPlayScene();
+                Run(40);
+                Assert.True(c.stopFlag);
+            } },
+        };
+
+        [Theory]
+        [MemberData(nameof(Helpers))]
+        public void HelperStep(string name, Action step)
+        {
+            Assert.NotNull(name);
+            step();
+            NoErrors();
+        }
+
         [Fact]
         public void CardGameMatchesAPairAndWinsAfterTen()
         {

@@ -137,6 +137,12 @@ namespace Tests
             EngineLoop.RunFrames(60);
             Assert.Equal(bonds, Go("Tags1").activeSelf);
             Assert.Equal(bonds, Go(scene[0] == 'C' ? "game_texiao0" : "Part_lizhi2").activeSelf);
+            // The copper bond effect's ParticleSystemMultiplier (0.5) has scaled its systems.
+            foreach (ParticleSystem ps in bonds && scene[0] == 'Z' ? Go("Part_lizhi2").GetComponentsInChildren<ParticleSystem>() : new ParticleSystem[0])
+            {
+                Assert.True(ps.isPlaying);
+                Assert.Equal((0.5f, 2.5f, 3.75f), (ps.main.startSizeMultiplier, ps.main.startSpeedMultiplier, ps.main.startLifetimeMultiplier));
+            }
             Assert.Empty(Errors);
         }
 
@@ -199,6 +205,70 @@ namespace Tests
             ui.Btn_Yuanli.onClick.Invoke();
             Assert.True(ui.Panel[1].activeSelf);
             Assert.False(ui.Btn_naqi.gameObject.activeSelf);
+            Assert.Empty(Errors);
+        }
+
+        // Spoon compass game: a spoon dropped beside the board goes back; one dropped on the board
+        // gives its verdict and sits on the board; the next one replaces it, freeing its button.
+        [Fact]
+        public void SpoonGamePicksASpoon()
+        {
+            Open("SNStartApp");
+            var ui = Object.FindObjectOfType<SNMainUI>();
+            ui.Btn_Xiaoyouxi.onClick.Invoke();
+            SN.ZuZhuang[] spoons = SN.SNPlaneController.Instance.planes;
+            Transform board = Object.FindObjectOfType<SNOnTrageer>().Pos;
+            void Drop(SNDrag s, Vector3 at)
+            {
+                Input.mousePosition = Camera.main.WorldToScreenPoint(at);
+                s.BeginDrag();
+                EngineLoop.RunFrames(3);
+                s.EndDrag((int)s.Index);
+                EngineLoop.RunFrames(40);
+            }
+            SNDrag flat = Go("shaozi_3").GetComponent<SNDrag>();
+            Vector3 start = flat.transform.position;
+            Drop(flat, board.position + new Vector3(5, 0, 0));
+            Assert.False(flat.gameObject.activeSelf);
+            Assert.Equal(start, flat.transform.position);
+            Drop(flat, board.position);
+            Assert.StartsWith("\u3000\u3000汉代平底勺子", ui.Text_Xiaoyouxi.text);
+            Assert.Equal(board.position, flat.transform.position);
+            Assert.False(spoons[2].btn.interactable);
+            Drop(Go("shaozi_4").GetComponent<SNDrag>(), board.position);
+            Assert.Contains("王振铎先生复原司南", ui.Text_Xiaoyouxi.text);
+            Assert.False(flat.gameObject.activeSelf);
+            Assert.True(spoons[2].btn.interactable);
+            Assert.False(spoons[3].btn.interactable);
+            Assert.Empty(Errors);
+        }
+
+        // The structure page's callout label (TagLineItem.TagItem): page 1 shows its label, which
+        // fades in while its part faces the camera; as the camera turns round the part, the label's
+        // strategy shows or hides it.
+        [Theory]
+        [InlineData(TagLineItem.TagHideStrategy.OnOppositeDirHide, 45f, 1f)]
+        [InlineData(TagLineItem.TagHideStrategy.OnOppositeDirHide, 180f, 0f)]
+        [InlineData(TagLineItem.TagHideStrategy.OnChangeAngleHide, 45f, 0f)]
+        [InlineData(TagLineItem.TagHideStrategy.AlwaysShow, 180f, 1f)]
+        [InlineData(TagLineItem.TagHideStrategy.OnOppositeDirChangeAlpha, 135f, 0.5f)]
+        public void StructureTagFollowsTheCameraAngle(TagLineItem.TagHideStrategy strategy, float yaw, float alpha)
+        {
+            Open("SMStartApp");
+            GameObject[] tags = Object.FindObjectOfType<EngineTagsManager>().index;
+            var tag = tags[0].GetComponent<TagLineItem.TagItem>();
+            tag.tagHideStrategy = strategy;
+            Page().structBtn.onClick.Invoke();
+            EngineLoop.RunFrames(20);
+            Assert.True(tag.gameObject.activeSelf);
+            Assert.False(tags[1].activeSelf);
+            CanvasGroup group = tag.GetComponent<CanvasGroup>();
+            Assert.Equal(1f, group.alpha);
+            Transform cam = Camera.main.transform;
+            cam.rotation = Quaternion.Euler(0, yaw, 0);
+            cam.position = tag.targets[0].position - cam.forward * 5;
+            EngineLoop.RunFrames(20);
+            Assert.Equal(alpha, group.alpha, 2);
             Assert.Empty(Errors);
         }
 

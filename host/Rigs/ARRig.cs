@@ -71,6 +71,11 @@ namespace Host
 
             check.vuforia = Child(root, "Vuforia", false);
             check.vuforiaPlane = Child(check.vuforia, "GroundPlaneStage").transform;
+            // Vuforia's plane finder: a tap on the floor places the stage, unless the rest page is up.
+            var finder = Child(check.vuforia, "PlaneFinder");
+            var cpb = finder.AddComponent<Vuforia.ContentPositioningBehaviour>();
+            cpb.AnchorStage = check.vuforiaPlane.gameObject.AddComponent<Vuforia.AnchorBehaviour>();
+            finder.AddComponent<GroundPlaneClickWhenWaitTime>().cpb = cpb;
             check.ARKit = Child(root, "ARFoundation", false);
             check.ARKitSetting = check.ARKit.AddComponent<PlaceOnPlane>();
             check.ARKitSetting.mpc = check.ARKit.AddComponent<PlaneDetectionController>();
@@ -82,6 +87,16 @@ namespace Host
             check.huaweiar = Child(root, "HuaweiAR", false);
             check.mHuaweiController = check.huaweiar.AddComponent<Preview.WorldARController>();
             check.mHuaweiController.audio = check;
+            check.mHuaweiController.findAni = Child(check.huaweiar, "findAni");
+            check.mHuaweiController.placedAni = Child(check.huaweiar, "placedAni");
+            // The plane-search tips: texts and clips of the scene file, named after their fields.
+            check.tipAudioPlayer = root.AddComponent<AudioSource>();
+            check.trackTipText = Child(root, "trackTipText").AddComponent<Text>();
+            check.trackString1 = "trackString1";
+            check.trackString2 = "trackString2";
+            check.trackAudio1 = Resources.Load<AudioClip>("trackAudio1");
+            check.trackAudio2 = Resources.Load<AudioClip>("trackAudio2");
+            check.placedAudio = Resources.Load<AudioClip>("placedAudio");
             check.mHuaweiController.onPlacedAction.AddListener(check.HuaweiAROnContentPlaced);
             check.arCameras = new[] { check.vuforia, check.ARKit, check.ARCore, check.huaweiar }
                 .Select(g => Child(g, "ARCamera").AddComponent<Camera>()).ToArray();

@@ -12,15 +12,25 @@
 // its models, with an Animation). After the build the AR layer's no-AR start runs:
 // SceneMgr.CheckARCallBack(false, null), posted at the load so that it runs after Start; it opens
 // MainPanel and shows the character. The root and the panels also get the scene data their code
-// reads (SceneData): each array of objects that it indexes by a constant is sized to hold that index,
-// with blank placeholder objects, and each label that it parses as a number shows the number it
-// resets the label to (else 0).
+// reads (SceneData): each array of objects or assets that it indexes by a constant is sized to hold
+// that index, with blank placeholders; each label that it parses as a number shows the number it
+// resets the label to (else 0); each asset field a blank asset named after it; each arc or circle
+// slider the handle beside it; each field of a shared panel type (below; e.g. PhysicsGuidePanel, which
+// the lesson gets by UIPanelName) that panel, on the object of its UIPanelName; and a step-table lesson
+// (CharacterCurrencyController) one step per page of each section, playing the clip named after the
+// page ("Concept0"); each text picker (ChemistryItemCheck) its row prefab and one entry, its name;
+// the models in Hidden are hidden. A button has its label (a child Text showing 0, as the lessons' keypad keys),
+// and the helper scripts a lesson's models carry (Helpers) have the objects they find by name.
+// Each App panel that no lesson holds as its own (the shared panels, e.g. PhysicsSortShowPanel, and
+// the panel-only MagneticAndWireOperatePanel) also has a scene of its own, named after it: the
+// managers, texts and the panel on the object of its UIPanelName, closed until opened.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using DRASALOR.App;
+using DRASALOR.App.Character;
 using DRASALOR.Core;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -40,6 +50,18 @@ namespace Host
         };
         static readonly BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public
             | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+        // Helper scripts that a lesson's models carry, whose named objects the scene holds.
+        static readonly Dictionary<string, Type> Helpers = new Dictionary<string, Type>
+        {
+            ["KnowElectricityMeterController"] = typeof(DianNengBiaoController),
+        };
+
+        // Models that a lesson's scene holds hidden at the start (its formula quizzes).
+        static readonly Dictionary<string, string[]> Hidden = new Dictionary<string, string[]>
+        {
+            ["AtomicStructure"] = new[] { "gongshiH", "gongshiC", "gongshiNA" },
+        };
 
         static Type[] types;
 
@@ -64,11 +86,44 @@ namespace Host
 
         public static void Register()
         {
-            foreach (Type t in Types.Where(t => t.IsClass && !t.IsAbstract && typeof(CharacterBase).IsAssignableFrom(t)))
+            Type[] lessons = Types.Where(t => t.IsClass && !t.IsAbstract && typeof(CharacterBase).IsAssignableFrom(t)).ToArray();
+            foreach (Type t in lessons)
             {
                 Type root = t;
                 SceneTable.Register(t.Name, () => Build(root));
             }
+            var prefixes = new HashSet<string>(lessons.Select(t => Prefix(t.Name)));
+            Shared = new HashSet<Type>(Types.Where(t => t.IsClass && !t.IsAbstract && typeof(UIBase).IsAssignableFrom(t)
+                && t.Namespace == "DRASALOR.App" && !prefixes.Any(t.Name.StartsWith)));
+            foreach (Type p in Shared)
+            {
+                Type panel = p;
+                SceneTable.Register(p.Name, () =>
+                {
+                    Managers();
+                    Panel(PanelName(panel.Name), panel);
+                });
+            }
+        }
+
+        // The App panels that no lesson holds as its own: shared ones and panel-only lessons.
+        static HashSet<Type> Shared = new HashSet<Type>();
+
+        static SceneMgr Managers()
+        {
+            var mgr = new GameObject("DrasalorMgr");
+            mgr.AddComponent<AppMgr>();
+            mgr.AddComponent<UIMgr>();
+            mgr.AddComponent<CharacterMgr>();
+            AudioMgr audio = mgr.AddComponent<AudioMgr>();
+            Texts(new GameObject("TextData").AddComponent<PhysicsTextData>(), audio);
+            return mgr.AddComponent<SceneMgr>();
+        }
+
+        // The UIPanelName a panel class is named for: AmpereRuleOperatePanel -> OperatePanel.
+        static string PanelName(string rest)
+        {
+            return Enum.GetNames(typeof(UIPanelName)).Where(rest.EndsWith).OrderByDescending(n => n.Length).FirstOrDefault() ?? rest;
         }
 
         public static void Build(Type root)
@@ -77,19 +132,27 @@ namespace Host
             cam.tag = "MainCamera";
             Camera camera = cam.AddComponent<Camera>();
             var plane = new GameObject("shadowPlane");
-
-            var mgr = new GameObject("DrasalorMgr");
-            mgr.AddComponent<AppMgr>();
-            mgr.AddComponent<UIMgr>();
-            mgr.AddComponent<CharacterMgr>();
-            AudioMgr audio = mgr.AddComponent<AudioMgr>();
-            SceneMgr sceneMgr = mgr.AddComponent<SceneMgr>();
-            Texts(new GameObject("TextData").AddComponent<PhysicsTextData>(), audio);
+            SceneMgr sceneMgr = Managers();
 
             var character = new GameObject("Character");
             character.transform.SetParent(plane.transform, false);
             Children(character.transform, root, true);
-            SceneData(character.AddComponent(root));
+            if (Helpers.TryGetValue(root.Name, out Type helper))
+                Children(character.transform, helper, false);
+            Component lesson = character.AddComponent(root);
+            foreach (string h in Hidden.TryGetValue(root.Name, out string[] hidden) ? hidden : new string[0])
+            {
+                GameObject go = Blank(h, character.transform);
+                go.SetActive(false);
+                root.GetField(h).SetValue(lesson, go);
+            }
+            SceneData(lesson);
+            if (lesson is CharacterCurrencyController steps)
+            {
+                steps._IntroduceArr = Steps("Introduce");
+                steps._ConceptArr = Steps("Concept");
+                steps._AppArr = Steps("App");
+            }
             Set(sceneMgr, "m_MainCam", camera);
             Set(sceneMgr, "m_Character", character.transform);
             Set(sceneMgr, "m_ShadowPlane", plane.transform);
@@ -99,12 +162,19 @@ namespace Host
                 ?? (Derives(root, "ChemistryCharacterBase") ? Find("ChemistryAppMainPanel", "DRASALOR.App") : null)
                 ?? typeof(PhysicsAppMainPanel);
             Panel("MainPanel", main);
+            var panels = new HashSet<string> { "MainPanel" };
             foreach (Type p in Types.Where(t => t.IsClass && !t.IsAbstract && typeof(UIBase).IsAssignableFrom(t)
                 && t.Namespace == root.Namespace && t != main && t.Name.StartsWith(prefix) && t.Name.EndsWith("Panel")))
             {
-                string rest = p.Name.Substring(prefix.Length);
-                string name = Enum.GetNames(typeof(UIPanelName)).Where(rest.EndsWith).OrderByDescending(n => n.Length).FirstOrDefault();
-                Panel(name ?? rest, p);
+                string name = PanelName(p.Name.Substring(prefix.Length));
+                panels.Add(name);
+                Panel(name, p);
+            }
+            foreach (FieldInfo f in Fields(root).Where(f => Shared.Contains(f.FieldType)))
+            {
+                string name = PanelName(f.FieldType.Name);
+                if (panels.Add(name))
+                    f.SetValue(lesson, Panel(name, f.FieldType));
             }
             EngineLoop.Post(() =>
             {
@@ -139,11 +209,34 @@ namespace Host
             return false;
         }
 
-        static void Panel(string name, Type type)
+        static UIBase Panel(string name, Type type)
         {
             var go = new GameObject(name);
             Children(go.transform, type, false);
-            SceneData(go.AddComponent(type));
+            var panel = (UIBase)go.AddComponent(type);
+            SceneData(panel);
+            return panel;
+        }
+
+        static ControllerData[] Steps(string section)
+        {
+            return Enumerable.Range(0, Pages).Select(i => new ControllerData
+            {
+                hiddenObjects = new GameObject[0],
+                aloneObjects = new GameObject[0],
+                animals = new[] { new AnimalInfo { animalName = section + i } },
+                resetAnimaName = "",
+            }).ToArray();
+        }
+
+        // The instance fields of a type and its bases in the app's assembly.
+        static IEnumerable<FieldInfo> Fields(Type type)
+        {
+            for (Type t = type; t != null && t.Assembly == App; t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    yield return f;
+            }
         }
 
         // Page texts of every section and the clip each page narrates ("Title", "Introduce0", ...),
@@ -159,7 +252,7 @@ namespace Host
             data.IntroduceStrArr = Section("Introduce");
             data.ConceptStrArr = Section("Concept");
             data.AppStrArr = Section("App");
-            data.ExtendStrArr = Section("Extend");
+            data.ExtendStrArr = Section("Extend").Concat(Section("Extend")).ToArray();
             data.MainBtnArr = new[] { "Introduce", "Concept", "App" };
             string[] Strings(string s) => Enumerable.Range(0, 2 * Pages).Select(i => s + " " + i).ToArray();
             data.OtherTxtArr = Strings("Other");
@@ -173,8 +266,8 @@ namespace Host
         static readonly Regex Identifier = new Regex("^[A-Za-z][A-Za-z0-9_]{1,39}(/[A-Za-z0-9_]{1,40})*$");
 
         // One child per identifier-like literal that the class (and its App bases) uses, a path
-        // "a/b" as nested children; the lesson root's plain children are its models, with an
-        // Animation.
+        // "a/b" as nested children, each a blank placeholder object; the lesson root's plain
+        // children are its models, with an Animation.
         static void Children(Transform parent, Type type, bool models)
         {
             foreach (string path in Literals(type).Where(s => Identifier.IsMatch(s) && !Reserved.Contains(s)).Distinct())
@@ -185,8 +278,7 @@ namespace Host
                     Transform c = at.Find(name);
                     if (!c)
                     {
-                        c = new GameObject(name).transform;
-                        c.SetParent(at, false);
+                        c = Blank(name, at).transform;
                         Kind(c.gameObject, name, models);
                     }
                     at = c;
@@ -198,7 +290,10 @@ namespace Host
         {
             string kind = name.TrimEnd('0', '1', '2', '3', '4', '5', '6', '7', '8', '9');
             if (kind.EndsWith("Btn") || kind.EndsWith("Button"))
+            {
                 c.AddComponent<Button>();
+                Blank("Text", c.transform).AddComponent<Text>().text = "0";
+            }
             else if (kind.EndsWith("Txt") || kind.EndsWith("Text"))
                 c.AddComponent<Text>();
             else if (kind.EndsWith("Img") || kind.EndsWith("Image"))
@@ -293,32 +388,54 @@ namespace Host
                     }
                 }
             }
-            for (Type t = c.GetType(); t != null && t.Assembly == App; t = t.BaseType)
+            foreach (FieldInfo f in Fields(c.GetType()))
             {
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                if (f.GetValue(c) != null || (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)))
+                    continue;
+                Type e = f.FieldType.GetElementType();
+                if (f.FieldType.IsArray && size.TryGetValue(f.MetadataToken, out int n) && typeof(UnityEngine.Object).IsAssignableFrom(e))
                 {
-                    if (f.GetValue(c) != null || (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)))
-                        continue;
-                    Type e = f.FieldType.GetElementType();
-                    if (f.FieldType.IsArray && size.TryGetValue(f.MetadataToken, out int n)
-                        && (e == typeof(GameObject) || typeof(Component).IsAssignableFrom(e)))
-                    {
-                        Array a = Array.CreateInstance(e, n);
-                        for (int i = 0; i < n; i++)
-                        {
-                            GameObject go = Blank(f.Name + i, c.transform);
-                            a.SetValue(e == typeof(GameObject) ? go : (object)go.GetComponent(e), i);
-                        }
-                        f.SetValue(c, a);
-                    }
-                    else if (f.FieldType == typeof(Text) && parsed.Contains(f.MetadataToken))
-                    {
-                        Text label = Blank(f.Name, c.transform).GetComponent<Text>();
-                        label.text = digits.TryGetValue(f.MetadataToken, out string v) ? v : "0";
-                        f.SetValue(c, label);
-                    }
+                    Array a = Array.CreateInstance(e, n);
+                    for (int i = 0; i < n; i++)
+                        a.SetValue(Placeholder(f.Name + i, e, c.transform), i);
+                    f.SetValue(c, a);
                 }
+                else if (f.FieldType == typeof(Text) && parsed.Contains(f.MetadataToken))
+                {
+                    Text label = Blank(f.Name, c.transform).GetComponent<Text>();
+                    label.text = digits.TryGetValue(f.MetadataToken, out string v) ? v : "0";
+                    f.SetValue(c, label);
+                }
+                else if (f.FieldType == typeof(ChemistryItemCheck))
+                {
+                    var picker = (ChemistryItemCheck)Placeholder(f.Name, f.FieldType, c.transform);
+                    picker.mitemArray = new[] { f.Name };
+                    GameObject row = Blank("ItemPrefab1", picker.transform);
+                    row.AddComponent<Text>();
+                    row.SetActive(false);
+                    picker.mLoopListView.mItemPrefabDataList.Add(new SuperScrollView.ItemPrefabConfData { mItemPrefab = row });
+                    f.SetValue(c, picker);
+                }
+                else if (typeof(ArcSlider).IsAssignableFrom(f.FieldType) || typeof(CircleSlider).IsAssignableFrom(f.FieldType))
+                {
+                    f.SetValue(c, Placeholder(f.Name, f.FieldType, c.transform));
+                    if (!c.transform.Find("Handle"))
+                        new GameObject("Handle", typeof(RectTransform)).transform.SetParent(c.transform, false);
+                }
+                else if (typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) && f.FieldType != typeof(GameObject)
+                    && !typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
+                    f.SetValue(c, Resources.Load(f.Name, f.FieldType));
             }
+        }
+
+        // A blank placeholder object, component (on its own blank object) or asset, named name.
+        static object Placeholder(string name, Type type, Transform parent)
+        {
+            if (type == typeof(GameObject))
+                return Blank(name, parent);
+            if (typeof(Component).IsAssignableFrom(type))
+                return Blank(name, parent).GetComponent(type);
+            return Resources.Load(name, type);
         }
 
         // A blank placeholder object (one that answers GetComponent and Find with blank ones, as the

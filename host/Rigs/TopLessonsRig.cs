@@ -173,6 +173,12 @@ namespace Host
             SceneTable.Register(scene, () =>
             {
                 Shared();
+                if (manager[0] == typeof(drasalor_xiaohuaController))
+                {
+                    // Its model turns with LeanTouchRotateX, which reads the fingers of LeanTouch
+                    // (made first, so that they are read in the frame they change).
+                    new GameObject("LeanTouch").AddComponent<Lean.Touch.LeanTouch>();
+                }
                 var roots = new List<Component>();
                 GameObject main = new GameObject(manager.Length > 1 ? "Manager" : manager[0].Name);
                 main.AddComponent<AudioSource>();
@@ -300,8 +306,7 @@ namespace Host
             }
             if (type == typeof(GameObject) || (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract))
             {
-                GameObject go = Blank(new GameObject(name));
-                go.transform.SetParent(owner.transform, false);
+                GameObject go = Blank(name, owner.transform);
                 return type == typeof(GameObject) ? go : (object)go.AddComponent(type);
             }
             if (type.IsClass && type.IsSerializable && type.Assembly == typeof(Card).Assembly && type.GetConstructor(Type.EmptyTypes) != null)
@@ -320,14 +325,13 @@ namespace Host
             return Asset(type) ? Resources.Load(name, type) : null;
         }
 
-        // An entry stands for a scene object whose data was lost, as the engine's placeholders do:
-        // marked as one, it answers GetComponent and Find with blank parts (the engine has no public
-        // setter for that mark).
-        static readonly FieldInfo PlaceholderMark = typeof(GameObject).GetField("placeholder", BindingFlags.Instance | BindingFlags.NonPublic);
-
-        static GameObject Blank(GameObject go)
+        // An entry stands for a scene object whose data was lost, made as the engine makes one: the
+        // blank prefab that Resources.Load gives for its name, instantiated under its owner; so it
+        // answers GetComponent and Find with blank parts.
+        static GameObject Blank(string name, Transform owner)
         {
-            PlaceholderMark?.SetValue(go, true);
+            GameObject go = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(name), owner, false);
+            go.name = name;
             return go;
         }
 

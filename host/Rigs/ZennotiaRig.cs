@@ -81,6 +81,12 @@ namespace Host
                     d.game_01.AddComponent<BoxCollider>();
                 foreach (Transform pos in made[2] is ZENNOTIA.ModeManager m ? m.Pos : new[] { ((C.ModeManager)made[2]).Pos })
                     pos.localPosition = new Vector3(pos.parent == atom.transform ? -0.3f : -0.1f, 0, 0);
+                // The bond effects are Standard Assets particle prefabs, scaled down to the atoms.
+                foreach (ParticleSystem fx in made[2] is ZENNOTIA.ModeManager mm ? mm.Part_lizhi : new ParticleSystem[0])
+                {
+                    Child(fx.gameObject, "sparks").AddComponent<ParticleSystem>();
+                    fx.gameObject.AddComponent<UnityStandardAssets.Effects.ParticleSystemMultiplier>().multiplier = 0.5f;
+                }
                 Component start = made[0];
                 EngineLoop.Post(() => start.GetType().GetMethod("checkAREnable").Invoke(start, new object[] { false, null }));
             });
@@ -126,10 +132,16 @@ namespace Host
             {
                 Camera();
                 List<Component> made = Roots(roots);
+                foreach (SN.SNPlaneController sn in made.OfType<SN.SNPlaneController>())
+                    Spoons(sn, made.OfType<SNMainUI>().First(), made.OfType<SNOnTrageer>().First());
                 foreach (Component c in made)
                     Arrays(c);
+                EngineTagsManager tags = Tags(5);
                 foreach (jixie.UIBaseMachine ui in made.OfType<jixie.UIBaseMachine>())
+                {
                     Pages(ui);
+                    ui.togManger = tags;
+                }
                 foreach (JTMinUIBase ui in made.OfType<JTMinUIBase>())
                     Pages(ui);
                 foreach (SLPMainUI slp in made.OfType<SLPMainUI>())
@@ -144,9 +156,56 @@ namespace Host
                 start.skyboxCamera = UnityEngine.Camera.main.gameObject;
                 start.startApp = (StartApp)made[0];
                 start.chuchangCube = Renderer("chuchangCube");
-                new GameObject("uiTags").AddComponent<EngineTagsManager>();
                 EngineLoop.Post(() => start.checkAREnable(false, null));
             });
+        }
+
+        // The structure page's callout labels (TagItem, one per structure page; the page shows its
+        // own), each on a part of the model 5 in front of the camera, the model facing the camera.
+        static EngineTagsManager Tags(int n)
+        {
+            var tags = new GameObject("uiTags").AddComponent<EngineTagsManager>();
+            var model = new GameObject("tagModel");
+            model.transform.position = new Vector3(0, 0, 5);
+            model.transform.rotation = Quaternion.Euler(0, 180, 0);
+            tags.index = Enumerable.Range(0, n).Select(i =>
+            {
+                GameObject tag = Child(tags.gameObject, "tag" + i);
+                tag.AddComponent<RectTransform>();
+                var item = tag.AddComponent<TagLineItem.TagItem>();
+                Child(tag, "Circle").AddComponent<RectTransform>().gameObject.AddComponent<Image>();
+                item.targets = new[] { Child(model, "part" + i).transform };
+                item.character = model.transform;
+                return tag;
+            }).ToArray();
+            return tags;
+        }
+
+        // The spoon-picking game of the spoon compass: the four spoons shaozi_1..4 of their spoon
+        // types (hidden until dragged from their buttons), 10 in front of the camera and below, and
+        // the compass board (SNOnTrageer's trigger) above them, where a spoon is dropped.
+        static readonly SN.PlaneType[] SpoonTypes = { SN.PlaneType.长柄勺子, SN.PlaneType.直柄无勺池小勺, SN.PlaneType.平底勺子, SN.PlaneType.王振泽先生复原司南 };
+
+        static void Spoons(SN.SNPlaneController planes, SNMainUI ui, SNOnTrageer board)
+        {
+            board.transform.position = new Vector3(0, 2, 10);
+            board.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+            board.Pos = Child(board.gameObject, "Pos").transform;
+            planes.planes = SpoonTypes.Select((type, i) =>
+            {
+                var spoon = new GameObject("shaozi_" + (i + 1));
+                spoon.transform.position = new Vector3(i * 2 - 3, -3, 10);
+                spoon.AddComponent<BoxCollider>();
+                spoon.AddComponent<Rigidbody>().isKinematic = true;
+                SNDrag drag = spoon.AddComponent<SNDrag>();
+                drag.Index = type;
+                drag.bujian = spoon.transform;
+                drag.Image = Button("spoonBtn" + (i + 1), ui.gameObject);
+                spoon.SetActive(false);
+                return new SN.ZuZhuang { onDrag = drag, btn = drag.Image, _type = type };
+            }).ToArray();
+            ui.snDrag = planes.planes.Select(z => z.onDrag).ToArray();
+            ui.btn1 = planes.planes.Select(z => z.btn).ToArray();
         }
 
         static void Camera()

@@ -122,7 +122,8 @@ namespace UnityEngine
                     return;
                 startQueue.Remove(mb);
                 mb.startQueued = false;
-                if (mb.destroyed || mb.started)
+                // As in Unity, a behaviour destroyed before its first frame (say, in its Awake) gets no Start.
+                if (mb.destroyed || mb.started || mb.destroyAtFrameEnd || mb.gameObjectRef.destroyAtFrameEnd)
                     continue;
                 if (!mb.isActiveAndEnabled)
                     continue;
@@ -298,6 +299,7 @@ namespace UnityEngine
             if (obj.destroyQueued && t <= 0)
                 return;
             obj.destroyQueued = true;
+            obj.destroyAtFrameEnd |= t <= 0;
             destroyQueue.Add(new KeyValuePair<Object, double>(obj, Time.timeAsDouble + Math.Max(0f, t)));
         }
 

@@ -12,6 +12,7 @@ namespace UnityEngine
         [NonSerialized] internal int instanceId = --nextId;
         [NonSerialized] internal bool destroyed;
         [NonSerialized] internal bool destroyQueued;
+        [NonSerialized] internal bool destroyAtFrameEnd;
         [NonSerialized] string objName = "";
 
         public string name

@@ -1,0 +1,362 @@
+// Store pages (issue 4), each from its scene's own script against the web-server stand-in: the
+// main page, product cards, search, theme packs, item detail, books and the physics index.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using SuperScrollView;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    public class StoreTests : AppTest
+    {
+        const string Phone = "13900000002", Pwd = "secret2";
+        readonly List<string> errors = new List<string>();
+
+        public StoreTests()
+        {
+            MainPageController.isComplete = false;
+            var box = new GameObject("ToastCanvas");
+            UnityEngine.Object.DontDestroyOnLoad(box);
+            toasts = box.AddComponent<ToastLog>().shown;
+            EngineLoop.Log = s => { if (s.StartsWith("Exception")) errors.Add(s); Console.WriteLine(s.Length > 2000 ? s.Substring(0, 2000) : s); };
+        }
+
+        static bool Wait(Func<bool> done) { return EngineLoop.RunUntil(done, 10); }
+        static bool Loaded(string scene) { return SceneManager.GetSceneByName(scene).isLoaded; }
+        static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
+        static T Field<T>(object o, string name) { return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o); }
+        string Toast { get { return toasts.LastOrDefault() ?? ""; } }
+        readonly List<string> toasts;
+
+        // Stands in for the splash's toast box: keeps every toast shown.
+        class ToastLog : MonoBehaviour
+        {
+            public List<string> shown = new List<string>();
+            void toast(string text) { shown.Add(text); }
+        }
+        bool Asked(string request) { lock (Server.Requests) return Server.Requests.Contains(request); }
+
+        Server.User LogIn(int coins)
+        {
+            var u = Server.AddUser(Phone, Pwd);
+            u.Coins = coins;
+            bool done = false;
+            NewWebRequestModel.doLogin(Phone, Pwd, (ok, r, m) => done = ok);
+            Assert.True(Wait(() => done));
+            return u;
+        }
+
+        MainPageController OpenMain()
+        {
+            SceneManager.LoadScene("FirstPage");
+            EngineLoop.RunFrames(1);
+            return Find<MainPageController>();
+        }
+
+        static List<T> Shown<T>(LoopListView2 list) where T : Component
+        {
+            return list.ScrollRect.content.GetComponentsInChildren<T>().ToList();
+        }
+
+        [Fact]
+        public void MainPageShowsCategoryTabsAndProductGrid()
+        {
+            LogIn(0);
+            var main = OpenMain();
+            // The subject tab (physics) loads first.
+            var physics = main.GetComponent<DownPullRefreshListView>();
+            Assert.True(Wait(() => Shown<ResourceItem>(physics.mLoopListView).Count == 2));
+            Assert.Equal(new[] { "安培定则", "凸透镜成像" }, Shown<ResourceItem>(physics.mLoopListView).Select(c => c.mainTitleText.text));
+            // The popular-science tab: recommended, new, then one block per category.
+            main.changeTopTab(1);
+            Assert.True(Wait(() => MainPageController.isComplete));
+            Assert.Equal(new[] { 11, 12 }, main.CategoryListParent.GetComponentsInChildren<ResoureTab>().Select(t => t.getCategoryCode()));
+            var grid = Field<List<ZhiShiItemBean>>(main, "mGridViewDatas");
+            Assert.Equal(new[] { "火箭升空", "恐龙骨架", "卫星轨道", "火箭升空", "卫星轨道", "恐龙骨架" }, grid.Select(p => p.title));
+            Assert.Equal(new[] { 3, 5 }, Field<List<int>>(main, "categoryTabIndexList").Take(2));
+            Assert.Equal(6, Shown<ResourceItem>(main.mLoopListView).Count(c => c.gameObject.activeSelf));
+            Assert.Empty(errors);
+        }
+
+        ZhiShiItemBean Product(int id)
+        {
+            bool done = false;
+            List<ZhiShiItemBean> all = null;
+            ZhiShiWebRequestModel.getMainPageProductList(id < 4 ? 11 : id == 4 ? 21 : 22, 100, 1, false, false, (ok, r, m) => { all = (List<ZhiShiItemBean>)r; done = true; });
+            Assert.True(Wait(() => done));
+            return all.Concat(id == 2 ? Enumerable.Empty<ZhiShiItemBean>() : new ZhiShiItemBean[0]).FirstOrDefault(p => p.id == id) ?? ProductOf(12, id);
+        }
+
+        ZhiShiItemBean ProductOf(int category, int id)
+        {
+            bool done = false;
+            List<ZhiShiItemBean> all = null;
+            ZhiShiWebRequestModel.getMainPageProductList(category, 100, 1, false, false, (ok, r, m) => { all = (List<ZhiShiItemBean>)r; done = true; });
+            Assert.True(Wait(() => done));
+            return all.First(p => p.id == id);
+        }
+
+        // The item page as a card opens it, from the main page (or the institution page).
+        ItemSceneController OpenItem(int id, bool fromMain = true)
+        {
+            OpenMain();
+            PublicFunction.toLoadItemScene(Product(id), fromMain, "");
+            Assert.True(Wait(() => Loaded("ItemScene")));
+            EngineLoop.RunFrames(2);
+            var item = Find<ItemSceneController>();
+            Assert.True(Wait(() => item.CoinValueText.text != "" || !fromMain));
+            return item;
+        }
+
+        [Fact]
+        public void ProductCardsShowPriceBadgesAndCacheTheirImages()
+        {
+            var u = LogIn(20);
+            bool bought = false;
+            PayWebRequestModel.buyZhiShiItem("1", InterfaceFiled.unit_week, (ok, r, m) => bought = ok);
+            Assert.True(Wait(() => bought));
+            var main = OpenMain();
+            main.changeTopTab(1);
+            Assert.True(Wait(() => MainPageController.isComplete && Shown<ResourceItem>(main.mLoopListView).Count(c => c.gameObject.activeSelf) == 6));
+            var cards = new[] { "火箭升空", "恐龙骨架", "卫星轨道" }.Select(t => Shown<ResourceItem>(main.mLoopListView).First(c => c.mainTitleText.text == t)).ToList();
+            Assert.True(cards[0].yidingyueObj.activeSelf);
+            Assert.Equal("已购买（剩余7天）", cards[0].dingyueLeftTimeText.text);
+            Assert.True(cards[1].freeObj.activeSelf);
+            Assert.True(cards[1].todayUpdate.gameObject.activeSelf);
+            Assert.True(cards[2].priceDayFreeText.transform.parent.gameObject.activeSelf);
+            Assert.Equal("3币/天", cards[2].priceDayFreeText.text);
+            Assert.True(cards[2].weekUpdate.gameObject.activeSelf);
+            var root = AppSetting.getImgCacheRootDir();
+            Assert.True(Wait(() => System.IO.Directory.Exists(root) && System.IO.Directory.GetFiles(root, "*.png", System.IO.SearchOption.AllDirectories).Length >= 3));
+            Assert.Equal(10, u.Coins);
+        }
+
+        [Fact]
+        public void SearchShowsHotWordsMatchesAndHistory()
+        {
+            var main = OpenMain();
+            var search = main.GetComponent<SearchController>();
+            Assert.True(Wait(() => search.remenLayout.childCount == 3));
+            Assert.Equal("火箭", search.searchOfMainPage.text);
+            var hot = search.remenLayout.GetChild(1).GetComponent<Searchitem>();
+            Assert.Equal("透镜", hot.content);
+            hot.btn.onClick.Invoke();
+            Assert.True(Wait(() => search.kexueLayout.childCount == 1));
+            Assert.Equal("生动科学（1)", search.kexueText.text);
+            Assert.Equal("凸透镜成像", search.kexueLayout.GetComponentInChildren<ResourceItem>().mainTitleText.text);
+            Assert.Equal("8币/周", search.kexueLayout.GetComponentInChildren<ResourceItem>().priceWeekText.text);
+            Assert.Equal("透镜", PlayerPrefs.GetString("HistoryKeyWordsStringArray0"));
+
+            // A word nothing matches: no cards, and the word is still kept.
+            search.searchText.text = "飞船";
+            search.doSearch(true);
+            Assert.True(Wait(() => search.kexueText.text == "生动科学（0)"));
+            Assert.False(search.kexueLayout.gameObject.activeSelf);
+            search.doSearch(false);
+            Assert.Equal(new[] { "透镜", "飞船" }, search.lishiLayout.GetComponentsInChildren<Searchitem>().Select(h => h.content));
+        }
+
+        [Fact]
+        public void ThemePackListDetailAndBuy()
+        {
+            var u = LogIn(20);
+            var main = OpenMain();
+            main.GetComponent<ZhuTiPullDownRefreshListView>().refreshAll();
+            var list = main.GetComponent<ZhuTiPullDownRefreshListView>().mLoopListView;
+            Assert.True(Wait(() => Shown<ZhuTiItem>(list).Count(c => c.gameObject.activeSelf) == 2));
+            var pack = Shown<ZhuTiItem>(list)[0];
+            Assert.Equal("太空主题包", pack.titleText.text);
+            pack.clickBtn.onClick.Invoke();
+            Assert.True(Wait(() => Loaded("zhutiItemScene")));
+            var page = Find<ZhuTiSceneController>();
+            Assert.Equal("15币/周", page.priceText.text);
+            Assert.Equal("累计2个知识", page.resourceCountText.text);
+            Assert.True(page.buyBtn.gameObject.activeSelf);
+            page.payKxbBtn.onClick.Invoke();
+            Assert.True(Wait(() => Toast == "购买成功!!"));
+            Assert.False(page.buyBtn.gameObject.activeSelf);
+            Assert.Equal(5, u.Coins);
+        }
+
+        [Fact]
+        public void ItemPageShowsInfoAndPriceAndKeepsCollection()
+        {
+            var u = LogIn(20);
+            var item = OpenItem(4);
+            Assert.Equal("安培定则", item.titleText.text);
+            Assert.Equal("1币/天", item.dayText.text);
+            Assert.Equal("5币/周", item.weekText.text);
+            Assert.Equal("2.1.0", item.versionText.text);
+            Assert.Equal("电与磁", item.categoryText.text);
+            Assert.True(item.dingyueBtn.activeSelf);
+            Assert.False(item.tansuoBtn.activeSelf);
+            Assert.Equal("余额：20科学币", item.CoinValueText.text);
+            Assert.True(Wait(() => item.shoucangToggle.enabled));
+            item.shoucangToggle.isOn = true;
+            Assert.True(Wait(() => Server.Collections(u).Contains(4)));
+            Assert.Equal("取消收藏", item.shoucangText.text);
+            Assert.True(Wait(() => item.shoucangToggle.enabled));
+            item.shoucangToggle.isOn = false;
+            Assert.True(Wait(() => Server.Collections(u).Count == 0));
+            Assert.Equal("收藏", item.shoucangText.text);
+        }
+
+        [Theory]
+        [InlineData(true, 19, "23小时")]
+        [InlineData(false, 15, "7天")]
+        public void ItemBoughtByDayOrWeekWithCoins(bool byDay, int left, string time)
+        {
+            var u = LogIn(20);
+            var item = OpenItem(4);
+            item.showBuyPage();
+            item.dayOrWeekCheck(byDay);
+            Assert.Equal(byDay ? "1" : "5", item.showPrice.text);
+            item.buyZhishi();
+            Assert.True(Wait(() => Toast == "购买成功!!"));
+            Assert.Equal(left, u.Coins);
+            Assert.True(item.tansuoBtn.activeSelf);
+            Assert.False(item.bugPage.activeSelf);
+            Assert.Equal(time, PublicFunction.getLeftTime(Server.Bought(u, 4).Value.ToString("yyyy-MM-dd HH:mm:ss")));
+        }
+
+        [Fact]
+        public void BuyingWithTooFewCoinsIsRefused()
+        {
+            var u = LogIn(3);
+            var item = OpenItem(4);
+            item.showBuyPage();
+            item.buyZhishi();
+            Assert.True(Wait(() => Toast.StartsWith("账户余额不足")));
+            Assert.Equal(3, u.Coins);
+            Assert.Null(Server.Bought(u, 4));
+            Assert.True(item.dingyueBtn.activeSelf);
+            Assert.True(Wait(() => Loaded("ChargePage")));
+        }
+
+        [Fact]
+        public void BorrowedItemIsReturned()
+        {
+            var u = LogIn(0);
+            Server.Borrow(u, "D7", 5, 3);
+            var main = OpenMain();
+            var jigou = GameObject.Find("jigou").GetComponent<DownPullRefreshListView>();
+            Assert.True(Wait(() => Shown<ResourceItem>(jigou.mLoopListView).Count == 1));
+            var borrowed = Shown<ResourceItem>(jigou.mLoopListView)[0].data;
+            Assert.Equal("D7", borrowed.deviceId);
+            PublicFunction.toLoadItemScene(borrowed, false, "");
+            Assert.True(Wait(() => Loaded("ItemScene")));
+            EngineLoop.RunFrames(2);
+            var item = Find<ItemSceneController>();
+            Assert.Equal("剩余3天归还", item.jieyueDaytext.text);
+            Assert.True(item.returnBtn.activeSelf);
+            item.returnProduct();
+            Assert.True(Wait(() => Toast == "已成功归还"));
+            Assert.Empty(Server.Borrows[u.Id]);
+            Assert.False(Loaded("ItemScene"));
+        }
+
+        [Fact]
+        public void ItemCacheIsCleared()
+        {
+            LogIn(0);
+            OpenMain();
+            var p = Product(4);
+            ZhishiCacheManager.getInstance().saveCache(p, new byte[] { 1 });
+            var item = OpenItem(4);
+            Assert.True(item.clsCacheImg.gameObject.activeSelf);
+            item.clearCache();
+            Assert.Equal("缓存清理完成", Toast);
+            Assert.False(ZhishiCacheManager.getInstance().resourceHaveExist(p));
+            Assert.False(item.clsCacheImg.gameObject.activeSelf);
+            item.clearCache();
+            Assert.Equal("没有缓存", Toast);
+        }
+
+        [Fact]
+        public void ItemNeedingANewerAppAsksForUpdate()
+        {
+            LogIn(0);
+            var item = OpenItem(5);
+            item.openResource();
+            Assert.True(Wait(() => item.UpdateAppDig.activeSelf));
+            item.upDateVersion();
+            Assert.True(Wait(() => Asked("GET app/appVersion")));
+            Assert.False(Loaded("LoadingScene"));
+        }
+
+        // The AR issue's test: an item's lesson opens from the main page through LoadingScene.
+        [Fact]
+        public void ItemLessonOpensThroughLoadingScene()
+        {
+            var u = LogIn(0);
+            var item = OpenItem(4);
+            item.openResource();
+            Assert.True(Wait(() => Loaded("AmpereRuleController")));
+            Assert.True(Asked("GET res/AmpereRuleController.unity3d"));
+            Assert.True(Wait(() => !Loaded("LoadingScene")));
+            Assert.True(Wait(() => Server.History(u).Contains(4)));
+            Assert.True(ZhishiCacheManager.getInstance().resourceHaveExist(OpenItemAction.mData));
+        }
+
+        [Fact]
+        public void BookShelfAndDetailStayLockedWhenLicenceRefused()
+        {
+            LogIn(0);
+            var main = OpenMain();
+            main.changeTopTab(2);
+            var list = main.GetComponent<BookPullDownRefreshListView>().mLoopListView;
+            Assert.True(Wait(() => Shown<BookItem>(list).Count(b => b.gameObject.activeSelf) == 2));
+            var book = Shown<BookItem>(list)[0];
+            Assert.Equal("物理实验图册", book.mainTitle.text);
+            Assert.True(book.weijihuoObj.activeSelf);
+            book.toDownloadBtn.onClick.Invoke();
+            Assert.True(Wait(() => Loaded("bookDemoScene")));
+            var page = Find<NewBookController>();
+            Assert.True(Wait(() => Asked("GET app/book/activeCheck")));
+            EngineLoop.RunFrames(3);
+            Assert.Equal("物理实验图册", page.mainTitle.text);
+            Assert.False(page.hasActivedStateObj.activeSelf);
+            page.startBtn.onClick.Invoke();
+            // The licence check refuses, so the camera opens for the book's licence code.
+            Assert.True(Wait(() => Field<QRCodeDecodeController>(page, "qrcodecontroller") != null));
+            var scanner = page.qrcodeObj.GetComponent<QRCodeDecodeController>();
+            Assert.True(Wait(() => scanner.ScanFinished("https://app.example/?qrtype=book&activecode=K1&bookId=1")));
+            Assert.True(Wait(() => page.activeFailedDigText.text == "你输入的激活码不存在"));
+            Assert.True(page.activeFailedDig.activeSelf);
+            Assert.True(book.weijihuoObj.activeSelf);
+        }
+
+        [Fact]
+        public void PhysicsIndexOpensLessonsAndTabsSwitchPages()
+        {
+            LogIn(0);
+            var main = OpenMain();
+            Assert.True(Wait(() => XueKeCategaryDataSource.getTotalData().Count == 2));
+            var nav = Find<WuliNavigationController>();
+            var entry = new GameObject("entry", typeof(RectTransform)).AddComponent<Button>();
+            new GameObject("Text", typeof(RectTransform)).AddComponent<Text>().transform.SetParent(entry.transform, false);
+            entry.transform.Find("Text").GetComponent<Text>().text = "第1节 安培定则";
+            var click = typeof(WuliNavigationController).GetMethod("itemBtnClick", BindingFlags.Instance | BindingFlags.NonPublic);
+            click.Invoke(nav, new object[] { entry });
+            Assert.True(Wait(() => Loaded("ItemScene")));
+            Assert.Equal("安培定则", OpenItemAction.mData.title);
+            entry.transform.Find("Text").GetComponent<Text>().text = "第9节 浮力";
+            click.Invoke(nav, new object[] { entry });
+            Assert.Equal("没用找到对应的知识", Toast);
+
+            var tabs = Find<ToggleChange>();
+            tabs.mainPage = true;
+            tabs.TabChange(4);
+            Assert.True(tabs.Tab5Line.activeSelf);
+            Assert.False(tabs.Tab1Line.activeSelf);
+            var maths = Find<ShuxueDateSource>().GetComponent<DownPullRefreshListView>();
+            Assert.True(Wait(() => Shown<ResourceItem>(maths.mLoopListView).Count == 2));
+            Assert.Equal(main.shuxuePage.transform.parent.childCount - 1, main.shuxuePage.transform.GetSiblingIndex());
+        }
+    }
+}

@@ -1,0 +1,85 @@
+// Tests of the top-level lessons of src/ on the DRASALOR App bases (Physics/ChemistryCharacterBase), each
+// opened through DrasalorRig as its scene (no-AR start: main panel open, lesson shown), then one of the
+// lesson's own steps (see AppLesson in AppPhysicsTests.cs), plus the shared drag and step rules.
+using System.Collections.Generic;
+using DRASALOR.App;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    public class TopCoreLessonsTests
+    {
+        static readonly string[] Table =
+        {
+            "BalanceUseController ConceptR clip:yanshi2; ChemistryElementController ConceptR clip:yanshi2; ChemistryElementSymbolController ConceptR clip:yanshi2",
+            "ConcaveLensController ConceptR clip:yanshi2; ConnectDeviceController ConceptR clip:yanshi2; ConvesLensController ConceptR clip:yanshi2",
+            "ConvesLensImageController ConceptR clip:yanshi2; DifferenceGassController App shown:operateUI; EyeController ConceptR clip:yanshi2",
+            "GasPressureController ConceptR clip:yanshi2; GasProduceOfSolidLiquidNoHotController App shown:operateUI; GeopotentialController App shown:caozuoUI",
+            "GlassesAndFixVisionController App shown:caozuoUI; LensController ConceptR clip:yanshi2; MicroscopeController ConceptR clip:yanshi2",
+            "MoleculeRunController ConceptR clip:yanshi2; PotentialEnergyController ConceptR clip:yanshi2; PressureController ConceptR clip:yanshi2",
+            "PressureAbountController ConceptR clip:yanshi2; SoundBrocastController App shown:changjing2; TelescopeController ConceptR clip:yanshi2",
+            "TestMassController App clip:caozuostart; TestSolidMassController ConceptR clip:lvkuaifangzhi; TestStoneDensity ConceptR clip:yanshi2",
+            "TestWaterMassController ConceptR clip:yanshi2; TestVolumeMassController ConceptR clip:yanshi2; getDrugController ConceptR clip:yanshi2",
+            "UseGraduateController ConceptR clip:yanshi2; S_BurnTestController ConceptR clip:yanshi2; StudySimpleInstrumentController ConceptR clip:yanshi2",
+            "PeriodicTableController Concept clip:yanshi1",
+        };
+
+        public static IEnumerable<object[]> Lessons => AppLesson.Cases(Table);
+
+        [Theory]
+        [MemberData(nameof(Lessons))]
+        public void LessonStep(string lesson, string step, string expect) => AppLesson.Run(lesson, step, expect);
+
+        // The meter's own buttons (DianNengBiao, in the KnowElectricityMeter lesson's app step): digit 4
+        // is selected at start, AddBtn steps it up, SubBtn twice wraps it round to 9.
+        [Fact]
+        public void ElectricityMeterDigitSteps()
+        {
+            AppLesson.Open("KnowElectricityMeterController");
+            AppLesson.Click("AppBtn");
+            Text digit = GameObject.Find("ImputBtn4").transform.Find("Text").GetComponent<Text>();
+            AppLesson.Click(GameObject.Find("AddBtn").GetComponent<Button>());
+            Assert.Equal("1", digit.text);
+            AppLesson.Click(GameObject.Find("SubBtn").GetComponent<Button>());
+            AppLesson.Click(GameObject.Find("SubBtn").GetComponent<Button>());
+            Assert.Equal("9", digit.text);
+            Assert.Empty(AppLesson.Errors);
+        }
+
+        // Shared drag rule (Lens): a piece dropped on the wrong holder goes back to its start and the
+        // lesson is told; the right piece snaps onto the holder's target.
+        [Fact]
+        public void WrongDragReturnsToStart()
+        {
+            AppLesson.Open("LensController");
+            var holder = new GameObject("holder").AddComponent<LensColliderTrack>();
+            holder.trueContains = "凸透镜";
+            holder.targetPos1 = new GameObject("t1").transform;
+            holder.targetPos1.localPosition = new Vector3(3, 0, 0);
+            GameObject Piece(string name)
+            {
+                var go = new GameObject(name, typeof(BoxCollider), typeof(HedgehogTeam.EasyTouch.QuickDrag));
+                go.AddComponent<LensInitPositionReset>().onStart();
+                go.transform.localPosition = new Vector3(5, 5, 5);
+                holder.SendMessage("OnTriggerEnter", go.GetComponent<Collider>());
+                return go;
+            }
+            Assert.Equal(Vector3.zero, Piece("凹透镜1").transform.localPosition);
+            Assert.Equal(new Vector3(3, 0, 0), Piece("凸透镜1").transform.localPosition);
+            Assert.Empty(AppLesson.Errors);
+        }
+
+        // Shared step rule: past the last concept page the right arrow goes on to the app section, where
+        // the physics base keeps it on up to the last app page and the chemistry one switches it off.
+        [Theory]
+        [InlineData("EyeController", Pages, true)]
+        [InlineData("EyeController", 2 * Pages - 1, false)]
+        [InlineData("ChemistryElementController", Pages, false)]
+        [InlineData("DifferenceGassController", Pages, false)]
+        public void StepPastTheLast(string lesson, int presses, bool enabled) => AppLesson.StepPast(lesson, "Concept", presses, enabled);
+
+        const int Pages = Host.DrasalorRig.Pages;
+    }
+}
