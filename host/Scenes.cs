@@ -3,7 +3,8 @@
 // tests both call Setup. The splash also holds the toast box that every scene's toasts use. A root is written "Type", "Name=Type" or "Name=TypeA+TypeB" (one object
 // with several components). Classes are found by name in the app's assembly; a scene whose classes
 // are not all built yet is left out. A null serialized field whose type is one of the app's classes
-// is wired to the root of that class, as the scene file would; the engine fills the rest with
+// is wired to the root of that class, as the scene file would; the store pages' lists (with their row
+// prefabs) and card prefabs are made as the scene file held them; the engine fills the rest with
 // placeholders.
 using System;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@
 // Concept, App, or Concept and then the right arrow, which reaches the lesson's own ClickBtnRight), and
 // what the step plays, shows or opens is asserted. AppLesson (open, click, probe) is shared by the other
 // DRASALOR test files; the panel-only lessons and shared panels open in the rig's panel scenes.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using DRASALOR.App;
@@ -180,8 +179,8 @@ namespace Tests
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 
-        // Shared drag rule (DragItemByTrigger, DragItemByRay, as the pack lessons drive them): a part
-        // released over a holder of another name goes back to its start and hides, with no message;
+        // Shared drag rule (DragItemByTrigger, DragItemByRay, as the pack lessons drive them; the ray
+        // one follows a touch at the screen's centre): a part released over a holder of another name goes back to its start and hides, with no message;
         // over its own holder it slides back and reports itself (6038).
         [Theory]
         [InlineData("Trigger", "other", false)]
@@ -194,7 +193,7 @@ namespace Tests
             var probe = AppLesson.Probe.On(6038);
             var target = new GameObject(holder, typeof(BoxCollider), typeof(Rigidbody)) { layer = 15 };
             target.transform.position = new Vector3(0, 0, 5);
-            target.GetComponent<BoxCollider>().isTrigger = true;
+            target.GetComponent<BoxCollider>().isTrigger = by == "Trigger";
             target.GetComponent<Rigidbody>().isKinematic = true;
             var replace = new GameObject("replace");
             var mesh = new GameObject("part", typeof(MeshRenderer));
@@ -202,7 +201,7 @@ namespace Tests
             mesh.transform.position = new Vector3(0, 0, 5);
             var part = new GameObject("part", typeof(BoxCollider));
             part.transform.position = new Vector3(3, 0, 5);
-            Input.mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+            Input.SetTouches(new Touch { position = new Vector2(Screen.width / 2f, Screen.height / 2f) });
             if (by == "Trigger")
             {
                 var item = part.AddComponent<DragItemByTrigger>();
@@ -223,6 +222,7 @@ namespace Tests
                 Assert.Equal(0f, part.transform.position.x, 3);
                 item.DragEnd();
             }
+            Input.SetTouches();
             EngineLoop.RunFrames(15);
             Assert.Equal(new Vector3(3, 0, 5).ToString(), part.transform.position.ToString());
             Assert.Equal(match, part.activeSelf);

@@ -2,15 +2,11 @@
 // the main panel and shows the lesson), then drives one of the lesson's own steps through the buttons of
 // the main panel (section button, then the right arrow: the lesson's ClickBtnRight(section, 1)) or
 // through the lesson's own button or drag, and checks the clip played, the marker shown or the state.
-using System.Collections.Generic;
 using System.Linq;
-using DRASALOR.App;
 using DRASALOR.Core;
 using DRASALOR.EVVETO;
 using HedgehogTeam.EasyTouch;
 using UnityEngine;
-using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Tests

@@ -60,7 +60,7 @@ namespace Tests
 
         static List<T> Shown<T>(LoopListView2 list) where T : Component
         {
-            return list.ScrollRect.content.GetComponentsInChildren<T>().ToList();
+            return list.ScrollRect.content.GetComponentsInChildren<LoopListViewItem2>().OrderBy(r => r.ItemIndex).SelectMany(r => r.GetComponentsInChildren<T>()).ToList();
         }
 
         [Fact]
@@ -76,10 +76,9 @@ namespace Tests
             main.changeTopTab(1);
             Assert.True(Wait(() => MainPageController.isComplete));
             Assert.Equal(new[] { 11, 12 }, main.CategoryListParent.GetComponentsInChildren<ResoureTab>().Select(t => t.getCategoryCode()));
-            var grid = Field<List<ZhiShiItemBean>>(main, "mGridViewDatas");
-            Assert.Equal(new[] { "火箭升空", "恐龙骨架", "卫星轨道", "火箭升空", "卫星轨道", "恐龙骨架" }, grid.Select(p => p.title));
+            // The grid's rows and cards are the host scene's own prefabs.
+            Assert.Equal(new[] { "火箭升空", "恐龙骨架", "卫星轨道", "火箭升空", "卫星轨道", "恐龙骨架" }, Shown<ResourceItem>(main.mLoopListView).Select(c => c.mainTitleText.text));
             Assert.Equal(new[] { 3, 5 }, Field<List<int>>(main, "categoryTabIndexList").Take(2));
-            Assert.Equal(6, Shown<ResourceItem>(main.mLoopListView).Count(c => c.gameObject.activeSelf));
             Assert.Empty(errors);
         }
 
@@ -122,7 +121,7 @@ namespace Tests
             Assert.True(Wait(() => bought));
             var main = OpenMain();
             main.changeTopTab(1);
-            Assert.True(Wait(() => MainPageController.isComplete && Shown<ResourceItem>(main.mLoopListView).Count(c => c.gameObject.activeSelf) == 6));
+            Assert.True(Wait(() => MainPageController.isComplete && Shown<ResourceItem>(main.mLoopListView).Count == 6));
             var cards = new[] { "火箭升空", "恐龙骨架", "卫星轨道" }.Select(t => Shown<ResourceItem>(main.mLoopListView).First(c => c.mainTitleText.text == t)).ToList();
             Assert.True(cards[0].yidingyueObj.activeSelf);
             Assert.Equal("已购买（剩余7天）", cards[0].dingyueLeftTimeText.text);
@@ -161,26 +160,70 @@ namespace Tests
             Assert.Equal(new[] { "透镜", "飞船" }, search.lishiLayout.GetComponentsInChildren<Searchitem>().Select(h => h.content));
         }
 
+        // A theme pack's detail as its card on the main page opens it.
+        ZhuTiSceneController OpenPack(MainPageController main, int index)
+        {
+            var packs = main.GetComponent<ZhuTiPullDownRefreshListView>();
+            packs.refreshAll();
+            Assert.True(Wait(() => Field<LoadingTipStatus>(packs, "mLoadingTipStatus") != LoadingTipStatus.WaitLoad && Shown<ZhuTiItem>(packs.mLoopListView).Count == 2));
+            Shown<ZhuTiItem>(packs.mLoopListView)[index].clickBtn.onClick.Invoke();
+            Assert.True(Wait(() => Loaded("zhutiItemScene")));
+            EngineLoop.RunFrames(2);
+            var page = Find<ZhuTiSceneController>();
+            Assert.True(Wait(() => page.CoinValueText.text != ""));
+            return page;
+        }
+
+        static List<zhutiDetailViewItem> Cells(ZhuTiSceneController page)
+        {
+            return Shown<zhutiDetailViewItem>(page.listView.mLoopListView);
+        }
+
         [Fact]
         public void ThemePackListDetailAndBuy()
         {
             var u = LogIn(20);
             var main = OpenMain();
-            main.GetComponent<ZhuTiPullDownRefreshListView>().refreshAll();
-            var list = main.GetComponent<ZhuTiPullDownRefreshListView>().mLoopListView;
-            Assert.True(Wait(() => Shown<ZhuTiItem>(list).Count(c => c.gameObject.activeSelf) == 2));
-            var pack = Shown<ZhuTiItem>(list)[0];
-            Assert.Equal("太空主题包", pack.titleText.text);
-            pack.clickBtn.onClick.Invoke();
-            Assert.True(Wait(() => Loaded("zhutiItemScene")));
-            var page = Find<ZhuTiSceneController>();
+            var page = OpenPack(main, 0);
+            Assert.Equal("太空主题包", page.titleText.text);
             Assert.Equal("15币/周", page.priceText.text);
             Assert.Equal("累计2个知识", page.resourceCountText.text);
+            Assert.Equal("余额：20科学币", page.CoinValueText.text);
+            Assert.Equal(new[] { "火箭升空 1/2", "卫星轨道 2/2" }, Cells(page).Select(c => c.nameText.text + " " + c.numText.text));
             Assert.True(page.buyBtn.gameObject.activeSelf);
             page.payKxbBtn.onClick.Invoke();
             Assert.True(Wait(() => Toast == "购买成功!!"));
             Assert.False(page.buyBtn.gameObject.activeSelf);
             Assert.Equal(5, u.Coins);
+            // Opened again, the page asks the server and shows the pack as bought.
+            page.back();
+            page = OpenPack(main, 0);
+            Assert.True(Wait(() => !page.buyBtn.gameObject.activeSelf));
+            Assert.Equal("余额：5科学币", page.CoinValueText.text);
+        }
+
+        // The chosen resource opens through LoadingScene to its lesson; one without a bundle is refused.
+        [Fact]
+        public void ThemePackOpensTheChosenResource()
+        {
+            LogIn(0);
+            var main = OpenMain();
+            var page = OpenPack(main, 0);
+            var cells = Cells(page);
+            Assert.Same(cells[0].resourceClickedUI, cells[0].bgImg.sprite);
+            cells[1].clickBtn.onClick.Invoke();
+            cells = Cells(page);
+            Assert.Equal(new[] { false, true }, cells.Select(c => c.bgImg.sprite == c.resourceClickedUI));
+            page.startbtn.onClick.Invoke();
+            Assert.Equal("无资源可供打开", Toast);
+            cells[0].clickBtn.onClick.Invoke();
+            page.startbtn.onClick.Invoke();
+            Assert.True(Wait(() => Loaded("LaunchController")));
+            Assert.True(Asked("GET res/LaunchController.unity3d"));
+            Assert.True(Wait(() => !Loaded("LoadingScene")));
+            Assert.False(page.rootUI.activeSelf);
+            Assert.False(main.mainCanvas.activeSelf);
+            Assert.Empty(errors);
         }
 
         [Fact]
@@ -264,7 +307,6 @@ namespace Tests
         public void ItemCacheIsCleared()
         {
             LogIn(0);
-            OpenMain();
             var p = Product(4);
             ZhishiCacheManager.getInstance().saveCache(p, new byte[] { 1 });
             var item = OpenItem(4);
@@ -310,7 +352,7 @@ namespace Tests
             var main = OpenMain();
             main.changeTopTab(2);
             var list = main.GetComponent<BookPullDownRefreshListView>().mLoopListView;
-            Assert.True(Wait(() => Shown<BookItem>(list).Count(b => b.gameObject.activeSelf) == 2));
+            Assert.True(Wait(() => Shown<BookItem>(list).Count == 2));
             var book = Shown<BookItem>(list)[0];
             Assert.Equal("物理实验图册", book.mainTitle.text);
             Assert.True(book.weijihuoObj.activeSelf);

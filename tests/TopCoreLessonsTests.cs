@@ -11,6 +11,8 @@ namespace Tests
 {
     public class TopCoreLessonsTests
     {
+        const int Pages = Host.DrasalorRig.Pages;
+
         static readonly string[] Table =
         {
             "BalanceUseController ConceptR clip:yanshi2; ChemistryElementController ConceptR clip:yanshi2; ChemistryElementSymbolController ConceptR clip:yanshi2",
@@ -79,7 +81,5 @@ namespace Tests
         [InlineData("ChemistryElementController", Pages, false)]
         [InlineData("DifferenceGassController", Pages, false)]
         public void StepPastTheLast(string lesson, int presses, bool enabled) => AppLesson.StepPast(lesson, "Concept", presses, enabled);
-
-        const int Pages = Host.DrasalorRig.Pages;
     }
 }

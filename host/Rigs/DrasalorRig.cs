@@ -19,8 +19,9 @@
 // the lesson gets by UIPanelName) that panel, on the object of its UIPanelName; and a step-table lesson
 // (CharacterCurrencyController) one step per page of each section, playing the clip named after the
 // page ("Concept0"); each text picker (ChemistryItemCheck) its row prefab and one entry, its name;
-// the models in Hidden are hidden. A button has its label (a child Text showing 0, as the lessons' keypad keys),
-// and the helper scripts a lesson's models carry (Helpers) have the objects they find by name.
+// the models in Hidden are hidden. Every child the rig makes is a blank placeholder; a button has
+// its label (a child Text showing 0, as the lessons' keypad keys), and the helper scripts a
+// lesson's models carry (Helpers) have the objects they find by name.
 // Each App panel that no lesson holds as its own (the shared panels, e.g. PhysicsSortShowPanel, and
 // the panel-only MagneticAndWireOperatePanel) also has a scene of its own, named after it: the
 // managers, texts and the panel on the object of its UIPanelName, closed until opened.
