@@ -27,10 +27,10 @@ public class MenuCommonBtnController : MonoBehaviour
 
     public Canvas[] needHideUIs;
 
-    public GameObject shareUI;
+    [SerializeField] private GameObject shareUI;
     private string screenImgPath;
-    public GameObject toastUI;
-    public Text toastText;
+    [SerializeField] private GameObject toastUI;
+    [SerializeField] private Text toastText;
 
     private bool screenshotSave = false;
 

@@ -14,13 +14,6 @@ namespace Tests
 {
     public class ARTests : AppTest
     {
-        // Stands in for the toast box: keeps every toast the app shows.
-        class ToastLog : MonoBehaviour
-        {
-            public List<string> shown = new List<string>();
-            void toast(string text) { shown.Add(text); }
-        }
-
         class MemberPage : MonoBehaviour
         {
             public string code;
@@ -33,9 +26,7 @@ namespace Tests
         {
             Host.ARRig.Register();
             DeviceSupportCheck.inArmodel = true;
-            var box = new GameObject("ToastCanvas");
-            Object.DontDestroyOnLoad(box);
-            toasts = box.AddComponent<ToastLog>().shown;
+            toasts = KeepToasts();
         }
 
         // Leaving the scenes runs their OnDestroy, which lets go of the static tracker events
@@ -43,8 +34,7 @@ namespace Tests
         public override void Dispose()
         {
             SceneTable.Register("ARTestsEnd", () => { });
-            SceneManager.LoadScene("ARTestsEnd");
-            EngineLoop.RunFrames(1);
+            Open("ARTestsEnd", 1);
             base.Dispose();
         }
 
@@ -81,8 +71,7 @@ namespace Tests
                 mgr.onCheckARCallBack.AddListener((isAR, c) => lessonSawAR = isAR);
                 Host.ARRig.ARLayer(model, mgr.CheckARCallBack, mgr.PlacedCallBack);
             });
-            SceneManager.LoadScene("ARLesson");
-            EngineLoop.RunFrames(10);
+            Open("ARLesson", 10);
 
             Assert.False(lessonSawAR);
             Assert.False(mgr.IsARMode);
@@ -90,7 +79,7 @@ namespace Tests
             Assert.True(model.activeSelf);
             Assert.False(DeviceSupportCheck.inArmodel);
             Assert.Contains("手机不支持AR模式，将会进入非AR模式。", toasts);
-            var orbit = Object.FindObjectOfType<CameraRotateAround>();
+            var orbit = Find<CameraRotateAround>();
             Assert.Same(model.transform, orbit.targetPos);
             Assert.Equal(10f, Vector3.Distance(orbit.transform.position, model.transform.position), 3);
             Assert.True(GameObject.Find("noARrotateBtn").activeSelf);
@@ -98,7 +87,7 @@ namespace Tests
             // The toolbar's AR button reaches the lesson's Interface object.
             bool arAsked = false;
             GameObject.FindGameObjectWithTag("Interface").GetComponent<CommonUISceneInterface>().onArClickAction.AddListener(() => arAsked = true);
-            Object.FindObjectOfType<DeviceSupportCheck>().uiController.arClick();
+            Find<DeviceSupportCheck>().uiController.arClick();
             Assert.True(arAsked);
             Assert.True(DeviceSupportCheck.inArmodel);
         }
@@ -111,12 +100,11 @@ namespace Tests
             string url = Server.BaseUrl + "res/CardLesson.unity3d";
             OpenItemAction.curCardBookName = "卡片书";
             OpenItemAction.mCardBookList = new List<BookResourceItemBean> { new BookResourceItemBean { name = "huojian", resAndroidUrl = url, resIosUrl = url, version = "1.0" } };
-            SceneManager.LoadScene("CardBookMain");
-            EngineLoop.RunFrames(3);
+            Open("CardBookMain", 3);
             Assert.Equal("《卡片书》", GameObject.Find("TitleText").GetComponent<UnityEngine.UI.Text>().text);
 
             Track("huojian_scaled");
-            Assert.True(EngineLoop.RunUntil(() => SceneManager.GetSceneByName("CardLesson").isLoaded, 10));
+            Assert.True(Wait(() => Loaded("CardLesson")));
             Assert.Equal(url, LoadingScreen.url);
             Assert.Contains("识别成功，正在加载知识，请勿移动卡片", toasts);
         }
@@ -126,8 +114,7 @@ namespace Tests
         {
             OpenItemAction.mCardBookList = new List<BookResourceItemBean> { new BookResourceItemBean { name = "feichuan", resAndroidUrl = "", resIosUrl = "" } };
             LoadingScreen.url = null;
-            SceneManager.LoadScene("CardBookMain");
-            EngineLoop.RunFrames(3);
+            Open("CardBookMain", 3);
 
             Track("xiaoche");
             Track("feichuan");
@@ -135,7 +122,7 @@ namespace Tests
             Assert.Contains("没有这张卡片对应的资源", toasts);
             Assert.DoesNotContain("识别成功，正在加载知识，请勿移动卡片", toasts);
             Assert.Null(LoadingScreen.url);
-            Assert.True(SceneManager.GetSceneByName("CardBookMain").isLoaded);
+            Assert.True(Loaded("CardBookMain"));
         }
 
         // A redeem code goes to the server, which knows none; a book licence code is refused with
@@ -146,40 +133,37 @@ namespace Tests
         [InlineData("https://app.example/?qrtype=dhm", null, "二维码无效")]
         public void QRScanResultIsHandled(string code, string request, string toast)
         {
-            SceneManager.LoadScene("QRcodeScanScene");
-            EngineLoop.RunFrames(2);
-            var scanner = Object.FindObjectOfType<QRCodeDecodeController>();
+            Open("QRcodeScanScene", 2);
+            var scanner = Find<QRCodeDecodeController>();
             Assert.True(scanner.ScanFinished(code));
-            Assert.True(EngineLoop.RunUntil(() => toasts.Contains(toast), 10));
+            Assert.True(Wait(() => toasts.Contains(toast)));
             if (request != null)
-                Assert.Contains(request, Server.Requests);
+                Assert.True(Asked(request));
             Assert.Equal("", GameObject.Find("bookSuccessContentText").GetComponent<UnityEngine.UI.Text>().text);
             // The scanner is armed again for the next code.
             Assert.True(scanner.ScanFinished(code));
-            Assert.True(EngineLoop.RunUntil(() => toasts.Count(t => t == toast) == 2, 10));
+            Assert.True(Wait(() => toasts.Count(t => t == toast) == 2));
         }
 
         [Fact]
         public void ImageTargetFoundAsksForItsResource()
         {
-            SceneManager.LoadScene("QRcodeScanScene");
-            EngineLoop.RunFrames(2);
-            Object.FindObjectOfType<QRImageScanController>().toggleValueChanged(false);
+            Open("QRcodeScanScene", 2);
+            Find<QRImageScanController>().toggleValueChanged(false);
             var target = new GameObject("huojian").AddComponent<Vuforia.TrackableBehaviour>();
             target.gameObject.AddComponent<DefaultTrackableEventHandler>();
             EngineLoop.RunFrames(1);
             target.OnTrackerUpdate(Vuforia.TrackableBehaviour.Status.TRACKED);
-            Assert.True(EngineLoop.RunUntil(() => Server.Requests.Contains("GET app/product/imageRecognition"), 10));
+            Assert.True(Wait(() => Asked("GET app/product/imageRecognition")));
             // The first toast is the data set's; the second is the server's answer (no such resource).
-            Assert.True(EngineLoop.RunUntil(() => toasts.Count > 1, 10));
+            Assert.True(Wait(() => toasts.Count > 1));
         }
 
         [Fact]
         public void BookPageCodeOfAnotherBookIsRefused()
         {
-            SceneManager.LoadScene("TushuBQRcodeScanScene");
-            EngineLoop.RunFrames(2);
-            Object.FindObjectOfType<QRCodeDecodeController>().ScanFinished("https://app.example/?bookId=5&productId=9");
+            Open("TushuBQRcodeScanScene", 2);
+            Find<QRCodeDecodeController>().ScanFinished("https://app.example/?bookId=5&productId=9");
             Assert.Equal("二维码与图书不匹配，请确认选择的图书是否与当前图书一致。", GameObject.Find("digText").GetComponent<UnityEngine.UI.Text>().text);
             Assert.DoesNotContain(Server.Requests, r => r.Contains("book/resource"));
         }
@@ -189,12 +173,11 @@ namespace Tests
         {
             SceneTable.Register("MemberBase", () => new GameObject("userCenterManager").AddComponent<MemberPage>());
             SceneManager.LoadScene("MemberBase");
-            SceneManager.LoadScene("MemberCodeScanScene", LoadSceneMode.Additive);
+            Open("MemberCodeScanScene", 2, LoadSceneMode.Additive);
+            Find<QRCodeDecodeController>().ScanFinished("VIP-42");
             EngineLoop.RunFrames(2);
-            Object.FindObjectOfType<QRCodeDecodeController>().ScanFinished("VIP-42");
-            EngineLoop.RunFrames(2);
-            Assert.Equal("VIP-42", Object.FindObjectOfType<MemberPage>().code);
-            Assert.False(SceneManager.GetSceneByName("MemberCodeScanScene").isLoaded);
+            Assert.Equal("VIP-42", Find<MemberPage>().code);
+            Assert.False(Loaded("MemberCodeScanScene"));
         }
 
         [Theory]
@@ -210,10 +193,10 @@ namespace Tests
                 File.WriteAllBytes(path, Bundle("PathLesson"));
             }
             SceneManager.LoadScene("ARLibStartUp");
-            Assert.True(EngineLoop.RunUntil(() => SceneManager.GetSceneByName("ARLibResourceOpen").isLoaded, 5));
+            Assert.True(Wait(() => Loaded("ARLibResourceOpen"), 5));
             EngineLoop.RunFrames(1);
             GameObject.Find("ARLibOpenResource").SendMessage("open", path);
-            Assert.True(EngineLoop.RunUntil(() => SceneManager.GetSceneByName(scene).isLoaded, 20));
+            Assert.True(Wait(() => Loaded(scene), 20));
         }
 
         // The ARCore install prompt: off Android no check runs; "cancel" goes on without AR.
@@ -221,9 +204,8 @@ namespace Tests
         public void ARCorePromptCancelGoesOnWithoutAR()
         {
             SceneTable.Register("ARCoreDig", typeof(AndroidARcoreCheckDig));
-            SceneManager.LoadScene("ARCoreDig");
-            EngineLoop.RunFrames(2);
-            var dig = Object.FindObjectOfType<AndroidARcoreCheckDig>();
+            Open("ARCoreDig", 2);
+            var dig = Find<AndroidARcoreCheckDig>();
             bool goneOn = false;
             dig.onPlacedAction.AddListener(() => goneOn = true);
             dig.androidCheckArcore();
@@ -241,9 +223,8 @@ namespace Tests
         [Fact]
         public void PlaneToggleMovesTheModelBetweenFloorAndPage()
         {
-            SceneManager.LoadScene("CopterController");
-            EngineLoop.RunFrames(3);
-            var gps = Object.FindObjectOfType<CommonPlaneGroundScript>();
+            Open("CopterController", 3);
+            var gps = Find<CommonPlaneGroundScript>();
             Assert.True(gps.imagePlaneToggle.gameObject.activeSelf);
             gps.imagePlaneToggle.isOn = true;
             gps.ImagePlaneToogle();
@@ -271,9 +252,8 @@ namespace Tests
                 model.transform.position = new Vector3(0, 0, 10);
                 Host.ARRig.ARLayer(model, (isAR, c) => lessonSawAR = isAR, () => placed = true);
             });
-            SceneManager.LoadScene("PlainARLesson");
-            EngineLoop.RunFrames(10);
-            return Object.FindObjectOfType<DeviceSupportCheck>();
+            Open("PlainARLesson", 10);
+            return Find<DeviceSupportCheck>();
         }
 
         // The shared toolbar scene (ResourceCommonUIScene, loaded by the lesson's Interface): in the
@@ -302,7 +282,7 @@ namespace Tests
             Assert.False(inter);
             Assert.False(lessonSawAR);
             Assert.NotNull(GameObject.FindGameObjectWithTag("Interface"));
-            Assert.True(SceneManager.GetSceneByName("ResourceCommonUIScene").isLoaded);
+            Assert.True(Loaded("ResourceCommonUIScene"));
         }
 
         // Vuforia's floor tap (GroundPlaneClickWhenWaitTime) places the stage, but not while the
@@ -315,8 +295,7 @@ namespace Tests
             Transform stage = tap.cpb.AnchorStage.transform;
             tap.PositionContentAtPlaneAnchor(new Vuforia.HitTestResult(new Vector3(1, 0, 3), Quaternion.identity));
             Assert.Equal(new Vector3(1, 0, 3), stage.position);
-            SceneManager.LoadScene("zz_ForceWaitTime", LoadSceneMode.Additive);
-            EngineLoop.RunFrames(1);
+            Open("zz_ForceWaitTime", 1, LoadSceneMode.Additive);
             tap.PositionContentAtPlaneAnchor(new Vuforia.HitTestResult(new Vector3(-2, 0, 5), Quaternion.identity));
             Assert.Equal(new Vector3(1, 0, 3), stage.position);
         }
@@ -366,8 +345,7 @@ namespace Tests
                 new GameObject("ImageTargetCreater").AddComponent<Vuforia.CreaterImageTarget>();
                 new GameObject("New Game Object");
             });
-            SceneManager.LoadScene("ARwall");
-            EngineLoop.RunFrames(3);
+            Open("ARwall", 3);
             EngineLoop.Log = System.Console.WriteLine;
             Assert.Contains(logs, l => l.Contains("NAME :Tracking"));
             Assert.Contains(logs, l => l.Contains("识别图总量:2"));
@@ -388,9 +366,8 @@ namespace Tests
                 new GameObject("guidePage").AddComponent<guidePageController>().needHideUIs = new[] { ui };
                 new GameObject("page1").AddComponent<Vuforia.TrackableBehaviour>().gameObject.AddComponent<DefaultTrackableEventHandler>();
             });
-            SceneManager.LoadScene("GuideBook");
-            EngineLoop.RunFrames(2);
-            var guide = Object.FindObjectOfType<guidePageController>();
+            Open("GuideBook", 2);
+            var guide = Find<guidePageController>();
             Assert.False(guide.guiPageMain.activeSelf);
             guide.visiableGuidePage();
             AudioSource voice = guide.GetComponent<AudioSource>();
@@ -403,7 +380,7 @@ namespace Tests
             EngineLoop.RunFrames(160);
             Assert.Equal("图书虚线框7", guide.suggestArea.transform.Find("Image").GetComponent<UnityEngine.UI.Image>().sprite.name);
 
-            var page = Object.FindObjectOfType<Vuforia.TrackableBehaviour>();
+            var page = Find<Vuforia.TrackableBehaviour>();
             page.OnTrackerUpdate(Vuforia.TrackableBehaviour.Status.TRACKED);
             Assert.False(guide.windowUIMain.activeSelf);
             Assert.True(ui.enabled);
@@ -422,11 +399,11 @@ namespace Tests
             string url = Server.BaseUrl + "img/cover.png";
             var got = new List<Sprite>();
             CacheManager.GetCache().DownLoad(url, "42", (Sprite s) => got.Add(s));
-            Assert.True(EngineLoop.RunUntil(() => got.Count == 1, 10));
+            Assert.True(Wait(() => got.Count == 1));
             Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "Cache", "png", "42.png")));
             int asked = Server.Requests.Count;
             CacheManager.GetCache().DownLoad(url, "42", (Sprite s) => got.Add(s));
-            Assert.True(EngineLoop.RunUntil(() => got.Count == 2, 10));
+            Assert.True(Wait(() => got.Count == 2));
             Assert.Equal(asked, Server.Requests.Count);
             Assert.All(got, s => Assert.Equal(new Rect(0, 0, 3, 2), s.rect));
         }
@@ -438,7 +415,7 @@ namespace Tests
         {
             Host.Scenes.OpenSplash();
             EngineLoop.RunFrames(2);
-            ToastUtils kept = Object.FindObjectOfType<ToastUtils>();
+            ToastUtils kept = Find<ToastUtils>();
             Host.Scenes.OpenSplash();
             EngineLoop.RunFrames(2);
             Assert.Same(kept, Object.FindObjectsOfType<ToastUtils>(true).Single());

@@ -9,24 +9,17 @@ namespace Tests
 {
     public class AccountTests : AppTest
     {
-        const string Phone = "13800000001", Pwd = "secret1";
-
-        static bool Wait(Func<bool> done) { return EngineLoop.RunUntil(done, 10); }
-        static bool Loaded(string scene) { return SceneManager.GetSceneByName(scene).isLoaded; }
-        static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
         int Captchas { get { lock (Server.Requests) return Server.Requests.FindAll(r => r.EndsWith("common/randCode")).Count; } }
-        static string Toast { get { return GameObject.Find("ToastCanvas").GetComponent<ToastUtils>().toastText.text; } }
 
-        // The splash as the host opens it, handing over to LoginScene.
         LoginScript OpenLogin()
         {
-            Host.Scenes.OpenSplash();
-            Assert.True(Wait(() => Loaded("LoginScene")));
+            OpenSplash();
             EngineLoop.RunFrames(2);
             return Find<LoginScript>();
         }
 
-        Server.User LogIn()
+        // Logs in on the login page itself, which then hands over to FirstPage.
+        Server.User LogInOnPage()
         {
             var u = Server.AddUser(Phone, Pwd);
             var login = OpenLogin();
@@ -35,6 +28,14 @@ namespace Tests
             login.doLogin();
             Assert.True(Wait(() => Loaded("FirstPage")));
             return u;
+        }
+
+        // Asks for an SMS code for the phone and reads it from the server.
+        string Sms(string phone, Action ask)
+        {
+            ask();
+            Assert.True(Wait(() => Server.SmsCode(phone) != null));
+            return Server.SmsCode(phone);
         }
 
         [Fact]
@@ -46,9 +47,7 @@ namespace Tests
             Assert.Contains("用户协议", reg.protocolText.text);
             reg.phoneNum.text = Phone;
             reg.yzm.text = Server.Captcha;
-            reg.getSmsCode();
-            Assert.True(Wait(() => Server.SmsCode(Phone) != null));
-            reg.sms.text = Server.SmsCode(Phone);
+            reg.sms.text = Sms(Phone, reg.getSmsCode);
             reg.psd.text = Pwd;
             reg.doRegist();
             Assert.True(Wait(() => Loaded("FirstPage")));
@@ -60,7 +59,7 @@ namespace Tests
         [Fact]
         public void PasswordLoginStoresToken()
         {
-            var u = LogIn();
+            var u = LogInOnPage();
             Assert.Equal(u.Id.ToString(), NewWebRequestModel.UserId);
             Assert.Equal(NewWebRequestModel.Token, PlayerPrefs.GetString(AppSetting.Token));
             Assert.False(Loaded("LoginScene"));
@@ -73,9 +72,7 @@ namespace Tests
             OpenLogin();
             var exe = Find<LoginScriptExe>();
             exe.phoneInput.text = Phone;
-            exe.yzmBtn.onClick.Invoke();
-            Assert.True(Wait(() => Server.SmsCode(Phone) != null));
-            exe.smsInput.text = Server.SmsCode(Phone);
+            exe.smsInput.text = Sms(Phone, exe.yzmBtn.onClick.Invoke);
             exe.LoginBtn.onClick.Invoke();
             Assert.True(Wait(() => Loaded("FirstPage")));
             Assert.Equal(u.Id.ToString(), NewWebRequestModel.UserId);
@@ -120,7 +117,7 @@ namespace Tests
         [Fact]
         public void LogoutEndsSessionAndOpensLogin()
         {
-            var u = LogIn();
+            var u = LogInOnPage();
             SceneManager.LoadScene("UserSettingScene", LoadSceneMode.Additive);
             Assert.True(Wait(() => Loaded("UserSettingScene")));
             Find<UserCenterController>().loginOut();
@@ -137,9 +134,7 @@ namespace Tests
             var page = Find<ForgetPsdController>();
             page.phoneNum.text = Phone;
             page.yzm.text = Server.Captcha;
-            page.getSmsCode();
-            Assert.True(Wait(() => Server.SmsCode(Phone) != null));
-            page.sms.text = Server.SmsCode(Phone);
+            page.sms.text = Sms(Phone, page.getSmsCode);
             page.psd.text = "newpass1";
             page.doFindPsd();
             Assert.True(Wait(() => !Loaded("ForgetPsdScene")));
@@ -154,16 +149,14 @@ namespace Tests
         [Fact]
         public void ChangePhoneAndUnbindThirdParty()
         {
-            var u = LogIn();
+            var u = LogInOnPage();
             u.Third[10] = "wx-account";
             SceneManager.LoadScene("UserSettingScene", LoadSceneMode.Additive);
             Assert.True(Wait(() => Loaded("UserSettingScene")));
             EngineLoop.RunFrames(2);
             var bind = Find<BindAndPhoneController>();
             bind.phoneInput.text = "13900000002";
-            bind.getSmsBtn.onClick.Invoke();
-            Assert.True(Wait(() => Server.SmsCode("13900000002") != null));
-            bind.yzmInput.text = Server.SmsCode("13900000002");
+            bind.yzmInput.text = Sms("13900000002", bind.getSmsBtn.onClick.Invoke);
             bind.changeConfirmBtn.onClick.Invoke();
             Assert.True(Wait(() => u.Phone == "13900000002"));
             bind.jiebangBtn.onClick.Invoke();
@@ -173,7 +166,7 @@ namespace Tests
         [Fact]
         public void SplashRestoresStoredSession()
         {
-            var u = LogIn();
+            var u = LogInOnPage();
             string token = NewWebRequestModel.Token;
             EngineLoop.Reset();
             NewWebRequestModel.Token = NewWebRequestModel.UserId = "";
@@ -195,7 +188,7 @@ namespace Tests
         [Fact]
         public void TokenTimeoutOpensLogin()
         {
-            LogIn();
+            LogInOnPage();
             Server.Sessions.Clear();
             UserWebRequestModel.feedBack("me", Phone, "", "hello", (ok, result, reason) => { });
             Assert.True(Wait(() => Loaded("LoginScene")));

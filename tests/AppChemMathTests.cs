@@ -1,6 +1,14 @@
 // DRASALOR.App chemistry and maths lessons: each lesson's scene opens through the DRASALOR rig and one of its
-// steps is driven through the main panel (see AppLesson in AppPhysicsTests.cs).
+// steps is driven through the main panel (see AppLesson in AppPhysicsTests.cs); then the maths and chemistry panels,
+// the chemistry drag items and SolidAndPlaneGraphics' shape cycle.
+using System;
 using System.Collections.Generic;
+using System.Linq;
+using DRASALOR.App;
+using DRASALOR.Core;
+using HedgehogTeam.EasyTouch;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests
@@ -70,5 +78,133 @@ namespace Tests
         [Theory]
         [MemberData(nameof(MathsLessons))]
         public void MathsLessonStep(string lesson, string step, string expect) => AppLesson.Run(lesson, step, expect);
+    
+
+        // The maths and chemistry panels in their own scenes (each closed at the start), opened, then one step of theirs:
+        // what it shows, as "<scale|text|rotz|open>:<child>".
+        static readonly Dictionary<string, Action<UIBase>> PanelSteps = new Dictionary<string, Action<UIBase>>
+        {
+            ["MathOperatePanel"] = p => Press(p, "Btn1"),
+            ["MathIIOperatePanel"] = p => Press(p, "Btn2"),
+            ["MathPurePanel"] = p => { },
+            ["MathByTimeTipPanel"] = p => MgrCenter.Instance.SendMsg(new MsgString(3020, "tip")),
+            ["ChemistryTitlePanel"] = p => { p.InitPanel(1); Press(p, "TipBtn"); },
+            ["ChemistryTimePanel"] = p => p.InitPanel(30),
+        };
+
+        static void Press(UIBase p, string button) => p.transform.Find(button).GetComponent<Button>().onClick.Invoke();
+
+        [Theory]
+        [InlineData("MathOperatePanel", "scale:Btn1/BG", "0", 30)]
+        [InlineData("MathIIOperatePanel", "scale:Btn1/BG scale:Btn2/BG", "0 1", 30)]
+        [InlineData("MathPurePanel", "open:", "True", 30)]
+        [InlineData("MathByTimeTipPanel", "text:TipTxt open:", "tip True", 30)]
+        [InlineData("MathByTimeTipPanel", "open:", "False", 150)]
+        [InlineData("ChemistryTitlePanel", "text:TipTxt scale:BG", "TitleDetail 1 1", 30)]
+        [InlineData("ChemistryTimePanel", "rotz:Fen rotz:Miao", "357 180", 60)]
+        public void PanelStepShows(string scene, string what, string expect, int frames)
+        {
+            AppLesson.Open(scene, 2);
+            UIBase panel = UnityEngine.Object.FindObjectsOfType<UIBase>(true).First(u => u.GetType().Name == scene);
+            if (what.Contains("/BG"))
+            {
+                // The marks that the lost scene held under the buttons (<button>/BG): a panel of its own with them.
+                var go = new GameObject(scene);
+                foreach (string b in new[] { "Btn1", "Btn2" })
+                {
+                    var btn = new GameObject(b, typeof(RectTransform), typeof(Button));
+                    btn.transform.SetParent(go.transform, false);
+                    new GameObject("BG", typeof(RectTransform)).transform.SetParent(btn.transform, false);
+                }
+                panel = (UIBase)go.AddComponent(panel.GetType());
+                EngineLoop.RunFrames(2);
+            }
+            Assert.False(panel.gameObject.activeSelf);
+            panel.OpenPanel();
+            EngineLoop.RunFrames(30);
+            PanelSteps[scene](panel);
+            EngineLoop.RunFrames(frames);
+            string Seen(string w)
+            {
+                string[] k = w.Split(':');
+                Transform t = k[1] == "" ? panel.transform : panel.transform.Find(k[1]);
+                switch (k[0])
+                {
+                    case "scale": return Math.Round(t.localScale.x, 2).ToString();
+                    case "text": return t.GetComponent<Text>().text;
+                    case "rotz": return Math.Round(t.eulerAngles.z).ToString();
+                }
+                return t.gameObject.activeSelf.ToString();
+            }
+            Assert.Equal(expect, string.Join(" ", what.Split(' ').Select(Seen)));
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
+
+        // MagneticStrengthTipPanel in its lesson: the fourth concept page opens it and counts its reading up to 18.
+        [Fact]
+        public void MagneticStrengthTipCountsUpToTheReading()
+        {
+            Component c = AppLesson.Open("MagneticStrengthController");
+            AppLesson.Click("ConceptBtn", 60);
+            AppLesson.Call(c, "ClickBtnRight", BtnState.Concept, 3);
+            UIBase tip = UIMgr.Instance.GetPanel("TipPanel");
+            Text num = tip.transform.Find("NumTxt").GetComponent<Text>();
+            Assert.True(EngineLoop.RunUntil(() => num.text == "18", 10), num.text);
+            Assert.True(tip.gameObject.activeSelf);
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
+
+        // ChemistryDragItemByTrigger (PACChange's drag items): an item dragged onto a holder it matches reports the match
+        // (item, holder) and stays; dragged onto another it slides back to its start.
+        [Theory]
+        [InlineData("hole", true)]
+        [InlineData("other", false)]
+        public void ChemistryDragMatchesItsHolder(string holder, bool match)
+        {
+            AppLesson.Open("PACChangeController");
+            var target = new GameObject(holder, typeof(BoxCollider));
+            target.GetComponent<BoxCollider>().isTrigger = true;
+            target.transform.position = new Vector3(0, -5, 5);
+            var go = new GameObject("item", typeof(BoxCollider));
+            go.transform.position = new Vector3(3, -5, 5);
+            var item = go.AddComponent<ChemistryDragItemByTrigger>();
+            go.GetComponent<Rigidbody>().isKinematic = true;
+            item.matchs = new[] { "hole" };
+            item.onMatchSuccess = new ChemistryDragItemByTrigger.MatchEvent();
+            string got = null;
+            item.onMatchSuccess.AddListener((a, b) => got = a + ">" + b);
+            item.OnStart(null);
+            QuickDrag drag = go.GetComponent<QuickDrag>();
+            drag.onDragStart.Invoke(new Gesture());
+            go.transform.position = new Vector3(0, -5, 5);
+            EngineLoop.RunFrames(2);
+            drag.onDragEnd.Invoke(new Gesture());
+            EngineLoop.RunFrames(15);
+            Assert.Equal(match ? "item>hole" : null, got);
+            Assert.Equal(new Vector3(match ? 0 : 3, -5, 5).ToString(), go.transform.position.ToString());
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
+
+        // SolidAndPlaneGraphics (UType pyramids, ZType prisms): in point mode each model click shows the next pyramid, round
+        // to the first; face mode then shows the prism of that turn, and a click the next prism.
+        [Fact]
+        public void SolidAndPlaneGraphicsCyclesItsShapes()
+        {
+            Component c = AppLesson.Open("SolidAndPlaneGraphicsController");
+            string[] shapes = { "sanLengZhui", "siLengZhui", "wuLengZhui", "liuLengZhui", "sanLengZhu", "siLengZhu", "wuLengZhu", "liuLengZhu" };
+            string Shown() => string.Join(",", shapes.Where(f => ((GameObject)c.GetType().GetField(f).GetValue(c)).activeSelf));
+            var seen = new List<string>();
+            for (int i = 0; i < 4; i++)
+            {
+                AppLesson.Call(c, "ClickModel", "model");
+                seen.Add(Shown());
+            }
+            AppLesson.Call(c, "Mian");
+            seen.Add(Shown());
+            AppLesson.Call(c, "ClickModel", "model");
+            seen.Add(Shown());
+            Assert.Equal("siLengZhui wuLengZhui liuLengZhui sanLengZhui sanLengZhu siLengZhu", string.Join(" ", seen));
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
     }
 }

@@ -1,10 +1,11 @@
 // DRASALOR.App physics lessons and the shared App panels: each lesson's scene opens through DrasalorRig
 // (which builds all the scene data), one of its steps is driven through the main panel's button (Introduce,
 // Concept, App, or Concept and then the right arrow, which reaches the lesson's own ClickBtnRight), and
-// what the step plays, shows or opens is asserted. AppLesson (open, click, probe) is shared by the other
+// what the step plays, shows or opens is asserted. AppLesson (open, click, probe, call, mouse, send) is shared by the other
 // DRASALOR test files; the panel-only lessons and shared panels open in the rig's panel scenes.
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using DRASALOR.App;
 using DRASALOR.Core;
 using UnityEngine;
@@ -22,7 +23,8 @@ namespace Tests
         public class Probe : MonoBase
         {
             public readonly List<ushort> Got = new List<ushort>();
-            public override void ProcessEvent(MsgBase msg) { Got.Add(msg.MsgId); }
+            public MsgBase Last;
+            public override void ProcessEvent(MsgBase msg) { Got.Add(msg.MsgId); Last = msg; }
 
             public static Probe On(ushort id)
             {
@@ -102,6 +104,26 @@ namespace Tests
         }
 
         public static IEnumerable<object[]> Cases(string[] table) => table.SelectMany(l => l.Split(';')).Select(c => c.Trim().Split(' ')).Select(c => c.Cast<object>().ToArray());
+
+        // A lesson's own handler that is not public (ClickBtnRight, ScaleCharacter ...), called as its message calls it.
+        public static object Call(object o, string method, params object[] args) => o.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+            .First(m => m.Name == method && m.GetParameters().Length == args.Length && m.GetParameters().Select((p, i) => args[i] == null || p.ParameterType.IsInstanceOfType(args[i])).All(b => b)).Invoke(o, args);
+
+        // A mouse press at (or a drag to) a world point, one frame each: the loop sends OnMouseDown/Drag/Up.
+        public static void Mouse(Vector3 world, bool down, int frames = 1)
+        {
+            Input.mousePosition = Camera.main.WorldToScreenPoint(world);
+            Input.SetMouseButton(0, down);
+            EngineLoop.RunFrames(frames);
+        }
+
+        public static void Send(MsgBase msg, int frames = 30)
+        {
+            MgrCenter.Instance.SendMsg(msg);
+            EngineLoop.RunFrames(frames);
+        }
+
+        public static T Child<T>(string name) where T : Component => UnityEngine.Object.FindObjectsOfType<T>(true).First(c => c.name == name);
     }
 
     public class AppPhysicsTests
@@ -162,6 +184,9 @@ namespace Tests
         [InlineData("PhysicsSortShowPanel", "", 6016)]
         [InlineData("PhysicsReplaceShowPanel", "", 6016)]
         [InlineData("PhysicsTableShowPanel", "", 6016)]
+        [InlineData("ChemistryShowPanel", "", 6016)]
+        [InlineData("ChemistryDisplayPanel", "", 6016)]
+        [InlineData("ChemistryDisplayPanel", "AgainBtn", 3035)]
         [InlineData("PhysicsAchievementPanel", "AgainBtn", 6013)]
         [InlineData("RoerController", "OperateBtn", 6036)]
         public void PanelSendsItsMessage(string scene, string button, int id)
@@ -228,6 +253,279 @@ namespace Tests
             Assert.Equal(match, part.activeSelf);
             Assert.Equal(match, probe.Got.Contains(6038));
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
+
+        // Click-select parts (EnergyUtilzaztionDrag, IntegralMultiplicationFormulaDrag): two parts clicked in turn are judged
+        // as a pair: a listed pair is joined by a green line, another by a red one, named after both; both are unhighlighted.
+        [Theory]
+        [InlineData("EnergyUtilizationController", "l1", "m2", "green")]
+        [InlineData("EnergyUtilizationController", "l1", "m3", "red")]
+        [InlineData("IntegralMultiplicationFormulaController", "l1", "m3", "green")]
+        [InlineData("IntegralMultiplicationFormulaController", "l1", "m2", "red")]
+        public void ClickedPairGetsItsLine(string lesson, string a, string b, string color)
+        {
+            Component c = AppLesson.Open(lesson);
+            System.Type drag = c.GetType().Assembly.GetType(lesson.StartsWith("Energy") ? "DRASALOR.App.EnergyUtilzaztionDrag" : "DRASALOR.App.IntegralMultiplicationFormulaDrag");
+            var parts = new[] { a, b }.Select((n, i) =>
+            {
+                var go = new GameObject(n, typeof(BoxCollider), typeof(HighlightPlus.HighlightEffect));
+                go.transform.position = new Vector3(i * 2 - 1, -5, 5);
+                foreach (string end in i == 0 ? new[] { "l", "r" } : new[] { "l" })
+                    new GameObject(end).transform.SetParent(go.transform, false);
+                AppLesson.Call(go.AddComponent(drag), "OnStart", c);
+                return go;
+            }).ToArray();
+            foreach (GameObject part in parts)
+            {
+                AppLesson.Mouse(part.transform.position, true);
+                AppLesson.Mouse(part.transform.position, false);
+            }
+            LineRenderer line = c.GetComponentsInChildren<LineRenderer>(true).Single();
+            Assert.Equal(a + b, line.name);
+            Assert.Equal(color == "green" ? Color.green : Color.red, line.startColor);
+            Assert.DoesNotContain(parts, p => p.GetComponent<HighlightPlus.HighlightEffect>().highlighted);
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
+
+        // Visual helpers in a lesson's scene: PhysicsLightScale keeps its light's range in step with the model's scale;
+        // FadeColor3 (a renderer's material) and FadeColor2 (a liquid) tint toward their colour once restarted and go back on
+        // reset; the obsolete App PosFollow and LookAtTarget follow and face their target.
+        [Fact]
+        public void VisualHelpersFollowTheirSource()
+        {
+            AppLesson.Open("CircuitController");
+            Transform model = SceneMgr.Instance.MainCharacter;
+            var lamp = new GameObject("lamp", typeof(Light));
+            lamp.GetComponent<Light>().range = 10;
+            lamp.AddComponent<PhysicsLightScale>();
+            var mr = new GameObject("water", typeof(MeshRenderer)).GetComponent<MeshRenderer>();
+            mr.sharedMaterial = new Material(Shader.Find("Standard"));
+            var fade3 = mr.gameObject.AddComponent<DRASALOR.App.Character.FadeColor3>();
+            var fade2 = new GameObject("liquid").AddComponent<DRASALOR.App.Character.FadeColor2>();
+            fade2.water = fade2.gameObject.AddComponent<LiquidVolumeFX.LiquidVolume>();
+            fade3.water = mr;
+            fade3.r = fade2.r = 255;
+            var target = new GameObject("target").transform;
+            target.position = new Vector3(3, 0, 4);
+#pragma warning disable CS0612
+            var follow = new GameObject("follow").AddComponent<DRASALOR.App.PosFollow>();
+            var look = new GameObject("look").AddComponent<DRASALOR.App.LookAtTarget>();
+#pragma warning restore CS0612
+            follow.tran = look.target = target;
+            EngineLoop.RunFrames(2);
+            Color liquid = fade2.water.liquidColor1;
+            model.localScale *= 2;
+            fade3.reStart();
+            fade2.reStart();
+            EngineLoop.RunFrames(40);
+            Assert.Equal(20f, lamp.GetComponent<Light>().range, 3);
+            Color tint = new Color(1, 0, 0, 100f / 255);
+            Assert.Equal(tint.ToString(), mr.material.color.ToString());
+            Assert.Equal(tint.ToString(), fade2.water.liquidColor1.ToString());
+            Assert.Equal(target.position, follow.transform.position);
+            Assert.Equal(new Vector3(3, 0, 4).normalized.ToString(), look.transform.forward.ToString());
+            fade3.resetColor();
+            fade2.resetColor();
+            Assert.Equal(Color.white.ToString(), mr.material.color.ToString());
+            Assert.Equal(liquid.ToString(), fade2.water.liquidColor1.ToString());
+        }
+
+        // Anim-event bridges, fired by a clip's events: CustomAnimCallback forwards the clip name (EndHandle); the obsolete App
+        // CustomAnimEvent plays a clip by "name;speed" (AnimParams) and switches the tag (3010 with the id); Core's
+        // CustomAnimEvent plays a UI sound by "name;loop" (the App copy's AudioParams); the obsolete App SeqFramePlay shows its frames.
+        [Fact]
+        public void AnimationEventsReachTheirBridges()
+        {
+            AppLesson.Open("CircuitController");
+            var probe = AppLesson.Probe.On(3010);
+            Animation Clip(params (string fn, string s, int i)[] events)
+            {
+                var clip = new AnimationClip { name = "go" };
+                foreach (var (fn, s, i) in events)
+                    clip.AddEvent(new AnimationEvent { functionName = fn, stringParameter = s, intParameter = i, time = 0.5f });
+                var anim = new GameObject("anim" + events[0].fn, typeof(Animation)).GetComponent<Animation>();
+                anim.AddClip(clip, "go");
+                anim.AddClip(new AnimationClip { name = "open" }, "open");
+                return anim;
+            }
+#pragma warning disable CS0612
+            Animation app = Clip(("PlayAnim", "open;1", 0), ("SwitchTag", "", 2));
+            app.gameObject.AddComponent<DRASALOR.App.CustomAnimEvent>();
+            Animation callback = Clip(("EndHandle", "go", 0));
+            var got = new List<string>();
+            callback.gameObject.AddComponent<CustomAnimCallback>().onEndHandle = new StringEvent();
+            callback.GetComponent<CustomAnimCallback>().onEndHandle.AddListener(got.Add);
+            var seq = new GameObject("seq", typeof(RectTransform), typeof(Image)).AddComponent<DRASALOR.App.SeqFramePlay>();
+#pragma warning restore CS0612
+            Animation core = Clip(("PlayUIEffectMusic", "Title;0", 0));
+            core.gameObject.AddComponent<DRASALOR.Core.CustomAnimEvent>();
+            seq.sprites = new[] { new Sprite { name = "f0" }, new Sprite { name = "f1" } };
+            seq.isLoopPlay = false;
+            foreach (Animation anim in new[] { app, callback, core })
+                anim.Play("go");
+            seq.StartPlay();
+            EngineLoop.RunFrames(30);
+            Assert.True(app.IsPlaying("open"));
+            Assert.Equal(new[] { "go" }, got);
+            Assert.Equal(new ushort[] { 3010 }, probe.Got);
+            Assert.Equal(2, ((MsgInt)probe.Last).Value);
+            Assert.Equal("Title", AudioMgr.Instance.UIEffectAudio.clip.name);
+            Assert.Equal("f1", seq.GetComponent<Image>().sprite.name);
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
+
+        // PhysicsTagPanel: its tag items show the tag texts in order, and a tag message (3010; 3011 going back) shows only the
+        // item of that id. PhysicsAnimPanel: an anim message (3012 with an id) plays forward the mesh animation of that id
+        // only: its length label counts up to its number.
+        [Fact]
+        public void TagAndAnimPanelsFollowTheirMessages()
+        {
+            AppLesson.Open("PhysicsTagPanel", 1);
+            new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
+            var tagPanel = new GameObject("Tags", typeof(RectTransform));
+            TagItem[] tags = Enumerable.Range(1, 2).Select(id =>
+            {
+                var t = new GameObject("tag" + id, typeof(RectTransform));
+                t.transform.SetParent(tagPanel.transform, false);
+                new GameObject("Text", typeof(Text)).transform.SetParent(t.transform, false);
+                TagItem item = t.AddComponent<TagItem>();
+                item.id = id;
+                return item;
+            }).ToArray();
+            tagPanel.AddComponent<PhysicsTagPanel>();
+            var animPanel = new GameObject("Anims").AddComponent<PhysicsAnimPanel>();
+            TextMesh[] labels = new TextMesh[2];
+            animPanel.meshAnim = Enumerable.Range(0, 2).Select(i =>
+            {
+                var mesh = new GameObject("Mesh" + i);
+                mesh.transform.position = new Vector3(0, 0, 5);
+                var txt = new GameObject("Len");
+                txt.SetActive(false);
+                txt.transform.SetParent(mesh.transform, false);
+                TxtMesh t = txt.AddComponent<TxtMesh>();
+                t.num = 12.5f;
+                t.unit = "m";
+                txt.SetActive(true);
+                labels[i] = txt.GetComponent<TextMesh>();
+                MeshAnim m = mesh.AddComponent<MeshAnim>();
+                m.id = i + 1;
+                return m;
+            }).ToArray();
+            EngineLoop.RunFrames(2);
+            Assert.Equal("TagDetail 1", tags[1].GetComponentInChildren<Text>(true).text);
+            animPanel.OpenPanel();
+            AppLesson.Send(new MsgInt(3010, 2), 2);
+            Assert.Equal(new[] { false, true }, tags.Select(t => t.gameObject.activeSelf));
+            AppLesson.Send(new MsgInt(3011, 1), 2);
+            Assert.Equal(new[] { true, false }, tags.Select(t => t.gameObject.activeSelf));
+            AppLesson.Send(new MsgInt(3012, 2), 60);
+            Assert.Equal("12.50m", labels[1].text);
+            Assert.NotEqual("12.50m", labels[0].text);
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
+
+        // Lab report (PhysicsShowPanel): a report of an experiment (3030 with its index) marks it done and is passed on
+        // (3031) the first time only.
+        [Fact]
+        public void LabReportCountsEachExperimentOnce()
+        {
+            AppLesson.Open("PhysicsShowPanel", 2);
+            var probe = AppLesson.Probe.On(3031);
+            UIBase panel = UnityEngine.Object.FindObjectsOfType<PhysicsShowPanel>(true).First();
+            panel.OpenPanel();
+            EngineLoop.RunFrames(60);
+            AppLesson.Send(new MsgInt(3030, 1));
+            AppLesson.Send(new MsgInt(3030, 1));
+            Assert.Equal(new ushort[] { 3031 }, probe.Got);
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
+
+        // Video lessons: the concept page with the TV plays the StreamingAssets video (startApp.mp4); InfraredRay first fades
+        // its FadeFX overlay to 0.66 (page 4), then shows the TV and, once the TV clip is over, the video (page 5).
+        [Theory]
+        [InlineData("InfraredRayController", 5)]
+        [InlineData("LightDispersionController", 4)]
+        public void VideoLessonPlaysItsVideo(string lesson, int page)
+        {
+            Component c = AppLesson.Open(lesson);
+            AppLesson.Click("ConceptBtn", 60);
+            var video = (UnityEngine.Video.VideoPlayer)c.GetType().GetField("video").GetValue(c);
+            if (page == 5)
+            {
+                AppLesson.Call(c, "ClickBtnRight", BtnState.Concept, 4);
+                EngineLoop.RunFrames(45);
+                Assert.Equal(0.66f, ((FadeFX)c.GetType().GetField("fadeFX").GetValue(c)).opacity, 3);
+            }
+            Assert.False(video.isPlaying);
+            AppLesson.Call(c, "ClickBtnRight", BtnState.Concept, page);
+            Assert.True(EngineLoop.RunUntil(() => video.isPlaying, 15));
+            Assert.EndsWith("startApp.mp4", video.url);
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
+
+        // App/Effectofforce by the mouse: the moving cube follows a drag (its height kept) and drops where let go; the click
+        // cube, clicked, hides its label and slides to the iron block, then falls under physics; the magnet pulls only the
+        // iron ball ("tieqiu"), toward its centre (its position offset by m_Position).
+        [Fact]
+        public void EffectofforceCubesAndMagnet()
+        {
+            AppLesson.Open("EffectofforceController");
+            Rigidbody Body(string name, Vector3 at)
+            {
+                var go = new GameObject(name, typeof(BoxCollider), typeof(Rigidbody));
+                go.transform.position = at;
+                return go.GetComponent<Rigidbody>();
+            }
+            var iron = new GameObject("tiejia");
+            iron.transform.position = new Vector3(0, 0, 8);
+            var move = Body("move", new Vector3(-1, 0, 5)).gameObject.AddComponent<DRASALOR.App.Effectofforce.EffectofforceCubeMove>();
+            move.toTiejia = iron;
+            var click = Body("click", new Vector3(1, 0, 5)).gameObject.AddComponent<DRASALOR.App.Effectofforce.EffectofforceClickCube>();
+            click.toTiejia = iron;
+            click.followUI = new GameObject("followUI");
+            var magnet = new GameObject("magnet").AddComponent<DRASALOR.App.Effectofforce.EffectofforceMagnetic>();
+            magnet.transform.position = new Vector3(0, -6, 5);
+            magnet.m_MagneticLayers = ~0;
+            magnet.m_Radius = 3;
+            magnet.m_Force = 10;
+            magnet.m_Position = Vector3.up;
+            Rigidbody ball = Body("tieqiu", new Vector3(0, -5, 6)), other = Body("qiu", new Vector3(0, -5, 4));
+            EngineLoop.RunFrames(2);
+            Vector3 pull = ball.velocity;
+            Assert.True(pull.z < 0 && Mathf.Abs(pull.y) < 1e-4f, pull.ToString());
+            Assert.Equal(Vector3.zero, other.velocity);
+
+            AppLesson.Mouse(new Vector3(-1, 0, 5), true, 2);
+            AppLesson.Mouse(new Vector3(-2, 1, 5), true, 2);
+            Assert.Equal(new Vector3(-2, 0, 5).ToString(), move.transform.position.ToString());
+            Assert.True(move.GetComponent<Rigidbody>().isKinematic);
+            AppLesson.Mouse(new Vector3(-2, 1, 5), false, 2);
+            Assert.False(move.GetComponent<Rigidbody>().isKinematic);
+
+            AppLesson.Mouse(new Vector3(1, 0, 5), true);
+            AppLesson.Mouse(new Vector3(1, 0, 5), false);
+            Assert.False(click.followUI.activeSelf);
+            Assert.True(click.GetComponent<Rigidbody>().isKinematic);
+            EngineLoop.RunFrames(40);
+            Assert.Equal(iron.transform.position.ToString(), click.transform.position.ToString());
+            Assert.False(click.GetComponent<Rigidbody>().isKinematic);
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
+
+        // A pinch on a part (PhysicsCharacterBase.ScaleCharacter(tran, zoom)): the part, not the whole model, goes from its
+        // own x scale to that plus zoom * 0.01.
+        [Fact]
+        public void PinchScalesTheGivenPartOnly()
+        {
+            Component c = AppLesson.Open("CircuitController");
+            var part = new GameObject("part").transform;
+            part.SetParent(c.transform, false);
+            part.localScale = Vector3.one * 0.8f;
+            Vector3 whole = c.transform.localScale;
+            AppLesson.Call(c, "ScaleCharacter", part, 10f);
+            EngineLoop.RunFrames(30);
+            Assert.Equal(0.9f, part.localScale.x, 3);
+            Assert.Equal(whole, c.transform.localScale);
         }
 
         // PhysicsResetModel: a model let go anywhere falls on the floor (shadowPlane) and, after its

@@ -1,9 +1,12 @@
 // Base of the tests: each test gets a fresh engine, its own data folder (UNITY_DATA_DIR), the app's
 // session statics and the kept-object names cleared, and its own web-server stand-in that the app's URL settings point at.
-// Tests run one at a time, since the engine is static.
+// Tests run one at a time, since the engine is static. Below, the helpers the test classes share.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -14,6 +17,7 @@ namespace Tests
     {
         protected readonly Server.AppServer Server = new Server.AppServer();
         protected readonly string DataDir = Path.Combine(Path.GetTempPath(), "app-tests", Guid.NewGuid().ToString("N"));
+        protected const string Phone = "13800000001", Pwd = "secret1";
 
         protected AppTest()
         {
@@ -32,6 +36,57 @@ namespace Tests
             EngineLoop.Reset();
             Server.Dispose();
             try { Directory.Delete(DataDir, true); } catch (IOException) { }
+        }
+
+        protected static bool Wait(Func<bool> done, double seconds = 10) { return EngineLoop.RunUntil(done, seconds); }
+        protected static bool Loaded(string scene) { return SceneManager.GetSceneByName(scene).isLoaded; }
+        protected static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
+        protected static void Open(string scene, int frames, LoadSceneMode mode = LoadSceneMode.Single) { SceneManager.LoadScene(scene, mode); EngineLoop.RunFrames(frames); }
+        protected bool Asked(string request) { lock (Server.Requests) return Server.Requests.Contains(request); }
+
+        // Stands in for the splash's toast box: keeps every toast shown.
+        protected class ToastLog : MonoBehaviour
+        {
+            public List<string> shown = new List<string>();
+            void toast(string text) { shown.Add(text); }
+        }
+
+        protected static List<string> KeepToasts()
+        {
+            var box = new GameObject("ToastCanvas");
+            UnityEngine.Object.DontDestroyOnLoad(box);
+            return box.AddComponent<ToastLog>().shown;
+        }
+
+        // The last toast: of the kept list if the test keeps one, else the splash's toast box's text.
+        protected static string Toast
+        {
+            get
+            {
+                var box = GameObject.Find("ToastCanvas");
+                var log = box.GetComponent<ToastLog>();
+                return log ? log.shown.LastOrDefault() ?? "" : box.GetComponent<ToastUtils>().toastText.text;
+            }
+        }
+
+        // The splash as the host opens it (with the toast box), handing over to LoginScene.
+        protected static void OpenSplash()
+        {
+            Host.Scenes.OpenSplash();
+            Assert.True(Wait(() => Loaded("LoginScene")));
+        }
+
+        // A user with these coins logs in through the app's model, after the splash if asked.
+        protected Server.User LogIn(int coins = 0, bool splash = false)
+        {
+            if (splash)
+                OpenSplash();
+            var u = Server.AddUser(Phone, Pwd);
+            u.Coins = coins;
+            bool ok = false;
+            NewWebRequestModel.doLogin(Phone, Pwd, (s, r, m) => ok = s);
+            Assert.True(Wait(() => ok));
+            return u;
         }
     }
 }

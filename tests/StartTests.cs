@@ -1,6 +1,5 @@
 // The start: the splash restores the stored session and hands over to LoginScene.
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Tests
@@ -11,8 +10,7 @@ namespace Tests
         public void SplashRestoresTokenAndOpensLogin()
         {
             PlayerPrefs.SetString(AppSetting.Token, "42_abc");
-            Host.Scenes.OpenSplash();
-            Assert.True(EngineLoop.RunUntil(() => SceneManager.GetSceneByName("LoginScene").isLoaded, 10));
+            OpenSplash();
             Assert.Equal("42", NewWebRequestModel.UserId);
             Assert.Equal("42_abc", NewWebRequestModel.Token);
         }

@@ -14,47 +14,20 @@ namespace Tests
 {
     public class StoreTests : AppTest
     {
-        const string Phone = "13900000002", Pwd = "secret2";
         readonly List<string> errors = new List<string>();
 
         public StoreTests()
         {
             MainPageController.isComplete = false;
-            var box = new GameObject("ToastCanvas");
-            UnityEngine.Object.DontDestroyOnLoad(box);
-            toasts = box.AddComponent<ToastLog>().shown;
+            KeepToasts();
             EngineLoop.Log = s => { if (s.StartsWith("Exception")) errors.Add(s); Console.WriteLine(s.Length > 2000 ? s.Substring(0, 2000) : s); };
         }
 
-        static bool Wait(Func<bool> done) { return EngineLoop.RunUntil(done, 10); }
-        static bool Loaded(string scene) { return SceneManager.GetSceneByName(scene).isLoaded; }
-        static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
         static T Field<T>(object o, string name) { return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o); }
-        string Toast { get { return toasts.LastOrDefault() ?? ""; } }
-        readonly List<string> toasts;
-
-        // Stands in for the splash's toast box: keeps every toast shown.
-        class ToastLog : MonoBehaviour
-        {
-            public List<string> shown = new List<string>();
-            void toast(string text) { shown.Add(text); }
-        }
-        bool Asked(string request) { lock (Server.Requests) return Server.Requests.Contains(request); }
-
-        Server.User LogIn(int coins)
-        {
-            var u = Server.AddUser(Phone, Pwd);
-            u.Coins = coins;
-            bool done = false;
-            NewWebRequestModel.doLogin(Phone, Pwd, (ok, r, m) => done = ok);
-            Assert.True(Wait(() => done));
-            return u;
-        }
 
         MainPageController OpenMain()
         {
-            SceneManager.LoadScene("FirstPage");
-            EngineLoop.RunFrames(1);
+            Open("FirstPage", 1);
             return Find<MainPageController>();
         }
 
@@ -66,7 +39,7 @@ namespace Tests
         [Fact]
         public void MainPageShowsCategoryTabsAndProductGrid()
         {
-            LogIn(0);
+            LogIn();
             var main = OpenMain();
             // The subject tab (physics) loads first.
             var physics = main.GetComponent<DownPullRefreshListView>();
@@ -82,20 +55,12 @@ namespace Tests
             Assert.Empty(errors);
         }
 
+        // Product 1 to 5 as its category's list (in the store data) gives it.
         ZhiShiItemBean Product(int id)
         {
             bool done = false;
             List<ZhiShiItemBean> all = null;
-            ZhiShiWebRequestModel.getMainPageProductList(id < 4 ? 11 : id == 4 ? 21 : 22, 100, 1, false, false, (ok, r, m) => { all = (List<ZhiShiItemBean>)r; done = true; });
-            Assert.True(Wait(() => done));
-            return all.Concat(id == 2 ? Enumerable.Empty<ZhiShiItemBean>() : new ZhiShiItemBean[0]).FirstOrDefault(p => p.id == id) ?? ProductOf(12, id);
-        }
-
-        ZhiShiItemBean ProductOf(int category, int id)
-        {
-            bool done = false;
-            List<ZhiShiItemBean> all = null;
-            ZhiShiWebRequestModel.getMainPageProductList(category, 100, 1, false, false, (ok, r, m) => { all = (List<ZhiShiItemBean>)r; done = true; });
+            ZhiShiWebRequestModel.getMainPageProductList(new[] { 11, 12, 11, 21, 22 }[id - 1], 100, 1, false, false, (ok, r, m) => { all = (List<ZhiShiItemBean>)r; done = true; });
             Assert.True(Wait(() => done));
             return all.First(p => p.id == id);
         }
@@ -206,7 +171,7 @@ namespace Tests
         [Fact]
         public void ThemePackOpensTheChosenResource()
         {
-            LogIn(0);
+            LogIn();
             var main = OpenMain();
             var page = OpenPack(main, 0);
             var cells = Cells(page);
@@ -284,7 +249,7 @@ namespace Tests
         [Fact]
         public void BorrowedItemIsReturned()
         {
-            var u = LogIn(0);
+            var u = LogIn();
             Server.Borrow(u, "D7", 5, 3);
             var main = OpenMain();
             var jigou = GameObject.Find("jigou").GetComponent<DownPullRefreshListView>();
@@ -306,7 +271,7 @@ namespace Tests
         [Fact]
         public void ItemCacheIsCleared()
         {
-            LogIn(0);
+            LogIn();
             var p = Product(4);
             ZhishiCacheManager.getInstance().saveCache(p, new byte[] { 1 });
             var item = OpenItem(4);
@@ -322,7 +287,7 @@ namespace Tests
         [Fact]
         public void ItemNeedingANewerAppAsksForUpdate()
         {
-            LogIn(0);
+            LogIn();
             var item = OpenItem(5);
             item.openResource();
             Assert.True(Wait(() => item.UpdateAppDig.activeSelf));
@@ -335,7 +300,7 @@ namespace Tests
         [Fact]
         public void ItemLessonOpensThroughLoadingScene()
         {
-            var u = LogIn(0);
+            var u = LogIn();
             var item = OpenItem(4);
             item.openResource();
             Assert.True(Wait(() => Loaded("AmpereRuleController")));
@@ -348,7 +313,7 @@ namespace Tests
         [Fact]
         public void BookShelfAndDetailStayLockedWhenLicenceRefused()
         {
-            LogIn(0);
+            LogIn();
             var main = OpenMain();
             main.changeTopTab(2);
             var list = main.GetComponent<BookPullDownRefreshListView>().mLoopListView;
@@ -376,7 +341,7 @@ namespace Tests
         [Fact]
         public void PhysicsIndexOpensLessonsAndTabsSwitchPages()
         {
-            LogIn(0);
+            LogIn();
             var main = OpenMain();
             Assert.True(Wait(() => XueKeCategaryDataSource.getTotalData().Count == 2));
             var nav = Find<WuliNavigationController>();

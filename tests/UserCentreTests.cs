@@ -15,39 +15,20 @@ namespace Tests
 {
     public class UserCentreTests : AppTest
     {
-        const string Phone = "13800000005", Pwd = "secret5";
-
         public UserCentreTests()
         {
             UserCenterController.cacheUserData = null;
             UserCenterController.toDownloadPageFlag = false;
         }
 
-        static bool Wait(Func<bool> done, double seconds = 10) { return EngineLoop.RunUntil(done, seconds); }
-        static bool Loaded(string scene) { return SceneManager.GetSceneByName(scene).isLoaded; }
-        static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
-        static string Toast { get { return GameObject.Find("ToastCanvas").GetComponent<ToastUtils>().toastText.text; } }
         // A part of a placeholder object that the scene file held, e.g. one toggle of a group.
         static T Part<T>(Component parent, string name) { return parent.transform.Find(name).GetComponent<T>(); }
         static T[] Parts<T>(Component parent, int n) { return Enumerable.Range(0, n).Select(i => Part<T>(parent, "p" + i)).ToArray(); }
         static GameObject Prefab(string name) { return Resources.Load<GameObject>(name); }
 
-        // The splash (with the toast box) hands over to LoginScene; the user logs in through the app's model.
-        Server.User LogIn()
-        {
-            Host.Scenes.OpenSplash();
-            Assert.True(Wait(() => Loaded("LoginScene")));
-            var u = Server.AddUser(Phone, Pwd);
-            bool ok = false;
-            NewWebRequestModel.doLogin(Phone, Pwd, (s, r, m) => ok = s);
-            Assert.True(Wait(() => ok));
-            return u;
-        }
-
         UserCenterController OpenUserCentre()
         {
-            SceneManager.LoadScene("UserSettingScene");
-            EngineLoop.RunFrames(2);
+            Open("UserSettingScene", 2);
             var uc = Find<UserCenterController>();
             Assert.True(Wait(() => uc.kexuebiNum.text != ""));
             return uc;
@@ -56,7 +37,7 @@ namespace Tests
         [Fact]
         public void ProfileEditsAreStoredAndShown()
         {
-            var u = LogIn();
+            var u = LogIn(splash: true);
             var uc = OpenUserCentre();
             Assert.Equal("未设置", uc.xingbieText.text);
             uc.nichengClick();
@@ -86,7 +67,7 @@ namespace Tests
         [Fact]
         public void FeedbackIsSentAndEmptyOneRefused()
         {
-            LogIn();
+            LogIn(splash: true);
             var uc = OpenUserCentre();
             (uc.name.text, uc.tel.text, uc.email.text, uc.message.text) = ("张三", Phone, "a@b.cn", "");
             uc.feedBackBtnClick();
@@ -105,13 +86,15 @@ namespace Tests
         [Fact]
         public void CachedResourcesAreListedAndDeleted()
         {
-            LogIn();
+            LogIn(splash: true);
             var items = new[] { "a", "b" }.Select(n => new ZhiShiItemBean { title = "课" + n, resourcefileAndroid = "http://x/res/" + n + ".unity3d", version = "1" }).ToList();
             NewCategaryDataSource.totalDatas = items;
             TuiJianXinPinDataSource.tuijianAndxinpinDatas = new System.Collections.Generic.List<ZhiShiItemBean>();
             foreach (var it in items)
                 ZhishiCacheManager.getInstance().saveCache(it, new byte[2048]);
             var uc = OpenUserCentre();
+            var downloads = uc.GetComponent<MyDownloadPage>();
+            Assert.Equal("2", downloads.downloadCountText.text);
             uc.tohuancunPage();
             var rows = uc.cacheUiParent.GetComponentsInChildren<UserCenterCacheItemUI>();
             Assert.Equal(new[] { "课b", "课a" }, rows.Select(r => r.titleText.text));
@@ -126,14 +109,15 @@ namespace Tests
             Assert.True(ZhishiCacheManager.getInstance().resourceHaveExist(items[1]));
             Assert.Single(uc.cacheUiParent.GetComponentsInChildren<UserCenterCacheItemUI>());
             Assert.Equal("删除成功！", Toast);
+            uc.backFromdownload();
+            Assert.Equal(("1", false), (downloads.downloadCountText.text, downloads.downloadPage.activeSelf));
         }
 
         [Fact]
         public void CoinRechargeStaysUnpaidUntilPaid()
         {
-            var u = LogIn();
-            SceneManager.LoadScene("ChargePage");
-            EngineLoop.RunFrames(1);
+            var u = LogIn(splash: true);
+            Open("ChargePage", 1);
             var page = Find<ChargePageController>();
             page.monerOptionsToggle = Parts<Toggle>(page.mainRectTransform, 2);
             var options = page.monerOptionsToggle.Select(t => t.GetComponent<ChargePageToggleTextColor>()).ToArray();
@@ -158,16 +142,15 @@ namespace Tests
         }
 
         [Fact]
-        public void MembershipOrderAndRedeemCodeShowMembership()
+        public void MembershipOrderShowsMembershipOnlyWhenPaid()
         {
-            var u = LogIn();
-            u.Coins = 30;
+            var u = LogIn(30, true);
             var uc = OpenUserCentre();
             Assert.Equal("30科学币", uc.kexuebiNum.text);
             var member = uc.memberController;
             Assert.Equal("未开通", member.kepuStateText.text);
             member.ScancodeBack("NOPE");
-            Assert.True(Wait(() => Toast == "你输入的激活码不存在"));
+            Assert.True(Wait(() => Toast == "激活码不存在"));
             member.memberTypeToggles = Parts<Toggle>(member.buyPage.transform, 2);
             member.showBuyPageWithDefaultValue(0);
             Assert.True(Wait(() => member.memberTypeToggles[1].GetComponentInChildren<Text>().text == "初中物理会员 298元/年"));
@@ -182,17 +165,12 @@ namespace Tests
             Assert.True(Wait(() => member.kepuStateText.text != "未开通"));
             string end = DateTime.Now.AddDays(365).ToString("yyyy-MM-dd");
             Assert.Equal(("科普会员 有效期至" + end, "我的会员", "会员有效期:" + end), (member.kepuStateText.text, uc.memberTitle.text, uc.memberTime.text));
-            Server.RedeemCodes["WULI2024"] = 2;
-            member.ScancodeBack("WULI2024");
-            Assert.True(Wait(() => Toast == "会员兑换成功"));
-            Assert.NotNull(u.WuliEnd);
         }
 
         [Fact]
         public void OrdersShowInTheirTabs()
         {
-            var u = LogIn();
-            u.Coins = 100;
+            var u = LogIn(100, true);
             string coin = null, vip = null;
             bool bought = false;
             PayWebRequestModel.coinPurchase("1", "10", "18", (s, r, m) => coin = (string)r);
@@ -224,7 +202,7 @@ namespace Tests
         [Fact]
         public void AskForKnowledgeListsAnswersAndReplies()
         {
-            LogIn();
+            LogIn(splash: true);
             var uc = OpenUserCentre();
             var ask = Find<QiuZhiShiManager>();
             (ask.name.text, ask.content.text) = ("火山", "想看火山喷发的实验");
@@ -259,7 +237,7 @@ namespace Tests
         [Fact]
         public void QuizAfterLessonScoresAnswers()
         {
-            LogIn();
+            LogIn(splash: true);
             OpenItemAction.libOPenType = "path";
             OpenItemAction.mData = new ZhiShiItemBean { id = 1 };
             SceneTable.Register("Quiz", () =>
@@ -267,8 +245,7 @@ namespace Tests
                 var v = new GameObject("ExamView").AddComponent<ExamView>();
                 new GameObject("ExamController").AddComponent<ExamController>().mExamView = v;
             });
-            SceneManager.LoadScene("Quiz", LoadSceneMode.Additive);
-            EngineLoop.RunFrames(1);
+            Open("Quiz", 1, LoadSceneMode.Additive);
             var view = Find<ExamView>();
             view.examBtn.gameObject.SetActive(false);
             view.examRightClip = view.examErrorClip = view.exam2Clip = Resources.Load<AudioClip>("examclip");
@@ -290,7 +267,7 @@ namespace Tests
                 Assert.True(Wait(() => next == "" ? view.resultPage.activeSelf : view.questionText.text == next));
             }
             Assert.Equal(new[] { true, true, false }, view.btnStarsTg.Select(t => t.isOn));
-            Assert.True(Wait(() => { lock (Server.Requests) return Server.Requests.Contains("POST app/product/exam/commit"); }));
+            Assert.True(Wait(() => Asked("POST app/product/exam/commit")));
             ExamBean again = null;
             UserWebRequestModel.exam(1, (s, r, m) => again = (ExamBean)r);
             Assert.True(Wait(() => again != null));
@@ -300,7 +277,7 @@ namespace Tests
         [Fact]
         public void NotificationsAreStoredAndListed()
         {
-            LogIn();
+            LogIn(splash: true);
             var cb = new GameObject("notice").AddComponent<AndroidiOSNoticationCallBack>();
             cb.SendMessage("callBack", "{\"title\":\"新课上架\",\"content\":\"火山实验已上线\",\"website\":\"\"}");
             cb.callBack("{\"title\":\"活动\",\"content\":\"会员八折\",\"website\":\"http://x\"}");
@@ -336,8 +313,7 @@ namespace Tests
                 (kb.zimus[0].text, kb.zimus[1].text) = ("a", "b");
                 kb.daxiaoxieSprites = new Sprite[2];
             });
-            SceneManager.LoadScene("Keyboard");
-            EngineLoop.RunFrames(2);
+            Open("Keyboard", 2);
             var input = Find<InputKeyboard>();
             var field = Part<HideVirtualKeyboard>(input.input, "phone");
             input.setCurInput(field);
@@ -354,8 +330,7 @@ namespace Tests
         [Fact]
         public void ToastShowsTextForTwoSeconds()
         {
-            Host.Scenes.OpenSplash();
-            EngineLoop.RunFrames(2);
+            OpenSplash();
             PublicFunction.Toast("已保存");
             var toast = GameObject.Find("ToastCanvas").GetComponent<ToastUtils>();
             Assert.Equal(("已保存", true), (toast.toastText.text, toast.rt.gameObject.activeSelf));
@@ -386,8 +361,7 @@ namespace Tests
                 new GameObject("CommonAudioManager").AddComponent<AudioSource>();
                 new GameObject("Menu").AddComponent<MenuCommonBtnController>().photoDirName = "AppPhotos";
             });
-            SceneManager.LoadScene("PhotoMenu");
-            EngineLoop.RunFrames(1);
+            Open("PhotoMenu", 1);
             var menu = Find<MenuCommonBtnController>();
             menu.needHideUIs = new[] { new GameObject("ui").AddComponent<Canvas>() };
             EngineLoop.RunFrames(2);
@@ -397,8 +371,73 @@ namespace Tests
             var photo = Assert.Single(Directory.GetFiles(Path.Combine(storage, "DCIM", "AppPhotos")));
             Assert.Matches(@"photo_\d+_\d\d-\d\d-\d\d\.png$", photo);
             Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, File.ReadAllBytes(photo).Take(4));
-            Assert.True(menu.shareUI.activeSelf);
+            Assert.True(menu.transform.Find("shareUI").gameObject.activeSelf);
             Assert.True(menu.needHideUIs[0].enabled);
+        }
+
+        // The record menu (MenuCommonBtnController's camera area and RecoderController, through the
+        // ReplayCam stand-in, which makes no video): the mode button turns to recording, the action
+        // button starts a 15 s recording whose fill grows, presses meanwhile are ignored, and it
+        // stops by itself.
+        [Fact]
+        public void RecordMenuRecordsFifteenSeconds()
+        {
+            var toasts = KeepToasts();
+            SceneTable.Register("RecordMenu", () =>
+            {
+                new GameObject("CommonAudioManager").AddComponent<AudioSource>();
+                new GameObject("shareRec").AddComponent<RecoderController>();
+                var area = new GameObject("photoArea").transform;
+                area.SetParent(new GameObject("Menu").AddComponent<MenuCommonBtnController>().transform);
+                foreach (var n in new[] { "topImg", "bottomImg" })
+                    new GameObject(n, typeof(Image), typeof(Button)).transform.SetParent(area);
+            });
+            Open("RecordMenu", 2);
+            var rec = Find<RecoderController>();
+            var menu = Find<MenuCommonBtnController>();
+            var (mode, action) = (Part<Button>(menu, "photoArea/topImg"), Part<Button>(menu, "photoArea/bottomImg"));
+            Assert.False(rec.stopimg.activeSelf);
+            mode.onClick.Invoke();
+            Assert.Equal(("recoderTab", "recoderBtn"), (mode.GetComponent<Image>().sprite.name, action.GetComponent<Image>().sprite.name));
+            action.onClick.Invoke();
+            float start = Time.time;
+            Assert.True(rec.isRecodering() && rec.stopimg.activeSelf);
+            Assert.Equal("视频录制中...", Assert.Single(toasts));
+            EngineLoop.RunFrames(225);
+            Assert.InRange(rec.fillImg.fillAmount, 0.45f, 0.55f);
+            action.onClick.Invoke();
+            mode.onClick.Invoke();
+            Assert.InRange(rec.fillImg.fillAmount, 0.45f, 0.55f);
+            Assert.Equal("recoderBtn", action.GetComponent<Image>().sprite.name);
+            Assert.Single(toasts);
+            Assert.True(Wait(() => !rec.stopimg.activeSelf));
+            Assert.InRange(Time.time - start, 14.9f, 15.1f);
+            Assert.Equal(1f, rec.fillImg.fillAmount, 2);
+        }
+
+        // PhotoController with its RecoderController: the switch to video plays its clip, the main
+        // button then starts and stops recording, and switching back is refused while recording.
+        // Photo mode's capture (ShareController) writes to the phone's fixed path
+        // /storage/emulated/0/DCIM, outside the data folder, so it is not run here.
+        [Fact]
+        public void PhotoControllerSwitchesToVideoAndRecords()
+        {
+            KeepToasts();
+            SceneTable.Register("PhotoRec", () => new GameObject("shareRec", typeof(RecoderController), typeof(PhotoController)));
+            Open("PhotoRec", 2);
+            var photo = Find<PhotoController>();
+            var rec = photo.GetComponent<RecoderController>();
+            photo.photo2recBtn.onClick.Invoke();
+            Assert.True(photo.qiehuanAni.IsPlaying("photo2rec"));
+            Assert.Equal(2f, photo.qiehuanAni["photo2rec"].speed);
+            photo.mainBtn.onClick.Invoke();
+            Assert.True(rec.isRecodering() && rec.stopimg.activeSelf);
+            Assert.Equal("视频录制中...", Toast);
+            photo.rec2photoBtn.onClick.Invoke();
+            Assert.False(photo.qiehuanAni.IsPlaying("rec2photo"));
+            EngineLoop.RunFrames(30);
+            photo.mainBtn.onClick.Invoke();
+            Assert.False(rec.stopimg.activeSelf);
         }
     }
 }

@@ -31,8 +31,8 @@ namespace DALVIDOR
         private Camera mCamera;//点燃镜头摄像机
 
         [SerializeField]
-        private Vector3 cameraPos;//点燃镜头的位置
-        private Vector3 cameraStartPos;//摄像机初始位置
+        private Vector3 cameraPos;
+        private Vector3 cameraStartPos;
 
         [SerializeField]
         private LiquidVolumeFX.LiquidVolume liqVolume;//液体

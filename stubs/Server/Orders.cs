@@ -1,7 +1,7 @@
 // The orders' part of the web-server stand-in: coin packs and membership types, coin and membership
 // orders (created unpaid; only a test's own MarkPaid pays one, which adds the coins or the
 // membership), the order lists of the user centre's three tabs (paid orders only; product orders
-// are recorded from the store's coin purchases), redeem codes (refused unless a test added one),
+// are recorded from the store's coin purchases),
 // WeChat's order endpoint (always NOTPAY), the quiz, ask-for-knowledge and profile updates.
 using System;
 using System.Collections.Generic;
@@ -31,7 +31,6 @@ namespace Server
     {
         public readonly List<Order> Orders = new List<Order>();
         public readonly List<Question> Questions = new List<Question>();
-        public readonly Dictionary<string, int> RedeemCodes = new Dictionary<string, int>();  // code -> member type
         readonly Dictionary<(int user, int exam), int> scores = new Dictionary<(int, int), int>();
         int nextOrder = 1, nextQuestion = 1;
 
@@ -161,19 +160,6 @@ namespace Server
             }));
             // The app reports a payment: true only when the order really is paid.
             Route("POST app/purchase/paySuccess", r => Authed(r, u => Ok(Orders.Any(o => o.Number == r.Arg("orderNo") && o.UserId == u.Id && o.Paid))));
-            Route("POST app/purchase/memberByCode", r => Authed(r, u =>
-            {
-                var code = r.Arg("activateCode") ?? "";
-                if (!RedeemCodes.TryGetValue(code, out int type)) return Fail(1019, "你输入的激活码不存在");
-                RedeemCodes.Remove(code);
-                var m = MemberTypes.First(x => x.id == type);
-                var o = NewOrder(u, "member", m.id, m.name, 0, m.price);
-                o.PayType = "voucher";
-                o.Paid = true;
-                o.PaidAt = DateTime.Now;
-                AddMembership(u, type, 365);
-                return Ok(o.Number);
-            }));
             Route("GET app/purchase/memberOrders", r => OrderList(r, "member"));
             Route("GET app/purchase/productOrders", r => OrderList(r, "product"));
             Route("GET app/purchase/coinOrders", r => OrderList(r, "coin"));

@@ -226,6 +226,8 @@ namespace Server
             Route("GET app/usercenter/history", r => Authed(r, u => Ok(Page(r, Of(histories, u).Select(ProductData).Where(p => p != null).Select(p => (object)Product(p, u))))));
 
             // Borrowing from an institution's device: the list of what the user holds, lend, return.
+            // Lending is the institution's licence, so a scan is always refused; only a test's own
+            // Borrow call lends an item.
             Route("GET app/product/scanList", r => Authed(r, u => Ok(Page(r, Of(Borrows, u).Where(b => b.Expires > DateTime.Now).Select(b =>
             {
                 var o = Product(ProductData(b.ProductId), u);
@@ -233,14 +235,7 @@ namespace Server
                 o["borrowExpireTime"] = b.Expires.ToString(TimeFormat);
                 return (object)o;
             })))));
-            Route("GET app/device/borrow/", r => Authed(r, u =>
-            {
-                var parts = r.Tail.Split('/');
-                var p = parts.Length == 2 ? ProductData(Number(parts[1], -1)) : null;
-                if (p == null) return Ok(new { result = false, reason = "二维码无效" });
-                Borrow(u, parts[0], Int(p, "id"), 7);
-                return Ok(new { result = true, reason = "", data = Product(p, u) });
-            }));
+            Route("GET app/device/borrow/", r => Authed(r, u => Ok(new { result = false, reason = "二维码无效" })));
             Route("POST app/device/", r => Authed(r, u =>
             {
                 var parts = r.Tail.Split('/');

@@ -18,9 +18,6 @@ namespace DRASALOR.Core
             return arr == null || arr.Length == 0;
         }
 
-        /// <summary>
-        /// 数组是否包含指定对象
-        /// </summary>
         public static bool Contain<T>(this T[] arr, T obj)
         {
             return !arr.IsNullOrEmpty() && Array.IndexOf(arr, obj) >= 0;

@@ -16,9 +16,6 @@ namespace DRASALOR.Legacy
         /// 旋转速度
         /// </summary>
         public float rotateSpeed = 60f;
-        /// <summary>
-        /// 旋转轴
-        /// </summary>
         public Vector3 angle = Vector3.up;
 
         void Update()
