@@ -17,7 +17,6 @@ namespace DRASALOR.Core
         public const string S4 = "step4";
         public const string S5 = "step5";
         public const string S6 = "step6";
-        public const string S7 = "step7";
         public const string S8 = "step8";
         public const string RESET_S1 = "resetstep1";
         public const string RESET_S2 = "resetstep2";
@@ -338,24 +337,9 @@ namespace DRASALOR.Core
             return anim ? anim.AddClipCallback(clipName, timer, action) : anim;
         }
 
-        protected Animation AddAnimStartEvent(Animation anim, string clipName, System.Action action)
-        {
-            return anim ? anim.AddClipStartCallback(clipName, action) : anim;
-        }
-
         protected Animation AddAnimEndEvent(Animation anim, string clipName, System.Action action)
         {
             return anim ? anim.AddClipEndCallback(clipName, action) : anim;
-        }
-
-        protected Animation RemoveAnimEvent(Animation anim, string clipName, float timer, System.Action action)
-        {
-            return anim ? anim.RemoveClipCallback(clipName, timer, action) : anim;
-        }
-
-        protected Animation RemoveAnimStartEvent(Animation anim, string clipName, System.Action action)
-        {
-            return anim ? anim.RemoveClipStartCallback(clipName, action) : anim;
         }
 
         protected Animation RemoveAnimEndEvent(Animation anim, string clipName, System.Action action)

@@ -8,25 +8,6 @@ namespace DRASALOR.Legacy
     /// </summary>
     public abstract class LegacyApplicationBase : LegacyModuleBase
     {
-        protected void Bind(params ushort[] msgs)
-        {
-            if (msgs == null || msgs.Length == 0)
-                return;
-            if (m_MsgIds == null)
-                m_MsgIds = new List<ushort>(msgs.Length);
-            for (int i = 0; i < msgs.Length; i++)
-            {
-                if (!m_MsgIds.Contains(msgs[i]))
-                    m_MsgIds.Add(msgs[i]);
-            }
-        }
-
-        protected void BindAndRegist(params ushort[] msgs)
-        {
-            Bind(msgs);
-            RegistSelf(this, m_MsgIds);
-        }
-
         protected void RegistSelf(LegacyMonoBase mono, List<ushort> msgs)
         {
             // Without an app manager, registering and sending do nothing and give no error.
