@@ -3,10 +3,12 @@
 // the main panel (section button, then the right arrow: the lesson's ClickBtnRight(section, 1)) or
 // through the lesson's own button or drag, and checks the clip played, the marker shown or the state.
 using System.Linq;
+using System.Reflection;
 using DRASALOR.Core;
 using DRASALOR.EVVETO;
 using HedgehogTeam.EasyTouch;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests
@@ -66,6 +68,71 @@ namespace Tests
             Click(section + "Btn");
             Click("SwitchRBtn");
             Assert.True(AppLesson.Playing(clip), scene + " does not play " + clip);
+            Assert.Empty(AppLesson.Errors);
+        }
+
+        // Anim-event receivers: each sits on the lesson's animated model (the object of its field
+        // "anim", or its app model), its fields on the lesson's objects of the same name, else on
+        // blank ones (a slider on a scale of 100); the step (main panel buttons, then the lesson's
+        // own) plays the clip, whose mid-clip event names the receiver's method. Then what it did
+        // is checked, each "field:value" of the receiver: on/off (shown, from the other state), a
+        // label's text, a slider's value, the clip an Animation plays, a flag.
+        [Theory]
+        [InlineData("CurrentLawController", "anim", "ConceptBtn SwitchRBtn", "Current185-192", typeof(AnimaEvetnVolt), "show", "a:on")]
+        [InlineData("CurrentLawController", "anim", "ConceptBtn SwitchRBtn", "Current185-192", typeof(AnimaEvetnVolt), "close", "a:off")]
+        [InlineData("ResController", "anim", "IntroduceBtn", "_res11", typeof(resEvent), "tongssi", "da:on")]
+        [InlineData("ResController", "anim", "IntroduceBtn", "_res11", typeof(resEvent), "niege", "xiao:on")]
+        [InlineData("ResController", "anim", "ConceptBtn SwitchRBtn", "_res3", typeof(resEvent), "b", "fli:on slider:30")]
+        [InlineData("ResController", "anim", "ConceptBtn SwitchRBtn", "_res3", typeof(resEvent), "e", "fli:off slider:20")]
+        [InlineData("VoltammterController", "anim", "ConceptBtn SwitchRBtn", "_voltmmConcept1", typeof(OhmAnimaEvents), "changeIUoumu", "I:电流I U:电压U oumuBG:on Ibg:on")]
+        [InlineData("VoltammterController", "anim", "ConceptBtn SwitchRBtn", "_voltmmConcept1", typeof(OhmAnimaEvents), "changeIU4", "I:I=0.2A U:U=2V Ubg:on")]
+        [InlineData("VoltammterController", "anim", "ConceptBtn SwitchRBtn", "_voltmmConcept1", typeof(OhmAnimaEvents), "CloseTag", "Ibg:off Ubg:off")]
+        [InlineData("LeBalanceController", "app_anima", "AppBtn btn_PointA", "LeverBalanceA", typeof(LeverAnimaEvent), "playa", "animationl:LeverBalance slider:on")]
+        [InlineData("LeBalanceController", "app_anima", "AppBtn btn_PointA", "LeverBalanceA", typeof(LeverAnimaEvent), "showtext3", "istext3:True")]
+        public void AnimEventReceiverActs(string scene, string model, string steps, string clip, System.Type receiver, string method, string expect)
+        {
+            Component lesson = AppLesson.Open(scene, 5);
+            System.Type type = lesson.GetType();
+            GameObject go = ((Component)type.GetField(model).GetValue(lesson)).gameObject;
+            Animation anim = go.GetComponent<Animation>();
+            Component r = go.AddComponent(receiver);
+            foreach (FieldInfo f in receiver.GetFields(BindingFlags.Public | BindingFlags.Instance))
+            {
+                FieldInfo same = type.GetField(f.Name);
+                object v = f.FieldType == typeof(Animation) ? anim
+                    : same != null && same.FieldType == f.FieldType ? same.GetValue(lesson)
+                    : f.FieldType.IsArray ? System.Array.CreateInstance(f.FieldType.GetElementType(), 0)
+                    : f.FieldType == typeof(Transform) ? new GameObject(f.Name).transform
+                    : (object)new GameObject(f.Name).AddComponent(f.FieldType);
+                if (v is Slider sl)
+                    sl.maxValue = 100;
+                f.SetValue(r, v);
+            }
+            anim.GetClip(clip).AddEvent(new AnimationEvent { functionName = method, time = 0.5f });
+            string[][] want = expect.Split(' ').Select(e => e.Split(new[] { ':' }, 2)).ToArray();
+            foreach (string[] w in want)
+            {
+                object v = receiver.GetField(w[0]).GetValue(r);
+                if (v is bool)
+                    receiver.GetField(w[0]).SetValue(r, w[1] != "True");
+                else if (v is Component c && (w[1] == "on" || w[1] == "off"))
+                    c.gameObject.SetActive(w[1] == "off");
+            }
+            foreach (string s in steps.Split(' '))
+                AppLesson.Click(type.GetField(s)?.GetValue(lesson) as Button ?? AppLesson.Btn(s), 40);
+            bool Met(string[] w)
+            {
+                switch (receiver.GetField(w[0]).GetValue(r))
+                {
+                    case Animation a: return a.IsPlaying(w[1]);
+                    case Text t: return t.text == w[1];
+                    case Slider s when w[1] != "on": return s.value == float.Parse(w[1]);
+                    case Component c: return c.gameObject.activeSelf == (w[1] == "on");
+                    case object o: return o.ToString() == w[1];
+                }
+                return false;
+            }
+            Assert.True(EngineLoop.RunUntil(() => want.All(Met), 5), scene + " " + method + ": " + expect);
             Assert.Empty(AppLesson.Errors);
         }
 

@@ -2,6 +2,7 @@
 // one frame after the load), then drives a step through the handler its button, slider or message
 // calls, and checks the clip played, the panel shown or the message sent.
 using System.Collections.Generic;
+using System.Linq;
 using DRASALOR.Legacy;
 using DRASALOR.Legacy.App;
 using UnityEngine;
@@ -19,13 +20,19 @@ namespace Tests
         {
             public readonly List<LegacyMsgBase> Got = new List<LegacyMsgBase>();
             public readonly List<int> Ints = new List<int>();
+            public readonly List<string> Seen = new List<string>();
             public override void ProcessEvent(LegacyMsgBase msg)
             {
                 Got.Add(msg);
+                Seen.Add(msg is LegacyMsgInt n ? msg.MsgId + "=" + n.Value : msg.MsgId.ToString());
                 if (msg is LegacyMsgInt i) Ints.Add(i.Value);
             }
         }
 
+        // The tank scenes' data that the rig lacks, set before the lesson's Start (this starts
+        // first, made before the load): the count of parts to drag (at 0 the lesson counts as
+        // assembled at once, opens its achievement and hides the model), and the model apart from
+        // the shadow plane (which the pack step hides while the model plays its pack clip).
         static void Open(string scene)
         {
             EngineLoop.Reset();
@@ -159,6 +166,58 @@ namespace Tests
             Send(new LegacyMsgBase(VinciConst.MsgCode.ClickOperate));
             EngineLoop.RunFrames(120);
             Assert.Single(ui.Got);
+        }
+
+        // Anim-event receivers (SolarSystemAnimEvent, VinciAnimEvent), which the lesson's Start puts
+        // on its "character" model: the step ("id" or "id=step" sent, the main panel's InitBtn, an
+        // operate slider set) plays the clip, whose event names the receiver's method (the lesson's
+        // own event, else one given at mid-clip); then what it sends is checked ("id" or "id=value"
+        // arrives, "!..." does not: its gate is closed), or "collider": the reset planet takes clicks.
+        // "+": half a second passes (the pack clip has run; the fast button then turns it back with
+        // the gate of its finish event open).
+        [Theory]
+        [InlineData("SolarSystemEarthController", "6013", "open", "ShowTagZero", "3010=0")]
+        [InlineData("SolarSystemSunController", "6012=4", "open", "ShowTagFour", "3010=4")]
+        [InlineData("SolarSystemMarsController", "6012=3", "open", "ShowTagThree", "3010=3")]
+        [InlineData("SolarSystemMoonController", "6012=0", "open", "ShowTagThree", "!3010=3")]
+        [InlineData("SolarSystemEarthController", "6013 InitBtn", "open", "ResetCharacter", "collider")]
+        [InlineData("VinciPanzerController", "6012=2", "gaizi", "ShowTagTwo", "3010=2 6061")]
+        [InlineData("VinciPanzerController", "6012=0", "gaizi", "ShowTagTwo", "!6061")]
+        [InlineData("VinciPanzerController", "6030", "pack", "PackAnimBackRun", "6036")]
+        [InlineData("VinciPanzerController", "6030 + 6025", "pack", "PlayPackAnimFinish", "6035")]
+        [InlineData("VinciPanzerController", "6030", "pack", "ShowTagOne", "!6061")]
+        [InlineData("VinciPanzerController", "SliderL=0.2", "walk", "WaNiEnd", "6060")]
+        [InlineData("VinciMilemeterController", "6029", "move", "ActiveOperate", "6042 3019")]
+        [InlineData("VinciMilemeterController", "6029", "move", "ReadyFire", "6046 3023")]
+        [InlineData("VinciMilemeterController", "6029", "move", "GunParticle", "6045")]
+        [InlineData("VinciMilemeterController", "6029", "move", "ExplodeParticle", "6044")]
+        [InlineData("VinciMilemeterController", "6029", "move", "LeftLight", "6043 3025")]
+        [InlineData("VinciMilemeterController", "6029", "move", "RightLight", "6043 3026")]
+        public void AnimEventReceiverSends(string scene, string steps, string clip, string method, string expect)
+        {
+            Open(scene);
+            AnimationClip c = Clips().GetClip(clip);
+            if (!c.events.Any(e => e.functionName == method))
+                c.AddEvent(new AnimationEvent { functionName = method, time = 0.5f });
+            string[] want = expect.Split(' ');
+            ushort[] ids = want.Where(w => w != "collider").Select(w => ushort.Parse(w.TrimStart('!').Split('=')[0])).ToArray();
+            Probe p = Listen(true, ids.Where(i => i < 6000).ToArray());
+            LegacyCharacterMgr.Instance.RegistMsg(p, ids.Where(i => i >= 6000).ToArray());
+            SphereCollider coll = Character().GetComponent<SphereCollider>();
+            foreach (string s in steps.Split(' '))
+            {
+                string[] m = s.Split('=');
+                if (s == "+") EngineLoop.RunFrames(15);
+                else if (s == "InitBtn") Child<Button>("MainPanel", s).onClick.Invoke();
+                else if (s.StartsWith("Slider")) Child<Slider>("OperatePanel", m[0]).value = float.Parse(m[1], System.Globalization.CultureInfo.InvariantCulture);
+                else if (m.Length == 2) LegacyAppMgr.Instance.SendMsg(new LegacyMsgInt(ushort.Parse(m[0]), int.Parse(m[1])));
+                else LegacyAppMgr.Instance.SendMsg(new LegacyMsgBase(ushort.Parse(s)));
+                EngineLoop.RunFrames(2);
+            }
+            EngineLoop.RunFrames(60);
+            foreach (string w in want)
+                Assert.True(w == "collider" ? coll.enabled : p.Seen.Contains(w.TrimStart('!')) != w.StartsWith("!"),
+                    scene + " " + method + ": " + w + " (got " + string.Join(" ", p.Seen) + ")");
         }
 
         // Shared rule: a step past the last text of an info panel goes back to step 0.

@@ -59,12 +59,16 @@ namespace Host
                 sceneMgr.onPlaced = new UnityEvent();
                 sceneMgr.noAR = new UnityEvent();
                 var character = new GameObject("Character");
-                character.transform.SetParent(plane.transform, false);
+                // The tank's pack step hides the plane while its model plays on, so that model stands beside it.
+                if (!typeof(VinciCharacterBase).IsAssignableFrom(root))
+                    character.transform.SetParent(plane.transform, false);
                 foreach (string child in children.Split(','))
                     new GameObject(child).transform.SetParent(character.transform, false);
                 Component lesson = character.AddComponent(root);
                 if (lesson is ElementCharacterBase)
                     DragItems(character.transform, lesson);
+                else if (lesson is VinciCharacterBase)
+                    typeof(VinciCharacterBase).GetField("m_DragItemCount", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(lesson, 1);
                 Set(sceneMgr, "m_MainCam", camera);
                 Set(sceneMgr, "m_Character", character.transform);
                 Set(sceneMgr, "m_ShadowPlane", plane.transform);
