@@ -53,6 +53,16 @@ namespace Host
             { typeof(zhutiDetailListView), (typeof(zhutiDetailViewInit), typeof(zhutiDetailViewItem), 3) },
         };
 
+        // A root whose list holds its own kind of card: the institution page, with the institution's cards.
+        static readonly Dictionary<string, Type> CardsOfRoot = new Dictionary<string, Type>
+        {
+            { "jigou", typeof(JiGouResourceItem) },
+        };
+
+        // The physics index's chapter buttons, as WuliNavigationController reads them under itemParent:
+        // two name products of the store data, the last names none.
+        static readonly string[] PhysicsChapters = { "第1节 安培定则", "第2节 凸透镜成像", "第3节 浮力" };
+
         // The card prefabs that pages instantiate: owner, field, card script.
         static readonly (Type owner, string field, Type card)[] CardPrefabs =
         {
@@ -162,6 +172,8 @@ namespace Host
                     }
                 }
             }
+            foreach (WuliNavigationController nav in made.OfType<WuliNavigationController>())
+                PhysicsIndex(nav);
             // The prefabs are kept in the scene under an inactive holder: never awake there, active once copied.
             GameObject prefabs = null;
             foreach (Component c in made.Where(c => Lists.ContainsKey(c.GetType()) || CardPrefabs.Any(p => p.owner == c.GetType())))
@@ -172,9 +184,23 @@ namespace Host
                     prefabs.SetActive(false);
                 }
                 if (Lists.TryGetValue(c.GetType(), out var kind))
-                    GiveList(c, kind.row, kind.card, kind.count, prefabs.transform);
+                    GiveList(c, kind.row, CardsOfRoot.TryGetValue(c.name, out Type card) ? card : kind.card, kind.count, prefabs.transform);
                 foreach (var p in CardPrefabs.Where(p => p.owner == c.GetType()))
                     c.GetType().GetField(p.field).SetValue(c, Card(p.card, prefabs.transform, p.field).gameObject);
+            }
+        }
+
+        static void PhysicsIndex(WuliNavigationController nav)
+        {
+            nav.itemParent = new GameObject("itemParent", typeof(RectTransform)).transform;
+            nav.itemParent.SetParent(nav.transform, false);
+            foreach (string chapter in PhysicsChapters)
+            {
+                var button = new GameObject(chapter, typeof(RectTransform), typeof(Button));
+                button.transform.SetParent(nav.itemParent, false);
+                var text = new GameObject("Text", typeof(RectTransform), typeof(Text));
+                text.transform.SetParent(button.transform, false);
+                text.GetComponent<Text>().text = chapter;
             }
         }
 

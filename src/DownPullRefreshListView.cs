@@ -111,19 +111,21 @@ public class DownPullRefreshListView : MonoBehaviour
             item.IsInitHandlerCalled = true;
             row.Init();
         }
+        // The institution's rows hold its own cards, which open a borrowed item.
+        List<ResourceItem> cards = row.mjigouList != null && row.mjigouList.Count > 0 ? row.mjigouList.ConvertAll<ResourceItem>(c => c) : row.mItemList;
         for (int i = 0; i < mItemCountPerRow; i++)
         {
             int dataIndex = rowIndex * mItemCountPerRow + i;
             ZhiShiItemBean itemData = dataIndex < mGridViewDatas.Count ? mGridViewDatas[dataIndex] : null;
-            row.mItemList[i].gameObject.SetActive(itemData != null);
+            cards[i].gameObject.SetActive(itemData != null);
             if (itemData != null)
             {
-                row.mItemList[i].data = itemData;
-                row.mItemList[i].initResourceCard(itemData.id, itemData.visitedcount, itemData.title, itemData.subtitle, false, false, itemData.iconpath);
+                cards[i].data = itemData;
+                cards[i].initResourceCard(itemData.id, itemData.visitedcount, itemData.title, itemData.subtitle, false, false, itemData.iconpath);
                 // A card that starts a new category shows the category badge, the others the line.
                 bool first = dataIndex == 0 || mGridViewDatas[dataIndex - 1].categorycode != itemData.categorycode;
-                row.mItemList[i].categoryImg.enabled = first;
-                row.mItemList[i].categoryLine.enabled = !first;
+                cards[i].categoryImg.enabled = first;
+                cards[i].categoryLine.enabled = !first;
             }
         }
         return item;

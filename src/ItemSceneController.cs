@@ -611,8 +611,8 @@ public class ItemSceneController : MonoBehaviour
                 initState(true);
                 PublicFunction.Toast("购买成功!!");
 
-                // After a purchase the item is marked as bought with "7".
-                PublicFunction.refreshZhishiBuyed(mData, 7 + "");
+                // After a purchase the item is marked as bought for the chosen 1 or 7 days.
+                PublicFunction.refreshZhishiBuyed(mData, (day == InterfaceFiled.unit_day ? 1 : 7) + "");
 
                 if (firstPage != null)
                 {

@@ -20,11 +20,12 @@ public class JiGouPullDownRefreshListViewDataSource : ListViewDataSourceBase
     }
 
     /// <summary>
-    /// Loads the list once after login; refresh asks again even when it is loaded.
+    /// Asks for the list after login, again after a return; opening the tab (onlyOnce) asks only
+    /// while it is not loaded yet.
     /// </summary>
-    public void initData(bool refresh)
+    public void initData(bool onlyOnce)
     {
-        if (!PublicFunction.isLogined() || (loaded && !refresh))
+        if (!PublicFunction.isLogined() || (loaded && onlyOnce))
         {
             return;
         }

@@ -463,6 +463,7 @@ public class MainPageController : MonoBehaviour
 		}
 		else if (index == 2)
         {
+			zhutidata.initData();
 		}
         else
 		{

@@ -8,10 +8,22 @@ using UnityEngine;
 public class ZhuTiDataSource : MonoBehaviour
 {
     ZhuTiPullDownRefreshListView listView;
+    private bool netFlag = false;
 
     void Start()
     {
         listView = GetComponent<ZhuTiPullDownRefreshListView>();
+    }
+
+    public void initData()
+    {
+        // The first load runs when the theme-pack tab first shows; later refreshes come from the pull-down.
+        if (netFlag)
+        {
+            return;
+        }
+        netFlag = true;
+        listView.refreshAll();
     }
 
     void onZhuTiListBack(bool success, JsonZhuTiListResult result, string reson)

@@ -65,15 +65,22 @@ namespace Tests
             return all.First(p => p.id == id);
         }
 
-        // The item page as a card opens it, from the main page (or the institution page).
-        ItemSceneController OpenItem(int id, bool fromMain = true)
+        // The item page as a tap on its card opens it: in the subject list, or on the popular-science tab.
+        ItemSceneController OpenItem(string title, bool kepu = false)
         {
-            OpenMain();
-            PublicFunction.toLoadItemScene(Product(id), fromMain, "");
+            var main = OpenMain();
+            var list = main.GetComponent<DownPullRefreshListView>().mLoopListView;
+            if (kepu)
+            {
+                main.changeTopTab(1);
+                list = main.mLoopListView;
+            }
+            Assert.True(Wait(() => Shown<ResourceItem>(list).Any(c => c.mainTitleText.text == title)));
+            Shown<ResourceItem>(list).First(c => c.mainTitleText.text == title).btn.onClick.Invoke();
             Assert.True(Wait(() => Loaded("ItemScene")));
             EngineLoop.RunFrames(2);
             var item = Find<ItemSceneController>();
-            Assert.True(Wait(() => item.CoinValueText.text != "" || !fromMain));
+            Assert.True(Wait(() => item.CoinValueText.text != ""));
             return item;
         }
 
@@ -125,11 +132,12 @@ namespace Tests
             Assert.Equal(new[] { "透镜", "飞船" }, search.lishiLayout.GetComponentsInChildren<Searchitem>().Select(h => h.content));
         }
 
-        // A theme pack's detail as its card on the main page opens it.
+        // A theme pack's detail as its card opens it, on the popular-science page's theme-pack tab.
         ZhuTiSceneController OpenPack(MainPageController main, int index)
         {
             var packs = main.GetComponent<ZhuTiPullDownRefreshListView>();
-            packs.refreshAll();
+            main.changeTopTab(1);
+            main.changeTab(2);
             Assert.True(Wait(() => Field<LoadingTipStatus>(packs, "mLoadingTipStatus") != LoadingTipStatus.WaitLoad && Shown<ZhuTiItem>(packs.mLoopListView).Count == 2));
             Shown<ZhuTiItem>(packs.mLoopListView)[index].clickBtn.onClick.Invoke();
             Assert.True(Wait(() => Loaded("zhutiItemScene")));
@@ -195,7 +203,7 @@ namespace Tests
         public void ItemPageShowsInfoAndPriceAndKeepsCollection()
         {
             var u = LogIn(20);
-            var item = OpenItem(4);
+            var item = OpenItem("安培定则");
             Assert.Equal("安培定则", item.titleText.text);
             Assert.Equal("1币/天", item.dayText.text);
             Assert.Equal("5币/周", item.weekText.text);
@@ -214,29 +222,33 @@ namespace Tests
             Assert.Equal("收藏", item.shoucangText.text);
         }
 
+        // Bought from its popular-science card, the item's cards on the main page show the time bought.
         [Theory]
-        [InlineData(true, 19, "23小时")]
-        [InlineData(false, 15, "7天")]
+        [InlineData(true, 18, "23小时")]
+        [InlineData(false, 10, "7天")]
         public void ItemBoughtByDayOrWeekWithCoins(bool byDay, int left, string time)
         {
             var u = LogIn(20);
-            var item = OpenItem(4);
+            var item = OpenItem("火箭升空", true);
             item.showBuyPage();
             item.dayOrWeekCheck(byDay);
-            Assert.Equal(byDay ? "1" : "5", item.showPrice.text);
+            Assert.Equal(byDay ? "2" : "10", item.showPrice.text);
             item.buyZhishi();
             Assert.True(Wait(() => Toast == "购买成功!!"));
             Assert.Equal(left, u.Coins);
             Assert.True(item.tansuoBtn.activeSelf);
             Assert.False(item.bugPage.activeSelf);
-            Assert.Equal(time, PublicFunction.getLeftTime(Server.Bought(u, 4).Value.ToString("yyyy-MM-dd HH:mm:ss")));
+            Assert.Equal(time, PublicFunction.getLeftTime(Server.Bought(u, 1).Value.ToString("yyyy-MM-dd HH:mm:ss")));
+            var cards = Shown<ResourceItem>(Find<MainPageController>().mLoopListView).Where(c => c.mainTitleText.text == "火箭升空").ToList();
+            Assert.Equal(2, cards.Count);
+            Assert.All(cards, c => Assert.Equal("已购买（剩余" + time + "）", c.dingyueLeftTimeText.text));
         }
 
         [Fact]
         public void BuyingWithTooFewCoinsIsRefused()
         {
             var u = LogIn(3);
-            var item = OpenItem(4);
+            var item = OpenItem("安培定则");
             item.showBuyPage();
             item.buyZhishi();
             Assert.True(Wait(() => Toast.StartsWith("账户余额不足")));
@@ -253,19 +265,22 @@ namespace Tests
             Server.Borrow(u, "D7", 5, 3);
             var main = OpenMain();
             var jigou = GameObject.Find("jigou").GetComponent<DownPullRefreshListView>();
-            Assert.True(Wait(() => Shown<ResourceItem>(jigou.mLoopListView).Count == 1));
-            var borrowed = Shown<ResourceItem>(jigou.mLoopListView)[0].data;
-            Assert.Equal("D7", borrowed.deviceId);
-            PublicFunction.toLoadItemScene(borrowed, false, "");
+            Assert.True(Wait(() => Shown<JiGouResourceItem>(jigou.mLoopListView).Count == 1));
+            var card = Shown<JiGouResourceItem>(jigou.mLoopListView)[0];
+            Assert.Equal("D7", card.data.deviceId);
+            card.btn.onClick.Invoke();
             Assert.True(Wait(() => Loaded("ItemScene")));
             EngineLoop.RunFrames(2);
             var item = Find<ItemSceneController>();
             Assert.Equal("剩余3天归还", item.jieyueDaytext.text);
             Assert.True(item.returnBtn.activeSelf);
+            Assert.False(item.weekText.gameObject.activeSelf);
             item.returnProduct();
             Assert.True(Wait(() => Toast == "已成功归还"));
             Assert.Empty(Server.Borrows[u.Id]);
             Assert.False(Loaded("ItemScene"));
+            // The institution list asks again: the returned item leaves it.
+            Assert.True(Wait(() => Shown<JiGouResourceItem>(jigou.mLoopListView).Count == 0));
         }
 
         [Fact]
@@ -274,7 +289,7 @@ namespace Tests
             LogIn();
             var p = Product(4);
             ZhishiCacheManager.getInstance().saveCache(p, new byte[] { 1 });
-            var item = OpenItem(4);
+            var item = OpenItem("安培定则");
             Assert.True(item.clsCacheImg.gameObject.activeSelf);
             item.clearCache();
             Assert.Equal("缓存清理完成", Toast);
@@ -288,7 +303,7 @@ namespace Tests
         public void ItemNeedingANewerAppAsksForUpdate()
         {
             LogIn();
-            var item = OpenItem(5);
+            var item = OpenItem("凸透镜成像");
             item.openResource();
             Assert.True(Wait(() => item.UpdateAppDig.activeSelf));
             item.upDateVersion();
@@ -301,7 +316,7 @@ namespace Tests
         public void ItemLessonOpensThroughLoadingScene()
         {
             var u = LogIn();
-            var item = OpenItem(4);
+            var item = OpenItem("安培定则");
             item.openResource();
             Assert.True(Wait(() => Loaded("AmpereRuleController")));
             Assert.True(Asked("GET res/AmpereRuleController.unity3d"));
@@ -344,16 +359,12 @@ namespace Tests
             LogIn();
             var main = OpenMain();
             Assert.True(Wait(() => XueKeCategaryDataSource.getTotalData().Count == 2));
-            var nav = Find<WuliNavigationController>();
-            var entry = new GameObject("entry", typeof(RectTransform)).AddComponent<Button>();
-            new GameObject("Text", typeof(RectTransform)).AddComponent<Text>().transform.SetParent(entry.transform, false);
-            entry.transform.Find("Text").GetComponent<Text>().text = "第1节 安培定则";
-            var click = typeof(WuliNavigationController).GetMethod("itemBtnClick", BindingFlags.Instance | BindingFlags.NonPublic);
-            click.Invoke(nav, new object[] { entry });
+            // The host's index: the first chapter names a product, the last none.
+            var chapters = Find<WuliNavigationController>().itemParent.GetComponentsInChildren<Button>();
+            chapters[0].onClick.Invoke();
             Assert.True(Wait(() => Loaded("ItemScene")));
             Assert.Equal("安培定则", OpenItemAction.mData.title);
-            entry.transform.Find("Text").GetComponent<Text>().text = "第9节 浮力";
-            click.Invoke(nav, new object[] { entry });
+            chapters.Last().onClick.Invoke();
             Assert.Equal("没用找到对应的知识", Toast);
 
             var tabs = Find<ToggleChange>();
