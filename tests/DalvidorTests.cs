@@ -112,12 +112,21 @@ namespace Tests
                 Assert.Equal(1, SC_Controller.Instance.windLevel);
                 Assert.Equal(1f, page.riceInfo.windSlider.value);
             } },
-            { "QYL_UIPanel", "the operation ends with the finish popup", () =>
+            { "QYL_UIPanel", "the operation ends with the finish popup, whose reset replays it and close ends it", () =>
             {
                 var page = Find<QYL_UIPanel>();
                 Click(page, "principleBtn", 0);
                 Assert.True(QYL_Controller.Instance.gameAni.IsPlaying("Plough"));
                 Assert.True(Until(() => page.landFinishUI.activeSelf));
+                Transform popup = page.landFinishUI.transform.GetChild(0);
+                Assert.True(Until(() => popup.localScale == Vector3.one));
+                Click(page, "landRestOneBtn");
+                Assert.False(page.landFinishUI.activeSelf);
+                Assert.True(QYL_Controller.Instance.gameAni.IsPlaying("Plough"));
+                Assert.True(Until(() => page.landFinishUI.activeSelf && popup.localScale == Vector3.one));
+                Click(page, "landcloseBtn", 10);
+                Assert.False(page.landFinishUI.activeSelf || QYL_Controller.Instance.gameAni.isPlaying);
+                Assert.Equal(Vector3.zero, popup.localScale);
             } },
             { "LockStartApp", "demo, then next plays the first assembly level", () =>
             {
@@ -168,6 +177,12 @@ namespace Tests
             { "ElementModelManager", "an oxygen atom goes to the nearer free slot", () =>
             {
                 var m = Find<ElementModelManager>();
+                var lab = Find<DALVIDOR.GameManager>();
+                Assert.Same(lab, DALVIDOR.GameManager.Instance);
+                lab.StartGame();
+                Assert.False(((GameObject)Get(m, "allElement")).activeSelf);
+                lab.GameOver();
+                Assert.True(((GameObject)Get(m, "allElement")).activeSelf);
                 var slots = (TargetGrid[])Get(m, "soTargetPos");
                 slots[0].transform.position = Vector3.left;
                 slots[1].transform.position = Vector3.right;
@@ -187,6 +202,32 @@ namespace Tests
                 Assert.True(Until(() => rex.lengthObj.GetComponentInChildren<TextMesh>(true).text == "10.0米"));
                 tour.backformConstruct_Child();
                 Assert.True(rex.rightArrowBtn.interactable);
+            } },
+            { "Drasalor_JiLongCtl", "changing clothes goes through the skin's textures", () =>
+            {
+                var rex = Find<drasalor_baolong>();
+                rex.changeClothes();
+                Assert.Same(rex.ts[1], rex.clothesMaterial.mainTexture);
+                rex.changeClothes();
+                rex.changeClothes();
+                Assert.Same(rex.ts[0], rex.clothesMaterial.mainTexture);
+            } },
+            { "DGH_StartApp", "filling brings the pot to full, pouring tilts it until it is empty", () =>
+            {
+                var page = Find<DGH_UIPage>();
+                var pot = Find<PouringPot>();
+                var water = pot.Internals[0].GetComponent<LiquidVolumeFX.LiquidVolume>();
+                Click(page, "principleBtn");
+                Click(page, "zhushuiBtn");
+                Assert.True(Until(() => pot.curState == PotState.FullWater));
+                Assert.Equal(pot.MAX_LEVEL, water.level);
+                var pour = (Button)Get(page, "pourBtn");
+                Assert.True(Until(() => pour.interactable && water.level <= 0.8f));
+                Click(page, "pourBtn", 60);
+                Assert.True(pot.isPouring && pot.curAngle > 0 && water.level < 0.8f);
+                Assert.True(Until(() => pot.curState == PotState.NoWater));
+                Assert.Equal(0f, water.level);
+                Assert.False(pot.isPouring);
             } },
             { "DGH_StartApp", "next on the structure page counts the pages", () =>
             {
@@ -229,6 +270,81 @@ namespace Tests
             Input.SetMouseButton(0, false);
             EngineLoop.RunFrames(2);
             return NaModelManager.Instance.isHecheng;
+        }
+
+        // Drags each part from its tray item onto its slot and lets go.
+        static void Assemble(AssembleModel[] parts, ModelItemUI[] tray)
+        {
+            foreach (AssembleModel part in parts)
+            {
+                ModelItemUI item = tray.First(t => t.modelName == part.modelName);
+                Input.mousePosition = Camera.main.WorldToScreenPoint(part.targetModel.transform.position);
+                item.OnDrag(null);
+                EngineLoop.RunFrames(3);
+                item.OnEndDrag(null);
+                EngineLoop.RunFrames(20);
+            }
+        }
+
+        // Winnowing fan: the parts assembled from the tray pop up the finish panel; its reset takes
+        // the parts out again, and after a second assembly its close goes back to the first page.
+        [Fact]
+        public void FanAssemblyFinishResetsAndCloses()
+        {
+            Open("SC_UIPage");
+            var page = Find<SC_UIPage>();
+            var fan = SC_Controller.Instance;
+            Click(page, "makeBtn");
+            Click(page, "selfMakeBtn", 10);
+            Assemble(fan.models, page.assUI.items);
+            Assert.True(Until(() => page.finishUI.activeSelf));
+            Transform popup = page.finishUI.transform.GetChild(0);
+            Assert.True(Until(() => popup.localScale == Vector3.one));
+            Click(page, "restOneBtn", 10);
+            Assert.False(page.finishUI.activeSelf || fan.AllCompleted());
+            Assert.Equal(Vector3.zero, popup.localScale);
+            Assemble(fan.models, page.assUI.items);
+            Assert.True(Until(() => page.finishUI.activeSelf));
+            Click(page, "closeBtn", 10);
+            Assert.False(page.finishUI.activeSelf || fan.AllCompleted());
+            Assert.True(page.panels[0].thisPanel.activeSelf);
+            Assert.Empty(Errors);
+        }
+
+        // Luban lock, simple assembly: all pieces but the first hide; each piece the tray hands out
+        // and that is let go on its slot shows the next piece of the lock; when all 18 stand, the
+        // last piece flashes, a click on it takes the lock apart and the replay button starts over.
+        [Fact]
+        public void LubanLockAssemblesAndReplays()
+        {
+            Open("LockStartApp");
+            var panel = Find<LockUIPnael>();
+            var manager = LockManager.Instance;
+            var items = manager.lockbase.items;
+            Click(panel, "normalBtn");
+            Assert.True(Until(() => items[0].GetComponent<MeshRenderer>().sharedMaterial == ((Material[])Get(manager.lockbase, "mats"))[2]));
+            Assert.DoesNotContain(items.Skip(1), i => i.gameObject.activeSelf);
+            LockUIModelItem tray = panel.modelPanel.items[0];
+            Assert.True(Until(() => tray.onStartDarg != null));
+            var pieces = (LockModelCompont[])Get(manager, "assModels");
+            for (int n = 1; n <= pieces.Length; n++)
+            {
+                LockModelCompont piece = pieces.First(p => p.modelName == tray.modelNames[tray.nameIndex]);
+                Input.mousePosition = Camera.main.WorldToScreenPoint(piece.targetModel.transform.position);
+                tray.OnDrag(null);
+                EngineLoop.RunFrames(3);
+                tray.OnEndDrag(null);
+                Assert.True(Until(() => items[n].gameObject.activeSelf));
+                Assert.Equal(n < pieces.Length ? " x " + (pieces.Length - n) : " x 1", tray.comNumber.text);
+            }
+            Assert.False(panel.onceBtn.gameObject.activeSelf);
+            items[items.Length - 1].OnClickEvent();
+            Assert.True(Until(() => panel.onceBtn.gameObject.activeSelf));
+            Click(panel, "onceBtn");
+            Assert.Equal(0, manager.modeIndex);
+            Assert.Equal(" x 17", tray.comNumber.text);
+            Assert.True(Until(() => !items[1].gameObject.activeSelf));
+            Assert.Empty(Errors);
         }
 
         // Shared rules. A part let go off its slot is not installed and goes back to the tray, in

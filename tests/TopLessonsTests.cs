@@ -36,7 +36,8 @@ namespace Tests
             EngineLoop.RunFrames(frames);
         }
 
-        // Every lesson opens as its scene and runs a while without an exception.
+        // Every lesson opens as its scene and runs a while, then each button it shows is pressed in
+        // turn, without an exception.
         [Theory]
         [InlineData("BallonController")]
         [InlineData("LaunchController")]
@@ -64,6 +65,15 @@ namespace Tests
             Run(60);
             NoErrors();
             Assert.NotNull(GameObject.Find(scene) ?? GameObject.Find("Manager"));
+            foreach (Button b in UnityEngine.Object.FindObjectsOfType<Button>())
+            {
+                if (b && b.gameObject.activeInHierarchy && b.interactable)
+                {
+                    b.onClick.Invoke();
+                    Run(30);
+                }
+            }
+            NoErrors();
         }
 
         // One step of each lesson, driven through the handler its button, slider or control calls.
@@ -601,6 +611,48 @@ namespace Tests
             Assert.Equal(game.BackSprite, a.cardImg.sprite);
             Assert.Equal(game.BackSprite, b.cardImg.sprite);
             Assert.True(a.cardBtn.interactable);
+        }
+
+        // The count games' crystal: colouring opens its panel; once more (btn_cx) puts every face
+        // back to its idle material and reopens the first panel.
+        [Theory]
+        [InlineData("BeStartManager", "BeCount", "BeOnTrageer")]
+        [InlineData("SiStartManager", "SiCount", "SiOnTrageer")]
+        public void CountGameOnceMoreResetsTheFaces(string scene, string count, string face)
+        {
+            Component c = Open<Component>(scene);
+            c = GameObject.Find(count).GetComponent(count);
+            ((Button)Field(c, "btn_shangse")).onClick.Invoke();
+            Run(30);
+            Assert.True(((GameObject)Field(c, "game_02")).activeSelf);
+            ((Button)Field(c, "btn_cx")).onClick.Invoke();
+            Run(30);
+            Assert.True(((GameObject)Field(c, "game_01")).activeSelf);
+            Assert.False(((GameObject)Field(c, "game_02")).activeSelf);
+            Assert.Equal(4, ((System.Collections.IList)Field(c, "boxs")).Count);
+            foreach (Transform t in c.transform)
+                Assert.Same(((Material[])Field(t.GetComponent(face), "material"))[1], t.GetComponent<MeshRenderer>().sharedMaterial);
+            NoErrors();
+        }
+
+        // Airship: the flight turns on the EasyTouch controls; the steering joystick turns the
+        // airship; back turns the controls off.
+        [Fact]
+        public void AirshipFlightSteersWithTheJoystick()
+        {
+            LaunchController c = Open<LaunchController>("LaunchController");
+            Canvas controls = GameObject.Find("EasyTouchControlsCanvas").GetComponent<Canvas>();
+            Assert.False(controls.enabled);
+            c.toPlayScene();
+            Assert.True(controls.enabled && c.rotateJoystick.activeSelf);
+            ETCInput.GetControlJoystick("rotateJoystick").axisX.axisValue = 1;
+            float y = c.moveObj.localEulerAngles.y;
+            Run(10);
+            ETCInput.GetControlJoystick("rotateJoystick").axisX.axisValue = 0;
+            Assert.Equal(6f, Mathf.DeltaAngle(y, c.moveObj.localEulerAngles.y), 2);
+            c.FeiTingBackButton();
+            Assert.False(controls.enabled || c.rotateJoystick.activeSelf);
+            NoErrors();
         }
 
         [Fact]

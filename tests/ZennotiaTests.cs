@@ -288,6 +288,30 @@ namespace Tests
             Assert.Empty(Errors);
         }
 
+        // Water compass making page: it opens on the first step's picture and tip; a click on the
+        // needle shows the next picture once the needle clip ends; the start button goes back to
+        // the first page and the model's start.
+        [Fact]
+        public void WaterCompassMakingSteps()
+        {
+            Open("SLPStartApp");
+            var ui = Object.FindObjectOfType<SLPMainUI>();
+            var model = SLPModelManager.Instance;
+            ui.Btn_ZZFF.onClick.Invoke();
+            Assert.True(ui.Panel[2].activeSelf && ui.Ima_Window.activeSelf && model.CZ_Model.activeSelf);
+            Assert.Same(ui.sprite[0], ui.Imag_Chi.sprite);
+            Assert.Equal("提示1", ui.Text_Tishi.text);
+            model.ZZFF_ModelOnClick();
+            Assert.True(model.Anim_Model.IsPlaying("磨针"));
+            Assert.True(EngineLoop.RunUntil(() => ui.Imag_Chi.sprite == ui.sprite[1], 10));
+            ui.Btn_Chushi.onClick.Invoke();
+            EngineLoop.RunFrames(30);
+            Assert.True(ui.Panel[0].activeSelf);
+            Assert.False(ui.Panel[2].activeSelf || model.CZ_Model.activeSelf || model.Wan[0].activeSelf);
+            Assert.True(model.Wan[1].GetComponent<BoxCollider>().enabled);
+            Assert.Empty(Errors);
+        }
+
         // Dinosaur construct shows: the first feature step drops the person in and counts the
         // length labels up to 4.5 m.
         [Theory]

@@ -36,7 +36,7 @@ namespace Host
             Lesson("Stl_AppStart", null, typeof(Stl_AppStart), typeof(Stl_MainPage), typeof(Stl_ModelController), typeof(Stl_GamePage));
             Lesson("Sy_StartApp", machine, typeof(Sy_StartApp), typeof(Sy_MainPage), typeof(Sy_ModelController), typeof(Sy_ExpClickButton));
             Lesson("NaMainPage", null, typeof(NaMainPage), typeof(NaGamePage), typeof(NaModelManager), typeof(NaManager), typeof(NaDrag));
-            Lesson("ElementModelManager", null, typeof(ElementModelManager), typeof(GameManager));
+            Lesson("ElementModelManager", null, typeof(ElementModelManager), typeof(DALVIDOR.GameManager));
             Lesson("Drasalor_JiLongCtl", null, typeof(Drasalor_JiLongCtl), typeof(FeedGrass));
             Lesson("DGH_StartApp", new[] { "知识介绍", "结构", "原理" }, typeof(DGH_StartApp), typeof(DGH_UIPage), typeof(DGH_Controller), typeof(PouringPot));
         }
@@ -62,6 +62,8 @@ namespace Host
                     LockModel((Component)model, made);
                 foreach (Drasalor_JiLongCtl tour in made.OfType<Drasalor_JiLongCtl>())
                     Dinosaur(tour);
+                foreach (LockManager manager in made.OfType<LockManager>())
+                    LubanLock(manager, made);
                 Wire(made);
                 foreach (Component c in made)
                     Fill(c, pageNames);
@@ -190,8 +192,11 @@ namespace Host
         }
 
         // Scene values the lessons' steps need: the fair cup's two liquids (on its inner cups), its
-        // fill rate per frame and its pot's zoom; the chlorine atom to drag (NaDrag, with its
-        // collider) 2 units beside the sodium atom it binds to, 10 in front of the camera.
+        // fill rate per frame and its pot's zoom; the inverted pot's liquid (on its inner parts); the
+        // finish panels, hidden, each with its popup (child 0), and the Luban lock's replay button,
+        // shown when the lock is done; the assemblies' parts and slots; the chlorine atom to drag
+        // (NaDrag, with its collider) 2 units beside the sodium atom it binds to, 10 in front of
+        // the camera.
         static void Values(List<Component> made)
         {
             foreach (GDB_ModdelController cup in made.OfType<GDB_ModdelController>())
@@ -201,6 +206,24 @@ namespace Host
                 foreach (GameObject inner in (GameObject[])typeof(GDB_ModdelController).GetField("neidans", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(cup))
                     inner.AddComponent<LiquidVolumeFX.LiquidVolume>();
             }
+            foreach (PouringPot pot in made.OfType<PouringPot>())
+                foreach (GameObject inner in pot.Internals)
+                    inner.AddComponent<LiquidVolumeFX.LiquidVolume>();
+            foreach (SC_UIPage page in made.OfType<SC_UIPage>())
+                FinishPanel(page.finishUI);
+            foreach (QYL_UIPanel page in made.OfType<QYL_UIPanel>())
+            {
+                FinishPanel(page.finishUI);
+                FinishPanel(page.landFinishUI);
+            }
+            foreach (LockUIPnael page in made.OfType<LockUIPnael>())
+                page.onceBtn.gameObject.SetActive(false);
+            foreach (SC_Controller c in made.OfType<SC_Controller>())
+                Assembly(c.models, made);
+            foreach (QYL_Controller c in made.OfType<QYL_Controller>())
+                Assembly(c.models, made);
+            foreach (GuideCarController c in made.OfType<GuideCarController>())
+                Assembly(c.models, made);
             foreach (NaDrag cl in made.OfType<NaDrag>())
             {
                 cl.gameObject.AddComponent<BoxCollider>();
@@ -264,9 +287,104 @@ namespace Host
             }).ToArray();
         }
 
+        static void FinishPanel(GameObject panel)
+        {
+            Child(panel, "popup");
+            panel.SetActive(false);
+        }
+
+        // An assembly of parts dragged from the tray (AssembleUI) onto the model: part i, handed out
+        // by tray item i under its name, has its collider and its normal, hover and faded materials;
+        // its ghost slot (a trigger of the same name) sits in a row 2 units above the parts and 2
+        // apart, 5 in front of the camera, and the part snaps to the slot's place.
+        static void Assembly(AssembleModel[] parts, List<Component> made)
+        {
+            ModelItemUI[] tray = made.OfType<AssembleUI>().First().items;
+            var slots = new GameObject("slots");
+            for (int i = 0; i < parts.Length; i++)
+            {
+                AssembleModel part = parts[i];
+                part.name = part.modelName = tray[i].modelName = "part" + i;
+                part.itemUI = tray[i];
+                part.gameObject.AddComponent<BoxCollider>();
+                part.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+                part.mats = Mats(3);
+                part.targetModel = Child(slots, part.name);
+                part.targetModel.transform.position = new Vector3(2 * i, 2, 0);
+                part.targetModel.AddComponent<MeshRenderer>();
+                part.targetModel.AddComponent<BoxCollider>().isTrigger = true;
+                part.targetPos = Child(slots, "place" + i).transform;
+                part.targetPos.position = part.targetModel.transform.position;
+            }
+        }
+
+        // The Luban lock: the lock (LockBase) of 18 pieces (LockItem, each with its renderer and its
+        // normal, outline and fade materials), and the 17 pieces to assemble (LockModelCompont,
+        // polySurface4 to 20, each with its collider, the materials of LockUitl, its ghost slot on
+        // the lock, a trigger of the same name in a row 2 units above the pieces, and its place
+        // there); the tray (on the lock page: the model panel only scales it in and out) has item 0
+        // hand out the pieces in its order of names, item 1 the last one, polySurface4.
+        static void LubanLock(LockManager manager, List<Component> made)
+        {
+            GameObject model = (GameObject)Make(typeof(GameObject), "lock", manager.gameObject);
+            GameObject page = made.OfType<LockUIPnael>().First().gameObject;
+            LockBase lockBase = model.AddComponent<LockBase>();
+            typeof(LockBase).GetField("lockAni", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(lockBase, model.GetComponent<Animation>());
+            typeof(LockBase).GetField("mats", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(lockBase, Mats(3));
+            lockBase.items = Enumerable.Range(0, 18).Select(i =>
+            {
+                GameObject piece = Child(model, "item" + i);
+                piece.AddComponent<MeshRenderer>();
+                LockItem item = piece.AddComponent<LockItem>();
+                item.mats = Mats(3);
+                return item;
+            }).ToArray();
+            manager.lockbase = lockBase;
+            typeof(LockManager).GetField("mainModel", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(manager, model);
+            manager.modelStartPos = Child(manager.gameObject, "modelStartPos").transform;
+            LockUIModelItem[] tray = Enumerable.Range(0, 2).Select(i =>
+            {
+                var button = (Button)Make(typeof(Button), "uiItem" + i, page);
+                LockUIModelItem item = button.gameObject.AddComponent<LockUIModelItem>();
+                item.thisBtn = button;
+                item.comNumber = button.GetComponentInChildren<Text>();
+                item.isSetName = i == 0;
+                if (i == 1)
+                    item.modelName = "polySurface4";
+                return item;
+            }).ToArray();
+            made.OfType<LockUIMoldelPanel>().First().items = manager.uiItems = tray;
+            LockUitl materials = made.OfType<LockUitl>().First();
+            LockModelCompont[] pieces = Enumerable.Range(4, 17).Select(n =>
+            {
+                GameObject go = Child(manager.modelStartPos.gameObject, "polySurface" + n);
+                go.AddComponent<MeshRenderer>();
+                go.AddComponent<BoxCollider>();
+                go.AddComponent<Rigidbody>().isKinematic = true;
+                LockModelCompont piece = go.AddComponent<LockModelCompont>();
+                piece.modelName = go.name;
+                piece.lockUilts = materials;
+                piece.uiItem = tray[n == 4 ? 1 : 0];
+                piece.targetModel = Child(model, go.name);
+                piece.targetModel.transform.localPosition = new Vector3(2 * (n - 4), 2, 0);
+                piece.targetModel.AddComponent<MeshRenderer>();
+                piece.targetModel.AddComponent<BoxCollider>().isTrigger = true;
+                piece.targetPos = Child(model, "place" + n).transform;
+                piece.targetPos.localPosition = piece.targetModel.transform.localPosition;
+                return piece;
+            }).ToArray();
+            typeof(LockManager).GetField("assModels", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(manager, pieces);
+        }
+
+        static Material[] Mats(int n)
+        {
+            return Enumerable.Range(0, n).Select(_ => new Material(Shader.Find("Standard"))).ToArray();
+        }
+
         // The dinosaur of the feature tour: the step script sits on the dinosaur's object beside the
         // scripts that send it the steps (drasalor_baolong) and run the model, as in that scene (the
-        // engine fills their other fields); its length value (txtLen) is scene data, lost, so a round length stands in.
+        // engine fills their other fields); its length value (txtLen) is scene data, lost, so a round length stands in;
+        // the skin material has three textures to change between.
         static void Dinosaur(Drasalor_JiLongCtl tour)
         {
             GameObject go = tour.gameObject;
@@ -288,6 +406,8 @@ namespace Host
                 typeof(drasalor_baolong).GetField(name).SetValue(rex, length);
             }
             tour.txtLen = "10";
+            rex.clothesMaterial = new Material(Shader.Find("Standard"));
+            rex.ts = Enumerable.Range(0, 3).Select(i => new Texture2D(1, 1) { name = "clothes" + i }).ToArray();
         }
 
         public static PageInfoPanel Panel(GameObject parent, string name)

@@ -118,6 +118,25 @@ namespace Host
                 new GameObject("moveController").AddComponent<ETCJoystick>();
                 new GameObject("upDownController").AddComponent<ETCJoystick>();
             }
+            if (root.GetType().GetField("constructbtn") is FieldInfo structure)
+            {
+                // The structure button's text sits on the bottom bar, which the flight hides.
+                structure.SetValue(root, Child(new GameObject("bottomBar"), "constructbtn").AddComponent<Text>());
+            }
+            if (root is LaunchController launch)
+            {
+                // The EasyTouch Controls canvas, on in the flight: the steering joystick and the
+                // ahead button.
+                GameObject controls = new GameObject("EasyTouchControlsCanvas");
+                controls.AddComponent<Canvas>().enabled = false;
+                launch.rotateJoystick = Child(controls, "rotateJoystick");
+                launch.rotateJoystick.AddComponent<ETCJoystick>();
+                Child(controls, "goaheadBtn").AddComponent<ETCButton>();
+            }
+            if (root is BeCount || root is SiCount)
+            {
+                Crystal(root, root is BeCount ? typeof(BeOnTrageer) : typeof(SiOnTrageer));
+            }
             if (root is DaFenQiController)
             {
                 new GameObject("PressBtn").AddComponent<ETCButton>();
@@ -130,6 +149,36 @@ namespace Host
             {
                 si.MainMode.game_waike = Child(si.MainMode.gameObject, "game_waike");
                 si.MainMode.game_waike.AddComponent<MeshRenderer>();
+            }
+        }
+
+        // The crystal of a count game: the count's children are its faces (BeOnTrageer or
+        // SiOnTrageer, each with its renderer, collider and materials: hover, idle and the three
+        // gem colours), so its panels, buttons and crystal sit elsewhere in the scene; the face it
+        // holds as picked (curTargeer) is the first, not yet hovered.
+        static void Crystal(Component count, Type face)
+        {
+            Transform ui = new GameObject(count.GetType().Name + "UI").transform;
+            foreach (FieldInfo f in count.GetType().GetFields())
+            {
+                if (f.FieldType == typeof(GameObject) || f.FieldType == typeof(Button))
+                {
+                    f.SetValue(count, Entry(ui, f.Name, f.FieldType));
+                }
+            }
+            FieldInfo picked = count.GetType().GetField("curTargeer");
+            UnityEngine.Object.DestroyImmediate(((Component)picked.GetValue(count)).gameObject);
+            for (int i = 0; i < 4; i++)
+            {
+                GameObject go = Child(count.gameObject, "face" + i);
+                go.AddComponent<MeshRenderer>();
+                go.AddComponent<BoxCollider>();
+                Component c = go.AddComponent(face);
+                SceneData(c, new List<Component> { count }, 1);
+                if (i == 0)
+                {
+                    picked.SetValue(count, c);
+                }
             }
         }
 

@@ -151,6 +151,11 @@ namespace Host
                     slp.Star_ZhijiPingzhuang = new[] { "制作1", "制作2", "制作3" };
                     slp.Star_Tishi = new[] { "提示1", "提示2", "提示3" };
                 }
+                // The water compass's parts clicked in the making steps (the needle, the float and
+                // the bowls) have their colliders.
+                foreach (SLPModelManager slp in made.OfType<SLPModelManager>())
+                    foreach (GameObject part in slp.Wan.Append(slp.Z).Append(slp.DXC))
+                        part.AddComponent<BoxCollider>();
                 var start = new GameObject("StartManager").AddComponent<jixie.StartManager>();
                 start.plane = new Material(Shader.Find("Standard"));
                 start.skyboxCamera = UnityEngine.Camera.main.gameObject;
@@ -246,8 +251,8 @@ namespace Host
         }
 
         // The scene's models, materials and UI parts: each null GameObject or Material and each empty
-        // array of GameObject, Material or Component gets blank ones (Count of them); a model has a
-        // renderer and the touch rotation that the lessons lock and unlock.
+        // array of GameObject, Material, Sprite or Component gets blank ones (Count of them); a model
+        // has a renderer and the touch rotation that the lessons lock and unlock.
         public const int Count = 6;
 
         static void Arrays(Component c)
@@ -272,10 +277,12 @@ namespace Host
                             v.SetValue(new Material(Shader.Find("Standard")), i);
                         else if (e == typeof(Button))
                             v.SetValue(Button(f.Name + i, c.gameObject), i);
+                        else if (e == typeof(Sprite))
+                            v.SetValue(new Sprite { name = f.Name + i }, i);
                         else if (typeof(Component).IsAssignableFrom(e) && !e.IsAbstract)
                             v.SetValue(Child(c.gameObject, f.Name + i).AddComponent(e), i);
                     }
-                    if (e == typeof(GameObject) || e == typeof(Material) || (typeof(Component).IsAssignableFrom(e) && !e.IsAbstract))
+                    if (e == typeof(GameObject) || e == typeof(Material) || e == typeof(Sprite) || (typeof(Component).IsAssignableFrom(e) && !e.IsAbstract))
                         f.SetValue(c, v);
                 }
             }
