@@ -1,6 +1,6 @@
 // Tests of the DRASALOR.Legacy lessons: each opens its scene through LegacyRig (the non-AR start runs
-// one frame after the load), then drives a step through the handler its button, slider or message
-// calls, and checks the clip played, the panel shown or the message sent.
+// one frame after the load), then drives a step through its panel's button, slider or drag, or the
+// message that a step sends, and checks the clip played, the panel shown or the message sent.
 using System.Collections.Generic;
 using System.Linq;
 using DRASALOR.Legacy;
@@ -29,10 +29,16 @@ namespace Tests
             }
         }
 
-        // The tank scenes' data that the rig lacks, set before the lesson's Start (this starts
-        // first, made before the load): the count of parts to drag (at 0 the lesson counts as
-        // assembled at once, opens its achievement and hides the model), and the model apart from
-        // the shadow plane (which the pack step hides while the model plays its pack clip).
+        // Hears the gated receivers' clip events on the model: Unity sends a clip event to every
+        // script of the object, this one beside the receiver.
+        class Heard : MonoBehaviour
+        {
+            public readonly List<string> Names = new List<string>();
+            void ShowTagOne() { Names.Add("ShowTagOne"); }
+            void ShowTagTwo() { Names.Add("ShowTagTwo"); }
+            void ShowTagThree() { Names.Add("ShowTagThree"); }
+        }
+
         static void Open(string scene)
         {
             EngineLoop.Reset();
@@ -58,6 +64,29 @@ namespace Tests
         static T Child<T>(string panel, string child) where T : Component
         {
             return LegacyUIMgr.Instance.GetPanel(panel).transform.Find(child).GetComponent<T>();
+        }
+
+        static GameObject Panel(string panel)
+        {
+            return LegacyUIMgr.Instance.GetPanel(panel).gameObject;
+        }
+
+        static void Press(string panel, string button)
+        {
+            Child<Button>(panel, button).onClick.Invoke();
+            EngineLoop.RunFrames(2);
+        }
+
+        // Drags a part from the assemble panel onto its place under "replace", as a finger does:
+        // the drag begins on the part's item, the pointer goes over the place, the drag ends.
+        static void Drag(string part)
+        {
+            var item = Child<LegacyUIEventTrigger>("AssemblePanel", "DragItem/" + part);
+            Input.mousePosition = Camera.main.WorldToScreenPoint(Character().transform.Find("replace/" + part).position);
+            item.OnBeginDrag(null);
+            EngineLoop.RunFrames(3);
+            item.OnEndDrag(null);
+            EngineLoop.RunFrames(15);
         }
 
         static LegacyCharacterBase Character()
@@ -89,9 +118,8 @@ namespace Tests
             Assert.True(Character().gameObject.activeSelf);
             Assert.True(LegacyUIMgr.Instance.GetPanel("IntroducePanel").gameObject.activeSelf);
             Probe p = Listen(false, 6012);
-            Child<Button>("IntroducePanel", "StruBtn").onClick.Invoke();
-            EngineLoop.RunFrames(2);
-            Assert.True(LegacyUIMgr.Instance.GetPanel("InfoPanel").gameObject.activeSelf);
+            Press("IntroducePanel", "StruBtn");
+            Assert.True(Panel("InfoPanel").activeSelf);
             Child<Button>("InfoPanel", "SwitchRBtn").onClick.Invoke();
             Assert.Equal(1, ((LegacyMsgInt)Assert.Single(p.Got)).Value);
             EngineLoop.RunFrames(2);
@@ -99,7 +127,7 @@ namespace Tests
         }
 
         // Elements: the info panel's step 1 (message 6012) sets the lesson's progress and fades the
-        // shell out; step 2 shows the electron to drag; the feature button (6014) shows the demo.
+        // shell out; step 2 shows the electron to drag; the main panel's feature button shows the demo.
         [Theory]
         [InlineData("ElementHController")]
         [InlineData("ElementOController")]
@@ -114,7 +142,7 @@ namespace Tests
             Assert.Equal(0f, element.Alpha);
             Send(new LegacyMsgInt(6012, 2));
             Assert.True(element.transform.Find("drag").gameObject.activeSelf);
-            Send(new LegacyMsgBase(6014));
+            Press("MainPanel", "FeatureBtn");
             Assert.True(element.transform.Find("m_Test").gameObject.activeSelf);
         }
 
@@ -129,52 +157,98 @@ namespace Tests
             Assert.Contains(ui.Got, m => m.MsgId == 3014);
         }
 
-        // Shenzhou: the feature button starts the launch (step 0), which moves the craft onto its
-        // launch pose and then asks the UI for the next-step button (3003).
+        // Lock: the pack button takes the lock apart and opens the assemble panel; the lock stays
+        // shut while a pin is missing, and unlocks (then the achievement panel) once both are in.
+        [Fact]
+        public void LockOpensWhenPinsPlaced()
+        {
+            Open("LockController");
+            Press("MainPanel", "PackBtn");
+            EngineLoop.RunFrames(60);
+            Assert.True(Panel("AssemblePanel").activeSelf);
+            Drag("pin0");
+            EngineLoop.RunFrames(30);
+            Assert.False(Clips().IsPlaying("unlocking"));
+            Assert.False(Panel("AchievementPanel").activeSelf);
+            Drag("pin1");
+            Assert.True(Clips().IsPlaying("unlocking"));
+            Assert.True(EngineLoop.RunUntil(() => Panel("AchievementPanel").activeSelf));
+        }
+
+        // Shenzhou: the main panel's feature button starts the launch (step 0), which moves the
+        // craft onto its launch pose and then shows the next button (3003); that runs step 1, the
+        // lift-off with its tail flame.
         [Fact]
         public void ShenZhouLaunches()
         {
             Open("ShenZhouController");
-            Probe ui = Listen(true, 3003);
-            Send(new LegacyMsgBase(6014));
-            Assert.Empty(ui.Got);
+            GameObject next = Child<Button>("MainPanel", "NextBtn").gameObject;
+            Press("MainPanel", "FeatureBtn");
+            Assert.False(next.activeSelf);
             EngineLoop.RunFrames(60);
-            Assert.Single(ui.Got);
+            Assert.True(next.activeSelf);
+            Press("MainPanel", "NextBtn");
+            Assert.False(next.activeSelf);
+            Assert.True(((ShenZhouController)Character()).fire1.activeSelf);
         }
 
-        // Da Vinci tank: the left wheel slider below its centre drives slowly forward (6049 with
-        // the distance from the centre); both back at the centre stops it (6059).
+        // Da Vinci tank: the operate button opens the operate panel; its left wheel slider below
+        // the centre drives slowly forward (6049 with the distance from the centre, and its text);
+        // both back at the centre stops it (6059).
         [Fact]
         public void PanzerSliderDrives()
         {
             Open("VinciPanzerController");
             Probe p = Listen(false, 6049, 6059);
+            Press("MainPanel", "OperateBtn");
+            Assert.True(Panel("OperatePanel").activeSelf);
             Slider left = Child<Slider>("OperatePanel", "SliderL");
             left.value = 0.2f;
             Assert.Equal(0.3f, ((LegacyMsgFloat)p.Got[0]).Value, 3);
+            Assert.Contains("slowly", Child<Text>("OperatePanel", "DetailsTxt").text);
             left.value = 0.5f;
             Assert.Equal(6059, p.Got[1].MsgId);
         }
 
-        // Da Vinci milemeter: the operate click slides the gun in, then enables the machine-gun
-        // panel (the lesson's Start id, 3019).
+        // Da Vinci tank: the pack button plays the pack clip under the pack panel; the panel's next
+        // button runs it back, and the assemble panel follows; the part dragged from it onto its
+        // place completes the tank (the achievement panel).
+        [Fact]
+        public void PanzerPacksAndAssembles()
+        {
+            Open("VinciPanzerController");
+            Press("MainPanel", "PackBtn");
+            Assert.True(Clips().IsPlaying("pack"));
+            Assert.True(Panel("PackPanel").activeSelf);
+            EngineLoop.RunFrames(15);
+            Press("PackPanel", "NextBtn");
+            Assert.True(EngineLoop.RunUntil(() => Panel("AssemblePanel").activeSelf));
+            Assert.False(Panel("PackPanel").activeSelf);
+            Drag("part0");
+            Assert.True(EngineLoop.RunUntil(() => Panel("AchievementPanel").activeSelf));
+        }
+
+        // Da Vinci milemeter: the operate button opens the machine-gun panel, locked; the gun
+        // slides in and then unlocks the fire button (the lesson's Start id, 3019).
         [Fact]
         public void MilemeterEnablesOperate()
         {
             Open("VinciMilemeterController");
-            Probe ui = Listen(true, LegacyMsgId.MSGID_3019);
-            Send(new LegacyMsgBase(VinciConst.MsgCode.ClickOperate));
+            Press("MainPanel", "OperateBtn");
+            Button fire = Child<Button>("OperatePanel", "ClickRBtn");
+            Assert.True(Panel("OperatePanel").activeSelf);
+            Assert.False(fire.interactable);
             EngineLoop.RunFrames(120);
-            Assert.Single(ui.Got);
+            Assert.True(fire.interactable);
         }
 
         // Anim-event receivers (SolarSystemAnimEvent, VinciAnimEvent), which the lesson's Start puts
         // on its "character" model: the step ("id" or "id=step" sent, the main panel's InitBtn, an
-        // operate slider set) plays the clip, whose event names the receiver's method (the lesson's
-        // own event, else one given at mid-clip); then what it sends is checked ("id" or "id=value"
-        // arrives, "!..." does not: its gate is closed), or "collider": the reset planet takes clicks.
-        // "+": half a second passes (the pack clip has run; the fast button then turns it back with
-        // the gate of its finish event open).
+        // operate slider set) plays the clip, whose event (the lesson's or the rig's) names the
+        // receiver's method; then what it sends is checked ("id" or "id=value" arrives, "!..." does
+        // not although the event came: its gate is closed), or "collider": the reset planet takes
+        // clicks. "+": half a second passes (the pack clip has run; the fast button then turns it
+        // back with the gate of its finish event open).
         [Theory]
         [InlineData("SolarSystemEarthController", "6013", "open", "ShowTagZero", "3010=0")]
         [InlineData("SolarSystemSunController", "6012=4", "open", "ShowTagFour", "3010=4")]
@@ -196,9 +270,8 @@ namespace Tests
         public void AnimEventReceiverSends(string scene, string steps, string clip, string method, string expect)
         {
             Open(scene);
-            AnimationClip c = Clips().GetClip(clip);
-            if (!c.events.Any(e => e.functionName == method))
-                c.AddEvent(new AnimationEvent { functionName = method, time = 0.5f });
+            Assert.Contains(Clips().GetClip(clip).events, e => e.functionName == method);
+            Heard heard = Clips().gameObject.AddComponent<Heard>();
             string[] want = expect.Split(' ');
             ushort[] ids = want.Where(w => w != "collider").Select(w => ushort.Parse(w.TrimStart('!').Split('=')[0])).ToArray();
             Probe p = Listen(true, ids.Where(i => i < 6000).ToArray());
@@ -208,32 +281,52 @@ namespace Tests
             {
                 string[] m = s.Split('=');
                 if (s == "+") EngineLoop.RunFrames(15);
-                else if (s == "InitBtn") Child<Button>("MainPanel", s).onClick.Invoke();
+                else if (s == "InitBtn") Press("MainPanel", s);
                 else if (s.StartsWith("Slider")) Child<Slider>("OperatePanel", m[0]).value = float.Parse(m[1], System.Globalization.CultureInfo.InvariantCulture);
                 else if (m.Length == 2) LegacyAppMgr.Instance.SendMsg(new LegacyMsgInt(ushort.Parse(m[0]), int.Parse(m[1])));
                 else LegacyAppMgr.Instance.SendMsg(new LegacyMsgBase(ushort.Parse(s)));
                 EngineLoop.RunFrames(2);
             }
             EngineLoop.RunFrames(60);
+            if (want.Any(w => w.StartsWith("!")))
+                Assert.Contains(method, heard.Names);
             foreach (string w in want)
                 Assert.True(w == "collider" ? coll.enabled : p.Seen.Contains(w.TrimStart('!')) != w.StartsWith("!"),
                     scene + " " + method + ": " + w + " (got " + string.Join(" ", p.Seen) + ")");
         }
 
-        // Shared rule: a step past the last text of an info panel goes back to step 0.
+        // Solar system: the structure view opens the tag panel; the open clip's end shows tag 0, and
+        // each step on shows the tag of its step, the others hidden.
+        [Fact]
+        public void PlanetTagFollowsSteps()
+        {
+            Open("SolarSystemEarthController");
+            Press("IntroducePanel", "StruBtn");
+            Assert.True(Panel("TagPanel").activeSelf);
+            LegacyTagItem[] tags = Panel("TagPanel").GetComponentsInChildren<LegacyTagItem>(true);
+            EngineLoop.RunFrames(60);
+            Assert.Equal(new[] { 0 }, tags.Where(t => t.gameObject.activeSelf).Select(t => t.id));
+            Press("InfoPanel", "SwitchRBtn");
+            Assert.Equal(new[] { 1 }, tags.Where(t => t.gameObject.activeSelf).Select(t => t.id));
+        }
+
+        // Shared rule: the info panel shows the text of its step, and a step past its last text
+        // goes back to step 0 and its text.
         [Fact]
         public void InfoPanelWrapsPastLastStep()
         {
-            Open("SolarSystemEarthController");
-            Child<Button>("IntroducePanel", "StruBtn").onClick.Invoke();
-            EngineLoop.RunFrames(2);
-            typeof(LegacyTagInfoPanel).GetField("m_DetailsTxtArr", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                .SetValue(LegacyUIMgr.Instance.GetPanel("InfoPanel"), new[] { "a", "b" });
+            Open("SolarSystemNeptuneController");
+            Press("IntroducePanel", "StruBtn");
             Probe p = Listen(false, 6012);
+            Text detail = Child<Text>("InfoPanel", "DetailsTxt");
+            string first = detail.text;
             Button right = Child<Button>("InfoPanel", "SwitchRBtn");
             right.onClick.Invoke();
+            Assert.NotEqual(first, detail.text);
             right.onClick.Invoke();
-            Assert.Equal(new[] { 1, 0 }, p.Ints.ToArray());
+            right.onClick.Invoke();
+            Assert.Equal(new[] { 1, 2, 0 }, p.Ints.ToArray());
+            Assert.Equal(first, detail.text);
             Assert.False(Child<Button>("InfoPanel", "SwitchLBtn").interactable);
         }
 

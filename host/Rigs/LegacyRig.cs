@@ -5,6 +5,7 @@
 // children their Start looks up. The AR host's start, in non-AR mode, runs one frame after the load:
 // it opens the introduce panel and shows the character.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using DRASALOR.Legacy;
@@ -20,28 +21,49 @@ namespace Host
     {
         const string Info = "InfoPanel=LegacyCharacterAndTagInfoPanel:SwitchLBtn,SwitchRBtn,DetailsTxt,TipTxt";
         const string Achievement = "AchievementPanel=LegacyAchievementPanel:AgainBtn,CloseBtn";
+        const string Assemble = "AssemblePanel=LegacyAssemblePanel:DragItem";
+        const string VinciMain = "MainPanel=VinciMainPanel:InitBtn,OperateBtn,PackBtn";
+        const string Pack = "PackPanel=LegacyAgainShowAndPlayAnimPackPanel:PlayBtn,NextBtn,PlayTxt,NextTxt,DetailsTxt,TipTxt";
 
-        static readonly Type[] Planets =
+        // The steps of each lesson's info panel (those its ShowStruRight takes; the right arrow goes
+        // back to step 0 after the last), one text and one planet's tag each.
+        static readonly Dictionary<Type, int> Steps = new Dictionary<Type, int>
         {
-            typeof(SolarSystemSunController), typeof(SolarSystemMercuryController), typeof(SolarSystemVenusController),
-            typeof(SolarSystemEarthController), typeof(SolarSystemMoonController), typeof(SolarSystemMarsController),
-            typeof(SolarSystemJupiterController), typeof(SolarSystemSaturnController), typeof(SolarSystemUranusController),
-            typeof(SolarSystemNeptuneController),
+            [typeof(SolarSystemSunController)] = 6, [typeof(SolarSystemMercuryController)] = 4,
+            [typeof(SolarSystemVenusController)] = 4, [typeof(SolarSystemEarthController)] = 6,
+            [typeof(SolarSystemMoonController)] = 4, [typeof(SolarSystemMarsController)] = 5,
+            [typeof(SolarSystemJupiterController)] = 6, [typeof(SolarSystemSaturnController)] = 5,
+            [typeof(SolarSystemUranusController)] = 4, [typeof(SolarSystemNeptuneController)] = 3,
+            [typeof(ElementHController)] = 3, [typeof(ElementOController)] = 4, [typeof(ElementClController)] = 3,
+            [typeof(LockController)] = 5,
+        };
+
+        // The clip events of the models' clips that the receivers (VinciAnimEvent) take and that no
+        // lesson adds itself: lesson, clip, method, each at mid-clip.
+        static readonly (Type, string, string)[] ClipEvents =
+        {
+            (typeof(VinciPanzerController), "pack", "ShowTagOne"), (typeof(VinciPanzerController), "walk", "WaNiEnd"),
+            (typeof(VinciMilemeterController), "move", "ActiveOperate"), (typeof(VinciMilemeterController), "move", "ReadyFire"),
+            (typeof(VinciMilemeterController), "move", "GunParticle"), (typeof(VinciMilemeterController), "move", "ExplodeParticle"),
+            (typeof(VinciMilemeterController), "move", "LeftLight"), (typeof(VinciMilemeterController), "move", "RightLight"),
         };
 
         public static void Register()
         {
-            foreach (Type planet in Planets)
+            foreach (Type planet in Steps.Keys.Where(t => typeof(SolarSystemCharacterBase).IsAssignableFrom(t)))
                 Lesson(planet, "character", "MainPanel=SolarSystemMainPanel:InitBtn",
-                    "IntroducePanel=SolarSystemIntroducePanel:StruBtn,TipTxt,DetailsTxt", Info);
+                    "IntroducePanel=SolarSystemIntroducePanel:StruBtn,TipTxt,DetailsTxt", Info, "TagPanel=LegacyTagPanel");
             foreach (Type element in new[] { typeof(ElementHController), typeof(ElementOController), typeof(ElementClController) })
-                Lesson(element, "character,drag,other", Info, "GuidePathPanel=LegacyShowGuidePathPanel:Hand");
-            Lesson(typeof(LockController), "character,replace,drag", Info, Achievement);
-            Lesson(typeof(ShenZhouController), "character,replace,earth,diqiu", "AnimPanel=LegacyAnimPanel");
-            Lesson(typeof(VinciPanzerController), "character,replace,drag", "MainPanel=VinciMainPanel:InitBtn",
-                "OperatePanel=VinciPanzerOperatePanel:Hand,Guide,DetailsTxt,SliderL,SliderR", Achievement);
-            Lesson(typeof(VinciMilemeterController), "character,replace,drag", "MainPanel=VinciMainPanel:InitBtn",
-                "OperatePanel=VinciMachineGunOperatePanel:DetailsTxt,Joystick,ClickRBtn");
+                Lesson(element, "character,drag,other", "MainPanel=LegacyMainPanel:InitBtn,FeatureBtn", Info,
+                    "GuidePathPanel=LegacyShowGuidePathPanel:Hand");
+            Lesson(typeof(LockController), "character,replace,drag", "MainPanel=LegacyMainPanel:InitBtn,OperateBtn,PackBtn",
+                Info, Assemble, Achievement);
+            Lesson(typeof(ShenZhouController), "character,replace,earth,diqiu",
+                "MainPanel=SpaceExploreMainPanel:InitBtn,FeatureBtn,NextBtn", "AnimPanel=LegacyAnimPanel");
+            Lesson(typeof(VinciPanzerController), "character,replace,drag", VinciMain,
+                "OperatePanel=VinciPanzerOperatePanel:Hand,Guide,DetailsTxt,SliderL,SliderR", Pack, Assemble, Achievement);
+            Lesson(typeof(VinciMilemeterController), "character,replace,drag", VinciMain,
+                "OperatePanel=VinciMachineGunOperatePanel:DetailsTxt,Joystick,ClickRBtn", Pack, Assemble, Achievement);
         }
 
         static void Lesson(Type root, string children, params string[] panels)
@@ -50,6 +72,7 @@ namespace Host
             {
                 var cam = new GameObject("Main Camera");
                 cam.tag = "MainCamera";
+                cam.transform.position = new Vector3(0, 0, -3);
                 Camera camera = cam.AddComponent<Camera>();
                 var plane = new GameObject("shadowPlane");
                 var mgr = new GameObject("LegacyMgr");
@@ -68,7 +91,16 @@ namespace Host
                 if (lesson is ElementCharacterBase)
                     DragItems(character.transform, lesson);
                 else if (lesson is VinciCharacterBase)
-                    typeof(VinciCharacterBase).GetField("m_DragItemCount", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(lesson, 1);
+                    typeof(VinciCharacterBase).GetField("m_DragItemCount", BindingFlags.Instance | BindingFlags.NonPublic)
+                        .SetValue(lesson, Parts(character.transform, "part", 1));
+                else if (lesson is LockController lockLesson)
+                    lockLesson.dragItemCount = Parts(character.transform, "pin", 2);
+                foreach (var (_, clip, method) in ClipEvents.Where(e => e.Item1 == root))
+                {
+                    GameObject model = character.transform.Find("character").gameObject;
+                    AnimationClip c = (model.GetComponent<Animation>() ?? model.AddComponent<Animation>()).GetClip(clip);
+                    c.AddEvent(new AnimationEvent { functionName = method, time = c.length / 2 });
+                }
                 Set(sceneMgr, "m_MainCam", camera);
                 Set(sceneMgr, "m_Character", character.transform);
                 Set(sceneMgr, "m_ShadowPlane", plane.transform);
@@ -100,7 +132,76 @@ namespace Host
                         c.AddComponent<ETCJoystick>();
                 }
             }
-            go.AddComponent(typeof(LegacyAppMgr).Assembly.GetTypes().First(t => t.Name == parts[1]));
+            Texts(go.AddComponent(typeof(LegacyAppMgr).Assembly.GetTypes().First(t => t.Name == parts[1])),
+                GameObject.Find("Character").transform);
+        }
+
+        // The panels' data that the lost scene held: the texts of the info panels' steps and of the
+        // operate and pack panels, the planets' tags (each pointing at the model), and the assemble
+        // panel's parts to drag, named as the parts under "drag".
+        static void Texts(Component panel, Transform character)
+        {
+            Steps.TryGetValue(character.GetComponent<LegacyCharacterBase>().GetType(), out int steps);
+            switch (panel)
+            {
+                case LegacyTagInfoPanel info:
+                    Set(info, "m_DetailsTxtArr", Enumerable.Range(1, steps).Select(i => "Step " + i + " of " + steps + ".").ToArray());
+                    break;
+                case LegacyTagPanel:
+                    for (int i = 0; i < steps; i++)
+                    {
+                        var tag = new GameObject("Tag" + i, typeof(RectTransform), typeof(CanvasGroup));
+                        tag.transform.SetParent(panel.transform, false);
+                        LegacyTagItem item = tag.AddComponent<LegacyTagItem>();
+                        item.id = i;
+                        item.targets = new[] { character.Find("character") };
+                    }
+                    break;
+                case VinciPanzerOperatePanel tank:
+                    tank.detailTxtArr = new[]
+                    {
+                        "Push a wheel slider up or down to drive the tank.", "Both wheels forward: the tank drives fast.",
+                        "Left wheel forward: the tank drives slowly.", "Right wheel forward: the tank drives slowly.",
+                        "Both wheels back: the tank backs fast.", "Left wheel back: the tank backs slowly.",
+                        "Right wheel back: the tank backs slowly.", "Left back, right forward: the tank turns left.",
+                        "Left forward, right back: the tank turns right.",
+                    };
+                    break;
+                case VinciMachineGunOperatePanel gun:
+                    gun.detailArr = new[] { "Move the stick to roll the gun, then press fire.", "The gun rolls.", "The gun fires." };
+                    break;
+                case LegacyAgainShowAndPlayAnimPackPanel pack:
+                    pack.detailStrArr = new[] { "The machine comes apart; then drag its parts back into place." };
+                    pack.btnStrArr = new[] { "Assemble" };
+                    break;
+                case LegacyAssemblePanel:
+                    foreach (Transform part in character.Find("drag"))
+                    {
+                        var item = new GameObject(part.name, typeof(RectTransform), typeof(Image));
+                        item.transform.SetParent(panel.transform.Find("DragItem"), false);
+                    }
+                    break;
+            }
+        }
+
+        // The parts to drag ("drag/name0", ...), each with its trigger box and body, and their places
+        // ("replace/name0", ...), a trigger box each, above them; returns their count.
+        static int Parts(Transform character, string name, int count)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                var part = new GameObject(name + i);
+                part.transform.SetParent(character.Find("drag"), false);
+                part.transform.localPosition = new Vector3(i * 1.5f, -1, 0);
+                part.AddComponent<BoxCollider>();
+                part.AddComponent<Rigidbody>().isKinematic = true;
+                part.AddComponent<LegacyDragItemByTrigger>();
+                var place = new GameObject(name + i);
+                place.transform.SetParent(character.Find("replace"), false);
+                place.transform.localPosition = new Vector3(i * 1.5f, 1, 0);
+                place.AddComponent<BoxCollider>().isTrigger = true;
+            }
+            return count;
         }
 
         // The element lessons' electrons to drag: "drag" and two more pieces, each with its

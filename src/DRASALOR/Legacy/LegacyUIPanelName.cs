@@ -13,6 +13,7 @@ namespace DRASALOR.Legacy
         GuidePathPanel,
         InfoPanel,
         IntroducePanel,
+        OperatePanel,
         PackPanel,
         PopPanel,
         ShowPanel,
