@@ -4,8 +4,9 @@
 // with several components). Classes are found by name in the app's assembly; a scene whose classes
 // are not all built yet is left out. A null serialized field whose type is one of the app's classes
 // is wired to the root of that class, as the scene file would; the store pages' lists (with their row
-// prefabs) and card prefabs are made as the scene file held them; the engine fills the rest with
-// placeholders.
+// prefabs) and card prefabs, the user centre's lists and downloads page, the SMS buttons' count-downs,
+// the charge page's options and select page, and each array that the code indexes by a constant (blank
+// entries) are made as the scene file held them; the engine fills the rest with placeholders.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -34,7 +35,7 @@ namespace Host
             new[] { "FirstPage", "FirstSceneManager=MainPageController+ZhuTiDataSource+ZhuTiPullDownRefreshListView+BookDataSource+BookPullDownRefreshListView+NewCategaryDataSource+TuiJianXinPinDataSource+MainPageTabProvider+DownPullRefreshDataSource+DownPullRefreshListView+XueKeCategaryDataSource+SearchController", "NavigationBase", "shuxue=ShuxueDateSource+DownPullRefreshListView+XueKeCategaryDataSource", "jigou=JiGouPullDownRefreshListViewDataSource+DownPullRefreshListView", "wuli=WuliNavigationController", "tabs=ToggleChange" },
             new[] { "ItemScene", "ItemSceneManager=ItemSceneController" },
             new[] { "zhutiItemScene", "zhutiSceneManager=ZhuTiSceneController", "listView=zhutiDetailListView" },
-            new[] { "UserSettingScene", "userCenterManager=UserCenterController+BindAndPhoneController+MyDownloadPage+MessagePageController", "MemberController", "ZhiShiFeedBackController", "OrderController", "OrderDetailPage", "QiuZhiShiManager" },
+            new[] { "UserSettingScene", "userCenterManager=UserCenterController+BindAndPhoneController+MyDownloadPage+MessagePageController+OrderController", "MemberController", "ZhiShiFeedBackController", "OrderDetailPage", "QiuZhiShiManager" },
             new[] { "ChargePage", "chargeManager=ChargePageController+iOSAppStorePay" },
             new[] { "zz_ForceWaitTime", "relaxPageCutdown" },
             new[] { "bookItemScene", "BookController" },
@@ -58,6 +59,58 @@ namespace Host
         {
             (typeof(MainPageController), "ZhiShiCard", typeof(ResourceItem)),
             (typeof(BookDataSource), "bookPrefab", typeof(BookItem)),
+        };
+
+        // The lists whose rows are the row scripts themselves: owner, list field, and each row prefab
+        // (the name the code asks for, the row script).
+        static readonly (Type owner, string field, (string name, Type row)[] rows)[] RowLists =
+        {
+            (typeof(OrderController), "mLisetVeiw", new[] { ("item0", typeof(OrderListViewItem)) }),
+            (typeof(ZhiShiFeedBackController), "mLoopListView", new[] { ("ItemPrefab1", typeof(ListItem12)), ("ItemPrefab2", typeof(ListItem13)) }),
+        };
+
+        // The SMS buttons that count down on themselves (their CountDownBtn's smsBtn), and the inputs
+        // whose change events call a method of their owner: owner, button or (method, inputs).
+        static readonly (Type owner, string field)[] CountDowns =
+        {
+            (typeof(LoginScriptExe), "yzmBtn"),
+            (typeof(BindAndPhoneController), "changePhone2_1SMSbtn"),
+        };
+        static readonly (Type owner, string method, string[] inputs)[] Inputs =
+        {
+            (typeof(BindAndPhoneController), "setBtnActiveState", new[] { "phoneInput", "yzmInput" }),
+        };
+
+        // What else a scene file held for an owner: hidden pages, its options and their choices.
+        static readonly Dictionary<Type, Action<Component>> Parts = new Dictionary<Type, Action<Component>>
+        {
+            // The cache list (huancunPage) is the downloads page that back closes, hidden until opened.
+            { typeof(MyDownloadPage), c =>
+            {
+                GameObject page = Blank("huancunPage", c.transform);
+                page.SetActive(false);
+                c.GetComponent<UserCenterController>().huancunPage = ((MyDownloadPage)c).downloadPage = page;
+            } },
+            // The 18 and 48 coin options, hidden until the price list names them, and the select page
+            // (hidden until Pay), whose two choices pay by WeChat or Alipay.
+            { typeof(ChargePageController), c =>
+            {
+                var page = (ChargePageController)c;
+                page.monerOptionsToggle = new[] { ChargePageController.coin18, ChargePageController.coin48 }.Select(coin =>
+                {
+                    GameObject option = Blank(coin, c.transform);
+                    var info = option.AddComponent<ChargePageToggleTextColor>();
+                    info.coinName = coin;
+                    info.kexuebi = Blank("kexuebi", option.transform).AddComponent<Text>();
+                    info.kexuebi.text = coin;
+                    option.SetActive(false);
+                    return option.AddComponent<Toggle>();
+                }).ToArray();
+                page.androidSelectPage = Blank("androidSelectPage", c.transform);
+                Blank("weixinBtn", page.androidSelectPage.transform).AddComponent<Button>().onClick.AddListener(() => page.androidPay(PayWebRequestModel.payType_weixin));
+                Blank("aliBtn", page.androidSelectPage.transform).AddComponent<Button>().onClick.AddListener(() => page.androidPay(PayWebRequestModel.payType_ali));
+                page.androidSelectPage.SetActive(false);
+            } },
         };
 
         // A card's children that it finds by name or whose parent it hides; the last part of a path
@@ -145,6 +198,7 @@ namespace Host
             }
             foreach (Component c in made)
             {
+                Dictionary<int, int> indexed = Indexed(c.GetType());
                 for (Type t = c.GetType(); t != null && t.Assembly == App; t = t.BaseType)
                 {
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -152,6 +206,9 @@ namespace Host
                         // A sprite set is art, lost with the scene file: two blank sprites (a normal and a pressed one).
                         if (f.FieldType == typeof(Sprite[]) && f.IsPublic && f.GetValue(c) == null)
                             f.SetValue(c, new[] { Resources.Load<Sprite>(f.Name + "0"), Resources.Load<Sprite>(f.Name + "1") });
+                        if (typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType.GetElementType()) && (f.IsPublic || f.IsDefined(typeof(SerializeField), false))
+                            && f.GetValue(c) == null && indexed.TryGetValue(f.MetadataToken, out int n))
+                            f.SetValue(c, Entries(f, n, c.transform));
                         if (f.FieldType.Assembly != App || (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) || f.GetValue(c) != null)
                             continue;
                         // One on the same object first, as a scene's lists and their data sources are wired.
@@ -164,7 +221,7 @@ namespace Host
             }
             // The prefabs are kept in the scene under an inactive holder: never awake there, active once copied.
             GameObject prefabs = null;
-            foreach (Component c in made.Where(c => Lists.ContainsKey(c.GetType()) || CardPrefabs.Any(p => p.owner == c.GetType())))
+            foreach (Component c in made.Where(c => Lists.ContainsKey(c.GetType()) || CardPrefabs.Any(p => p.owner == c.GetType()) || RowLists.Any(r => r.owner == c.GetType())))
             {
                 if (prefabs == null)
                 {
@@ -175,15 +232,101 @@ namespace Host
                     GiveList(c, kind.row, kind.card, kind.count, prefabs.transform);
                 foreach (var p in CardPrefabs.Where(p => p.owner == c.GetType()))
                     c.GetType().GetField(p.field).SetValue(c, Card(p.card, prefabs.transform, p.field).gameObject);
+                foreach (var r in RowLists.Where(r => r.owner == c.GetType()))
+                {
+                    LoopListView2 list = ListView(c, r.field);
+                    foreach (var (name, row) in r.rows)
+                    {
+                        var prefab = new GameObject(name, typeof(RectTransform), row);
+                        prefab.transform.SetParent(prefabs.transform, false);
+                        list.mItemPrefabDataList.Add(new ItemPrefabConfData { mItemPrefab = prefab });
+                    }
+                }
             }
+            foreach (Component c in made)
+            {
+                foreach (var b in CountDowns.Where(b => b.owner == c.GetType()))
+                {
+                    var button = (Button)Part(c, b.field);
+                    button.gameObject.AddComponent<CountDownBtn>().smsBtn = button;
+                }
+                foreach (var w in Inputs.Where(w => w.owner == c.GetType()))
+                {
+                    foreach (string input in w.inputs)
+                        ((InputField)Part(c, input)).onValueChanged.AddListener(s => c.GetType().GetMethod(w.method).Invoke(c, null));
+                }
+                if (Parts.TryGetValue(c.GetType(), out var part))
+                    part(c);
+            }
+        }
+
+        // The arrays that the code of a type indexes by a constant (ldfld a; ldc.i4 n; ldelem), by field
+        // token, with the length that the highest index needs.
+        static Dictionary<int, int> Indexed(Type type)
+        {
+            const BindingFlags all = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            var length = new Dictionary<int, int>();
+            for (Type t = type; t != null && t.Assembly == App; t = t.BaseType)
+            {
+                // Lambdas, closures and coroutines are compiled into nested types.
+                foreach (MethodBase m in t.GetNestedTypes(all).Append(t).SelectMany(n => n.GetMethods(all).Concat<MethodBase>(n.GetConstructors(all))))
+                {
+                    byte[] il = m.GetMethodBody()?.GetILAsByteArray() ?? new byte[0];
+                    for (int i = 0; i + 7 < il.Length; i++)
+                    {
+                        int op = il[i + 5], index = op == 0x1F ? (sbyte)il[i + 6] : op >= 0x16 && op <= 0x1E ? op - 0x16 : -1;
+                        int next = il[op == 0x1F ? i + 7 : i + 6], field = BitConverter.ToInt32(il, i + 1);
+                        if (il[i] == 0x7B && index >= 0 && (next == 0x9A || next == 0xA3 || next == 0x8F))
+                            length[field] = Math.Max(length.TryGetValue(field, out int known) ? known : 0, index + 1);
+                    }
+                }
+            }
+            return length;
+        }
+
+        // n blank entries for an array field, named after it: objects, their components or assets.
+        static Array Entries(FieldInfo f, int n, Transform parent)
+        {
+            Type e = f.FieldType.GetElementType();
+            Array a = Array.CreateInstance(e, n);
+            for (int i = 0; i < n; i++)
+            {
+                a.SetValue(e == typeof(GameObject) ? Blank(f.Name + i, parent)
+                    : typeof(Component).IsAssignableFrom(e) ? Blank(f.Name + i, parent).GetComponent(e) : Resources.Load(f.Name + i, e), i);
+            }
+            return a;
+        }
+
+        // A blank object named after the owner's field, holding a component of the field's type, set on the field.
+        static Component Part(Component owner, string field)
+        {
+            FieldInfo f = owner.GetType().GetField(field);
+            Component part = Blank(field, owner.transform).AddComponent(f.FieldType);
+            f.SetValue(owner, part);
+            return part;
+        }
+
+        // A blank placeholder object (it answers GetComponent and Find with blank ones, as the engine
+        // makes for lost scene data): a copy of the placeholder asset that Resources gives.
+        static GameObject Blank(string name, Transform parent)
+        {
+            GameObject go = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(name), parent);
+            go.name = name;
+            return go;
+        }
+
+        static LoopListView2 ListView(Component owner, string field)
+        {
+            var go = new GameObject(field, typeof(RectTransform));
+            go.transform.SetParent(owner.transform, false);
+            var list = go.AddComponent<LoopListView2>();
+            owner.GetType().GetField(field).SetValue(owner, list);
+            return list;
         }
 
         static void GiveList(Component owner, Type rowType, Type cardType, int count, Transform prefabs)
         {
-            var go = new GameObject("mLoopListView", typeof(RectTransform));
-            go.transform.SetParent(owner.transform, false);
-            var list = go.AddComponent<LoopListView2>();
-            owner.GetType().GetField("mLoopListView").SetValue(owner, list);
+            LoopListView2 list = ListView(owner, "mLoopListView");
             var row = new GameObject("RowPrefab", typeof(RectTransform));
             row.transform.SetParent(prefabs, false);
             var script = row.AddComponent(rowType);

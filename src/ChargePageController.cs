@@ -244,6 +244,27 @@ public class ChargePageController : MonoBehaviour
             });
     }
 
+    public void androidPay(int payType)
+    {
+        PayWebRequestModel.coinPurchase(cur_coinId, payType + "", cur_amount,
+            (bool success, System.Object result, String reson) =>
+            {
+                if (success)
+                {
+                    RuntimeOrderInfo.orderNum = (string) result ?? "";
+                    RuntimeOrderInfo.amount = cur_amount;
+                    new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity")
+                        .Call("pay", RuntimeOrderInfo.orderNum, payType, new PayResultListener());
+                }
+                else
+                {
+                    PublicFunction.Toast(reson);
+                }
+
+                buyBtn.interactable = true;
+            });
+    }
+
     private void HandleOnRequestWeiXinOrder(bool success, WeiXinOrderBean bean, String reson)
     {
         if (!success)

@@ -180,6 +180,7 @@ public class UserCenterController : MonoBehaviour
         PublicFunction.toLoginScene();
         MainPageController.isComplete = false;
         MainPageController.memBerInfo = null;
+        cacheUserData = null;
     }
 
 
@@ -210,6 +211,7 @@ public class UserCenterController : MonoBehaviour
     {
         PublicFunction.SceneInAni(orderPage.GetComponent<RectTransform>());
         orderPage.SetActive(true);
+        GetComponent<OrderController>().initData();
     }
 
 

@@ -49,7 +49,7 @@ public class ShareController : MonoBehaviour
     }
     private void saveClick()
     {
-        screenshotSave = false;
+        screenshotSave = true;
         DeviceIdGetUtils.androidShare(screenImgPath, "save");
         DeviceIdGetUtils.iosNativeShare(screenImgPath, "save");
     }

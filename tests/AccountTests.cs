@@ -9,6 +9,11 @@ namespace Tests
 {
     public class AccountTests : AppTest
     {
+        public AccountTests()
+        {
+            UserCenterController.cacheUserData = null;
+        }
+
         int Captchas { get { lock (Server.Requests) return Server.Requests.FindAll(r => r.EndsWith("common/randCode")).Count; } }
 
         LoginScript OpenLogin()
@@ -73,6 +78,7 @@ namespace Tests
             var exe = Find<LoginScriptExe>();
             exe.phoneInput.text = Phone;
             exe.smsInput.text = Sms(Phone, exe.yzmBtn.onClick.Invoke);
+            Assert.True(Wait(() => !exe.yzmBtn.interactable));
             exe.LoginBtn.onClick.Invoke();
             Assert.True(Wait(() => Loaded("FirstPage")));
             Assert.Equal(u.Id.ToString(), NewWebRequestModel.UserId);
@@ -114,15 +120,29 @@ namespace Tests
             Assert.DoesNotContain(Server.Requests, r => r.EndsWith("account/login"));
         }
 
+        // The next user to log in sees their own data in the user centre.
         [Fact]
         public void LogoutEndsSessionAndOpensLogin()
         {
             var u = LogInOnPage();
-            SceneManager.LoadScene("UserSettingScene", LoadSceneMode.Additive);
-            Assert.True(Wait(() => Loaded("UserSettingScene")));
+            Assert.Equal(Phone, OpenUserCentre().telText.text);
             Find<UserCenterController>().loginOut();
             Assert.True(Wait(() => Loaded("LoginScene") && NewWebRequestModel.Token == ""));
             Assert.DoesNotContain(u.Id, Server.Sessions.Values);
+            Server.AddUser("13900000003", Pwd);
+            var login = Find<LoginScript>();
+            (login.phoneNum.text, login.psd.text) = ("13900000003", Pwd);
+            login.doLogin();
+            Assert.True(Wait(() => Loaded("FirstPage")));
+            Assert.Equal("13900000003", OpenUserCentre().telText.text);
+        }
+
+        // The user centre over FirstPage, once it shows the user's phone.
+        UserCenterController OpenUserCentre()
+        {
+            SceneManager.LoadScene("UserSettingScene", LoadSceneMode.Additive);
+            Assert.True(Wait(() => Loaded("UserSettingScene") && Find<UserCenterController>().telText.text != ""));
+            return Find<UserCenterController>();
         }
 
         [Fact]
@@ -146,21 +166,27 @@ namespace Tests
             Assert.True(Wait(() => Toast == "用户名或密码错误"));
         }
 
+        // The old phone is verified by SMS (its resend button locked while it counts down) before the
+        // new one is set; the WeChat binding is shown and removed.
         [Fact]
         public void ChangePhoneAndUnbindThirdParty()
         {
             var u = LogInOnPage();
             u.Third[10] = "wx-account";
-            SceneManager.LoadScene("UserSettingScene", LoadSceneMode.Additive);
-            Assert.True(Wait(() => Loaded("UserSettingScene")));
-            EngineLoop.RunFrames(2);
-            var bind = Find<BindAndPhoneController>();
+            var uc = OpenUserCentre();
+            var bind = uc.GetComponent<BindAndPhoneController>();
+            bind.changePhone2_1yzmInput.text = Sms(Phone, bind.tochangePhone2Btn.onClick.Invoke);
+            Assert.True(Wait(() => bind.changePhonePage2.activeSelf && !bind.changePhonePage2_1.activeSelf && !bind.changePhone2_1SMSbtn.interactable));
             bind.phoneInput.text = "13900000002";
             bind.yzmInput.text = Sms("13900000002", bind.getSmsBtn.onClick.Invoke);
+            Assert.True(bind.changeConfirmBtn.interactable);
             bind.changeConfirmBtn.onClick.Invoke();
-            Assert.True(Wait(() => u.Phone == "13900000002"));
+            Assert.True(Wait(() => u.Phone == "13900000002" && uc.telText.text == "13900000002" && !bind.changePhonePage2.activeSelf));
+            bind.tojiebangBtn.onClick.Invoke();
+            Assert.True(Wait(() => bind.wxBangdingStateText.text == "已绑定"));
+            bind.weixinBtn.onClick.Invoke();
             bind.jiebangBtn.onClick.Invoke();
-            Assert.True(Wait(() => u.Third.Count == 0 && Toast == "解绑成功"));
+            Assert.True(Wait(() => u.Third.Count == 0 && Toast == "解绑成功" && !bind.jiebangPage1.activeSelf));
         }
 
         [Fact]

@@ -1,6 +1,6 @@
 // User centre, orders, coins and membership, quiz, notifications and the small shell jobs (issue 5),
 // each through its scene's own script against the web-server stand-in. Scene data that the lost
-// scene files held (toggles of a group, list row prefabs, star sprites) is given as placeholders.
+// scene files held (toggles of a group, star sprites) is given as placeholders.
 // Logout is tested in AccountTests.
 using System;
 using System.IO;
@@ -24,7 +24,6 @@ namespace Tests
         // A part of a placeholder object that the scene file held, e.g. one toggle of a group.
         static T Part<T>(Component parent, string name) { return parent.transform.Find(name).GetComponent<T>(); }
         static T[] Parts<T>(Component parent, int n) { return Enumerable.Range(0, n).Select(i => Part<T>(parent, "p" + i)).ToArray(); }
-        static GameObject Prefab(string name) { return Resources.Load<GameObject>(name); }
 
         UserCenterController OpenUserCentre()
         {
@@ -110,7 +109,7 @@ namespace Tests
             Assert.Single(uc.cacheUiParent.GetComponentsInChildren<UserCenterCacheItemUI>());
             Assert.Equal("删除成功！", Toast);
             uc.backFromdownload();
-            Assert.Equal(("1", false), (downloads.downloadCountText.text, downloads.downloadPage.activeSelf));
+            Assert.Equal(("1", false), (downloads.downloadCountText.text, uc.huancunPage.activeSelf));
         }
 
         [Fact]
@@ -119,23 +118,23 @@ namespace Tests
             var u = LogIn(splash: true);
             Open("ChargePage", 1);
             var page = Find<ChargePageController>();
-            page.monerOptionsToggle = Parts<Toggle>(page.mainRectTransform, 2);
-            var options = page.monerOptionsToggle.Select(t => t.GetComponent<ChargePageToggleTextColor>()).ToArray();
-            (options[0].coinName, options[0].kexuebi.text, options[1].coinName, options[1].kexuebi.text) = ("18科学币", "18科学币", "48科学币", "48科学币");
-            Assert.True(Wait(() => page.CoinValueText.text == "0" && options[0].coinId == 1));
-            page.monerOptionsToggle[0].isOn = true;
+            var coin18 = page.monerOptionsToggle[0];
+            Assert.True(Wait(() => page.CoinValueText.text == "0" && coin18.gameObject.activeSelf));
+            coin18.isOn = true;
+            Assert.False(page.androidSelectPage.activeSelf);
             page.Pay();
             Assert.True(page.androidSelectPage.activeSelf);
-            // The Android pay page orders through the app's model and hands over to the pay SDK.
-            string order = null;
-            PayWebRequestModel.coinPurchase(options[0].coinId + "", PayWebRequestModel.payType_weixin + "", options[0].androidPrice, (s, r, m) => order = (string)r);
-            Assert.True(Wait(() => order != null));
-            Assert.False(Assert.Single(Server.Orders).Paid);
+            // The select page's WeChat choice orders and hands the order to the pay bridge, which
+            // does nothing here: the pay SDK's answer (PaySuccessNotify) is the test's own.
+            Part<Button>(page.androidSelectPage.transform, "weixinBtn").onClick.Invoke();
+            Assert.True(Wait(() => page.buyBtn.interactable));
+            var order = Assert.Single(Server.Orders);
+            Assert.Equal((order.Number, "10", false), (RuntimeOrderInfo.orderNum, order.PayType, order.Paid));
             PaySuccessNotify.notify(true);
             Assert.True(page.progress.activeSelf);
             Assert.True(Wait(() => !page.progress.activeSelf));
             Assert.Equal("0", page.CoinValueText.text);
-            Assert.True(Server.MarkPaid(order));
+            Assert.True(Server.MarkPaid(order.Number));
             PaySuccessNotify.notify(true);
             Assert.True(Wait(() => page.CoinValueText.text == "18"));
             Assert.Equal(18, u.Coins);
@@ -182,9 +181,7 @@ namespace Tests
             Assert.True(Wait(() => bought));
             var uc = OpenUserCentre();
             var orders = Find<OrderController>();
-            orders.mLisetVeiw.mItemPrefabDataList.Add(new ItemPrefabConfData { mItemPrefab = Prefab("item0") });
             uc.toOrderPage();
-            orders.initData();
             Func<OrderListViewItem> row = () => orders.mLisetVeiw.GetShownItemByIndex(0)?.GetComponent<OrderListViewItem>();
             Assert.True(Wait(() => row() != null));
             Assert.Equal(("18科学币", true, "充值成功"), (row().coinNameText.text, row().coinTypeObj.activeSelf, row().BuyText.text));
@@ -203,7 +200,7 @@ namespace Tests
         public void AskForKnowledgeListsAnswersAndReplies()
         {
             LogIn(splash: true);
-            var uc = OpenUserCentre();
+            OpenUserCentre();
             var ask = Find<QiuZhiShiManager>();
             (ask.name.text, ask.content.text) = ("火山", "想看火山喷发的实验");
             ask.submit();
@@ -211,10 +208,8 @@ namespace Tests
             var q = Assert.Single(Server.Questions);
             Assert.Equal("想看火山喷发的实验", q.Detail);
             Server.Answer(q.Id, "下月上架");
-            var fb = uc.zhiShiFeedBackController;
-            fb.mLoopListView.mItemPrefabDataList.Add(new ItemPrefabConfData { mItemPrefab = Prefab("ItemPrefab1") });
-            fb.mLoopListView.mItemPrefabDataList.Add(new ItemPrefabConfData { mItemPrefab = Prefab("ItemPrefab2") });
-            fb.initData();
+            // Opened again, the user centre lists the question with its answer.
+            var fb = OpenUserCentre().zhiShiFeedBackController;
             Assert.True(Wait(() => fb.mLoopListView.ShownItemCount == 1));
             var head = fb.mLoopListView.GetShownItemByIndex(0).GetComponent<ListItem12>();
             Assert.Equal(("火山", true, true), (head.mTitleText.text, head.newMessageFlag.activeSelf, fb.unreadDot.activeSelf));
@@ -376,9 +371,9 @@ namespace Tests
         }
 
         // The record menu (MenuCommonBtnController's camera area and RecoderController, through the
-        // ReplayCam stand-in, which makes no video): the mode button turns to recording, the action
-        // button starts a 15 s recording whose fill grows, presses meanwhile are ignored, and it
-        // stops by itself.
+        // ReplayCam stand-in, whose video is a blank file): the mode button turns to recording, the
+        // action button starts a 15 s recording whose fill grows, presses meanwhile are ignored, and
+        // it stops by itself, its video copied to the gallery, and the mode can be switched back.
         [Fact]
         public void RecordMenuRecordsFifteenSeconds()
         {
@@ -412,20 +407,34 @@ namespace Tests
             Assert.Single(toasts);
             Assert.True(Wait(() => !rec.stopimg.activeSelf));
             Assert.InRange(Time.time - start, 14.9f, 15.1f);
-            Assert.Equal(1f, rec.fillImg.fillAmount, 2);
+            Assert.Equal((false, 0f, "视频录制完成，请在相册中查看"), (rec.isRecodering(), rec.fillImg.fillAmount, toasts.Last()));
+            DropGalleryCopies();
+            mode.onClick.Invoke();
+            Assert.Equal("photoBtn", action.GetComponent<Image>().sprite.name);
+        }
+
+        // RecoderController copies each video to the phone's fixed gallery folder: the copies are removed.
+        static void DropGalleryCopies()
+        {
+            foreach (string video in Directory.GetFiles(Application.temporaryCachePath))
+                File.Delete(Path.Combine("/mnt/sdcard/DCIM/Screenshots", Path.GetFileName(video)));
+        }
+
+        PhotoController OpenPhotoController()
+        {
+            SceneTable.Register("PhotoRec", () => new GameObject("shareRec", typeof(RecoderController), typeof(PhotoController)).GetComponent<PhotoController>().shotClip = Resources.Load<AudioClip>("shot"));
+            Open("PhotoRec", 2);
+            return Find<PhotoController>();
         }
 
         // PhotoController with its RecoderController: the switch to video plays its clip, the main
-        // button then starts and stops recording, and switching back is refused while recording.
-        // Photo mode's capture (ShareController) writes to the phone's fixed path
-        // /storage/emulated/0/DCIM, outside the data folder, so it is not run here.
+        // button then starts and stops recording, and switching back is refused while recording and
+        // allowed once it stops.
         [Fact]
         public void PhotoControllerSwitchesToVideoAndRecords()
         {
             KeepToasts();
-            SceneTable.Register("PhotoRec", () => new GameObject("shareRec", typeof(RecoderController), typeof(PhotoController)));
-            Open("PhotoRec", 2);
-            var photo = Find<PhotoController>();
+            var photo = OpenPhotoController();
             var rec = photo.GetComponent<RecoderController>();
             photo.photo2recBtn.onClick.Invoke();
             Assert.True(photo.qiehuanAni.IsPlaying("photo2rec"));
@@ -437,7 +446,27 @@ namespace Tests
             Assert.False(photo.qiehuanAni.IsPlaying("rec2photo"));
             EngineLoop.RunFrames(30);
             photo.mainBtn.onClick.Invoke();
-            Assert.False(rec.stopimg.activeSelf);
+            Assert.False(rec.stopimg.activeSelf || rec.isRecodering());
+            DropGalleryCopies();
+            photo.rec2photoBtn.onClick.Invoke();
+            Assert.True(photo.qiehuanAni.IsPlaying("rec2photo"));
+        }
+
+        // Photo mode's capture (ShareController) goes to the phone's fixed path /storage/emulated/0/DCIM;
+        // saved, it is kept when the share page closes (the test removes it).
+        [Fact]
+        public void SavedPhotoIsKeptWhenSharePageCloses()
+        {
+            var camera = OpenPhotoController();
+            var share = camera.sc;
+            camera.mainBtn.onClick.Invoke();
+            string photo = "/storage/emulated/0/DCIM/" + AppSetting.screenshotFold + "/photo_" + ScreenshotManager.ScreenShotNumber + "_" + DateTime.Now.ToString("dd-MM-yy") + ".png";
+            Assert.True(Wait(() => File.Exists(photo)));
+            share.saveBtn.onClick.Invoke();
+            share.close();
+            Assert.False(share.sharePicPage.activeSelf);
+            Assert.True(File.Exists(photo));
+            File.Delete(photo);
         }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for NatCorder's example NatSuite.Examples.ReplayCam, as this app changed it to report
-// the video path to a callback (plugin stand-in): there is no screen recorder, so no video is
-// made and the callback is never called.
+// the video path to a callback (plugin stand-in): there is no screen recorder, so a stop writes a
+// blank video file under Application.temporaryCachePath and calls the callback with its path.
 using System;
+using System.IO;
 using UnityEngine;
 
 namespace NatSuite.Examples
@@ -14,6 +15,9 @@ namespace NatSuite.Examples
 
         public void StopRecording(Action<string> onStopped)
         {
+            string path = Path.Combine(Application.temporaryCachePath, "recording_" + Guid.NewGuid().ToString("N") + ".mp4");
+            File.WriteAllBytes(path, new byte[0]);
+            onStopped?.Invoke(path);
         }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for Unity's device and native bridges (engine stand-in): AndroidJavaClass/Object/Proxy and
-// AndroidJavaRunnable do nothing and return defaults (this is a Linux player: there is no Java VM);
+// AndroidJavaRunnable do nothing and return defaults, a static object field (the activity) being a blank
+// object (this is a Linux player: there is no Java VM);
 // Handheld.PlayFullScreenMovie logs; FlareLayer is an empty component; DynamicGI does nothing.
 using System;
 
@@ -34,7 +35,7 @@ namespace UnityEngine
         {
         }
 
-        public FieldType GetStatic<FieldType>(string fieldName) => default(FieldType);
+        public FieldType GetStatic<FieldType>(string fieldName) => typeof(FieldType) == typeof(AndroidJavaObject) ? (FieldType)(object)new AndroidJavaObject(fieldName) : default(FieldType);
 
         public void SetStatic<FieldType>(string fieldName, FieldType val)
         {
