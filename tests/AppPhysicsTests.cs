@@ -2,13 +2,15 @@
 // (which builds all the scene data), one of its steps is driven through the main panel's button (Introduce,
 // Concept, App, or Concept and then the right arrow, which reaches the lesson's own ClickBtnRight), and
 // what the step plays, shows or opens is asserted. AppLesson (open, click, probe, call, mouse, send) is shared by the other
-// DRASALOR test files; the panel-only lessons and shared panels open in the rig's panel scenes.
+// DRASALOR test files; a click is a pointer click, which a hidden or disabled button refuses. The panel-only lessons and
+// shared panels open in the rig's panel scenes; the operate controls are driven on the panels the rig built.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using DRASALOR.App;
 using DRASALOR.Core;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -51,11 +53,19 @@ namespace Tests
 
         public static void Click(string name, int frames = 30) => Click(Btn(name), frames);
 
+        // As a user does, waits (up to 10 s of the loop's time) for the button to be shown and enabled.
         public static void Click(Button b, int frames = 30)
         {
-            b.onClick.Invoke();
+            for (int i = 0; i < 300 && !(b.gameObject.activeInHierarchy && b.IsInteractable()); i++)
+                EngineLoop.Step();
+            Assert.True(b.gameObject.activeInHierarchy && b.IsInteractable(), b.name + " can't be pressed");
+            ExecuteEvents.Execute(b.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
             EngineLoop.RunFrames(frames);
         }
+
+        // A pointer event on a control (down, up, enter ...), as a user's touch sends it.
+        public static void Pointer<T>(Component c, ExecuteEvents.EventFunction<T> e) where T : IEventSystemHandler =>
+            ExecuteEvents.Execute(c.gameObject, new PointerEventData(EventSystem.current), e);
 
         public static bool Playing(string clip) => UnityEngine.Object.FindObjectsOfType<Animation>(true).Any(a => a.IsPlaying(clip));
 
@@ -84,9 +94,11 @@ namespace Tests
             Click(step == "Introduce" ? "ConceptBtn" : "IntroduceBtn");
             if (step == "ConceptR")
                 Click("ConceptBtn");
+            Button b = Btn(step == "ConceptR" ? "SwitchRBtn" : step + "Btn");
+            EngineLoop.RunUntil(() => b.IsInteractable(), 5);
             if (expect != "none")
                 Assert.True(EngineLoop.RunUntil(() => !Seen(expect), 5), expect + " before the step");
-            Click(step == "ConceptR" ? "SwitchRBtn" : step + "Btn", 1);
+            Click(b, 1);
             Assert.True(Seen(expect), lesson + " " + step + ": expected " + expect);
             Assert.True(Errors.Count == 0, string.Join("\n", Errors));
         }
@@ -146,11 +158,11 @@ namespace Tests
             "LightPropagationController ConceptR clip:character/step2; LightReflectionController ConceptR clip:character/step2; LightRefractionController ConceptR clip:character/step2",
             "LiquidPressureAndFlowRateController ConceptR shown:qi; LiquidPressureController ConceptR shown:heiban; LNuclearFissionController ConceptR shown:neng",
             "MagneticFieldOfCurrentController ConceptR clip:test/step2; MagneticInductionLineController ConceptR clip:character/step3; MagneticPhenomenonController ConceptR clip:character/step3",
-            "MagneticStrengthController ConceptR clip:character/step2; MechanicalEfficiencyController ConceptR clip:character/zuzhuang; MechanicalEfficiencyPulleyController ConceptR clip:character/zuzhuang",
+            "MagneticStrengthController ConceptR clip:character/step2; MechanicalEfficiencyController ConceptR clip:character/step2; MechanicalEfficiencyPulleyController ConceptR clip:character/zuzhuang",
             "MechanicalEnergyAndTransController ConceptR clip:character/tan; MicrowaveOvenController ConceptR clip:character/step2; NuclearEnergyController ConceptR shown:cheng",
             "NuclearEnergyStoveController ConceptR shown:ti; OsterExperimentsController ConceptR clip:character/open; PlaneMirrorImagingController ConceptR clip:character/step2",
             "PowerPController Concept clip:character/qiu; ProvincialWorkController ConceptR clip:character/step2; PulleyController ConceptR clip:character/dinghualunShow",
-            "RatedVoltageAndRatedPowerController ConceptR shown:deng; RoerController Concept none; SeriesAndParallelController ConceptR clip:character/step2",
+            "RatedVoltageAndRatedPowerController ConceptR shown:deng; SeriesAndParallelController ConceptR clip:character/step2",
             "SimpleMotorController ConceptR shown:character; SlidingFrictionForceController ConceptR clip:character/step2; SmallBulbPowerController ConceptR clip:character/xian",
             "SoundProductionController App shown:app; SoundVelocityController ConceptR shown:wen; SpecificHeatController ConceptR clip:character/step2",
             "StrengthOfCurrentController ConceptR shown:heiban; TAndCOfEnergyController ConceptR clip:character/qiu1; TheEffectOfResistanceController ConceptR clip:character/step2",
@@ -174,8 +186,7 @@ namespace Tests
         }
 
         // Panels and the message a button of theirs sends ("" = opening it sends): the panel-only
-        // lessons and the shared panels in their own panel scenes, RoerOperatePanel in its lesson's
-        // scene; each panel is opened as its lesson opens it.
+        // lessons and the shared panels in their own panel scenes; each panel is opened as its lesson opens it.
         [Theory]
         [InlineData("ElectromagneticInductionOperatePanel", "Btn1", 6073)]
         [InlineData("LiquidInsidePressureOperatePanel", "Btn4", 6081)]
@@ -188,7 +199,6 @@ namespace Tests
         [InlineData("ChemistryDisplayPanel", "", 6016)]
         [InlineData("ChemistryDisplayPanel", "AgainBtn", 3035)]
         [InlineData("PhysicsAchievementPanel", "AgainBtn", 6013)]
-        [InlineData("RoerController", "OperateBtn", 6036)]
         public void PanelSendsItsMessage(string scene, string button, int id)
         {
             AppLesson.Open(scene, 1);
@@ -201,6 +211,88 @@ namespace Tests
             if (button != "")
                 AppLesson.Click(panel.transform.Find(button).GetComponent<Button>());
             Assert.Contains((ushort)id, probe.Got);
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
+
+        // A step that hides the shadow plane (KnowVoltage's reset, before its introduction) leaves the
+        // lesson and what the step shows on screen: the lesson sits beside the plane.
+        [Fact]
+        public void HiddenPlaneKeepsTheLessonShown()
+        {
+            AppLesson.Open("KnowVoltageController");
+            AppLesson.Click("IntroduceBtn");
+            Assert.False(AppLesson.Child<Transform>("shadowPlane").gameObject.activeSelf);
+            Assert.True(AppLesson.Child<Transform>("dixing").gameObject.activeInHierarchy);
+        }
+
+        // A lesson takes its own panels only, not those of a lesson whose name starts with its name:
+        // the App step opens the lesson's operate panel, and the lesson stays the one shown.
+        [Theory]
+        [InlineData("MechanicalEfficiencyController", "MechanicalEfficiencyOperatePanel")]
+        [InlineData("LiquidPressureController", "LiquidPressureOperatePanel")]
+        public void AppStepOpensTheLessonsOwnPanel(string lesson, string panel)
+        {
+            Component c = AppLesson.Open(lesson);
+            AppLesson.Click("AppBtn", 90);
+            UIBase op = UIMgr.Instance.GetPanel("OperatePanel");
+            Assert.Equal(panel, op.GetType().Name);
+            Assert.True(op.gameObject.activeInHierarchy);
+            Assert.True(c.gameObject.activeInHierarchy);
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<CharacterBase>(true));
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
+
+        // An operate control looked up under another one (Circuit's OpenBtn, in the Btn1 menu): opened
+        // and pressed, it closes the circuit, and the lesson plays its "open" clip.
+        [Fact]
+        public void NestedSwitchClosesTheCircuit()
+        {
+            AppLesson.Open("CircuitController");
+            AppLesson.Click("AppBtn", 90);
+            Transform menu = UIMgr.Instance.GetPanel("OperatePanel").transform.Find("Btn1");
+            AppLesson.Click(menu.GetComponent<Button>());
+            Assert.False(AppLesson.Playing("open"));
+            AppLesson.Click(menu.Find("OpenBtn").GetComponent<Button>(), 2);
+            Assert.True(AppLesson.Playing("open"));
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
+
+        // The reflection and refraction dials turn the lesson's light: dragged from the arc's start (30
+        // degrees) to 45, an eighth of the arc, the "guang" clip is posed at 1 - 1/8 (reflection runs
+        // it backwards) or at 1/8.
+        [Theory]
+        [InlineData("LightReflectionController", 0.875f)]
+        [InlineData("LightRefractionController", 0.125f)]
+        public void DialTurnsTheLight(string lesson, float time)
+        {
+            AppLesson.Open(lesson);
+            AppLesson.Click("AppBtn", 60);
+            UIBase panel = UIMgr.Instance.GetPanel("OperatePanel");
+            var dial = (ArcSlider)panel.GetType().GetField("circleSlider").GetValue(panel);
+            AnimationState light = AppLesson.Child<Animation>("character")["guang"];
+            Assert.NotEqual(time, light.normalizedTime, 3);
+            AppLesson.Pointer(dial, ExecuteEvents.pointerEnterHandler);
+            AppLesson.Pointer(dial, ExecuteEvents.pointerDownHandler);
+            Input.mousePosition = new Vector3(-100, 100, 0);
+            EngineLoop.RunFrames(10);
+            Assert.Equal(time, light.normalizedTime, 3);
+        }
+
+        // Roer's operate panel, opened, starts the aiming step; once the model has moved up to the
+        // camera, OperateBtn is unlocked, and its press fires the shot (the ammo is shown and sent).
+        [Fact]
+        public void RoerOperateButtonFires()
+        {
+            Component roer = AppLesson.Open("RoerController");
+            UIBase panel = UIMgr.Instance.GetPanel("OperatePanel");
+            panel.OpenPanel();
+            Button fire = panel.transform.Find("OperateBtn").GetComponent<Button>();
+            Assert.True(EngineLoop.RunUntil(() => fire.IsInteractable(), 5));
+            GameObject ammo = ((Transform)roer.GetType().GetField("ammo").GetValue(roer)).gameObject;
+            Assert.False(ammo.activeSelf);
+            AppLesson.Click(fire, 2);
+            Assert.True(ammo.activeSelf);
+            Assert.False(fire.IsInteractable());
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 

@@ -1,7 +1,8 @@
 // Tests of the DRASALOR.EVVETO lessons: each opens its scene through DrasalorRig (the no-AR start opens
 // the main panel and shows the lesson), then drives one of the lesson's own steps through the buttons of
-// the main panel (section button, then the right arrow: the lesson's ClickBtnRight(section, 1)) or
-// through the lesson's own button or drag, and checks the clip played, the marker shown or the state.
+// the main panel (section button, then the right arrow: the lesson's ClickBtnRight(section, 1)), pressed
+// by pointer clicks, or through the lesson's own button, drag or the slider of the panel the rig built,
+// and checks the clip played, the marker shown, the reading or the state.
 using System.Linq;
 using System.Reflection;
 using DRASALOR.Core;
@@ -71,68 +72,77 @@ namespace Tests
             Assert.Empty(AppLesson.Errors);
         }
 
-        // Anim-event receivers: each sits on the lesson's animated model (the object of its field
-        // "anim", or its app model), its fields on the lesson's objects of the same name, else on
-        // blank ones (a slider on a scale of 100); the step (main panel buttons, then the lesson's
-        // own) plays the clip, whose mid-clip event names the receiver's method. Then what it did
-        // is checked, each "field:value" of the receiver: on/off (shown, from the other state), a
-        // label's text, a slider's value, the clip an Animation plays, a flag.
+        // Anim-event receivers, on the lesson's model (the object of its field "anim", or its app model)
+        // with clip events naming their methods, as the rig places them: the step (main panel buttons,
+        // then the lesson's own) plays the clip, whose events act on the receiver's objects. Each
+        // "field:value" of the receiver is met after the last press only: on/off (shown), a label's
+        // text, a slider's value, the clip an Animation plays.
         [Theory]
-        [InlineData("CurrentLawController", "anim", "ConceptBtn SwitchRBtn", "Current185-192", typeof(AnimaEvetnVolt), "show", "a:on")]
-        [InlineData("CurrentLawController", "anim", "ConceptBtn SwitchRBtn", "Current185-192", typeof(AnimaEvetnVolt), "close", "a:off")]
-        [InlineData("ResController", "anim", "IntroduceBtn", "_res11", typeof(resEvent), "tongssi", "da:on")]
-        [InlineData("ResController", "anim", "IntroduceBtn", "_res11", typeof(resEvent), "niege", "xiao:on")]
-        [InlineData("ResController", "anim", "ConceptBtn SwitchRBtn", "_res3", typeof(resEvent), "b", "fli:on slider:30")]
-        [InlineData("ResController", "anim", "ConceptBtn SwitchRBtn", "_res3", typeof(resEvent), "e", "fli:off slider:20")]
-        [InlineData("VoltammterController", "anim", "ConceptBtn SwitchRBtn", "_voltmmConcept1", typeof(OhmAnimaEvents), "changeIUoumu", "I:电流I U:电压U oumuBG:on Ibg:on")]
-        [InlineData("VoltammterController", "anim", "ConceptBtn SwitchRBtn", "_voltmmConcept1", typeof(OhmAnimaEvents), "changeIU4", "I:I=0.2A U:U=2V Ubg:on")]
-        [InlineData("VoltammterController", "anim", "ConceptBtn SwitchRBtn", "_voltmmConcept1", typeof(OhmAnimaEvents), "CloseTag", "Ibg:off Ubg:off")]
-        [InlineData("LeBalanceController", "app_anima", "AppBtn btn_PointA", "LeverBalanceA", typeof(LeverAnimaEvent), "playa", "animationl:LeverBalance slider:on")]
-        [InlineData("LeBalanceController", "app_anima", "AppBtn btn_PointA", "LeverBalanceA", typeof(LeverAnimaEvent), "showtext3", "istext3:True")]
-        public void AnimEventReceiverActs(string scene, string model, string steps, string clip, System.Type receiver, string method, string expect)
+        [InlineData("CurrentLawController", "anim", "ConceptBtn SwitchRBtn SwitchRBtn", "a:off")]
+        [InlineData("ResController", "anim", "ConceptBtn IntroduceBtn", "da:on xiao:on fli:off slider:20")]
+        [InlineData("VoltammterController", "anim", "ConceptBtn SwitchRBtn", "I:I=0.3A U:U=3V Ibg:on")]
+        [InlineData("LeBalanceController", "app_anima", "AppBtn btn_ChoosePoint btn_PointA", "animationl:LeverBalance slider:on")]
+        public void AnimEventReceiverActs(string scene, string model, string steps, string expect)
         {
             Component lesson = AppLesson.Open(scene, 5);
             System.Type type = lesson.GetType();
             GameObject go = ((Component)type.GetField(model).GetValue(lesson)).gameObject;
-            Animation anim = go.GetComponent<Animation>();
-            Component r = go.AddComponent(receiver);
-            foreach (FieldInfo f in receiver.GetFields(BindingFlags.Public | BindingFlags.Instance))
-            {
-                FieldInfo same = type.GetField(f.Name);
-                object v = f.FieldType == typeof(Animation) ? anim
-                    : same != null && same.FieldType == f.FieldType ? same.GetValue(lesson)
-                    : f.FieldType.IsArray ? System.Array.CreateInstance(f.FieldType.GetElementType(), 0)
-                    : f.FieldType == typeof(Transform) ? new GameObject(f.Name).transform
-                    : (object)new GameObject(f.Name).AddComponent(f.FieldType);
-                if (v is Slider sl)
-                    sl.maxValue = 100;
-                f.SetValue(r, v);
-            }
-            anim.GetClip(clip).AddEvent(new AnimationEvent { functionName = method, time = 0.5f });
+            MonoBehaviour r = go.GetComponents<MonoBehaviour>().Single(m => m.GetType().Namespace == "DRASALOR.EVVETO");
             string[][] want = expect.Split(' ').Select(e => e.Split(new[] { ':' }, 2)).ToArray();
-            foreach (string[] w in want)
-            {
-                object v = receiver.GetField(w[0]).GetValue(r);
-                if (v is bool)
-                    receiver.GetField(w[0]).SetValue(r, w[1] != "True");
-                else if (v is Component c && (w[1] == "on" || w[1] == "off"))
-                    c.gameObject.SetActive(w[1] == "off");
-            }
-            foreach (string s in steps.Split(' '))
-                AppLesson.Click(type.GetField(s)?.GetValue(lesson) as Button ?? AppLesson.Btn(s), 40);
             bool Met(string[] w)
             {
-                switch (receiver.GetField(w[0]).GetValue(r))
+                switch (r.GetType().GetField(w[0]).GetValue(r))
                 {
                     case Animation a: return a.IsPlaying(w[1]);
                     case Text t: return t.text == w[1];
                     case Slider s when w[1] != "on": return s.value == float.Parse(w[1]);
-                    case Component c: return c.gameObject.activeSelf == (w[1] == "on");
-                    case object o: return o.ToString() == w[1];
+                    case Component c: return c.gameObject.activeInHierarchy == (w[1] == "on");
                 }
                 return false;
             }
-            Assert.True(EngineLoop.RunUntil(() => want.All(Met), 5), scene + " " + method + ": " + expect);
+            string[] presses = steps.Split(' ');
+            for (int i = 0; i < presses.Length; i++)
+            {
+                Button b = type.GetField(presses[i])?.GetValue(lesson) as Button ?? AppLesson.Btn(presses[i]);
+                EngineLoop.RunUntil(() => b.gameObject.activeInHierarchy && b.IsInteractable(), 10);
+                if (i == presses.Length - 1)
+                    Assert.False(want.All(Met), scene + ": " + expect + " before the step");
+                AppLesson.Click(b, 40);
+            }
+            Assert.True(EngineLoop.RunUntil(() => want.All(Met), 10), scene + " " + r.GetType().Name + ": " + expect);
+            Assert.Empty(AppLesson.Errors);
+        }
+
+        // A clip-end step: the lessons play their clips on "anim", the model whose Animation their end
+        // callbacks are registered on; LeBalance's app clip, ended, shows the choose-point button.
+        [Fact]
+        public void ClipEndShowsTheNextControl()
+        {
+            AppLesson.Open("LeBalanceController", 5);
+            LeBalanceController lesson = Lesson<LeBalanceController>();
+            Click("AppBtn");
+            Assert.False(lesson.btn_ChoosePoint.gameObject.activeInHierarchy);
+            Assert.True(EngineLoop.RunUntil(() => lesson.btn_ChoosePoint.gameObject.activeInHierarchy, 10));
+            Assert.Empty(AppLesson.Errors);
+        }
+
+        // Ohm readings: the operate panel's rheostat slider (0..100, its value a percentage), moved to
+        // 40 and let go, records a reading: Voltammter's 40-50 band (0.17 A, 1.7 V), MeasureTheResistance's
+        // U = 0.25 s + 0.5 and I = 0.023 s + 0.15 (10.50 V, 1.07 A).
+        [Theory]
+        [InlineData("VoltammterController", "0.17", "1.7")]
+        [InlineData("MeasureTheResistanceController", "1.07", "10.50")]
+        public void RheostatGivesItsReading(string scene, string current, string volt)
+        {
+            AppLesson.Open(scene, 5);
+            Click("AppBtn");
+            UIBase panel = UIMgr.Instance.GetPanel("OperatePanel");
+            Slider rheostat = (Slider)panel.GetType().GetField("slider").GetValue(panel);
+            rheostat.value = 40;
+            AppLesson.Pointer(rheostat, UnityEngine.EventSystems.ExecuteEvents.pointerUpHandler);
+            EngineLoop.RunFrames(2);
+            Assert.Equal(current, ((Text)panel.GetType().GetField("I1").GetValue(panel)).text);
+            Assert.Equal(volt, ((Text)panel.GetType().GetField("U1").GetValue(panel)).text);
             Assert.Empty(AppLesson.Errors);
         }
 

@@ -2,6 +2,7 @@
 // opened through DrasalorRig as its scene (no-AR start: main panel open, lesson shown), then one of the
 // lesson's own steps (see AppLesson in AppPhysicsTests.cs), plus the shared drag and step rules.
 using System.Collections.Generic;
+using System.Linq;
 using DRASALOR.App;
 using UnityEngine;
 using UnityEngine.UI;
@@ -47,6 +48,24 @@ namespace Tests
             AppLesson.Click(GameObject.Find("SubBtn").GetComponent<Button>());
             AppLesson.Click(GameObject.Find("SubBtn").GetComponent<Button>());
             Assert.Equal("9", digit.text);
+            Assert.Empty(AppLesson.Errors);
+        }
+
+        // StudySimpleInstrument's App step (the App button, or the right arrow past the last concept page)
+        // deals the quiz: the order list holds the shuffled instruments' names, only the first one's bubble shown.
+        [Theory]
+        [InlineData("AppBtn", 0)]
+        [InlineData("ConceptBtn", Pages)]
+        public void InstrumentQuizDealsItsOrder(string section, int arrows)
+        {
+            AppLesson.Open("StudySimpleInstrumentController");
+            AppLesson.Click(section, 70);
+            for (int i = 0; i < arrows; i++)
+                AppLesson.Click("SwitchRBtn", 70);
+            var quiz = Object.FindObjectOfType<StudySimpleInstrumentController>();
+            TextMesh[] order = quiz.orderTexts;
+            Assert.Equal(quiz.instrumentCaozuoitems.Select(i => i.showName), order.Select(t => t.text));
+            Assert.Equal(new[] { true, false, false, false }, order.Select(t => t.transform.parent.parent.gameObject.activeSelf));
             Assert.Empty(AppLesson.Errors);
         }
 

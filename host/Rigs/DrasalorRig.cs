@@ -1,27 +1,35 @@
 // Lesson rig of the DRASALOR lessons (DRASALOR.App, DRASALOR.EVVETO and the top-level lessons on
 // DRASALOR.Core): one scene per lesson root class (every non-abstract CharacterBase), named after it.
-// A scene holds the main camera (tagged MainCamera), the shadow plane, the managers (AppMgr adds
-// MgrCenter; UIMgr, CharacterMgr, SceneMgr, AudioMgr), the lesson's texts (PhysicsTextData) with the
-// narration clips named after its pages, the lesson root on the object "Character" under the plane,
-// and its panels: the main panel "MainPanel" (<Lesson>MainPanel, else ChemistryAppMainPanel for
+// A scene holds the main camera (tagged MainCamera), the shadow plane, the event system (with its
+// input module), the managers (AppMgr adds MgrCenter; UIMgr, CharacterMgr, SceneMgr, AudioMgr), the lesson's texts (PhysicsTextData) with the
+// narration clips named after its pages, the lesson root on the root object "Character" beside the
+// plane, and its panels: the main panel "MainPanel" (<Lesson>MainPanel, else ChemistryAppMainPanel for
 // chemistry lessons, else PhysicsAppMainPanel) and each panel class of the lesson's namespace named
-// <Lesson><PanelName>, on an object named <PanelName> (e.g. AmpereRuleOperatePanel on "OperatePanel").
-// Panels and the root get the children they look up by name: each identifier-like string literal of
-// their classes (and of their App bases) becomes a child (a path "a/b" nested children), with a
-// Button, Text, Image, Slider or Toggle by its suffix, digits aside (the root's other children are
-// its models, with an Animation). After the build the AR layer's no-AR start runs:
+// <Lesson><PanelName>, <PanelName> a UIPanelName, on an object named <PanelName> (e.g.
+// AmpereRuleOperatePanel on "OperatePanel"), each a canvas (with its GraphicRaycaster), and each
+// field of the lesson that holds one of these panel types is that panel. Panels and the root get the children they look up by
+// name: each identifier-like string literal of their classes (and of their App bases) becomes a child
+// (a path "a/b" nested children), placed where its lookup finds it: under the object that an earlier
+// lookup found when it is looked up there (Paths), else under the panel or root; each with a Button,
+// Text, Image, Slider or Toggle by its suffix, digits aside (the root's other children are its models,
+// with an Animation). After the build the AR layer's no-AR start runs:
 // SceneMgr.CheckARCallBack(false, null), posted at the load so that it runs after Start; it opens
 // MainPanel and shows the character. The root and the panels also get the scene data their code
 // reads (SceneData): each array of objects or assets that it indexes by a constant is sized to hold
 // that index, with blank placeholders; each label that it parses as a number shows the number it
 // resets the label to (else 0); each asset field a blank asset named after it; each arc or circle
 // slider the handle beside it; each field of a shared panel type (below; e.g. PhysicsGuidePanel, which
-// the lesson gets by UIPanelName) that panel, on the object of its UIPanelName; and a step-table lesson
+// the lesson gets by UIPanelName) that panel, on the object of its UIPanelName; an array it picks
+// from at random one object; and a step-table lesson
 // (CharacterCurrencyController) one step per page of each section, playing the clip named after the
 // page ("Concept0"); each text picker (ChemistryItemCheck) its row prefab and one entry, its name;
-// the models in Hidden are hidden. Every child the rig makes is a blank placeholder; a button has
-// its label (a child Text showing 0, as the lessons' keypad keys), and the helper scripts a
-// lesson's models carry (Helpers) have the objects they find by name.
+// the models in Hidden are hidden; each slider of Ranges its range; an EVVETO lesson's null "anim" the
+// model "character" that its m_Animation plays on; the models of Receivers their anim-event receivers
+// and the clip events that call them; StudySimpleInstrument its quiz (Quiz); the dials of Joins and
+// the Roer operate panel's opening their lesson's methods (Join), as the scenes joined them.
+// Every child the rig makes is a blank placeholder; a button has its label (a child Text showing 0,
+// as the lessons' keypad keys), and the helper scripts a lesson's models carry (Helpers) have the
+// objects they find by name.
 // Each App panel that no lesson holds as its own (the shared panels, e.g. PhysicsSortShowPanel, and
 // the panel-only MagneticAndWireOperatePanel) also has a scene of its own, named after it: the
 // managers, texts and the panel on the object of its UIPanelName, closed until opened.
@@ -29,6 +37,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 using System.Text.RegularExpressions;
 using DRASALOR.App;
 using DRASALOR.App.Character;
@@ -63,6 +72,39 @@ namespace Host
         {
             ["AtomicStructure"] = new[] { "gongshiH", "gongshiC", "gongshiNA" },
         };
+
+        // Sliders whose code reads their value on another range than 0..1 (<class>.<field>: its top):
+        // the ohm panels' readings and rheostat percentages, and the reading resEvent gives.
+        static readonly Dictionary<string, float> Ranges = new Dictionary<string, float>
+        {
+            ["VoltammterOperatePanel.slider"] = 100,
+            ["MeasureTheResistanceOperatePanel.slider"] = 100,
+            ["ResController.slider"] = 100,
+        };
+
+        // Panel dials joined to a lesson's method (lesson: panel, dial, method), as the scenes joined
+        // them; the pulley lessons' panels join their sliders themselves.
+        static readonly Dictionary<string, (string panel, string dial, string method)> Joins = new Dictionary<string, (string, string, string)>
+        {
+            ["LightReflectionController"] = ("OperatePanel", "circleSlider", "guang"),
+            ["LightRefractionController"] = ("OperatePanel", "circleSlider", "guang"),
+        };
+
+        // Anim-event receivers on a lesson's model (the lesson's field), with the clip events that call
+        // them: "clip:m1,m2" spreads the methods' events evenly over the clip. The receiver's fields are
+        // the lesson's of the same name, its Animation the model's, else blank ones.
+        static readonly Dictionary<string, (Type receiver, string model, string[] events)> Receivers = new Dictionary<string, (Type, string, string[])>
+        {
+            ["CurrentLawController"] = (typeof(DRASALOR.EVVETO.AnimaEvetnVolt), "anim", new[] { "Current185-192:show", "Current192-350:close" }),
+            ["ResController"] = (typeof(DRASALOR.EVVETO.resEvent), "anim", new[] { "_res11:a,b,tongssi,c,d,niege,e" }),
+            ["VoltammterController"] = (typeof(DRASALOR.EVVETO.OhmAnimaEvents), "anim", new[] { "_voltmmConcept0:changeIUoumu",
+                "_voltmmConcept1:changeIU3,changeIU4,changeIU5", "_voltmmConcept2:changIU,changIU1,changIU2", "_voltmmConcept3:CloseTag" }),
+            ["LeBalanceController"] = (typeof(DRASALOR.EVVETO.LeverAnimaEvent), "app_anima", new[] { "LeverBalanceA:playa", "LeverBalanceB:playB",
+                "LeverBalancefama2:changePointAfama2", "LeverBalance20fama2:changePointBfama2", "LeverBalancefamadown:playa", "LeverBalance20famadown:playB" }),
+        };
+
+        // The instruments of StudySimpleInstrument's quiz (their names as its order list shows them).
+        static readonly string[] Instruments = { "漏斗", "试管架", "烧杯", "量筒" };
 
         static Type[] types;
 
@@ -112,6 +154,7 @@ namespace Host
 
         static SceneMgr Managers()
         {
+            new GameObject("EventSystem", typeof(UnityEngine.EventSystems.EventSystem), typeof(UnityEngine.EventSystems.StandaloneInputModule));
             var mgr = new GameObject("DrasalorMgr");
             mgr.AddComponent<AppMgr>();
             mgr.AddComponent<UIMgr>();
@@ -136,7 +179,6 @@ namespace Host
             SceneMgr sceneMgr = Managers();
 
             var character = new GameObject("Character");
-            character.transform.SetParent(plane.transform, false);
             Children(character.transform, root, true);
             if (Helpers.TryGetValue(root.Name, out Type helper))
                 Children(character.transform, helper, false);
@@ -148,6 +190,7 @@ namespace Host
                 root.GetField(h).SetValue(lesson, go);
             }
             SceneData(lesson);
+            Models(lesson, character.transform);
             if (lesson is CharacterCurrencyController steps)
             {
                 steps._IntroduceArr = Steps("Introduce");
@@ -162,21 +205,23 @@ namespace Host
             Type main = Find(prefix + "MainPanel", root.Namespace)
                 ?? (Derives(root, "ChemistryCharacterBase") ? Find("ChemistryAppMainPanel", "DRASALOR.App") : null)
                 ?? typeof(PhysicsAppMainPanel);
-            Panel("MainPanel", main);
-            var panels = new HashSet<string> { "MainPanel" };
+            var panels = new Dictionary<string, UIBase> { ["MainPanel"] = Panel("MainPanel", main) };
             foreach (Type p in Types.Where(t => t.IsClass && !t.IsAbstract && typeof(UIBase).IsAssignableFrom(t)
-                && t.Namespace == root.Namespace && t != main && t.Name.StartsWith(prefix) && t.Name.EndsWith("Panel")))
+                && t.Namespace == root.Namespace && t != main && t.Name.StartsWith(prefix) && t.Name.EndsWith("Panel")
+                && Enum.IsDefined(typeof(UIPanelName), t.Name.Substring(prefix.Length))))
             {
-                string name = PanelName(p.Name.Substring(prefix.Length));
-                panels.Add(name);
-                Panel(name, p);
+                string name = p.Name.Substring(prefix.Length);
+                panels[name] = Panel(name, p);
             }
             foreach (FieldInfo f in Fields(root).Where(f => Shared.Contains(f.FieldType)))
             {
                 string name = PanelName(f.FieldType.Name);
-                if (panels.Add(name))
-                    f.SetValue(lesson, Panel(name, f.FieldType));
+                if (!panels.ContainsKey(name))
+                    f.SetValue(lesson, panels[name] = Panel(name, f.FieldType));
             }
+            foreach (FieldInfo f in Fields(root).Where(f => f.GetValue(lesson) == null))
+                f.SetValue(lesson, panels.Values.FirstOrDefault(p => p.GetType() == f.FieldType));
+            Join(lesson, panels);
             EngineLoop.Post(() =>
             {
                 if (sceneMgr)
@@ -212,7 +257,7 @@ namespace Host
 
         static UIBase Panel(string name, Type type)
         {
-            var go = new GameObject(name);
+            var go = new GameObject(name, typeof(GraphicRaycaster));
             Children(go.transform, type, false);
             var panel = (UIBase)go.AddComponent(type);
             SceneData(panel);
@@ -266,12 +311,13 @@ namespace Host
 
         static readonly Regex Identifier = new Regex("^[A-Za-z][A-Za-z0-9_]{1,39}(/[A-Za-z0-9_]{1,40})*$");
 
-        // One child per identifier-like literal that the class (and its App bases) uses, a path
-        // "a/b" as nested children, each a blank placeholder object; the lesson root's plain
-        // children are its models, with an Animation.
+        // One child per identifier-like literal that the class (and its App bases) uses, at its path
+        // (Paths; a path "a/b" as nested children), each a blank placeholder object; the lesson root's
+        // plain children are its models, with an Animation.
         static void Children(Transform parent, Type type, bool models)
         {
-            foreach (string path in Literals(type).Where(s => Identifier.IsMatch(s) && !Reserved.Contains(s)).Distinct())
+            foreach (string path in Paths(type).Where(p => Identifier.IsMatch(p.name) && !Reserved.Contains(p.name)
+                && Identifier.IsMatch(p.path)).Select(p => p.path).Distinct())
             {
                 Transform at = parent;
                 foreach (string name in path.Split('/'))
@@ -307,23 +353,164 @@ namespace Host
                 c.AddComponent<Animation>();
         }
 
-        // The string literals (ldstr) of the methods of a type, its nested types and its bases up to
-        // DRASALOR.Core.
-        static IEnumerable<string> Literals(Type type)
+        // The lookups by name (TransformEx, MonoBase, Transform.Find) that find a child of the object
+        // they are given, and the calls that give back the object they are given.
+        static readonly HashSet<string> Lookups = new HashSet<string> { "GetAssignChild", "GetAssignChildT", "AddAssignChildT", "FindChild", "FindChildT", "Find" };
+        static readonly HashSet<string> Same = new HashSet<string> { "get_transform", "get_Transform", "get_gameObject", "get_GameObject", "GetComponent", "GetT" };
+        static readonly Dictionary<short, OpCode> Ops = typeof(OpCodes).GetFields(BindingFlags.Public | BindingFlags.Static)
+            .Select(f => (OpCode)f.GetValue(null)).ToDictionary(o => o.Value);
+
+        // A value of the walked stack: an object at a path under the walked object ("" itself), or a
+        // string literal and where it was loaded; else unknown (null).
+        class Value
         {
-            foreach ((Module module, byte[] il) in Bodies(type))
+            public string Path, Name;
+            public int At;
+        }
+
+        // Each string literal (ldstr) of the methods of a type, its nested types and its bases up to
+        // DRASALOR.Core, with the path of the child it names: a name looked up on an object that an
+        // earlier lookup found (used at once, or kept in a field or local) sits under that object;
+        // any other literal is a child of the walked object. The walks repeat so that a field set in
+        // one method is known in the methods before it.
+        static List<(string name, string path)> Paths(Type type)
+        {
+            var fields = new Dictionary<FieldInfo, string>();
+            var paths = new List<(string, string)>();
+            for (int pass = 0; pass < 3; pass++)
             {
-                for (int i = 0; i + 4 < il.Length; i++)
+                paths.Clear();
+                foreach ((MethodBase m, byte[] il) in Bodies(type))
+                    Walk(m, il, fields, paths);
+            }
+            return paths;
+        }
+
+        // Walks one body instruction by instruction with its stack of Values; a branch hands its stack
+        // on to its target.
+        static void Walk(MethodBase method, byte[] il, Dictionary<FieldInfo, string> fields, List<(string, string)> paths)
+        {
+            var stack = new List<Value>();
+            var saved = new Dictionary<int, List<Value>>();
+            var locals = new Dictionary<int, Value>();
+            var placed = new Dictionary<int, string>();
+            var literals = new List<Value>();
+            bool dead = false;
+            Value Pop()
+            {
+                Value v = stack.LastOrDefault();
+                if (stack.Count > 0)
+                    stack.RemoveAt(stack.Count - 1);
+                return v;
+            }
+            int Count(StackBehaviour b) => b.ToString().EndsWith("0") ? 0 : b.ToString().Split('_').Length;
+            for (int i = 0; i < il.Length;)
+            {
+                if (saved.TryGetValue(i, out List<Value> s) && (dead || stack.Count == 0))
+                    stack = new List<Value>(s);
+                else if (dead)
+                    stack.Clear();
+                dead = false;
+                int at = i;
+                if (!Ops.TryGetValue(il[i] == 0xFE ? unchecked((short)(0xFE00 | il[i + 1])) : il[i], out OpCode op))
+                    return;
+                i += op.Size;
+                int size = op.OperandType switch
                 {
-                    string s = il[i] == 0x72 && il[i + 4] == 0x70 ? Token(module, il, i + 1, true) : null;
-                    if (s != null)
-                        yield return s;
+                    OperandType.InlineNone => 0,
+                    OperandType.ShortInlineBrTarget or OperandType.ShortInlineI or OperandType.ShortInlineVar => 1,
+                    OperandType.InlineVar => 2,
+                    OperandType.InlineI8 or OperandType.InlineR => 8,
+                    OperandType.InlineSwitch => 4 + 4 * BitConverter.ToInt32(il, i),
+                    _ => 4,
+                };
+                int operand = i, next = i + size;
+                i = next;
+                int local = op.Name.StartsWith("ldloc") || op.Name.StartsWith("stloc") ? (op.Name.Length == 7 && char.IsDigit(op.Name[6])
+                    ? op.Name[6] - '0' : size == 1 ? il[operand] : size == 2 ? BitConverter.ToUInt16(il, operand) : -1) : -1;
+                if (op.Name.StartsWith("ldloc") && !op.Name.StartsWith("ldloca") && local >= 0)
+                    stack.Add(locals.TryGetValue(local, out Value l) ? l : null);
+                else if (op.Name.StartsWith("stloc") && local >= 0)
+                    locals[local] = Pop();
+                else if (op == OpCodes.Ldarg_0)
+                    stack.Add(method.IsStatic || method.DeclaringType.Name.Contains("<") ? null : new Value { Path = "" });
+                else if (op == OpCodes.Ldstr)
+                {
+                    var v = new Value { Name = Token(method.Module, il, operand, true), At = at };
+                    literals.Add(v);
+                    stack.Add(v);
                 }
+                else if (op == OpCodes.Dup)
+                    stack.Add(stack.LastOrDefault());
+                else if (op == OpCodes.Ldfld || op == OpCodes.Stfld)
+                {
+                    var f = Member(method, il, operand) as FieldInfo;
+                    Value v = op == OpCodes.Stfld ? Pop() : null;
+                    Pop();
+                    if (v?.Path != null && f != null)
+                        fields[f] = v.Path;
+                    if (op == OpCodes.Ldfld)
+                        stack.Add(f?.Name == "<>4__this" ? new Value { Path = "" } : f != null && fields.TryGetValue(f, out string p) ? new Value { Path = p } : null);
+                }
+                else if (op == OpCodes.Call || op == OpCodes.Callvirt || op == OpCodes.Newobj)
+                {
+                    if (!(Member(method, il, operand) is MethodBase m))
+                    {
+                        stack.Clear();
+                        continue;
+                    }
+                    var args = new Value[m.GetParameters().Length + (m.CallingConvention.HasFlag(CallingConventions.HasThis) && op != OpCodes.Newobj ? 1 : 0)];
+                    for (int a = args.Length - 1; a >= 0; a--)
+                        args[a] = Pop();
+                    Value result = null;
+                    int n = Array.FindIndex(args, a => a?.Name != null);
+                    Value on = n > 0 ? args.Take(n).LastOrDefault(a => a?.Path != null) : null;
+                    if (Lookups.Contains(m.Name) && on != null)
+                    {
+                        string path = on.Path == "" ? args[n].Name : on.Path + "/" + args[n].Name;
+                        placed[args[n].At] = path;
+                        result = new Value { Path = path };
+                    }
+                    else if (Same.Contains(m.Name) && args.Length > 0 && args[0]?.Path != null)
+                        result = args[0];
+                    if (op == OpCodes.Newobj || (m is MethodInfo mi && mi.ReturnType != typeof(void)))
+                        stack.Add(result);
+                }
+                else
+                {
+                    for (int k = op.StackBehaviourPop == StackBehaviour.Varpop ? stack.Count : Count(op.StackBehaviourPop); k > 0; k--)
+                        Pop();
+                    for (int k = op.StackBehaviourPush == StackBehaviour.Varpush ? 1 : Count(op.StackBehaviourPush); k > 0; k--)
+                        stack.Add(null);
+                }
+                var targets = op.OperandType == OperandType.ShortInlineBrTarget ? new[] { next + (sbyte)il[operand] }
+                    : op.OperandType == OperandType.InlineBrTarget ? new[] { next + BitConverter.ToInt32(il, operand) }
+                    : op.OperandType == OperandType.InlineSwitch ? Enumerable.Range(0, BitConverter.ToInt32(il, operand)).Select(k => next + BitConverter.ToInt32(il, operand + 4 + 4 * k)).ToArray()
+                    : new int[0];
+                foreach (int t in targets.Where(t => !saved.ContainsKey(t)))
+                    saved[t] = new List<Value>(stack);
+                dead = op.FlowControl == FlowControl.Branch || op.FlowControl == FlowControl.Return || op.FlowControl == FlowControl.Throw
+                    || op == OpCodes.Endfinally;
+            }
+            paths.AddRange(literals.Where(v => v.Name != null).Select(v => (v.Name, placed.TryGetValue(v.At, out string p) ? p : v.Name)));
+        }
+
+        // The field or method that the token at il[at] names, in the generic context of method.
+        static MemberInfo Member(MethodBase method, byte[] il, int at)
+        {
+            try
+            {
+                return method.Module.ResolveMember(BitConverter.ToInt32(il, at), method.DeclaringType.IsGenericType
+                    ? method.DeclaringType.GetGenericArguments() : null, method.IsGenericMethod ? method.GetGenericArguments() : null);
+            }
+            catch (Exception)
+            {
+                return null;
             }
         }
 
         // The method bodies (IL) of a type, its nested types and its bases up to DRASALOR.Core.
-        static IEnumerable<(Module, byte[])> Bodies(Type type)
+        static IEnumerable<(MethodBase, byte[])> Bodies(Type type)
         {
             for (Type t = type; t != null && t.Assembly == App && t.Namespace != "DRASALOR.Core"; t = t.BaseType)
             {
@@ -333,7 +520,7 @@ namespace Host
                     {
                         byte[] il = m.GetMethodBody()?.GetILAsByteArray();
                         if (il != null)
-                            yield return (m.Module, il);
+                            yield return (m, il);
                     }
                 }
             }
@@ -354,7 +541,8 @@ namespace Host
         }
 
         // What the lost scene file held for the code of c, in its plainest form: arrays of objects
-        // indexed by a constant (ldfld a; ldc.i4 n; ldelem) sized n + 1 with placeholder objects, and
+        // indexed by a constant (ldfld a; ldc.i4 n; ldelem) sized n + 1 with placeholder objects (one
+        // that it picks from at random, ldfld a; call GetRandom, one object), and
         // numeric labels (ldfld t; get_text; Parse) showing the digits the code sets them to
         // (ldfld t; ldstr "1"; set_text), else "0".
         static void SceneData(Component c)
@@ -362,8 +550,9 @@ namespace Host
             var size = new Dictionary<int, int>();
             var parsed = new HashSet<int>();
             var digits = new Dictionary<int, string>();
-            foreach ((Module module, byte[] il) in Bodies(c.GetType()))
+            foreach ((MethodBase body, byte[] il) in Bodies(c.GetType()))
             {
+                Module module = body.Module;
                 for (int i = 0; i + 10 < il.Length; i++)
                 {
                     if (il[i] != 0x7B)
@@ -378,6 +567,8 @@ namespace Host
                     }
                     if (n >= 0 && (il[j] == 0x9A || il[j] == 0xA3 || il[j] == 0x8F))
                         size[field] = Math.Max(size.TryGetValue(field, out int m) ? m : 0, n + 1);
+                    else if (il[i + 5] == 0x28 && Token(module, il, i + 6) == "GetRandom" && !size.ContainsKey(field))
+                        size[field] = 1;
                     if (il[i + 5] == 0x6F && il[i + 10] == 0x28 && Token(module, il, i + 6) == "get_text"
                         && Token(module, il, i + 11) == "Parse")
                         parsed.Add(field);
@@ -407,6 +598,8 @@ namespace Host
                     label.text = digits.TryGetValue(f.MetadataToken, out string v) ? v : "0";
                     f.SetValue(c, label);
                 }
+                else if (f.FieldType == typeof(Slider) && Ranges.TryGetValue(c.GetType().Name + "." + f.Name, out float top))
+                    ((Slider)Fill(c, f)).maxValue = top;
                 else if (f.FieldType == typeof(ChemistryItemCheck))
                 {
                     var picker = (ChemistryItemCheck)Placeholder(f.Name, f.FieldType, c.transform);
@@ -448,17 +641,96 @@ namespace Host
             return go;
         }
 
-        static void Set(object target, string field, object value)
+        static FieldInfo Field(Type type, string field)
         {
-            for (Type t = target.GetType(); t != null; t = t.BaseType)
+            for (Type t = type; t != null; t = t.BaseType)
             {
                 FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
                 if (f != null)
+                    return f;
+            }
+            return null;
+        }
+
+        static void Set(object target, string field, object value)
+        {
+            Field(target.GetType(), field)?.SetValue(target, value);
+        }
+
+        // An event field of target, made as the scene's data would have made it if it is still null.
+        static T Event<T>(object target, string field) where T : class, new()
+        {
+            FieldInfo f = Field(target.GetType(), field);
+            if (f.GetValue(target) == null)
+                f.SetValue(target, new T());
+            return (T)f.GetValue(target);
+        }
+
+        // A lesson's field filled with a blank placeholder under the lesson, as the engine fills it.
+        static object Fill(Component lesson, FieldInfo f)
+        {
+            object v = f.GetValue(lesson) ?? Placeholder(f.Name, f.FieldType, lesson.transform);
+            f.SetValue(lesson, v);
+            return v;
+        }
+
+        // The models' scene data: an EVVETO lesson's null "anim" is the model "character" that its
+        // m_Animation plays on; the anim-event receivers of Receivers; StudySimpleInstrument's quiz.
+        static void Models(Component lesson, Transform character)
+        {
+            Type type = lesson.GetType();
+            FieldInfo anim = type.GetField("anim");
+            if (type.Namespace == "DRASALOR.EVVETO" && anim?.FieldType == typeof(Transform) && anim.GetValue(lesson) == null)
+                anim.SetValue(lesson, character.Find("character"));
+            if (Receivers.TryGetValue(type.Name, out var r))
+            {
+                GameObject model = ((Component)Fill(lesson, type.GetField(r.model))).gameObject;
+                Animation clips = model.GetComponent<Animation>() ?? model.AddComponent<Animation>();
+                Component receiver = model.AddComponent(r.receiver);
+                foreach (FieldInfo f in r.receiver.GetFields(BindingFlags.Public | BindingFlags.Instance).Where(f => typeof(Component).IsAssignableFrom(f.FieldType)))
                 {
-                    f.SetValue(target, value);
-                    return;
+                    FieldInfo same = type.GetField(f.Name);
+                    f.SetValue(receiver, f.FieldType == typeof(Animation) ? clips
+                        : same?.FieldType == f.FieldType ? Fill(lesson, same) : Placeholder(f.Name, f.FieldType, model.transform));
+                }
+                foreach (string[] e in r.events.Select(e => e.Split(':')))
+                {
+                    string[] methods = e[1].Split(',');
+                    AnimationClip clip = clips.GetClip(e[0]);
+                    for (int i = 0; i < methods.Length; i++)
+                        clip.AddEvent(new AnimationEvent { functionName = methods[i], time = clip.length * (i + 1) / (methods.Length + 1) });
                 }
             }
+            if (lesson is StudySimpleInstrumentController quiz)
+                Quiz(quiz, character);
+        }
+
+        // StudySimpleInstrument's quiz: an instrument (with its highlight) per name of Instruments, and
+        // its order list xuanzeP with a bubble per instrument (its Animation; its TextMesh two levels
+        // down, as the lesson shows and hides the bubble from the text).
+        static void Quiz(StudySimpleInstrumentController quiz, Transform character)
+        {
+            quiz.xuanzeP = Blank("xuanzeP", character);
+            quiz.instrumentCaozuoitems = Instruments.Select((n, i) =>
+            {
+                GameObject bubble = Blank("paopao" + i, quiz.xuanzeP.transform);
+                bubble.AddComponent<Animation>();
+                Blank("Text", Blank("bg", bubble.transform).transform).AddComponent<TextMesh>();
+                GameObject target = Blank("qicai" + i, character);
+                target.AddComponent<HighlightPlus.HighlightEffect>();
+                return new StudySimpleInstrumentCaozuoitem { paopao = bubble, target = target.transform, showName = n };
+            }).ToList();
+        }
+
+        // The panel controls the lost scenes joined to the lesson: the dials of Joins; Roer's operate
+        // panel, opening, starts the lesson's operate step (UIEventID.Play), whose end unlocks its button.
+        static void Join(Component lesson, Dictionary<string, UIBase> panels)
+        {
+            if (Joins.TryGetValue(lesson.GetType().Name, out var j))
+                Event<FloatEvent>(panels[j.panel].GetType().GetField(j.dial).GetValue(panels[j.panel]), "onValueChanged")
+                    .AddListener((UnityEngine.Events.UnityAction<float>)Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction<float>), lesson, j.method));
+            if (panels.TryGetValue("OperatePanel", out UIBase roer) && roer is RoerOperatePanel)
+                Event<UnityEngine.Events.UnityEvent>(roer, "m_OnOpenPanel").AddListener(() => MgrCenter.Instance.SendMsg(new MsgBase((ushort)UIEventID.Play)));
         }
     }
 }

@@ -1,7 +1,7 @@
 namespace DRASALOR.App
 {
     /// <summary>
-    /// 通用角色消息ID: gestures, rotate, reset and tracking share the numbers of MsgIdARModel and MsgIdApp; the rest (MsgInt or no payload) are CommonCharacterBase's own.
+    /// 通用角色消息ID: gestures, rotate, reset and tracking share the numbers of MsgIdARModel and MsgIdApp; CharacterHide (the operate handle) is the operate button's click that RoerOperatePanel sends; the rest (MsgInt or no payload) are CommonCharacterBase's own.
     /// </summary>
     public enum UIEventID : ushort
     {
@@ -22,6 +22,6 @@ namespace DRASALOR.App
         Img = 6087,
         CharacterTrackingFound = 6088,
         CharacterShow = 6089,
-        CharacterHide = 6090,
+        CharacterHide = 6036,
     }
 }
