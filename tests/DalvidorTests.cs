@@ -7,6 +7,7 @@ using System.Reflection;
 using DALVIDOR;
 using DALVIDOR.Assemble.Model;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -42,6 +43,13 @@ namespace Tests
         {
             ((Button)Get(o, button)).onClick.Invoke();
             EngineLoop.RunFrames(frames);
+        }
+
+        // A pointer click on a scene object: a button, or a part of a model.
+        static void Tap(Component part)
+        {
+            ExecuteEvents.Execute(part.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+            EngineLoop.RunFrames(1);
         }
 
         static bool Until(Func<bool> done) => EngineLoop.RunUntil(done, 20);
@@ -179,9 +187,9 @@ namespace Tests
                 var m = Find<ElementModelManager>();
                 var lab = Find<DALVIDOR.GameManager>();
                 Assert.Same(lab, DALVIDOR.GameManager.Instance);
-                lab.StartGame();
+                Tap(lab.transform.Find("gameBtn"));
                 Assert.False(((GameObject)Get(m, "allElement")).activeSelf);
-                lab.GameOver();
+                Tap(lab.transform.Find("backBtn"));
                 Assert.True(((GameObject)Get(m, "allElement")).activeSelf);
                 var slots = (TargetGrid[])Get(m, "soTargetPos");
                 slots[0].transform.position = Vector3.left;
@@ -338,7 +346,7 @@ namespace Tests
                 Assert.Equal(n < pieces.Length ? " x " + (pieces.Length - n) : " x 1", tray.comNumber.text);
             }
             Assert.False(panel.onceBtn.gameObject.activeSelf);
-            items[items.Length - 1].OnClickEvent();
+            Tap(items[items.Length - 1]);
             Assert.True(Until(() => panel.onceBtn.gameObject.activeSelf));
             Click(panel, "onceBtn");
             Assert.Equal(0, manager.modeIndex);

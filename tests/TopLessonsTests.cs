@@ -126,7 +126,7 @@ namespace Tests
                 c.textControlClick();
                 Assert.True(c.detailsUI.activeSelf);
                 Assert.Equal("1/" + n, progress.text);
-                c.nextZhishi();
+                c.rightArrowBtn.onClick.Invoke();
                 Assert.Equal("2/" + n, progress.text);
                 Assert.False(c.rightArrowBtn.interactable);
                 Run(60);
@@ -275,6 +275,21 @@ namespace Tests
             EngineLoop.RunFrames(2);
         }
 
+        // The lesson's next button; the lung, skeleton and digestion lessons name none (the join of
+        // their next arrow was lost with the scene), so their handler is called.
+        static void Next(Component c)
+        {
+            if (c.GetType().GetField("nextBtn")?.GetValue(c) is Button next)
+            {
+                next.onClick.Invoke();
+                EngineLoop.RunFrames(2);
+            }
+            else
+            {
+                Call(c, "nextZhishi");
+            }
+        }
+
         // The next button of the introduction pages: page 2 of N, and past the last page back to 1.
         [Theory]
         [InlineData("BallonController", "BallonController")]
@@ -292,10 +307,10 @@ namespace Tests
             c = GameObject.Find(ui).GetComponent(ui);
             int n = ((Array)Field(c, "introduceTxts")).Length;
             Text progress = (Text)Field(c, "progressText");
-            Call(c, "nextZhishi");
+            Next(c);
             Assert.Equal("2/" + n, progress.text);
             for (int i = 1; i < n; i++)
-                Call(c, "nextZhishi");
+                Next(c);
             Assert.Equal("1/" + n, progress.text);
         }
 

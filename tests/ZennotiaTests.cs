@@ -3,6 +3,7 @@
 // handler its button calls.
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -108,6 +109,9 @@ namespace Tests
             Assert.Equal(1f, ui.Btn_Zhuandong.image.fillAmount);
         }
 
+        // A pointer click on a part of a model.
+        static void Tap(GameObject part) => ExecuteEvents.Execute(part, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+
         static Button Btn(string name) => Object.FindObjectsOfType<Button>(true).First(b => b.name == name);
         static GameObject Go(string name) => Object.FindObjectsOfType<Transform>(true).First(t => t.name == name).gameObject;
 
@@ -158,7 +162,7 @@ namespace Tests
             dianji.Instance.btn_kaishi.onClick.Invoke();
             EngineLoop.RunFrames(60);
             Assert.Equal(0.1485f, dianji.Instance.game_01.transform.localPosition.y, 3);
-            dianji.Instance.shiyan();
+            Tap(dianji.Instance.game_01);
             EngineLoop.RunFrames(200);
             Assert.Equal(1, dianji.Instance.index);
             Assert.Equal(125f / 255f, dianji.Instance.liquidVolume.liquidColor1.g, 3);
@@ -301,7 +305,7 @@ namespace Tests
             Assert.True(ui.Panel[2].activeSelf && ui.Ima_Window.activeSelf && model.CZ_Model.activeSelf);
             Assert.Same(ui.sprite[0], ui.Imag_Chi.sprite);
             Assert.Equal("提示1", ui.Text_Tishi.text);
-            model.ZZFF_ModelOnClick();
+            Tap(model.Z);
             Assert.True(model.Anim_Model.IsPlaying("磨针"));
             Assert.True(EngineLoop.RunUntil(() => ui.Imag_Chi.sprite == ui.sprite[1], 10));
             ui.Btn_Chushi.onClick.Invoke();

@@ -11,6 +11,8 @@ using DALVIDOR;
 using DALVIDOR.Assemble.Model;
 using DALVIDOR.Assemble.UI;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -194,9 +196,11 @@ namespace Host
         // Scene values the lessons' steps need: the fair cup's two liquids (on its inner cups), its
         // fill rate per frame and its pot's zoom; the inverted pot's liquid (on its inner parts); the
         // finish panels, hidden, each with its popup (child 0), and the Luban lock's replay button,
-        // shown when the lock is done; the assemblies' parts and slots; the chlorine atom to drag
-        // (NaDrag, with its collider) 2 units beside the sodium atom it binds to, 10 in front of
-        // the camera.
+        // shown when the lock is done; the assemblies' parts and slots; the oxide lab's game button,
+        // which starts it, and back button, which ends it (the buttons of the element page, lost,
+        // that start and end the sodium game in NaMainPage and NaGamePage); the chlorine atom to
+        // drag (NaDrag, with its collider) 2 units beside the sodium atom it binds to, 10 in front
+        // of the camera.
         static void Values(List<Component> made)
         {
             foreach (GDB_ModdelController cup in made.OfType<GDB_ModdelController>())
@@ -224,6 +228,11 @@ namespace Host
                 Assembly(c.models, made);
             foreach (GuideCarController c in made.OfType<GuideCarController>())
                 Assembly(c.models, made);
+            foreach (DALVIDOR.GameManager lab in made.OfType<DALVIDOR.GameManager>())
+            {
+                ((Button)Make(typeof(Button), "gameBtn", lab.gameObject)).onClick.AddListener(lab.StartGame);
+                ((Button)Make(typeof(Button), "backBtn", lab.gameObject)).onClick.AddListener(lab.GameOver);
+            }
             foreach (NaDrag cl in made.OfType<NaDrag>())
             {
                 cl.gameObject.AddComponent<BoxCollider>();
@@ -272,6 +281,10 @@ namespace Host
                 parts[i] = part.AddComponent<AssembleComponent>();
             }
             items.SetValue(model, pieces);
+            // The piece left flashing when the lock stands (the closed lock's second last) takes
+            // the click that turns the lock apart again.
+            Component flashing = (Component)pieces.GetValue(names.Length - (model is ClosedSelfLock ? 2 : 1));
+            OnClick(flashing.gameObject, flashing is BlockadeItem b ? b.OnClickEvent : (UnityAction)((ClosedSelfLockItem)flashing).OnClickEvent);
             model.GetType().GetField("targetModels").SetValue(model, slots);
             ctl.assembleModels = parts;
             ctl.modelStartPos = holder.transform;
@@ -285,6 +298,14 @@ namespace Host
                 item.InitNames(t);
                 return item;
             }).ToArray();
+        }
+
+        // A click on a part of the model, joined to its handler as the scene's EventTrigger joins it.
+        public static void OnClick(GameObject part, UnityAction handler)
+        {
+            var entry = new EventTrigger.Entry { eventID = EventTriggerType.PointerClick };
+            entry.callback.AddListener(_ => handler());
+            part.AddComponent<EventTrigger>().triggers.Add(entry);
         }
 
         static void FinishPanel(GameObject panel)
@@ -322,8 +343,10 @@ namespace Host
         // normal, outline and fade materials), and the 17 pieces to assemble (LockModelCompont,
         // polySurface4 to 20, each with its collider, the materials of LockUitl, its ghost slot on
         // the lock, a trigger of the same name in a row 2 units above the pieces, and its place
-        // there); the tray (on the lock page: the model panel only scales it in and out) has item 0
-        // hand out the pieces in its order of names, item 1 the last one, polySurface4.
+        // there); the last piece of the lock, left flashing when it stands, takes the click that
+        // turns the lock apart again; the tray (on the lock page: the model panel only scales it
+        // in and out) has item 0 hand out the pieces in its order of names, item 1 the last one,
+        // polySurface4.
         static void LubanLock(LockManager manager, List<Component> made)
         {
             GameObject model = (GameObject)Make(typeof(GameObject), "lock", manager.gameObject);
@@ -339,6 +362,7 @@ namespace Host
                 item.mats = Mats(3);
                 return item;
             }).ToArray();
+            OnClick(lockBase.items[17].gameObject, lockBase.items[17].OnClickEvent);
             manager.lockbase = lockBase;
             typeof(LockManager).GetField("mainModel", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(manager, model);
             manager.modelStartPos = Child(manager.gameObject, "modelStartPos").transform;

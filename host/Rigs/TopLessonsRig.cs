@@ -70,6 +70,13 @@ namespace Host
             return go;
         }
 
+        static Button Button(GameObject parent, string name, UnityEngine.Events.UnityAction click)
+        {
+            Button b = Child(parent, name).AddComponent<Button>();
+            b.onClick.AddListener(click);
+            return b;
+        }
+
         // What a lesson's own prefabs and objects hold beyond blank entries.
         static void Setup(Component root)
         {
@@ -87,6 +94,21 @@ namespace Host
                 GameObject panel = Child(rex.detailsUI, "panel");
                 Child(panel, "progressText").AddComponent<Text>();
                 Child(panel, "mianIntroduceText").AddComponent<Text>();
+                // The text page's arrows, in its lower corners, step its texts.
+                rex.leftArrowBtn = Button(rex.detailsUI, "leftArrowBtn", rex.preZhishi);
+                rex.rightArrowBtn = Button(rex.detailsUI, "rightArrowBtn", rex.nextZhishi);
+            }
+            // The next and previous buttons of the introduction pages, joined as the other
+            // lessons' own code joins them.
+            if (root is drasalor_jilongController jilong)
+            {
+                jilong.nextBtn = Button(root.gameObject, "nextBtn", jilong.nextZhishi);
+                jilong.preBtn = Button(root.gameObject, "preBtn", jilong.preZhishi);
+            }
+            if (root is drasalor_xueyexunhuanController blood)
+            {
+                blood.nextBtn = Button(root.gameObject, "nextBtn", blood.nextZhishi);
+                blood.preBtn = Button(root.gameObject, "preBtn", blood.preZhishi);
             }
             if (root is drasalor_jilongController)
             {

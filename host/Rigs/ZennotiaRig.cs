@@ -77,8 +77,12 @@ namespace Host
                     n.Pos = Child(atom, "Pos").transform;
                 foreach (Component c in made.Append(main).Append(second).Append(drag))
                     Arrays(c);
+                // The iron block (with its collider) is lowered and lifted by a click on it.
                 foreach (dianji d in made.OfType<dianji>())
+                {
                     d.game_01.AddComponent<BoxCollider>();
+                    DalvidorRig.OnClick(d.game_01, d.shiyan);
+                }
                 foreach (Transform pos in made[2] is ZENNOTIA.ModeManager m ? m.Pos : new[] { ((C.ModeManager)made[2]).Pos })
                     pos.localPosition = new Vector3(pos.parent == atom.transform ? -0.3f : -0.1f, 0, 0);
                 // The bond effects are Standard Assets particle prefabs, scaled down to the atoms.
@@ -152,10 +156,22 @@ namespace Host
                     slp.Star_Tishi = new[] { "提示1", "提示2", "提示3" };
                 }
                 // The water compass's parts clicked in the making steps (the needle, the float and
-                // the bowls) have their colliders.
+                // the bowls) have their colliders; a click on the needle, the float or the second
+                // bowl runs its step.
                 foreach (SLPModelManager slp in made.OfType<SLPModelManager>())
+                {
                     foreach (GameObject part in slp.Wan.Append(slp.Z).Append(slp.DXC))
                         part.AddComponent<BoxCollider>();
+                    DalvidorRig.OnClick(slp.Z, slp.ZZFF_ModelOnClick);
+                    DalvidorRig.OnClick(slp.DXC, slp.DXCOnClick);
+                    DalvidorRig.OnClick(slp.Wan[1], slp.WanOnClick);
+                }
+                // A click on the spoon compass's spoon swings it; one on the wood blocks' bulb,
+                // flashing once they are assembled, lights it.
+                foreach (SNModelManager sn in made.OfType<SNModelManager>())
+                    DalvidorRig.OnClick(sn.Game_Shao, sn.ShaoDonhuaOnClick);
+                foreach (JTMondelManager jt in made.OfType<JTMondelManager>())
+                    DalvidorRig.OnClick(jt.D, jt.PingzhuangOnClick);
                 var start = new GameObject("StartManager").AddComponent<jixie.StartManager>();
                 start.plane = new Material(Shader.Find("Standard"));
                 start.skyboxCamera = UnityEngine.Camera.main.gameObject;
