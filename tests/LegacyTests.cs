@@ -127,7 +127,8 @@ namespace Tests
         }
 
         // Elements: the info panel's step 1 (message 6012) sets the lesson's progress and fades the
-        // shell out; step 2 shows the electron to drag; the main panel's feature button shows the demo.
+        // shell out; step 2 shows the electron to drag; the main panel's feature button shows the demo
+        // and its feature panel, whose back button returns to the atom and the info steps.
         [Theory]
         [InlineData("ElementHController")]
         [InlineData("ElementOController")]
@@ -144,6 +145,67 @@ namespace Tests
             Assert.True(element.transform.Find("drag").gameObject.activeSelf);
             Press("MainPanel", "FeatureBtn");
             Assert.True(element.transform.Find("m_Test").gameObject.activeSelf);
+            Assert.True(Panel("FeaturePanel").activeSelf);
+            Press("FeaturePanel", "BackBtn");
+            Assert.False(element.transform.Find("m_Test").gameObject.activeSelf);
+            Assert.True(Clips().gameObject.activeSelf);
+            Assert.False(Panel("FeaturePanel").activeSelf);
+        }
+
+        // Elements' feature panel: each button (the oxygen's slider moved to its middle) plays its
+        // clip on the model.
+        [Theory]
+        [InlineData("ElementHController", "ChongBtn", "open")]
+        [InlineData("ElementHController", "FangBtn", "close")]
+        [InlineData("ElementHController", "ExplodeBtn", "explode")]
+        [InlineData("ElementOController", "Slider", "step2")]
+        public void ElementFeatureButtonPlays(string scene, string control, string clip)
+        {
+            Open(scene);
+            Press("MainPanel", "FeatureBtn");
+            Assert.False(Clips().IsPlaying(clip));
+            if (control == "Slider") Child<Slider>("FeaturePanel", control).value = 0.5f;
+            else Press("FeaturePanel", control);
+            Assert.True(Clips().IsPlaying(clip));
+        }
+
+        // Hydrogen's feature panel (opened once the atom has popped up, and the demo in turn): the
+        // again button puts the balloon at rest (collider off); a flight button flies it up (0, 1)
+        // or throws it with its collider on (2); again puts it back.
+        [Theory]
+        [InlineData("SlowFlyBtn0")]
+        [InlineData("QuickFlyBtn1")]
+        [InlineData("SlowFlyBtn2")]
+        public void HydrogenBalloonFliesAndComesBack(string button)
+        {
+            Open("ElementHController");
+            ElementHController h = (ElementHController)Character();
+            EngineLoop.RunFrames(30);
+            Press("MainPanel", "FeatureBtn");
+            EngineLoop.RunFrames(30);
+            Press("FeaturePanel", "AgainBtn");
+            Vector3 start = h.fly.position;
+            Assert.False(h.box.enabled);
+            Press("FeaturePanel", button);
+            EngineLoop.RunFrames(30);
+            Assert.True(button.EndsWith("2") ? h.box.enabled : h.fly.position.y > start.y);
+            Press("FeaturePanel", "AgainBtn");
+            Assert.Equal(start, h.fly.position);
+            Assert.False(h.box.enabled);
+        }
+
+        // Lock: the introduce panel's structure button opens the lock (its open clip) and the info
+        // panel, whose steps run on to the key turning the lock (the unlocking clip at step 4).
+        [Fact]
+        public void LockStructureSteps()
+        {
+            Open("LockController");
+            Press("IntroducePanel", "StruBtn");
+            Assert.True(Clips().IsPlaying("open"));
+            Assert.True(Panel("InfoPanel").activeSelf);
+            for (int i = 0; i < 4; i++)
+                Press("InfoPanel", "SwitchRBtn");
+            Assert.True(Clips().IsPlaying("unlocking"));
         }
 
         // Lock: a click on the model plays its clip and tells the UI (3014).

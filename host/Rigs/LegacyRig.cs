@@ -19,6 +19,7 @@ namespace Host
 {
     public static class LegacyRig
     {
+        const string Introduce = "IntroducePanel=SolarSystemIntroducePanel:StruBtn,TipTxt,DetailsTxt", Tag = "TagPanel=LegacyTagPanel";
         const string Info = "InfoPanel=LegacyCharacterAndTagInfoPanel:SwitchLBtn,SwitchRBtn,DetailsTxt,TipTxt";
         const string Achievement = "AchievementPanel=LegacyAchievementPanel:AgainBtn,CloseBtn";
         const string Assemble = "AssemblePanel=LegacyAssemblePanel:DragItem";
@@ -26,7 +27,7 @@ namespace Host
         const string Pack = "PackPanel=LegacyAgainShowAndPlayAnimPackPanel:PlayBtn,NextBtn,PlayTxt,NextTxt,DetailsTxt,TipTxt";
 
         // The steps of each lesson's info panel (those its ShowStruRight takes; the right arrow goes
-        // back to step 0 after the last), one text and one planet's tag each.
+        // back to step 0 after the last), one text and one tag each.
         static readonly Dictionary<Type, int> Steps = new Dictionary<Type, int>
         {
             [typeof(SolarSystemSunController)] = 6, [typeof(SolarSystemMercuryController)] = 4,
@@ -51,13 +52,16 @@ namespace Host
         public static void Register()
         {
             foreach (Type planet in Steps.Keys.Where(t => typeof(SolarSystemCharacterBase).IsAssignableFrom(t)))
-                Lesson(planet, "character", "MainPanel=SolarSystemMainPanel:InitBtn",
-                    "IntroducePanel=SolarSystemIntroducePanel:StruBtn,TipTxt,DetailsTxt", Info, "TagPanel=LegacyTagPanel");
-            foreach (Type element in new[] { typeof(ElementHController), typeof(ElementOController), typeof(ElementClController) })
+                Lesson(planet, "character", "MainPanel=SolarSystemMainPanel:InitBtn", Introduce, Info, Tag);
+            foreach (var (element, feature) in new[]
+            {
+                (typeof(ElementHController), "AgainBtn,BackBtn,ChongBtn,FangBtn,ExplodeBtn,SlowFlyBtn0,SlowFlyBtn1,SlowFlyBtn2,QuickFlyBtn0,QuickFlyBtn1,QuickFlyBtn2"),
+                (typeof(ElementOController), "BackBtn,Slider"), (typeof(ElementClController), "AgainBtn,BackBtn"),
+            })
                 Lesson(element, "character,drag,other", "MainPanel=LegacyMainPanel:InitBtn,FeatureBtn", Info,
-                    "GuidePathPanel=LegacyShowGuidePathPanel:Hand");
+                    "GuidePathPanel=LegacyShowGuidePathPanel:Hand", "FeaturePanel=ElementFeaturePanel:" + feature);
             Lesson(typeof(LockController), "character,replace,drag", "MainPanel=LegacyMainPanel:InitBtn,OperateBtn,PackBtn",
-                Info, Assemble, Achievement);
+                Introduce, Info, Tag, Assemble, Achievement);
             Lesson(typeof(ShenZhouController), "character,replace,earth,diqiu",
                 "MainPanel=SpaceExploreMainPanel:InitBtn,FeatureBtn,NextBtn", "AnimPanel=LegacyAnimPanel");
             Lesson(typeof(VinciPanzerController), "character,replace,drag", VinciMain,
@@ -111,7 +115,8 @@ namespace Host
         }
 
         // "Name=Type:Child,Child": a child named ...Btn gets a Button, ...Txt a Text, Slider... a
-        // Slider (at its centre, 0.5), Joystick an ETCJoystick; any other is a plain object.
+        // Slider (the wheels' SliderL/R at their centre, 0.5; Slider at 0), Joystick an ETCJoystick;
+        // any other is a plain object.
         static void Panel(string spec)
         {
             string[] parts = spec.Split('=', ':');
@@ -127,7 +132,7 @@ namespace Host
                     else if (child.EndsWith("Txt"))
                         c.AddComponent<Text>();
                     else if (child.StartsWith("Slider"))
-                        c.AddComponent<Slider>().value = 0.5f;
+                        c.AddComponent<Slider>().value = child == LegacyUIName.SLIDER ? 0 : 0.5f;
                     else if (child == "Joystick")
                         c.AddComponent<ETCJoystick>();
                 }
@@ -137,7 +142,7 @@ namespace Host
         }
 
         // The panels' data that the lost scene held: the texts of the info panels' steps and of the
-        // operate and pack panels, the planets' tags (each pointing at the model), and the assemble
+        // operate and pack panels, the tags (each pointing at the model), and the assemble
         // panel's parts to drag, named as the parts under "drag".
         static void Texts(Component panel, Transform character)
         {
