@@ -95,7 +95,7 @@ namespace Host
 
         // The toast box that PublicFunction.Toast finds by name: kept across scenes, hidden until a
         // toast, with the size fitters that ToastUtils reads.
-        static void ToastCanvas()
+        public static void ToastCanvas()
         {
             var canvas = new GameObject("ToastCanvas");
             var toast = canvas.AddComponent<ToastUtils>();

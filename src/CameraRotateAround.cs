@@ -1,8 +1,10 @@
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 /// <summary>
-/// Camera of the non-AR view: it orbits targetPos when dragged with the mouse or one finger and
-/// zooms with the wheel or a two-finger pinch, always looking at the target.
+/// Camera of the non-AR view: it orbits targetPos when dragged with the mouse or one finger (a drag
+/// begun on empty space, not on the UI or on a model the lesson drags) and zooms with the wheel or a
+/// two-finger pinch, looking at the target.
 /// </summary>
 public class CameraRotateAround : MonoBehaviour
 {
@@ -17,6 +19,7 @@ public class CameraRotateAround : MonoBehaviour
     private float distance = 5f;
     private float yaw;
     private float pitch;
+    private bool orbiting;
 
     /// <summary>
     /// Keeps the camera's present angle and distance to the target; a camera standing on the
@@ -42,10 +45,15 @@ public class CameraRotateAround : MonoBehaviour
         {
             return;
         }
+        float y = yaw, p = pitch, d = distance;
         if (Input.touchCount == 1)
         {
             Touch t = Input.GetTouch(0);
-            if (t.phase == TouchPhase.Moved)
+            if (t.phase == TouchPhase.Began)
+            {
+                orbiting = !onSomething(t.position);
+            }
+            else if (t.phase == TouchPhase.Moved && orbiting)
             {
                 yaw += t.deltaPosition.x * rotateSpeed * 0.1f;
                 pitch -= t.deltaPosition.y * rotateSpeed * 0.1f;
@@ -60,13 +68,27 @@ public class CameraRotateAround : MonoBehaviour
             float before = ((t0.position - t0.deltaPosition) - (t1.position - t1.deltaPosition)).magnitude;
             distance -= (now - before) * zoomSpeed * 0.01f;
         }
-        else if (Input.GetMouseButton(0))
+        else if (Input.GetMouseButtonDown(0))
+        {
+            orbiting = !onSomething(Input.mousePosition);
+        }
+        else if (Input.GetMouseButton(0) && orbiting)
         {
             yaw += Input.GetAxis("Mouse X") * rotateSpeed;
             pitch -= Input.GetAxis("Mouse Y") * rotateSpeed;
         }
         distance -= Input.GetAxis("Mouse ScrollWheel") * zoomSpeed;
-        applyOrbit();
+        if (yaw != y || pitch != p || distance != d)
+        {
+            applyOrbit();
+        }
+    }
+
+    // A press on the UI or on a collider belongs to the lesson, not to the view.
+    private bool onSomething(Vector2 screen)
+    {
+        return (EventSystem.current != null && EventSystem.current.IsPointerOverGameObject())
+            || Physics.Raycast(GetComponent<Camera>().ScreenPointToRay(screen));
     }
 
     private void applyOrbit()

@@ -38,6 +38,12 @@ public class LoadingScreen : MonoBehaviour
         }
         progressText.text = "100%";
         byte[] bytes = www.downloadHandler.data;
+        // The running bundle is unloaded first: one that is still loaded can't be loaded again.
+        if (OpenItemAction.runningAS != null)
+        {
+            OpenItemAction.runningAS.Unload(true);
+            OpenItemAction.runningAS = null;
+        }
         AssetBundleCreateRequest request;
         DecryptFileStream fileStream = null;
         bool cached = data != null && url == (PublicFunction.getPlatform() == "android" ? data.resourcefileAndroid : data.resourcefileIos);
@@ -70,10 +76,6 @@ public class LoadingScreen : MonoBehaviour
         {
             fail("知识加载失败(1)");
             yield break;
-        }
-        if (OpenItemAction.runningAS != null)
-        {
-            OpenItemAction.runningAS.Unload(true);
         }
         OpenItemAction.runningAS = bundle;
         string sceneName = Path.GetFileNameWithoutExtension(bundle.GetAllScenePaths()[0]);

@@ -3,7 +3,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text;
 using DRASALOR.Core;
 using UnityEngine;
@@ -52,39 +51,26 @@ namespace Tests
             target.OnTracking(true);
         }
 
+        // A lesson the app opens through LoadingScene: the AR layer's first check finds no AR and
+        // tells the lesson (SceneMgr), which opens its main panel; the orbit camera turns around the
+        // lesson's model and the toolbar's AR button reaches the lesson's Interface object.
         [Fact]
         public void NoARSupportStartsTheLessonInItsNonARView()
         {
-            SceneMgr mgr = null;
-            GameObject model = null;
-            bool? lessonSawAR = null;
-            SceneTable.Register("ARLesson", () =>
-            {
-                var cam = new GameObject("Main Camera");
-                cam.tag = "MainCamera";
-                var camera = cam.AddComponent<Camera>();
-                model = new GameObject("Character");
-                model.transform.position = new Vector3(0, 0, 10);
-                mgr = new GameObject("SceneMgr").AddComponent<SceneMgr>();
-                // The scene file's reference to the lesson camera.
-                typeof(SceneMgr).GetField("m_MainCam", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(mgr, camera);
-                mgr.onCheckARCallBack.AddListener((isAR, c) => lessonSawAR = isAR);
-                Host.ARRig.ARLayer(model, mgr.CheckARCallBack, mgr.PlacedCallBack);
-            });
-            Open("ARLesson", 10);
-
-            Assert.False(lessonSawAR);
+            OpenLesson("AmpereRuleController");
+            Assert.True(Wait(() => UIMgr.Instance.HasItBeenOpened("MainPanel")));
+            SceneMgr mgr = SceneMgr.Instance;
             Assert.False(mgr.IsARMode);
             Assert.Same(Camera.main, mgr.CurrentCam);
-            Assert.True(model.activeSelf);
+            GameObject model = GameObject.Find("shadowPlane");
+            Assert.True(model.activeSelf && CharacterMgr.Instance.GetCharacter("Character").gameObject.activeSelf);
             Assert.False(DeviceSupportCheck.inArmodel);
             Assert.Contains("手机不支持AR模式，将会进入非AR模式。", toasts);
             var orbit = Find<CameraRotateAround>();
             Assert.Same(model.transform, orbit.targetPos);
-            Assert.Equal(10f, Vector3.Distance(orbit.transform.position, model.transform.position), 3);
+            Assert.Equal(5f, Vector3.Distance(orbit.transform.position, model.transform.position), 3);
             Assert.True(GameObject.Find("noARrotateBtn").activeSelf);
 
-            // The toolbar's AR button reaches the lesson's Interface object.
             bool arAsked = false;
             GameObject.FindGameObjectWithTag("Interface").GetComponent<CommonUISceneInterface>().onArClickAction.AddListener(() => arAsked = true);
             Find<DeviceSupportCheck>().uiController.arClick();
@@ -145,18 +131,25 @@ namespace Tests
             Assert.True(Wait(() => toasts.Count(t => t == toast) == 2));
         }
 
-        [Fact]
-        public void ImageTargetFoundAsksForItsResource()
+        // A found image target asks the server for its resource and opens that lesson; an unknown
+        // one gets the server's refusal.
+        [Theory]
+        [InlineData("huojian", "LaunchController", null)]
+        [InlineData("xiaoche", null, "没有你要找的图像识别资源")]
+        public void ImageTargetFoundAsksForItsResource(string image, string lesson, string toast)
         {
             Open("QRcodeScanScene", 2);
             Find<QRImageScanController>().toggleValueChanged(false);
-            var target = new GameObject("huojian").AddComponent<Vuforia.TrackableBehaviour>();
+            var target = new GameObject(image).AddComponent<Vuforia.TrackableBehaviour>();
             target.gameObject.AddComponent<DefaultTrackableEventHandler>();
             EngineLoop.RunFrames(1);
             target.OnTrackerUpdate(Vuforia.TrackableBehaviour.Status.TRACKED);
             Assert.True(Wait(() => Asked("GET app/product/imageRecognition")));
-            // The first toast is the data set's; the second is the server's answer (no such resource).
-            Assert.True(Wait(() => toasts.Count > 1));
+            if (lesson != null)
+                Assert.True(Wait(() => Loaded(lesson)));
+            else
+                Assert.True(Wait(() => toasts.Contains(toast)));
+            Assert.Equal(lesson == null, Loaded("QRcodeScanScene"));
         }
 
         [Fact]
@@ -166,6 +159,36 @@ namespace Tests
             Find<QRCodeDecodeController>().ScanFinished("https://app.example/?bookId=5&productId=9");
             Assert.Equal("二维码与图书不匹配，请确认选择的图书是否与当前图书一致。", GameObject.Find("digText").GetComponent<UnityEngine.UI.Text>().text);
             Assert.DoesNotContain(Server.Requests, r => r.Contains("book/resource"));
+        }
+
+        // A page code of the book the device opened (off a phone the native app gives no book, id
+        // 0) asks the server for the page's resource and opens its lesson; an unknown page is refused.
+        [Theory]
+        [InlineData("4", "AmpereRuleController", null)]
+        [InlineData("99", null, "没有找到对应的资源")]
+        public void BookPageCodeOpensItsLesson(string product, string lesson, string toast)
+        {
+            Open("TushuBQRcodeScanScene", 2);
+            Find<QRCodeDecodeController>().ScanFinished("https://app.example/?bookId=0&productId=" + product);
+            Assert.True(Wait(() => Asked("POST app/book/resource")));
+            if (lesson != null)
+                Assert.True(Wait(() => Loaded(lesson)));
+            else
+            {
+                // Refused with a toast, not with the book licence's contact.
+                Assert.True(Wait(() => toasts.Contains(toast)));
+                Assert.Equal("", Find<TushuQRcodeController>().digText.text);
+            }
+        }
+
+        // Opened a second time, the lesson loads again: the running bundle is let go first.
+        [Fact]
+        public void LessonOpensTwice()
+        {
+            OpenLesson("AmpereRuleController");
+            OpenLesson("AmpereRuleController");
+            Assert.DoesNotContain("知识加载失败(1)", toasts);
+            Assert.True(Wait(() => UIMgr.Instance.HasItBeenOpened("MainPanel")));
         }
 
         [Fact]
@@ -237,22 +260,11 @@ namespace Tests
             Assert.False(gps.planeFinder.activeSelf);
         }
 
-        bool? lessonSawAR;
-        bool placed;
-
-        // A lesson scene with its AR start (ARRig.ARLayer): camera, model 10 in front, no AR here.
+        // A lesson the app opens through LoadingScene, once the AR layer has told it "no AR".
         DeviceSupportCheck OpenARLesson()
         {
-            SceneTable.Register("PlainARLesson", () =>
-            {
-                var cam = new GameObject("Main Camera");
-                cam.tag = "MainCamera";
-                cam.AddComponent<Camera>();
-                var model = new GameObject("Character");
-                model.transform.position = new Vector3(0, 0, 10);
-                Host.ARRig.ARLayer(model, (isAR, c) => lessonSawAR = isAR, () => placed = true);
-            });
-            Open("PlainARLesson", 10);
+            OpenLesson("AmpereRuleController");
+            Assert.True(Wait(() => UIMgr.Instance.HasItBeenOpened("MainPanel")));
             return Find<DeviceSupportCheck>();
         }
 
@@ -264,7 +276,7 @@ namespace Tests
         {
             OpenARLesson();
             AutoScaledPanel bar = SceneManager.GetSceneByName("ResourceCommonUIScene").GetRootGameObjects()[0].GetComponent<AutoScaledPanel>();
-            Assert.Equal("刷新", bar.refreshText.text);
+            Assert.True(Wait(() => bar.refreshText.text == "刷新"));
             Assert.False(bar.toolBtns[2].GetComponent<UnityEngine.UI.Button>().interactable);
             Assert.True(bar.toolBtns[1].GetComponent<UnityEngine.UI.Button>().interactable);
             var inter = GameObject.FindGameObjectWithTag("Interface").GetComponent<CommonUISceneInterface>();
@@ -276,13 +288,13 @@ namespace Tests
             bar.closeClick();
             Assert.True(DeviceSupportCheck.inArmodel);
             Assert.Equal(new[] { "sky", "close" }, heard);
-            lessonSawAR = null;
+            SceneMgr before = SceneMgr.Instance;
             bar.refresh();
-            EngineLoop.RunFrames(10);
+            Assert.True(Wait(() => SceneMgr.Instance != before && UIMgr.Instance.HasItBeenOpened("MainPanel")));
             Assert.False(inter);
-            Assert.False(lessonSawAR);
+            Assert.False(SceneMgr.Instance.IsARMode);
             Assert.NotNull(GameObject.FindGameObjectWithTag("Interface"));
-            Assert.True(Loaded("ResourceCommonUIScene"));
+            Assert.True(Wait(() => Loaded("ResourceCommonUIScene")));
         }
 
         // Vuforia's floor tap (GroundPlaneClickWhenWaitTime) places the stage, but not while the
@@ -291,13 +303,17 @@ namespace Tests
         public void FloorTapPlacesTheStageExceptDuringTheRestPage()
         {
             OpenARLesson();
+            int placed = 0;
+            SceneMgr.Instance.onPlacedCallBack.AddListener(() => placed++);
             var tap = Object.FindObjectOfType<GroundPlaneClickWhenWaitTime>(true);
             Transform stage = tap.cpb.AnchorStage.transform;
             tap.PositionContentAtPlaneAnchor(new Vuforia.HitTestResult(new Vector3(1, 0, 3), Quaternion.identity));
             Assert.Equal(new Vector3(1, 0, 3), stage.position);
+            Assert.Equal(1, placed);
             Open("zz_ForceWaitTime", 1, LoadSceneMode.Additive);
             tap.PositionContentAtPlaneAnchor(new Vuforia.HitTestResult(new Vector3(-2, 0, 5), Quaternion.identity));
             Assert.Equal(new Vector3(1, 0, 3), stage.position);
+            Assert.Equal(1, placed);
         }
 
         // Huawei place-on-plane: on a device without the AR Engine the check goes on to the no-AR
@@ -307,13 +323,16 @@ namespace Tests
         public void HuaweiPlacementWithoutAREngineStaysNonAR()
         {
             DeviceSupportCheck check = OpenARLesson();
+            bool? lessonSawAR = null;
+            bool placed = false;
+            SceneMgr.Instance.onCheckARCallBack.AddListener((isAR, c) => lessonSawAR = isAR);
+            SceneMgr.Instance.onPlacedCallBack.AddListener(() => placed = true);
             DeviceSupportCheck.inArmodel = true;
-            lessonSawAR = null;
             check.CheckHuaweiARSupport();
             EngineLoop.RunFrames(5);
             Assert.False(lessonSawAR);
             Assert.False(check.huaweiar.activeSelf);
-            Assert.True(GameObject.Find("Character").activeSelf);
+            Assert.True(GameObject.Find("shadowPlane").activeSelf);
 
             Preview.WorldARController huawei = check.mHuaweiController;
             check.huaweiar.SetActive(true);
@@ -421,15 +440,17 @@ namespace Tests
             Assert.Same(kept, Object.FindObjectsOfType<ToastUtils>(true).Single());
         }
 
-        // The native bridge on this (desktop) player takes its non-mobile branches.
+        // The native bridge on this (desktop) player takes its non-mobile branches: no native app
+        // gives a token, version, base URL or opened resource.
         [Fact]
         public void NativeBridgeFallsBackOffMobile()
         {
             Assert.Equal(SystemInfo.deviceUniqueIdentifier, DeviceIdGetUtils.deviceUniqueIdentifier());
             Assert.Equal("", DeviceIdGetUtils.getUserToken11());
             Assert.Equal("", DeviceIdGetUtils.getAppVersion11());
+            Assert.Equal("", DeviceIdGetUtils.getBaseUrl11());
+            Assert.Equal(0, DeviceIdGetUtils.getResourceId11());
             Assert.False(DeviceIdGetUtils.isHuaWeiDevice());
-            DeviceIdGetUtils.closeUnity11();
         }
     }
 }

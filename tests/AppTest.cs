@@ -26,6 +26,9 @@ namespace Tests
             EngineLoop.Reset();
             NewWebRequestModel.Token = "";
             NewWebRequestModel.UserId = "";
+            // As after the app's first lesson on this player: the AR check found no AR.
+            DeviceSupportCheck.inArmodel = false;
+            OpenItemAction.mData = null;
             DoNotDestroyOnLoad_perName.list.Clear();
             Server.Log = s => Console.WriteLine("[server] " + s);
             Host.Scenes.Setup(Server.Start());
@@ -34,6 +37,8 @@ namespace Tests
         public virtual void Dispose()
         {
             EngineLoop.Reset();
+            // Lessons opened by path ask for their quiz: the next test's lessons are not.
+            OpenItemAction.libOPenType = null;
             Server.Dispose();
             try { Directory.Delete(DataDir, true); } catch (IOException) { }
         }
@@ -43,6 +48,14 @@ namespace Tests
         protected static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
         protected static void Open(string scene, int frames, LoadSceneMode mode = LoadSceneMode.Single) { SceneManager.LoadScene(scene, mode); EngineLoop.RunFrames(frames); }
         protected bool Asked(string request) { lock (Server.Requests) return Server.Requests.Contains(request); }
+
+        // A lesson the app opens through LoadingScene, from its bundle on the server.
+        protected void OpenLesson(string lesson)
+        {
+            LoadingScreen.url = Server.BaseUrl + "res/" + lesson + ".unity3d";
+            Open("LoadingScene", 1);
+            Assert.True(Wait(() => Loaded(lesson) && !Loaded("LoadingScene")));
+        }
 
         // Stands in for the splash's toast box: keeps every toast shown.
         protected class ToastLog : MonoBehaviour

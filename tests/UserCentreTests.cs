@@ -234,30 +234,19 @@ namespace Tests
             Assert.True(Wait(() => Server.Questions.Count == 0 && fb.mLoopListView.ShownItemCount == 0));
         }
 
+        // The lesson's quiz in a lesson scene that LoadingScreen opens by path (as the AR library's
+        // open does; the native app would give the product, here the test): the exam button shows
+        // once the quiz arrives, and three answers are scored and sent.
         [Fact]
         public void QuizAfterLessonScoresAnswers()
         {
             LogIn(splash: true);
             OpenItemAction.libOPenType = "path";
             OpenItemAction.mData = new ZhiShiItemBean { id = 1 };
-            SceneTable.Register("Quiz", () =>
-            {
-                var v = new GameObject("ExamView").AddComponent<ExamView>();
-                new GameObject("ExamController").AddComponent<ExamController>().mExamView = v;
-            });
-            Open("Quiz", 1, LoadSceneMode.Additive);
+            OpenLesson("LaunchController");
             var view = Find<ExamView>();
-            view.examBtn.gameObject.SetActive(false);
-            view.examRightClip = view.examErrorClip = view.exam2Clip = Resources.Load<AudioClip>("examclip");
-            view.btnStarsTg = Parts<Toggle>(view.bg, 3);
-            view.startImgs = new Sprite[4];
-            Part<RectTransform>(view.bg, "panel");
-            foreach (var item in Parts<ExamTextItemView>(view.textViewShort, 4))
-            {
-                item.stateController = Part<ExamOptionStateController>(item, "state");
-                view.textViewShort.mList.Add(item);
-            }
-            Assert.True(Wait(() => view.examBtn.gameObject.activeSelf));
+            Assert.True(Wait(() => view.examBtn.gameObject.activeInHierarchy));
+            Assert.False(view.bg.gameObject.activeSelf);
             view.examBtn.onClick.Invoke();
             Assert.True(view.bg.gameObject.activeSelf);
             Assert.Equal("水在标准大气压下的沸点是多少？", view.questionText.text);
@@ -338,10 +327,11 @@ namespace Tests
             Assert.Equal(("", false), (toast.toastText.text, toast.rt.gameObject.activeSelf));
         }
 
+        // The forced rest break of a lesson scene that LoadingScreen opens.
         [Fact]
         public void ForcedRestBreakAfterFifteenMinutes()
         {
-            new GameObject("TimeAlarm").AddComponent<TimeAlarm>();
+            OpenLesson("LaunchController");
             Assert.True(Wait(() => Loaded("zz_ForceWaitTime"), 120));
             Assert.InRange(Time.time, 900f, 911f);
             EngineLoop.RunFrames(45);
@@ -350,29 +340,27 @@ namespace Tests
             Assert.InRange(Time.time, 930f, 942f);
         }
 
+        // The lesson menu (CommonUICanvas) of a lesson scene that LoadingScreen opens: its photo
+        // button hides the UI, writes the screen as a PNG and shows the share page.
         [Fact]
         public void PhotoIsWrittenAsPng()
         {
             // As on Android, persistentDataPath lies four folders below the storage root holding DCIM.
             var storage = Path.Combine(DataDir, "sd");
             Environment.SetEnvironmentVariable("UNITY_DATA_DIR", Path.Combine(storage, "Android", "data", "app"));
-            SceneTable.Register("PhotoMenu", () =>
-            {
-                new GameObject("CommonAudioManager").AddComponent<AudioSource>();
-                new GameObject("Menu").AddComponent<MenuCommonBtnController>().photoDirName = "AppPhotos";
-            });
-            Open("PhotoMenu", 1);
-            var menu = Find<MenuCommonBtnController>();
-            menu.needHideUIs = new[] { new GameObject("ui").AddComponent<Canvas>() };
+            OpenLesson("AmpereRuleController");
+            var menu = GameObject.Find("CommonUICanvas").GetComponent<MenuCommonBtnController>();
+            Canvas ui = menu.GetComponent<Canvas>();
             EngineLoop.RunFrames(2);
-            menu.takePhotoBtnClick();
-            Assert.False(menu.needHideUIs[0].enabled);
+            Assert.False(menu.transform.Find("shareUI").gameObject.activeSelf);
+            Part<Button>(menu, "photoArea/bottomImg").onClick.Invoke();
+            Assert.False(ui.enabled);
             EngineLoop.RunFrames(2);
-            var photo = Assert.Single(Directory.GetFiles(Path.Combine(storage, "DCIM", "AppPhotos")));
+            var photo = Assert.Single(Directory.GetFiles(Path.Combine(storage, "DCIM"), "*.png", SearchOption.AllDirectories));
             Assert.Matches(@"photo_\d+_\d\d-\d\d-\d\d\.png$", photo);
             Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, File.ReadAllBytes(photo).Take(4));
             Assert.True(menu.transform.Find("shareUI").gameObject.activeSelf);
-            Assert.True(menu.needHideUIs[0].enabled);
+            Assert.True(ui.enabled);
         }
 
         // The record menu (MenuCommonBtnController's camera area and RecoderController, through the

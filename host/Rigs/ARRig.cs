@@ -46,22 +46,30 @@ namespace Host
             SceneTable.Register("ResourceCommonUIScene", () => Toolbar(null));
         }
 
-        // The AR start of a lesson scene; call it from the lesson's scene builder after its main
-        // camera. model is the lesson's shown model; onCheck gets (AR or not, AR camera) and
-        // onPlaced the placement, e.g. SceneMgr.CheckARCallBack / PlacedCallBack or the lesson's
-        // checkAREnable / groundPlaneFirstUse.
+        // The AR start of a lesson scene (LessonScene.Common builds it), after its main camera.
+        // model is the lesson's shown model; onCheck gets (AR or not, AR camera) and onPlaced the
+        // placement, e.g. SceneMgr.CheckARCallBack / PlacedCallBack or the lesson's checkAREnable /
+        // groundPlaneFirstUse.
         public static DeviceSupportCheck ARLayer(GameObject model, UnityAction<bool, Camera> onCheck, UnityAction onPlaced)
         {
             var inter = new GameObject("Interface");
             inter.tag = "Interface";
             var ar = inter.AddComponent<ARInterface>();
             ar.mainShowModel = model;
-            ar.onARCheckAction.AddListener(onCheck);
+            if (onCheck != null)
+                ar.onARCheckAction.AddListener(onCheck);
             if (onPlaced != null)
                 ar.onPlacedAction.AddListener(onPlaced);
             inter.AddComponent<CommonUISceneInterface>();
 
+            // The lessons hook their AR callbacks in Start: the check wakes once the lesson has started.
             var root = new GameObject("DeviceSupportCheck");
+            root.SetActive(false);
+            EngineLoop.Post(() =>
+            {
+                if (root)
+                    root.SetActive(true);
+            });
             var check = root.AddComponent<DeviceSupportCheck>();
             check.uiController = Toolbar(root.transform);
             check.examBtnParent = Child(root, "examBtnParent");
@@ -71,10 +79,12 @@ namespace Host
 
             check.vuforia = Child(root, "Vuforia", false);
             check.vuforiaPlane = Child(check.vuforia, "GroundPlaneStage").transform;
-            // Vuforia's plane finder: a tap on the floor places the stage, unless the rest page is up.
+            // Vuforia's plane finder: a tap on the floor places the stage, unless the rest page is up;
+            // the placed stage shows the model and tells the lesson.
             var finder = Child(check.vuforia, "PlaneFinder");
             var cpb = finder.AddComponent<Vuforia.ContentPositioningBehaviour>();
             cpb.AnchorStage = check.vuforiaPlane.gameObject.AddComponent<Vuforia.AnchorBehaviour>();
+            cpb.OnContentPlaced.AddListener(stage => check.vuforiaOnContentPlaced());
             finder.AddComponent<GroundPlaneClickWhenWaitTime>().cpb = cpb;
             check.ARKit = Child(root, "ARFoundation", false);
             check.ARKitSetting = check.ARKit.AddComponent<PlaceOnPlane>();

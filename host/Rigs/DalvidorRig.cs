@@ -1,8 +1,8 @@
 // Lesson rig of the DALVIDOR lessons and the top-level inverted pot: one scene per lesson, named after
 // its root class. A scene holds the main camera (5 back from the models), the narration object
 // "UIinterface" (a PeiYinAudioManager with blank clips), the tag and page managers, and the lesson's own objects (each of its classes on one root, wired to each other as the
-// scene file would). Pages that their start class opens start inactive, as in the scene. The outside AR
-// host's call StartApp() (or the page's Show()) is made one frame after the load.
+// scene file would). Pages that their start class opens start inactive, as in the scene. The scene holds
+// what every lesson scene holds (LessonScene), whose AR check calls StartApp() (or the page's Show()).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,6 +11,7 @@ using DALVIDOR;
 using DALVIDOR.Assemble.Model;
 using DALVIDOR.Assemble.UI;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -74,18 +75,22 @@ namespace Host
                     ui.viewPages = views;
                     ui.mainView = views.OfType<ElementViewBase>().FirstOrDefault();
                 }
+                UnityAction begin = null;
                 if (made[0] is AppStartBase start)
                 {
                     // The page that StartApp shows is still closed, so its Start runs after the data.
                     foreach (Component c in made.Skip(1).Where(c => c.GetType().GetMethod("Show", Type.EmptyTypes) != null))
                         c.gameObject.SetActive(false);
-                    EngineLoop.Post(start.StartApp);
+                    begin = start.StartApp;
                 }
                 else if (made[0].GetType().GetMethod("Show", Type.EmptyTypes) is MethodInfo show)
                 {
                     made[0].gameObject.SetActive(false);
-                    EngineLoop.Post(() => show.Invoke(made[0], null));
+                    begin = () => show.Invoke(made[0], null);
                 }
+                // The AR check starts the lesson; its model is the first root that is no page.
+                LessonScene.Common(made.First(c => c.GetType().GetMethod("Show", Type.EmptyTypes) == null).gameObject,
+                    (isAR, camera) => begin?.Invoke(), null);
             });
         }
 

@@ -9,9 +9,9 @@
 // Panels and the root get the children they look up by name: each identifier-like string literal of
 // their classes (and of their App bases) becomes a child (a path "a/b" nested children), with a
 // Button, Text, Image, Slider or Toggle by its suffix, digits aside (the root's other children are
-// its models, with an Animation). After the build the AR layer's no-AR start runs:
-// SceneMgr.CheckARCallBack(false, null), posted at the load so that it runs after Start; it opens
-// MainPanel and shows the character. The root and the panels also get the scene data their code
+// its models, with an Animation). The scene holds what every lesson scene holds (LessonScene), whose
+// AR check tells SceneMgr.CheckARCallBack "no AR": it opens MainPanel and shows the character.
+// The root and the panels also get the scene data their code
 // reads (SceneData): each array of objects or assets that it indexes by a constant is sized to hold
 // that index, with blank placeholders; each label that it parses as a number shows the number it
 // resets the label to (else 0); each asset field a blank asset named after it; each arc or circle
@@ -177,11 +177,7 @@ namespace Host
                 if (panels.Add(name))
                     f.SetValue(lesson, Panel(name, f.FieldType));
             }
-            EngineLoop.Post(() =>
-            {
-                if (sceneMgr)
-                    sceneMgr.CheckARCallBack(false, null);
-            });
+            LessonScene.Common(plane, sceneMgr.CheckARCallBack, sceneMgr.PlacedCallBack);
         }
 
         // The lesson's name without its role suffix: AmpereRuleController -> AmpereRule.

@@ -2,8 +2,8 @@
 // holds the main camera (tagged MainCamera), the shadow plane, the Legacy managers (LegacyAppMgr adds
 // the UI and character managers; LegacySceneMgr and LegacyAudioMgr), the lesson's root on the object
 // "Character" with its named children, and its panels, each named as the lesson opens it, with the
-// children their Start looks up. The AR host's start, in non-AR mode, runs one frame after the load:
-// it opens the introduce panel and shows the character.
+// children their Start looks up, and what every lesson scene holds (LessonScene), whose AR check
+// tells LegacySceneMgr "no AR": it opens the introduce panel and shows the character.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -74,7 +74,7 @@ namespace Host
                 Set(sceneMgr, "m_ShadowPlane", plane.transform);
                 foreach (string panel in panels)
                     Panel(panel);
-                EngineLoop.Post(() => sceneMgr.CheckARCallBack(false, null));
+                LessonScene.Common(plane, sceneMgr.CheckARCallBack, sceneMgr.PlacedCallBack);
             });
         }
 

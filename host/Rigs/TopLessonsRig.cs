@@ -1,7 +1,7 @@
 // The rig of the top-level lesson scripts of src/: one scene per lesson, named after its root class.
-// Each scene has a main camera, the CommonAudioManager, the lesson's objects and, for the AR show
-// lessons, the "Interface" object whose ARInterface passes DeviceSupportCheck's result (no AR here)
-// to the lesson's checkAREnable and groundPlaneFirstUse, as the scene file binds them. What a scene
+// Each scene has a main camera, the CommonAudioManager, the lesson's objects and what every lesson
+// scene holds (LessonScene), whose AR check (no AR here) goes to checkAREnable and groundPlaneFirstUse
+// of the first root that has them, as the scene file binds them. What a scene
 // file would hold besides objects (materials, clips, sprites, texts, and the arrays of them) is given
 // blank entries, ArrayLength to an array; the engine then fills the remaining object fields.
 using System;
@@ -197,43 +197,8 @@ namespace Host
                     SceneData(c, roots, 0);
                     Setup(c);
                 }
-                if (roots.Exists(Interface))
-                {
-                    new GameObject("DeviceSupportCheck").AddComponent<NoARDeviceCheck>();
-                }
+                LessonScene.Common(main, roots);
             });
-        }
-
-        // DeviceSupportCheck's part on a device without AR (as on this player): in its Awake, after
-        // the lesson's, it reports "no AR" to the Interface object.
-        class NoARDeviceCheck : MonoBehaviour
-        {
-            void Awake()
-            {
-                GameObject.FindGameObjectWithTag("Interface").GetComponent<ARInterface>().notifyARCheckReuslt(false, null);
-            }
-        }
-
-        static bool Interface(Component lesson)
-        {
-            MethodInfo check = lesson.GetType().GetMethod("checkAREnable", new[] { typeof(bool), typeof(Camera) });
-            MethodInfo placed = lesson.GetType().GetMethod("groundPlaneFirstUse", Type.EmptyTypes);
-            if (check == null && placed == null)
-            {
-                return false;
-            }
-            GameObject go = new GameObject("Interface");
-            go.tag = "Interface";
-            ARInterface inter = go.AddComponent<ARInterface>();
-            if (check != null)
-            {
-                inter.onARCheckAction.AddListener((isAR, camera) => check.Invoke(lesson, new object[] { isAR, camera }));
-            }
-            if (placed != null)
-            {
-                inter.onPlacedAction.AddListener(() => placed.Invoke(lesson, null));
-            }
-            return true;
         }
 
         // Assets and arrays of a root's serialized fields, as its scene file would give them.

@@ -1,8 +1,8 @@
 // Lesson rig of the ZENNOTIA, C, SM, SN, Shuinian, ShuiDui and jixie lessons: one scene per lesson,
 // named after its root class. A scene holds the main camera, the lesson's own objects (each of its
 // classes on one root, wired to each other as the scene file would), the UI page data of jixie pages,
-// and the AR start (jixie.StartManager or the lesson's StartManager), which the outside AR host
-// would call: here it is called in skybox mode one frame after the load.
+// the AR start (jixie.StartManager or the lesson's StartManager) and what every lesson scene holds
+// (LessonScene), whose AR check tells the StartManager's checkAREnable "no AR" (skybox mode).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -33,7 +33,7 @@ namespace Host
         // narration object under the name the lesson finds it by, the atom group in front of the
         // camera with the main atom and the second atom that is dragged (its bond points, or the
         // one bond point of N, one atom width away), the hand hint with its hand image, and the
-        // lesson's StartManager started in skybox mode one frame after the load.
+        // lesson's StartManager, told "no AR" by the scene's AR check (LessonScene).
         static void Element(string scene, string narration, params Type[] roots)
         {
             SceneTable.Register(scene, () =>
@@ -87,8 +87,7 @@ namespace Host
                     Child(fx.gameObject, "sparks").AddComponent<ParticleSystem>();
                     fx.gameObject.AddComponent<UnityStandardAssets.Effects.ParticleSystemMultiplier>().multiplier = 0.5f;
                 }
-                Component start = made[0];
-                EngineLoop.Post(() => start.GetType().GetMethod("checkAREnable").Invoke(start, new object[] { false, null }));
+                LessonScene.Common(atom, made);
             });
         }
 
@@ -156,7 +155,7 @@ namespace Host
                 start.skyboxCamera = UnityEngine.Camera.main.gameObject;
                 start.startApp = (StartApp)made[0];
                 start.chuchangCube = Renderer("chuchangCube");
-                EngineLoop.Post(() => start.checkAREnable(false, null));
+                LessonScene.Common(made[0].gameObject, new[] { start });
             });
         }
 

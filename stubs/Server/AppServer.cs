@@ -55,6 +55,7 @@ namespace Server
             AddAccountRoutes();
             AddLicenceRoutes();
             AddStoreRoutes();
+            AddRecognitionRoutes();
             AddOrderRoutes();
         }
 

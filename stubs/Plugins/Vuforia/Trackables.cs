@@ -2,8 +2,10 @@
 // AnchorBehaviour, TurnOffBehaviour, ContentPositioningBehaviour, HitTestResult). Nothing is ever
 // tracked: a status change happens only when a test calls OnTrackerUpdate, which tells the
 // registered handlers as Vuforia's state manager would.
+using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Events;
 
 namespace Vuforia
 {
@@ -82,9 +84,16 @@ namespace Vuforia
 
     public class ContentPositioningBehaviour : MonoBehaviour
     {
-        public AnchorBehaviour AnchorStage;
+        [Serializable]
+        public class ContentPlacedEvent : UnityEvent<GameObject>
+        {
+        }
 
-        // Moves the anchor stage (and the content under it) to the hit and shows it.
+        public AnchorBehaviour AnchorStage;
+        public ContentPlacedEvent OnContentPlaced = new ContentPlacedEvent();
+
+        // Moves the anchor stage (and the content under it) to the hit, shows it and raises
+        // OnContentPlaced with the stage.
         public void PositionContentAtPlaneAnchor(HitTestResult hitTestResult)
         {
             if (hitTestResult == null || AnchorStage == null)
@@ -94,6 +103,7 @@ namespace Vuforia
             AnchorStage.transform.position = hitTestResult.Position;
             AnchorStage.transform.rotation = hitTestResult.Rotation;
             AnchorStage.gameObject.SetActive(true);
+            OnContentPlaced.Invoke(AnchorStage.gameObject);
         }
     }
 }
