@@ -16,6 +16,7 @@ namespace Tests
         public TopLessonsTests()
         {
             EngineLoop.Reset();
+            DoNotDestroyOnLoad_perName.list.Clear();
             Host.TopLessonsRig.Register();
             EngineLoop.Log = s => { if (s.StartsWith("Exception")) errors.Add(s); };
         }

@@ -12,9 +12,9 @@
 // (a path "a/b" nested children), placed where its lookup finds it: under the object that an earlier
 // lookup found when it is looked up there (Paths), else under the panel or root; each with a Button,
 // Text, Image, Slider or Toggle by its suffix, digits aside (the root's other children are its models,
-// with an Animation). After the build the AR layer's no-AR start runs:
-// SceneMgr.CheckARCallBack(false, null), posted at the load so that it runs after Start; it opens
-// MainPanel and shows the character. The root and the panels also get the scene data their code
+// with an Animation). The scene holds what every lesson scene holds (LessonScene), whose AR check
+// tells SceneMgr.CheckARCallBack "no AR": it opens MainPanel and shows the character.
+// The root and the panels also get the scene data their code
 // reads (SceneData): each array of objects or assets that it indexes by a constant is sized to hold
 // that index, with blank placeholders; each label that it parses as a number shows the number it
 // resets the label to (else 0); each asset field a blank asset named after it; each arc or circle
@@ -222,11 +222,7 @@ namespace Host
             foreach (FieldInfo f in Fields(root).Where(f => f.GetValue(lesson) == null))
                 f.SetValue(lesson, panels.Values.FirstOrDefault(p => p.GetType() == f.FieldType));
             Join(lesson, panels);
-            EngineLoop.Post(() =>
-            {
-                if (sceneMgr)
-                    sceneMgr.CheckARCallBack(false, null);
-            });
+            LessonScene.Common(character, sceneMgr.CheckARCallBack, sceneMgr.PlacedCallBack);
         }
 
         // The lesson's name without its role suffix: AmpereRuleController -> AmpereRule.
