@@ -305,8 +305,9 @@ namespace Tests
         }
 
         // Anim-event receivers (SolarSystemAnimEvent, VinciAnimEvent), which the lesson's Start puts
-        // on its "character" model: the step ("id" or "id=step" sent, the main panel's InitBtn, an
-        // operate slider set) plays the clip, whose event (the lesson's or the rig's) names the
+        // on its "character" model: the step ("id" or "id=step" sent, a button pressed: the main
+        // panel's InitBtn, the introduce panel's StruBtn, the info panel's arrows; an operate slider
+        // set) plays the clip, whose event (the lesson's or the rig's) names the
         // receiver's method; then what it sends is checked ("id" or "id=value" arrives, "!..." does
         // not although the event came: its gate is closed), or "collider": the reset planet takes
         // clicks. "+": half a second passes (the pack clip has run; the fast button then turns it
@@ -317,8 +318,8 @@ namespace Tests
         [InlineData("SolarSystemMarsController", "6012=3", "open", "ShowTagThree", "3010=3")]
         [InlineData("SolarSystemMoonController", "6012=0", "open", "ShowTagThree", "!3010=3")]
         [InlineData("SolarSystemEarthController", "6013 InitBtn", "open", "ResetCharacter", "collider")]
-        [InlineData("VinciPanzerController", "6012=2", "gaizi", "ShowTagTwo", "3010=2 6061")]
-        [InlineData("VinciPanzerController", "6012=0", "gaizi", "ShowTagTwo", "!6061")]
+        [InlineData("VinciPanzerController", "StruBtn SwitchRBtn SwitchRBtn", "gaizi", "ShowTagTwo", "3010=2 6061")]
+        [InlineData("VinciPanzerController", "StruBtn SwitchRBtn SwitchRBtn SwitchLBtn", "gaizi", "ShowTagTwo", "!6061")]
         [InlineData("VinciPanzerController", "6030", "pack", "PackAnimBackRun", "6036")]
         [InlineData("VinciPanzerController", "6030 + 6025", "pack", "PlayPackAnimFinish", "6035")]
         [InlineData("VinciPanzerController", "6030", "pack", "ShowTagOne", "!6061")]
@@ -343,7 +344,7 @@ namespace Tests
             {
                 string[] m = s.Split('=');
                 if (s == "+") EngineLoop.RunFrames(15);
-                else if (s == "InitBtn") Press("MainPanel", s);
+                else if (s.EndsWith("Btn")) Press(s == "InitBtn" ? "MainPanel" : s == "StruBtn" ? "IntroducePanel" : "InfoPanel", s);
                 else if (s.StartsWith("Slider")) Child<Slider>("OperatePanel", m[0]).value = float.Parse(m[1], System.Globalization.CultureInfo.InvariantCulture);
                 else if (m.Length == 2) LegacyAppMgr.Instance.SendMsg(new LegacyMsgInt(ushort.Parse(m[0]), int.Parse(m[1])));
                 else LegacyAppMgr.Instance.SendMsg(new LegacyMsgBase(ushort.Parse(s)));

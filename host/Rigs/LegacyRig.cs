@@ -36,7 +36,7 @@ namespace Host
             [typeof(SolarSystemJupiterController)] = 6, [typeof(SolarSystemSaturnController)] = 5,
             [typeof(SolarSystemUranusController)] = 4, [typeof(SolarSystemNeptuneController)] = 3,
             [typeof(ElementHController)] = 3, [typeof(ElementOController)] = 4, [typeof(ElementClController)] = 3,
-            [typeof(LockController)] = 5,
+            [typeof(LockController)] = 5, [typeof(VinciPanzerController)] = 4,
         };
 
         // The clip events of the models' clips that the receivers (VinciAnimEvent) take and that no
@@ -65,7 +65,8 @@ namespace Host
             Lesson(typeof(ShenZhouController), "character,replace,earth,diqiu",
                 "MainPanel=SpaceExploreMainPanel:InitBtn,FeatureBtn,NextBtn", "AnimPanel=LegacyAnimPanel");
             Lesson(typeof(VinciPanzerController), "character,replace,drag", VinciMain,
-                "OperatePanel=VinciPanzerOperatePanel:Hand,Guide,DetailsTxt,SliderL,SliderR", Pack, Assemble, Achievement);
+                "OperatePanel=VinciPanzerOperatePanel:Hand,Guide,DetailsTxt,SliderL,SliderR", Pack, Assemble, Achievement,
+                Introduce, Info, Tag);
             Lesson(typeof(VinciMilemeterController), "character,replace,drag", VinciMain,
                 "OperatePanel=VinciMachineGunOperatePanel:DetailsTxt,Joystick,ClickRBtn", Pack, Assemble, Achievement);
         }
