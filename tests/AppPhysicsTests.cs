@@ -466,53 +466,34 @@ namespace Tests
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 
-        // PhysicsTagPanel: its tag items show the tag texts in order, and a tag message (3010; 3011 going back) shows only the
-        // item of that id. PhysicsAnimPanel: an anim message (3012 with an id) plays forward the mesh animation of that id
-        // only: its length label counts up to its number.
+        // The shared panels a lesson opens by name, as the rig places them in its scene. KnowDynamometer's concept
+        // opens PhysicsTagPanel: its tag items show the tag texts in order, the panel's own tag (0) alone, then the
+        // lesson's tag message (3010, every 3 s) shows only the next one; its introduction closes the panel.
+        // KnowAmmeter's concept opens PhysicsAnimPanel, which plays its mesh anim forward (the length label counts
+        // up to its number); the third concept page closes it, which resets the label's number.
         [Fact]
-        public void TagAndAnimPanelsFollowTheirMessages()
+        public void TagAndAnimPanelsFollowTheirLessons()
         {
-            AppLesson.Open("PhysicsTagPanel", 1);
-            new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
-            var tagPanel = new GameObject("Tags", typeof(RectTransform));
-            TagItem[] tags = Enumerable.Range(1, 2).Select(id =>
-            {
-                var t = new GameObject("tag" + id, typeof(RectTransform));
-                t.transform.SetParent(tagPanel.transform, false);
-                new GameObject("Text", typeof(Text)).transform.SetParent(t.transform, false);
-                TagItem item = t.AddComponent<TagItem>();
-                item.id = id;
-                return item;
-            }).ToArray();
-            tagPanel.AddComponent<PhysicsTagPanel>();
-            var animPanel = new GameObject("Anims").AddComponent<PhysicsAnimPanel>();
-            TextMesh[] labels = new TextMesh[2];
-            animPanel.meshAnim = Enumerable.Range(0, 2).Select(i =>
-            {
-                var mesh = new GameObject("Mesh" + i);
-                mesh.transform.position = new Vector3(0, 0, 5);
-                var txt = new GameObject("Len");
-                txt.SetActive(false);
-                txt.transform.SetParent(mesh.transform, false);
-                TxtMesh t = txt.AddComponent<TxtMesh>();
-                t.num = 12.5f;
-                t.unit = "m";
-                txt.SetActive(true);
-                labels[i] = txt.GetComponent<TextMesh>();
-                MeshAnim m = mesh.AddComponent<MeshAnim>();
-                m.id = i + 1;
-                return m;
-            }).ToArray();
-            EngineLoop.RunFrames(2);
+            AppLesson.Open("KnowDynamometerController");
+            AppLesson.Click("ConceptBtn");
+            var tagPanel = UnityEngine.Object.FindObjectOfType<PhysicsTagPanel>(true);
+            TagItem[] tags = tagPanel.GetComponentsInChildren<TagItem>(true);
+            int[] Shown() => tags.Where(t => t.gameObject.activeSelf).Select(t => t.id).ToArray();
+            Assert.True(tagPanel.gameObject.activeSelf);
             Assert.Equal("TagDetail 1", tags[1].GetComponentInChildren<Text>(true).text);
-            animPanel.OpenPanel();
-            AppLesson.Send(new MsgInt(3010, 2), 2);
-            Assert.Equal(new[] { false, true }, tags.Select(t => t.gameObject.activeSelf));
-            AppLesson.Send(new MsgInt(3011, 1), 2);
-            Assert.Equal(new[] { true, false }, tags.Select(t => t.gameObject.activeSelf));
-            AppLesson.Send(new MsgInt(3012, 2), 60);
-            Assert.Equal("12.50m", labels[1].text);
-            Assert.NotEqual("12.50m", labels[0].text);
+            Assert.Equal(new[] { 0 }, Shown());
+            Assert.True(EngineLoop.RunUntil(() => Shown().SequenceEqual(new[] { 1 }), 10));
+            AppLesson.Click("IntroduceBtn");
+            Assert.False(tagPanel.gameObject.activeSelf);
+            Assert.Empty(AppLesson.Errors);
+
+            AppLesson.Open("KnowAmmeterController");
+            AppLesson.Click("ConceptBtn");
+            TxtMesh length = AppLesson.Child<TxtMesh>("Len");
+            Assert.StartsWith("1.00", length.GetComponent<TextMesh>().text);
+            AppLesson.Click("SwitchRBtn");
+            AppLesson.Click("SwitchRBtn");
+            Assert.Equal(0, length.num);
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 

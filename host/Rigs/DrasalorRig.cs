@@ -7,8 +7,9 @@
 // chemistry lessons, else PhysicsAppMainPanel) and each panel class of the lesson's namespace named
 // <Lesson><PanelName>, <PanelName> a UIPanelName, on an object named <PanelName> (e.g.
 // AmpereRuleOperatePanel on "OperatePanel"), each a canvas (with its GraphicRaycaster), and each
-// field of the lesson that holds one of these panel types is that panel. Panels and the root get the children they look up by
-// name: each identifier-like string literal of their classes (and of their App bases) becomes a child
+// field of the lesson that holds one of these panel types is that panel; the shared tag and anim
+// panels that its code opens by UIPanelName only are there too, with their items (ByName).
+// Panels and the root get the children they look up by name: each identifier-like string literal of their classes (and of their App bases) becomes a child
 // (a path "a/b" nested children), placed where its lookup finds it: under the object that an earlier
 // lookup found when it is looked up there (Paths), else under the panel or root; each with a Button,
 // Text, Image, Slider or Toggle by its suffix, digits aside (the root's other children are its models,
@@ -219,6 +220,7 @@ namespace Host
                 if (!panels.ContainsKey(name))
                     f.SetValue(lesson, panels[name] = Panel(name, f.FieldType));
             }
+            Named(lesson, panels);
             foreach (FieldInfo f in Fields(root).Where(f => f.GetValue(lesson) == null))
                 f.SetValue(lesson, panels.Values.FirstOrDefault(p => p.GetType() == f.FieldType));
             Join(lesson, panels);
@@ -720,6 +722,71 @@ namespace Host
                 target.AddComponent<HighlightPlus.HighlightEffect>();
                 return new StudySimpleInstrumentCaozuoitem { paopao = bubble, target = target.transform, showName = n };
             }).ToList();
+        }
+
+        // The shared panels that a lesson's code opens by their UIPanelName only (OpenUIView), with
+        // their scene data: the tag panel a tag item (with its label) per tag id that the lesson
+        // switches to (SwitchTagSeq/Back) and its own tagID; the anim panel a mesh anim of its animId
+        // on the lesson's model, with a length label counting up to 1.
+        static readonly Dictionary<UIPanelName, Type> ByName = new Dictionary<UIPanelName, Type>
+        {
+            [UIPanelName.TagPanel] = typeof(PhysicsTagPanel),
+            [UIPanelName.AnimPanel] = typeof(PhysicsAnimPanel),
+        };
+
+        static void Named(Component lesson, Dictionary<string, UIBase> panels)
+        {
+            HashSet<int> opened = Args(lesson.GetType(), "OpenUIView", "ShowUIView");
+            foreach (UIPanelName name in ByName.Keys.Where(n => opened.Contains((int)n) && !panels.ContainsKey(n.ToString())))
+            {
+                UIBase panel = panels[name.ToString()] = Panel(name.ToString(), ByName[name]);
+                if (panel is PhysicsTagPanel tags)
+                {
+                    foreach (int id in Args(lesson.GetType(), "SwitchTagSeq", "SwitchTagBack").Append(tags.tagID).Where(i => i >= 0).Distinct().OrderBy(i => i))
+                    {
+                        GameObject item = Blank("Tag" + id, panel.transform);
+                        Blank("Text", item.transform).AddComponent<Text>();
+                        item.AddComponent<TagItem>().id = id;
+                    }
+                }
+                else if (panel is PhysicsAnimPanel anims)
+                {
+                    GameObject mesh = Blank("meshAnim", lesson.transform), label = Blank("Len", mesh.transform);
+                    label.SetActive(false);
+                    label.AddComponent<TxtMesh>().num = 1;
+                    label.SetActive(true);
+                    MeshAnim m = mesh.AddComponent<MeshAnim>();
+                    m.id = anims.animId;
+                    anims.meshAnim = new[] { m };
+                }
+            }
+        }
+
+        // The int constants that the code of type passes first to the named methods: ldc.i4 n; call m,
+        // with an empty params array between (call Array.Empty, or ldc.i4.0; newarr).
+        static HashSet<int> Args(Type type, params string[] methods)
+        {
+            var found = new HashSet<int>();
+            foreach ((MethodBase body, byte[] il) in Bodies(type))
+            {
+                for (int i = 0; i + 6 < il.Length; i++)
+                {
+                    int n, j = i + 1;
+                    if (il[i] >= 0x15 && il[i] <= 0x1E)
+                        n = il[i] - 0x16;
+                    else if (il[i] == 0x1F)
+                        n = (sbyte)il[j++];
+                    else
+                        continue;
+                    if (j + 6 < il.Length && il[j] == 0x28 && Token(body.Module, il, j + 1) == "Empty")
+                        j += 5;
+                    else if (j + 6 < il.Length && il[j] == 0x16 && il[j + 1] == 0x8D)
+                        j += 6;
+                    if (j + 5 <= il.Length && (il[j] == 0x28 || il[j] == 0x6F) && methods.Contains(Token(body.Module, il, j + 1)))
+                        found.Add(n);
+                }
+            }
+            return found;
         }
 
         // The panel controls the lost scenes joined to the lesson: the dials of Joins; Roer's operate
