@@ -1,6 +1,7 @@
-// DRASALOR.App chemistry and maths lessons: each lesson's scene opens through the DRASALOR rig and one of its
-// steps is driven through the main panel (see AppLesson in AppPhysicsTests.cs); then the maths and chemistry panels,
-// the chemistry drag items and SolidAndPlaneGraphics' shape cycle.
+// DRASALOR.App chemistry and maths lessons: each lesson's scene opens through the DRASALOR rig, and one of its steps and
+// then its App section are driven through the main panel (AppLesson in AppPhysicsTests.cs opens and presses); then the
+// scene data that the lessons' App sections need (a grid, a chemistry step's clip, a tip, counters, pages and a slider
+// range, PACChange's drag items), the maths and chemistry panels and SolidAndPlaneGraphics' shape cycle.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,6 +9,7 @@ using DRASALOR.App;
 using DRASALOR.Core;
 using HedgehogTeam.EasyTouch;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -17,11 +19,15 @@ namespace Tests
     {
         static readonly string[] Chemistry =
         {
-            "AtomicStructure Concept clip:character/Concept0; CharacterCurrencyController Concept clip:character/Concept0; CharcoalBurningExperiment ConceptR clip:character/yanshi1",
-            "CompositionOfMatter Concept clip:character/yanshi1_1; DrainageGasCollectionDevice Concept clip:character/Concept0; ImproveOxygenContent Concept clip:character/Concept0",
-            "LiquidDrugsAccess Concept clip:character/Concept0; MeasureOxygenContent ConceptR clip:character/1_1; OxygenProperties Concept clip:character/Concept0",
-            "PACChangeController ConceptR clip:a4/anim3; PACPropertyController Concept none; SolidDrugsAccess Concept clip:character/1_0",
-            "WashingGlassware ConceptR clip:character/yanshi2; WireBurningExperiment Introduce clip:character/yindao; WoodReignition Concept clip:character/Concept0",
+            "AtomicStructure Concept clip:character/Concept0 audio:App0",
+            "CharacterCurrencyController Concept clip:character/Concept0 clip:character/App0",
+            "CharcoalBurningExperiment ConceptR clip:character/yanshi1 audio:App0; CompositionOfMatter Concept clip:character/yanshi1_1 audio:App0",
+            "DrainageGasCollectionDevice Concept clip:character/Concept0 panel:TipPanel",
+            "ImproveOxygenContent Concept clip:character/Concept0 audio:App0; LiquidDrugsAccess Concept clip:character/Concept0 clip:character/App0",
+            "MeasureOxygenContent ConceptR clip:character/1_1 clip:character/1_1_c1; OxygenProperties Concept clip:character/Concept0 audio:App0",
+            "PACChangeController ConceptR clip:a4/anim3 shown:app; PACPropertyController Concept audio:Concept0 audio:App0",
+            "SolidDrugsAccess Concept clip:character/1_0 audio:App0; WashingGlassware ConceptR clip:character/yanshi2 clip:character/caozuo1_1",
+            "WireBurningExperiment Introduce clip:character/yindao audio:App0; WoodReignition Concept clip:character/Concept0 clip:character/jjdout",
         };
 
         static readonly string[] Maths =
@@ -34,13 +40,13 @@ namespace Tests
             "CentralAngleController ConceptR clip:anim/anim3; CentralSymmetricController ConceptR clip:anim/anim3; CentralSymmetricFigureController ConceptR shown:anim3",
             "CircularConeStructuralFeaturesIController ConceptR shown:anim3; CircularConeStructuralFeaturesIIController ConceptR shown:anim3; CircularTruncatedStructuralFeaturesIController ConceptR shown:anim3",
             "CircularTruncatedStructuralFeaturesIIController ConceptR shown:anim3; CombinationViewController ConceptR clip:anim/anim3; CongruentTriangleController ConceptR shown:anim3",
-            "CoordinatesTranslationController Concept none; CubeExpansionDiagramIController ConceptR shown:anim3; CubeExpansionDiagramIIController ConceptR shown:anim3",
+            "CoordinatesTranslationController Concept on:anim2; CubeExpansionDiagramIController ConceptR shown:anim3; CubeExpansionDiagramIIController ConceptR shown:anim3",
             "CubeExpansionDiagramIIIController ConceptR shown:anim3; CylinderlStructuralFeaturesIController ConceptR shown:anim3; CylinderlStructuralFeaturesIIController ConceptR shown:anim3",
             "DetermineCircleController ConceptR clip:anim/anim3; DrawAxisymmetricFigureController ConceptR shown:anim3; DrawWhoIsLikeController ConceptR clip:anim/anim3",
             "EquilateralTriangleController ConceptR shown:anim3; EquipartitionSegmentTheoremController ConceptR clip:anim/anim3; GeneralDrankHorseController ConceptR shown:anim3",
             "GraphicSimilarityController ConceptR shown:anim3; InscribedQuadrilateralController ConceptR shown:anim3; InscribelAngleTheoremIController ConceptR clip:anim/anim3",
             "InscribelAngleTheoremIIController ConceptR clip:anim/anim3; IntersectionLineController ConceptR shown:anim3; IsoscelesTriangleController ConceptR shown:anim3",
-            "KnowAngleController ConceptR shown:anim3; KnowCircleController ConceptR clip:anim/anim3; KnowParallelogramController ConceptR clip:anim/anim3",
+            "KnowAngleController ConceptR shown:anim3 shown:UI; KnowCircleController ConceptR clip:anim/anim3; KnowParallelogramController ConceptR clip:anim/anim3",
             "KnowPolygonController ConceptR shown:anim3; KnowProjectionController ConceptR clip:anim/anim3; KnowRectangleController ConceptR clip:anim/anim3",
             "KnowRhombusController ConceptR clip:anim/anim3; KnowSquareController ConceptR clip:anim/anim3; KonwPlaneIController ConceptR shown:anim3",
             "KonwPlaneIIController ConceptR shown:anim3; KonwTranslationController ConceptR shown:anim3; LALPosRelationController ConceptR shown:anim3",
@@ -52,33 +58,167 @@ namespace Tests
             "PAPVerticalNatureController ConceptR shown:anim3; ParallelLineController ConceptR shown:anim3; ParallelLineDeterminationController ConceptR shown:anim3",
             "ParallelLineNatureController ConceptR shown:anim3; ParallelogramPredicateController ConceptR clip:anim/anim3; PCPositionRelationController ConceptR clip:anim/anim3",
             "PerpendicularToStringController ConceptR clip:anim/anim3; PointLinePlaneBodyIController ConceptR shown:anim3; PointLinePlaneBodyIIController ConceptR shown:anim3",
-            "PolarCoordinateSystemController Concept none; PolygonInnerAnglesController ConceptR shown:anim3; PolyhedralClassificationController ConceptR shown:anim3",
+            "PolarCoordinateSystemController Concept on:anim2; PolygonInnerAnglesController ConceptR shown:anim3; PolyhedralClassificationController ConceptR shown:anim3",
             "PrismStructuralFeaturesIController1 ConceptR shown:anim3; PrismStructuralFeaturesIIController ConceptR shown:anim3; PyramidStructuralFeaturesIController ConceptR shown:anim2",
             "PyramidStructuralFeaturesIIController ConceptR shown:anim3; PythagoreanTheoremController ConceptR shown:anim3; RectangleViewController ConceptR clip:anim/anim3",
             "RegularHexagonViewController ConceptR clip:anim/anim3; RegularPolygonsAndCircleController ConceptR clip:a/anim3; ReversePythagoreanTheoremController ConceptR shown:anim3",
-            "RotationOfFigureController ConceptR shown:anim3; SimpleAssemblyStructuralFeaturesController ConceptR shown:anim3; SineAngleTheoremController ConceptR clip:anim/anim3",
+            "RotationOfFigureController ConceptR shown:anim3 panel:OperatePanelI; SimpleAssemblyStructuralFeaturesController ConceptR shown:anim3; SineAngleTheoremController ConceptR clip:anim/anim3",
             "SJXPredicateController ConceptR clip:anim/anim3; SJXPropertyController ConceptR clip:anim/anim3; SolidAndPlaneGraphicsController ConceptR shown:anim2",
             "SolidFgureExpansionDiagramController ConceptR shown:anim2; SpatialGeometryController ConceptR shown:anim2; TheoremPiecewiseProportionalityController ConceptR clip:anim/anim3",
             "ThreeViewsController ConceptR clip:anim/anim3; TrangleHCAController ConceptR shown:anim3; TriangleCongruenceDecisionIController ConceptR shown:anim3",
             "TriangleCongruenceDecisionIIController ConceptR clip:anim/anim3; TriangleCongruenceDecisionIIIController ConceptR shown:anim3; TriangleExteriorAngleController ConceptR shown:anim3",
             "TriangleInnerAngleController ConceptR shown:anim3; TriangleSidesController ConceptR shown:anim3; TriangleStabilityController ConceptR shown:anim3",
             "TriangularPrismExpansionDiagramController ConceptR shown:anim3; TrustumStructuralFeaturesIController ConceptR shown:anim3; TrustumStructuralFeaturesIIController ConceptR shown:anim3",
-            "UseProtractorController ConceptR shown:anim3; VerticalBisectorMappingProblemController ConceptR clip:anim/anim3; VerticalLineController ConceptR shown:anim3",
+            "UseProtractorController ConceptR shown:anim3; VerticalBisectorMappingProblemController ConceptR clip:anim/anim3 clip:a/idle; VerticalLineController ConceptR shown:anim3",
             "VrticalBisectorPController ConceptR shown:anim3; WhoIsLikeController ConceptR shown:anim3; XYCoordinateSystemController ConceptR shown:anim3",
-            "XYGeographicPositionController Concept none; XYZCoordinateSystemController ConceptR shown:anim3",
+            "XYGeographicPositionController Concept on:anim2; XYZCoordinateSystemController ConceptR shown:anim3",
         };
 
         public static IEnumerable<object[]> ChemistryLessons => AppLesson.Cases(Chemistry);
-        public static IEnumerable<object[]> MathsLessons => AppLesson.Cases(Maths);
+        public static IEnumerable<object[]> MathsLessons => AppLesson.Cases(Maths).Select(c => c.Length == 4 ? c : c.Append("panel:OperatePanel").ToArray());
 
         [Theory]
         [MemberData(nameof(ChemistryLessons))]
-        public void ChemistryLessonStep(string lesson, string step, string expect) => AppLesson.Run(lesson, step, expect);
-
-        [Theory]
         [MemberData(nameof(MathsLessons))]
-        public void MathsLessonStep(string lesson, string step, string expect) => AppLesson.Run(lesson, step, expect);
-    
+        public void LessonStepThenApp(string lesson, string step, string expect, string app) => Sections(lesson, step, expect, app);
+
+        // A lesson's step on its main panel (Introduce | Concept | ConceptR: Concept, then the right arrow) after another
+        // section, then its App section (a maths lesson's opens its OperatePanel, unless the table says otherwise). Each
+        // shows within 3 s what was not so before it: "clip:[<object>/]<clip>" plays, "panel:<name>" opens,
+        // "shown:<model>" shows a model of the lesson ("on:<model>": switches it on, in a lesson that hides its shadow
+        // plane), "audio:<clip>" narrates the page.
+        static void Sections(string lesson, string step, string expect, string app)
+        {
+            AppLesson.Open(lesson);
+            AppLesson.Click(step == "Introduce" ? "ConceptBtn" : "IntroduceBtn");
+            if (step == "ConceptR")
+                AppLesson.Click("ConceptBtn");
+            foreach ((string button, string what) in new[] { (step == "ConceptR" ? "SwitchRBtn" : step + "Btn", expect), ("AppBtn", app) })
+            {
+                Assert.True(EngineLoop.RunUntil(() => !Seen(what), 5), lesson + ": " + what + " before " + button);
+                AppLesson.Click(button, 1);
+                Assert.True(EngineLoop.RunUntil(() => Seen(what), 3), lesson + ": no " + what + " after " + button);
+            }
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
+
+        static bool Seen(string expect)
+        {
+            string[] e = expect.Split(':'), p = e[1].Split('/');
+            switch (e[0])
+            {
+                case "clip": return UnityEngine.Object.FindObjectsOfType<Animation>(true).Any(a => (p.Length == 1 || a.name == p[0]) && a.IsPlaying(p[^1]));
+                case "panel": return UnityEngine.Object.FindObjectsOfType<UIBase>(true).Any(u => u.name == e[1] && u.gameObject.activeInHierarchy);
+                case "audio": return UnityEngine.Object.FindObjectsOfType<AudioSource>(true).Any(a => a.isPlaying && a.clip && a.clip.name == e[1]);
+            }
+            return UnityEngine.Object.FindObjectsOfType<Transform>(true).Any(t => t.name == e[1] && t.parent && t.parent.name == "Character"
+                && (e[0] == "on" ? t.gameObject.activeSelf : t.gameObject.activeInHierarchy));
+        }
+
+        // A press on a lesson's control, through its pointer click.
+        static void Tap(Component control, int frames = 30)
+        {
+            ExecuteEvents.Execute(control.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+            EngineLoop.RunFrames(frames);
+        }
+
+        static T Field<T>(Component lesson, string name) => (T)lesson.GetType().GetField(name).GetValue(lesson);
+
+        static Text Tip() => UIMgr.Instance.GetPanel("TipPanel").transform.Find("TipTxt").GetComponent<Text>();
+
+        // The lesson opened at its App section, with its operate panel open.
+        static Component OpenApp(string lesson, string panel = "OperatePanel")
+        {
+            Component c = AppLesson.Open(lesson);
+            AppLesson.Click("AppBtn");
+            Assert.True(EngineLoop.RunUntil(() => UIMgr.Instance.GetPanel(panel).gameObject.activeSelf, 3), panel);
+            return c;
+        }
+
+        // XYCoordinateSystem's grid (rows Row1..Row9 of 9 cells): the marker starts at the origin cell (4, 4), moves along
+        // its row with the right button, and a confirm off the target cell gets the "try again" tip (1).
+        [Fact]
+        public void GridLessonMovesItsMarkerAndChecksTheTarget()
+        {
+            Component c = OpenApp("XYCoordinateSystemController");
+            Transform marker = Field<Transform>(c, "bi");
+            var pad = Field<ALMEDEXToggle>(c, "t");
+            Assert.Equal(new Vector3(4, 0, -4), marker.localPosition);
+            Tap(pad.transform.Find("RightBtn").GetComponent<Button>());
+            Assert.Equal(new Vector3(5, 0, -4), marker.localPosition);
+            Tap(pad.transform.Find("LeftBtn").GetComponent<Button>());
+            Tap(pad.transform.Find("ConfirmBtn").GetComponent<Button>());
+            Assert.Equal("1", Tip().text);
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
+
+        // A step-table chemistry lesson's App section: its first step plays App0 on the model, from and to frames counted
+        // in the rate of the model's default clip, and at its end frame the step's end callback stops it.
+        [Fact]
+        public void ChemistryAppStepPlaysToItsEndFrame()
+        {
+            AppLesson.Open("CharacterCurrencyController");
+            AppLesson.Click("AppBtn", 1);
+            Assert.True(AppLesson.Playing("App0"));
+            Assert.True(EngineLoop.RunUntil(() => !AppLesson.Playing("App0"), 5));
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
+
+        // CentralAngle's slider runs 0..720: at 360, released, the angle shown is 60 degrees and the tip for the central
+        // angle (0) opens.
+        [Fact]
+        public void CentralAngleTipsTheAngleItMeasured()
+        {
+            Component c = OpenApp("CentralAngleController");
+            var slider = Field<Slider>(c, "s");
+            slider.value = 360;
+            ExecuteEvents.Execute(slider.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerUpHandler);
+            EngineLoop.RunFrames(30);
+            Assert.Equal("60°", Field<TextMesh>(c, "t").text);
+            Assert.Equal("0", Tip().text);
+            Assert.True(UIMgr.Instance.GetPanel("TipPanel").gameObject.activeSelf);
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
+
+        // PythagoreanTheorem's counters: 3, 4 and 5 pressed up on a, b and c (each card turned to its number), then
+        // confirmed, are judged a Pythagorean triple.
+        [Fact]
+        public void PythagoreanCountersMakeATriple()
+        {
+            Component c = OpenApp("PythagoreanTheoremController");
+            foreach ((string counter, int n) in new[] { ("ca", 3), ("cb", 4), ("cc", 5) })
+            {
+                var add = Field<CountToggle>(c, counter).transform.Find("AddBtn").GetComponent<Button>();
+                for (int i = 0; i < n; i++)
+                    Tap(add);
+            }
+            Assert.Equal("3 4 5", string.Join(" ", new[] { "ta", "tb", "tc" }.Select(t => Field<TextMesh>(c, t).text)));
+            Tap(Field<Button>(c, "QueDing"));
+            Assert.Equal("3²+4²=5²，3、4、5是一组勾股数", Tip().text);
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
+
+        // BallVolume steps through six Concept pages, the last two showing anim6 and anim7; its App slider is the radius,
+        // 1..8, and the volume shown follows it.
+        [Fact]
+        public void BallVolumeStepsItsPagesAndReadsItsRadius()
+        {
+            Component c = AppLesson.Open("BallVolumeController");
+            AppLesson.Click("ConceptBtn", 70);
+            var shown = new List<string>();
+            for (int i = 0; i < 5; i++)
+            {
+                Tap(AppLesson.Btn("SwitchRBtn"), 70);
+                shown.Add(string.Join(",", new[] { "anim6", "anim7" }.Where(a => Field<GameObject>(c, a).activeSelf)));
+            }
+            Assert.Equal(",,,anim6,anim7", string.Join(",", shown));
+            Tap(AppLesson.Btn("SwitchRBtn"));
+            Assert.True(EngineLoop.RunUntil(() => UIMgr.Instance.GetPanel("OperatePanel").gameObject.activeSelf, 3));
+            var slider = Field<Slider>(c, "s");
+            slider.value = 2;
+            Assert.Equal("1 8 V = 4/3πr³ ≈ 33.51", slider.minValue + " " + slider.maxValue + " " + Field<TextMesh>(c, "txt").text);
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
 
         // The maths and chemistry panels in their own scenes (each closed at the start), opened, then one step of theirs:
         // what it shows, as "<scale|text|rotz|open>:<child>".
@@ -86,7 +226,7 @@ namespace Tests
         {
             ["MathOperatePanel"] = p => Press(p, "Btn1"),
             ["MathIIOperatePanel"] = p => Press(p, "Btn2"),
-            ["MathPurePanel"] = p => { },
+            ["MathPurePanel"] = p => UIMgr.Instance.ClosePanel(p.name),
             ["MathByTimeTipPanel"] = p => MgrCenter.Instance.SendMsg(new MsgString(3020, "tip")),
             ["ChemistryTitlePanel"] = p => { p.InitPanel(1); Press(p, "TipBtn"); },
             ["ChemistryTimePanel"] = p => p.InitPanel(30),
@@ -97,7 +237,7 @@ namespace Tests
         [Theory]
         [InlineData("MathOperatePanel", "scale:Btn1/BG", "0", 30)]
         [InlineData("MathIIOperatePanel", "scale:Btn1/BG scale:Btn2/BG", "0 1", 30)]
-        [InlineData("MathPurePanel", "open:", "True", 30)]
+        [InlineData("MathPurePanel", "open:", "False", 30)]
         [InlineData("MathByTimeTipPanel", "text:TipTxt open:", "tip True", 30)]
         [InlineData("MathByTimeTipPanel", "open:", "False", 150)]
         [InlineData("ChemistryTitlePanel", "text:TipTxt scale:BG", "TitleDetail 1 1", 30)]
@@ -154,34 +294,32 @@ namespace Tests
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 
-        // ChemistryDragItemByTrigger (PACChange's drag items): an item dragged onto a holder it matches reports the match
-        // (item, holder) and stays; dragged onto another it slides back to its start.
+        // PACChange's App: its drag items (huocai, jiandao, shuibei) beside their target. The match, dragged onto the
+        // target, stays and shows its change (a1); dropped elsewhere it slides back. After the change the question opens
+        // with its answer marks: t2 (a new substance) correct, t1 wrong.
         [Theory]
-        [InlineData("hole", true)]
-        [InlineData("other", false)]
-        public void ChemistryDragMatchesItsHolder(string holder, bool match)
+        [InlineData(true)]
+        [InlineData(false)]
+        public void ChemistryDragMatchesItsHolder(bool match)
         {
-            AppLesson.Open("PACChangeController");
-            var target = new GameObject(holder, typeof(BoxCollider));
-            target.GetComponent<BoxCollider>().isTrigger = true;
-            target.transform.position = new Vector3(0, -5, 5);
-            var go = new GameObject("item", typeof(BoxCollider));
-            go.transform.position = new Vector3(3, -5, 5);
-            var item = go.AddComponent<ChemistryDragItemByTrigger>();
-            go.GetComponent<Rigidbody>().isKinematic = true;
-            item.matchs = new[] { "hole" };
-            item.onMatchSuccess = new ChemistryDragItemByTrigger.MatchEvent();
-            string got = null;
-            item.onMatchSuccess.AddListener((a, b) => got = a + ">" + b);
-            item.OnStart(null);
-            QuickDrag drag = go.GetComponent<QuickDrag>();
+            Component c = AppLesson.Open("PACChangeController");
+            AppLesson.Click("AppBtn");
+            Transform item = AppLesson.Child<Transform>("huocai"), target = AppLesson.Child<Transform>("target");
+            Vector3 start = item.position;
+            QuickDrag drag = item.GetComponent<QuickDrag>();
             drag.onDragStart.Invoke(new Gesture());
-            go.transform.position = new Vector3(0, -5, 5);
+            item.position = target.position + (match ? Vector3.zero : new Vector3(0, 0, 5));
             EngineLoop.RunFrames(2);
             drag.onDragEnd.Invoke(new Gesture());
             EngineLoop.RunFrames(15);
-            Assert.Equal(match ? "item>hole" : null, got);
-            Assert.Equal(new Vector3(match ? 0 : 3, -5, 5).ToString(), go.transform.position.ToString());
+            Assert.Equal((match ? target.position : start).ToString(), item.position.ToString());
+            Assert.Equal(match + " False", Field<GameObject>(c, "a1").activeSelf + " " + Field<GameObject>(c, "Shou").activeSelf);
+            if (match)
+            {
+                Assert.True(EngineLoop.RunUntil(() => UIMgr.Instance.GetPanel("OperatePanel").gameObject.activeSelf, 25));
+                string Marks(string t) => string.Join(",", new[] { "Correct", "Wrong" }.Where(m => Field<TIToggle>(c, t).transform.Find(m).gameObject.activeSelf));
+                Assert.Equal("Wrong Correct", Marks("t1") + " " + Marks("t2"));
+            }
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 

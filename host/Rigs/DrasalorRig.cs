@@ -39,7 +39,7 @@ using UnityEngine.UI;
 
 namespace Host
 {
-    public static class DrasalorRig
+    public static partial class DrasalorRig
     {
         public const int Pages = 4;
         public static readonly string[] Sections = { "Introduce", "Concept", "App", "Extend" };
@@ -177,6 +177,7 @@ namespace Host
                 if (panels.Add(name))
                     f.SetValue(lesson, Panel(name, f.FieldType));
             }
+            LessonScene(lesson, panels);
             EngineLoop.Post(() =>
             {
                 if (sceneMgr)
@@ -219,9 +220,9 @@ namespace Host
             return panel;
         }
 
-        static ControllerData[] Steps(string section)
+        static ControllerData[] Steps(string section, int pages = Pages)
         {
-            return Enumerable.Range(0, Pages).Select(i => new ControllerData
+            return Enumerable.Range(0, pages).Select(i => new ControllerData
             {
                 hiddenObjects = new GameObject[0],
                 aloneObjects = new GameObject[0],

@@ -22,6 +22,9 @@ namespace DRASALOR.Core
         protected Button m_ConfirmBtn;
         private bool _IsInit;
 
+        // A lesson that never calls Init still gets its buttons wired, when the control first starts.
+        private void Start() { if (!_IsInit) Init(); }
+
         /// <summary>
         /// Finds the buttons once and wires each to its event; every call makes them usable again
         /// (or, for false, leaves them all unusable).

@@ -20,6 +20,9 @@ namespace DRASALOR.Core
         protected Button m_CancelBtn;
         private bool _IsInit;
 
+        // A lesson that never calls Init still gets its buttons wired, when the control first starts.
+        private void Start() { if (!_IsInit) Init(); }
+
         /// <summary>
         /// Finds the buttons once and wires each to its event; every call makes them usable again,
         /// with the confirm button out (or, for false, neither confirm nor cancel).

@@ -14,6 +14,9 @@ namespace DRASALOR.Core
 
         protected Button m_Btn;
 
+        // A lesson that never calls Init still gets its buttons wired, when the control first starts.
+        private void Start() { if (!m_Btn) Init(); }
+
         public void Init(bool isOn = false)
         {
             if (!m_Btn)

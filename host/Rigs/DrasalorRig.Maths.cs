@@ -1,0 +1,326 @@
+// Lesson rig of the DRASALOR lessons, its maths and chemistry part (DrasalorRig.Build calls LessonScene at the end of
+// a lesson's build): what the lost scenes of the DRASALOR.App maths (MathCharacterBase) and chemistry
+// (ChemistryCharacterBase) lessons held beyond what every DRASALOR lesson gets.
+// - Pages: a maths lesson, PACChange and PACProperty have one Introduce and one App page, and as many Concept pages
+//   as their arrow handlers step through (the largest page number ClickBtnRight/ClickBtnLeft compare with, plus
+//   one); a step-table lesson (CharacterCurrencyController) keeps 4 pages a section, and more Concept pages where
+//   its code steps further. The page texts, the narration clips and the step tables follow.
+// - Panels: each panel name that the lesson opens (OpenUIView) gets its panel on the object of that name:
+//   MathOperatePanel (OperatePanel, OperatePanelI), MathIIOperatePanel (OperatePanelII), MathByTimeTipPanel (the
+//   tips: TipPanel, TipPanelBg, PlaneTipPanel, BubbleTextPanel, ResultPanel), ChemistryShowPanel (ShowPanel) and
+//   MathPurePanel (AnimationPanel).
+// - A step-table lesson's model Animation ("character") has its default clip, the first Introduce step's: the
+//   steps' frame numbers are counted in its frame rate.
+// - Arrays that the code indexes by a field (up[_Index2_1], a grid's rows Row0..Row15 read as _Dians[x][y]) hold an
+//   entry for each value the field reaches: the largest constant the code compares it with, plus one. A grid's
+//   cells lie one unit apart: cell y of the r-th row at (y, 0, -r).
+// - Sliders have the range that their code reads them in (Ranges); the others stay 0..1, which their code reads
+//   as a clip's normalized time.
+// - PACChange: its App model holds the three drag items (huocai, jiandao, shuibei, as MatchSuccess names them)
+//   and the target they are dropped on, joined to OnDragStart and MatchSuccess.
+// For every DRASALOR lesson, each serialized field of a DRASALOR.Core control (CountToggle, TIToggle, MIToggle ...)
+// of the root and the panels is that control with the children its code looks up by name (AddBtn, NumTxt,
+// Correct ...), made as the rig makes the panels' children.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using DRASALOR.App;
+using DRASALOR.App.Character;
+using DRASALOR.Core;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static partial class DrasalorRig
+    {
+        // The panel that the scene held under each name a maths or chemistry lesson opens.
+        static readonly Dictionary<string, Type> Opens = new Dictionary<string, Type>
+        {
+            ["OperatePanel"] = typeof(MathOperatePanel),
+            ["OperatePanelI"] = typeof(MathOperatePanel),
+            ["OperatePanelII"] = typeof(MathIIOperatePanel),
+            ["TipPanel"] = typeof(MathByTimeTipPanel),
+            ["TipPanelBg"] = typeof(MathByTimeTipPanel),
+            ["PlaneTipPanel"] = typeof(MathByTimeTipPanel),
+            ["BubbleTextPanel"] = typeof(MathByTimeTipPanel),
+            ["ResultPanel"] = typeof(MathByTimeTipPanel),
+            ["AnimationPanel"] = typeof(MathPurePanel),
+            ["ShowPanel"] = typeof(ChemistryShowPanel),
+        };
+
+        // Slider ranges (lesson.field) as the code reads them: a radius of 1..8 (BallVolume: "(f-1)/7"), angles in
+        // steps (CentralAngle: "(720 - f) / 6", "f / 720"; ParallelLineDetermination: precision 4 times 180).
+        static readonly Dictionary<string, (float min, float max)> Ranges = new Dictionary<string, (float, float)>
+        {
+            ["BallSuperficialAreaController.s"] = (1, 8),
+            ["BallVolumeController.s"] = (1, 8),
+            ["CentralAngleController.s"] = (0, 720),
+            ["DetermineCircleController.s"] = (0, 400),
+            ["InscribelAngleTheoremIController.s"] = (0, 900),
+            ["InscribelAngleTheoremIIController.s"] = (90, 630),
+            ["ParallelLineDeterminationController.s"] = (0, 720),
+        };
+
+        static void LessonScene(Component lesson, HashSet<string> panels)
+        {
+            Type root = lesson.GetType();
+            if (root.Namespace != null && root.Namespace.StartsWith("DRASALOR.App")
+                && (lesson is MathCharacterBase || lesson is ChemistryCharacterBase))
+            {
+                SectionPages(lesson);
+                foreach (string name in Opened(root).Where(n => Opens.ContainsKey(n) && panels.Add(n)))
+                    Panel(name, Opens[name]);
+                IndexedArrays(lesson);
+                foreach (FieldInfo f in Fields(root).Where(f => f.FieldType == typeof(Slider)))
+                {
+                    string key = root.Name + "." + f.Name.TrimEnd('0', '1', '2', '3', '4', '5', '6', '7', '8', '9');
+                    if (Ranges.TryGetValue(key, out var range))
+                    {
+                        var slider = (Slider)Placeholder(f.Name, typeof(Slider), lesson.transform);
+                        (slider.minValue, slider.maxValue) = range;
+                        f.SetValue(lesson, slider);
+                    }
+                }
+                if (lesson is PACChangeController pac)
+                    DragItems(pac);
+            }
+            foreach (Component c in UnityEngine.Object.FindObjectsOfType<UIBase>(true).Cast<Component>().Prepend(lesson))
+                CoreControls(c);
+        }
+
+        // Section pages (Introduce, Concept, App), with their texts, narration clips and steps.
+        static void SectionPages(Component lesson)
+        {
+            int concept = LastPage(lesson.GetType()) + 1;
+            var steps = lesson as CharacterCurrencyController;
+            int[] pages = steps ? new[] { Pages, Math.Max(Pages, concept), Pages } : new[] { 1, concept, 1 };
+            PhysicsTextData data = UnityEngine.Object.FindObjectOfType<PhysicsTextData>(true);
+            TextData[] Section(int s) => Enumerable.Range(0, pages[s])
+                .Select(i => new TextData { titleTxt = Sections[s] + " title " + i, detailTxt = Sections[s] + " detail " + i, isPoint = i == 0 }).ToArray();
+            (data.IntroduceStrArr, data.ConceptStrArr, data.AppStrArr) = (Section(0), Section(1), Section(2));
+            AudioMgr audio = UnityEngine.Object.FindObjectOfType<AudioMgr>(true);
+            audio.audioClip = audio.audioClip.Concat(Enumerable.Range(Pages, Math.Max(0, pages[1] - Pages))
+                .Select(i => AudioClip.Create("Concept" + i, 2 * 44100, 1, 44100, false))).ToArray();
+            if (steps)
+            {
+                steps._ConceptArr = Steps("Concept", pages[1]);
+                var model = steps.transform.Find("character").GetComponent<Animation>();
+                model.clip = Resources.Load<AnimationClip>(steps._IntroduceArr[0].animals[0].animalName);
+            }
+        }
+
+        // The largest page number that the lesson's arrow handlers compare their progress with (ldarg.2, or a local
+        // that holds it, then a constant and a compare, or a switch over it).
+        static int LastPage(Type root)
+        {
+            int last = 0;
+            for (Type t = root; t != null && t.Assembly == App && t.Namespace != "DRASALOR.Core"; t = t.BaseType)
+            {
+                foreach (MethodInfo m in t.GetMethods(All).Where(m => m.Name == "ClickBtnRight" || m.Name == "ClickBtnLeft"))
+                {
+                    byte[] il = m.GetMethodBody()?.GetILAsByteArray() ?? new byte[0];
+                    var copies = new HashSet<int>();
+                    for (int i = 0; i + 6 < il.Length; i++)
+                    {
+                        int load = il[i] == 0x04 || il[i] >= 0x06 && il[i] <= 0x09 && copies.Contains(il[i] - 0x06) ? 1
+                            : il[i] == 0x11 && copies.Contains(il[i + 1]) ? 2 : 0;
+                        if (load == 0)
+                            continue;
+                        int j = i + load, n, s = Ldc(il, j, out n);
+                        if (il[j] >= 0x0A && il[j] <= 0x0D)
+                            copies.Add(il[j] - 0x0A);
+                        else if (il[j] == 0x13)
+                            copies.Add(il[j + 1]);
+                        else if (il[j] == 0x45)
+                            last = Math.Max(last, BitConverter.ToInt32(il, j + 1) - 1);
+                        else if (s > 0 && il[j + s] == 0x59 && il[j + s + 1] == 0x45)
+                            last = Math.Max(last, n + BitConverter.ToInt32(il, j + s + 2) - 1);
+                        else if (s > 0 && Compares(il, j + s))
+                            last = Math.Max(last, n);
+                    }
+                }
+            }
+            return last;
+        }
+
+        // The constant (ldc.i4 forms) at il[at]: its size in bytes, 0 if there is none.
+        static int Ldc(byte[] il, int at, out int n)
+        {
+            n = 0;
+            if (at < il.Length && il[at] >= 0x15 && il[at] <= 0x1E)
+                n = il[at] - 0x16;
+            else if (at + 1 < il.Length && il[at] == 0x1F)
+                n = (sbyte)il[at + 1];
+            else if (at + 4 < il.Length && il[at] == 0x20)
+                n = BitConverter.ToInt32(il, at + 1);
+            else
+                return 0;
+            return il[at] == 0x1F ? 2 : il[at] == 0x20 ? 5 : 1;
+        }
+
+        // A compare or a conditional branch on two values at il[at] (ceq, cgt, clt, beq ... blt.un).
+        static bool Compares(byte[] il, int at)
+        {
+            return at + 1 < il.Length && (il[at] >= 0x2E && il[at] <= 0x37 || il[at] >= 0x3B && il[at] <= 0x44
+                || il[at] == 0xFE && il[at + 1] >= 0x01 && il[at + 1] <= 0x05);
+        }
+
+        // The panel names that the lesson's code opens: OpenUIView(name, ...) as compiled, the name's constant
+        // followed by its argument array (Array.Empty or newarr), up to the call.
+        static HashSet<string> Opened(Type root)
+        {
+            var names = new HashSet<string>();
+            foreach ((Module module, byte[] il) in Bodies(root))
+            {
+                int name = -1;
+                for (int i = 0; i + 6 < il.Length; i++)
+                {
+                    int s = Ldc(il, i, out int n), k = s > 0 ? Ldc(il, i + s, out _) : 0;
+                    if (s > 0 && (il[i + s] == 0x28 && Token(module, il, i + s + 1) == "Empty" || k > 0 && i + s + k < il.Length && il[i + s + k] == 0x8D))
+                        name = n;
+                    else if (name >= 0 && (il[i] == 0x28 || il[i] == 0x6F) && Token(module, il, i + 1) == "OpenUIView")
+                    {
+                        names.Add(((UIPanelName)name).ToString());
+                        name = -1;
+                    }
+                }
+            }
+            return names;
+        }
+
+        // Arrays that the code indexes by a field (ldfld a; ...; ldelem with the index from ldfld i, or from a local
+        // that holds it, or n from "% n"), and the rows of a grid (arrays that go into a dictionary, whose values
+        // the code indexes so after get_Item): sized by the largest value the index reaches, the largest constant
+        // that the code compares the field with (ldfld i; ldc n; compare) or draws it below (Random.Range), plus one.
+        static void IndexedArrays(Component c)
+        {
+            var bound = new Dictionary<int, int>();
+            var size = new Dictionary<int, int>();
+            var rows = new List<int>();
+            int cells = 0;
+            var arrays = Fields(c.GetType()).Where(f => f.FieldType.IsArray && typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType.GetElementType()))
+                .ToDictionary(f => f.MetadataToken);
+            void Bound(int field, int n) => bound[field] = Math.Max(n, bound.TryGetValue(field, out int b) ? b : 0);
+            var bodies = Bodies(c.GetType()).ToList();
+            foreach ((Module module, byte[] il) in bodies)
+            {
+                for (int i = 0; i + 11 < il.Length; i++)
+                {
+                    int field = BitConverter.ToInt32(il, i + 1), s = Ldc(il, i + 5, out int n);
+                    if (il[i] == 0x7B && s > 0 && Compares(il, i + 5 + s))
+                        Bound(field, n);
+                    if (il[i] == 0x7B && il[i + 5] == 0x6F && arrays.ContainsKey(field) && Token(module, il, i + 6) == "Add")
+                        rows.Add(field);
+                    if (i > 0 && il[i] == 0x28 && il[i + 5] == 0x7D && Ldc(il, i - 1, out n) == 1 && Token(module, il, i + 1) == "Range")
+                        Bound(BitConverter.ToInt32(il, i + 6), n - 1);
+                }
+            }
+            foreach ((Module module, byte[] il) in bodies)
+            {
+                var locals = new Dictionary<int, int>();
+                for (int i = 6; i + 5 < il.Length; i++)
+                {
+                    int local = il[i + 5] >= 0x0A && il[i + 5] <= 0x0D ? il[i + 5] - 0x0A : il[i + 5] == 0x13 ? il[i + 6] : -1;
+                    if (il[i] == 0x7B && local >= 0)
+                        locals[local] = BitConverter.ToInt32(il, i + 1);
+                    if (!(il[i] == 0x8F || il[i] >= 0x90 && il[i] <= 0x9A || il[i] == 0xA3))
+                        continue;
+                    int last = -1, start = -1, field = -1;
+                    if (il[i - 5] == 0x7B)
+                    {
+                        field = BitConverter.ToInt32(il, i - 4);
+                        start = il[i - 10] == 0x7B && il[i - 11] >= 0x02 && il[i - 11] <= 0x09 ? i - 11 : il[i - 6] >= 0x02 && il[i - 6] <= 0x09 ? i - 6 : -1;
+                    }
+                    else if (il[i - 1] >= 0x06 && il[i - 1] <= 0x09 || il[i - 2] == 0x11)
+                    {
+                        start = il[i - 2] == 0x11 ? i - 2 : i - 1;
+                        field = locals.TryGetValue(il[i - 2] == 0x11 ? il[i - 1] : il[i - 1] - 0x06, out int f) ? f : -1;
+                    }
+                    else if (il[i - 1] == 0x5D && Ldc(il, i - 2, out int n) == 1)
+                        last = n - 1;
+                    if (field >= 0 && bound.TryGetValue(field, out int b))
+                        last = b;
+                    if (last < 0)
+                        continue;
+                    if (start >= 5 && (il[start - 5] == 0x6F || il[start - 5] == 0x28) && Token(module, il, start - 4) == "get_Item")
+                        cells = Math.Max(cells, last + 1);
+                    else
+                    {
+                        int at = Enumerable.Range(1, Math.Min(40, i - 1)).Select(k => i - k).FirstOrDefault(k => il[k] == 0x7B && arrays.ContainsKey(BitConverter.ToInt32(il, k + 1)));
+                        int array = at > 0 ? BitConverter.ToInt32(il, at + 1) : 0;
+                        if (at > 0)
+                            size[array] = Math.Max(last + 1, size.TryGetValue(array, out int m) ? m : 0);
+                    }
+                }
+            }
+            foreach (int row in rows.Where(r => cells > 0))
+                size[row] = Math.Max(cells, size.TryGetValue(row, out int m) ? m : 0);
+            foreach (FieldInfo f in arrays.Values.Where(f => size.ContainsKey(f.MetadataToken)))
+            {
+                var old = (Array)f.GetValue(c) ?? Array.CreateInstance(f.FieldType.GetElementType(), 0);
+                Array a = Array.CreateInstance(f.FieldType.GetElementType(), Math.Max(old.Length, size[f.MetadataToken]));
+                old.CopyTo(a, 0);
+                for (int i = old.Length; i < a.Length; i++)
+                {
+                    object cell = Placeholder(f.Name + "_" + i, f.FieldType.GetElementType(), c.transform);
+                    if (cell is Component t && rows.Contains(f.MetadataToken))
+                        t.transform.localPosition = new Vector3(i, 0, -rows.IndexOf(f.MetadataToken));
+                    a.SetValue(cell, i);
+                }
+                f.SetValue(c, a);
+            }
+        }
+
+        // PACChange's App model: the three drag items (its models of those names) beside the target they are dropped on.
+        static void DragItems(PACChangeController pac)
+        {
+            GameObject app = Blank("app", pac.transform);
+            pac.app = app;
+            var target = Blank("target", app.transform).AddComponent<BoxCollider>();
+            target.isTrigger = true;
+            target.transform.localPosition = new Vector3(0, 0, 2);
+            string[] items = { "huocai", "jiandao", "shuibei" };
+            for (int i = 0; i < items.Length; i++)
+            {
+                Transform model = pac.transform.Find(items[i]);
+                GameObject go = model ? model.gameObject : Blank(items[i], app.transform);
+                go.transform.SetParent(app.transform, false);
+                go.transform.localPosition = new Vector3(2 * i - 2, 0, -2);
+                go.AddComponent<BoxCollider>();
+                var item = go.AddComponent<ChemistryDragItemByTrigger>();
+                go.GetComponent<Rigidbody>().isKinematic = true;
+                item.matchs = new[] { target.name };
+                item.onDragStart = new StringEvent();
+                item.onDragStart.AddListener(pac.OnDragStart);
+                item.onMatchSuccess = new ChemistryDragItemByTrigger.MatchEvent();
+                item.onMatchSuccess.AddListener(pac.MatchSuccess);
+            }
+        }
+
+        // Each null serialized field of c that holds a DRASALOR.Core control: the control on its own object, with a
+        // child for each identifier-like literal of the control's code.
+        static void CoreControls(Component c)
+        {
+            foreach (FieldInfo f in Fields(c.GetType()).Where(f => f.FieldType.Namespace == "DRASALOR.Core" && !f.FieldType.IsAbstract
+                && typeof(Component).IsAssignableFrom(f.FieldType) && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && f.GetValue(c) == null))
+            {
+                GameObject go = Blank(f.Name, c.transform);
+                var names = new List<string>();
+                for (Type t = f.FieldType; t != null && t.Assembly == App && t != typeof(MonoBase); t = t.BaseType)
+                {
+                    foreach (MethodBase m in t.GetMethods(All).Cast<MethodBase>().Concat(t.GetConstructors(All)))
+                    {
+                        byte[] il = m.GetMethodBody()?.GetILAsByteArray() ?? new byte[0];
+                        for (int i = 0; i + 4 < il.Length; i++)
+                            names.Add(il[i] == 0x72 && il[i + 4] == 0x70 ? Token(m.Module, il, i + 1, true) : null);
+                    }
+                }
+                foreach (string name in names.Where(s => s != null && Identifier.IsMatch(s) && !s.Contains('/')).Distinct())
+                    Kind(Blank(name, go.transform), name, false);
+                f.SetValue(c, go.GetComponent(f.FieldType));
+            }
+        }
+    }
+}
