@@ -49,7 +49,7 @@ using UnityEngine.UI;
 
 namespace Host
 {
-    public static class DrasalorRig
+    public static partial class DrasalorRig
     {
         public const int Pages = 4;
         public static readonly string[] Sections = { "Introduce", "Concept", "App", "Extend" };
@@ -74,13 +74,22 @@ namespace Host
             ["AtomicStructure"] = new[] { "gongshiH", "gongshiC", "gongshiNA" },
         };
 
-        // Sliders whose code reads their value on another range than 0..1 (<class>.<field>: its top):
-        // the ohm panels' readings and rheostat percentages, and the reading resEvent gives.
-        static readonly Dictionary<string, float> Ranges = new Dictionary<string, float>
+        // Sliders whose code reads their value on another range than 0..1 (<class>.<field>, digits aside:
+        // its range): the ohm panels' readings and rheostat percentages, the reading resEvent gives, a
+        // radius of 1..8 (BallVolume: "(f-1)/7"), angles in steps (CentralAngle: "(720 - f) / 6", "f / 720";
+        // ParallelLineDetermination: precision 4 times 180).
+        static readonly Dictionary<string, (float min, float max)> Ranges = new Dictionary<string, (float, float)>
         {
-            ["VoltammterOperatePanel.slider"] = 100,
-            ["MeasureTheResistanceOperatePanel.slider"] = 100,
-            ["ResController.slider"] = 100,
+            ["VoltammterOperatePanel.slider"] = (0, 100),
+            ["MeasureTheResistanceOperatePanel.slider"] = (0, 100),
+            ["ResController.slider"] = (0, 100),
+            ["BallSuperficialAreaController.s"] = (1, 8),
+            ["BallVolumeController.s"] = (1, 8),
+            ["CentralAngleController.s"] = (0, 720),
+            ["DetermineCircleController.s"] = (0, 400),
+            ["InscribelAngleTheoremIController.s"] = (0, 900),
+            ["InscribelAngleTheoremIIController.s"] = (90, 630),
+            ["ParallelLineDeterminationController.s"] = (0, 720),
         };
 
         // Panel dials joined to a lesson's method (lesson: panel, dial, method), as the scenes joined
@@ -221,6 +230,7 @@ namespace Host
                     f.SetValue(lesson, panels[name] = Panel(name, f.FieldType));
             }
             Named(lesson, panels);
+            MathsScene(lesson, panels);
             foreach (FieldInfo f in Fields(root).Where(f => f.GetValue(lesson) == null))
                 f.SetValue(lesson, panels.Values.FirstOrDefault(p => p.GetType() == f.FieldType));
             Join(lesson, panels);
@@ -262,9 +272,9 @@ namespace Host
             return panel;
         }
 
-        static ControllerData[] Steps(string section)
+        static ControllerData[] Steps(string section, int pages = Pages)
         {
-            return Enumerable.Range(0, Pages).Select(i => new ControllerData
+            return Enumerable.Range(0, pages).Select(i => new ControllerData
             {
                 hiddenObjects = new GameObject[0],
                 aloneObjects = new GameObject[0],
@@ -596,8 +606,11 @@ namespace Host
                     label.text = digits.TryGetValue(f.MetadataToken, out string v) ? v : "0";
                     f.SetValue(c, label);
                 }
-                else if (f.FieldType == typeof(Slider) && Ranges.TryGetValue(c.GetType().Name + "." + f.Name, out float top))
-                    ((Slider)Fill(c, f)).maxValue = top;
+                else if (f.FieldType == typeof(Slider) && Ranges.TryGetValue(c.GetType().Name + "." + f.Name.TrimEnd("0123456789".ToCharArray()), out var range))
+                {
+                    var slider = (Slider)Fill(c, f);
+                    (slider.minValue, slider.maxValue) = range;
+                }
                 else if (f.FieldType == typeof(ChemistryItemCheck))
                 {
                     var picker = (ChemistryItemCheck)Placeholder(f.Name, f.FieldType, c.transform);
