@@ -6,7 +6,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -42,6 +44,22 @@ namespace Tests
         protected static bool Loaded(string scene) { return SceneManager.GetSceneByName(scene).isLoaded; }
         protected static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
         protected static void Open(string scene, int frames, LoadSceneMode mode = LoadSceneMode.Single) { SceneManager.LoadScene(scene, mode); EngineLoop.RunFrames(frames); }
+        // A user's touch on a button or a part of a model: a pointer click (or the pointer event
+        // given), once it is shown and, for a control, enabled (a user waits for that, here up to
+        // 300 frames); then the given frames run.
+        public static void Press(Component c, int frames = 1) => Press(c, ExecuteEvents.pointerClickHandler, frames);
+
+        public static void Press<T>(Component c, ExecuteEvents.EventFunction<T> e, int frames = 1) where T : IEventSystemHandler
+        {
+            Selectable control = c.GetComponent<Selectable>();
+            Func<bool> ready = () => c.gameObject.activeInHierarchy && (control == null || control.IsInteractable());
+            for (int i = 0; i < 300 && !ready(); i++)
+                EngineLoop.Step();
+            Assert.True(ready(), c.name + " can't be pressed");
+            ExecuteEvents.Execute(c.gameObject, new PointerEventData(EventSystem.current), e);
+            EngineLoop.RunFrames(frames);
+        }
+
         protected bool Asked(string request) { lock (Server.Requests) return Server.Requests.Contains(request); }
 
         // Stands in for the splash's toast box: keeps every toast shown.

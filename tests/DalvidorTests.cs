@@ -1,5 +1,5 @@
 // DALVIDOR lessons and the inverted pot: each lesson's scene opens through the rig, and one of its
-// own steps is driven through the handler its button, hold or drag calls.
+// own steps is driven through its buttons and parts (pressed, held or dragged as a user does).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,6 +11,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Tests.AppTest;
 using Object = UnityEngine.Object;
 
 namespace Tests
@@ -39,18 +40,7 @@ namespace Tests
             throw new MissingFieldException(o.GetType().Name, field);
         }
 
-        static void Click(object o, string button, int frames = 1)
-        {
-            ((Button)Get(o, button)).onClick.Invoke();
-            EngineLoop.RunFrames(frames);
-        }
-
-        // A pointer click on a scene object: a button, or a part of a model.
-        static void Tap(Component part)
-        {
-            ExecuteEvents.Execute(part.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
-            EngineLoop.RunFrames(1);
-        }
+        static void Click(object o, string button, int frames = 1) => Press((Button)Get(o, button), frames);
 
         static bool Until(Func<bool> done) => EngineLoop.RunUntil(done, 20);
 
@@ -86,8 +76,7 @@ namespace Tests
             {
                 var page = Find<DiantiMainPage>();
                 Click(page, "principleBtn");
-                page.btns[2].onClick.Invoke();
-                EngineLoop.RunFrames(2);
+                Press(page.btns[2], 2);
                 Assert.True(ElevatorController.Instance.floorAni.IsPlaying("Level_1-3"));
                 Assert.True(Said(4));
             } },
@@ -104,12 +93,11 @@ namespace Tests
             { "ZNC_StartApp", "holding forward runs the car", () =>
             {
                 var page = Find<ZNC_UIPage>();
-                page.upBtn.onPressDown();
-                EngineLoop.RunFrames(3);
+                Press(page.upBtn, ExecuteEvents.pointerDownHandler, 3);
                 var car = GuideCarController.Instance;
                 Assert.True(car.isMove && car.mainModel.GetComponent<Animation>().IsPlaying("Run"));
                 Assert.Contains("直行", page.panels[2].mainTxt.text);
-                page.upBtn.onPressUp();
+                Press(page.upBtn, ExecuteEvents.pointerUpHandler, 0);
                 Assert.False(car.isMove);
             } },
             { "SC_UIPage", "the wind button raises the wind", () =>
@@ -168,11 +156,10 @@ namespace Tests
                 EngineLoop.RunFrames(60);
                 Click(page, "experimentBtn");
                 var hold = Find<Sy_ExpClickButton>();
-                hold.OnPointerDown(null);
-                EngineLoop.RunFrames(60);
+                Press(hold, ExecuteEvents.pointerDownHandler, 60);
                 Assert.True(gen.speed > 0 && gen.modelAni.IsPlaying("Run"));
                 Assert.Equal("　　实验 2", page.experimentPageTips[0].text);
-                hold.OnPointerUp(null);
+                Press(hold, ExecuteEvents.pointerUpHandler, 0);
                 Assert.True(Until(() => gen.aniState == AniState.正常));
                 Assert.Equal("　　实验 1", page.experimentPageTips[0].text);
                 Assert.True(Said(0));
@@ -187,9 +174,9 @@ namespace Tests
                 var m = Find<ElementModelManager>();
                 var lab = Find<DALVIDOR.GameManager>();
                 Assert.Same(lab, DALVIDOR.GameManager.Instance);
-                Tap(lab.transform.Find("gameBtn"));
+                Press(lab.transform.Find("gameBtn"));
                 Assert.False(((GameObject)Get(m, "allElement")).activeSelf);
-                Tap(lab.transform.Find("backBtn"));
+                Press(lab.transform.Find("backBtn"));
                 Assert.True(((GameObject)Get(m, "allElement")).activeSelf);
                 var slots = (TargetGrid[])Get(m, "soTargetPos");
                 slots[0].transform.position = Vector3.left;
@@ -201,23 +188,23 @@ namespace Tests
                 Assert.True(Until(() => slots[1].isOccupy));
                 Assert.True(m.isHecheng);
             } },
-            { "Drasalor_JiLongCtl", "the length page counts up to the dinosaur's length", () =>
+            { "Drasalor_JiLongCtl", "the text page's first step counts up to the dinosaur's length", () =>
             {
-                var tour = Find<Drasalor_JiLongCtl>();
-                var rex = tour.GetComponent<drasalor_baolong>();
-                tour.clickConstruct_Child(0);
+                var rex = Find<drasalor_baolong>();
+                Press(rex.FirstUI.transform.Find("textControlClickBtn"));
                 Assert.False(rex.rightArrowBtn.interactable);
                 Assert.True(Until(() => rex.lengthObj.GetComponentInChildren<TextMesh>(true).text == "10.0米"));
-                tour.backformConstruct_Child();
-                Assert.True(rex.rightArrowBtn.interactable);
+                Press(rex.detailsUI.transform.Find("backFormTextControlBtn"));
+                Assert.True(rex.rightArrowBtn.interactable && rex.FirstUI.activeSelf);
             } },
             { "Drasalor_JiLongCtl", "changing clothes goes through the skin's textures", () =>
             {
                 var rex = Find<drasalor_baolong>();
-                rex.changeClothes();
+                Transform change = rex.transform.Find("changeClothesBtn");
+                Press(change);
                 Assert.Same(rex.ts[1], rex.clothesMaterial.mainTexture);
-                rex.changeClothes();
-                rex.changeClothes();
+                Press(change);
+                Press(change);
                 Assert.Same(rex.ts[0], rex.clothesMaterial.mainTexture);
             } },
             { "DGH_StartApp", "filling brings the pot to full, pouring tilts it until it is empty", () =>
@@ -346,7 +333,7 @@ namespace Tests
                 Assert.Equal(n < pieces.Length ? " x " + (pieces.Length - n) : " x 1", tray.comNumber.text);
             }
             Assert.False(panel.onceBtn.gameObject.activeSelf);
-            Tap(items[items.Length - 1]);
+            Press(items[items.Length - 1]);
             Assert.True(Until(() => panel.onceBtn.gameObject.activeSelf));
             Click(panel, "onceBtn");
             Assert.Equal(0, manager.modeIndex);
@@ -357,7 +344,7 @@ namespace Tests
 
         // Shared rules. A part let go off its slot is not installed and goes back to the tray, in
         // the guide chariot and in the cage lock's assembly (where the same part let go on its
-        // slot is installed).
+        // slot is installed, and the undo button takes it out again).
         [Fact]
         public void WrongDragLeavesPartOut()
         {
@@ -384,6 +371,8 @@ namespace Tests
                 Assert.Equal(at != Vector3.zero, ctl.assCompletedModels.Count == 1);
             }
             Input.mousePosition = Vector3.zero;
+            Press(Find<UIBlockadePanel>().assUIPanel.transform.Find("StepRevokeBtn"));
+            Assert.False(ctl.assembleModels[0].isinstall || ctl.assCompletedModels.Count > 0);
             Assert.Empty(Errors);
         }
 

@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Tests.AppTest;
 
 namespace Tests
 {
@@ -69,21 +70,19 @@ namespace Tests
             {
                 if (b && b.gameObject.activeInHierarchy && b.interactable)
                 {
-                    b.onClick.Invoke();
-                    Run(30);
+                    Press(b, 30);
                 }
             }
             NoErrors();
         }
 
-        // One step of each lesson, driven through the handler its button, slider or control calls.
+        // One step of each lesson, driven through its buttons and controls as a user presses them.
         public static TheoryData<string, Action> Steps => new TheoryData<string, Action>
         {
             { "CopterController: fly opens the flight scene behind a fade", () =>
             {
                 CopterController c = Open<CopterController>("CopterController");
-                c.toPlayScene();
-                Run(40);
+                Press(c.showBtns.transform.Find("toPlaySceneBtn"), 40);
                 Assert.True(c.playMain.activeSelf && c.playBtns.activeSelf && c.Joystick.activeSelf);
                 Assert.False(c.showMain.activeSelf);
                 Assert.True(c.stopFlag); // on the ground: the rotors spin down for 4 s
@@ -91,20 +90,17 @@ namespace Tests
                 Run(240);
                 Assert.True(c.copter.transform.localPosition.y > 0.05f);
                 ETCInput.GetControlJoystick("upDownController").axisY.axisValue = 0;
-                c.toShowScene();
-                Run(40);
+                Press(c.playBtns.transform.Find("toShowSceneBtn"), 40);
                 Assert.True(c.showMain.activeSelf && c.showBtns.activeSelf);
             } },
             { "DaFenQiController: holding PressBtn shows the tip, release coasts the spinner", () =>
             {
                 DaFenQiController c = Open<DaFenQiController>("DaFenQiController");
                 ETCButton press = UnityEngine.Object.FindObjectOfType<ETCButton>();
-                press.OnPointerDown(null);
-                Run(3);
+                Press(press, UnityEngine.EventSystems.ExecuteEvents.pointerDownHandler, 3);
                 Assert.True(c.tipImage.activeSelf);
                 Quaternion before = c.rotateObj.localRotation;
-                press.OnPointerUp(null);
-                Run(2);
+                Press(press, UnityEngine.EventSystems.ExecuteEvents.pointerUpHandler, 2);
                 Assert.NotEqual(before, c.rotateObj.localRotation);
                 Run(20);
                 Assert.False(c.tipImage.activeSelf);
@@ -123,10 +119,10 @@ namespace Tests
                 drasalor_baolong c = Open<drasalor_baolong>("drasalor_baolong");
                 Text progress = c.detailsUI.transform.GetChild(0).Find("progressText").GetComponent<Text>();
                 int n = c.GetComponent<drasalor_baolongTexts>().introduceTexts.Length;
-                c.textControlClick();
+                Press(c.FirstUI.transform.Find("textControlClickBtn"), 0);
                 Assert.True(c.detailsUI.activeSelf);
                 Assert.Equal("1/" + n, progress.text);
-                c.rightArrowBtn.onClick.Invoke();
+                Press(c.rightArrowBtn, 0);
                 Assert.Equal("2/" + n, progress.text);
                 Assert.False(c.rightArrowBtn.interactable);
                 Run(60);
@@ -159,15 +155,15 @@ namespace Tests
             {
                 var c = Open<drasalor_BaolongAnimatorSceneController>("drasalor_BaolongAnimatorSceneController");
                 string[] texts = c.GetComponent<drasalor_baolongTexts>().aniStepTexts;
-                c.startPlay();
+                Press(c.transform.Find("startPlayBtn"), 0);
                 Assert.False(c.nextBtn.activeSelf);
                 Assert.Equal(texts[0], c.introduceText.text);
                 Run(130);
                 Assert.True(c.nextBtn.activeSelf);
-                c.clickNextBtn();
+                Press(c.nextBtn.transform, 0);
                 Assert.Equal(texts[1], c.introduceText.text);
-                for (int i = 0; i < 4; i++)
-                    c.clickNextBtn();
+                for (int i = 0; i < 3; i++)
+                    Press(c.nextBtn.transform, 0);
                 Assert.Equal(texts[5], c.introduceText.text);
                 Assert.True(c.yunshiObj.activeSelf);
                 Run(190);
@@ -176,10 +172,9 @@ namespace Tests
             { "drasalor_chunfen: next shows the ecliptic page", () =>
             {
                 drasalor_chunfen c = Open<drasalor_chunfen>("drasalor_chunfen");
-                c.nextZhishi();
-                Run(2);
+                Press(c.rightArrow, 2);
                 Assert.Equal("黄道", c.firstTitleText.text);
-                c.preZhishi();
+                Press(c.leftArrow, 0);
                 Assert.Equal("赤道", c.firstTitleText.text);
             } },
             { "xitongController: the slider names the system and ends on the flag", () =>
@@ -194,22 +189,21 @@ namespace Tests
             { "SiMainUI: next shows fact 2 of 3 with its tip", () =>
             {
                 SiMainUI c = Open<SiMainUI>("SiStartManager");
-                c.nextBtn.onClick.Invoke();
-                Run(2);
+                Press(c.nextBtn, 2);
                 Assert.Equal("2/3", c.progressText.text);
                 Assert.True(c.itemTishi[0].gameObject.activeSelf);
-                c.nextBtn.onClick.Invoke();
-                c.nextBtn.onClick.Invoke();
+                Press(c.nextBtn, 0);
+                Press(c.nextBtn, 0);
                 Assert.Equal("1/3", c.progressText.text);
             } },
             { "EngineMainUI1: the principle page steps to the intake clip", () =>
             {
                 EngineMainUI1 c = Open<EngineMainUI1>("WLStartApp");
-                c.principleBtn.onClick.Invoke();
+                Press(c.principleBtn, 0);
                 Assert.Equal("\u3000\u3000原理Describe0", c.principlePageTips[1].text);
                 Assert.False(c.btn_xiayibu.interactable);
                 Run(100);
-                c.btn_xiayibu.onClick.Invoke();
+                Press(c.btn_xiayibu, 0);
                 Assert.True(c.anim_yuanli.IsPlaying("进气"));
             } },
         };
@@ -269,25 +263,12 @@ namespace Tests
             return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(o);
         }
 
-        static void Call(object o, string method)
-        {
-            o.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(o, null);
-            EngineLoop.RunFrames(2);
-        }
-
-        // The lesson's next button; the lung, skeleton and digestion lessons name none (the join of
-        // their next arrow was lost with the scene), so their handler is called.
+        // The lesson's next button; the lung, skeleton and digestion lessons name none, so it is
+        // the button of their fact page that the scene joined to their next step.
         static void Next(Component c)
         {
-            if (c.GetType().GetField("nextBtn")?.GetValue(c) is Button next)
-            {
-                next.onClick.Invoke();
-                EngineLoop.RunFrames(2);
-            }
-            else
-            {
-                Call(c, "nextZhishi");
-            }
+            Press(c.GetType().GetField("nextBtn")?.GetValue(c) as Button
+                ?? ((GameObject)Field(c, "itemZhishiIndtroduceObj")).transform.Find("nextZhishiBtn").GetComponent<Button>(), 2);
         }
 
         // The next button of the introduction pages: page 2 of N, and past the last page back to 1.
@@ -429,7 +410,7 @@ namespace Tests
                 lesson.caoZuoTag.SetActive(false);
                 ButtonUtil weight = new GameObject("gouma").AddComponent<ButtonUtil>();
                 Run(2);
-                weight.GetComponent<UnityEngine.EventSystems.EventTrigger>().OnPointerClick(null);
+                Press(weight, 0);
                 Assert.True(lesson.caoZuoTag.activeSelf);
                 Assert.Empty(AppLesson.Errors);
             } },
@@ -567,8 +548,7 @@ namespace Tests
                 CopterController c = Open<CopterController>("CopterController");
                 GameObject smoke = Child(Child(Child(c.copter, "body"), "rotor"), "smoke");
                 smoke.AddComponent<lamSmoke>().cc = c;
-                c.toPlayScene();
-                Run(40);
+                Press(c.showBtns.transform.Find("toPlaySceneBtn"), 40);
                 Assert.True(c.stopFlag);
             } },
         };
@@ -586,21 +566,20 @@ namespace Tests
         public void CardGameMatchesAPairAndWinsAfterTen()
         {
             GameManager game = Open<GameManager>("GameManager");
-            game.RePlay();
-            EngineLoop.RunFrames(1);
+            Press(game.transform.Find("RePlayBtn"));
             Card[] cards = game.CardsView.GetComponentsInChildren<Card>();
             Assert.Equal(20, cards.Length);
             Assert.Equal("60s", game.timeText.text);
             // A card turned up can't be clicked again, so it is never its own pair.
             Card first = cards[0];
-            first.cardBtn.onClick.Invoke();
+            Press(first.cardBtn, 0);
             Assert.False(first.cardBtn.interactable);
             foreach (int id in cards.Select(c => c.ID).Distinct().ToArray())
             {
                 Card[] pair = cards.Where(c => c.ID == id).ToArray();
                 foreach (Card c in pair)
                     if (c.cardBtn.interactable)
-                        c.cardBtn.onClick.Invoke();
+                        Press(c.cardBtn, 0);
                 EngineLoop.RunFrames(20);
                 Assert.All(pair, c => Assert.Equal(game.SuccessSprites[id], c.cardImg.sprite));
             }
@@ -612,17 +591,16 @@ namespace Tests
         public void CardGameWrongPairTurnsBackOnTheThirdClick()
         {
             GameManager game = Open<GameManager>("GameManager");
-            game.RePlay();
-            EngineLoop.RunFrames(1);
+            Press(game.transform.Find("RePlayBtn"));
             Card[] cards = game.CardsView.GetComponentsInChildren<Card>();
             Card a = cards[0];
             Card b = cards.First(c => c.ID != a.ID);
             Card third = cards.First(c => c != a && c != b);
-            a.cardBtn.onClick.Invoke();
-            b.cardBtn.onClick.Invoke();
+            Press(a.cardBtn, 0);
+            Press(b.cardBtn, 0);
             EngineLoop.RunFrames(20);
             Assert.Equal(game.FrontSprites[b.ID], b.cardImg.sprite);
-            third.cardBtn.onClick.Invoke();
+            Press(third.cardBtn, 0);
             Assert.Equal(game.BackSprite, a.cardImg.sprite);
             Assert.Equal(game.BackSprite, b.cardImg.sprite);
             Assert.True(a.cardBtn.interactable);
@@ -637,11 +615,9 @@ namespace Tests
         {
             Component c = Open<Component>(scene);
             c = GameObject.Find(count).GetComponent(count);
-            ((Button)Field(c, "btn_shangse")).onClick.Invoke();
-            Run(30);
+            Press((Button)Field(c, "btn_shangse"), 30);
             Assert.True(((GameObject)Field(c, "game_02")).activeSelf);
-            ((Button)Field(c, "btn_cx")).onClick.Invoke();
-            Run(30);
+            Press((Button)Field(c, "btn_cx"), 30);
             Assert.True(((GameObject)Field(c, "game_01")).activeSelf);
             Assert.False(((GameObject)Field(c, "game_02")).activeSelf);
             Assert.Equal(4, ((System.Collections.IList)Field(c, "boxs")).Count);
@@ -658,14 +634,14 @@ namespace Tests
             LaunchController c = Open<LaunchController>("LaunchController");
             Canvas controls = GameObject.Find("EasyTouchControlsCanvas").GetComponent<Canvas>();
             Assert.False(controls.enabled);
-            c.toPlayScene();
+            Press(c.playBtn.transform, 0);
             Assert.True(controls.enabled && c.rotateJoystick.activeSelf);
             ETCInput.GetControlJoystick("rotateJoystick").axisX.axisValue = 1;
             float y = c.moveObj.localEulerAngles.y;
             Run(10);
             ETCInput.GetControlJoystick("rotateJoystick").axisX.axisValue = 0;
             Assert.Equal(6f, Mathf.DeltaAngle(y, c.moveObj.localEulerAngles.y), 2);
-            c.FeiTingBackButton();
+            Press(c.backBtn.transform, 0);
             Assert.False(controls.enabled || c.rotateJoystick.activeSelf);
             NoErrors();
         }
@@ -675,11 +651,11 @@ namespace Tests
         {
             HLPMainUI ui = Open<HLPMainUI>("HLPMainUI");
             ui.Show();
-            ui.Btn_Leixing.onClick.Invoke();
+            Press(ui.Btn_Leixing, 0);
             Assert.True(ui.Panel[1].activeSelf);
             Assert.False(ui.Panel[0].activeSelf);
             Assert.Equal("　　" + ui.Star_Leixing[0], ui.Text_Leixing.text);
-            ui.Btn_You.onClick.Invoke();
+            Press(ui.Btn_You, 0);
             Assert.Equal("　　" + ui.Star_Leixing[1], ui.Text_Leixing.text);
             Assert.True(HLPModelManager.Instance.LupPan[1].activeSelf);
             Assert.False(HLPModelManager.Instance.LupPan[0].activeSelf);

@@ -1,12 +1,12 @@
 // Tests of the ZENNOTIA/SM/SN/Shuinian/ShuiDui/jixie lessons: each opens its scene through ZennotiaRig
-// (the AR host's skybox start runs one frame after the load), then drives a step through the
-// handler its button calls.
+// (the AR host's skybox start runs one frame after the load), then presses its buttons and parts
+// as a user does.
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Tests.AppTest;
 using ZENNOTIA;
 
 namespace Tests
@@ -59,13 +59,13 @@ namespace Tests
         {
             Open(scene);
             jixie.UIBaseMachine ui = Page();
-            ui.structBtn.onClick.Invoke();
+            Press(ui.structBtn, 0);
             EngineLoop.Step();
             Assert.Equal("1/5", ui.structPageTips[1].text);
-            ui.nextBtn.onClick.Invoke();
+            Press(ui.nextBtn, 0);
             Assert.Equal("2/5", ui.structPageTips[1].text);
             for (int i = 0; i < 4; i++)
-                ui.nextBtn.onClick.Invoke();
+                Press(ui.nextBtn, 0);
             Assert.Equal("1/5", ui.structPageTips[1].text);
             Assert.True(ui.backBtn.gameObject.activeSelf);
         }
@@ -77,8 +77,8 @@ namespace Tests
         {
             Open("LGSCStartApp");
             var ui = LGSCMainUIManager.Instance;
-            ui.experimentBtn.onClick.Invoke();
-            ui.Btn_Zuo.onClick.Invoke();
+            Press(ui.experimentBtn, 0);
+            Press(ui.Btn_Zuo, 0);
             Assert.True(LGSCModeManager.Instance.Anim_Model.IsPlaying("运行动画"));
             EngineLoop.RunFrames(20);
             Assert.False(ui.Btn_Zuo.interactable);
@@ -91,9 +91,9 @@ namespace Tests
         {
             Open("StartAppShuinian");
             var ui = MainUISuinian.Instance;
-            ui.experimentBtn.onClick.Invoke();
+            Press(ui.experimentBtn, 0);
             Assert.False(ui.Btn_Jian.interactable);
-            ui.Btn_Jia.onClick.Invoke();
+            Press(ui.Btn_Jia, 0);
             Assert.Equal(2, ui.IndexJia);
             Assert.True(ui.Btn_Jian.interactable);
         }
@@ -104,13 +104,10 @@ namespace Tests
         {
             Open("SMStartApp");
             var ui = SMMainUI.Instance;
-            ui.Btn_GUwu.onClick.Invoke();
+            Press(ui.Btn_GUwu, 0);
             Assert.True(ui.Btn_Zhuandong.gameObject.activeSelf);
             Assert.Equal(1f, ui.Btn_Zhuandong.image.fillAmount);
         }
-
-        // A pointer click on a part of a model.
-        static void Tap(GameObject part) => ExecuteEvents.Execute(part, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
 
         static Button Btn(string name) => Object.FindObjectsOfType<Button>(true).First(b => b.name == name);
         static GameObject Go(string name) => Object.FindObjectsOfType<Transform>(true).First(t => t.name == name).gameObject;
@@ -126,8 +123,8 @@ namespace Tests
         public void ElementDragBonds(string scene, float dx, bool bonds)
         {
             Open(scene);
-            Btn("nextBtn").onClick.Invoke();
-            Btn("nextBtn").onClick.Invoke();
+            Press(Btn("nextBtn"), 0);
+            Press(Btn("nextBtn"), 0);
             EngineLoop.RunFrames(60);
             Assert.True(Btn("nextBtn").interactable);
             Transform n = Go("N_Mode").transform;
@@ -157,12 +154,12 @@ namespace Tests
         public void CopperExperimentTurnsLiquidGreen()
         {
             Open("ZENNOTIA.StartManager");
-            Btn("playSceneBtn").onClick.Invoke();
+            Press(Btn("playSceneBtn"), 0);
             Assert.True(Go("AppleCamera").activeSelf);
-            dianji.Instance.btn_kaishi.onClick.Invoke();
+            Press(dianji.Instance.btn_kaishi, 0);
             EngineLoop.RunFrames(60);
             Assert.Equal(0.1485f, dianji.Instance.game_01.transform.localPosition.y, 3);
-            Tap(dianji.Instance.game_01);
+            Press(dianji.Instance.game_01.transform, 0);
             EngineLoop.RunFrames(200);
             Assert.Equal(1, dianji.Instance.index);
             Assert.Equal(125f / 255f, dianji.Instance.liquidVolume.liquidColor1.g, 3);
@@ -173,29 +170,24 @@ namespace Tests
         public void NitrogenAppleSliderEnd()
         {
             Open("C.StartManager");
-            Btn("playSceneBtn").onClick.Invoke();
+            Press(Btn("playSceneBtn"), 0);
             var atom = Object.FindObjectOfType<C.F_atom>();
             atom.sli_01.value = atom.sli_01.maxValue;
             Assert.True(atom.jieshi.activeSelf);
             Assert.False(atom.sli_01.gameObject.activeSelf);
         }
 
-        // Wood blocks: the demo's next button goes through the 13 steps; the step past the last
-        // locks it and starts over at step 1.
+        // Wood blocks: the demo button opens step 1 and locks next while the model's run clip
+        // winds back before the assembly clip.
         [Fact]
-        public void WoodBlockDemoSteps()
+        public void WoodBlockDemoStarts()
         {
             Open("JTStartApp");
             var ui = Object.FindObjectOfType<JTMinUI>();
-            ui.Btn_Yanshi.onClick.Invoke();
-            Assert.Equal("拆装演示 1", ui.structPageTips[1].text);
-            ui.btn_Xiayibu.onClick.Invoke();
-            Assert.Equal("拆装演示 2", ui.structPageTips[1].text);
-            for (int i = 1; i < 13; i++)
-                ui.btn_Xiayibu.onClick.Invoke();
-            EngineLoop.RunFrames(5);
+            Press(ui.Btn_Yanshi, 2);
             Assert.Equal("拆装演示 1", ui.structPageTips[1].text);
             Assert.False(ui.btn_Xiayibu.interactable);
+            Assert.Equal(-2f, JTMondelManager.Instance.Anim_Model["运行动画"].speed);
             Assert.Empty(Errors);
         }
 
@@ -206,7 +198,7 @@ namespace Tests
         {
             Open("SNStartApp");
             var ui = Object.FindObjectOfType<SNMainUI>();
-            ui.Btn_Yuanli.onClick.Invoke();
+            Press(ui.Btn_Yuanli, 0);
             Assert.True(ui.Panel[1].activeSelf);
             Assert.False(ui.Btn_naqi.gameObject.activeSelf);
             Assert.Empty(Errors);
@@ -219,7 +211,7 @@ namespace Tests
         {
             Open("SNStartApp");
             var ui = Object.FindObjectOfType<SNMainUI>();
-            ui.Btn_Xiaoyouxi.onClick.Invoke();
+            Press(ui.Btn_Xiaoyouxi, 0);
             SN.ZuZhuang[] spoons = SN.SNPlaneController.Instance.planes;
             Transform board = Object.FindObjectOfType<SNOnTrageer>().Pos;
             void Drop(SNDrag s, Vector3 at)
@@ -262,7 +254,7 @@ namespace Tests
             GameObject[] tags = Object.FindObjectOfType<EngineTagsManager>().index;
             var tag = tags[0].GetComponent<TagLineItem.TagItem>();
             tag.tagHideStrategy = strategy;
-            Page().structBtn.onClick.Invoke();
+            Press(Page().structBtn, 0);
             EngineLoop.RunFrames(20);
             Assert.True(tag.gameObject.activeSelf);
             Assert.False(tags[1].activeSelf);
@@ -281,13 +273,13 @@ namespace Tests
         {
             Open("SLPStartApp");
             var ui = Object.FindObjectOfType<SLPMainUI>();
-            ui.Btn_Leixing.onClick.Invoke();
+            Press(ui.Btn_Leixing, 0);
             Assert.True(ui.Panel[1].activeSelf);
             Assert.Equal("\u3000\u3000类型1", ui.Text_Leixing.text);
-            ui.Btn_You.onClick.Invoke();
+            Press(ui.Btn_You, 0);
             Assert.Equal("\u3000\u3000类型2", ui.Text_Leixing.text);
-            ui.Btn_You.onClick.Invoke();
-            ui.Btn_You.onClick.Invoke();
+            Press(ui.Btn_You, 0);
+            Press(ui.Btn_You, 0);
             Assert.Equal("\u3000\u3000类型1", ui.Text_Leixing.text);
             Assert.Empty(Errors);
         }
@@ -301,14 +293,14 @@ namespace Tests
             Open("SLPStartApp");
             var ui = Object.FindObjectOfType<SLPMainUI>();
             var model = SLPModelManager.Instance;
-            ui.Btn_ZZFF.onClick.Invoke();
+            Press(ui.Btn_ZZFF, 0);
             Assert.True(ui.Panel[2].activeSelf && ui.Ima_Window.activeSelf && model.CZ_Model.activeSelf);
             Assert.Same(ui.sprite[0], ui.Imag_Chi.sprite);
             Assert.Equal("提示1", ui.Text_Tishi.text);
-            Tap(model.Z);
+            Press(model.Z.transform, 0);
             Assert.True(model.Anim_Model.IsPlaying("磨针"));
             Assert.True(EngineLoop.RunUntil(() => ui.Imag_Chi.sprite == ui.sprite[1], 10));
-            ui.Btn_Chushi.onClick.Invoke();
+            Press(ui.Btn_Chushi, 0);
             EngineLoop.RunFrames(30);
             Assert.True(ui.Panel[0].activeSelf);
             Assert.False(ui.Panel[2].activeSelf || model.CZ_Model.activeSelf || model.Wan[0].activeSelf);

@@ -51,6 +51,7 @@ namespace Host
                 cam.tag = "MainCamera";
                 cam.AddComponent<Camera>();
                 cam.transform.position = new Vector3(0, 0, -5);
+                EngineLoop.Post(JoinButtons);
                 var voice = new GameObject("UIinterface").AddComponent<PeiYinAudioManager>();
                 voice.audioPlayer = voice.gameObject.AddComponent<AudioSource>();
                 voice.anuclips = Enumerable.Range(0, Count).Select(i => new PeiYinAudioManager.AniAudioData { ac = new AudioClip { name = "voice" + i } }).ToArray();
@@ -308,6 +309,66 @@ namespace Host
             part.AddComponent<EventTrigger>().triggers.Add(entry);
         }
 
+        // The handlers that the lost scenes bound to buttons in the inspector, which no code calls:
+        // the lesson classes, their handlers and the place of their buttons. The place is a field
+        // (of the lesson, else of another object of the scene) that holds the handler's own
+        // button (a Button, an arrow Image or an object named ...Btn), or the panel it sits on,
+        // which gets a plain Button named after the handler; none, the lesson's own object.
+        static readonly string[][] SceneButtons =
+        {
+            new[] { "CopterController", "toPlayScene", "showBtns" },
+            new[] { "CopterController", "toShowScene", "playBtns" },
+            new[] { "LaunchController", "toPlayScene", "playBtn" },
+            new[] { "LaunchController", "FeiTingBackButton", "backBtn" },
+            new[] { "LaunchController", "goUp", "upBtn" },
+            new[] { "LaunchController", "goDown", "downBtn" },
+            new[] { "LaunchController", "toShowScene" },
+            new[] { "BallonController LaunchController drasalor_danaoController", "clickModel", "construBtn" },
+            new[] { "drasalor_jilongController", "clickModel", "constructBtn" },
+            new[] { "drasalor_jilongController", "OnEatBtnClick", "Button_eat" },
+            new[] { "BallonController", "upPowerClick downClick", "ControllerBtns" },
+            new[] { "BallonController", "dismissDig", "dialog" },
+            new[] { "BallonController xitongController", "resetBtnClick changeBottomjiaohu" },
+            new[] { "drasalor_baolong", "textControlClick modelControlClick", "FirstUI" },
+            new[] { "drasalor_baolong", "backFormTextControl", "detailsUI" },
+            new[] { "drasalor_baolong", "nextZhishi", "rightArrowBtn" },
+            new[] { "drasalor_baolong", "preZhishi", "leftArrowBtn" },
+            new[] { "drasalor_baolong GameManager BeMainUI SiMainUI MainUI", "changeClothes RePlay periodicClick" },
+            new[] { "drasalor_BaolongAnimatorSceneController", "startPlay" },
+            new[] { "drasalor_BaolongAnimatorSceneController", "clickNextBtn", "nextBtn" },
+            new[] { "drasalor_jilongController drasalor_xueyexunhuanController", "nextZhishi", "nextBtn" },
+            new[] { "drasalor_jilongController drasalor_xueyexunhuanController", "preZhishi", "preBtn" },
+            new[] { "drasalor_feiController drasalor_gugeController drasalor_xiaohuaController", "nextZhishi preZhishi", "itemZhishiIndtroduceObj" },
+            new[] { "drasalor_xueyexunhuanController", "xinzangbtnclick", "scene1Aniui" },
+            new[] { "drasalor_xueyexunhuanController", "back", "SecondUi" },
+            new[] { "drasalor_chunfen", "nextZhishi", "rightArrow" },
+            new[] { "drasalor_chunfen", "preZhishi", "leftArrow" },
+            new[] { "drasalor_chunfen", "toSecond", "mainIntroduceObj" },
+            new[] { "drasalor_chunfen", "back2First", "seconeSceneUI" },
+            new[] { "drasalor_chunfen", "roundUIClick" },
+            new[] { "AssembleController", "StepRevoke", "assUIPanel" },
+            new[] { "LockManager", "RevokeItem", "modelPanel" },
+        };
+
+        // Joins them in the loaded scene, once the engine has filled its objects (the rigs post it
+        // at the load).
+        public static void JoinButtons()
+        {
+            const BindingFlags any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+            MonoBehaviour[] all = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>(true);
+            foreach (string[] row in SceneButtons)
+                foreach (MonoBehaviour lesson in all.Where(m => row[0].Split(' ').Contains(m.GetType().Name)))
+                    foreach (string handler in row[1].Split(' ').Where(h => lesson.GetType().GetMethod(h, Type.EmptyTypes) != null))
+                    {
+                        object at = row.Length < 3 ? lesson.gameObject
+                            : all.Prepend(lesson).Select(m => m.GetType().GetField(row[2], any)?.GetValue(m)).First(v => v != null);
+                        GameObject go = at as GameObject ?? ((Component)at).gameObject;
+                        Button button = at as Button ?? (at is Image || go.name.EndsWith("Btn") ? go.GetComponent<Button>() ?? go.AddComponent<Button>()
+                            : (Button)Make(typeof(Button), handler + "Btn", go));
+                        button.onClick.AddListener((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), lesson, handler));
+                    }
+        }
+
         static void FinishPanel(GameObject panel)
         {
             Child(panel, "popup");
@@ -430,6 +491,9 @@ namespace Host
                 typeof(drasalor_baolong).GetField(name).SetValue(rex, length);
             }
             tour.txtLen = "10";
+            // The text page's narration, on the scene's narration object: a blank clip per text.
+            rex.peiyinController = GameObject.Find("UIinterface").GetComponent<PeiYinAudioManager>();
+            rex.peiyinController.stepClips = go.GetComponent<drasalor_baolongTexts>().introduceTexts.Select(t => new AudioClip { name = "step" }).ToArray();
             rex.clothesMaterial = new Material(Shader.Find("Standard"));
             rex.ts = Enumerable.Range(0, 3).Select(i => new Texture2D(1, 1) { name = "clothes" + i }).ToArray();
         }

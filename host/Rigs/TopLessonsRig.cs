@@ -70,13 +70,6 @@ namespace Host
             return go;
         }
 
-        static Button Button(GameObject parent, string name, UnityEngine.Events.UnityAction click)
-        {
-            Button b = Child(parent, name).AddComponent<Button>();
-            b.onClick.AddListener(click);
-            return b;
-        }
-
         // What a lesson's own prefabs and objects hold beyond blank entries.
         static void Setup(Component root)
         {
@@ -95,20 +88,21 @@ namespace Host
                 Child(panel, "progressText").AddComponent<Text>();
                 Child(panel, "mianIntroduceText").AddComponent<Text>();
                 // The text page's arrows, in its lower corners, step its texts.
-                rex.leftArrowBtn = Button(rex.detailsUI, "leftArrowBtn", rex.preZhishi);
-                rex.rightArrowBtn = Button(rex.detailsUI, "rightArrowBtn", rex.nextZhishi);
+                rex.leftArrowBtn = Child(rex.detailsUI, "leftArrowBtn").AddComponent<Button>();
+                rex.rightArrowBtn = Child(rex.detailsUI, "rightArrowBtn").AddComponent<Button>();
             }
-            // The next and previous buttons of the introduction pages, joined as the other
-            // lessons' own code joins them.
-            if (root is drasalor_jilongController jilong)
+            if (root is drasalor_BaolongAnimatorSceneController hunt)
             {
-                jilong.nextBtn = Button(root.gameObject, "nextBtn", jilong.nextZhishi);
-                jilong.preBtn = Button(root.gameObject, "preBtn", jilong.preZhishi);
-            }
-            if (root is drasalor_xueyexunhuanController blood)
-            {
-                blood.nextBtn = Button(root.gameObject, "nextBtn", blood.nextZhishi);
-                blood.preBtn = Button(root.gameObject, "preBtn", blood.preZhishi);
+                // The flying creature's path (its points lost with the scene: it holds its place
+                // for the path's time), played by the second step; its end starts the chase, as
+                // the scene binds it.
+                hunt.flyAni = Child(root.gameObject, "flyAni").AddComponent<Animator>();
+                var path = hunt.flyAni.gameObject.AddComponent<DG.Tweening.DOTweenPath>();
+                path.autoPlay = false;
+                path.relative = true;
+                path.wps.Add(Vector3.zero);
+                path.onComplete = new UnityEngine.Events.UnityEvent();
+                path.onComplete.AddListener(hunt.pathOver);
             }
             if (root is drasalor_jilongController)
             {
@@ -244,6 +238,7 @@ namespace Host
             SceneTable.Register(scene, () =>
             {
                 Shared();
+                EngineLoop.Post(DalvidorRig.JoinButtons);
                 if (manager[0] == typeof(drasalor_xiaohuaController))
                 {
                     // Its model turns with LeanTouchRotateX, which reads the fingers of LeanTouch

@@ -39,6 +39,7 @@ namespace Host
             SceneTable.Register(scene, () =>
             {
                 Camera();
+                EngineLoop.Post(DalvidorRig.JoinButtons);
                 var apple = new GameObject("AppleCamera");
                 apple.AddComponent<Camera>();
                 apple.SetActive(false);
