@@ -177,17 +177,22 @@ namespace Tests
             Assert.False(atom.sli_01.gameObject.activeSelf);
         }
 
-        // Wood blocks: the demo button opens step 1 and locks next while the model's run clip
-        // winds back before the assembly clip.
+        // Wood blocks: the demo button opens step 1 and locks next while the model's run clip winds
+        // back before the assembly clip; then next steps on, and wraps past the last step.
         [Fact]
-        public void WoodBlockDemoStarts()
+        public void WoodBlockDemoSteps()
         {
             Open("JTStartApp");
             var ui = Object.FindObjectOfType<JTMinUI>();
             Press(ui.Btn_Yanshi, 2);
             Assert.Equal("拆装演示 1", ui.structPageTips[1].text);
             Assert.False(ui.btn_Xiayibu.interactable);
-            Assert.Equal(-2f, JTMondelManager.Instance.Anim_Model["运行动画"].speed);
+            Press(ui.btn_Xiayibu);
+            Assert.Equal("拆装演示 2", ui.structPageTips[1].text);
+            for (int i = 1; i < 13; i++)
+                Press(ui.btn_Xiayibu);
+            EngineLoop.RunFrames(5);
+            Assert.Equal("拆装演示 1", ui.structPageTips[1].text);
             Assert.Empty(Errors);
         }
 

@@ -49,6 +49,9 @@ namespace Host
             (typeof(VinciMilemeterController), "move", "LeftLight"), (typeof(VinciMilemeterController), "move", "RightLight"),
         };
 
+        // The clips that loop, as their lost assets did: the milemeter's walk, played on while it moves.
+        static readonly (Type, string)[] Looping = { (typeof(VinciMilemeterController), "move") };
+
         public static void Register()
         {
             foreach (Type planet in Steps.Keys.Where(t => typeof(SolarSystemCharacterBase).IsAssignableFrom(t)))
@@ -106,6 +109,8 @@ namespace Host
                     AnimationClip c = (model.GetComponent<Animation>() ?? model.AddComponent<Animation>()).GetClip(clip);
                     c.AddEvent(new AnimationEvent { functionName = method, time = c.length / 2 });
                 }
+                foreach (var (_, clip) in Looping.Where(e => e.Item1 == root))
+                    character.transform.Find("character").GetComponent<Animation>().GetClip(clip).wrapMode = WrapMode.Loop;
                 Set(sceneMgr, "m_MainCam", camera);
                 Set(sceneMgr, "m_Character", character.transform);
                 Set(sceneMgr, "m_ShadowPlane", plane.transform);

@@ -1,6 +1,6 @@
 // Stand-in for Unity's legacy animation player: UnityEngine.Animation, AnimationState, TrackedReference and
 // the WrapMode, PlayMode, QueueMode, AnimationBlendMode and AnimationCullingType enums (engine stand-in).
-// States advance on the player loop (scaled by speed; a state started backwards from time 0 starts at its end),
+// States advance on the player loop (scaled by speed, from the state's time: one played backwards from 0 ends at once, as in Unity),
 // a non-looping state ends after its length and the queue goes on, weights fade for CrossFade and Blend, and
 // clip events are sent by name to the MonoBehaviours of the GameObject. A name the component does not hold
 // gets a blank placeholder clip of that name (AnimationClip's placeholder length), so Play("x") works and ends.
@@ -113,10 +113,7 @@ namespace UnityEngine
         {
             if (!enabled)
             {
-                if (speed < 0f && m_Time <= 0f)
-                    time = length;
-                else
-                    time = m_Time;
+                time = m_Time;
                 enabled = true;
                 if (fadeLength <= 0f)
                     weight = 1f;
