@@ -4,9 +4,10 @@
 // with several components). Classes are found by name in the app's assembly; a scene whose classes
 // are not all built yet is left out. A null serialized field whose type is one of the app's classes
 // is wired to the root of that class, as the scene file would; the store pages' lists (with their row
-// prefabs) and card prefabs, the user centre's lists and downloads page, the SMS buttons' count-downs,
-// the charge page's options and select page, and each array that the code indexes by a constant (blank
-// entries) are made as the scene file held them; the engine fills the rest with placeholders.
+// prefabs) and card prefabs, the user centre's lists, downloads page and choice groups, the membership
+// buy page's kinds, the SMS buttons' count-downs, the charge page's options and select page, and each
+// array that the code indexes by a constant (blank entries) are made as the scene file held them; the
+// engine fills the rest with placeholders.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -100,6 +101,21 @@ namespace Host
                 GameObject page = Blank("huancunPage", c.transform);
                 page.SetActive(false);
                 c.GetComponent<UserCenterController>().huancunPage = ((MyDownloadPage)c).downloadPage = page;
+            } },
+            // The profile page's choice groups: two sexes and five school levels.
+            { typeof(UserCenterController), c =>
+            {
+                var uc = (UserCenterController)c;
+                uc.checkGroup = Choices("checkGroup", 2, c.transform);
+                uc.xueliCheckGroup = Choices("xueliCheckGroup", 5, c.transform);
+            } },
+            // The membership buy page, hidden until opened, with its two kinds (popular science, school physics).
+            { typeof(MemberController), c =>
+            {
+                var member = (MemberController)c;
+                member.buyPage = Choices("buyPage", 2, c.transform);
+                member.memberTypeToggles = member.buyPage.GetComponentsInChildren<Toggle>();
+                member.buyPage.SetActive(false);
             } },
             // The 18 and 48 coin options, hidden until the price list names them, and the select page
             // (hidden until Pay), whose two choices pay by WeChat or Alipay.
@@ -325,6 +341,15 @@ namespace Host
             GameObject go = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(name), parent);
             go.name = name;
             return go;
+        }
+
+        // A blank group of n blank toggles, named after the group.
+        static GameObject Choices(string name, int n, Transform parent)
+        {
+            GameObject group = Blank(name, parent);
+            for (int i = 0; i < n; i++)
+                Blank(name + i, group.transform).AddComponent<Toggle>();
+            return group;
         }
 
         static LoopListView2 ListView(Component owner, string field)

@@ -128,7 +128,7 @@ namespace Tests
             Assert.Equal(Phone, OpenUserCentre().telText.text);
             Find<UserCenterController>().loginOut();
             Assert.True(Wait(() => Loaded("LoginScene") && NewWebRequestModel.Token == ""));
-            Assert.DoesNotContain(u.Id, Server.Sessions.Values);
+            Assert.True(Wait(() => !Server.Sessions.ContainsValue(u.Id)));
             Server.AddUser("13900000003", Pwd);
             var login = Find<LoginScript>();
             (login.phoneNum.text, login.psd.text) = ("13900000003", Pwd);

@@ -1,12 +1,13 @@
-// User centre, orders, coins and membership, quiz, notifications and the small shell jobs (issue 5),
-// each through its scene's own script against the web-server stand-in. Scene data that the lost
-// scene files held (toggles of a group, star sprites) is given as placeholders.
+// User centre, orders, coins and membership, quiz, notifications, the lessons' rest break and menu,
+// and the small shell jobs, each through its scene's own script as the host builds the scene, against
+// the web-server stand-in. The on-screen keyboard, which no scene holds, is built by its test.
 // Logout is tested in AccountTests.
 using System;
 using System.IO;
 using System.Linq;
 using SuperScrollView;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -21,9 +22,11 @@ namespace Tests
             UserCenterController.toDownloadPageFlag = false;
         }
 
-        // A part of a placeholder object that the scene file held, e.g. one toggle of a group.
+        // A part that the scene held, by its path under the parent.
         static T Part<T>(Component parent, string name) { return parent.transform.Find(name).GetComponent<T>(); }
-        static T[] Parts<T>(Component parent, int n) { return Enumerable.Range(0, n).Select(i => Part<T>(parent, "p" + i)).ToArray(); }
+
+        // A user's tap on a control.
+        static void Click(Component control) { ExecuteEvents.Execute(control.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler); }
 
         UserCenterController OpenUserCentre()
         {
@@ -43,14 +46,12 @@ namespace Tests
             uc.ziliao2Input.text = "小明";
             uc.page2Submit();
             Assert.True(Wait(() => uc.nichengText.text == "小明" && Toast == "修改成功"));
-            var sex = Parts<Toggle>(uc.checkGroup.transform, 2);
             uc.xingbieClick();
-            sex[1].isOn = true;
+            uc.checkGroup.GetComponentsInChildren<Toggle>()[1].isOn = true;
             uc.page2Submit();
             Assert.True(Wait(() => uc.xingbieText.text == "女"));
-            var edu = Parts<Toggle>(uc.xueliCheckGroup.transform, 5);
             uc.xueliClick();
-            edu[2].isOn = true;
+            uc.xueliCheckGroup.GetComponentsInChildren<Toggle>()[2].isOn = true;
             uc.page2Submit();
             Assert.True(Wait(() => uc.xueliText.text == "初中"));
             uc.birthdayClick();
@@ -150,13 +151,14 @@ namespace Tests
             Assert.Equal("未开通", member.kepuStateText.text);
             member.ScancodeBack("NOPE");
             Assert.True(Wait(() => Toast == "激活码不存在"));
-            member.memberTypeToggles = Parts<Toggle>(member.buyPage.transform, 2);
             member.showBuyPageWithDefaultValue(0);
             Assert.True(Wait(() => member.memberTypeToggles[1].GetComponentInChildren<Text>().text == "初中物理会员 298元/年"));
             member.buy();
             Assert.True(Wait(() => Server.Orders.Count == 1));
+            // Unpaid, the refresh (seen by the coins the user spent meanwhile) shows no membership.
+            u.Coins = 20;
             PaySuccessNotify.notify(true);
-            EngineLoop.RunFrames(90);
+            Assert.True(Wait(() => uc.kexuebiNum.text == "20科学币"));
             Assert.Equal("未开通", member.kepuStateText.text);
             Assert.Null(u.KepuEnd);
             Server.MarkPaid(Server.Orders[0].Number);
@@ -185,11 +187,19 @@ namespace Tests
             Func<OrderListViewItem> row = () => orders.mLisetVeiw.GetShownItemByIndex(0)?.GetComponent<OrderListViewItem>();
             Assert.True(Wait(() => row() != null));
             Assert.Equal(("18科学币", true, "充值成功"), (row().coinNameText.text, row().coinTypeObj.activeSelf, row().BuyText.text));
-            orders.changeTab(1);
-            Assert.Equal(("科普知识会员", true, false), (row().memberText.text, row().memberTypeObj.activeSelf, row().coinTypeObj.activeSelf));
+            // The user selects a tab, again from the first until its list has come (the other tabs'
+            // replies only store their lists).
+            Func<int, Func<OrderListViewItem, GameObject>, bool> tab = (i, kind) => Wait(() =>
+            {
+                orders.changeTab(0);
+                orders.changeTab(i);
+                return row() != null && kind(row()).activeSelf;
+            });
+            Assert.True(tab(1, r => r.memberTypeObj));
+            Assert.Equal(("科普知识会员", false), (row().memberText.text, row().coinTypeObj.activeSelf));
             Assert.Same(orders.kepuSprite, row().memberImage.sprite);
-            orders.changeTab(2);
-            Assert.Equal(("火箭升空", true, false), (row().productNameText.text, row().productTypeObj.activeSelf, row().memberTypeObj.activeSelf));
+            Assert.True(tab(2, r => r.productTypeObj));
+            Assert.Equal(("火箭升空", false), (row().productNameText.text, row().memberTypeObj.activeSelf));
             Assert.Equal(1, orders.mLisetVeiw.ShownItemCount);
             row().clickBtn.onClick.Invoke();
             Assert.Equal(("火箭升空", "<color=#333333>实付：</color>10科学币", true), (orders.detailPage.mainName_chanpin.text, orders.detailPage.shifu_chanpin.text, orders.detailPage.objProduct.activeSelf));
@@ -224,7 +234,7 @@ namespace Tests
             input.replyBtn.onClick.Invoke();
             Assert.True(Wait(() => q.Answers.Count == 2 && fb.mLoopListView.ShownItemCount == 5));
             Assert.Equal(("能加上岩浆吗", "您："), (fb.mLoopListView.GetShownItemByIndex(2).GetComponent<ListItem13>().mNameText.text, fb.mLoopListView.GetShownItemByIndex(2).GetComponent<ListItem13>().formUser.text));
-            Assert.Equal(20, q.ReadStatus);
+            Assert.True(Wait(() => q.ReadStatus == 20));
             fb.mLoopListView.GetShownItemByIndex(0).GetComponent<ListItem12>().mdeleteBtn.onClick.Invoke();
             Assert.True(Wait(() => Server.Questions.Count == 0 && fb.mLoopListView.ShownItemCount == 0));
         }
@@ -348,7 +358,7 @@ namespace Tests
             Canvas ui = menu.GetComponent<Canvas>();
             EngineLoop.RunFrames(2);
             Assert.False(menu.transform.Find("shareUI").gameObject.activeSelf);
-            Part<Button>(menu, "photoArea/bottomImg").onClick.Invoke();
+            Click(Part<Button>(menu, "photoArea/bottomImg"));
             Assert.False(ui.enabled);
             EngineLoop.RunFrames(2);
             var photo = Assert.Single(Directory.GetFiles(Path.Combine(storage, "DCIM"), "*.png", SearchOption.AllDirectories));
@@ -356,6 +366,14 @@ namespace Tests
             Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, File.ReadAllBytes(photo).Take(4));
             Assert.True(menu.transform.Find("shareUI").gameObject.activeSelf);
             Assert.True(ui.enabled);
+        }
+
+        // The lesson menu (CommonUICanvas) of a lesson scene that LoadingScreen opens, once started.
+        MenuCommonBtnController OpenMenu()
+        {
+            OpenLesson("LaunchController");
+            EngineLoop.RunFrames(2);
+            return GameObject.Find("CommonUICanvas").GetComponent<MenuCommonBtnController>();
         }
 
         // The record menu (MenuCommonBtnController's camera area and RecoderController, through the
@@ -366,30 +384,20 @@ namespace Tests
         public void RecordMenuRecordsFifteenSeconds()
         {
             var toasts = KeepToasts();
-            SceneTable.Register("RecordMenu", () =>
-            {
-                new GameObject("CommonAudioManager").AddComponent<AudioSource>();
-                new GameObject("shareRec").AddComponent<RecoderController>();
-                var area = new GameObject("photoArea").transform;
-                area.SetParent(new GameObject("Menu").AddComponent<MenuCommonBtnController>().transform);
-                foreach (var n in new[] { "topImg", "bottomImg" })
-                    new GameObject(n, typeof(Image), typeof(Button)).transform.SetParent(area);
-            });
-            Open("RecordMenu", 2);
+            var menu = OpenMenu();
             var rec = Find<RecoderController>();
-            var menu = Find<MenuCommonBtnController>();
             var (mode, action) = (Part<Button>(menu, "photoArea/topImg"), Part<Button>(menu, "photoArea/bottomImg"));
             Assert.False(rec.stopimg.activeSelf);
-            mode.onClick.Invoke();
+            Click(mode);
             Assert.Equal(("recoderTab", "recoderBtn"), (mode.GetComponent<Image>().sprite.name, action.GetComponent<Image>().sprite.name));
-            action.onClick.Invoke();
+            Click(action);
             float start = Time.time;
             Assert.True(rec.isRecodering() && rec.stopimg.activeSelf);
             Assert.Equal("视频录制中...", Assert.Single(toasts));
             EngineLoop.RunFrames(225);
             Assert.InRange(rec.fillImg.fillAmount, 0.45f, 0.55f);
-            action.onClick.Invoke();
-            mode.onClick.Invoke();
+            Click(action);
+            Click(mode);
             Assert.InRange(rec.fillImg.fillAmount, 0.45f, 0.55f);
             Assert.Equal("recoderBtn", action.GetComponent<Image>().sprite.name);
             Assert.Single(toasts);
@@ -397,7 +405,7 @@ namespace Tests
             Assert.InRange(Time.time - start, 14.9f, 15.1f);
             Assert.Equal((false, 0f, "视频录制完成，请在相册中查看"), (rec.isRecodering(), rec.fillImg.fillAmount, toasts.Last()));
             DropGalleryCopies();
-            mode.onClick.Invoke();
+            Click(mode);
             Assert.Equal("photoBtn", action.GetComponent<Image>().sprite.name);
         }
 
@@ -408,50 +416,45 @@ namespace Tests
                 File.Delete(Path.Combine("/mnt/sdcard/DCIM/Screenshots", Path.GetFileName(video)));
         }
 
-        PhotoController OpenPhotoController()
-        {
-            SceneTable.Register("PhotoRec", () => new GameObject("shareRec", typeof(RecoderController), typeof(PhotoController)).GetComponent<PhotoController>().shotClip = Resources.Load<AudioClip>("shot"));
-            Open("PhotoRec", 2);
-            return Find<PhotoController>();
-        }
-
-        // PhotoController with its RecoderController: the switch to video plays its clip, the main
-        // button then starts and stops recording, and switching back is refused while recording and
-        // allowed once it stops.
+        // The lesson menu's recorder, PhotoController with its RecoderController: the switch to video
+        // plays its clip, the main button then starts and stops recording, and switching back is
+        // refused while recording and allowed once it stops.
         [Fact]
         public void PhotoControllerSwitchesToVideoAndRecords()
         {
             KeepToasts();
-            var photo = OpenPhotoController();
+            var photo = OpenMenu().GetComponentInChildren<PhotoController>();
             var rec = photo.GetComponent<RecoderController>();
-            photo.photo2recBtn.onClick.Invoke();
+            Click(photo.photo2recBtn);
             Assert.True(photo.qiehuanAni.IsPlaying("photo2rec"));
             Assert.Equal(2f, photo.qiehuanAni["photo2rec"].speed);
-            photo.mainBtn.onClick.Invoke();
+            Click(photo.mainBtn);
             Assert.True(rec.isRecodering() && rec.stopimg.activeSelf);
             Assert.Equal("视频录制中...", Toast);
-            photo.rec2photoBtn.onClick.Invoke();
+            Click(photo.rec2photoBtn);
             Assert.False(photo.qiehuanAni.IsPlaying("rec2photo"));
             EngineLoop.RunFrames(30);
-            photo.mainBtn.onClick.Invoke();
+            Click(photo.mainBtn);
             Assert.False(rec.stopimg.activeSelf || rec.isRecodering());
             DropGalleryCopies();
-            photo.rec2photoBtn.onClick.Invoke();
+            Click(photo.rec2photoBtn);
             Assert.True(photo.qiehuanAni.IsPlaying("rec2photo"));
         }
 
-        // Photo mode's capture (ShareController) goes to the phone's fixed path /storage/emulated/0/DCIM;
-        // saved, it is kept when the share page closes (the test removes it).
+        // Photo mode's capture (the menu's ShareController) goes to the phone's fixed path
+        // /storage/emulated/0/DCIM; saved on its share page, it is kept when the page closes (the
+        // test removes it).
         [Fact]
         public void SavedPhotoIsKeptWhenSharePageCloses()
         {
-            var camera = OpenPhotoController();
+            var camera = OpenMenu().GetComponentInChildren<PhotoController>();
             var share = camera.sc;
-            camera.mainBtn.onClick.Invoke();
+            Click(camera.mainBtn);
             string photo = "/storage/emulated/0/DCIM/" + AppSetting.screenshotFold + "/photo_" + ScreenshotManager.ScreenShotNumber + "_" + DateTime.Now.ToString("dd-MM-yy") + ".png";
-            Assert.True(Wait(() => File.Exists(photo)));
-            share.saveBtn.onClick.Invoke();
-            share.close();
+            Assert.True(Wait(() => share.sharePicPage.activeSelf));
+            Assert.True(File.Exists(photo));
+            Click(share.saveBtn);
+            Click(share.sharePicPage.transform.Find("closeBtn"));
             Assert.False(share.sharePicPage.activeSelf);
             Assert.True(File.Exists(photo));
             File.Delete(photo);

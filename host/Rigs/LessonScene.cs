@@ -5,8 +5,9 @@
 // (ExamController with its ExamView, opened by the AR layer's exam button, hidden until the quiz
 // arrives), the click sound (CommonAudioManager) and the lesson menu "CommonUICanvas"
 // (MenuCommonBtnController with its photo/record area, and the recorder "shareRec" with
-// RecoderController and PhotoController). The menu and the click sound are kept where the lesson's
-// own objects already hold them. Clips and sprites are blank ones named after their fields.
+// RecoderController, PhotoController and the photo's share page, ShareController). The menu and the
+// click sound are kept where the lesson's own objects already hold them. Clips and sprites are blank
+// ones named after their fields.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -116,7 +117,15 @@ namespace Host
             typeof(MenuCommonBtnController).GetField("shareUI", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(menu, share);
             GameObject rec = Child(ui, "shareRec");
             rec.AddComponent<RecoderController>();
-            Assets(menu, rec.AddComponent<PhotoController>());
+            var photo = rec.AddComponent<PhotoController>();
+            // The photo's share page (ShareController), hidden until its photo is taken, with its buttons.
+            photo.sc = rec.AddComponent<ShareController>();
+            photo.sc.sharePicPage = Child(rec, "sharePicPage");
+            foreach (FieldInfo f in typeof(ShareController).GetFields().Where(f => f.FieldType == typeof(Button)))
+                f.SetValue(photo.sc, Child(photo.sc.sharePicPage, f.Name).AddComponent<Button>());
+            Child(photo.sc.sharePicPage, "closeBtn").AddComponent<Button>().onClick.AddListener(photo.sc.close);
+            photo.sc.sharePicPage.SetActive(false);
+            Assets(menu, photo);
         }
 
         // Each clip and sprite field left empty gets a blank one named after it.
