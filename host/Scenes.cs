@@ -16,6 +16,7 @@ using SuperScrollView;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using static Host.SceneParts;
 
 namespace Host
 {
@@ -332,15 +333,6 @@ namespace Host
             Component part = Blank(field, owner.transform).AddComponent(f.FieldType);
             f.SetValue(owner, part);
             return part;
-        }
-
-        // A blank placeholder object (it answers GetComponent and Find with blank ones, as the engine
-        // makes for lost scene data): a copy of the placeholder asset that Resources gives.
-        static GameObject Blank(string name, Transform parent)
-        {
-            GameObject go = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(name), parent);
-            go.name = name;
-            return go;
         }
 
         // A blank group of n blank toggles, named after the group.

@@ -9,6 +9,7 @@ using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityEngine.XR.ARFoundation;
+using static Host.SceneParts;
 
 namespace Host
 {
@@ -159,12 +160,5 @@ namespace Host
             Child(session, "ImageTracker").AddComponent<easyar.ImageTrackerFrameFilter>();
         }
 
-        static GameObject Child(GameObject parent, string name, bool active = true)
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent.transform, false);
-            go.SetActive(active);
-            return go;
-        }
     }
 }

@@ -30,6 +30,7 @@ using DRASALOR.App.Character;
 using DRASALOR.Core;
 using UnityEngine;
 using UnityEngine.UI;
+using static Host.SceneParts;
 
 namespace Host
 {

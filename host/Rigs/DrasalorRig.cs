@@ -46,6 +46,7 @@ using DRASALOR.Core;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using static Host.SceneParts;
 
 namespace Host
 {
@@ -641,15 +642,6 @@ namespace Host
             if (typeof(Component).IsAssignableFrom(type))
                 return Blank(name, parent).GetComponent(type);
             return Resources.Load(name, type);
-        }
-
-        // A blank placeholder object (one that answers GetComponent and Find with blank ones, as the
-        // engine makes for lost scene data): a copy of the placeholder asset Resources gives.
-        static GameObject Blank(string name, Transform parent)
-        {
-            GameObject go = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(name), parent);
-            go.name = name;
-            return go;
         }
 
         static FieldInfo Field(Type type, string field)

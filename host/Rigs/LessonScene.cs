@@ -15,6 +15,7 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using static Host.SceneParts;
 
 namespace Host
 {
@@ -138,11 +139,5 @@ namespace Host
             }
         }
 
-        static GameObject Child(GameObject parent, string name)
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent.transform, false);
-            return go;
-        }
     }
 }

@@ -10,6 +10,7 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using static Host.SceneParts;
 
 namespace Host
 {
@@ -61,13 +62,6 @@ namespace Host
             GameObject ui = new GameObject("CommonUICanvas");
             ui.AddComponent<Canvas>();
             ui.AddComponent<Image>();
-        }
-
-        static GameObject Child(GameObject parent, string name)
-        {
-            GameObject go = new GameObject(name);
-            go.transform.SetParent(parent.transform, false);
-            return go;
         }
 
         // What a lesson's own prefabs and objects hold beyond blank entries.
@@ -354,16 +348,6 @@ namespace Host
                 return o;
             }
             return Asset(type) ? Resources.Load(name, type) : null;
-        }
-
-        // An entry stands for a scene object whose data was lost, made as the engine makes one: the
-        // blank prefab that Resources.Load gives for its name, instantiated under its owner; so it
-        // answers GetComponent and Find with blank parts.
-        static GameObject Blank(string name, Transform owner)
-        {
-            GameObject go = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(name), owner, false);
-            go.name = name;
-            return go;
         }
 
         static bool Asset(Type type)

@@ -11,6 +11,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using ZENNOTIA;
+using static Host.SceneParts;
 
 namespace Host
 {
@@ -347,13 +348,6 @@ namespace Host
             Button b = go.AddComponent<Button>();
             b.image = image;
             return b;
-        }
-
-        static GameObject Child(GameObject parent, string name)
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent.transform, false);
-            return go;
         }
 
         static Text[] Texts(GameObject parent, int n)
