@@ -5,15 +5,17 @@
 // are not all built yet is left out. A null serialized field whose type is one of the app's classes
 // is wired to the root of that class, as the scene file would; the store pages' lists (with their row
 // prefabs) and card prefabs, the user centre's lists, downloads page and choice groups, the membership
-// buy page's kinds, the SMS buttons' count-downs, the charge page's options and select page, and each
-// array that the code indexes by a constant (blank entries) are made as the scene file held them; the
-// engine fills the rest with placeholders.
+// buy page's kinds, the SMS buttons' count-downs, the charge page's options and select page, the
+// on-screen keyboard with the fields it types into, and each array that the code indexes by a constant
+// (blank entries) are made as the scene file held them; the engine fills the rest with placeholders.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using SuperScrollView;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using static Host.SceneParts;
@@ -31,9 +33,9 @@ namespace Host
 
         static readonly string[][] Table =
         {
-            new[] { "LoginScene", "yzmWebRequest", "LoginScript", "LoginScriptExe" },
-            new[] { "RegistScene", "yzmWebRequest", "RegistScript" },
-            new[] { "ForgetPsdScene", "yzmWebRequest", "ForgetPsdController" },
+            new[] { "LoginScene", "yzmWebRequest", "LoginScript", "LoginScriptExe", "KeyBoard", "InputKeyboard" },
+            new[] { "RegistScene", "yzmWebRequest", "RegistScript", "KeyBoard", "InputKeyboard" },
+            new[] { "ForgetPsdScene", "yzmWebRequest", "ForgetPsdController", "KeyBoard", "InputKeyboard" },
             new[] { "FirstPage", "FirstSceneManager=MainPageController+ZhuTiDataSource+ZhuTiPullDownRefreshListView+BookDataSource+BookPullDownRefreshListView+NewCategaryDataSource+TuiJianXinPinDataSource+MainPageTabProvider+DownPullRefreshDataSource+DownPullRefreshListView+XueKeCategaryDataSource+SearchController", "NavigationBase", "shuxue=ShuxueDateSource+DownPullRefreshListView+XueKeCategaryDataSource", "jigou=JiGouPullDownRefreshListViewDataSource+DownPullRefreshListView", "wuli=WuliNavigationController", "tabs=ToggleChange" },
             new[] { "ItemScene", "ItemSceneManager=ItemSceneController" },
             new[] { "zhutiItemScene", "zhutiSceneManager=ZhuTiSceneController", "listView=zhutiDetailListView" },
@@ -248,6 +250,8 @@ namespace Host
             }
             foreach (WuliNavigationController nav in made.OfType<WuliNavigationController>())
                 PhysicsIndex(nav);
+            foreach (KeyBoard keyboard in made.OfType<KeyBoard>())
+                Keyboard(keyboard, made.OfType<InputKeyboard>().Single(), made);
             // The prefabs are kept in the scene under an inactive holder: never awake there, active once copied.
             GameObject prefabs = null;
             foreach (Component c in made.Where(c => Lists.ContainsKey(c.GetType()) || CardPrefabs.Any(p => p.owner == c.GetType()) || RowLists.Any(r => r.owner == c.GetType())))
@@ -365,6 +369,59 @@ namespace Host
                 text.transform.SetParent(button.transform, false);
                 text.GetComponent<Text>().text = chapter;
             }
+        }
+
+        // The on-screen keyboard, below the screen until shown: the letter panel and the digit panel
+        // (hidden), each with its case key (ignored on digits) and its switch to the other, and the
+        // delete and done keys; its keys type into the InputKeyboard. A tap on each of the scene's
+        // HideVirtualKeyboard fields (which ask for no system keyboard) makes that field the input
+        // and shows the keyboard.
+        static void Keyboard(KeyBoard kb, InputKeyboard input, List<Component> made)
+        {
+            kb.gameObject.AddComponent<RectTransform>().anchoredPosition = new Vector2(0, -230);
+            kb.inputRT = input.gameObject;
+            (input.xuanzhongkuang, input.weixuanzhongkuang) = (Resources.Load<Sprite>("xuanzhongkuang"), Resources.Load<Sprite>("weixuanzhongkuang"));
+            kb.zimuMain = Child(kb.gameObject, "zimuMain");
+            kb.fuhaoMain = Child(kb.gameObject, "fuhaoMain", false);
+            kb.btns = "abcdefghijklmnopqrstuvwxyz".Select(k => Key(kb.zimuMain, k.ToString()))
+                .Concat("0123456789".Select(k => Key(kb.fuhaoMain, k.ToString()))).ToArray();
+            kb.zimus = kb.btns.Take(26).Select(b => b.GetComponentInChildren<Text>()).ToArray();
+            kb.daxiaoxieQiehuan1 = Key(kb.zimuMain, "daxiaoxieQiehuan1", kb.changeDaxiaoxie).gameObject.AddComponent<Image>();
+            kb.daxiaoxieQiehuan2 = Key(kb.fuhaoMain, "daxiaoxieQiehuan2", kb.changeDaxiaoxie).gameObject.AddComponent<Image>();
+            kb.daxiaoxieQiehuan1.sprite = kb.daxiaoxieQiehuan2.sprite = kb.daxiaoxieSprites[0];
+            Key(kb.zimuMain, "fuhao", () => kb.fuhaoOrzimu(true));
+            Key(kb.fuhaoMain, "zimu", () => kb.fuhaoOrzimu(false));
+            Key(kb.gameObject, "backClick", kb.backClick);
+            Key(kb.gameObject, "dismiss", kb.dismiss);
+            foreach (Component owner in made)
+            {
+                foreach (FieldInfo f in owner.GetType().GetFields().Where(f => f.FieldType == typeof(HideVirtualKeyboard)))
+                {
+                    var field = (HideVirtualKeyboard)Part(owner, f.Name);
+                    var tap = new EventTrigger.Entry { eventID = EventTriggerType.PointerClick };
+                    tap.callback.AddListener(e =>
+                    {
+                        input.setCurInput(field);
+                        kb.show();
+                    });
+                    field.gameObject.AddComponent<EventTrigger>().triggers.Add(tap);
+                }
+            }
+        }
+
+        // A key that types its label (the label is its child Text), and one that does what it is pressed for.
+        static Button Key(GameObject panel, string label)
+        {
+            var key = Child(panel, label).AddComponent<Button>();
+            Child(key.gameObject, "Text").AddComponent<Text>().text = label;
+            return key;
+        }
+
+        static Button Key(GameObject panel, string name, UnityAction press)
+        {
+            var key = Child(panel, name).AddComponent<Button>();
+            key.onClick.AddListener(press);
+            return key;
         }
 
         static void GiveList(Component owner, Type rowType, Type cardType, int count, Transform prefabs)

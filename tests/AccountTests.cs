@@ -1,6 +1,7 @@
 // Account jobs (issue 3), each through its scene's own script as the host opens it, against the
 // web-server stand-in: captcha and SMS codes are read from the server object.
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -68,6 +69,33 @@ namespace Tests
             Assert.Equal(u.Id.ToString(), NewWebRequestModel.UserId);
             Assert.Equal(NewWebRequestModel.Token, PlayerPrefs.GetString(AppSetting.Token));
             Assert.False(Loaded("LoginScene"));
+        }
+
+        // The login page's fields ask for no system keyboard: a tap makes one the on-screen keyboard's
+        // input, whose keys type into it (digits on the other panel, letters in either case), and the
+        // typed phone and password log in.
+        [Fact]
+        public void OnScreenKeyboardTypesIntoTappedField()
+        {
+            Server.AddUser(Phone, "Secret1");
+            var login = OpenLogin();
+            var kb = Find<KeyBoard>();
+            void Keys(params string[] keys) { foreach (string k in keys) Press(kb.transform.Find(k)); }
+            Press(login.phoneNum);
+            Assert.Equal(6, login.phoneNum.transform.Find("bg").GetComponent<RectTransform>().sizeDelta.y);
+            Assert.True(Wait(() => ((RectTransform)kb.transform).anchoredPosition.y == 230));
+            Keys("zimuMain/fuhao");
+            Keys(Phone.Select(d => "fuhaoMain/" + d).ToArray());
+            Assert.Equal(Phone, login.phoneNum.text);
+            Press(login.psd);
+            Assert.Equal(1, login.phoneNum.transform.Find("bg").GetComponent<RectTransform>().sizeDelta.y);
+            Keys("fuhaoMain/zimu", "zimuMain/daxiaoxieQiehuan1", "zimuMain/s", "zimuMain/daxiaoxieQiehuan1");
+            Keys("ecrex".Select(c => "zimuMain/" + c).Append("backClick").Append("zimuMain/t").ToArray());
+            Keys("zimuMain/fuhao", "fuhaoMain/daxiaoxieQiehuan2", "fuhaoMain/1", "dismiss");
+            Assert.Equal(("Secret1", 1f), (login.psd.text, login.psd.transform.Find("bg").GetComponent<RectTransform>().sizeDelta.y));
+            Assert.Equal(-230, ((RectTransform)kb.transform).anchoredPosition.y);
+            login.doLogin();
+            Assert.True(Wait(() => Loaded("FirstPage")));
         }
 
         [Fact]

@@ -1,6 +1,6 @@
 // User centre, orders, coins and membership, quiz, notifications, the lessons' rest break and menu,
 // and the small shell jobs, each through its scene's own script as the host builds the scene, against
-// the web-server stand-in. The on-screen keyboard, which no scene holds, is built by its test.
+// the web-server stand-in.
 // Logout is tested in AccountTests.
 using System;
 using System.IO;
@@ -286,39 +286,6 @@ namespace Tests
             Assert.True(rows[0].weiduObj.activeSelf);
             Assert.False(rows[1].detailBtn.gameObject.activeSelf);
             Assert.All(MessageJsonManager.getSavedMessage().data, b => Assert.True(b.opened));
-        }
-
-        [Fact]
-        public void OnScreenKeyboardTypesIntoFocusedField()
-        {
-            KeyBoard kb = null;
-            SceneTable.Register("Keyboard", () =>
-            {
-                kb = new GameObject("KeyBoard").AddComponent<KeyBoard>();
-                kb.inputRT = new GameObject("InputKeyboard");
-                kb.inputRT.AddComponent<InputKeyboard>();
-                kb.zimus = new[] { "a", "b" }.Select(k => new GameObject(k).AddComponent<Text>()).ToArray();
-                kb.btns = kb.zimus.Select(t =>
-                {
-                    var key = new GameObject("key").AddComponent<Button>();
-                    t.transform.SetParent(key.transform);
-                    return key;
-                }).ToArray();
-                (kb.zimus[0].text, kb.zimus[1].text) = ("a", "b");
-                kb.daxiaoxieSprites = new Sprite[2];
-            });
-            Open("Keyboard", 2);
-            var input = Find<InputKeyboard>();
-            var field = Part<HideVirtualKeyboard>(input.input, "phone");
-            input.setCurInput(field);
-            Assert.Equal(6, field.transform.Find("bg").GetComponent<RectTransform>().sizeDelta.y);
-            kb.btns[0].onClick.Invoke();
-            kb.changeDaxiaoxie();
-            kb.btns[1].onClick.Invoke();
-            kb.btns[0].onClick.Invoke();
-            Assert.Equal("aBA", field.text);
-            kb.backClick();
-            Assert.Equal("aB", field.text);
         }
 
         [Fact]
