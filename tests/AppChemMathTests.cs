@@ -164,6 +164,27 @@ namespace Tests
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 
+        // A step-table chemistry lesson's right arrow is the one its code finds in the scene (Canvas/MainPanel/RightLower/
+        // SwitchRBtn): its presses step the demonstration (Concept page 1 plays yanshi1) and, past the last Concept page,
+        // into App, whose first page shows and narrates; there the lesson locks the arrow and hides its image.
+        [Fact]
+        public void ChemistryArrowStepsThroughConceptIntoApp()
+        {
+            AppLesson.Open("CharcoalBurningExperiment");
+            Button right = AppLesson.Btn("SwitchRBtn");
+            AppLesson.Click("ConceptBtn", 1);
+            AppLesson.Click(right, 1);
+            Assert.True(AppLesson.Playing("yanshi1"));
+            for (int page = 2; page <= 4; page++)
+                AppLesson.Click(right, 1);
+            Assert.False(Seen("audio:App0"));
+            AppLesson.Click(right);
+            Assert.True(Seen("audio:App0"));
+            Assert.Equal("App title 0", UIMgr.Instance.GetPanel("MainPanel").transform.Find("TitleTxt").GetComponent<Text>().text);
+            Assert.Equal("False False", right.interactable + " " + right.transform.Find("RightImg").gameObject.activeSelf);
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
+
         // CentralAngle's slider runs 0..720: at 360, released, the angle shown is 60 degrees and the tip for the central
         // angle (0) opens.
         [Fact]

@@ -49,7 +49,7 @@ namespace Tests
             return UnityEngine.Object.FindObjectsOfType<MonoBehaviour>(true).FirstOrDefault(m => m.GetType().Name == scene);
         }
 
-        public static Button Btn(string name) => UIMgr.Instance.GetPanel("MainPanel").transform.Find(name).GetComponent<Button>();
+        public static Button Btn(string name) => UIMgr.Instance.GetPanel("MainPanel").transform.GetAssignChild(name).GetComponent<Button>();
 
         public static void Click(string name, int frames = 30) => Click(Btn(name), frames);
 

@@ -3,7 +3,7 @@
 // A scene holds the main camera (tagged MainCamera), the shadow plane, the event system (with its
 // input module), the managers (AppMgr adds MgrCenter; UIMgr, CharacterMgr, SceneMgr, AudioMgr), the lesson's texts (PhysicsTextData) with the
 // narration clips named after its pages, the lesson root on the root object "Character" beside the
-// plane, and its panels: the main panel "MainPanel" (<Lesson>MainPanel, else ChemistryAppMainPanel for
+// plane, and its panels under the root object "Canvas": the main panel "MainPanel" (<Lesson>MainPanel, else ChemistryAppMainPanel for
 // chemistry lessons, else PhysicsAppMainPanel) and each panel class of the lesson's namespace named
 // <Lesson><PanelName>, <PanelName> a UIPanelName, on an object named <PanelName> (e.g.
 // AmpereRuleOperatePanel on "OperatePanel"), each a canvas (with its GraphicRaycaster), and each
@@ -11,7 +11,8 @@
 // panels that its code opens by UIPanelName only are there too, with their items (ByName).
 // Panels and the root get the children they look up by name: each identifier-like string literal of their classes (and of their App bases) becomes a child
 // (a path "a/b" nested children), placed where its lookup finds it: under the object that an earlier
-// lookup found when it is looked up there (Paths), else under the panel or root; each with a Button,
+// lookup found when it is looked up there (Paths), else under the panel or root, and where a scene path
+// puts it (GameObject.Find("Canvas/MainPanel/RightLower/SwitchRBtn"): the main panel's own arrow); each with a Button,
 // Text, Image, Slider or Toggle by its suffix, digits aside (the root's other children are its models,
 // with an Animation). The scene holds what every lesson scene holds (LessonScene), whose AR check
 // tells SceneMgr.CheckARCallBack "no AR": it opens MainPanel and shows the character.
@@ -234,6 +235,7 @@ namespace Host
             foreach (FieldInfo f in Fields(root).Where(f => f.GetValue(lesson) == null))
                 f.SetValue(lesson, panels.Values.FirstOrDefault(p => p.GetType() == f.FieldType));
             Join(lesson, panels);
+            Children(panels["MainPanel"].transform.parent, root, false, "/Canvas/");
             LessonScene.Common(character, sceneMgr.CheckARCallBack, sceneMgr.PlacedCallBack);
         }
 
@@ -266,6 +268,7 @@ namespace Host
         static UIBase Panel(string name, Type type)
         {
             var go = new GameObject(name, typeof(GraphicRaycaster));
+            go.transform.SetParent((go.scene.GetRootGameObjects().FirstOrDefault(g => g.name == "Canvas") ?? new GameObject("Canvas")).transform, false);
             Children(go.transform, type, false);
             var panel = (UIBase)go.AddComponent(type);
             SceneData(panel);
@@ -321,21 +324,24 @@ namespace Host
 
         // One child per identifier-like literal that the class (and its App bases) uses, at its path
         // (Paths; a path "a/b" as nested children), each a blank placeholder object; the lesson root's
-        // plain children are its models, with an Animation.
-        static void Children(Transform parent, Type type, bool models)
+        // plain children are its models, with an Animation. Given the start of a scene path (root,
+        // "/Canvas/"), the paths under it: an object that its panel already holds moves where the path puts it.
+        static void Children(Transform parent, Type type, bool models, string root = "")
         {
             foreach (string path in Paths(type).Where(p => Identifier.IsMatch(p.name) && !Reserved.Contains(p.name)
-                && Identifier.IsMatch(p.path)).Select(p => p.path).Distinct())
+                && p.path.StartsWith(root) && Identifier.IsMatch(p.path.Substring(root.Length))).Select(p => p.path.Substring(root.Length)).Distinct())
             {
-                Transform at = parent;
+                Transform at = parent, panel = null;
                 foreach (string name in path.Split('/'))
                 {
-                    Transform c = at.Find(name);
+                    Transform c = root == "" ? at.Find(name) : at.Cast<Transform>().FirstOrDefault(t => t.name == name) ?? panel?.GetAssignChild(name);
                     if (!c)
                     {
                         c = Blank(name, at).transform;
                         Kind(c.gameObject, name, models);
                     }
+                    c.SetParent(at, false);
+                    panel = panel ?? c;
                     at = c;
                 }
             }
@@ -379,6 +385,7 @@ namespace Host
         // Each string literal (ldstr) of the methods of a type, its nested types and its bases up to
         // DRASALOR.Core, with the path of the child it names: a name looked up on an object that an
         // earlier lookup found (used at once, or kept in a field or local) sits under that object;
+        // a path that GameObject.Find looks up ("Canvas/MainPanel/...") is a scene path, "/Canvas/MainPanel/...";
         // any other literal is a child of the walked object. The walks repeat so that a field set in
         // one method is known in the methods before it.
         static List<(string name, string path)> Paths(Type type)
@@ -479,6 +486,8 @@ namespace Host
                         placed[args[n].At] = path;
                         result = new Value { Path = path };
                     }
+                    else if (m.DeclaringType == typeof(GameObject) && m.Name == "Find" && args[0]?.Name?.Contains('/') == true)
+                        result = new Value { Path = placed[args[0].At] = "/" + args[0].Name };
                     else if (Same.Contains(m.Name) && args.Length > 0 && args[0]?.Path != null)
                         result = args[0];
                     if (op == OpCodes.Newobj || (m is MethodInfo mi && mi.ReturnType != typeof(void)))
