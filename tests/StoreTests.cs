@@ -340,9 +340,8 @@ namespace Tests
             Assert.True(Wait(() => Loaded("bookDemoScene")));
             var page = Find<NewBookController>();
             Assert.True(Wait(() => Asked("GET app/book/activeCheck")));
-            EngineLoop.RunFrames(3);
+            Assert.True(Wait(() => !page.hasActivedStateObj.activeSelf));
             Assert.Equal("物理实验图册", page.mainTitle.text);
-            Assert.False(page.hasActivedStateObj.activeSelf);
             page.startBtn.onClick.Invoke();
             // The licence check refuses, so the camera opens for the book's licence code.
             Assert.True(Wait(() => Field<QRCodeDecodeController>(page, "qrcodecontroller") != null));
