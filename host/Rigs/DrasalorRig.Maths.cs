@@ -58,7 +58,7 @@ namespace Host
                 && (lesson is MathCharacterBase || lesson is ChemistryCharacterBase))
             {
                 SectionPages(lesson);
-                foreach (string name in Opened(root).Where(n => Opens.ContainsKey(n) && !panels.ContainsKey(n)))
+                foreach (string name in Args(root, "OpenUIView").Select(n => ((UIPanelName)n).ToString()).Where(n => Opens.ContainsKey(n) && !panels.ContainsKey(n)))
                     panels[name] = Panel(name, Opens[name]);
                 IndexedArrays(lesson);
                 if (lesson is PACChangeController pac)
@@ -143,29 +143,6 @@ namespace Host
         {
             return at + 1 < il.Length && (il[at] >= 0x2E && il[at] <= 0x37 || il[at] >= 0x3B && il[at] <= 0x44
                 || il[at] == 0xFE && il[at + 1] >= 0x01 && il[at + 1] <= 0x05);
-        }
-
-        // The panel names that the lesson's code opens: OpenUIView(name, ...) as compiled, the name's constant
-        // followed by its argument array (Array.Empty or newarr), up to the call.
-        static HashSet<string> Opened(Type root)
-        {
-            var names = new HashSet<string>();
-            foreach ((MethodBase body, byte[] il) in Bodies(root))
-            {
-                int name = -1;
-                for (int i = 0; i + 6 < il.Length; i++)
-                {
-                    int s = Ldc(il, i, out int n), k = s > 0 ? Ldc(il, i + s, out _) : 0;
-                    if (s > 0 && (il[i + s] == 0x28 && Token(body.Module, il, i + s + 1) == "Empty" || k > 0 && i + s + k < il.Length && il[i + s + k] == 0x8D))
-                        name = n;
-                    else if (name >= 0 && (il[i] == 0x28 || il[i] == 0x6F) && Token(body.Module, il, i + 1) == "OpenUIView")
-                    {
-                        names.Add(((UIPanelName)name).ToString());
-                        name = -1;
-                    }
-                }
-            }
-            return names;
         }
 
         // Arrays that the code indexes by a field (ldfld a; ...; ldelem with the index from ldfld i, or from a local

@@ -773,27 +773,28 @@ namespace Host
         }
 
         // The int constants that the code of type passes first to the named methods: ldc.i4 n; call m,
-        // with an empty params array between (call Array.Empty, or ldc.i4.0; newarr).
+        // or with a params array between (call Array.Empty, or ldc.i4 k; newarr, filled up to the call).
         static HashSet<int> Args(Type type, params string[] methods)
         {
             var found = new HashSet<int>();
             foreach ((MethodBase body, byte[] il) in Bodies(type))
             {
+                int pending = -1;
                 for (int i = 0; i + 6 < il.Length; i++)
                 {
-                    int n, j = i + 1;
-                    if (il[i] >= 0x15 && il[i] <= 0x1E)
-                        n = il[i] - 0x16;
-                    else if (il[i] == 0x1F)
-                        n = (sbyte)il[j++];
-                    else
-                        continue;
-                    if (j + 6 < il.Length && il[j] == 0x28 && Token(body.Module, il, j + 1) == "Empty")
-                        j += 5;
-                    else if (j + 6 < il.Length && il[j] == 0x16 && il[j + 1] == 0x8D)
-                        j += 6;
-                    if (j + 5 <= il.Length && (il[j] == 0x28 || il[j] == 0x6F) && methods.Contains(Token(body.Module, il, j + 1)))
+                    int s = Ldc(il, i, out int n), k = s > 0 ? Ldc(il, i + s, out _) : 0;
+                    if (s > 0 && (il[i + s] == 0x28 || il[i + s] == 0x6F) && methods.Contains(Token(body.Module, il, i + s + 1)))
+                    {
                         found.Add(n);
+                        pending = -1;
+                    }
+                    else if (s > 0 && (il[i + s] == 0x28 && Token(body.Module, il, i + s + 1) == "Empty" || k > 0 && i + s + k < il.Length && il[i + s + k] == 0x8D))
+                        pending = n;
+                    else if (pending >= 0 && (il[i] == 0x28 || il[i] == 0x6F) && methods.Contains(Token(body.Module, il, i + 1)))
+                    {
+                        found.Add(pending);
+                        pending = -1;
+                    }
                 }
             }
             return found;
