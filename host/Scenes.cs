@@ -6,8 +6,9 @@
 // is wired to the root of that class, as the scene file would; the store pages' lists (with their row
 // prefabs) and card prefabs, the user centre's lists, downloads page and choice groups, the membership
 // buy page's kinds, the SMS buttons' count-downs, the charge page's options and select page, the
-// on-screen keyboard with the fields it types into, and each array that the code indexes by a constant
-// (blank entries) are made as the scene file held them; the engine fills the rest with placeholders.
+// on-screen keyboard with the fields it types into, each array that the code indexes by a constant
+// (blank entries), and the buttons and inputs bound to handlers that no code calls are made as the
+// scene file held them; the engine fills the rest with placeholders.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -93,6 +94,58 @@ namespace Host
         static readonly (Type owner, string method, string[] inputs)[] Inputs =
         {
             (typeof(BindAndPhoneController), "setBtnActiveState", new[] { "phoneInput", "yzmInput" }),
+            (typeof(LoginScript), "setLoginBtnActiveState", new[] { "phoneNum", "psd" }),
+            (typeof(LoginScript), "setbangdingBtnActiveState", new[] { "bangdingPhone", "bangdingSms" }),
+            (typeof(LoginScriptExe), "setLoginBtnActiveState", new[] { "phoneInput", "smsInput" }),
+            (typeof(RegistScript), "setRegistBtnActiveState", new[] { "phoneNum", "psd", "yzm", "sms" }),
+            (typeof(ForgetPsdController), "setRegistBtnActiveState", new[] { "phoneNum", "psd", "yzm", "sms" }),
+        };
+
+        // The handlers that the lost scenes bound to buttons in the inspector and that no code calls:
+        // owner, place, handlers. The place is a field of the owner that is the handlers' own button
+        // (a Button, or the object or image the button is on); ending in "/", the page they act on,
+        // under which each gets a plain Button named after it; empty, the same under the owner's object.
+        static readonly (Type owner, string at, string handlers)[] Buttons =
+        {
+            (typeof(LoginScript), "LoginBtn", "doLogin"),
+            (typeof(LoginScript), "youkedenglu", "noAcountLogin"),
+            (typeof(LoginScript), "", "toRegistPage toFindPsdPage Exit"),
+            (typeof(RegistScript), "RegistBtn", "doRegist"),
+            (typeof(RegistScript), "getSmsYzmBtn", "getSmsCode"),
+            (typeof(RegistScript), "", "Exit userProtocolClick"),
+            (typeof(ForgetPsdController), "RegistBtn", "doFindPsd"),
+            (typeof(ForgetPsdController), "getSmsYzmBtn", "getSmsCode"),
+            (typeof(MainPageController), "", "userCenterClick toQRimageScanPage toDownloadPage"),
+            (typeof(MainPageController), "noNetPage/", "refreshNet offLineMode"),
+            (typeof(MainPageController), "successLoginDig/", "destroySuccessDig"),
+            (typeof(ItemSceneController), "dingyueBtn", "showBuyPage"),
+            (typeof(ItemSceneController), "bugPage/", "buyZhishi"),
+            (typeof(ItemSceneController), "tansuoBtn", "openResource"),
+            (typeof(ItemSceneController), "UpdateAppDig/", "upDateVersion"),
+            (typeof(ItemSceneController), "returnBtn", "returnProduct"),
+            (typeof(ItemSceneController), "clsCacheImg", "clearCache"),
+            (typeof(ItemSceneController), "xufeiObj", "huiyuanClick"),
+            (typeof(ItemSceneController), "shoucangBtnNoLogin", "shoucangClickNoLogin"),
+            (typeof(ZhuTiSceneController), "", "back"),
+            (typeof(UserCenterController), "", "toXiaoxiPage toShezhiPage tozhishiFeedPage toOrderPage toZiliaoPage toGuanyuPage toFanKuiPage tohuancunPage toPurchasePage changeHeadImage saveQRcode developingToast"),
+            (typeof(UserCenterController), "shezhiPage/", "loginOut"),
+            (typeof(UserCenterController), "guanyuPage/", "VersionInfoClick"),
+            (typeof(UserCenterController), "ziliaoPage/", "nichengClick xingbieClick xueliClick birthdayClick"),
+            // The nickname page hides page2SubmitBtn (nichengClick): its input holds its own.
+            (typeof(UserCenterController), "ziliao2Input/", "page2Submit"),
+            (typeof(UserCenterController), "page2SubmitBtn", "page2Submit"),
+            (typeof(UserCenterController), "feedbackCommitBtn", "feedBackBtnClick"),
+            (typeof(UserCenterController), "huancunPage/", "backFromdownload"),
+            (typeof(UserCenterController), "deleteCacheBtn", "deleteCache"),
+            (typeof(UserCenterController), "headImgFromChose/", "takephoto openGallery"),
+            (typeof(MemberController), "buyPage/", "buy"),
+            (typeof(QiuZhiShiManager), "", "show"),
+            (typeof(QiuZhiShiManager), "main/", "submit"),
+            (typeof(ChargePageController), "buyBtn", "Pay"),
+            (typeof(BookController), "startBtn", "toDiscover"),
+            (typeof(BookController), "rootUI/", "back"),
+            (typeof(BookController), "scanUI/", "backFormScan"),
+            (typeof(NewBookController), "updateAppDig/", "upDateVersion"),
         };
 
         // What else a scene file held for an owner: hidden pages, its options and their choices.
@@ -286,10 +339,24 @@ namespace Host
                 foreach (var w in Inputs.Where(w => w.owner == c.GetType()))
                 {
                     foreach (string input in w.inputs)
-                        ((InputField)Part(c, input)).onValueChanged.AddListener(s => c.GetType().GetMethod(w.method).Invoke(c, null));
+                        ((InputField)Held(c, input)).onValueChanged.AddListener(s => c.GetType().GetMethod(w.method).Invoke(c, null));
                 }
                 if (Parts.TryGetValue(c.GetType(), out var part))
                     part(c);
+            }
+            // Once the pages above are in place.
+            foreach (Component c in made)
+            {
+                foreach (var b in Buttons.Where(b => b.owner == c.GetType()))
+                {
+                    object place = b.at == "" ? c : Held(c, b.at.TrimEnd('/'));
+                    GameObject go = place as GameObject ?? ((Component)place).gameObject;
+                    foreach (string handler in b.handlers.Split(' '))
+                    {
+                        Button button = b.at == "" || b.at.EndsWith("/") ? Child(go, handler).AddComponent<Button>() : go.GetComponent<Button>() ?? go.AddComponent<Button>();
+                        button.onClick.AddListener((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), c, handler));
+                    }
+                }
             }
         }
 
@@ -337,6 +404,15 @@ namespace Host
             Component part = Blank(field, owner.transform).AddComponent(f.FieldType);
             f.SetValue(owner, part);
             return part;
+        }
+
+        // What the owner's field holds, a blank part named after it (as the engine would make) if the scene set none yet.
+        static object Held(Component owner, string field)
+        {
+            FieldInfo f = owner.GetType().GetField(field);
+            if (f.GetValue(owner) == null)
+                f.SetValue(owner, f.FieldType == typeof(GameObject) ? Blank(field, owner.transform) : (object)Part(owner, field));
+            return f.GetValue(owner);
         }
 
         // A blank group of n blank toggles, named after the group.

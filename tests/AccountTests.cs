@@ -15,6 +15,12 @@ namespace Tests
             UserCenterController.cacheUserData = null;
         }
 
+        public override void Dispose()
+        {
+            LoginScript.youkedengluIfShow = false;
+            base.Dispose();
+        }
+
         int Captchas { get { lock (Server.Requests) return Server.Requests.FindAll(r => r.EndsWith("common/randCode")).Count; } }
 
         LoginScript OpenLogin()
@@ -31,7 +37,7 @@ namespace Tests
             var login = OpenLogin();
             login.phoneNum.text = Phone;
             login.psd.text = Pwd;
-            login.doLogin();
+            Press(login.LoginBtn);
             Assert.True(Wait(() => Loaded("FirstPage")));
             return u;
         }
@@ -47,15 +53,16 @@ namespace Tests
         [Fact]
         public void RegisterCreatesAccountAndLogsIn()
         {
-            OpenLogin().toRegistPage();
+            Press(OpenLogin().transform.Find("toRegistPage"));
             Assert.True(Wait(() => Loaded("RegistScene") && Captchas == 2));
             var reg = Find<RegistScript>();
             Assert.Contains("用户协议", reg.protocolText.text);
             reg.phoneNum.text = Phone;
             reg.yzm.text = Server.Captcha;
-            reg.sms.text = Sms(Phone, reg.getSmsCode);
+            reg.sms.text = Sms(Phone, () => Press(reg.getSmsYzmBtn.transform));
+            Assert.False(reg.RegistBtn.interactable);
             reg.psd.text = Pwd;
-            reg.doRegist();
+            Press(reg.RegistBtn);
             Assert.True(Wait(() => Loaded("FirstPage")));
             var u = Server.FindUser(Phone);
             Assert.Equal(Pwd, u.Password);
@@ -94,7 +101,7 @@ namespace Tests
             Keys("zimuMain/fuhao", "fuhaoMain/daxiaoxieQiehuan2", "fuhaoMain/1", "dismiss");
             Assert.Equal(("Secret1", 1f), (login.psd.text, login.psd.transform.Find("bg").GetComponent<RectTransform>().sizeDelta.y));
             Assert.Equal(-230, ((RectTransform)kb.transform).anchoredPosition.y);
-            login.doLogin();
+            Press(login.LoginBtn);
             Assert.True(Wait(() => Loaded("FirstPage")));
         }
 
@@ -105,17 +112,19 @@ namespace Tests
             OpenLogin();
             var exe = Find<LoginScriptExe>();
             exe.phoneInput.text = Phone;
-            exe.smsInput.text = Sms(Phone, exe.yzmBtn.onClick.Invoke);
+            exe.smsInput.text = Sms(Phone, () => Press(exe.yzmBtn));
             Assert.True(Wait(() => !exe.yzmBtn.interactable));
-            exe.LoginBtn.onClick.Invoke();
+            Press(exe.LoginBtn);
             Assert.True(Wait(() => Loaded("FirstPage")));
             Assert.Equal(u.Id.ToString(), NewWebRequestModel.UserId);
         }
 
+        // The guest button shows only where the app says so before the scene loads (no code here does).
         [Fact]
         public void GuestLoginByDeviceId()
         {
-            OpenLogin().noAcountLogin();
+            LoginScript.youkedengluIfShow = true;
+            Press(OpenLogin().youkedenglu.transform);
             Assert.True(Wait(() => Loaded("FirstPage")));
             var guest = Assert.Single(Server.Users);
             Assert.Equal(DeviceIdGetUtils.deviceUniqueIdentifier(), guest.DeviceId);
@@ -129,7 +138,7 @@ namespace Tests
             var login = OpenLogin();
             login.phoneNum.text = Phone;
             login.psd.text = "wrong";
-            login.doLogin();
+            Press(login.LoginBtn);
             Assert.True(Wait(() => Toast == "用户名或密码错误"));
             Assert.Equal("", NewWebRequestModel.Token);
             Assert.True(login.LoginBtn.interactable);
@@ -137,13 +146,13 @@ namespace Tests
         }
 
         [Fact]
-        public void EmptyPhoneIsCaughtBeforeRequest()
+        public void MalformedPhoneIsCaughtBeforeRequest()
         {
             var login = OpenLogin();
-            login.phoneNum.text = "";
             login.psd.text = Pwd;
-            login.doLogin();
-            EngineLoop.RunFrames(5);
+            Assert.False(login.LoginBtn.interactable);
+            login.phoneNum.text = "1380000";
+            Press(login.LoginBtn, 5);
             Assert.Equal("请输入正确的手机号", Toast);
             Assert.DoesNotContain(Server.Requests, r => r.EndsWith("account/login"));
         }
@@ -154,13 +163,14 @@ namespace Tests
         {
             var u = LogInOnPage();
             Assert.Equal(Phone, OpenUserCentre().telText.text);
-            Find<UserCenterController>().loginOut();
+            Press(Find<UserCenterController>().transform.Find("toShezhiPage"));
+            Press(Find<UserCenterController>().shezhiPage.transform.Find("loginOut"));
             Assert.True(Wait(() => Loaded("LoginScene") && NewWebRequestModel.Token == ""));
             Assert.True(Wait(() => !Server.Sessions.ContainsValue(u.Id)));
             Server.AddUser("13900000003", Pwd);
             var login = Find<LoginScript>();
             (login.phoneNum.text, login.psd.text) = ("13900000003", Pwd);
-            login.doLogin();
+            Press(login.LoginBtn);
             Assert.True(Wait(() => Loaded("FirstPage")));
             Assert.Equal("13900000003", OpenUserCentre().telText.text);
         }
@@ -177,20 +187,20 @@ namespace Tests
         public void ForgotPasswordResetsIt()
         {
             var u = Server.AddUser(Phone, Pwd);
-            OpenLogin().toFindPsdPage();
+            Press(OpenLogin().transform.Find("toFindPsdPage"));
             Assert.True(Wait(() => Loaded("ForgetPsdScene") && Captchas == 2));
             var page = Find<ForgetPsdController>();
             page.phoneNum.text = Phone;
             page.yzm.text = Server.Captcha;
-            page.sms.text = Sms(Phone, page.getSmsCode);
+            page.sms.text = Sms(Phone, () => Press(page.getSmsYzmBtn.transform));
             page.psd.text = "newpass1";
-            page.doFindPsd();
+            Press(page.RegistBtn);
             Assert.True(Wait(() => !Loaded("ForgetPsdScene")));
             Assert.Equal("newpass1", u.Password);
             var login = Find<LoginScript>();
             login.phoneNum.text = Phone;
             login.psd.text = Pwd;
-            login.doLogin();
+            Press(login.LoginBtn);
             Assert.True(Wait(() => Toast == "用户名或密码错误"));
         }
 
@@ -203,17 +213,16 @@ namespace Tests
             u.Third[10] = "wx-account";
             var uc = OpenUserCentre();
             var bind = uc.GetComponent<BindAndPhoneController>();
-            bind.changePhone2_1yzmInput.text = Sms(Phone, bind.tochangePhone2Btn.onClick.Invoke);
+            bind.changePhone2_1yzmInput.text = Sms(Phone, () => Press(bind.tochangePhone2Btn));
             Assert.True(Wait(() => bind.changePhonePage2.activeSelf && !bind.changePhonePage2_1.activeSelf && !bind.changePhone2_1SMSbtn.interactable));
             bind.phoneInput.text = "13900000002";
-            bind.yzmInput.text = Sms("13900000002", bind.getSmsBtn.onClick.Invoke);
-            Assert.True(bind.changeConfirmBtn.interactable);
-            bind.changeConfirmBtn.onClick.Invoke();
+            bind.yzmInput.text = Sms("13900000002", () => Press(bind.getSmsBtn));
+            Press(bind.changeConfirmBtn);
             Assert.True(Wait(() => u.Phone == "13900000002" && uc.telText.text == "13900000002" && !bind.changePhonePage2.activeSelf));
-            bind.tojiebangBtn.onClick.Invoke();
+            Press(bind.tojiebangBtn);
             Assert.True(Wait(() => bind.wxBangdingStateText.text == "已绑定"));
-            bind.weixinBtn.onClick.Invoke();
-            bind.jiebangBtn.onClick.Invoke();
+            Press(bind.weixinBtn);
+            Press(bind.jiebangBtn);
             Assert.True(Wait(() => u.Third.Count == 0 && Toast == "解绑成功" && !bind.jiebangPage1.activeSelf));
         }
 

@@ -65,6 +65,14 @@ namespace Tests
             return all.First(p => p.id == id);
         }
 
+        // The user buys the product for a week with coins.
+        void Buy(int product)
+        {
+            bool bought = false;
+            PayWebRequestModel.buyZhiShiItem(product + "", InterfaceFiled.unit_week, (ok, r, m) => bought = ok);
+            Assert.True(Wait(() => bought));
+        }
+
         // The item page as a tap on its card opens it: in the subject list, or on the popular-science tab.
         ItemSceneController OpenItem(string title, bool kepu = false)
         {
@@ -76,7 +84,7 @@ namespace Tests
                 list = main.mLoopListView;
             }
             Assert.True(Wait(() => Shown<ResourceItem>(list).Any(c => c.mainTitleText.text == title)));
-            Shown<ResourceItem>(list).First(c => c.mainTitleText.text == title).btn.onClick.Invoke();
+            Press(Shown<ResourceItem>(list).First(c => c.mainTitleText.text == title).btn);
             Assert.True(Wait(() => Loaded("ItemScene")));
             EngineLoop.RunFrames(2);
             var item = Find<ItemSceneController>();
@@ -88,9 +96,7 @@ namespace Tests
         public void ProductCardsShowPriceBadgesAndCacheTheirImages()
         {
             var u = LogIn(20);
-            bool bought = false;
-            PayWebRequestModel.buyZhiShiItem("1", InterfaceFiled.unit_week, (ok, r, m) => bought = ok);
-            Assert.True(Wait(() => bought));
+            Buy(1);
             var main = OpenMain();
             main.changeTopTab(1);
             Assert.True(Wait(() => MainPageController.isComplete && Shown<ResourceItem>(main.mLoopListView).Count == 6));
@@ -116,7 +122,7 @@ namespace Tests
             Assert.Equal("火箭", search.searchOfMainPage.text);
             var hot = search.remenLayout.GetChild(1).GetComponent<Searchitem>();
             Assert.Equal("透镜", hot.content);
-            hot.btn.onClick.Invoke();
+            Press(hot.btn);
             Assert.True(Wait(() => search.kexueLayout.childCount == 1));
             Assert.Equal("生动科学（1)", search.kexueText.text);
             Assert.Equal("凸透镜成像", search.kexueLayout.GetComponentInChildren<ResourceItem>().mainTitleText.text);
@@ -139,7 +145,7 @@ namespace Tests
             main.changeTopTab(1);
             main.changeTab(2);
             Assert.True(Wait(() => Field<LoadingTipStatus>(packs, "mLoadingTipStatus") != LoadingTipStatus.WaitLoad && Shown<ZhuTiItem>(packs.mLoopListView).Count == 2));
-            Shown<ZhuTiItem>(packs.mLoopListView)[index].clickBtn.onClick.Invoke();
+            Press(Shown<ZhuTiItem>(packs.mLoopListView)[index].clickBtn);
             Assert.True(Wait(() => Loaded("zhutiItemScene")));
             EngineLoop.RunFrames(2);
             var page = Find<ZhuTiSceneController>();
@@ -164,12 +170,14 @@ namespace Tests
             Assert.Equal("余额：20科学币", page.CoinValueText.text);
             Assert.Equal(new[] { "火箭升空 1/2", "卫星轨道 2/2" }, Cells(page).Select(c => c.nameText.text + " " + c.numText.text));
             Assert.True(page.buyBtn.gameObject.activeSelf);
-            page.payKxbBtn.onClick.Invoke();
+            Press(page.buyBtn);
+            Assert.True(page.buyPage.activeSelf);
+            Press(page.payKxbBtn);
             Assert.True(Wait(() => Toast == "购买成功!!"));
             Assert.False(page.buyBtn.gameObject.activeSelf);
             Assert.Equal(5, u.Coins);
             // Opened again, the page asks the server and shows the pack as bought.
-            page.back();
+            Press(page.transform.Find("back"));
             page = OpenPack(main, 0);
             Assert.True(Wait(() => !page.buyBtn.gameObject.activeSelf));
             Assert.Equal("余额：5科学币", page.CoinValueText.text);
@@ -184,13 +192,13 @@ namespace Tests
             var page = OpenPack(main, 0);
             var cells = Cells(page);
             Assert.Same(cells[0].resourceClickedUI, cells[0].bgImg.sprite);
-            cells[1].clickBtn.onClick.Invoke();
+            Press(cells[1].clickBtn);
             cells = Cells(page);
             Assert.Equal(new[] { false, true }, cells.Select(c => c.bgImg.sprite == c.resourceClickedUI));
-            page.startbtn.onClick.Invoke();
+            Press(page.startbtn, 0);
             Assert.Equal("无资源可供打开", Toast);
-            cells[0].clickBtn.onClick.Invoke();
-            page.startbtn.onClick.Invoke();
+            Press(cells[0].clickBtn);
+            Press(page.startbtn);
             Assert.True(Wait(() => Loaded("LaunchController")));
             Assert.True(Asked("GET res/LaunchController.unity3d"));
             Assert.True(Wait(() => !Loaded("LoadingScene")));
@@ -213,11 +221,11 @@ namespace Tests
             Assert.False(item.tansuoBtn.activeSelf);
             Assert.Equal("余额：20科学币", item.CoinValueText.text);
             Assert.True(Wait(() => item.shoucangToggle.enabled));
-            item.shoucangToggle.isOn = true;
+            Press(item.shoucangToggle);
             Assert.True(Wait(() => Server.Collections(u).Contains(4)));
             Assert.Equal("取消收藏", item.shoucangText.text);
             Assert.True(Wait(() => item.shoucangToggle.enabled));
-            item.shoucangToggle.isOn = false;
+            Press(item.shoucangToggle);
             Assert.True(Wait(() => Server.Collections(u).Count == 0));
             Assert.Equal("收藏", item.shoucangText.text);
         }
@@ -230,10 +238,10 @@ namespace Tests
         {
             var u = LogIn(20);
             var item = OpenItem("火箭升空", true);
-            item.showBuyPage();
+            Press(item.dingyueBtn.transform);
             item.dayOrWeekCheck(byDay);
             Assert.Equal(byDay ? "2" : "10", item.showPrice.text);
-            item.buyZhishi();
+            Press(item.bugPage.transform.Find("buyZhishi"));
             Assert.True(Wait(() => Toast == "购买成功!!"));
             Assert.Equal(left, u.Coins);
             Assert.True(item.tansuoBtn.activeSelf);
@@ -249,8 +257,8 @@ namespace Tests
         {
             var u = LogIn(3);
             var item = OpenItem("安培定则");
-            item.showBuyPage();
-            item.buyZhishi();
+            Press(item.dingyueBtn.transform);
+            Press(item.bugPage.transform.Find("buyZhishi"));
             Assert.True(Wait(() => Toast.StartsWith("账户余额不足")));
             Assert.Equal(3, u.Coins);
             Assert.Null(Server.Bought(u, 4));
@@ -268,14 +276,14 @@ namespace Tests
             Assert.True(Wait(() => Shown<JiGouResourceItem>(jigou.mLoopListView).Count == 1));
             var card = Shown<JiGouResourceItem>(jigou.mLoopListView)[0];
             Assert.Equal("D7", card.data.deviceId);
-            card.btn.onClick.Invoke();
+            Press(card.btn);
             Assert.True(Wait(() => Loaded("ItemScene")));
             EngineLoop.RunFrames(2);
             var item = Find<ItemSceneController>();
             Assert.Equal("剩余3天归还", item.jieyueDaytext.text);
             Assert.True(item.returnBtn.activeSelf);
             Assert.False(item.weekText.gameObject.activeSelf);
-            item.returnProduct();
+            Press(item.returnBtn.transform);
             Assert.True(Wait(() => Toast == "已成功归还"));
             Assert.Empty(Server.Borrows[u.Id]);
             Assert.False(Loaded("ItemScene"));
@@ -290,23 +298,21 @@ namespace Tests
             var p = Product(4);
             ZhishiCacheManager.getInstance().saveCache(p, new byte[] { 1 });
             var item = OpenItem("安培定则");
-            Assert.True(item.clsCacheImg.gameObject.activeSelf);
-            item.clearCache();
+            Press(item.clsCacheImg, 0);
             Assert.Equal("缓存清理完成", Toast);
             Assert.False(ZhishiCacheManager.getInstance().resourceHaveExist(p));
             Assert.False(item.clsCacheImg.gameObject.activeSelf);
-            item.clearCache();
-            Assert.Equal("没有缓存", Toast);
         }
 
         [Fact]
         public void ItemNeedingANewerAppAsksForUpdate()
         {
-            LogIn();
+            LogIn(8);
+            Buy(5);
             var item = OpenItem("凸透镜成像");
-            item.openResource();
+            Press(item.tansuoBtn.transform);
             Assert.True(Wait(() => item.UpdateAppDig.activeSelf));
-            item.upDateVersion();
+            Press(item.UpdateAppDig.transform.Find("upDateVersion"));
             Assert.True(Wait(() => Asked("GET app/appVersion")));
             Assert.False(Loaded("LoadingScene"));
         }
@@ -315,9 +321,10 @@ namespace Tests
         [Fact]
         public void ItemLessonOpensThroughLoadingScene()
         {
-            var u = LogIn();
+            var u = LogIn(5);
+            Buy(4);
             var item = OpenItem("安培定则");
-            item.openResource();
+            Press(item.tansuoBtn.transform);
             Assert.True(Wait(() => Loaded("AmpereRuleController")));
             Assert.True(Asked("GET res/AmpereRuleController.unity3d"));
             Assert.True(Wait(() => !Loaded("LoadingScene")));
@@ -336,14 +343,14 @@ namespace Tests
             var book = Shown<BookItem>(list)[0];
             Assert.Equal("物理实验图册", book.mainTitle.text);
             Assert.True(book.weijihuoObj.activeSelf);
-            book.toDownloadBtn.onClick.Invoke();
+            Press(book.toDownloadBtn);
             Assert.True(Wait(() => Loaded("bookDemoScene")));
             var page = Find<NewBookController>();
             Assert.True(Wait(() => Asked("GET app/book/activeCheck")));
             EngineLoop.RunFrames(3);
             Assert.Equal("物理实验图册", page.mainTitle.text);
             Assert.False(page.hasActivedStateObj.activeSelf);
-            page.startBtn.onClick.Invoke();
+            Press(page.startBtn);
             // The licence check refuses, so the camera opens for the book's licence code.
             Assert.True(Wait(() => Field<QRCodeDecodeController>(page, "qrcodecontroller") != null));
             var scanner = page.qrcodeObj.GetComponent<QRCodeDecodeController>();
@@ -361,10 +368,10 @@ namespace Tests
             Assert.True(Wait(() => XueKeCategaryDataSource.getTotalData().Count == 2));
             // The host's index: the first chapter names a product, the last none.
             var chapters = Find<WuliNavigationController>().itemParent.GetComponentsInChildren<Button>();
-            chapters[0].onClick.Invoke();
+            Press(chapters[0]);
             Assert.True(Wait(() => Loaded("ItemScene")));
             Assert.Equal("安培定则", OpenItemAction.mData.title);
-            chapters.Last().onClick.Invoke();
+            Press(chapters.Last(), 0);
             Assert.Equal("没用找到对应的知识", Toast);
 
             var tabs = Find<ToggleChange>();

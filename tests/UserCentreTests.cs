@@ -7,7 +7,6 @@ using System.IO;
 using System.Linq;
 using SuperScrollView;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -25,9 +24,6 @@ namespace Tests
         // A part that the scene held, by its path under the parent.
         static T Part<T>(Component parent, string name) { return parent.transform.Find(name).GetComponent<T>(); }
 
-        // A user's tap on a control.
-        static void Click(Component control) { ExecuteEvents.Execute(control.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler); }
-
         UserCenterController OpenUserCentre()
         {
             Open("UserSettingScene", 2);
@@ -36,27 +32,32 @@ namespace Tests
             return uc;
         }
 
+        // The user's tap on the button the scene named after the handler, under the page given.
+        static void Tap(Component page, string handler, int frames = 1) { Press(page.transform.Find(handler), frames); }
+
         [Fact]
         public void ProfileEditsAreStoredAndShown()
         {
             var u = LogIn(splash: true);
             var uc = OpenUserCentre();
             Assert.Equal("未设置", uc.xingbieText.text);
-            uc.nichengClick();
+            Tap(uc, "toZiliaoPage");
+            Tap(uc.ziliaoPage.transform, "nichengClick");
+            Assert.False(uc.page2SubmitBtn.activeSelf);
             uc.ziliao2Input.text = "小明";
-            uc.page2Submit();
+            Tap(uc.ziliao2Input, "page2Submit");
             Assert.True(Wait(() => uc.nichengText.text == "小明" && Toast == "修改成功"));
-            uc.xingbieClick();
-            uc.checkGroup.GetComponentsInChildren<Toggle>()[1].isOn = true;
-            uc.page2Submit();
+            Tap(uc.ziliaoPage.transform, "xingbieClick");
+            Press(uc.checkGroup.GetComponentsInChildren<Toggle>()[1]);
+            Press(uc.page2SubmitBtn.transform);
             Assert.True(Wait(() => uc.xingbieText.text == "女"));
-            uc.xueliClick();
-            uc.xueliCheckGroup.GetComponentsInChildren<Toggle>()[2].isOn = true;
-            uc.page2Submit();
+            Tap(uc.ziliaoPage.transform, "xueliClick");
+            Press(uc.xueliCheckGroup.GetComponentsInChildren<Toggle>()[2]);
+            Press(uc.page2SubmitBtn.transform);
             Assert.True(Wait(() => uc.xueliText.text == "初中"));
-            uc.birthdayClick();
+            Tap(uc.ziliaoPage.transform, "birthdayClick");
             uc.datePicker.GetComponent<Calendar>().clickDay(new DateTime(2010, 3, 5, 8, 0, 0));
-            uc.page2Submit();
+            Press(uc.page2SubmitBtn.transform);
             Assert.True(Wait(() => uc.shengriText.text == "2010年3月5日"));
             Assert.Equal(("小明", "女", "初中", "2010年3月5日"), (u.Alias, u.Sex, u.Education, u.Birthday));
             UserCenterController.cacheUserData = null;
@@ -69,15 +70,17 @@ namespace Tests
         {
             LogIn(splash: true);
             var uc = OpenUserCentre();
+            Tap(uc, "toFanKuiPage");
             (uc.name.text, uc.tel.text, uc.email.text, uc.message.text) = ("张三", Phone, "a@b.cn", "");
-            uc.feedBackBtnClick();
+            Press(uc.feedbackCommitBtn, 0);
             Assert.Equal("未填写完整信息", Toast);
             uc.message.text = "   ";
-            uc.feedBackBtnClick();
+            Press(uc.feedbackCommitBtn, 0);
+            Assert.False(uc.feedbackCommitBtn.interactable);
             Assert.True(Wait(() => uc.feedbackCommitBtn.interactable && Toast != "未填写完整信息"));
             Assert.Empty(Server.Feedback);
             uc.message.text = "希望增加化学实验";
-            uc.feedBackBtnClick();
+            Press(uc.feedbackCommitBtn);
             Assert.True(Wait(() => Toast == "提交成功"));
             Assert.EndsWith(": 希望增加化学实验", Assert.Single(Server.Feedback));
             Assert.Equal("", uc.message.text);
@@ -95,21 +98,18 @@ namespace Tests
             var uc = OpenUserCentre();
             var downloads = uc.GetComponent<MyDownloadPage>();
             Assert.Equal("2", downloads.downloadCountText.text);
-            uc.tohuancunPage();
+            Tap(uc, "tohuancunPage", 0);
             var rows = uc.cacheUiParent.GetComponentsInChildren<UserCenterCacheItemUI>();
             Assert.Equal(new[] { "课b", "课a" }, rows.Select(r => r.titleText.text));
             EngineLoop.RunFrames(1);
             Assert.False(uc.deleteCacheBtn.interactable);
-            rows[1].check.isOn = true;
-            EngineLoop.RunFrames(1);
-            Assert.True(uc.deleteCacheBtn.interactable);
-            uc.deleteCache();
-            EngineLoop.RunFrames(1);
+            Press(rows[1].check);
+            Press(uc.deleteCacheBtn);
             Assert.False(ZhishiCacheManager.getInstance().resourceHaveExist(items[0]));
             Assert.True(ZhishiCacheManager.getInstance().resourceHaveExist(items[1]));
             Assert.Single(uc.cacheUiParent.GetComponentsInChildren<UserCenterCacheItemUI>());
             Assert.Equal("删除成功！", Toast);
-            uc.backFromdownload();
+            Tap(uc.huancunPage.transform, "backFromdownload");
             Assert.Equal(("1", false), (downloads.downloadCountText.text, uc.huancunPage.activeSelf));
         }
 
@@ -121,13 +121,13 @@ namespace Tests
             var page = Find<ChargePageController>();
             var coin18 = page.monerOptionsToggle[0];
             Assert.True(Wait(() => page.CoinValueText.text == "0" && coin18.gameObject.activeSelf));
-            coin18.isOn = true;
+            Press(coin18);
             Assert.False(page.androidSelectPage.activeSelf);
-            page.Pay();
+            Press(page.buyBtn);
             Assert.True(page.androidSelectPage.activeSelf);
             // The select page's WeChat choice orders and hands the order to the pay bridge, which
             // does nothing here: the pay SDK's answer (PaySuccessNotify) is the test's own.
-            Part<Button>(page.androidSelectPage.transform, "weixinBtn").onClick.Invoke();
+            Press(Part<Button>(page.androidSelectPage.transform, "weixinBtn"));
             Assert.True(Wait(() => page.buyBtn.interactable));
             var order = Assert.Single(Server.Orders);
             Assert.Equal((order.Number, "10", false), (RuntimeOrderInfo.orderNum, order.PayType, order.Paid));
@@ -153,7 +153,7 @@ namespace Tests
             Assert.True(Wait(() => Toast == "激活码不存在"));
             member.showBuyPageWithDefaultValue(0);
             Assert.True(Wait(() => member.memberTypeToggles[1].GetComponentInChildren<Text>().text == "初中物理会员 298元/年"));
-            member.buy();
+            Tap(member.buyPage.transform, "buy");
             Assert.True(Wait(() => Server.Orders.Count == 1));
             // Unpaid, the refresh (seen by the coins the user spent meanwhile) shows no membership.
             u.Coins = 20;
@@ -183,7 +183,7 @@ namespace Tests
             Assert.True(Wait(() => bought));
             var uc = OpenUserCentre();
             var orders = Find<OrderController>();
-            uc.toOrderPage();
+            Tap(uc, "toOrderPage");
             Func<OrderListViewItem> row = () => orders.mLisetVeiw.GetShownItemByIndex(0)?.GetComponent<OrderListViewItem>();
             Assert.True(Wait(() => row() != null));
             Assert.Equal(("18科学币", true, "充值成功"), (row().coinNameText.text, row().coinTypeObj.activeSelf, row().BuyText.text));
@@ -201,7 +201,7 @@ namespace Tests
             Assert.True(tab(2, r => r.productTypeObj));
             Assert.Equal(("火箭升空", false), (row().productNameText.text, row().memberTypeObj.activeSelf));
             Assert.Equal(1, orders.mLisetVeiw.ShownItemCount);
-            row().clickBtn.onClick.Invoke();
+            Press(row().clickBtn);
             Assert.Equal(("火箭升空", "<color=#333333>实付：</color>10科学币", true), (orders.detailPage.mainName_chanpin.text, orders.detailPage.shifu_chanpin.text, orders.detailPage.objProduct.activeSelf));
             Assert.Equal(108, u.Coins);
         }
@@ -212,8 +212,9 @@ namespace Tests
             LogIn(splash: true);
             OpenUserCentre();
             var ask = Find<QiuZhiShiManager>();
+            Tap(ask, "show");
             (ask.name.text, ask.content.text) = ("火山", "想看火山喷发的实验");
-            ask.submit();
+            Tap(ask.main.transform, "submit");
             Assert.True(Wait(() => Toast == "提交成功，该知识上架后将通知您"));
             var q = Assert.Single(Server.Questions);
             Assert.Equal("想看火山喷发的实验", q.Detail);
@@ -223,7 +224,7 @@ namespace Tests
             Assert.True(Wait(() => fb.mLoopListView.ShownItemCount == 1));
             var head = fb.mLoopListView.GetShownItemByIndex(0).GetComponent<ListItem12>();
             Assert.Equal(("火山", true, true), (head.mTitleText.text, head.newMessageFlag.activeSelf, fb.unreadDot.activeSelf));
-            head.mButton.onClick.Invoke();
+            Press(head.mButton);
             Assert.Equal(4, fb.mLoopListView.ShownItemCount);
             Assert.False(fb.unreadDot.activeSelf);
             var answer = fb.mLoopListView.GetShownItemByIndex(1).GetComponent<ListItem13>();
@@ -231,11 +232,11 @@ namespace Tests
             var input = fb.mLoopListView.GetShownItemByIndex(3).GetComponent<ListItem13>();
             Assert.True(input.inputObj.activeSelf);
             input.inputText.text = "能加上岩浆吗";
-            input.replyBtn.onClick.Invoke();
+            Press(input.replyBtn);
             Assert.True(Wait(() => q.Answers.Count == 2 && fb.mLoopListView.ShownItemCount == 5));
             Assert.Equal(("能加上岩浆吗", "您："), (fb.mLoopListView.GetShownItemByIndex(2).GetComponent<ListItem13>().mNameText.text, fb.mLoopListView.GetShownItemByIndex(2).GetComponent<ListItem13>().formUser.text));
             Assert.True(Wait(() => q.ReadStatus == 20));
-            fb.mLoopListView.GetShownItemByIndex(0).GetComponent<ListItem12>().mdeleteBtn.onClick.Invoke();
+            Press(fb.mLoopListView.GetShownItemByIndex(0).GetComponent<ListItem12>().mdeleteBtn);
             Assert.True(Wait(() => Server.Questions.Count == 0 && fb.mLoopListView.ShownItemCount == 0));
         }
 
@@ -252,12 +253,12 @@ namespace Tests
             var view = Find<ExamView>();
             Assert.True(Wait(() => view.examBtn.gameObject.activeInHierarchy));
             Assert.False(view.bg.gameObject.activeSelf);
-            view.examBtn.onClick.Invoke();
+            Press(view.examBtn);
             Assert.True(view.bg.gameObject.activeSelf);
             Assert.Equal("水在标准大气压下的沸点是多少？", view.questionText.text);
             foreach (var (pick, next) in new[] { (2, "光在真空中的传播速度约为多少？"), (1, "地球绕太阳公转一周约需多长时间？"), (2, "") })
             {
-                view.textViewShort.mList[pick].button.onClick.Invoke();
+                Press(view.textViewShort.mList[pick].button);
                 Assert.True(Wait(() => next == "" ? view.resultPage.activeSelf : view.questionText.text == next));
             }
             Assert.Equal(new[] { true, true, false }, view.btnStarsTg.Select(t => t.isOn));
@@ -279,8 +280,7 @@ namespace Tests
             Assert.Contains("火山实验已上线", File.ReadAllText(path));
             var uc = OpenUserCentre();
             var page = uc.GetComponent<MessagePageController>();
-            uc.toXiaoxiPage();
-            EngineLoop.RunFrames(1);
+            Tap(uc, "toXiaoxiPage");
             var rows = page.messageContent.GetComponentsInChildren<NotificationListViewItem>();
             Assert.Equal(new[] { "活动", "新课上架" }, rows.Select(r => r.title.text));
             Assert.True(rows[0].weiduObj.activeSelf);
@@ -325,7 +325,7 @@ namespace Tests
             Canvas ui = menu.GetComponent<Canvas>();
             EngineLoop.RunFrames(2);
             Assert.False(menu.transform.Find("shareUI").gameObject.activeSelf);
-            Click(Part<Button>(menu, "photoArea/bottomImg"));
+            Press(Part<Button>(menu, "photoArea/bottomImg"), 0);
             Assert.False(ui.enabled);
             EngineLoop.RunFrames(2);
             var photo = Assert.Single(Directory.GetFiles(Path.Combine(storage, "DCIM"), "*.png", SearchOption.AllDirectories));
@@ -355,16 +355,16 @@ namespace Tests
             var rec = Find<RecoderController>();
             var (mode, action) = (Part<Button>(menu, "photoArea/topImg"), Part<Button>(menu, "photoArea/bottomImg"));
             Assert.False(rec.stopimg.activeSelf);
-            Click(mode);
+            Press(mode, 0);
             Assert.Equal(("recoderTab", "recoderBtn"), (mode.GetComponent<Image>().sprite.name, action.GetComponent<Image>().sprite.name));
-            Click(action);
+            Press(action, 0);
             float start = Time.time;
             Assert.True(rec.isRecodering() && rec.stopimg.activeSelf);
             Assert.Equal("视频录制中...", Assert.Single(toasts));
             EngineLoop.RunFrames(225);
             Assert.InRange(rec.fillImg.fillAmount, 0.45f, 0.55f);
-            Click(action);
-            Click(mode);
+            Press(action, 0);
+            Press(mode, 0);
             Assert.InRange(rec.fillImg.fillAmount, 0.45f, 0.55f);
             Assert.Equal("recoderBtn", action.GetComponent<Image>().sprite.name);
             Assert.Single(toasts);
@@ -372,7 +372,7 @@ namespace Tests
             Assert.InRange(Time.time - start, 14.9f, 15.1f);
             Assert.Equal((false, 0f, "视频录制完成，请在相册中查看"), (rec.isRecodering(), rec.fillImg.fillAmount, toasts.Last()));
             DropGalleryCopies();
-            Click(mode);
+            Press(mode, 0);
             Assert.Equal("photoBtn", action.GetComponent<Image>().sprite.name);
         }
 
@@ -392,19 +392,19 @@ namespace Tests
             KeepToasts();
             var photo = OpenMenu().GetComponentInChildren<PhotoController>();
             var rec = photo.GetComponent<RecoderController>();
-            Click(photo.photo2recBtn);
+            Press(photo.photo2recBtn, 0);
             Assert.True(photo.qiehuanAni.IsPlaying("photo2rec"));
             Assert.Equal(2f, photo.qiehuanAni["photo2rec"].speed);
-            Click(photo.mainBtn);
+            Press(photo.mainBtn, 0);
             Assert.True(rec.isRecodering() && rec.stopimg.activeSelf);
             Assert.Equal("视频录制中...", Toast);
-            Click(photo.rec2photoBtn);
+            Press(photo.rec2photoBtn, 0);
             Assert.False(photo.qiehuanAni.IsPlaying("rec2photo"));
             EngineLoop.RunFrames(30);
-            Click(photo.mainBtn);
+            Press(photo.mainBtn, 0);
             Assert.False(rec.stopimg.activeSelf || rec.isRecodering());
             DropGalleryCopies();
-            Click(photo.rec2photoBtn);
+            Press(photo.rec2photoBtn, 0);
             Assert.True(photo.qiehuanAni.IsPlaying("rec2photo"));
         }
 
@@ -416,12 +416,12 @@ namespace Tests
         {
             var camera = OpenMenu().GetComponentInChildren<PhotoController>();
             var share = camera.sc;
-            Click(camera.mainBtn);
+            Press(camera.mainBtn, 0);
             string photo = "/storage/emulated/0/DCIM/" + AppSetting.screenshotFold + "/photo_" + ScreenshotManager.ScreenShotNumber + "_" + DateTime.Now.ToString("dd-MM-yy") + ".png";
             Assert.True(Wait(() => share.sharePicPage.activeSelf));
             Assert.True(File.Exists(photo));
-            Click(share.saveBtn);
-            Click(share.sharePicPage.transform.Find("closeBtn"));
+            Press(share.saveBtn, 0);
+            Press(share.sharePicPage.transform.Find("closeBtn"), 0);
             Assert.False(share.sharePicPage.activeSelf);
             Assert.True(File.Exists(photo));
             File.Delete(photo);
