@@ -372,12 +372,11 @@ namespace Host
                 foreach (MethodBase m in t.GetNestedTypes(all).Append(t).SelectMany(n => n.GetMethods(all).Concat<MethodBase>(n.GetConstructors(all))))
                 {
                     byte[] il = m.GetMethodBody()?.GetILAsByteArray() ?? new byte[0];
-                    for (int i = 0; i + 7 < il.Length; i++)
+                    for (int i = 0; i < il.Length; i++)
                     {
-                        int op = il[i + 5], index = op == 0x1F ? (sbyte)il[i + 6] : op >= 0x16 && op <= 0x1E ? op - 0x16 : -1;
-                        int next = il[op == 0x1F ? i + 7 : i + 6], field = BitConverter.ToInt32(il, i + 1);
-                        if (il[i] == 0x7B && index >= 0 && (next == 0x9A || next == 0xA3 || next == 0x8F))
-                            length[field] = Math.Max(length.TryGetValue(field, out int known) ? known : 0, index + 1);
+                        int n = ConstantIndex(il, i), field = n > 0 ? BitConverter.ToInt32(il, i + 1) : 0;
+                        if (n > 0)
+                            length[field] = Math.Max(length.TryGetValue(field, out int known) ? known : 0, n);
                     }
                 }
             }

@@ -575,16 +575,9 @@ namespace Host
                 {
                     if (il[i] != 0x7B)
                         continue;
-                    int field = BitConverter.ToInt32(il, i + 1), j = i + 5, n = -1;
-                    if (il[j] >= 0x16 && il[j] <= 0x1E)
-                        n = il[j++] - 0x16;
-                    else if (il[j] == 0x1F)
-                    {
-                        n = (sbyte)il[j + 1];
-                        j += 2;
-                    }
-                    if (n >= 0 && (il[j] == 0x9A || il[j] == 0xA3 || il[j] == 0x8F))
-                        size[field] = Math.Max(size.TryGetValue(field, out int m) ? m : 0, n + 1);
+                    int field = BitConverter.ToInt32(il, i + 1), n = ConstantIndex(il, i);
+                    if (n > 0)
+                        size[field] = Math.Max(size.TryGetValue(field, out int m) ? m : 0, n);
                     else if (il[i + 5] == 0x28 && Token(module, il, i + 6) == "GetRandom" && !size.ContainsKey(field))
                         size[field] = 1;
                     if (il[i + 5] == 0x6F && il[i + 10] == 0x28 && Token(module, il, i + 6) == "get_text"

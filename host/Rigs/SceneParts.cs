@@ -1,4 +1,5 @@
 // The plain parts that the host's scenes are built of, shared by the scene table and the rigs.
+using System;
 using UnityEngine;
 
 namespace Host
@@ -17,9 +18,26 @@ namespace Host
         // engine makes for lost scene data): a copy of the placeholder asset that Resources gives.
         public static GameObject Blank(string name, Transform parent)
         {
-            GameObject go = Object.Instantiate(Resources.Load<GameObject>(name), parent);
+            GameObject go = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(name), parent);
             go.name = name;
             return go;
+        }
+
+        // At il[i], an array field read at a constant index (ldfld a; ldc.i4 n; ldelem): the length that
+        // the index needs (n + 1), else 0.
+        public static int ConstantIndex(byte[] il, int i)
+        {
+            if (il[i] != 0x7B || i + 7 >= il.Length)
+                return 0;
+            int j = i + 5, n = -1;
+            if (il[j] >= 0x16 && il[j] <= 0x1E)
+                n = il[j++] - 0x16;
+            else if (il[j] == 0x1F)
+            {
+                n = (sbyte)il[j + 1];
+                j += 2;
+            }
+            return n >= 0 && (il[j] == 0x9A || il[j] == 0xA3 || il[j] == 0x8F) ? n + 1 : 0;
         }
     }
 }
