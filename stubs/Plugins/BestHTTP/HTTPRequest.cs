@@ -1,8 +1,9 @@
 // Stand-in for the BestHTTP plugin's HTTPRequest, HTTPMethods, HTTPRequestStates and
 // OnRequestFinishedDelegate: Send() really sends over HttpClient on a background task and
 // delivers the callback on the player loop's thread (UnityEngine.EngineLoop.Post). A server
-// answer of any status gives State=Finished with a Response; a failed connection gives
-// State=Error or ConnectionTimedOut with Exception set and Response null, as the plugin does.
+// answer of any status gives State=Finished with a Response; a failed connection gives Response
+// null and State=Error with Exception set, or ConnectionTimedOut, TimedOut or Aborted with Exception
+// null, as the plugin does.
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -218,7 +219,6 @@ namespace BestHTTP
                 }
                 catch (Exception e)
                 {
-                    error = e;
                     if (cts.IsCancellationRequested)
                     {
                         state = HTTPRequestStates.Aborted;
@@ -234,6 +234,7 @@ namespace BestHTTP
                     else
                     {
                         state = HTTPRequestStates.Error;
+                        error = e;
                     }
                 }
                 finally

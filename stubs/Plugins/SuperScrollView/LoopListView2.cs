@@ -1,7 +1,7 @@
 // Stand-in for the SuperScrollView asset's SuperScrollView.LoopListView2 (plugin stand-in): a list
-// that really keeps its item count and asks its callback for the shown rows. All rows of a bounded
-// list are shown (an unbounded list, count < 0, shows UnboundedShownCount rows from the first
-// index); there is no scrolling layout. Row objects are made from mItemPrefabDataList by prefab
+// that really keeps its item count and asks its callback for the shown rows: a bounded list shows
+// its rows from the first index to its end (an unbounded list, count < 0, shows UnboundedShownCount
+// rows from it), and a move to an item makes that item the first; there is no scrolling layout. Row objects are made from mItemPrefabDataList by prefab
 // name (a blank row when the name is not there), parented under the ScrollRect's content, and
 // recycled per prefab on every refresh. Snapping lands at once on the target index.
 using System;
@@ -162,10 +162,7 @@ namespace SuperScrollView
 
         public void MovePanelToItemIndex(int itemIndex, float offset)
         {
-            if (mItemTotalCount < 0)
-            {
-                RefreshAllShownItemWithFirstIndex(itemIndex);
-            }
+            RefreshAllShownItemWithFirstIndex(itemIndex);
         }
 
         public void OnItemSizeChanged(int itemIndex)

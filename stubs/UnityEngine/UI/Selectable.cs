@@ -1,5 +1,7 @@
-// Stand-in for Unity's UnityEngine.UI Selectable, Button, Toggle, Slider and Scrollbar (engine stand-in):
+// Stand-in for Unity's UnityEngine.UI Selectable, Button, Toggle, ToggleGroup, Slider and Scrollbar (engine stand-in):
 // values with their UnityEvents (fired once, only on change), clicks through OnPointerClick/OnSubmit,
+// a group's toggle turned on turning the rest of its group off (and, unless the group allows it, its
+// last one on staying on),
 // and the colour-tint / sprite-swap transition between normal, highlighted, pressed, selected and disabled.
 using System;
 using UnityEngine.Events;
@@ -323,13 +325,38 @@ namespace UnityEngine.UI
             Set(value, false);
         }
 
+        ToggleGroup m_Group;
+
+        public ToggleGroup group
+        {
+            get { return m_Group; }
+            set
+            {
+                m_Group?.m_Toggles.Remove(this);
+                m_Group = value;
+                m_Group?.m_Toggles.Add(this);
+                if (m_Group != null && m_IsOn)
+                {
+                    m_Group.NotifyToggleOn(this, true);
+                }
+            }
+        }
+
         void Set(bool value, bool sendCallback)
         {
+            if (m_Group != null && !value && m_IsOn && !m_Group.allowSwitchOff && !m_Group.m_Toggles.Exists(t => t != this && t.m_IsOn))
+            {
+                return;
+            }
             if (m_IsOn == value)
             {
                 return;
             }
             m_IsOn = value;
+            if (m_IsOn && m_Group != null)
+            {
+                m_Group.NotifyToggleOn(this, sendCallback);
+            }
             if (sendCallback)
             {
                 onValueChanged.Invoke(m_IsOn);
@@ -357,6 +384,30 @@ namespace UnityEngine.UI
         public virtual void OnSubmit(BaseEventData eventData)
         {
             InternalToggle();
+        }
+    }
+
+    public class ToggleGroup : MonoBehaviour
+    {
+        public bool allowSwitchOff;
+        internal readonly System.Collections.Generic.List<Toggle> m_Toggles = new System.Collections.Generic.List<Toggle>();
+
+        internal void NotifyToggleOn(Toggle toggle, bool sendCallback)
+        {
+            foreach (Toggle other in m_Toggles.ToArray())
+            {
+                if (other != toggle && other.isOn)
+                {
+                    if (sendCallback)
+                    {
+                        other.isOn = false;
+                    }
+                    else
+                    {
+                        other.SetIsOnWithoutNotify(false);
+                    }
+                }
+            }
         }
     }
 
