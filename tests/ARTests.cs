@@ -74,7 +74,7 @@ namespace Tests
 
             bool arAsked = false;
             GameObject.FindGameObjectWithTag("Interface").GetComponent<CommonUISceneInterface>().onArClickAction.AddListener(() => arAsked = true);
-            Find<DeviceSupportCheck>().uiController.arClick();
+            Press(Find<DeviceSupportCheck>().uiController.toolBtns[1].GetComponent<UnityEngine.UI.Button>());
             Assert.True(arAsked);
             Assert.True(DeviceSupportCheck.inArmodel);
         }
@@ -132,15 +132,15 @@ namespace Tests
             Assert.True(Wait(() => toasts.Count(t => t == toast) == 2));
         }
 
-        // A found image target asks the server for its resource and opens that lesson; an unknown
-        // one gets the server's refusal.
+        // With the mode toggle tapped off, a found image target asks the server for its resource and
+        // opens that lesson; an unknown one gets the server's refusal.
         [Theory]
         [InlineData("huojian", "LaunchController", null)]
         [InlineData("xiaoche", null, "没有你要找的图像识别资源")]
         public void ImageTargetFoundAsksForItsResource(string image, string lesson, string toast)
         {
             Open("QRcodeScanScene", 2);
-            Find<QRImageScanController>().toggleValueChanged(false);
+            Press(GameObject.Find("modeToggle").GetComponent<UnityEngine.UI.Toggle>());
             var target = new GameObject(image).AddComponent<Vuforia.TrackableBehaviour>();
             target.gameObject.AddComponent<DefaultTrackableEventHandler>();
             EngineLoop.RunFrames(1);
@@ -243,20 +243,17 @@ namespace Tests
         }
 
         // The toolbar's plane toggle (CommonPlaneGroundScript, DeviceTrackModeUtil) in a lesson
-        // scene: on puts the model on the floor plane, off back on the page's image target.
+        // scene: tapped on it puts the model on the floor plane, tapped off back on the page's image target.
         [Fact]
         public void PlaneToggleMovesTheModelBetweenFloorAndPage()
         {
             Open("CopterController", 3);
             var gps = Find<CommonPlaneGroundScript>();
-            Assert.True(gps.imagePlaneToggle.gameObject.activeSelf);
-            gps.imagePlaneToggle.isOn = true;
-            gps.ImagePlaneToogle();
+            Press(gps.imagePlaneToggle);
             Assert.Same(gps.planeTransform, gps.mainModel.parent);
             Assert.True(gps.planeFinder.activeSelf);
             Assert.False(gps.imageTargetTransform.gameObject.activeSelf);
-            gps.imagePlaneToggle.isOn = false;
-            gps.ImagePlaneToogle();
+            Press(gps.imagePlaneToggle);
             Assert.Same(gps.imageTargetTransform, gps.mainModel.parent);
             Assert.False(gps.planeFinder.activeSelf);
         }
@@ -270,27 +267,31 @@ namespace Tests
         }
 
         // The shared toolbar scene (ResourceCommonUIScene, loaded by the lesson's Interface): in the
-        // sky state without AR; its sky and close buttons reach the lesson's Interface, and refresh
-        // reloads the lesson scene, which loads the toolbar again.
+        // sky state without AR (its sky button off); tapped, it shrinks to its strip and the strip
+        // widens it again, its close button reaches the lesson's Interface, and refresh reloads the
+        // lesson scene, which loads the toolbar again.
         [Fact]
-        public void ToolbarSkyCloseAndRefreshReachTheLesson()
+        public void ToolbarShrinksExtendsClosesAndRefreshes()
         {
             OpenARLesson();
             AutoScaledPanel bar = SceneManager.GetSceneByName("ResourceCommonUIScene").GetRootGameObjects()[0].GetComponent<AutoScaledPanel>();
             Assert.True(Wait(() => bar.refreshText.text == "刷新"));
             Assert.False(bar.toolBtns[2].GetComponent<UnityEngine.UI.Button>().interactable);
             Assert.True(bar.toolBtns[1].GetComponent<UnityEngine.UI.Button>().interactable);
+            Press(bar.extendObj.transform.Find("shrinkBtn"));
+            Assert.True(Wait(() => bar.shrinkObj.activeSelf));
+            Assert.False(bar.extendObj.activeSelf || bar.toolBtns.Any(b => b.activeSelf));
+            Press(bar.shrinkObj.transform);
+            Assert.True(Wait(() => bar.toolBtns.All(b => b.activeSelf)));
+            Assert.False(bar.shrinkObj.activeSelf);
+
             var inter = GameObject.FindGameObjectWithTag("Interface").GetComponent<CommonUISceneInterface>();
-            var heard = new List<string>();
-            inter.onSkyBoxClickAction.AddListener(() => heard.Add("sky"));
-            inter.onCloseClickAction.AddListener(() => heard.Add("close"));
-            bar.skyClick();
-            Assert.False(DeviceSupportCheck.inArmodel);
-            bar.closeClick();
-            Assert.True(DeviceSupportCheck.inArmodel);
-            Assert.Equal(new[] { "sky", "close" }, heard);
+            bool closed = false;
+            inter.onCloseClickAction.AddListener(() => closed = true);
+            Press(bar.transform.Find("closeBtn"));
+            Assert.True(closed && DeviceSupportCheck.inArmodel);
             SceneMgr before = SceneMgr.Instance;
-            bar.refresh();
+            Press(bar.toolBtns[0].transform);
             Assert.True(Wait(() => SceneMgr.Instance != before && UIMgr.Instance.HasItBeenOpened("MainPanel")));
             Assert.False(inter);
             Assert.False(SceneMgr.Instance.IsARMode);

@@ -19,7 +19,14 @@ namespace Host
         {
             SceneTable.Register("ARLibStartUp", typeof(ARLibStartUp));
             SceneTable.Register("ARLibResourceOpen", typeof(ARLibOpenResource));
-            SceneTable.Register("QRcodeScanScene", typeof(QRImageScanController));
+            // The QR scan scene's mode toggle: on (as it opens) scans QR codes, off looks for image targets.
+            SceneTable.Register("QRcodeScanScene", () =>
+            {
+                var scan = new GameObject("QRImageScanController").AddComponent<QRImageScanController>();
+                var mode = Child(scan.gameObject, "modeToggle").AddComponent<Toggle>();
+                mode.isOn = true;
+                mode.onValueChanged.AddListener(scan.toggleValueChanged);
+            });
             SceneTable.Register("TushuBQRcodeScanScene", typeof(TushuQRcodeController));
             SceneTable.Register("MemberCodeScanScene", typeof(MemBerCodeScanController));
             SceneTable.Register("cardbookLoadingScene", typeof(LoadingScreen));
@@ -122,7 +129,9 @@ namespace Host
         }
 
         // The toolbar (refresh, AR, sky) with its four refresh sprites: relocate, relocate pressed,
-        // refresh, refresh pressed.
+        // refresh, refresh pressed. It opens extended (600 wide, its buttons shown) until its Start
+        // shrinks it; the extended strip's shrink button shrinks it, the shrunk strip is the button
+        // that shows the extended one again and widens it, and the close button stays on the bar.
         public static AutoScaledPanel Toolbar(Transform parent)
         {
             var bar = new GameObject("AutoScaledPanel");
@@ -130,14 +139,24 @@ namespace Host
             var panel = bar.AddComponent<AutoScaledPanel>();
             panel.extendObj = Child(bar, "extendObj");
             panel.extendRT = panel.extendObj.AddComponent<RectTransform>();
+            panel.extendRT.sizeDelta = new Vector2(600, 110);
             panel.shrinkObj = Child(bar, "shrinkObj", false);
-            panel.toolBtns = new[] { "refreshBtn", "arBtn", "skyBtn" }.Select(n =>
+            UnityAction[] clicks = { panel.refresh, panel.arClick, panel.skyClick };
+            panel.toolBtns = new[] { "refreshBtn", "arBtn", "skyBtn" }.Select((n, i) =>
             {
-                var b = Child(panel.extendObj, n, false);
+                var b = Child(panel.extendObj, n);
                 b.AddComponent<Image>();
-                b.AddComponent<Button>();
+                b.AddComponent<Button>().onClick.AddListener(clicks[i]);
                 return b;
             }).ToArray();
+            Child(panel.extendObj, "shrinkBtn").AddComponent<Button>().onClick.AddListener(panel.shrink);
+            panel.shrinkObj.AddComponent<Button>().onClick.AddListener(() =>
+            {
+                panel.shrinkObj.SetActive(false);
+                panel.extendObj.SetActive(true);
+                panel.extend();
+            });
+            Child(bar, "closeBtn").AddComponent<Button>().onClick.AddListener(panel.closeClick);
             panel.refreshImg = panel.toolBtns[0].GetComponent<Image>();
             panel.refreshText = Child(panel.toolBtns[0], "refreshText").AddComponent<Text>();
             panel.refreshSprites = new[] { "relocate", "relocatePressed", "refresh", "refreshPressed" }

@@ -51,7 +51,10 @@ namespace Host
             cam.tag = "MainCamera";
             cam.AddComponent<Camera>();
             cam.AddComponent<UnityStandardAssets.ImageEffects.ColorCorrectionCurves>();
-            new GameObject("GroundPlaneManager").AddComponent<CommonPlaneGroundScript>();
+            // The plane toggle (on: the model on the floor, off: on the page), joined as the scene binds it.
+            var ground = new GameObject("GroundPlaneManager").AddComponent<CommonPlaneGroundScript>();
+            ground.imagePlaneToggle = Blank("imagePlaneToggle", ground.transform).AddComponent<Toggle>();
+            ground.imagePlaneToggle.onValueChanged.AddListener(on => ground.ImagePlaneToogle());
             GameObject audio = new GameObject("CommonAudioManager");
             audio.AddComponent<AudioSource>();
             audio.AddComponent<CommonAudioManager>();
