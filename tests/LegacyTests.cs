@@ -1,11 +1,13 @@
 // Tests of the DRASALOR.Legacy lessons: each opens its scene through LegacyRig (the non-AR start runs
-// one frame after the load), then drives a step through its panel's button, slider or drag, or the
-// message that a step sends, and checks the clip played, the panel shown or the message sent.
+// one frame after the load), then drives a step as a user does (a panel's button pressed, a slider or
+// the stick moved, a part of the model tapped or dragged with the mouse), and checks the clip played,
+// the panel shown or the message sent.
 using System.Collections.Generic;
 using System.Linq;
 using DRASALOR.Legacy;
 using DRASALOR.Legacy.App;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -55,12 +57,6 @@ namespace Tests
             return p;
         }
 
-        static void Send(LegacyMsgBase msg)
-        {
-            LegacyAppMgr.Instance.SendMsg(msg);
-            EngineLoop.RunFrames(2);
-        }
-
         static T Child<T>(string panel, string child) where T : Component
         {
             return LegacyUIMgr.Instance.GetPanel(panel).transform.Find(child).GetComponent<T>();
@@ -73,8 +69,27 @@ namespace Tests
 
         static void Press(string panel, string button)
         {
-            Child<Button>(panel, button).onClick.Invoke();
-            EngineLoop.RunFrames(2);
+            AppTest.Press(Child<Button>(panel, button), 2);
+        }
+
+        // A tap on a part of the model, once it takes taps (its collider on): the mouse pressed and
+        // let go over it.
+        static void Tap(Collider part)
+        {
+            Assert.True(EngineLoop.RunUntil(() => part.enabled && part.gameObject.activeInHierarchy));
+            AppLesson.Mouse(part.transform.position, true);
+            AppLesson.Mouse(part.transform.position, false, 2);
+        }
+
+        // Drags a part of the model with the mouse from where it is to a world point and lets go;
+        // returns where the part was just before.
+        static Vector3 MouseDrag(Transform part, Vector3 to)
+        {
+            AppLesson.Mouse(part.position, true, 2);
+            AppLesson.Mouse(to, true, 3);
+            Vector3 at = part.position;
+            AppLesson.Mouse(to, false, 2);
+            return at;
         }
 
         // Drags a part from the assemble panel onto its place under "replace", as a finger does:
@@ -99,8 +114,9 @@ namespace Tests
             return Character().transform.Find("character").GetComponent<Animation>();
         }
 
-        // Solar system: the non-AR start shows the planet and its introduce panel; the structure
-        // button opens the planet (a clip plays) and the info panel; its right arrow sends step 1.
+        // Solar system: the non-AR start shows the planet and its introduce panel (the info panel
+        // hidden); the structure button opens the planet (a clip plays) and the info panel; its right
+        // arrow sends step 1.
         [Theory]
         [InlineData("SolarSystemSunController")]
         [InlineData("SolarSystemMercuryController")]
@@ -118,17 +134,18 @@ namespace Tests
             Assert.True(Character().gameObject.activeSelf);
             Assert.True(LegacyUIMgr.Instance.GetPanel("IntroducePanel").gameObject.activeSelf);
             Probe p = Listen(false, 6012);
+            Assert.False(Panel("InfoPanel").activeSelf);
             Press("IntroducePanel", "StruBtn");
             Assert.True(Panel("InfoPanel").activeSelf);
-            Child<Button>("InfoPanel", "SwitchRBtn").onClick.Invoke();
+            Press("InfoPanel", "SwitchRBtn");
             Assert.Equal(1, ((LegacyMsgInt)Assert.Single(p.Got)).Value);
-            EngineLoop.RunFrames(2);
             Assert.True(Clips().isPlaying);
         }
 
-        // Elements: the info panel's step 1 (message 6012) sets the lesson's progress and fades the
-        // shell out; step 2 shows the electron to drag; the main panel's feature button shows the demo
-        // and its feature panel, whose back button returns to the atom and the info steps.
+        // Elements: the info panel's step 1 sets the lesson's progress and fades the shell out; step 2
+        // shows the electron, which dragged onto the atom bonds with it; the main panel's feature
+        // button shows the demo and its feature panel, whose back button returns to the atom and the
+        // info steps.
         [Theory]
         [InlineData("ElementHController")]
         [InlineData("ElementOController")]
@@ -137,12 +154,16 @@ namespace Tests
         {
             Open(scene);
             ElementCharacterBase element = (ElementCharacterBase)Character();
-            Send(new LegacyMsgInt(6012, 1));
+            Press("InfoPanel", "SwitchRBtn");
             EngineLoop.RunFrames(60);
             Assert.Equal(1, element.Progress);
             Assert.Equal(0f, element.Alpha);
-            Send(new LegacyMsgInt(6012, 2));
-            Assert.True(element.transform.Find("drag").gameObject.activeSelf);
+            Press("InfoPanel", "SwitchRBtn");
+            Transform drag = element.transform.Find("drag");
+            Assert.True(drag.gameObject.activeSelf);
+            EngineLoop.RunFrames(30);
+            MouseDrag(drag, Clips().transform.position);
+            Assert.True(EngineLoop.RunUntil(() => drag.parent == Clips().transform));
             Press("MainPanel", "FeatureBtn");
             Assert.True(element.transform.Find("m_Test").gameObject.activeSelf);
             Assert.True(Panel("FeaturePanel").activeSelf);
@@ -152,19 +173,21 @@ namespace Tests
             Assert.False(Panel("FeaturePanel").activeSelf);
         }
 
-        // Elements' feature panel: each button (the oxygen's slider moved to its middle) plays its
-        // clip on the model.
+        // Elements' feature panel: each button (the oxygen's slider moved to its middle; the
+        // chlorine's bottle in the demo tapped) plays its clip on the model.
         [Theory]
         [InlineData("ElementHController", "ChongBtn", "open")]
         [InlineData("ElementHController", "FangBtn", "close")]
         [InlineData("ElementHController", "ExplodeBtn", "explode")]
         [InlineData("ElementOController", "Slider", "step2")]
+        [InlineData("ElementClController", "pingziBox", "shajun")]
         public void ElementFeatureButtonPlays(string scene, string control, string clip)
         {
             Open(scene);
             Press("MainPanel", "FeatureBtn");
             Assert.False(Clips().IsPlaying(clip));
             if (control == "Slider") Child<Slider>("FeaturePanel", control).value = 0.5f;
+            else if (control == "pingziBox") Tap(((ElementClController)Character()).pingziBox);
             else Press("FeaturePanel", control);
             Assert.True(Clips().IsPlaying(clip));
         }
@@ -208,15 +231,24 @@ namespace Tests
             Assert.True(Clips().IsPlaying("unlocking"));
         }
 
-        // Lock: a click on the model plays its clip and tells the UI (3014).
+        // Lock: the operate button raises the two keys; a tap on the wrong one (click id 1) plays its
+        // clip, tells the UI (3014) and, once it jams, opens the tip panel; closed, the keys take taps
+        // again, and the right one unlocks the lock, which gives way to the pop panel.
         [Fact]
         public void LockClickModel()
         {
             Open("LockController");
             Probe ui = Listen(true, 3014);
-            Send(new LegacyMsgInt(6024, 1));
+            Press("MainPanel", "OperateBtn");
+            LegacyClickModel[] keys = Character().GetComponentsInChildren<LegacyClickModel>();
+            Tap(keys.Single(k => k.id == 1).GetComponent<BoxCollider>());
             Assert.True(Clips().isPlaying);
             Assert.Contains(ui.Got, m => m.MsgId == 3014);
+            Assert.True(EngineLoop.RunUntil(() => Panel("TipPanel").activeSelf));
+            Press("TipPanel", "CloseBtn");
+            Tap(keys.Single(k => k.id == 2).GetComponent<BoxCollider>());
+            Assert.True(EngineLoop.RunUntil(() => Panel("PopPanel").activeSelf));
+            Assert.False(Character().gameObject.activeSelf);
         }
 
         // Lock: the pack button takes the lock apart and opens the assemble panel; the lock stays
@@ -239,11 +271,13 @@ namespace Tests
 
         // Shenzhou: the main panel's feature button starts the launch (step 0), which moves the
         // craft onto its launch pose and then shows the next button (3003); that runs step 1, the
-        // lift-off with its tail flame.
+        // lift-off with its tail flame; step 2 drops the orbital module (its clip), and step 3 fires
+        // the middle engine, each ending with the next button.
         [Fact]
         public void ShenZhouLaunches()
         {
             Open("ShenZhouController");
+            ShenZhouController craft = (ShenZhouController)Character();
             GameObject next = Child<Button>("MainPanel", "NextBtn").gameObject;
             Press("MainPanel", "FeatureBtn");
             Assert.False(next.activeSelf);
@@ -251,7 +285,13 @@ namespace Tests
             Assert.True(next.activeSelf);
             Press("MainPanel", "NextBtn");
             Assert.False(next.activeSelf);
-            Assert.True(((ShenZhouController)Character()).fire1.activeSelf);
+            Assert.True(craft.fire1.activeSelf);
+            Press("MainPanel", "NextBtn");
+            Assert.True(EngineLoop.RunUntil(() => next.activeSelf));
+            Assert.False(craft.guidaocang.activeSelf);
+            Press("MainPanel", "NextBtn");
+            Assert.True(craft.middleFire.activeSelf);
+            Assert.True(EngineLoop.RunUntil(() => next.activeSelf));
         }
 
         // Da Vinci tank: the operate button opens the operate panel; its left wheel slider below
@@ -291,9 +331,10 @@ namespace Tests
         }
 
         // Da Vinci milemeter: the operate button opens the machine-gun panel, locked; the gun
-        // slides in and then unlocks the fire button (the lesson's Start id, 3019).
+        // slides in and then unlocks the fire button (the lesson's Start id, 3019) and the stick,
+        // which held up walks the gun.
         [Fact]
-        public void MilemeterEnablesOperate()
+        public void MilemeterWalksByJoystick()
         {
             Open("VinciMilemeterController");
             Press("MainPanel", "OperateBtn");
@@ -302,34 +343,39 @@ namespace Tests
             Assert.False(fire.interactable);
             EngineLoop.RunFrames(120);
             Assert.True(fire.interactable);
+            Vector3 start = Character().transform.position;
+            ETCJoystick stick = Child<ETCJoystick>("OperatePanel", "Joystick");
+            AppTest.Press(stick, ExecuteEvents.pointerDownHandler, 0);
+            ExecuteEvents.Execute(stick.gameObject, new PointerEventData(EventSystem.current) { position = new Vector2(0, 80) }, ExecuteEvents.dragHandler);
+            EngineLoop.RunFrames(30);
+            AppTest.Press(stick, ExecuteEvents.pointerUpHandler);
+            Assert.True(Vector3.Distance(start, Character().transform.position) > 0.02f);
         }
 
         // Anim-event receivers (SolarSystemAnimEvent, VinciAnimEvent), which the lesson's Start puts
-        // on its "character" model: the step ("id" or "id=step" sent, a button pressed: the main
-        // panel's InitBtn, the introduce panel's StruBtn, the info panel's arrows; an operate slider
-        // set) plays the clip, whose event (the lesson's or the rig's) names the
-        // receiver's method; then what it sends is checked ("id" or "id=value" arrives, "!..." does
-        // not although the event came: its gate is closed), or "collider": the reset planet takes
-        // clicks. "+": half a second passes (the pack clip has run; the fast button then turns it
-        // back with the gate of its finish event open).
+        // on its "character" model: the step (a button pressed: the introduce panel's StruBtn, the
+        // info panel's arrows, the main panel's InitBtn, PackBtn and OperateBtn, the pack panel's
+        // NextBtn; an operate slider set) plays the clip, whose event (the lesson's or the rig's)
+        // names the receiver's method; then what it sends after the steps is checked ("id" or
+        // "id=value" arrives, "!..." does not although the event came: its gate is closed), or
+        // "collider": the reset planet takes clicks. "+": half a second passes (the pack clip has
+        // run; the fast button then turns it back with the gate of its finish event open).
         [Theory]
-        [InlineData("SolarSystemEarthController", "6013", "open", "ShowTagZero", "3010=0")]
-        [InlineData("SolarSystemSunController", "6012=4", "open", "ShowTagFour", "3010=4")]
-        [InlineData("SolarSystemMarsController", "6012=3", "open", "ShowTagThree", "3010=3")]
-        [InlineData("SolarSystemMoonController", "6012=0", "open", "ShowTagThree", "!3010=3")]
-        [InlineData("SolarSystemEarthController", "6013 InitBtn", "open", "ResetCharacter", "collider")]
+        [InlineData("SolarSystemEarthController", "StruBtn", "open", "ShowTagZero", "3010=0")]
+        [InlineData("SolarSystemSunController", "StruBtn SwitchRBtn SwitchRBtn SwitchRBtn SwitchRBtn", "open", "ShowTagFour", "3010=4")]
+        [InlineData("SolarSystemMarsController", "StruBtn SwitchRBtn SwitchRBtn SwitchRBtn", "open", "ShowTagThree", "3010=3")]
+        [InlineData("SolarSystemMoonController", "StruBtn SwitchRBtn SwitchRBtn SwitchRBtn SwitchRBtn", "open", "ShowTagThree", "!3010=3")]
+        [InlineData("SolarSystemEarthController", "StruBtn InitBtn", "open", "ResetCharacter", "collider")]
         [InlineData("VinciPanzerController", "StruBtn SwitchRBtn SwitchRBtn", "gaizi", "ShowTagTwo", "3010=2 6061")]
         [InlineData("VinciPanzerController", "StruBtn SwitchRBtn SwitchRBtn SwitchLBtn", "gaizi", "ShowTagTwo", "!6061")]
-        [InlineData("VinciPanzerController", "6030", "pack", "PackAnimBackRun", "6036")]
-        [InlineData("VinciPanzerController", "6030 + 6025", "pack", "PlayPackAnimFinish", "6035")]
-        [InlineData("VinciPanzerController", "6030", "pack", "ShowTagOne", "!6061")]
+        [InlineData("VinciPanzerController", "PackBtn", "pack", "PackAnimBackRun", "6036")]
+        [InlineData("VinciPanzerController", "PackBtn + NextBtn", "pack", "PlayPackAnimFinish", "6035")]
+        [InlineData("VinciPanzerController", "PackBtn", "pack", "ShowTagOne", "!6061")]
         [InlineData("VinciPanzerController", "SliderL=0.2", "walk", "WaNiEnd", "6060")]
-        [InlineData("VinciMilemeterController", "6029", "move", "ActiveOperate", "6042 3019")]
-        [InlineData("VinciMilemeterController", "6029", "move", "ReadyFire", "6046 3023")]
-        [InlineData("VinciMilemeterController", "6029", "move", "GunParticle", "6045")]
-        [InlineData("VinciMilemeterController", "6029", "move", "ExplodeParticle", "6044")]
-        [InlineData("VinciMilemeterController", "6029", "move", "LeftLight", "6043 3025")]
-        [InlineData("VinciMilemeterController", "6029", "move", "RightLight", "6043 3026")]
+        [InlineData("VinciMilemeterController", "OperateBtn", "move", "ActiveOperate", "6042 3019")]
+        [InlineData("VinciMilemeterController", "OperateBtn", "move", "ReadyFire", "6046 3023")]
+        [InlineData("VinciMilemeterController", "OperateBtn", "move", "GunParticle", "6045")]
+        [InlineData("VinciMilemeterController", "OperateBtn", "move", "ExplodeParticle", "6044")]
         public void AnimEventReceiverSends(string scene, string steps, string clip, string method, string expect)
         {
             Open(scene);
@@ -344,12 +390,10 @@ namespace Tests
             {
                 string[] m = s.Split('=');
                 if (s == "+") EngineLoop.RunFrames(15);
-                else if (s.EndsWith("Btn")) Press(s == "InitBtn" ? "MainPanel" : s == "StruBtn" ? "IntroducePanel" : "InfoPanel", s);
                 else if (s.StartsWith("Slider")) Child<Slider>("OperatePanel", m[0]).value = float.Parse(m[1], System.Globalization.CultureInfo.InvariantCulture);
-                else if (m.Length == 2) LegacyAppMgr.Instance.SendMsg(new LegacyMsgInt(ushort.Parse(m[0]), int.Parse(m[1])));
-                else LegacyAppMgr.Instance.SendMsg(new LegacyMsgBase(ushort.Parse(s)));
-                EngineLoop.RunFrames(2);
+                else Press(s == "StruBtn" ? "IntroducePanel" : s.StartsWith("Switch") ? "InfoPanel" : s == "NextBtn" ? "PackPanel" : "MainPanel", s);
             }
+            p.Seen.Clear();
             EngineLoop.RunFrames(60);
             if (want.Any(w => w.StartsWith("!")))
                 Assert.Contains(method, heard.Names);
@@ -383,11 +427,10 @@ namespace Tests
             Probe p = Listen(false, 6012);
             Text detail = Child<Text>("InfoPanel", "DetailsTxt");
             string first = detail.text;
-            Button right = Child<Button>("InfoPanel", "SwitchRBtn");
-            right.onClick.Invoke();
+            Press("InfoPanel", "SwitchRBtn");
             Assert.NotEqual(first, detail.text);
-            right.onClick.Invoke();
-            right.onClick.Invoke();
+            Press("InfoPanel", "SwitchRBtn");
+            Press("InfoPanel", "SwitchRBtn");
             Assert.Equal(new[] { 1, 2, 0 }, p.Ints.ToArray());
             Assert.Equal(first, detail.text);
             Assert.False(Child<Button>("InfoPanel", "SwitchLBtn").interactable);
@@ -400,13 +443,12 @@ namespace Tests
         {
             Open("ElementClController");
             ElementCharacterBase element = (ElementCharacterBase)Character();
-            Send(new LegacyMsgInt(6012, 2));
+            Press("InfoPanel", "SwitchRBtn");
+            Press("InfoPanel", "SwitchRBtn");
             EngineLoop.RunFrames(60);
             Transform drag = element.transform.Find("drag");
-            Vector3 start = drag.localPosition;
-            Send(new LegacyMsgInt(6022, 0));
-            drag.localPosition = start + new Vector3(5, 0, 0);
-            Send(new LegacyMsgInt(6023, 0));
+            Vector3 start = drag.localPosition, from = drag.position;
+            Assert.True(Vector3.Distance(from, MouseDrag(drag, from + Vector3.right)) > 0.5f);
             EngineLoop.RunFrames(30);
             Assert.Equal(start.x, drag.localPosition.x, 3);
             Assert.Equal(2, element.Progress);

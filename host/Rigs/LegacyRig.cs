@@ -25,6 +25,7 @@ namespace Host
         const string Assemble = "AssemblePanel=LegacyAssemblePanel:DragItem";
         const string VinciMain = "MainPanel=VinciMainPanel:InitBtn,OperateBtn,PackBtn";
         const string Pack = "PackPanel=LegacyAgainShowAndPlayAnimPackPanel:PlayBtn,NextBtn,PlayTxt,NextTxt,DetailsTxt,TipTxt";
+        const string Tip = "TipPanel=LegacyTipPanel:AgainBtn,CloseBtn", Pop = "PopPanel=LegacyTipPanel:AgainBtn,CloseBtn";
 
         // The steps of each lesson's info panel (those its ShowStruRight takes; the right arrow goes
         // back to step 0 after the last), one text and one tag each.
@@ -40,13 +41,13 @@ namespace Host
         };
 
         // The clip events of the models' clips that the receivers (VinciAnimEvent) take and that no
-        // lesson adds itself: lesson, clip, method, each at mid-clip.
+        // lesson adds itself: lesson, clip, method, each at mid-clip. LeftLight and RightLight, which
+        // stop the moves (6043), are on no clip of these models.
         static readonly (Type, string, string)[] ClipEvents =
         {
             (typeof(VinciPanzerController), "pack", "ShowTagOne"), (typeof(VinciPanzerController), "walk", "WaNiEnd"),
             (typeof(VinciMilemeterController), "move", "ActiveOperate"), (typeof(VinciMilemeterController), "move", "ReadyFire"),
             (typeof(VinciMilemeterController), "move", "GunParticle"), (typeof(VinciMilemeterController), "move", "ExplodeParticle"),
-            (typeof(VinciMilemeterController), "move", "LeftLight"), (typeof(VinciMilemeterController), "move", "RightLight"),
         };
 
         // The clips that loop, as their lost assets did: the milemeter's walk, played on while it moves.
@@ -64,7 +65,7 @@ namespace Host
                 Lesson(element, "character,drag,other", "MainPanel=LegacyMainPanel:InitBtn,FeatureBtn", Info,
                     "GuidePathPanel=LegacyShowGuidePathPanel:Hand", "FeaturePanel=ElementFeaturePanel:" + feature);
             Lesson(typeof(LockController), "character,replace,drag", "MainPanel=LegacyMainPanel:InitBtn,OperateBtn,PackBtn",
-                Introduce, Info, Tag, Assemble, Achievement);
+                Introduce, Info, Tag, Assemble, Achievement, Tip, Pop);
             Lesson(typeof(ShenZhouController), "character,replace,earth,diqiu",
                 "MainPanel=SpaceExploreMainPanel:InitBtn,FeatureBtn,NextBtn", "AnimPanel=LegacyAnimPanel");
             Lesson(typeof(VinciPanzerController), "character,replace,drag", VinciMain,
@@ -90,19 +91,30 @@ namespace Host
                 sceneMgr.onPlaced = new UnityEvent();
                 sceneMgr.noAR = new UnityEvent();
                 var character = new GameObject("Character");
-                // The tank's pack step hides the plane while its model plays on, so that model stands beside it.
-                if (!typeof(VinciCharacterBase).IsAssignableFrom(root))
+                // The Da Vinci machines' pack step and the flight's launch hide the plane while their
+                // model plays on, so those models stand beside it.
+                if (!typeof(VinciCharacterBase).IsAssignableFrom(root) && !typeof(SpaceExploreCharacterBase).IsAssignableFrom(root))
                     character.transform.SetParent(plane.transform, false);
                 foreach (string child in children.Split(','))
                     new GameObject(child).transform.SetParent(character.transform, false);
                 Component lesson = character.AddComponent(root);
                 if (lesson is ElementCharacterBase)
+                {
                     DragItems(character.transform, lesson);
+                    Demo(character, lesson);
+                }
                 else if (lesson is VinciCharacterBase)
                     typeof(VinciCharacterBase).GetField("m_DragItemCount", BindingFlags.Instance | BindingFlags.NonPublic)
                         .SetValue(lesson, Parts(character.transform, "part", 1));
                 else if (lesson is LockController lockLesson)
+                {
                     lockLesson.dragItemCount = Parts(character.transform, "pin", 2);
+                    // The two keys to pick, side by side (the lesson gives each its collider and click).
+                    lockLesson.yaoshiReady1 = SceneParts.Child(character, "yaoshiReady1").transform;
+                    lockLesson.yaoshiReady1.localPosition = new Vector3(-0.6f, 0, 0);
+                    lockLesson.yaoshiReady2 = SceneParts.Child(character, "yaoshiReady2").transform;
+                    lockLesson.yaoshiReady2.localPosition = new Vector3(0.6f, 0, 0);
+                }
                 foreach (var (_, clip, method) in ClipEvents.Where(e => e.Item1 == root))
                 {
                     GameObject model = character.transform.Find("character").gameObject;
@@ -114,16 +126,27 @@ namespace Host
                 Set(sceneMgr, "m_MainCam", camera);
                 Set(sceneMgr, "m_Character", character.transform);
                 Set(sceneMgr, "m_ShadowPlane", plane.transform);
+                // The panels that the lesson opens later (the info panel after the introduce panel, the
+                // lock's tips) take their names at their Awake and are hidden before the lesson shows.
+                var later = new List<GameObject>();
                 foreach (string panel in panels)
-                    Panel(panel);
-                LessonScene.Common(plane, sceneMgr.CheckARCallBack, sceneMgr.PlacedCallBack);
+                {
+                    GameObject go = Panel(panel);
+                    if (panel == Tip || panel == Pop || panel == Info && panels.Contains(Introduce))
+                        later.Add(go);
+                }
+                LessonScene.Common(plane, (isAR, cam) =>
+                {
+                    later.ForEach(go => go.SetActive(false));
+                    sceneMgr.CheckARCallBack(isAR, cam);
+                }, sceneMgr.PlacedCallBack);
             });
         }
 
         // "Name=Type:Child,Child": a child named ...Btn gets a Button, ...Txt a Text, Slider... a
         // Slider (the wheels' SliderL/R at their centre, 0.5; Slider at 0), Joystick an ETCJoystick;
         // any other is a plain object.
-        static void Panel(string spec)
+        static GameObject Panel(string spec)
         {
             string[] parts = spec.Split('=', ':');
             var go = new GameObject(parts[0]);
@@ -145,6 +168,7 @@ namespace Host
             }
             Texts(go.AddComponent(typeof(LegacyAppMgr).Assembly.GetTypes().First(t => t.Name == parts[1])),
                 GameObject.Find("Character").transform);
+            return go;
         }
 
         // The panels' data that the lost scene held: the texts of the info panels' steps and of the
@@ -227,6 +251,26 @@ namespace Host
             }
             Set(lesson, "m_SphereColl", items.Select(t => (Collider)t.GetComponent<SphereCollider>()).ToArray());
             Set(lesson, "m_DragItems", items.Select(t => t.gameObject.AddComponent<LegacyDraggableItem>()).ToArray());
+        }
+
+        // The elements' demo ("m_Test"), hidden while the atom shows: the chlorine's bottle, beside
+        // the atom's collider, taking clicks, and the hydrogen's balloon, each with its collider.
+        static void Demo(GameObject character, Component lesson)
+        {
+            GameObject test = SceneParts.Child(character, "m_Test", false);
+            Set(lesson, "m_Test", test.transform);
+            if (lesson is ElementClController chlorine)
+            {
+                GameObject bottle = SceneParts.Child(test, "pingziBox");
+                bottle.transform.localPosition = new Vector3(1, 0, 0);
+                chlorine.pingziBox = bottle.AddComponent<BoxCollider>();
+                bottle.AddComponent<LegacyClickModel>();
+            }
+            else if (lesson is ElementHController hydrogen)
+            {
+                hydrogen.fly = SceneParts.Child(test, "fly").transform;
+                hydrogen.box = hydrogen.fly.gameObject.AddComponent<BoxCollider>();
+            }
         }
 
         static void Set(object target, string field, object value)
