@@ -126,6 +126,7 @@ namespace Host
             (typeof(ItemSceneController), "clsCacheImg", "clearCache"),
             (typeof(ItemSceneController), "xufeiObj", "huiyuanClick"),
             (typeof(ItemSceneController), "shoucangBtnNoLogin", "shoucangClickNoLogin"),
+            (typeof(ItemSceneController), "mainCanvas/", "BackAction"),
             (typeof(ZhuTiSceneController), "", "back"),
             (typeof(UserCenterController), "", "toXiaoxiPage toShezhiPage tozhishiFeedPage toOrderPage toZiliaoPage toGuanyuPage toFanKuiPage tohuancunPage toPurchasePage changeHeadImage saveQRcode developingToast"),
             (typeof(UserCenterController), "shezhiPage/", "loginOut"),
@@ -192,6 +193,62 @@ namespace Host
                 Blank("weixinBtn", page.androidSelectPage.transform).AddComponent<Button>().onClick.AddListener(() => page.androidPay(PayWebRequestModel.payType_weixin));
                 Blank("aliBtn", page.androidSelectPage.transform).AddComponent<Button>().onClick.AddListener(() => page.androidPay(PayWebRequestModel.payType_ali));
                 page.androidSelectPage.SetActive(false);
+            } },
+            // The top tabs (subjects, popular science, books, institution, maths): toggles in one group,
+            // the first on, each that turns on telling the header its index, which the main page's
+            // header forwards; the institution tab is the one the main page and item page turn on.
+            { typeof(ToggleChange), c =>
+            {
+                var tabs = (ToggleChange)c;
+                tabs.mainPage = true;
+                GameObject group = Choices("topTabs", 5, c.transform);
+                var toggleGroup = group.AddComponent<ToggleGroup>();
+                Toggle[] toggles = group.GetComponentsInChildren<Toggle>();
+                for (int i = 0; i < toggles.Length; i++)
+                {
+                    int index = i;
+                    toggles[i].isOn = i == 0;
+                    toggles[i].group = toggleGroup;
+                    toggles[i].onValueChanged.AddListener(on => { if (on) tabs.TabChange(index); });
+                }
+                GameObject.Find("FirstSceneManager").GetComponent<MainPageController>().jigouTab = toggles[3].gameObject;
+            } },
+            // The popular-science page's fixed tabs before the category tabs (recommended, new, theme
+            // packs): each tab's button shows its part of the page, as the category tabs' buttons do.
+            { typeof(MainPageController), c =>
+            {
+                var main = (MainPageController)c;
+                string[] fixedTabs = { "tuijianTab", "xinpinTab", "zhutiTab" };
+                for (int i = 0; i < fixedTabs.Length; i++)
+                {
+                    int index = i;
+                    ((GameObject)Held(c, fixedTabs[i])).GetComponent<ResoureTab>().btn.onClick.AddListener(() => main.changeTab(index));
+                }
+            } },
+            // The search page (searchCanvas), hidden until the main page's search box opens it with the
+            // history shown: its input, its search button, its back to the main page, and the page of
+            // hot words and history that a search swaps for its results.
+            { typeof(SearchController), c =>
+            {
+                var search = (SearchController)c;
+                var main = c.GetComponent<MainPageController>();
+                var canvas = (GameObject)Held(main, "searchCanvas");
+                search.searchText = Blank("searchText", canvas.transform).AddComponent<InputField>();
+                search.searchPage = Blank("searchPage", canvas.transform);
+                search.remenLayout = Blank("remenLayout", search.searchPage.transform).transform;
+                search.lishiLayout = Blank("lishiLayout", search.searchPage.transform).transform;
+                Key(canvas, "search", () => search.doSearch(true));
+                Key(canvas, "back", () => main.toSearchView(false));
+                Key((GameObject)Held(main, "mainCanvas"), "searchBox", () => main.toSearchView(true)).onClick.AddListener(() => search.doSearch(false));
+                canvas.SetActive(false);
+            } },
+            // The item's buy page's two choices: by the day and by the week.
+            { typeof(ItemSceneController), c =>
+            {
+                var item = (ItemSceneController)c;
+                var page = (GameObject)Held(c, "bugPage");
+                Key(page, "day", () => item.dayOrWeekCheck(true));
+                Key(page, "week", () => item.dayOrWeekCheck(false));
             } },
         };
 

@@ -31,6 +31,12 @@ namespace Tests
             return Find<MainPageController>();
         }
 
+        // A tap on a top tab of the main page: 0 subjects, 1 popular science, 2 books, 3 institution, 4 maths.
+        static void TopTab(int index)
+        {
+            Press(Find<ToggleChange>().GetComponentsInChildren<Toggle>()[index]);
+        }
+
         static List<T> Shown<T>(LoopListView2 list) where T : Component
         {
             return list.ScrollRect.content.GetComponentsInChildren<LoopListViewItem2>().OrderBy(r => r.ItemIndex).SelectMany(r => r.GetComponentsInChildren<T>()).ToList();
@@ -46,12 +52,17 @@ namespace Tests
             Assert.True(Wait(() => Shown<ResourceItem>(physics.mLoopListView).Count == 2));
             Assert.Equal(new[] { "安培定则", "凸透镜成像" }, Shown<ResourceItem>(physics.mLoopListView).Select(c => c.mainTitleText.text));
             // The popular-science tab: recommended, new, then one block per category.
-            main.changeTopTab(1);
+            TopTab(1);
             Assert.True(Wait(() => MainPageController.isComplete));
             Assert.Equal(new[] { 11, 12 }, main.CategoryListParent.GetComponentsInChildren<ResoureTab>().Select(t => t.getCategoryCode()));
             // The grid's rows and cards are the host scene's own prefabs.
             Assert.Equal(new[] { "火箭升空", "恐龙骨架", "卫星轨道", "火箭升空", "卫星轨道", "恐龙骨架" }, Shown<ResourceItem>(main.mLoopListView).Select(c => c.mainTitleText.text));
             Assert.Equal(new[] { 3, 5 }, Field<List<int>>(main, "categoryTabIndexList").Take(2));
+            // A category tab moves the grid to its first card's row, the recommended tab back to the top.
+            Press(main.CategoryListParent.GetComponentsInChildren<ResoureTab>()[1].btn);
+            Assert.Equal(new[] { "卫星轨道", "恐龙骨架" }, Shown<ResourceItem>(main.mLoopListView).Select(c => c.mainTitleText.text));
+            Press(main.tuijianTab.GetComponent<ResoureTab>().btn);
+            Assert.Equal(6, Shown<ResourceItem>(main.mLoopListView).Count);
             Assert.Empty(errors);
         }
 
@@ -80,7 +91,7 @@ namespace Tests
             var list = main.GetComponent<DownPullRefreshListView>().mLoopListView;
             if (kepu)
             {
-                main.changeTopTab(1);
+                TopTab(1);
                 list = main.mLoopListView;
             }
             Assert.True(Wait(() => Shown<ResourceItem>(list).Any(c => c.mainTitleText.text == title)));
@@ -98,7 +109,7 @@ namespace Tests
             var u = LogIn(20);
             Buy(1);
             var main = OpenMain();
-            main.changeTopTab(1);
+            TopTab(1);
             Assert.True(Wait(() => MainPageController.isComplete && Shown<ResourceItem>(main.mLoopListView).Count == 6));
             var cards = new[] { "火箭升空", "恐龙骨架", "卫星轨道" }.Select(t => Shown<ResourceItem>(main.mLoopListView).First(c => c.mainTitleText.text == t)).ToList();
             Assert.True(cards[0].yidingyueObj.activeSelf);
@@ -120,6 +131,12 @@ namespace Tests
             var search = main.GetComponent<SearchController>();
             Assert.True(Wait(() => search.remenLayout.childCount == 3));
             Assert.Equal("火箭", search.searchOfMainPage.text);
+            // The main page's search box opens the search page; an empty box searches for nothing.
+            Press(main.mainCanvas.transform.Find("searchBox"));
+            Assert.False(main.mainCanvas.activeSelf);
+            var searchButton = main.searchCanvas.transform.Find("search");
+            Press(searchButton);
+            Assert.False(search.searchCompletePage.activeSelf);
             var hot = search.remenLayout.GetChild(1).GetComponent<Searchitem>();
             Assert.Equal("透镜", hot.content);
             Press(hot.btn);
@@ -131,19 +148,25 @@ namespace Tests
 
             // A word nothing matches: no cards, and the word is still kept.
             search.searchText.text = "飞船";
-            search.doSearch(true);
+            Press(searchButton);
             Assert.True(Wait(() => search.kexueText.text == "生动科学（0)"));
             Assert.False(search.kexueLayout.gameObject.activeSelf);
-            search.doSearch(false);
-            Assert.Equal(new[] { "透镜", "飞船" }, search.lishiLayout.GetComponentsInChildren<Searchitem>().Select(h => h.content));
+            // Back on the main page, the search box shows the history, whose words search again.
+            Press(main.searchCanvas.transform.Find("back"));
+            Assert.True(main.mainCanvas.activeSelf);
+            Press(main.mainCanvas.transform.Find("searchBox"));
+            var history = search.lishiLayout.GetComponentsInChildren<Searchitem>();
+            Assert.Equal(new[] { "透镜", "飞船" }, history.Select(h => h.content));
+            Press(history[0].btn);
+            Assert.True(Wait(() => search.kexueText.text == "生动科学（1)"));
         }
 
         // A theme pack's detail as its card opens it, on the popular-science page's theme-pack tab.
         ZhuTiSceneController OpenPack(MainPageController main, int index)
         {
             var packs = main.GetComponent<ZhuTiPullDownRefreshListView>();
-            main.changeTopTab(1);
-            main.changeTab(2);
+            TopTab(1);
+            Press(main.zhutiTab.GetComponent<ResoureTab>().btn);
             Assert.True(Wait(() => Field<LoadingTipStatus>(packs, "mLoadingTipStatus") != LoadingTipStatus.WaitLoad && Shown<ZhuTiItem>(packs.mLoopListView).Count == 2));
             Press(Shown<ZhuTiItem>(packs.mLoopListView)[index].clickBtn);
             Assert.True(Wait(() => Loaded("zhutiItemScene")));
@@ -228,6 +251,9 @@ namespace Tests
             Press(item.shoucangToggle);
             Assert.True(Wait(() => Server.Collections(u).Count == 0));
             Assert.Equal("收藏", item.shoucangText.text);
+            Press(item.mainCanvas.transform.Find("BackAction"));
+            Assert.True(Wait(() => !Loaded("ItemScene")));
+            Assert.True(Loaded("FirstPage"));
         }
 
         // Bought from its popular-science card, the item's cards on the main page show the time bought.
@@ -239,7 +265,7 @@ namespace Tests
             var u = LogIn(20);
             var item = OpenItem("火箭升空", true);
             Press(item.dingyueBtn.transform);
-            item.dayOrWeekCheck(byDay);
+            Press(item.bugPage.transform.Find(byDay ? "day" : "week"));
             Assert.Equal(byDay ? "2" : "10", item.showPrice.text);
             Press(item.bugPage.transform.Find("buyZhishi"));
             Assert.True(Wait(() => Toast == "购买成功!!"));
@@ -272,6 +298,8 @@ namespace Tests
             var u = LogIn();
             Server.Borrow(u, "D7", 5, 3);
             var main = OpenMain();
+            Press(main.jigouTab.GetComponent<Toggle>());
+            Assert.Equal(main.jigouPage.transform.parent.childCount - 1, main.jigouPage.transform.GetSiblingIndex());
             var jigou = GameObject.Find("jigou").GetComponent<DownPullRefreshListView>();
             Assert.True(Wait(() => Shown<JiGouResourceItem>(jigou.mLoopListView).Count == 1));
             var card = Shown<JiGouResourceItem>(jigou.mLoopListView)[0];
@@ -337,7 +365,7 @@ namespace Tests
         {
             LogIn();
             var main = OpenMain();
-            main.changeTopTab(2);
+            TopTab(2);
             var list = main.GetComponent<BookPullDownRefreshListView>().mLoopListView;
             Assert.True(Wait(() => Shown<BookItem>(list).Count == 2));
             var book = Shown<BookItem>(list)[0];
@@ -374,8 +402,7 @@ namespace Tests
             Assert.Equal("没用找到对应的知识", Toast);
 
             var tabs = Find<ToggleChange>();
-            tabs.mainPage = true;
-            tabs.TabChange(4);
+            TopTab(4);
             Assert.True(tabs.Tab5Line.activeSelf);
             Assert.False(tabs.Tab1Line.activeSelf);
             var maths = Find<ShuxueDateSource>().GetComponent<DownPullRefreshListView>();
