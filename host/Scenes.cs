@@ -1,14 +1,16 @@
 // The host's scene table: which root objects, with which of the app's classes, make each scene that
 // the code loads, and the app's URL settings pointed at the web-server stand-in. The host and the
-// tests both call Setup. The splash also holds the toast box that every scene's toasts use. A root is written "Type", "Name=Type" or "Name=TypeA+TypeB" (one object
-// with several components). Classes are found by name in the app's assembly; a scene whose classes
-// are not all built yet is left out. A null serialized field whose type is one of the app's classes
-// is wired to the root of that class, as the scene file would; the store pages' lists (with their row
-// prefabs) and card prefabs, the user centre's lists, downloads page and choice groups, the membership
-// buy page's kinds, the SMS buttons' count-downs, the charge page's options and select page, the
-// on-screen keyboard with the fields it types into, each array that the code indexes by a constant
-// (blank entries), and the buttons and inputs bound to handlers that no code calls are made as the
-// scene file held them; the engine fills the rest with placeholders.
+// tests both call Setup. The splash also holds the toast box that every scene's toasts use, and the
+// kept receiver of the native notifications. A root is written "Type", "Name=Type" or
+// "Name=TypeA+TypeB" (one object with several components). Classes are found by name in the app's
+// assembly; a scene whose classes are not all built yet is left out. A null serialized field whose
+// type is one of the app's classes is wired to the root of that class, as the scene file would; the
+// store pages' lists (with their row prefabs) and card prefabs, the user centre's lists, downloads
+// page, choice groups and hidden pages, the orders page's tabs, the membership buy page's kinds, the
+// SMS buttons' count-downs, the charge page's options and select page, the on-screen keyboard with
+// the fields it types into, each array that the code indexes by a constant (blank entries), and the
+// buttons and inputs bound to handlers that no code calls (and the pages' back buttons) are made as
+// the scene file held them; the engine fills the rest with placeholders.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -38,7 +40,7 @@ namespace Host
             new[] { "RegistScene", "yzmWebRequest", "RegistScript", "KeyBoard", "InputKeyboard" },
             new[] { "ForgetPsdScene", "yzmWebRequest", "ForgetPsdController", "KeyBoard", "InputKeyboard" },
             new[] { "FirstPage", "FirstSceneManager=MainPageController+ZhuTiDataSource+ZhuTiPullDownRefreshListView+BookDataSource+BookPullDownRefreshListView+NewCategaryDataSource+TuiJianXinPinDataSource+MainPageTabProvider+DownPullRefreshDataSource+DownPullRefreshListView+XueKeCategaryDataSource+SearchController", "NavigationBase", "shuxue=ShuxueDateSource+DownPullRefreshListView+XueKeCategaryDataSource", "jigou=JiGouPullDownRefreshListViewDataSource+DownPullRefreshListView", "wuli=WuliNavigationController", "tabs=ToggleChange" },
-            new[] { "ItemScene", "ItemSceneManager=ItemSceneController" },
+            new[] { "ItemScene", "ItemSceneManager=ItemSceneController", "MemberController" },
             new[] { "zhutiItemScene", "zhutiSceneManager=ZhuTiSceneController", "listView=zhutiDetailListView" },
             new[] { "UserSettingScene", "userCenterManager=UserCenterController+BindAndPhoneController+MyDownloadPage+MessagePageController+OrderController", "MemberController", "ZhiShiFeedBackController", "OrderDetailPage", "QiuZhiShiManager" },
             new[] { "ChargePage", "chargeManager=ChargePageController+iOSAppStorePay" },
@@ -101,10 +103,11 @@ namespace Host
             (typeof(ForgetPsdController), "setRegistBtnActiveState", new[] { "phoneNum", "psd", "yzm", "sms" }),
         };
 
-        // The handlers that the lost scenes bound to buttons in the inspector and that no code calls:
-        // owner, place, handlers. The place is a field of the owner that is the handlers' own button
-        // (a Button, or the object or image the button is on); ending in "/", the page they act on,
-        // under which each gets a plain Button named after it; empty, the same under the owner's object.
+        // The handlers that the lost scenes bound to buttons in the inspector and that no code calls,
+        // or that other code calls too (the pages' back): owner, place, handlers. The place is a field
+        // of the owner that is the handlers' own button (a Button, or the object or image the button is
+        // on); ending in "/", the page they act on, under which each gets a plain Button named after it;
+        // empty, the same under the owner's object.
         static readonly (Type owner, string at, string handlers)[] Buttons =
         {
             (typeof(LoginScript), "LoginBtn", "doLogin"),
@@ -112,9 +115,10 @@ namespace Host
             (typeof(LoginScript), "", "toRegistPage toFindPsdPage Exit"),
             (typeof(RegistScript), "RegistBtn", "doRegist"),
             (typeof(RegistScript), "getSmsYzmBtn", "getSmsCode"),
-            (typeof(RegistScript), "", "Exit userProtocolClick"),
+            (typeof(RegistScript), "", "toLoginPage Exit userProtocolClick"),
             (typeof(ForgetPsdController), "RegistBtn", "doFindPsd"),
             (typeof(ForgetPsdController), "getSmsYzmBtn", "getSmsCode"),
+            (typeof(ForgetPsdController), "", "close"),
             (typeof(MainPageController), "", "userCenterClick toQRimageScanPage toDownloadPage"),
             (typeof(MainPageController), "noNetPage/", "refreshNet offLineMode"),
             (typeof(MainPageController), "successLoginDig/", "destroySuccessDig"),
@@ -127,7 +131,7 @@ namespace Host
             (typeof(ItemSceneController), "xufeiObj", "huiyuanClick"),
             (typeof(ItemSceneController), "shoucangBtnNoLogin", "shoucangClickNoLogin"),
             (typeof(ZhuTiSceneController), "", "back"),
-            (typeof(UserCenterController), "", "toXiaoxiPage toShezhiPage tozhishiFeedPage toOrderPage toZiliaoPage toGuanyuPage toFanKuiPage tohuancunPage toPurchasePage changeHeadImage saveQRcode developingToast"),
+            (typeof(UserCenterController), "", "back toXiaoxiPage toShezhiPage tozhishiFeedPage toOrderPage toZiliaoPage toGuanyuPage toFanKuiPage tohuancunPage toPurchasePage changeHeadImage saveQRcode developingToast"),
             (typeof(UserCenterController), "shezhiPage/", "loginOut"),
             (typeof(UserCenterController), "guanyuPage/", "VersionInfoClick"),
             (typeof(UserCenterController), "ziliaoPage/", "nichengClick xingbieClick xueliClick birthdayClick"),
@@ -142,6 +146,7 @@ namespace Host
             (typeof(QiuZhiShiManager), "", "show"),
             (typeof(QiuZhiShiManager), "main/", "submit"),
             (typeof(ChargePageController), "buyBtn", "Pay"),
+            (typeof(ChargePageController), "", "back"),
             (typeof(BookController), "startBtn", "toDiscover"),
             (typeof(BookController), "rootUI/", "back"),
             (typeof(BookController), "scanUI/", "backFormScan"),
@@ -158,35 +163,75 @@ namespace Host
                 page.SetActive(false);
                 c.GetComponent<UserCenterController>().huancunPage = ((MyDownloadPage)c).downloadPage = page;
             } },
-            // The profile page's choice groups: two sexes and five school levels.
+            // The profile page's choice groups: two sexes and five school levels; the settings page,
+            // hidden until opened.
             { typeof(UserCenterController), c =>
             {
                 var uc = (UserCenterController)c;
                 uc.checkGroup = Choices("checkGroup", 2, c.transform);
                 uc.xueliCheckGroup = Choices("xueliCheckGroup", 5, c.transform);
+                Page(uc, "shezhiPage");
             } },
-            // The membership buy page, hidden until opened, with its two kinds (popular science, school physics).
+            // The account page and the pages it opens, hidden until opened, each with its controls:
+            // changing the phone (the bound number, the old number's SMS check, the new number) and
+            // unbinding (the bound logins, then the one to unbind).
+            { typeof(BindAndPhoneController), c =>
+            {
+                Page(c, "mainPage", "tochangePhoneBtn", "tojiebangBtn");
+                Page(c, "changePhonePage1", "tochangePhone2Btn");
+                Page(c, "changePhonePage2_1", "changePhone2_1SMSbtn", "changePhone2_1yzmInput");
+                Page(c, "changePhonePage2", "phoneInput", "yzmInput", "getSmsBtn", "changeConfirmBtn");
+                Page(c, "jiebangPage1", "weixinBtn", "qqBtn");
+                Page(c, "jiebangPage2", "jiebangBtn");
+            } },
+            // The user centre's orders page, hidden until opened, with its three tabs in one group
+            // (coins, memberships, products; the first is firstTab), each showing its orders once
+            // chosen. The list's badges are art: blank sprites named after the fields.
+            { typeof(OrderController), c =>
+            {
+                var orders = (OrderController)c;
+                GameObject page = Page(c.GetComponent<UserCenterController>(), "orderPage");
+                Toggle[] tabs = Choices("tabs", 3, page.transform).GetComponentsInChildren<Toggle>(true);
+                orders.firstTab = tabs[0];
+                for (int i = 0; i < tabs.Length; i++)
+                {
+                    int tab = i;
+                    tabs[i].onValueChanged.AddListener(on => { if (on) orders.changeTab(tab); });
+                }
+                foreach (FieldInfo f in typeof(OrderController).GetFields().Where(f => f.FieldType == typeof(Sprite)))
+                    f.SetValue(c, Resources.Load<Sprite>(f.Name));
+            } },
+            // The membership buy page, hidden until opened, with its two kinds (popular science, school
+            // physics) in one group, and the membership panel's buttons that open it on each kind.
             { typeof(MemberController), c =>
             {
                 var member = (MemberController)c;
                 member.buyPage = Choices("buyPage", 2, c.transform);
                 member.memberTypeToggles = member.buyPage.GetComponentsInChildren<Toggle>();
                 member.buyPage.SetActive(false);
+                for (int i = 0; i < member.memberTypeToggles.Length; i++)
+                {
+                    int kind = i;
+                    Child(c.gameObject, "showBuyPageWithDefaultValue" + kind).AddComponent<Button>().onClick.AddListener(() => member.showBuyPageWithDefaultValue(kind));
+                }
             } },
-            // The 18 and 48 coin options, hidden until the price list names them, and the select page
-            // (hidden until Pay), whose two choices pay by WeChat or Alipay.
+            // The 18 and 48 coin options in one group, hidden until the price list names them, and the
+            // select page (hidden until Pay), whose two choices pay by WeChat or Alipay.
             { typeof(ChargePageController), c =>
             {
                 var page = (ChargePageController)c;
+                ToggleGroup options = Blank("monerOptions", c.transform).AddComponent<ToggleGroup>();
                 page.monerOptionsToggle = new[] { ChargePageController.coin18, ChargePageController.coin48 }.Select(coin =>
                 {
-                    GameObject option = Blank(coin, c.transform);
+                    GameObject option = Blank(coin, options.transform);
                     var info = option.AddComponent<ChargePageToggleTextColor>();
                     info.coinName = coin;
                     info.kexuebi = Blank("kexuebi", option.transform).AddComponent<Text>();
                     info.kexuebi.text = coin;
                     option.SetActive(false);
-                    return option.AddComponent<Toggle>();
+                    Toggle toggle = option.AddComponent<Toggle>();
+                    toggle.group = options;
+                    return toggle;
                 }).ToArray();
                 page.androidSelectPage = Blank("androidSelectPage", c.transform);
                 Blank("weixinBtn", page.androidSelectPage.transform).AddComponent<Button>().onClick.AddListener(() => page.androidPay(PayWebRequestModel.payType_weixin));
@@ -218,6 +263,10 @@ namespace Host
             {
                 Log("loading scene " + Splash);
                 ToastCanvas();
+                // The receiver of the native notifications, which send to it by name, kept across scenes.
+                var notices = new GameObject(nameof(AndroidiOSNoticationCallBack));
+                notices.AddComponent<DoNotDestroyOnLoad_perName>();
+                notices.AddComponent<AndroidiOSNoticationCallBack>();
                 new GameObject("splashController").AddComponent<splashController>();
             });
             ARRig.Register();
@@ -414,13 +463,28 @@ namespace Host
             return f.GetValue(owner);
         }
 
-        // A blank group of n blank toggles, named after the group.
+        // A blank group of n blank toggles, named after the group: one of them on turns the others off.
         static GameObject Choices(string name, int n, Transform parent)
         {
             GameObject group = Blank(name, parent);
+            ToggleGroup choices = group.AddComponent<ToggleGroup>();
             for (int i = 0; i < n; i++)
-                Blank(name + i, group.transform).AddComponent<Toggle>();
+                Blank(name + i, group.transform).AddComponent<Toggle>().group = choices;
             return group;
+        }
+
+        // A page of the owner (its field), hidden until opened, with the owner's controls (its fields) under it.
+        static GameObject Page(Component owner, string field, params string[] controls)
+        {
+            GameObject page = Blank(field, owner.transform);
+            page.SetActive(false);
+            owner.GetType().GetField(field).SetValue(owner, page);
+            foreach (string control in controls)
+            {
+                object part = Held(owner, control);
+                (part as GameObject ?? ((Component)part).gameObject).transform.SetParent(page.transform, false);
+            }
+            return page;
         }
 
         static LoopListView2 ListView(Component owner, string field)

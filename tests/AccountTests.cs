@@ -2,6 +2,8 @@
 // web-server stand-in: captcha and SMS codes are read from the server object.
 using System;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -173,6 +175,23 @@ namespace Tests
             Press(login.LoginBtn);
             Assert.True(Wait(() => Loaded("FirstPage")));
             Assert.Equal("13900000003", OpenUserCentre().telText.text);
+            Press(Find<UserCenterController>().transform.Find("back"));
+            Assert.True(!Loaded("UserSettingScene") && Loaded("FirstPage"));
+        }
+
+        // The register and reset pages, over the login page, close back to it.
+        [Fact]
+        public void RegisterAndResetPagesCloseToLogin()
+        {
+            var login = OpenLogin();
+            Press(login.transform.Find("toRegistPage"));
+            Assert.True(Wait(() => Loaded("RegistScene")));
+            Press(Find<RegistScript>().transform.Find("toLoginPage"));
+            Assert.False(Loaded("RegistScene"));
+            Press(login.transform.Find("toFindPsdPage"));
+            Assert.True(Wait(() => Loaded("ForgetPsdScene")));
+            Press(Find<ForgetPsdController>().transform.Find("close"));
+            Assert.True(!Loaded("ForgetPsdScene") && Loaded("LoginScene"));
         }
 
         // The user centre over FirstPage, once it shows the user's phone.
@@ -213,6 +232,10 @@ namespace Tests
             u.Third[10] = "wx-account";
             var uc = OpenUserCentre();
             var bind = uc.GetComponent<BindAndPhoneController>();
+            Assert.False(bind.mainPage.activeSelf || bind.changePhonePage1.activeSelf);
+            Press(bind.openBtn);
+            Press(bind.tochangePhoneBtn);
+            Assert.True(bind.changePhonePage1.activeSelf && !bind.changePhonePage2_1.activeSelf);
             bind.changePhone2_1yzmInput.text = Sms(Phone, () => Press(bind.tochangePhone2Btn));
             Assert.True(Wait(() => bind.changePhonePage2.activeSelf && !bind.changePhonePage2_1.activeSelf && !bind.changePhone2_1SMSbtn.interactable));
             bind.phoneInput.text = "13900000002";
@@ -238,25 +261,42 @@ namespace Tests
             Assert.Equal(u.Id.ToString(), NewWebRequestModel.UserId);
         }
 
-        [Fact]
-        public void VersionCheckReadsServerVersion()
-        {
-            OpenLogin();
-            VersionBean version = null;
-            NewWebRequestModel.checkVersion((ok, result, reason) => version = result as VersionBean);
-            Assert.True(Wait(() => version != null));
-            Assert.Equal("1.0.0", version.versionName);
-        }
-
+        // A request sent from the user centre after the session ended on the server.
         [Fact]
         public void TokenTimeoutOpensLogin()
         {
             LogInOnPage();
+            var uc = OpenUserCentre();
             Server.Sessions.Clear();
-            UserWebRequestModel.feedBack("me", Phone, "", "hello", (ok, result, reason) => { });
+            Press(uc.transform.Find("toFanKuiPage"));
+            (uc.name.text, uc.tel.text, uc.email.text, uc.message.text) = ("me", Phone, "a@b.cn", "hello");
+            Press(uc.feedbackCommitBtn);
             Assert.True(Wait(() => Loaded("LoginScene")));
             Assert.Equal("", PlayerPrefs.GetString(AppSetting.Token));
             Assert.Equal("账号认证失败，请重新登陆", Toast);
+        }
+
+        // A server that takes the connection and never answers: the login request runs out its own
+        // time and the page tells of the failed connection.
+        [Fact]
+        public void UnansweredLoginShowsConnectionFailure()
+        {
+            Server.AddUser(Phone, Pwd);
+            var login = OpenLogin();
+            var silent = new TcpListener(IPAddress.Loopback, 0);
+            silent.Start();
+            try
+            {
+                NewUrlUtils.baseUrl = "http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port + "/app/";
+                (login.phoneNum.text, login.psd.text) = (Phone, Pwd);
+                Press(login.LoginBtn);
+                Assert.True(Wait(() => Toast == "与服务器连接失败！请检查网络或稍后再试！", 90));
+                Assert.True(login.LoginBtn.interactable);
+            }
+            finally
+            {
+                silent.Stop();
+            }
         }
     }
 }

@@ -314,7 +314,22 @@ namespace Tests
             Assert.True(Wait(() => item.UpdateAppDig.activeSelf));
             Press(item.UpdateAppDig.transform.Find("upDateVersion"));
             Assert.True(Wait(() => Asked("GET app/appVersion")));
+            // The server's version names no download address.
+            Assert.True(Wait(() => Toast == "获取更新地址失败"));
             Assert.False(Loaded("LoadingScene"));
+        }
+
+        // The item page's membership button opens the buy page on the item's kind (school physics), which orders it.
+        [Fact]
+        public void MembershipIsOrderedFromItemPage()
+        {
+            LogIn();
+            var item = OpenItem("安培定则");
+            Press(item.xufeiObj.transform);
+            Assert.True(Wait(() => item.mc.memberTypeToggles[1].isOn && item.mc.memberTypeToggles[1].GetComponentInChildren<Text>().text != ""));
+            Press(item.mc.buyPage.transform.Find("buy"));
+            Assert.True(Wait(() => Server.Orders.Count == 1));
+            Assert.Equal(("member", 2), (Server.Orders[0].Kind, Server.Orders[0].ItemId));
         }
 
         // The AR issue's test: an item's lesson opens from the main page through LoadingScene.

@@ -47,22 +47,25 @@ namespace Tests
             uc.ziliao2Input.text = "小明";
             Tap(uc.ziliao2Input, "page2Submit");
             Assert.True(Wait(() => uc.nichengText.text == "小明" && Toast == "修改成功"));
+            // A second choice of a group wins over the first.
             Tap(uc.ziliaoPage.transform, "xingbieClick");
+            Press(uc.checkGroup.GetComponentsInChildren<Toggle>()[0]);
             Press(uc.checkGroup.GetComponentsInChildren<Toggle>()[1]);
             Press(uc.page2SubmitBtn.transform);
             Assert.True(Wait(() => uc.xingbieText.text == "女"));
             Tap(uc.ziliaoPage.transform, "xueliClick");
-            Press(uc.xueliCheckGroup.GetComponentsInChildren<Toggle>()[2]);
+            Press(uc.xueliCheckGroup.GetComponentsInChildren<Toggle>()[3]);
+            Press(uc.xueliCheckGroup.GetComponentsInChildren<Toggle>()[4]);
             Press(uc.page2SubmitBtn.transform);
-            Assert.True(Wait(() => uc.xueliText.text == "初中"));
+            Assert.True(Wait(() => uc.xueliText.text == "其他"));
             Tap(uc.ziliaoPage.transform, "birthdayClick");
             uc.datePicker.GetComponent<Calendar>().clickDay(new DateTime(2010, 3, 5, 8, 0, 0));
             Press(uc.page2SubmitBtn.transform);
             Assert.True(Wait(() => uc.shengriText.text == "2010年3月5日"));
-            Assert.Equal(("小明", "女", "初中", "2010年3月5日"), (u.Alias, u.Sex, u.Education, u.Birthday));
+            Assert.Equal(("小明", "女", "其他", "2010年3月5日"), (u.Alias, u.Sex, u.Education, u.Birthday));
             UserCenterController.cacheUserData = null;
             uc = OpenUserCentre();
-            Assert.True(Wait(() => uc.nichengText.text == "小明" && uc.xueliText.text == "初中"));
+            Assert.True(Wait(() => uc.nichengText.text == "小明" && uc.xueliText.text == "其他"));
         }
 
         [Fact]
@@ -119,26 +122,29 @@ namespace Tests
             var u = LogIn(splash: true);
             Open("ChargePage", 1);
             var page = Find<ChargePageController>();
-            var coin18 = page.monerOptionsToggle[0];
-            Assert.True(Wait(() => page.CoinValueText.text == "0" && coin18.gameObject.activeSelf));
+            var (coin18, coin48) = (page.monerOptionsToggle[0], page.monerOptionsToggle[1]);
+            Assert.True(Wait(() => page.CoinValueText.text == "0" && coin48.gameObject.activeSelf));
             Press(coin18);
+            Press(coin48);
             Assert.False(page.androidSelectPage.activeSelf);
             Press(page.buyBtn);
             Assert.True(page.androidSelectPage.activeSelf);
-            // The select page's WeChat choice orders and hands the order to the pay bridge, which
-            // does nothing here: the pay SDK's answer (PaySuccessNotify) is the test's own.
-            Press(Part<Button>(page.androidSelectPage.transform, "weixinBtn"));
+            // The select page's Alipay choice orders the second choice and hands the order to the pay
+            // bridge, which does nothing here: the pay SDK's answer (PaySuccessNotify) is the test's own.
+            Press(Part<Button>(page.androidSelectPage.transform, "aliBtn"));
             Assert.True(Wait(() => page.buyBtn.interactable));
             var order = Assert.Single(Server.Orders);
-            Assert.Equal((order.Number, "10", false), (RuntimeOrderInfo.orderNum, order.PayType, order.Paid));
+            Assert.Equal((order.Number, "20", "48科学币", false), (RuntimeOrderInfo.orderNum, order.PayType, order.Name, order.Paid));
             PaySuccessNotify.notify(true);
             Assert.True(page.progress.activeSelf);
             Assert.True(Wait(() => !page.progress.activeSelf));
             Assert.Equal("0", page.CoinValueText.text);
             Assert.True(Server.MarkPaid(order.Number));
             PaySuccessNotify.notify(true);
-            Assert.True(Wait(() => page.CoinValueText.text == "18"));
-            Assert.Equal(18, u.Coins);
+            Assert.True(Wait(() => page.CoinValueText.text == "48"));
+            Assert.Equal(48, u.Coins);
+            Press(page.transform.Find("back"));
+            Assert.False(Loaded("ChargePage"));
         }
 
         [Fact]
@@ -151,21 +157,23 @@ namespace Tests
             Assert.Equal("未开通", member.kepuStateText.text);
             member.ScancodeBack("NOPE");
             Assert.True(Wait(() => Toast == "激活码不存在"));
-            member.showBuyPageWithDefaultValue(0);
+            // Opened on popular science, the buy page orders the kind chosen next.
+            Tap(member, "showBuyPageWithDefaultValue0");
             Assert.True(Wait(() => member.memberTypeToggles[1].GetComponentInChildren<Text>().text == "初中物理会员 298元/年"));
+            Press(member.memberTypeToggles[1]);
             Tap(member.buyPage.transform, "buy");
             Assert.True(Wait(() => Server.Orders.Count == 1));
             // Unpaid, the refresh (seen by the coins the user spent meanwhile) shows no membership.
             u.Coins = 20;
             PaySuccessNotify.notify(true);
             Assert.True(Wait(() => uc.kexuebiNum.text == "20科学币"));
-            Assert.Equal("未开通", member.kepuStateText.text);
-            Assert.Null(u.KepuEnd);
+            Assert.Equal("未开通", member.wuliStateText.text);
+            Assert.Null(u.WuliEnd);
             Server.MarkPaid(Server.Orders[0].Number);
             PaySuccessNotify.notify(true);
-            Assert.True(Wait(() => member.kepuStateText.text != "未开通"));
+            Assert.True(Wait(() => member.wuliStateText.text != "未开通"));
             string end = DateTime.Now.AddDays(365).ToString("yyyy-MM-dd");
-            Assert.Equal(("科普会员 有效期至" + end, "我的会员", "会员有效期:" + end), (member.kepuStateText.text, uc.memberTitle.text, uc.memberTime.text));
+            Assert.Equal(("初中物理会员 有效期至" + end, "未开通", "会员有效期:" + end), (member.wuliStateText.text, member.kepuStateText.text, uc.memberTime.text));
         }
 
         [Fact]
@@ -183,21 +191,23 @@ namespace Tests
             Assert.True(Wait(() => bought));
             var uc = OpenUserCentre();
             var orders = Find<OrderController>();
+            Assert.False(uc.orderPage.activeSelf);
             Tap(uc, "toOrderPage");
+            Toggle[] tabs = uc.orderPage.GetComponentsInChildren<Toggle>();
             Func<OrderListViewItem> row = () => orders.mLisetVeiw.GetShownItemByIndex(0)?.GetComponent<OrderListViewItem>();
             Assert.True(Wait(() => row() != null));
             Assert.Equal(("18科学币", true, "充值成功"), (row().coinNameText.text, row().coinTypeObj.activeSelf, row().BuyText.text));
-            // The user selects a tab, again from the first until its list has come (the other tabs'
+            // The user taps a tab, again after the first until its list has come (the other tabs'
             // replies only store their lists).
             Func<int, Func<OrderListViewItem, GameObject>, bool> tab = (i, kind) => Wait(() =>
             {
-                orders.changeTab(0);
-                orders.changeTab(i);
+                Press(tabs[0]);
+                Press(tabs[i]);
                 return row() != null && kind(row()).activeSelf;
             });
             Assert.True(tab(1, r => r.memberTypeObj));
-            Assert.Equal(("科普知识会员", false), (row().memberText.text, row().coinTypeObj.activeSelf));
-            Assert.Same(orders.kepuSprite, row().memberImage.sprite);
+            Assert.Equal(("科普知识会员", false, false), (row().memberText.text, row().coinTypeObj.activeSelf, tabs[0].isOn));
+            Assert.Equal("kepuSprite", row().memberImage.sprite.name);
             Assert.True(tab(2, r => r.productTypeObj));
             Assert.Equal(("火箭升空", false), (row().productNameText.text, row().memberTypeObj.activeSelf));
             Assert.Equal(1, orders.mLisetVeiw.ShownItemCount);
@@ -273,9 +283,10 @@ namespace Tests
         public void NotificationsAreStoredAndListed()
         {
             LogIn(splash: true);
-            var cb = new GameObject("notice").AddComponent<AndroidiOSNoticationCallBack>();
-            cb.SendMessage("callBack", "{\"title\":\"新课上架\",\"content\":\"火山实验已上线\",\"website\":\"\"}");
-            cb.callBack("{\"title\":\"活动\",\"content\":\"会员八折\",\"website\":\"http://x\"}");
+            // The native side sends each notification to the receiver by its name, as UnitySendMessage does.
+            var receiver = GameObject.Find("AndroidiOSNoticationCallBack");
+            receiver.SendMessage("callBack", "{\"title\":\"新课上架\",\"content\":\"火山实验已上线\",\"website\":\"\"}");
+            receiver.SendMessage("callBack", "{\"title\":\"活动\",\"content\":\"会员八折\",\"website\":\"http://x\"}");
             var path = Path.Combine(Application.persistentDataPath, "Notification", "Notification.json");
             Assert.Contains("火山实验已上线", File.ReadAllText(path));
             var uc = OpenUserCentre();
