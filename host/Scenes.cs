@@ -246,14 +246,11 @@ namespace Host
             {
                 var tabs = (ToggleChange)c;
                 tabs.mainPage = true;
-                GameObject group = Choices("topTabs", 5, c.transform);
-                var toggleGroup = group.AddComponent<ToggleGroup>();
-                Toggle[] toggles = group.GetComponentsInChildren<Toggle>();
+                Toggle[] toggles = Choices("topTabs", 5, c.transform).GetComponentsInChildren<Toggle>();
                 for (int i = 0; i < toggles.Length; i++)
                 {
                     int index = i;
                     toggles[i].isOn = i == 0;
-                    toggles[i].group = toggleGroup;
                     toggles[i].onValueChanged.AddListener(on => { if (on) tabs.TabChange(index); });
                 }
                 GameObject.Find("FirstSceneManager").GetComponent<MainPageController>().jigouTab = toggles[3].gameObject;
