@@ -1,6 +1,7 @@
-// Stand-in for Unity's UnityEngine.AnimationClip and AnimationEvent (engine stand-in). Clips are art that is
-// not in the project, so every clip is a blank placeholder of PlaceholderLength seconds with no curves; its
-// events are real and fire by name while an Animation plays it.
+// Stand-in for Unity's UnityEngine.AnimationClip, AnimationEvent, AnimationCurve and Keyframe (engine stand-in).
+// Clips are art that is not in the project, so every clip is a blank placeholder of PlaceholderLength seconds
+// with no curves, unless a curve is set on it: it then lasts until the curve's last key (the curve's values
+// are not sampled). Its events are real and fire by name while an Animation plays it.
 using System;
 using System.Collections.Generic;
 
@@ -30,9 +31,17 @@ namespace UnityEngine
 
         [NonSerialized] internal List<AnimationEvent> eventList = new List<AnimationEvent>();
 
+        float curveEnd;
+
         public float length
         {
-            get { return PlaceholderLength; }
+            get { return curveEnd > 0f ? curveEnd : PlaceholderLength; }
+        }
+
+        public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
+        {
+            foreach (Keyframe key in curve?.keys ?? new Keyframe[0])
+                curveEnd = Math.Max(curveEnd, key.time);
         }
 
         public float frameRate { get; set; } = 60f;
@@ -59,6 +68,38 @@ namespace UnityEngine
 
         public void SampleAnimation(GameObject go, float time)
         {
+        }
+    }
+
+    public struct Keyframe
+    {
+        public Keyframe(float time, float value)
+        {
+            this.time = time;
+            this.value = value;
+        }
+
+        public float time { get; set; }
+        public float value { get; set; }
+    }
+
+    public class AnimationCurve
+    {
+        public AnimationCurve(params Keyframe[] keys)
+        {
+            this.keys = keys ?? new Keyframe[0];
+        }
+
+        public Keyframe[] keys { get; set; }
+
+        public int length
+        {
+            get { return keys.Length; }
+        }
+
+        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
+        {
+            return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
         }
     }
 }
