@@ -242,6 +242,25 @@ namespace Tests
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 
+        // MechanicalEfficiency's weights: in the App step each press of the operate panel's add button (OpenBtn, in
+        // the Btn2 menu) hangs one more; three presses show the three weights and the efficiency of four steps
+        // (0.1 J of 0.11 J: 90.9%), and switch the add button off.
+        [Fact]
+        public void AddedWeightsShowTheirEfficiency()
+        {
+            Component c = AppLesson.Open("MechanicalEfficiencyController");
+            AppLesson.Click("AppBtn", 90);
+            Transform menu = UIMgr.Instance.GetPanel("OperatePanel").transform.Find("Btn2");
+            AppLesson.Click(menu.GetComponent<Button>());
+            Button add = menu.Find("OpenBtn").GetComponent<Button>();
+            for (int i = 0; i < 3; i++)
+                AppLesson.Click(add, 2);
+            Assert.Equal(3, ((GameObject[])c.GetType().GetField("fama").GetValue(c)).Count(f => f.activeSelf));
+            Assert.Equal("90.9%", ((TextMesh)c.GetType().GetField("jieguo").GetValue(c)).text);
+            Assert.False(add.IsInteractable());
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
+
         // An operate control looked up under another one (Circuit's OpenBtn, in the Btn1 menu): opened
         // and pressed, it closes the circuit, and the lesson plays its "open" clip.
         [Fact]
@@ -278,14 +297,15 @@ namespace Tests
             Assert.Equal(time, light.normalizedTime, 3);
         }
 
-        // Roer's operate panel, opened, starts the aiming step; once the model has moved up to the
+        // Roer's operate panel, opened by the App button, starts the aiming step; once the model has moved up to the
         // camera, OperateBtn is unlocked, and its press fires the shot (the ammo is shown and sent).
         [Fact]
         public void RoerOperateButtonFires()
         {
             Component roer = AppLesson.Open("RoerController");
             UIBase panel = UIMgr.Instance.GetPanel("OperatePanel");
-            panel.OpenPanel();
+            AppLesson.Click("AppBtn", 1);
+            Assert.True(panel.gameObject.activeInHierarchy);
             Button fire = panel.transform.Find("OperateBtn").GetComponent<Button>();
             Assert.True(EngineLoop.RunUntil(() => fire.IsInteractable(), 5));
             GameObject ammo = ((Transform)roer.GetType().GetField("ammo").GetValue(roer)).gameObject;
@@ -470,7 +490,7 @@ namespace Tests
         // opens PhysicsTagPanel: its tag items show the tag texts in order, the panel's own tag (0) alone, then the
         // lesson's tag message (3010, every 3 s) shows only the next one; its introduction closes the panel.
         // KnowAmmeter's concept opens PhysicsAnimPanel, which plays its mesh anim forward (the length label counts
-        // up to its number); the third concept page closes it, which resets the label's number.
+        // up to its number); the third concept page closes it, which clears the label.
         [Fact]
         public void TagAndAnimPanelsFollowTheirLessons()
         {
@@ -493,7 +513,7 @@ namespace Tests
             Assert.StartsWith("1.00", length.GetComponent<TextMesh>().text);
             AppLesson.Click("SwitchRBtn");
             AppLesson.Click("SwitchRBtn");
-            Assert.Equal(0, length.num);
+            Assert.Equal("", length.GetComponent<TextMesh>().text);
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 

@@ -75,8 +75,8 @@ namespace Tests
         // Anim-event receivers, on the lesson's model (the object of its field "anim", or its app model)
         // with clip events naming their methods, as the rig places them: the step (main panel buttons,
         // then the lesson's own) plays the clip, whose events act on the receiver's objects. Each
-        // "field:value" of the receiver is met after the last press only: on/off (shown), a label's
-        // text, a slider's value, the clip an Animation plays.
+        // "field:value" of the receiver is met after the last press only: on/off (a live object, shown
+        // or not), a label's text, a slider's value, the clip an Animation plays.
         [Theory]
         [InlineData("CurrentLawController", "anim", "ConceptBtn SwitchRBtn SwitchRBtn", "a:off")]
         [InlineData("ResController", "anim", "ConceptBtn IntroduceBtn", "da:on xiao:on fli:off slider:20")]
@@ -96,7 +96,7 @@ namespace Tests
                     case Animation a: return a.IsPlaying(w[1]);
                     case Text t: return t.text == w[1];
                     case Slider s when w[1] != "on": return s.value == float.Parse(w[1]);
-                    case Component c: return c.gameObject.activeInHierarchy == (w[1] == "on");
+                    case Component c: return c && c.gameObject.activeInHierarchy == (w[1] == "on");
                 }
                 return false;
             }
@@ -114,7 +114,10 @@ namespace Tests
         }
 
         // A clip-end step: the lessons play their clips on "anim", the model whose Animation their end
-        // callbacks are registered on; LeBalance's app clip, ended, shows the choose-point button.
+        // callbacks are registered on; LeBalance's app clip, ended, shows the choose-point button. Then
+        // each pivot (A, B), with one weight and with two (the add button), plays its lever clip, which
+        // the slider scrubs over its length: the slider in that case's window (A 5-6.2 s, A with two
+        // 3-3.2, B 7.5-7.7, B with two 3.9-4.2) shows its explanation, and the fourth the conclusion.
         [Fact]
         public void ClipEndShowsTheNextControl()
         {
@@ -123,19 +126,51 @@ namespace Tests
             Click("AppBtn");
             Assert.False(lesson.btn_ChoosePoint.gameObject.activeInHierarchy);
             Assert.True(EngineLoop.RunUntil(() => lesson.btn_ChoosePoint.gameObject.activeInHierarchy, 10));
+            (Button[] presses, float at, Text[] texts)[] windows =
+            {
+                (new[] { lesson.btn_ChoosePoint, lesson.btn_PointA }, 5.5f, lesson.text01),
+                (new[] { lesson.btn_chooseAdd, lesson.btn_add }, 3.1f, lesson.text02),
+                (new[] { lesson.btn_ChoosePoint, lesson.btn_PointB }, 7.6f, lesson.text03),
+                (new[] { lesson.btn_chooseAdd, lesson.btn_add }, 4f, lesson.text04),
+            };
+            foreach (var (presses, at, texts) in windows)
+            {
+                Assert.False(lesson.jielun.gameObject.activeSelf);
+                AppLesson.Click(presses[0], 2);
+                AppLesson.Click(presses[1], 60);
+                Assert.False(texts.Single().gameObject.activeSelf);
+                lesson.slider.value = at;
+                EngineLoop.RunFrames(2);
+                Assert.True(texts.Single().gameObject.activeSelf, at + " s");
+            }
+            Assert.True(lesson.jielun.gameObject.activeSelf);
             Assert.Empty(AppLesson.Errors);
         }
 
-        // Ohm readings: the operate panel's rheostat slider (0..100, its value a percentage), moved to
+        // Ohm readings: in the app step each part, dragged onto its holder, snaps in; the circuit built,
+        // the switch button, the close button and the rheostat button are pressed in turn; the operate
+        // panel's rheostat slider (0..100, its value a percentage), moved to
         // 40 and let go, records a reading: Voltammter's 40-50 band (0.17 A, 1.7 V), MeasureTheResistance's
         // U = 0.25 s + 0.5 and I = 0.023 s + 0.15 (10.50 V, 1.07 A).
         [Theory]
-        [InlineData("VoltammterController", "0.17", "1.7")]
-        [InlineData("MeasureTheResistanceController", "1.07", "10.50")]
-        public void RheostatGivesItsReading(string scene, string current, string volt)
+        [InlineData("VoltammterController", "btn_bihe", "0.17", "1.7")]
+        [InlineData("MeasureTheResistanceController", "btn_kai", "1.07", "10.50")]
+        public void RheostatGivesItsReading(string scene, string close, string current, string volt)
         {
-            AppLesson.Open(scene, 5);
+            Component lesson = AppLesson.Open(scene, 5);
             Click("AppBtn");
+            Transform replace = lesson.transform.Find("replace");
+            foreach (DRASALOR.App.PhysicsDragItemByTrigger part in lesson.GetComponentsInChildren<DRASALOR.App.PhysicsDragItemByTrigger>())
+            {
+                QuickDrag drag = part.GetComponent<QuickDrag>();
+                drag.DragStart(new Gesture());
+                part.transform.position = replace.Find(part.name).position;
+                EngineLoop.RunFrames(2);
+                drag.DragEnd(new Gesture());
+                EngineLoop.RunFrames(15);
+            }
+            foreach (string button in new[] { "btn_kaiguan", close, "btn_slider" })
+                AppLesson.Click((Button)lesson.GetType().GetField(button).GetValue(lesson), 2);
             UIBase panel = UIMgr.Instance.GetPanel("OperatePanel");
             Slider rheostat = (Slider)panel.GetType().GetField("slider").GetValue(panel);
             rheostat.value = 40;

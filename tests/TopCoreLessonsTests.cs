@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using DRASALOR.App;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -53,6 +54,8 @@ namespace Tests
 
         // StudySimpleInstrument's App step (the App button, or the right arrow past the last concept page)
         // deals the quiz: the order list holds the shuffled instruments' names, only the first one's bubble shown.
+        // Taps answer it: the third tap on another instrument highlights the one asked for, and a tap on that
+        // one hides it and its bubble and shows the next bubble.
         [Theory]
         [InlineData("AppBtn", 0)]
         [InlineData("ConceptBtn", Pages)]
@@ -64,8 +67,17 @@ namespace Tests
                 AppLesson.Click("SwitchRBtn", 70);
             var quiz = Object.FindObjectOfType<StudySimpleInstrumentController>();
             TextMesh[] order = quiz.orderTexts;
+            bool[] Shown() => order.Select(t => t.transform.parent.parent.gameObject.activeSelf).ToArray();
             Assert.Equal(quiz.instrumentCaozuoitems.Select(i => i.showName), order.Select(t => t.text));
-            Assert.Equal(new[] { true, false, false, false }, order.Select(t => t.transform.parent.parent.gameObject.activeSelf));
+            Assert.Equal(new[] { true, false, false, false }, Shown());
+            Transform asked = quiz.instrumentCaozuoitems[0].target, other = quiz.instrumentCaozuoitems[1].target;
+            for (int i = 0; i < 3; i++)
+                AppLesson.Pointer(other, ExecuteEvents.pointerClickHandler);
+            Assert.True(asked.GetComponent<HighlightPlus.HighlightEffect>().enabled);
+            Assert.Equal(new[] { true, false, false, false }, Shown());
+            AppLesson.Pointer(asked, ExecuteEvents.pointerClickHandler);
+            Assert.False(asked.gameObject.activeSelf);
+            Assert.Equal(new[] { false, true, false, false }, Shown());
             Assert.Empty(AppLesson.Errors);
         }
 

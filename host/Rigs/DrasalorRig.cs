@@ -18,7 +18,8 @@
 // tells SceneMgr.CheckARCallBack "no AR": it opens MainPanel and shows the character.
 // The root and the panels also get the scene data their code
 // reads (SceneData): each array of objects or assets that it indexes by a constant is sized to hold
-// that index, with blank placeholders; each label that it parses as a number shows the number it
+// that index (one it walks whole, its size of Sizes), with blank placeholders; each transform it gets a
+// UI control from a UI object with that control; each label that it parses as a number shows the number it
 // resets the label to (else 0); each asset field a blank asset named after it; each arc or circle
 // slider the handle beside it; each field of a shared panel type (below; e.g. PhysicsGuidePanel, which
 // the lesson gets by UIPanelName) that panel, on the object of its UIPanelName; an array it picks
@@ -27,8 +28,10 @@
 // page ("Concept0"); each text picker (ChemistryItemCheck) its row prefab and one entry, its name;
 // the models in Hidden are hidden; each slider of Ranges its range; an EVVETO lesson's null "anim" the
 // model "character" that its m_Animation plays on; the models of Receivers their anim-event receivers
-// and the clip events that call them; StudySimpleInstrument its quiz (Quiz); the dials of Joins and
-// the Roer operate panel's opening their lesson's methods (Join), as the scenes joined them.
+// and the clip events that call them; the clips of Lengths their length; an experiment lesson
+// (PhysicsEXPCharacterBase) its drag parts and their holders; StudySimpleInstrument its quiz, tapped
+// (Quiz); the dials of Joins and Roer's operate panel (opened by the main panel's App button) their
+// lesson's methods (Join), as the scenes joined them.
 // Every child the rig makes is a blank placeholder; a button has its label (a child Text showing 0,
 // as the lessons' keypad keys), and the helper scripts a lesson's models carry (Helpers) have the
 // objects they find by name.
@@ -113,6 +116,24 @@ namespace Host
                 "_voltmmConcept1:changeIU3,changeIU4,changeIU5", "_voltmmConcept2:changIU,changIU1,changIU2", "_voltmmConcept3:CloseTag" }),
             ["LeBalanceController"] = (typeof(DRASALOR.EVVETO.LeverAnimaEvent), "app_anima", new[] { "LeverBalanceA:playa", "LeverBalanceB:playB",
                 "LeverBalancefama2:changePointAfama2", "LeverBalance20fama2:changePointBfama2", "LeverBalancefamadown:playa", "LeverBalance20famadown:playB" }),
+        };
+
+        // Clips whose length a lesson's code reads (lesson: model, seconds, clips): LeBalance's slider scrubs
+        // its lever clips over their length, and its windows lie between 3 and 7.7 s.
+        static readonly Dictionary<string, (string model, float seconds, string[] clips)> Lengths = new Dictionary<string, (string, float, string[])>
+        {
+            ["LeBalanceController"] = ("app_anima", 8, new[] { "LeverBalance", "LeverBalance20", "LeverBalance2", "LeverBalance202" }),
+        };
+
+        // Arrays that a lesson's code walks whole (<class>.<field>: its size): MechanicalEfficiency's weights
+        // (FaMa shows fama[0] to fama[count - 2], count up to 4), LeBalance's explanation groups (a label each).
+        static readonly Dictionary<string, int> Sizes = new Dictionary<string, int>
+        {
+            ["MechanicalEfficiencyController.fama"] = 3,
+            ["LeBalanceController.text01"] = 1,
+            ["LeBalanceController.text02"] = 1,
+            ["LeBalanceController.text03"] = 1,
+            ["LeBalanceController.text04"] = 1,
         };
 
         // The instruments of StudySimpleInstrument's quiz (their names as its order list shows them).
@@ -560,14 +581,16 @@ namespace Host
 
         // What the lost scene file held for the code of c, in its plainest form: arrays of objects
         // indexed by a constant (ldfld a; ldc.i4 n; ldelem) sized n + 1 with placeholder objects (one
-        // that it picks from at random, ldfld a; call GetRandom, one object), and
+        // that it picks from at random, ldfld a; call GetRandom, one object; one of Sizes, its size),
         // numeric labels (ldfld t; get_text; Parse) showing the digits the code sets them to
-        // (ldfld t; ldstr "1"; set_text), else "0".
+        // (ldfld t; ldstr "1"; set_text), else "0", and transforms that it gets a UI control from
+        // (ldfld t; callvirt GetComponent<ProceduralImage>) on a UI object holding that control.
         static void SceneData(Component c)
         {
             var size = new Dictionary<int, int>();
             var parsed = new HashSet<int>();
             var digits = new Dictionary<int, string>();
+            var controls = new Dictionary<int, Type>();
             foreach ((MethodBase body, byte[] il) in Bodies(c.GetType()))
             {
                 Module module = body.Module;
@@ -589,6 +612,9 @@ namespace Host
                         if (!string.IsNullOrEmpty(v) && v.All(char.IsDigit) && !digits.ContainsKey(field))
                             digits[field] = v;
                     }
+                    if (il[i + 5] == 0x6F && Member(body, il, i + 6) is MethodInfo get && get.Name == "GetComponent" && get.IsGenericMethod
+                        && typeof(UnityEngine.EventSystems.UIBehaviour).IsAssignableFrom(get.GetGenericArguments()[0]))
+                        controls[field] = get.GetGenericArguments()[0];
                 }
             }
             foreach (FieldInfo f in Fields(c.GetType()))
@@ -596,13 +622,16 @@ namespace Host
                 if (f.GetValue(c) != null || (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)))
                     continue;
                 Type e = f.FieldType.GetElementType();
-                if (f.FieldType.IsArray && size.TryGetValue(f.MetadataToken, out int n) && typeof(UnityEngine.Object).IsAssignableFrom(e))
+                if (f.FieldType.IsArray && (size.TryGetValue(f.MetadataToken, out int n) || Sizes.TryGetValue(c.GetType().Name + "." + f.Name, out n))
+                    && typeof(UnityEngine.Object).IsAssignableFrom(e))
                 {
                     Array a = Array.CreateInstance(e, n);
                     for (int i = 0; i < n; i++)
                         a.SetValue(Placeholder(f.Name + i, e, c.transform), i);
                     f.SetValue(c, a);
                 }
+                else if (f.FieldType == typeof(Transform) && controls.TryGetValue(f.MetadataToken, out Type control))
+                    f.SetValue(c, Blank(f.Name, c.transform).AddComponent(control).transform);
                 else if (f.FieldType == typeof(Text) && parsed.Contains(f.MetadataToken))
                 {
                     Text label = Blank(f.Name, c.transform).GetComponent<Text>();
@@ -680,7 +709,8 @@ namespace Host
         }
 
         // The models' scene data: an EVVETO lesson's null "anim" is the model "character" that its
-        // m_Animation plays on; the anim-event receivers of Receivers; StudySimpleInstrument's quiz.
+        // m_Animation plays on; the anim-event receivers of Receivers; the clips of Lengths; an
+        // experiment lesson's drag parts; StudySimpleInstrument's quiz.
         static void Models(Component lesson, Transform character)
         {
             Type type = lesson.GetType();
@@ -706,11 +736,37 @@ namespace Host
                         clip.AddEvent(new AnimationEvent { functionName = methods[i], time = clip.length * (i + 1) / (methods.Length + 1) });
                 }
             }
+            if (Lengths.TryGetValue(type.Name, out var l))
+            {
+                Animation clips = ((Component)Fill(lesson, type.GetField(l.model))).GetComponent<Animation>();
+                foreach (string clip in l.clips)
+                    clips.GetClip(clip).SetCurve("", typeof(Transform), "localPosition.x", AnimationCurve.Linear(0, 0, l.seconds, 0));
+            }
+            if (lesson is PhysicsEXPCharacterBase)
+                DragParts(lesson, character);
             if (lesson is StudySimpleInstrumentController quiz)
                 Quiz(quiz, character);
         }
 
-        // StudySimpleInstrument's quiz: an instrument (with its highlight) per name of Instruments, and
+        // An experiment lesson's parts: as many drag items under "drag" as its code counts (m_DragAttr),
+        // each beside its holder of the same name under "replace", a trigger that it is dropped on.
+        static void DragParts(Component lesson, Transform character)
+        {
+            int count = ((PhysicsDragItemAttr)Field(lesson.GetType(), "m_DragAttr").GetValue(lesson)).DragItemCount;
+            for (int i = 0; i < count; i++)
+            {
+                GameObject holder = Blank("part" + i, character.Find("replace")), part = Blank("part" + i, character.Find("drag"));
+                holder.transform.localPosition = new Vector3(2 * i - 2, 0, 2);
+                holder.AddComponent<BoxCollider>().isTrigger = true;
+                part.transform.localPosition = new Vector3(2 * i - 2, 0, -2);
+                part.AddComponent<BoxCollider>();
+                part.AddComponent<Rigidbody>().isKinematic = true;
+                part.AddComponent<PhysicsDragItemByTrigger>();
+            }
+        }
+
+        // StudySimpleInstrument's quiz: an instrument (with its highlight) per name of Instruments, a tap
+        // on it (its collider) answering with its name (clicktest), and
         // its order list xuanzeP with a bubble per instrument (its Animation; its TextMesh two levels
         // down, as the lesson shows and hides the bubble from the text).
         static void Quiz(StudySimpleInstrumentController quiz, Transform character)
@@ -723,6 +779,8 @@ namespace Host
                 Blank("Text", Blank("bg", bubble.transform).transform).AddComponent<TextMesh>();
                 GameObject target = Blank("qicai" + i, character);
                 target.AddComponent<HighlightPlus.HighlightEffect>();
+                target.AddComponent<BoxCollider>();
+                DalvidorRig.OnClick(target, () => quiz.clicktest(target.name));
                 return new StudySimpleInstrumentCaozuoitem { paopao = bubble, target = target.transform, showName = n };
             }).ToList();
         }
@@ -794,14 +852,18 @@ namespace Host
         }
 
         // The panel controls the lost scenes joined to the lesson: the dials of Joins; Roer's operate
-        // panel, opening, starts the lesson's operate step (UIEventID.Play), whose end unlocks its button.
+        // panel, opened by the main panel's App button, starts the lesson's operate step
+        // (UIEventID.Play), whose end unlocks its button.
         static void Join(Component lesson, Dictionary<string, UIBase> panels)
         {
             if (Joins.TryGetValue(lesson.GetType().Name, out var j))
                 Event<FloatEvent>(panels[j.panel].GetType().GetField(j.dial).GetValue(panels[j.panel]), "onValueChanged")
                     .AddListener((UnityEngine.Events.UnityAction<float>)Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction<float>), lesson, j.method));
             if (panels.TryGetValue("OperatePanel", out UIBase roer) && roer is RoerOperatePanel)
+            {
                 Event<UnityEngine.Events.UnityEvent>(roer, "m_OnOpenPanel").AddListener(() => MgrCenter.Instance.SendMsg(new MsgBase((ushort)UIEventID.Play)));
+                panels["MainPanel"].transform.GetAssignChildT<Button>("AppBtn").onClick.AddListener(() => roer.OpenPanel());
+            }
         }
     }
 }

@@ -26,7 +26,10 @@ namespace DRASALOR.Core
             {
                 num = value;
                 // Values below 1 show empty text; 12.345 with "f2" shows "12.35" plus unit.
-                SetText(_TxtMesh, (num < 1 ? "" : num.ToString(format) + unit));
+                if (num < 1)
+                    SetTextNull(_TxtMesh);
+                else
+                    SetText(_TxtMesh, num.ToString(format) + unit);
             }
             get => num;
         }
