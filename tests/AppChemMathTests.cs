@@ -19,15 +19,15 @@ namespace Tests
     {
         static readonly string[] Chemistry =
         {
-            "AtomicStructure Concept clip:character/Concept0 audio:App0",
+            "AtomicStructure Concept clip:character/Concept0 zhongziBtn>zhiziBtn>dianziBtn>clip:character/caozuo1",
             "CharacterCurrencyController Concept clip:character/Concept0 clip:character/App0",
-            "CharcoalBurningExperiment ConceptR clip:character/yanshi1 audio:App0; CompositionOfMatter Concept clip:character/yanshi1_1 audio:App0",
+            "CharcoalBurningExperiment ConceptR clip:character/yanshi1 _mutanBtn>clip:character/caozuo1; CompositionOfMatter Concept clip:character/yanshi1_1 _o2Btn>clip:character/caozuo_o2_1",
             "DrainageGasCollectionDevice Concept clip:character/Concept0 panel:TipPanel",
-            "ImproveOxygenContent Concept clip:character/Concept0 audio:App0; LiquidDrugsAccess Concept clip:character/Concept0 clip:character/App0",
-            "MeasureOxygenContent ConceptR clip:character/1_1 clip:character/1_1_c1; OxygenProperties Concept clip:character/Concept0 audio:App0",
+            "ImproveOxygenContent Concept clip:character/Concept0 _xiangzi2Btn>clip:character/x2_c1; LiquidDrugsAccess Concept clip:character/Concept0 clip:character/App0",
+            "MeasureOxygenContent ConceptR clip:character/1_1 clip:character/1_1_c1; OxygenProperties Concept clip:character/Concept0 _muutanBtn>clip:character/mutanopen",
             "PACChangeController ConceptR clip:a4/anim3 shown:app; PACPropertyController Concept audio:Concept0 audio:App0",
-            "SolidDrugsAccess Concept clip:character/1_0 audio:App0; WashingGlassware ConceptR clip:character/yanshi2 clip:character/caozuo1_1",
-            "WireBurningExperiment Introduce clip:character/yindao audio:App0; WoodReignition Concept clip:character/Concept0 clip:character/jjdout",
+            "SolidDrugsAccess Concept clip:character/1_0 fenmoBtn>clip:character/1_1; WashingGlassware ConceptR clip:character/yanshi2 clip:character/caozuo1_1",
+            "WireBurningExperiment Introduce clip:character/yindao _jiujingdengBtn>clip:character/yanshi1; WoodReignition Concept clip:character/Concept0 clip:character/jjdout",
         };
 
         static readonly string[] Maths =
@@ -83,20 +83,23 @@ namespace Tests
         public void LessonStepThenApp(string lesson, string step, string expect, string app) => Sections(lesson, step, expect, app);
 
         // A lesson's step on its main panel (Introduce | Concept | ConceptR: Concept, then the right arrow) after another
-        // section, then its App section (a maths lesson's opens its OperatePanel, unless the table says otherwise). Each
-        // shows within 3 s what was not so before it: "clip:[<object>/]<clip>" plays, "panel:<name>" opens,
-        // "shown:<model>" shows a model of the lesson ("on:<model>": switches it on, in a lesson that hides its shadow
-        // plane), "audio:<clip>" narrates the page.
+        // section, then its App section (a maths lesson's opens its OperatePanel, unless the table says otherwise), with
+        // the presses on the lesson's own buttons that come first ("<button>>...>"). Each shows within 3 s what was not
+        // so before it: "clip:[<object>/]<clip>" plays, "panel:<name>" opens, "shown:<model>" shows a model of the
+        // lesson ("on:<model>": switches it on, in a lesson that hides its shadow plane), "audio:<clip>" narrates the page.
         static void Sections(string lesson, string step, string expect, string app)
         {
             AppLesson.Open(lesson);
             AppLesson.Click(step == "Introduce" ? "ConceptBtn" : "IntroduceBtn");
             if (step == "ConceptR")
                 AppLesson.Click("ConceptBtn");
-            foreach ((string button, string what) in new[] { (step == "ConceptR" ? "SwitchRBtn" : step + "Btn", expect), ("AppBtn", app) })
+            foreach ((string button, string[] presses) in new[] { (step == "ConceptR" ? "SwitchRBtn" : step + "Btn", expect.Split('>')), ("AppBtn", app.Split('>')) })
             {
+                string what = presses[^1];
                 Assert.True(EngineLoop.RunUntil(() => !Seen(what), 5), lesson + ": " + what + " before " + button);
                 AppLesson.Click(button, 1);
+                foreach (string press in presses.SkipLast(1))
+                    AppLesson.Click(AppLesson.Child<Button>(press), 1);
                 Assert.True(EngineLoop.RunUntil(() => Seen(what), 3), lesson + ": no " + what + " after " + button);
             }
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
@@ -166,11 +169,13 @@ namespace Tests
 
         // A step-table chemistry lesson's right arrow is the one its code finds in the scene (Canvas/MainPanel/RightLower/
         // SwitchRBtn): its presses step the demonstration (Concept page 1 plays yanshi1) and, past the last Concept page,
-        // into App, whose first page shows and narrates; there the lesson locks the arrow and hides its image.
+        // into App, whose first page shows and narrates; there the lesson locks the arrow and hides its image. Its App
+        // then runs to the result: the charcoal, the tongs' slider slid to its end (the lamp shows), the lamp, the
+        // slider that puts the charcoal in the jar, and after the expression's 7 s and the last clip, the result panel.
         [Fact]
         public void ChemistryArrowStepsThroughConceptIntoApp()
         {
-            AppLesson.Open("CharcoalBurningExperiment");
+            Component c = AppLesson.Open("CharcoalBurningExperiment");
             Button right = AppLesson.Btn("SwitchRBtn");
             AppLesson.Click("ConceptBtn", 1);
             AppLesson.Click(right, 1);
@@ -182,6 +187,52 @@ namespace Tests
             Assert.True(Seen("audio:App0"));
             Assert.Equal("App title 0", UIMgr.Instance.GetPanel("MainPanel").transform.Find("TitleTxt").GetComponent<Text>().text);
             Assert.Equal("False False", right.interactable + " " + right.transform.Find("RightImg").gameObject.activeSelf);
+            AppLesson.Click(Field<Button>(c, "_mutanBtn"));
+            foreach ((string slider, string button) in new[] { ("_qumutanSlider", "_jiujingdengBtn"), ("_mutanjinruSlider", null) })
+            {
+                var s = Field<Slider>(c, slider);
+                Assert.True(EngineLoop.RunUntil(() => s.gameObject.activeInHierarchy, 5), slider);
+                s.value = s.maxValue;
+                if (button != null)
+                    AppLesson.Click(Field<Button>(c, button));
+            }
+            Assert.False(Seen("panel:ShowPanel"));
+            Assert.True(EngineLoop.RunUntil(() => Seen("panel:ShowPanel"), 5));
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
+
+        // AtomicStructure's App: the three particles pressed, then for each element (hydrogen, carbon, sodium) its button,
+        // its slider slid to the end (sodium has none), and its formula's three numbers picked; the result panel opens
+        // when the narration that the last answer starts ends.
+        [Fact]
+        public void AtomicStructureAnswersOpenItsResultAtTheNarrationEnd()
+        {
+            Component c = AppLesson.Open("AtomicStructure");
+            AppLesson.Click("AppBtn");
+            foreach (string particle in new[] { "zhongziBtn", "zhiziBtn", "dianziBtn" })
+                AppLesson.Click(Field<Button>(c, particle), 1);
+            var slider = Field<Slider>(c, "_slider");
+            foreach ((string element, string quiz, string answer) in new[] { ("hBtn", "gongshiH", "1 0 1"), ("cBtn", "gongshiC", "6 6 6"), ("naBtn", "gongshiNA", "11 12 11") })
+            {
+                AppLesson.Click(Field<Button>(c, element));
+                var formula = Field<GameObject>(c, quiz);
+                if (element != "naBtn")
+                {
+                    Assert.True(EngineLoop.RunUntil(() => slider.gameObject.activeInHierarchy, 5), element);
+                    slider.value = slider.maxValue;
+                }
+                Assert.True(EngineLoop.RunUntil(() => formula.activeInHierarchy, 5), quiz);
+                string[] numbers = answer.Split(' ');
+                for (int i = 0; i < 3; i++)
+                {
+                    var picker = formula.transform.Find("ScrollView" + i).GetComponent<ChemistryItemCheck>();
+                    picker.mLoopListView.SetSnapTargetItemIndex(Array.IndexOf(picker.mitemArray, numbers[i]));
+                }
+                Assert.True(EngineLoop.RunUntil(() => !formula.activeInHierarchy, 5), quiz);
+            }
+            Assert.False(Seen("panel:ShowPanel"));
+            Assert.True(Seen("audio:App2"));
+            Assert.True(EngineLoop.RunUntil(() => Seen("panel:ShowPanel"), 5));
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 
@@ -216,6 +267,18 @@ namespace Tests
             Assert.Equal("3 4 5", string.Join(" ", new[] { "ta", "tb", "tc" }.Select(t => Field<TextMesh>(c, t).text)));
             Tap(Field<Button>(c, "QueDing"));
             Assert.Equal("3²+4²=5²，3、4、5是一组勾股数", Tip().text);
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
+
+        // GraphicSimilarity's counters start at the 3 and 2 that the lesson shows: the first + on the upper one shows 4.
+        [Fact]
+        public void GraphicSimilarityCountsOnFromItsStart()
+        {
+            Component c = OpenApp("GraphicSimilarityController");
+            var up = Field<CountToggle>(c, "tup");
+            Tap(up.transform.Find("AddBtn").GetComponent<Button>(), 1);
+            Assert.Equal("4 4", Field<TextMesh>(c, "txtup").text + " " + up.transform.Find("NumTxt").GetComponent<Text>().text);
+            Assert.True(AppLesson.Playing("a3"));
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 
@@ -316,8 +379,9 @@ namespace Tests
         }
 
         // PACChange's App: its drag items (huocai, jiandao, shuibei) beside their target. The match, dragged onto the
-        // target, stays and shows its change (a1); dropped elsewhere it slides back. After the change the question opens
-        // with its answer marks: t2 (a new substance) correct, t1 wrong.
+        // target, stays and shows its change (a1); dropped elsewhere it slides back. After the change the question opens,
+        // its answers unmarked; t1 (wrong for the match) tapped shows its Wrong mark, and after the round restarts and the
+        // match is dragged again, t2 (a new substance) shows its Correct mark.
         [Theory]
         [InlineData(true)]
         [InlineData(false)]
@@ -327,40 +391,62 @@ namespace Tests
             AppLesson.Click("AppBtn");
             Transform item = AppLesson.Child<Transform>("huocai"), target = AppLesson.Child<Transform>("target");
             Vector3 start = item.position;
-            QuickDrag drag = item.GetComponent<QuickDrag>();
-            drag.onDragStart.Invoke(new Gesture());
-            item.position = target.position + (match ? Vector3.zero : new Vector3(0, 0, 5));
-            EngineLoop.RunFrames(2);
-            drag.onDragEnd.Invoke(new Gesture());
-            EngineLoop.RunFrames(15);
+            void Drag()
+            {
+                EngineLoop.RunFrames(2);
+                QuickDrag drag = item.GetComponent<QuickDrag>();
+                drag.DragStart(new Gesture());
+                item.position = target.position + (match ? Vector3.zero : new Vector3(0, 0, 5));
+                EngineLoop.RunFrames(2);
+                drag.DragEnd(new Gesture());
+                EngineLoop.RunFrames(15);
+            }
+            Drag();
             Assert.Equal((match ? target.position : start).ToString(), item.position.ToString());
             Assert.Equal(match + " False", Field<GameObject>(c, "a1").activeSelf + " " + Field<GameObject>(c, "Shou").activeSelf);
             if (match)
             {
-                Assert.True(EngineLoop.RunUntil(() => UIMgr.Instance.GetPanel("OperatePanel").gameObject.activeSelf, 25));
-                string Marks(string t) => string.Join(",", new[] { "Correct", "Wrong" }.Where(m => Field<TIToggle>(c, t).transform.Find(m).gameObject.activeSelf));
-                Assert.Equal("Wrong Correct", Marks("t1") + " " + Marks("t2"));
+                string Marks(string t) => string.Join(",", new[] { "Correct", "Wrong" }.Where(m => Field<TIToggle>(c, t).transform.Find(m).gameObject.activeInHierarchy));
+                foreach ((string answer, string marks) in new[] { ("t1", "Wrong "), ("t2", " Correct") })
+                {
+                    if (answer == "t2")
+                    {
+                        Assert.True(EngineLoop.RunUntil(() => !Field<GameObject>(c, "a1").activeSelf, 15));
+                        Drag();
+                    }
+                    Assert.True(EngineLoop.RunUntil(() => UIMgr.Instance.GetPanel("OperatePanel").gameObject.activeSelf, 25));
+                    Assert.Equal(" ", Marks("t1") + " " + Marks("t2"));
+                    AppLesson.Click(Field<TIToggle>(c, answer).GetComponent<Button>());
+                    Assert.Equal(marks, Marks("t1") + " " + Marks("t2"));
+                }
             }
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 
-        // SolidAndPlaneGraphics (UType pyramids, ZType prisms): in point mode each model click shows the next pyramid, round
-        // to the first; face mode then shows the prism of that turn, and a click the next prism.
+        // SolidAndPlaneGraphics (UType pyramids, ZType prisms): in point mode each tap on its model shows the next pyramid,
+        // round to the first; its face button then shows the prism of that turn, and a tap the next prism.
         [Fact]
         public void SolidAndPlaneGraphicsCyclesItsShapes()
         {
             Component c = AppLesson.Open("SolidAndPlaneGraphicsController");
+            AppLesson.Click("AppBtn");
             string[] shapes = { "sanLengZhui", "siLengZhui", "wuLengZhui", "liuLengZhui", "sanLengZhu", "siLengZhu", "wuLengZhu", "liuLengZhu" };
-            string Shown() => string.Join(",", shapes.Where(f => ((GameObject)c.GetType().GetField(f).GetValue(c)).activeSelf));
+            string Shown() => string.Join(",", shapes.Where(f => Field<GameObject>(c, f).activeSelf));
+            void TapModel()
+            {
+                Vector3 model = Field<GameObject>(c, "app").transform.position;
+                AppLesson.Mouse(model, true);
+                AppLesson.Mouse(model, false);
+            }
             var seen = new List<string>();
             for (int i = 0; i < 4; i++)
             {
-                AppLesson.Call(c, "ClickModel", "model");
+                TapModel();
                 seen.Add(Shown());
             }
-            AppLesson.Call(c, "Mian");
+            Tap(Field<TToggle>(c, "mian").GetComponent<Button>());
             seen.Add(Shown());
-            AppLesson.Call(c, "ClickModel", "model");
+            TapModel();
             seen.Add(Shown());
             Assert.Equal("siLengZhui wuLengZhui liuLengZhui sanLengZhui sanLengZhu siLengZhu", string.Join(" ", seen));
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));

@@ -17,7 +17,12 @@
 // - Sliders have the range that their code reads them in (DrasalorRig's Ranges); the others stay 0..1, which their code reads
 //   as a clip's normalized time.
 // - PACChange: its App model holds the three drag items (huocai, jiandao, shuibei, as MatchSuccess names them)
-//   and the target they are dropped on, joined to OnDragStart and MatchSuccess.
+//   and the target they are dropped on, joined to OnDragStart and MatchSuccess; its answers (t1, t2) sit on the
+//   question's panel (OperatePanel).
+// - Chemistry: each slider whose parent the code shows and hides sits under a holder of its own; a formula quiz
+//   holds its tick and number pickers (Quizzes); OxygenProperties' jars wait for their labels (Labels).
+// - The scene's joins of a lesson's public handlers (Handlers): AudioMgr's audio events, the labels' drags, a tap
+//   on the model of Taps; and the counters' start values (Starts).
 // For every DRASALOR lesson, each serialized field of a DRASALOR.Core control (CountToggle, TIToggle, MIToggle ...)
 // of the root and the panels is that control with the children its code looks up by name (AddBtn, NumTxt,
 // Correct ...), made as the rig makes the panels' children.
@@ -28,7 +33,9 @@ using System.Reflection;
 using DRASALOR.App;
 using DRASALOR.App.Character;
 using DRASALOR.Core;
+using HedgehogTeam.EasyTouch;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 using static Host.SceneParts;
 
@@ -51,6 +58,39 @@ namespace Host
             ["ShowPanel"] = typeof(ChemistryShowPanel),
         };
 
+        // The joins that the scenes made from their objects' events to the lesson's public handlers (lesson, the
+        // component whose event it is, the event, the handler), each for every such component of the scene: the
+        // AudioMgr's audio events (its progress events reported, isCallBackProgress, when one is joined), the drags
+        // of OxygenProperties' labels (Labels), and the tap on the model of Taps, which passes the model's name.
+        static readonly (string lesson, Type source, string evt, string handler)[] Handlers =
+        {
+            ("AtomicStructure", typeof(AudioMgr), "onUIAudioPlayProgressChange", "onUIAudioPlayProgressChange"),
+            ("AtomicStructure", typeof(AudioMgr), "onUIAudioPlayEnd", "onUIAudioPlayEnd"),
+            ("CharcoalBurningExperiment", typeof(AudioMgr), "onUIAudioPlayProgressChange", "onUIAudioPlayProgressChange"),
+            ("CompositionOfMatter", typeof(AudioMgr), "onUIAudioPlayProgressChange", "onUIAudioPlayProgressChange"),
+            ("DrainageGasCollectionDevice", typeof(AudioMgr), "onUIAudioPlayProgressChange", "onUIAudioPlayProgressChange"),
+            ("WireBurningExperiment", typeof(AudioMgr), "onUIAudioPlayProgressChange", "onUIAudioPlayProgressChange"),
+            ("OxygenProperties", typeof(AudioMgr), "onUIAudioPlayEnd", "onAudioPlayEnd"),
+            ("WoodReignition", typeof(AudioMgr), "onUIAudioPlayEnd", "onAudioPlayEnd"),
+            ("OxygenProperties", typeof(QuickDrag), "onDragStart", "onDragStart"),
+            ("OxygenProperties", typeof(QuickDrag), "onDragEnd", "onDragEnd"),
+            ("SolidAndPlaneGraphicsController", typeof(MouseCheck), "onMouseDown", "ClickModel"),
+        };
+
+        // The model that a lesson's user taps (its field), with a collider and a MouseCheck.
+        static readonly Dictionary<string, string> Taps = new Dictionary<string, string>
+        {
+            ["SolidAndPlaneGraphicsController"] = "app",
+        };
+
+        // Counters whose start value (CountToggle.startNum) the scene set (<class>.<field>): the starting counts
+        // that GraphicSimilarity shows and plays the clips of.
+        static readonly Dictionary<string, int> Starts = new Dictionary<string, int>
+        {
+            ["GraphicSimilarityController.tup"] = 3,
+            ["GraphicSimilarityController.tdown"] = 2,
+        };
+
         static void MathsScene(Component lesson, Dictionary<string, UIBase> panels)
         {
             Type root = lesson.GetType();
@@ -63,9 +103,26 @@ namespace Host
                 IndexedArrays(lesson);
                 if (lesson is PACChangeController pac)
                     DragItems(pac);
+                if (lesson is ChemistryCharacterBase)
+                    SliderHolders(lesson);
+                Quizzes(lesson);
+                if (lesson is OxygenProperties labels)
+                    Labels(labels);
             }
             foreach (Component c in UnityEngine.Object.FindObjectsOfType<UIBase>(true).Cast<Component>().Prepend(lesson))
                 CoreControls(c);
+            if (lesson is PACChangeController question)
+            {
+                foreach (TIToggle answer in new[] { question.t1, question.t2 })
+                    answer.transform.SetParent(panels["OperatePanel"].transform, false);
+            }
+            if (Taps.TryGetValue(root.Name, out string model))
+            {
+                GameObject tapped = (GameObject)Fill(lesson, root.GetField(model));
+                tapped.AddComponent<BoxCollider>();
+                tapped.AddComponent<MouseCheck>();
+            }
+            JoinHandlers(lesson);
         }
 
         // Section pages (Introduce, Concept, App), with their texts, narration clips and steps.
@@ -275,6 +332,116 @@ namespace Host
                 foreach (string name in names.Where(s => s != null && Identifier.IsMatch(s) && !s.Contains('/')).Distinct())
                     Kind(Blank(name, go.transform), name, false);
                 f.SetValue(c, go.GetComponent(f.FieldType));
+                if (go.GetComponent(f.FieldType) is CountToggle counter && Starts.TryGetValue(c.GetType().Name + "." + f.Name, out int start))
+                    counter.startNum = start;
+            }
+        }
+
+        // Each slider of a chemistry lesson whose parent its code shows and hides (ldfld s; then get_parent within
+        // its next calls) sits under a holder of its own, hidden until the code shows it; an arc or circle slider
+        // has its handle beside it there.
+        static void SliderHolders(Component lesson)
+        {
+            var shown = new HashSet<int>();
+            foreach ((MethodBase body, byte[] il) in Bodies(lesson.GetType()))
+            {
+                for (int i = 0; i + 20 < il.Length; i++)
+                {
+                    if (il[i] == 0x7B && Enumerable.Range(1, 3).Any(k => (il[i + 5 * k] == 0x6F || il[i + 5 * k] == 0x28)
+                        && Token(body.Module, il, i + 5 * k + 1) == "get_parent"))
+                        shown.Add(BitConverter.ToInt32(il, i + 1));
+                }
+            }
+            foreach (FieldInfo f in Fields(lesson.GetType()).Where(f => shown.Contains(f.MetadataToken) && f.FieldType.Name.EndsWith("Slider")))
+            {
+                GameObject holder = Blank(f.Name + "Holder", lesson.transform);
+                holder.SetActive(false);
+                Component slider = (Component)f.GetValue(lesson) ?? (Component)Placeholder(f.Name, f.FieldType, holder.transform);
+                slider.transform.SetParent(holder.transform, false);
+                f.SetValue(lesson, slider);
+                if (!(slider is Slider))
+                    new GameObject("Handle", typeof(RectTransform)).transform.SetParent(holder.transform, false);
+            }
+        }
+
+        // A formula quiz (each model of Hidden, e.g. AtomicStructure's gongshiH): its tick (RightImage) and three
+        // pickers (ScrollView0..2), each a looping list of the numbers that the lesson's code names (its answers).
+        static void Quizzes(Component lesson)
+        {
+            if (!Hidden.TryGetValue(lesson.GetType().Name, out string[] quizzes))
+                return;
+            string[] numbers = Bodies(lesson.GetType()).SelectMany(b => Enumerable.Range(0, Math.Max(0, b.Item2.Length - 4)).Where(i => b.Item2[i] == 0x72 && b.Item2[i + 4] == 0x70)
+                .Select(i => Token(b.Item1.Module, b.Item2, i + 1, true))).Where(n => !string.IsNullOrEmpty(n) && n.All(char.IsDigit))
+                .Distinct().OrderBy(int.Parse).ToArray();
+            foreach (string name in quizzes)
+            {
+                var quiz = (GameObject)lesson.GetType().GetField(name).GetValue(lesson);
+                Blank("RightImage", quiz.transform).AddComponent<Image>();
+                for (int i = 0; i < 3; i++)
+                {
+                    GameObject go = Blank("ScrollView" + i, quiz.transform);
+                    go.AddComponent<ScrollRect>();
+                    var list = go.AddComponent<SuperScrollView.LoopListView2>();
+                    GameObject row = Blank("ItemPrefab1", go.transform);
+                    row.AddComponent<Text>();
+                    row.SetActive(false);
+                    list.mItemPrefabDataList.Add(new SuperScrollView.ItemPrefabConfData { mItemPrefab = row });
+                    ChemistryItemCheck picker = go.AddComponent<ChemistryItemCheck>();
+                    (picker.mLoopListView, picker.mitemArray) = (list, numbers);
+                }
+            }
+        }
+
+        // OxygenProperties' labels: each jar's label spot (_qitiaBiaoQian ...) a trigger whose CollidersABC waits for
+        // its label, the air label (_kongqiBiaoQian, to which its guide points) for jar B, and a label of its own for
+        // jars A (o2) and C (co2), named as their sliders; each label, beside its jar, dragged (QuickDrag).
+        static void Labels(OxygenProperties lesson)
+        {
+            string[] jars = { "_qitiaBiaoQian", "_qitibBiaoQian", "_qiticBiaoQian" };
+            for (int i = 0; i < jars.Length; i++)
+            {
+                GameObject jar = (GameObject)Fill(lesson, lesson.GetType().GetField(jars[i]));
+                jar.transform.localPosition = new Vector3(2 * i - 2, 0, 2);
+                jar.AddComponent<BoxCollider>().isTrigger = true;
+                GameObject label = i == 1 ? (GameObject)Fill(lesson, lesson.GetType().GetField("_kongqiBiaoQian"))
+                    : Blank(i == 0 ? "_o2BiaoQian" : "_co2BiaoQian", lesson.transform);
+                label.transform.localPosition = new Vector3(2 * i - 2, 0, -2);
+                label.AddComponent<BoxCollider>();
+                label.AddComponent<Rigidbody>().isKinematic = true;
+                label.AddComponent<QuickDrag>();
+                jar.AddComponent<CollidersABC>()._targetObj = label;
+            }
+        }
+
+        // The joins of Handlers for the lesson.
+        static void JoinHandlers(Component lesson)
+        {
+            foreach (var h in Handlers.Where(h => h.lesson == lesson.GetType().Name))
+            {
+                MethodInfo m = lesson.GetType().GetMethod(h.handler);
+                foreach (Component source in UnityEngine.Object.FindObjectsOfType<Component>(true).Where(h.source.IsInstanceOfType))
+                {
+                    FieldInfo f = Field(h.source, h.evt);
+                    object e = f.GetValue(source) ?? Activator.CreateInstance(f.FieldType);
+                    f.SetValue(source, e);
+                    if (e is AudioPlayProgressEvent progress)
+                    {
+                        progress.AddListener((UnityAction<string, float>)Delegate.CreateDelegate(typeof(UnityAction<string, float>), lesson, m));
+                        ((AudioMgr)source).isCallBackProgress = true;
+                    }
+                    else if (e is StringEvent named)
+                        named.AddListener((UnityAction<string>)Delegate.CreateDelegate(typeof(UnityAction<string>), lesson, m));
+                    else if (e is GestureEvent gesture)
+                    {
+                        var handler = (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), lesson, m);
+                        gesture.AddListener(g => handler());
+                    }
+                    else if (e is UnityEvent tap)
+                    {
+                        var handler = (UnityAction<string>)Delegate.CreateDelegate(typeof(UnityAction<string>), lesson, m);
+                        tap.AddListener(() => handler(source.name));
+                    }
+                }
             }
         }
     }

@@ -5,12 +5,13 @@ namespace DRASALOR.Core
 {
     /// <summary>
     /// 计数按钮："AddBtn" and "SubBtn" change Num by one (not below 0), show it in the "NumTxt"
-    /// child and raise onAddHandler/onSubHandler with the new value.
+    /// child and raise onAddHandler/onSubHandler with the new value; Init sets Num back to startNum.
     /// </summary>
     public class CountToggle : MonoBase
     {
         public UnityEvent<int> onAddHandler = new UnityEvent<int>();
         public UnityEvent<int> onSubHandler = new UnityEvent<int>();
+        public int startNum;
 
         private int _Num;
         private bool _IsInit;
@@ -37,7 +38,7 @@ namespace DRASALOR.Core
                 if (add) add.onClick.AddListener(() => { Num++; onAddHandler.Invoke(Num); });
                 if (sub) sub.onClick.AddListener(() => { Num--; onSubHandler.Invoke(Num); });
             }
-            Num = 0;
+            Num = startNum;
         }
     }
 }
