@@ -65,6 +65,20 @@ namespace Tests
             EngineLoop.RunFrames(frames);
         }
 
+        // A user's mouse drag in the main camera's view: pressed on one world point, moved to
+        // another and let go; then the given frames run.
+        public static void MouseDrag(Vector3 from, Vector3 to, int frames = 2)
+        {
+            Camera cam = Camera.main;
+            Input.mousePosition = cam.WorldToScreenPoint(from);
+            Input.SetMouseButton(0, true);
+            EngineLoop.RunFrames(2);
+            Input.mousePosition = cam.WorldToScreenPoint(to);
+            EngineLoop.RunFrames(3);
+            Input.SetMouseButton(0, false);
+            EngineLoop.RunFrames(frames);
+        }
+
         protected bool Asked(string request) { lock (Server.Requests) return Server.Requests.Contains(request); }
 
         // A lesson the app opens through LoadingScene, from its bundle on the server.

@@ -72,13 +72,14 @@ namespace Tests
         // One own step of each lesson: the scene, what the step does, and the step with its checks.
         public static TheoryData<string, string, Action> Steps => new TheoryData<string, string, Action>
         {
-            { "DiantiStartApp", "floor 3 runs the car up with the up narration", () =>
+            { "DiantiStartApp", "floor 2 runs the car up with the up narration and stops there", () =>
             {
                 var page = Find<DiantiMainPage>();
                 Click(page, "principleBtn");
-                Press(page.btns[2], 2);
-                Assert.True(ElevatorController.Instance.floorAni.IsPlaying("Level_1-3"));
+                Press(page.btns[1], 2);
+                Assert.True(ElevatorController.Instance.floorAni.IsPlaying("Level_1-2"));
                 Assert.True(Said(4));
+                Assert.True(Until(() => ElevatorController.Instance.curFloor == 2 && !ElevatorController.Instance.isRunning));
             } },
             { "GDB_StartApp", "pouring fills the cup to 0.65, then the siphon drains it", () =>
             {
@@ -166,27 +167,32 @@ namespace Tests
             } },
             { "NaMainPage", "dragging chlorine onto sodium combines them", () =>
             {
-                Assert.False(MouseDrag(Find<NaDrag>(), new Vector3(3, 1, 5)));
-                Assert.True(MouseDrag(Find<NaDrag>(), new Vector3(0, 0, 5)));
+                MouseDrag(Find<NaDrag>().transform.position, new Vector3(3, 1, 5));
+                Assert.False(NaModelManager.Instance.isHecheng);
+                MouseDrag(Find<NaDrag>().transform.position, new Vector3(0, 0, 5));
+                Assert.True(NaModelManager.Instance.isHecheng);
             } },
-            { "ElementModelManager", "an oxygen atom goes to the nearer free slot", () =>
+            { "ElementModelManager", "the oxide game: the oxygen atoms dragged onto their slots, then the beaker and the lamp", () =>
             {
-                var m = Find<ElementModelManager>();
-                var lab = Find<DALVIDOR.GameManager>();
-                Assert.Same(lab, DALVIDOR.GameManager.Instance);
-                Press(lab.transform.Find("gameBtn"));
-                Assert.False(((GameObject)Get(m, "allElement")).activeSelf);
-                Press(lab.transform.Find("backBtn"));
-                Assert.True(((GameObject)Get(m, "allElement")).activeSelf);
+                var page = Find<SO2GamePage>();
+                var m = ElementModelManager.Instance;
+                var game = (Button)Get(page, "gameBtn");
+                Assert.False(game.interactable);
+                Press(page.startBtn, 90);
                 var slots = (TargetGrid[])Get(m, "soTargetPos");
-                slots[0].transform.position = Vector3.left;
-                slots[1].transform.position = Vector3.right;
-                ((Transform)Get(m, "curDragPos")).position = new Vector3(-0.8f, 0, 0);
-                m.CompoundSO2(0);
-                Assert.True(Until(() => slots[0].isOccupy));
-                m.CompoundSO2(1);
-                Assert.True(Until(() => slots[1].isOccupy));
-                Assert.True(m.isHecheng);
+                var atoms = (Element[])Get(m, "oElements");
+                for (int i = 0; i < 2; i++)
+                    MouseDrag(atoms[i].transform.position, slots[i].transform.position);
+                Assert.True(Until(() => slots.All(s => s.isOccupy)));
+                Assert.Same(slots[1].transform, atoms[1].transform.parent);
+                Press(game);
+                Assert.False(((GameObject)Get(m, "allElement")).activeSelf);
+                Press(page.beakerBtn);
+                Press(page.lampBtn);
+                Assert.True(Until(() => page.gameOverPanel.activeSelf));
+                Press(page.closeBtn);
+                Assert.True(((GameObject)Get(m, "allElement")).activeSelf);
+                Assert.False(game.interactable || m.isHecheng);
             } },
             { "Drasalor_JiLongCtl", "the text page's first step counts up to the dinosaur's length", () =>
             {
@@ -252,33 +258,19 @@ namespace Tests
             Assert.True(((IAnim)model).PlayAni.IsPlaying(clip));
         }
 
-        // Presses the mouse on the drag piece, moves it to a world point and lets go; true if
-        // the atoms combined.
-        static bool MouseDrag(Component piece, Vector3 to)
+        // Drags a tray item to a screen point and lets go.
+        static void TrayDrag(Component item, Vector3 to)
         {
-            Camera cam = Camera.main;
-            Input.mousePosition = cam.WorldToScreenPoint(piece.transform.position);
-            Input.SetMouseButton(0, true);
-            EngineLoop.RunFrames(2);
-            Input.mousePosition = cam.WorldToScreenPoint(to);
-            EngineLoop.RunFrames(3);
-            Input.SetMouseButton(0, false);
-            EngineLoop.RunFrames(2);
-            return NaModelManager.Instance.isHecheng;
+            Input.mousePosition = to;
+            Press(item, ExecuteEvents.dragHandler, 3);
+            Press(item, ExecuteEvents.endDragHandler, 20);
         }
 
         // Drags each part from its tray item onto its slot and lets go.
         static void Assemble(AssembleModel[] parts, ModelItemUI[] tray)
         {
             foreach (AssembleModel part in parts)
-            {
-                ModelItemUI item = tray.First(t => t.modelName == part.modelName);
-                Input.mousePosition = Camera.main.WorldToScreenPoint(part.targetModel.transform.position);
-                item.OnDrag(null);
-                EngineLoop.RunFrames(3);
-                item.OnEndDrag(null);
-                EngineLoop.RunFrames(20);
-            }
+                TrayDrag(tray.First(t => t.modelName == part.modelName), Camera.main.WorldToScreenPoint(part.targetModel.transform.position));
         }
 
         // Winnowing fan: the parts assembled from the tray pop up the finish panel; its reset takes
@@ -325,10 +317,7 @@ namespace Tests
             for (int n = 1; n <= pieces.Length; n++)
             {
                 LockModelCompont piece = pieces.First(p => p.modelName == tray.modelNames[tray.nameIndex]);
-                Input.mousePosition = Camera.main.WorldToScreenPoint(piece.targetModel.transform.position);
-                tray.OnDrag(null);
-                EngineLoop.RunFrames(3);
-                tray.OnEndDrag(null);
+                TrayDrag(tray, Camera.main.WorldToScreenPoint(piece.targetModel.transform.position));
                 Assert.True(Until(() => items[n].gameObject.activeSelf));
                 Assert.Equal(n < pieces.Length ? " x " + (pieces.Length - n) : " x 1", tray.comNumber.text);
             }
@@ -349,29 +338,27 @@ namespace Tests
         public void WrongDragLeavesPartOut()
         {
             Open("ZNC_StartApp");
+            var page = Find<ZNC_UIPage>();
             var car = GuideCarController.Instance;
+            Click(page, "makeBtn");
+            Click(page, "selfMakeBtn", 10);
             var part = car.models[0];
-            part.modelName = "part0";
-            car.StartDrag(part.modelName);
-            car.EndDrag(part.modelName);
+            TrayDrag(page.assUI.items.First(t => t.modelName == part.modelName), Vector3.zero);
             Assert.False(part.isinstall || part.gameObject.activeSelf || car.AllCompleted());
 
             Open("BlockadeStartApp");
             var ctl = AssembleController.Instance;
-            Click(Find<UIBlockadePanel>(), "normalBtn", 40);
+            var panel = Find<UIBlockadePanel>();
+            Click(panel, "normalBtn", 40);
             var slot = Find<Blockade>().targetModels[0];
             foreach (Vector3 at in new[] { Vector3.zero, Camera.main.WorldToScreenPoint(slot.position) })
             {
-                Input.mousePosition = at;
-                ctl.StartDrag("part0");
-                EngineLoop.RunFrames(2);
-                ctl.EndDrag();
-                EngineLoop.RunFrames(10);
+                TrayDrag(panel.assUIPanel.uiItems[0], at);
                 Assert.Equal(at != Vector3.zero, ctl.assembleModels[0].isinstall);
                 Assert.Equal(at != Vector3.zero, ctl.assCompletedModels.Count == 1);
             }
             Input.mousePosition = Vector3.zero;
-            Press(Find<UIBlockadePanel>().assUIPanel.transform.Find("StepRevokeBtn"));
+            Press(panel.assUIPanel.transform.Find("StepRevokeBtn"));
             Assert.False(ctl.assembleModels[0].isinstall || ctl.assCompletedModels.Count > 0);
             Assert.Empty(Errors);
         }

@@ -106,11 +106,19 @@ namespace Tests
                 Run(20);
                 Assert.False(c.tipImage.activeSelf);
             } },
-            { "BaolongRunController: attack sets the animator's Attack for 2 s", () =>
+            { "BaolongRunController: in walk mode the third tap on the body sets the animator's Attack for 2 s", () =>
             {
                 BaolongRunController c = Open<BaolongRunController>("BaolongRunController");
-                c.aniAttack();
-                Run(1);
+                Press(c.GetComponent<drasalor_baolong>().FirstUI.transform.Find("modelControlClickBtn"), 250);
+                Input.mousePosition = Camera.main.WorldToScreenPoint(c.modelCollider[0].transform.position);
+                for (int i = 0; i < 3; i++)
+                {
+                    Assert.False(c.ani.GetBool("Attack"));
+                    Input.SetMouseButton(0, true);
+                    Run(1);
+                    Input.SetMouseButton(0, false);
+                    Run(1);
+                }
                 Assert.True(c.ani.GetBool("Attack"));
                 Run(70);
                 Assert.False(c.ani.GetBool("Attack"));
@@ -136,21 +144,23 @@ namespace Tests
                 Run(2);
                 Assert.Contains(((Text)Field(c, "text")).text, c.GetComponent<drasalor_baolongTexts>().attackTexts);
             } },
-            { "drasalor_baolongTrack/ThrowObj: the camera entering the portal, then feeding", () =>
+            { "drasalor_baolongTrack/ThrowObj: the text page's second step throws the meat; in model mode the camera walks into the portal", () =>
             {
                 drasalor_baolong c = Open<drasalor_baolong>("drasalor_baolong");
-                GameObject tracker = new GameObject("tracker"), root = new GameObject("root");
-                tracker.AddComponent<BoxCollider>();
-                tracker.AddComponent<Rigidbody>().isKinematic = true;
-                tracker.AddComponent<drasalor_baolongTrack>();
-                root.AddComponent<BoxCollider>().isTrigger = true;
+                Run(250); // the dinosaur's entrance
+                Press(c.FirstUI.transform.Find("textControlClickBtn"), 0);
+                Press(c.rightArrowBtn, 120);
+                Assert.True(c.rouObj.activeSelf);
+                Assert.Equal(c.rouObj.GetComponent<ThrowObj>().jumpTo.localPosition, c.rouObj.transform.localPosition);
+                Assert.Equal(5, c.GetComponent<BaolongRunController>().ani.GetInteger("Idle"));
+                Press(c.detailsUI.transform.Find("backFormTextControlBtn"), 0);
+                Press(c.FirstUI.transform.Find("modelControlClickBtn"), 60);
+                Assert.True(c.chufaqi.activeSelf);
+                Camera.main.transform.position = c.chufaqi.transform.Find("root").position;
                 Run(3);
                 Assert.False(c.chufaqi.activeSelf);
                 Assert.True(c.dixing.activeSelf && c.fallowCamera.activeSelf);
-                c.introduceEat();
-                Run(120);
-                Assert.True(c.rouObj.activeSelf);
-                Assert.Equal(c.rouObj.GetComponent<ThrowObj>().jumpTo.localPosition, c.rouObj.transform.localPosition);
+                Assert.Equal("Untagged", c.skyboxCamera.tag);
             } },
             { "drasalor_BaolongAnimatorSceneController: play, then next, then nothing past the last step", () =>
             {
@@ -218,14 +228,13 @@ namespace Tests
             NoErrors();
         }
 
-        // Drags a jet engine part to the place of the given type and lets go.
-        static void Drag(EngineDrag part, PlaneType to)
+        // Drags a jet engine part from its button to the place of the given type and lets go.
+        static void Drag(ZuZhuang part, PlaneType to)
         {
             Transform place = GameObject.Find("place" + (int)to).transform;
             Input.mousePosition = Camera.main.WorldToScreenPoint(place.position);
-            part.BeginDrag();
-            Run(3);
-            part.EndDrag((int)part.typeIndex);
+            Press(part.btn, UnityEngine.EventSystems.ExecuteEvents.beginDragHandler, 3);
+            Press(part.btn, UnityEngine.EventSystems.ExecuteEvents.endDragHandler, 0);
         }
 
         [Fact]
@@ -235,13 +244,13 @@ namespace Tests
             PlaneController planes = PlaneController.Instance;
             EngineDrag part = planes.planes[0].onDrag;
             Vector3 start = part.transform.position;
-            Drag(part, PlaneType.压气机);
+            Drag(planes.planes[0], PlaneType.压气机);
             Assert.False(part.isFinish);
             Assert.Equal(start, part.transform.position);
             Assert.NotEqual(planes.material[3], planes.planes[0].zujian[0].GetComponent<MeshRenderer>().sharedMaterial);
             foreach (ZuZhuang z in planes.planes)
             {
-                Drag(z.onDrag, z._type);
+                Drag(z, z._type);
                 Assert.True(z.onDrag.isFinish);
                 Assert.False(z.btn.interactable);
                 Assert.Equal(planes.material[z._type == PlaneType.外罩 ? 2 : 3], z.zujian[0].GetComponent<MeshRenderer>().sharedMaterial);
@@ -607,17 +616,29 @@ namespace Tests
             Assert.True(a.cardBtn.interactable);
         }
 
-        // The count games' crystal: colouring opens its panel; once more (btn_cx) puts every face
-        // back to its idle material and reopens the first panel.
+        // The count games' crystal: colouring opens its panel, where a gem dragged onto a face
+        // colours it with the gem's colour; with every face coloured the game is complete; once
+        // more (btn_cx) puts every face back to its idle material and reopens the first panel.
         [Theory]
         [InlineData("BeStartManager", "BeCount", "BeOnTrageer")]
         [InlineData("SiStartManager", "SiCount", "SiOnTrageer")]
-        public void CountGameOnceMoreResetsTheFaces(string scene, string count, string face)
+        public void CountGameColoursTheFacesAndOnceMoreResetsThem(string scene, string count, string face)
         {
             Component c = Open<Component>(scene);
             c = GameObject.Find(count).GetComponent(count);
             Press((Button)Field(c, "btn_shangse"), 30);
-            Assert.True(((GameObject)Field(c, "game_02")).activeSelf);
+            Transform panel = ((GameObject)Field(c, "game_02")).transform;
+            Assert.True(panel.gameObject.activeSelf);
+            for (int i = 0; i < c.transform.childCount; i++)
+            {
+                Transform t = c.transform.GetChild(i), gem = panel.GetChild(i % panel.childCount);
+                Press(gem, UnityEngine.EventSystems.ExecuteEvents.beginDragHandler, 0);
+                Input.mousePosition = Camera.main.WorldToScreenPoint(t.position);
+                Run(3);
+                Press(gem, UnityEngine.EventSystems.ExecuteEvents.endDragHandler, 0);
+                Assert.Same(((Material[])Field(t.GetComponent(face), "material"))[2 + i % panel.childCount], t.GetComponent<MeshRenderer>().sharedMaterial);
+            }
+            Assert.True(((GameObject)Field(c, "game_03")).activeSelf);
             Press((Button)Field(c, "btn_cx"), 30);
             Assert.True(((GameObject)Field(c, "game_01")).activeSelf);
             Assert.False(((GameObject)Field(c, "game_02")).activeSelf);

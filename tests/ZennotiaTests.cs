@@ -3,6 +3,7 @@
 // as a user does.
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -114,13 +115,15 @@ namespace Tests
 
         // Copper and nitrogen: on page 3 the second atom comes in; dragging it so that its bond
         // point reaches the main atom bonds them (tag 1 shows, the bond effect plays); a drag the
-        // other way leaves them apart.
+        // other way leaves them apart; in copper, a tap on empty space and a missed drag before it
+        // leave the bond to the next drag.
         [Theory]
         [InlineData("ZENNOTIA.StartManager", -0.2f, true)]
         [InlineData("ZENNOTIA.StartManager", 0.3f, false)]
         [InlineData("C.StartManager", -0.5f, true)]
         [InlineData("C.StartManager", 0.3f, false)]
-        public void ElementDragBonds(string scene, float dx, bool bonds)
+        [InlineData("ZENNOTIA.StartManager", -0.2f, true, true)]
+        public void ElementDragBonds(string scene, float dx, bool bonds, bool missFirst = false)
         {
             Open(scene);
             Press(Btn("nextBtn"), 0);
@@ -128,14 +131,19 @@ namespace Tests
             EngineLoop.RunFrames(60);
             Assert.True(Btn("nextBtn").interactable);
             Transform n = Go("N_Mode").transform;
-            Camera cam = Camera.main;
-            Input.mousePosition = cam.WorldToScreenPoint(n.position);
-            Input.SetMouseButton(0, true);
-            EngineLoop.RunFrames(2);
-            Input.mousePosition = cam.WorldToScreenPoint(n.position + new Vector3(dx, 0, 0));
-            EngineLoop.RunFrames(3);
-            Input.SetMouseButton(0, false);
-            EngineLoop.RunFrames(60);
+            Vector3 start = n.position;
+            if (missFirst)
+            {
+                Input.mousePosition = new Vector3(10, 10, 0);
+                Input.SetMouseButton(0, true);
+                EngineLoop.RunFrames(2);
+                Input.SetMouseButton(0, false);
+                EngineLoop.RunFrames(2);
+                MouseDrag(start, start + new Vector3(0.3f, 0, 0), 60);
+                Assert.NotEqual(start, n.position);
+                Assert.False(Go("Tags1").activeSelf);
+            }
+            MouseDrag(n.position, start + new Vector3(dx, 0, 0), 60);
             Assert.Equal(bonds, Go("Tags1").activeSelf);
             Assert.Equal(bonds, Go(scene[0] == 'C' ? "game_texiao0" : "Part_lizhi2").activeSelf);
             // The copper bond effect's ParticleSystemMultiplier (0.5) has scaled its systems.
@@ -196,6 +204,21 @@ namespace Tests
             Assert.Empty(Errors);
         }
 
+        // Wood blocks, simple assembly: the model winds back and its parts are taken off one by one;
+        // then all but the last are hidden, to be put back.
+        [Fact]
+        public void WoodBlockSimpleAssemblyTakesThePartsOff()
+        {
+            Open("JTStartApp");
+            var ui = Object.FindObjectOfType<JTMinUI>();
+            Press(ui.Btn_Jiandan, 0);
+            GameObject[] parts = JTMondelManager.Instance.Game_Zhi;
+            Assert.True(EngineLoop.RunUntil(() => !parts[7].activeSelf, 20));
+            Assert.DoesNotContain(parts.Take(8), p => p.activeSelf);
+            Assert.True(parts[8].activeSelf);
+            Assert.Empty(Errors);
+        }
+
         // Spoon compass: the principle button opens its panel (no pick-up button outside AR);
         // water compass: the type button shows type 1, next goes on and wraps past the last type.
         [Fact]
@@ -222,9 +245,9 @@ namespace Tests
             void Drop(SNDrag s, Vector3 at)
             {
                 Input.mousePosition = Camera.main.WorldToScreenPoint(at);
-                s.BeginDrag();
-                EngineLoop.RunFrames(3);
-                s.EndDrag((int)s.Index);
+                Press(s.Image, ExecuteEvents.beginDragHandler, 3);
+                // The drag ends on its button even when the drop has just turned the button off.
+                ExecuteEvents.Execute(s.Image.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.endDragHandler);
                 EngineLoop.RunFrames(40);
             }
             SNDrag flat = Go("shaozi_3").GetComponent<SNDrag>();
@@ -305,6 +328,11 @@ namespace Tests
             Press(model.Z.transform, 0);
             Assert.True(model.Anim_Model.IsPlaying("磨针"));
             Assert.True(EngineLoop.RunUntil(() => ui.Imag_Chi.sprite == ui.sprite[1], 10));
+            // The sixth tap on the needle starts the wait clip and its narration.
+            for (int i = 2; i <= 6; i++)
+                Press(model.Z.transform, 0);
+            Assert.True(model.Anim_Model.IsPlaying("等待"));
+            Assert.True(EngineLoop.RunUntil(() => Go("UIinterface").GetComponent<AudioSource>().clip?.name == "voice1", 1));
             Press(ui.Btn_Chushi, 0);
             EngineLoop.RunFrames(30);
             Assert.True(ui.Panel[0].activeSelf);
@@ -313,20 +341,17 @@ namespace Tests
             Assert.Empty(Errors);
         }
 
-        // Dinosaur construct shows: the first feature step drops the person in and counts the
-        // length labels up to 4.5 m.
+        // Dinosaur tours: the text page's first step drops the person in and counts the length
+        // labels up to the dinosaur's length.
         [Theory]
         [InlineData(typeof(drasalor_DingZhuangConstructShow), "4.5米")]
         [InlineData(typeof(drasalor_JianLongConstructShow), "9米")]
         [InlineData(typeof(drasalor_SnajiaoLongConstructShow), "7～10米")]
         public void DinosaurLengthStep(System.Type show, string length)
         {
-            Open("drasalor_baolong", Host.TopLessonsRig.Register);
-            Component c = Host.ZennotiaRig.ConstructShow(show);
-            EngineLoop.RunFrames(2);
-            show.GetMethod("clickConstruct_Child").Invoke(c, new object[] { 0 });
-            EngineLoop.RunFrames(60);
+            Open(show.Name, Host.DalvidorRig.Register);
             var root = Object.FindObjectOfType<drasalor_baolong>();
+            Press(root.FirstUI.transform.Find("textControlClickBtn"), 60);
             Assert.True(root.renObj.activeSelf);
             Assert.Equal(length, root.lengthObj.GetComponentsInChildren<TextMesh>(true)[0].text);
             Assert.Empty(Errors);

@@ -1,5 +1,5 @@
-// Lesson rig of the DALVIDOR lessons and the top-level inverted pot: one scene per lesson, named after
-// its root class. A scene holds the main camera (5 back from the models), the narration object
+// Lesson rig of the DALVIDOR lessons, the top-level inverted pot and the ZENNOTIA dinosaur tours: one
+// scene per lesson, named after its root class. A scene holds the main camera (5 back from the models), the narration object
 // "UIinterface" (a PeiYinAudioManager with blank clips), the tag and page managers, and the lesson's own objects (each of its classes on one root, wired to each other as the
 // scene file would). Pages that their start class opens start inactive, as in the scene. The scene holds
 // what every lesson scene holds (LessonScene), whose AR check calls StartApp() (or the page's Show()).
@@ -39,8 +39,11 @@ namespace Host
             Lesson("Stl_AppStart", null, typeof(Stl_AppStart), typeof(Stl_MainPage), typeof(Stl_ModelController), typeof(Stl_GamePage));
             Lesson("Sy_StartApp", machine, typeof(Sy_StartApp), typeof(Sy_MainPage), typeof(Sy_ModelController), typeof(Sy_ExpClickButton));
             Lesson("NaMainPage", null, typeof(NaMainPage), typeof(NaGamePage), typeof(NaModelManager), typeof(NaManager), typeof(NaDrag));
-            Lesson("ElementModelManager", null, typeof(ElementModelManager), typeof(DALVIDOR.GameManager));
+            Lesson("ElementModelManager", null, typeof(ElementModelManager), typeof(DALVIDOR.GameManager), typeof(SO2GamePage));
             Lesson("Drasalor_JiLongCtl", null, typeof(Drasalor_JiLongCtl), typeof(FeedGrass));
+            // The three dinosaur tours of ZENNOTIA, each a scene of its own built as that one.
+            foreach (Type tour in new[] { typeof(ZENNOTIA.drasalor_DingZhuangConstructShow), typeof(ZENNOTIA.drasalor_JianLongConstructShow), typeof(ZENNOTIA.drasalor_SnajiaoLongConstructShow) })
+                Lesson(tour.Name, null, tour);
             Lesson("DGH_StartApp", new[] { "知识介绍", "结构", "原理" }, typeof(DGH_StartApp), typeof(DGH_UIPage), typeof(DGH_Controller), typeof(PouringPot));
         }
 
@@ -64,10 +67,12 @@ namespace Host
                     pot.gameObject.AddComponent<ModelZoom>();
                 foreach (IAnim model in made.OfType<IAnim>().ToList())
                     LockModel((Component)model, made);
-                foreach (Drasalor_JiLongCtl tour in made.OfType<Drasalor_JiLongCtl>())
+                foreach (Component tour in made.Where(c => c.GetType().GetMethod("clickConstruct_Child") != null))
                     Dinosaur(tour);
                 foreach (LockManager manager in made.OfType<LockManager>())
                     LubanLock(manager, made);
+                foreach (ElementModelManager lab in made.OfType<ElementModelManager>())
+                    OxygenAtoms(lab);
                 Wire(made);
                 foreach (Component c in made)
                     Fill(c, pageNames);
@@ -199,16 +204,21 @@ namespace Host
             return Enumerable.Range(1, 3).Select(i => page + " " + i).ToArray();
         }
 
-        // Scene values the lessons' steps need: the fair cup's two liquids (on its inner cups), its
+        // Scene values the lessons' steps need: the elevator's bell (its sound object, with a blank
+        // clip) rung when the door opens at a floor; the fair cup's two liquids (on its inner cups), its
         // fill rate per frame and its pot's zoom; the inverted pot's liquid (on its inner parts); the
         // finish panels, hidden, each with its popup (child 0), and the Luban lock's replay button,
-        // shown when the lock is done; the assemblies' parts and slots; the oxide lab's game button,
-        // which starts it, and back button, which ends it (the buttons of the element page, lost,
-        // that start and end the sodium game in NaMainPage and NaGamePage); the chlorine atom to
-        // drag (NaDrag, with its collider) 2 units beside the sodium atom it binds to, 10 in front
-        // of the camera.
+        // shown when the lock is done; the assemblies' parts and slots; the chlorine atom to drag
+        // (NaDrag, with its collider) 2 units beside the sodium atom it binds to, 10 in front of the
+        // camera.
         static void Values(List<Component> made)
         {
+            foreach (ElevatorController car in made.OfType<ElevatorController>())
+            {
+                car.playAudio = Child(car.gameObject, "playAudio").AddComponent<PlayAduio>();
+                car.playAudio.gameObject.AddComponent<AudioSource>();
+                typeof(PlayAduio).GetField("audioClip", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(car.playAudio, new AudioClip { name = "bell" });
+            }
             foreach (GDB_ModdelController cup in made.OfType<GDB_ModdelController>())
             {
                 cup.increaseWaterSpeed = 0.01f;
@@ -234,11 +244,6 @@ namespace Host
                 Assembly(c.models, made);
             foreach (GuideCarController c in made.OfType<GuideCarController>())
                 Assembly(c.models, made);
-            foreach (DALVIDOR.GameManager lab in made.OfType<DALVIDOR.GameManager>())
-            {
-                ((Button)Make(typeof(Button), "gameBtn", lab.gameObject)).onClick.AddListener(lab.StartGame);
-                ((Button)Make(typeof(Button), "backBtn", lab.gameObject)).onClick.AddListener(lab.GameOver);
-            }
             foreach (NaDrag cl in made.OfType<NaDrag>())
             {
                 cl.gameObject.AddComponent<BoxCollider>();
@@ -246,6 +251,38 @@ namespace Host
                 cl.targetPos = new GameObject("targetPos").transform;
                 cl.targetPos.position = new Vector3(0, 0, 5);
             }
+        }
+
+        // The oxide lab's main atom and two oxygen atoms under the parent of all models, each an
+        // Element with a small sphere collider (the oxygen atoms dragged by SO2Drag, their colliders
+        // off until they are shown), and the two slots they snap into, 0.5 either side of the main
+        // atom.
+        static void OxygenAtoms(ElementModelManager lab)
+        {
+            const BindingFlags own = BindingFlags.Instance | BindingFlags.NonPublic;
+            GameObject all = Child(lab.gameObject, "allElement");
+            Element Atom(string name)
+            {
+                Element atom = Child(all, name).AddComponent<Element>();
+                atom.spCl = atom.gameObject.AddComponent<SphereCollider>();
+                atom.spCl.radius = 0.01f;
+                return atom;
+            }
+            typeof(ElementModelManager).GetField("allElement", own).SetValue(lab, all);
+            typeof(ElementModelManager).GetField("mainElement", own).SetValue(lab, Atom("mainElement"));
+            typeof(ElementModelManager).GetField("oElements", own).SetValue(lab, Enumerable.Range(0, 2).Select(i =>
+            {
+                Element atom = Atom("O" + i);
+                atom.spCl.enabled = false;
+                atom.gameObject.AddComponent<SO2Drag>().index = i;
+                return atom;
+            }).ToArray());
+            typeof(ElementModelManager).GetField("soTargetPos", own).SetValue(lab, Enumerable.Range(0, 2).Select(i =>
+            {
+                GameObject slot = Child(lab.gameObject, "slot" + i);
+                slot.transform.position = new Vector3(i - 0.5f, 0, 0);
+                return slot.AddComponent<TargetGrid>();
+            }).ToArray());
         }
 
         // A lock model as its scene holds it: its Animation and touch rotation, its pieces (items,
@@ -309,9 +346,16 @@ namespace Host
         // A click on a part of the model, joined to its handler as the scene's EventTrigger joins it.
         public static void OnClick(GameObject part, UnityAction handler)
         {
-            var entry = new EventTrigger.Entry { eventID = EventTriggerType.PointerClick };
+            On(part, EventTriggerType.PointerClick, handler);
+        }
+
+        // A pointer event on an object (a part or a control), joined to its handler by the object's
+        // EventTrigger, as the scene joins it.
+        public static void On(GameObject part, EventTriggerType id, UnityAction handler)
+        {
+            var entry = new EventTrigger.Entry { eventID = id };
             entry.callback.AddListener(_ => handler());
-            part.AddComponent<EventTrigger>().triggers.Add(entry);
+            (part.GetComponent<EventTrigger>() ?? part.AddComponent<EventTrigger>()).triggers.Add(entry);
         }
 
         // The handlers that the lost scenes bound to buttons in the inspector, which no code calls:
@@ -471,11 +515,11 @@ namespace Host
             return Enumerable.Range(0, n).Select(_ => new Material(Shader.Find("Standard"))).ToArray();
         }
 
-        // The dinosaur of the feature tour: the step script sits on the dinosaur's object beside the
+        // The dinosaur of a feature tour: the step script sits on the dinosaur's object beside the
         // scripts that send it the steps (drasalor_baolong) and run the model, as in that scene (the
-        // engine fills their other fields); its length value (txtLen) is scene data, lost, so a round length stands in;
-        // the skin material has three textures to change between.
-        static void Dinosaur(Drasalor_JiLongCtl tour)
+        // engine fills their other fields); the DALVIDOR tour's length value (txtLen) is scene data,
+        // lost, so a round length stands in; the skin material has three textures to change between.
+        static void Dinosaur(Component tour)
         {
             GameObject go = tour.gameObject;
             go.AddComponent<AudioSource>();
@@ -495,7 +539,8 @@ namespace Host
                 Child(text, "back").AddComponent<TextMesh>();
                 typeof(drasalor_baolong).GetField(name).SetValue(rex, length);
             }
-            tour.txtLen = "10";
+            if (tour is Drasalor_JiLongCtl jiLong)
+                jiLong.txtLen = "10";
             // The text page's narration, on the scene's narration object: a blank clip per text.
             rex.peiyinController = GameObject.Find("UIinterface").GetComponent<PeiYinAudioManager>();
             rex.peiyinController.stepClips = go.GetComponent<drasalor_baolongTexts>().introduceTexts.Select(t => new AudioClip { name = "step" }).ToArray();

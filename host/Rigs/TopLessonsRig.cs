@@ -8,6 +8,8 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using static Host.SceneParts;
@@ -84,6 +86,25 @@ namespace Host
                 // The text page's arrows, in its lower corners, step its texts.
                 rex.leftArrowBtn = Child(rex.detailsUI, "leftArrowBtn").AddComponent<Button>();
                 rex.rightArrowBtn = Child(rex.detailsUI, "rightArrowBtn").AddComponent<Button>();
+                // The sky-box camera is the main camera; it carries the tracker (its collider and
+                // kinematic body) that enters the portal: the portal's trigger, "root", under
+                // chufaqi (shown once the portal opens), 2 in front of the camera.
+                rex.skyboxCamera = Camera.main.gameObject;
+                rex.skyboxCamera.AddComponent<BoxCollider>().size = Vector3.one * 0.1f;
+                rex.skyboxCamera.AddComponent<Rigidbody>().isKinematic = true;
+                rex.skyboxCamera.AddComponent<drasalor_baolongTrack>();
+                rex.chufaqi = Child(root.gameObject, "chufaqi", false);
+                GameObject portal = Child(rex.chufaqi, "root");
+                portal.transform.position = new Vector3(0, 0, 2);
+                portal.AddComponent<BoxCollider>().isTrigger = true;
+            }
+            if (root is BaolongRunController run)
+            {
+                // The dinosaur's body, tapped in walk mode, 3 in front of the camera: its collider
+                // is on the layer that the tap's raycast takes (2, Ignore Raycast).
+                run.modelCollider[0].transform.position = new Vector3(0, 0, 3);
+                run.modelCollider[0].AddComponent<BoxCollider>();
+                run.modelCollider[0].layer = 2;
             }
             if (root is drasalor_BaolongAnimatorSceneController hunt)
             {
@@ -164,10 +185,15 @@ namespace Host
 
         // The crystal of a count game: the count's children are its faces (BeOnTrageer or
         // SiOnTrageer, each with its renderer, collider and materials: hover, idle and the three
-        // gem colours), so its panels, buttons and crystal sit elsewhere in the scene; the face it
-        // holds as picked (curTargeer) is the first, not yet hovered.
+        // gem colours), in a row 1.5 apart on the layer the gems' raycast takes and listed as the
+        // faces still to colour (boxs), so its panels, buttons and crystal sit elsewhere in the
+        // scene; the face it holds as picked (curTargeer) is the first, not yet hovered. The colour
+        // panel holds the gems, one per gem colour its drag reads (BeDrag two, SiDragBaoshi three),
+        // whose begin and end drag the gem's EventTrigger joins to the gem dragged over the faces
+        // (hidden until then, at the crystal's depth); its end reaches the narration object.
         static void Crystal(Component count, Type face)
         {
+            ZennotiaRig.Narration("uiInterface");
             Transform ui = new GameObject(count.GetType().Name + "UI").transform;
             foreach (FieldInfo f in count.GetType().GetFields())
             {
@@ -178,23 +204,46 @@ namespace Host
             }
             FieldInfo picked = count.GetType().GetField("curTargeer");
             UnityEngine.Object.DestroyImmediate(((Component)picked.GetValue(count)).gameObject);
+            FieldInfo boxs = count.GetType().GetField("boxs");
+            var faces = (System.Collections.IList)Activator.CreateInstance(boxs.FieldType);
+            boxs.SetValue(count, faces);
             for (int i = 0; i < 4; i++)
             {
                 GameObject go = Child(count.gameObject, "face" + i);
+                go.transform.localPosition = new Vector3(i * 1.5f - 2.25f, 0, 0);
+                go.layer = LayerMask.NameToLayer("layername");
                 go.AddComponent<MeshRenderer>();
                 go.AddComponent<BoxCollider>();
                 Component c = go.AddComponent(face);
                 SceneData(c, new List<Component> { count }, 1);
+                faces.Add(c);
                 if (i == 0)
                 {
                     picked.SetValue(count, c);
                 }
             }
+            GameObject panel = (GameObject)count.GetType().GetField("game_02").GetValue(count);
+            Type drag = face == typeof(BeOnTrageer) ? typeof(BeDrag) : typeof(SiDragBaoshi);
+            for (int i = 0; i < (drag == typeof(BeDrag) ? 2 : 3); i++)
+            {
+                int index = i;
+                GameObject gem = Child(ui.gameObject, "gem" + i);
+                Component d = gem.AddComponent(drag);
+                drag.GetField("Index").SetValue(d, i);
+                drag.GetField("int_Time").SetValue(d, count);
+                gem.SetActive(false);
+                GameObject button = Child(panel, "gem" + i);
+                button.AddComponent<Image>();
+                var end = (UnityAction<int>)Delegate.CreateDelegate(typeof(UnityAction<int>), d, "EndDrag");
+                DalvidorRig.On(button, EventTriggerType.BeginDrag, (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), d, "BeginDrag"));
+                DalvidorRig.On(button, EventTriggerType.EndDrag, () => end(index));
+            }
         }
 
         // The jet engine's assembly: per part type, the part to drag (EngineDrag, below the model, 10
         // in front of the camera) and its place in the model (EngineOnTrageer's trigger, above it),
-        // the pieces it recolours and its button, as the scene lists them in PlaneController.planes.
+        // the pieces it recolours and its button (whose EventTrigger joins its begin and end drag to
+        // the part), as the scene lists them in PlaneController.planes.
         static void Assembly(PlaneController planes)
         {
             planes.planes = new ZuZhuang[5];
@@ -214,7 +263,10 @@ namespace Host
                 place.AddComponent<EngineOnTrageer>().thisType = type;
                 GameObject[] pieces = { Child(place, "piece0"), Child(place, "piece1") };
                 Array.ForEach(pieces, p => p.AddComponent<MeshRenderer>());
-                planes.planes[i] = new ZuZhuang { onDrag = drag, btn = Child(planes.gameObject, "btn" + (i + 1)).AddComponent<Button>(), _type = type, zujian = pieces };
+                Button btn = Child(planes.gameObject, "btn" + (i + 1)).AddComponent<Button>();
+                DalvidorRig.On(btn.gameObject, EventTriggerType.BeginDrag, drag.BeginDrag);
+                DalvidorRig.On(btn.gameObject, EventTriggerType.EndDrag, () => drag.EndDrag((int)type));
+                planes.planes[i] = new ZuZhuang { onDrag = drag, btn = btn, _type = type, zujian = pieces };
             }
         }
 

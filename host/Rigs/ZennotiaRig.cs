@@ -1,13 +1,15 @@
 // Lesson rig of the ZENNOTIA, C, SM, SN, Shuinian, ShuiDui and jixie lessons: one scene per lesson,
 // named after its root class. A scene holds the main camera, the lesson's own objects (each of its
-// classes on one root, wired to each other as the scene file would), the UI page data of jixie pages,
-// the AR start (jixie.StartManager or the lesson's StartManager) and what every lesson scene holds
-// (LessonScene), whose AR check tells the StartManager's checkAREnable "no AR" (skybox mode).
+// classes on one root, wired to each other as the scene file would), the narration object, the UI
+// page data of jixie pages, the AR start (jixie.StartManager or the lesson's StartManager) and what
+// every lesson scene holds (LessonScene), whose AR check tells the StartManager's checkAREnable
+// "no AR" (skybox mode).
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using ZENNOTIA;
@@ -44,8 +46,7 @@ namespace Host
                 var apple = new GameObject("AppleCamera");
                 apple.AddComponent<Camera>();
                 apple.SetActive(false);
-                var voice = new GameObject(narration).AddComponent<PeiYinAudioManager>();
-                voice.anuclips = Enumerable.Range(0, Count).Select(i => new PeiYinAudioManager.AniAudioData { ac = new AudioClip { name = "voice" + i } }).ToArray();
+                Narration(narration);
                 new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
                 var atom = new GameObject("Game_Atom");
                 atom.transform.position = new Vector3(0, 0, 2);
@@ -97,17 +98,13 @@ namespace Host
             });
         }
 
-        // A dinosaur construct show sits on the root of the loaded drasalor_baolong scene (with its
-        // run controller); its length labels each hold two 3D texts.
-        public static Component ConstructShow(Type show)
+        // The narration object, found by the name the lesson gives: a PeiYinAudioManager with blank
+        // clips.
+        public static void Narration(string name)
         {
-            drasalor_baolong root = UnityEngine.Object.FindObjectOfType<drasalor_baolong>();
-            foreach (GameObject label in new[] { root.lengthObj, root.renLengthObj })
-            {
-                Child(label, "m0").AddComponent<TextMesh>();
-                Child(label, "m1").AddComponent<TextMesh>();
-            }
-            return root.gameObject.AddComponent(show);
+            var voice = new GameObject(name).AddComponent<PeiYinAudioManager>();
+            voice.audioPlayer = voice.gameObject.AddComponent<AudioSource>();
+            voice.anuclips = Enumerable.Range(0, Count).Select(i => new PeiYinAudioManager.AniAudioData { ac = new AudioClip { name = "voice" + i } }).ToArray();
         }
 
         static Component Atom(Type type, string name, GameObject parent, Vector3 at, float radius)
@@ -137,8 +134,12 @@ namespace Host
             {
                 Camera();
                 List<Component> made = Roots(roots);
+                Narration("UIinterface");
                 foreach (SN.SNPlaneController sn in made.OfType<SN.SNPlaneController>())
                     Spoons(sn, made.OfType<SNMainUI>().First(), made.OfType<SNOnTrageer>().First());
+                // The wood blocks' simple assembly reads their ninth part (Game_Zhi[8]).
+                foreach (JTMondelManager jt in made.OfType<JTMondelManager>())
+                    jt.Game_Zhi = Enumerable.Range(0, 9).Select(i => Renderer("Game_Zhi" + i, jt.gameObject)).ToArray();
                 foreach (Component c in made)
                     Arrays(c);
                 EngineTagsManager tags = Tags(5);
@@ -204,8 +205,9 @@ namespace Host
         }
 
         // The spoon-picking game of the spoon compass: the four spoons shaozi_1..4 of their spoon
-        // types (hidden until dragged from their buttons), 10 in front of the camera and below, and
-        // the compass board (SNOnTrageer's trigger) above them, where a spoon is dropped.
+        // types (hidden until dragged from their buttons, whose EventTrigger joins their begin and
+        // end drag to the spoon), 10 in front of the camera and below, and the compass board
+        // (SNOnTrageer's trigger) above them, where a spoon is dropped.
         static readonly SN.PlaneType[] SpoonTypes = { SN.PlaneType.长柄勺子, SN.PlaneType.直柄无勺池小勺, SN.PlaneType.平底勺子, SN.PlaneType.王振泽先生复原司南 };
 
         static void Spoons(SN.SNPlaneController planes, SNMainUI ui, SNOnTrageer board)
@@ -223,6 +225,8 @@ namespace Host
                 drag.Index = type;
                 drag.bujian = spoon.transform;
                 drag.Image = Button("spoonBtn" + (i + 1), ui.gameObject);
+                DalvidorRig.On(drag.Image.gameObject, EventTriggerType.BeginDrag, drag.BeginDrag);
+                DalvidorRig.On(drag.Image.gameObject, EventTriggerType.EndDrag, () => drag.EndDrag((int)type));
                 spoon.SetActive(false);
                 return new SN.ZuZhuang { onDrag = drag, btn = drag.Image, _type = type };
             }).ToArray();
