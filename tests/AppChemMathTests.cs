@@ -23,11 +23,11 @@ namespace Tests
             "CharacterCurrencyController Concept clip:character/Concept0 clip:character/App0",
             "CharcoalBurningExperiment ConceptR clip:character/yanshi1 _mutanBtn>clip:character/caozuo1; CompositionOfMatter Concept clip:character/yanshi1_1 _o2Btn>clip:character/caozuo_o2_1",
             "DrainageGasCollectionDevice Concept clip:character/Concept0 panel:TipPanel",
-            "ImproveOxygenContent Concept clip:character/Concept0 _xiangzi2Btn>clip:character/x2_c1; LiquidDrugsAccess Concept clip:character/Concept0 clip:character/App0",
+            "ImproveOxygenContent Concept clip:character/Concept0 _xiangzi2Btn>zhongzhaoBtn>quHongLinSlider=0>jiujingdengBtn>_honglindianranSlider=100>_honglindianranSlider=0>_honglinDownSlider=max>panel:ShowPanel; LiquidDrugsAccess Concept clip:character/Concept0 clip:character/App0",
             "MeasureOxygenContent ConceptR clip:character/1_1 clip:character/1_1_c1; OxygenProperties Concept clip:character/Concept0 _muutanBtn>clip:character/mutanopen",
             "PACChangeController ConceptR clip:a4/anim3 shown:app; PACPropertyController Concept audio:Concept0 audio:App0",
             "SolidDrugsAccess Concept clip:character/1_0 fenmoBtn>clip:character/1_1; WashingGlassware ConceptR clip:character/yanshi2 clip:character/caozuo1_1",
-            "WireBurningExperiment Introduce clip:character/yindao _jiujingdengBtn>clip:character/yanshi1; WoodReignition Concept clip:character/Concept0 clip:character/jjdout",
+            "WireBurningExperiment Introduce clip:character/yindao _jiujingdengBtn>_tiesi1Btn>_tiesi1Slider=max>_tiesi2Btn>_timeText=3s>_tiesi2DownSlider=max>check2=四氧化三铁>check1=四氧化三铁>check1=铁>panel:ShowPanel; WoodReignition Concept clip:character/Concept0 clip:character/jjdout",
         };
 
         static readonly string[] Maths =
@@ -84,8 +84,8 @@ namespace Tests
 
         // A lesson's step on its main panel (Introduce | Concept | ConceptR: Concept, then the right arrow) after another
         // section, then its App section (a maths lesson's opens its OperatePanel, unless the table says otherwise), with
-        // the presses on the lesson's own buttons that come first ("<button>>...>"). Each shows within 3 s what was not
-        // so before it: "clip:[<object>/]<clip>" plays, "panel:<name>" opens, "shown:<model>" shows a model of the
+        // the uses of the lesson's own controls that come first ("<control>>...>", see Use). Each shows within 3 s what
+        // was not so before it: "clip:[<object>/]<clip>" plays, "panel:<name>" opens, "shown:<model>" shows a model of the
         // lesson ("on:<model>": switches it on, in a lesson that hides its shadow plane), "audio:<clip>" narrates the page.
         static void Sections(string lesson, string step, string expect, string app)
         {
@@ -99,10 +99,52 @@ namespace Tests
                 Assert.True(EngineLoop.RunUntil(() => !Seen(what), 5), lesson + ": " + what + " before " + button);
                 AppLesson.Click(button, 1);
                 foreach (string press in presses.SkipLast(1))
-                    AppLesson.Click(AppLesson.Child<Button>(press), 1);
+                    Use(press);
                 Assert.True(EngineLoop.RunUntil(() => Seen(what), 3), lesson + ": no " + what + " after " + button);
             }
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
+
+        // A use of a lesson's control, once the lesson shows it: "<button>" pressed; "<slider>=<value|max>" slid there;
+        // "<arc slider>=<0|1>" dragged along its arc to past that end, after which the lesson hides it; "<picker>=<entry>"
+        // turned to that entry; "<label>=<text>" waited for until it reads the text (a timer).
+        static void Use(string press)
+        {
+            string[] p = press.Split('=');
+            if (p.Length == 1)
+            {
+                AppLesson.Click(AppLesson.Child<Button>(press), 1);
+                return;
+            }
+            Behaviour control = UnityEngine.Object.FindObjectsOfType<Behaviour>(true)
+                .First(b => b.name == p[0] && (b is Slider || b is ArcSlider || b is ChemistryItemCheck || b is Text));
+            Assert.True(EngineLoop.RunUntil(() => control.gameObject.activeInHierarchy && (!(control is Text t) || t.text == p[1]), 10), press);
+            EngineLoop.RunFrames(2);
+            switch (control)
+            {
+                case Slider slider:
+                    slider.value = p[1] == "max" ? slider.maxValue : float.Parse(p[1]);
+                    break;
+                case ArcSlider arc:
+                    // The arc's angles run from the handle's left (the slider mirrors x): pressed at one end, moved in
+                    // steps to past the other.
+                    AppLesson.Pointer(arc, ExecuteEvents.pointerEnterHandler);
+                    AppLesson.Pointer(arc, ExecuteEvents.pointerDownHandler);
+                    float from = p[1] == "1" ? arc.startAngle : arc.endAngle, to = p[1] == "1" ? arc.endAngle + 15 : arc.startAngle - 15;
+                    for (int k = 0; k <= 4; k++)
+                    {
+                        float angle = (from + (to - from) * k / 4) * Mathf.Deg2Rad;
+                        Input.mousePosition = arc.transform.position + new Vector3(-100 * Mathf.Cos(angle), 100 * Mathf.Sin(angle), 0);
+                        EngineLoop.RunFrames(15);
+                    }
+                    AppLesson.Pointer(arc, ExecuteEvents.pointerUpHandler);
+                    Assert.False(arc.gameObject.activeInHierarchy, press);
+                    break;
+                case ChemistryItemCheck picker:
+                    picker.mLoopListView.SetSnapTargetItemIndex(Array.IndexOf(picker.mitemArray, p[1]));
+                    break;
+            }
+            EngineLoop.RunFrames(2);
         }
 
         static bool Seen(string expect)

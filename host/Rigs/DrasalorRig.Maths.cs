@@ -19,8 +19,9 @@
 // - PACChange: its App model holds the three drag items (huocai, jiandao, shuibei, as MatchSuccess names them)
 //   and the target they are dropped on, joined to OnDragStart and MatchSuccess; its answers (t1, t2) sit on the
 //   question's panel (OperatePanel).
-// - Chemistry: each slider whose parent the code shows and hides sits under a holder of its own; a formula quiz
-//   holds its tick and number pickers (Quizzes); OxygenProperties' jars wait for their labels (Labels).
+// - Chemistry: each slider (or label) whose parent the code shows and hides sits under a holder of its own, an arc
+//   slider whose code waits for the exact end of its arc untweened (Untweened); a formula quiz holds its tick and
+//   number pickers (Quizzes); OxygenProperties' jars wait for their labels (Labels).
 // - The scene's joins of a lesson's public handlers (Handlers): AudioMgr's audio events, the labels' drags, a tap
 //   on the model of Taps; and the counters' start values (Starts).
 // For every DRASALOR lesson, each serialized field of a DRASALOR.Core control (CountToggle, TIToggle, MIToggle ...)
@@ -91,6 +92,14 @@ namespace Host
             ["GraphicSimilarityController.tdown"] = 2,
         };
 
+        // Arc sliders whose code waits for the exact end of their arc (value == 0, 1 == value) (<class>.<field>): the
+        // scene set them untweened (isTween off), as a tweened handle only nears the end it is dragged past.
+        static readonly HashSet<string> Untweened = new HashSet<string>
+        {
+            "DrainageGasCollectionDevice._shaobeiSlider", "ImproveOxygenContent.quHongLinSlider", "MeasureOxygenContent._rightDownSlider",
+            "MeasureOxygenContent._leftDownSlider", "WashingGlassware._shiguandaoshuicaoSlider",
+        };
+
         static void MathsScene(Component lesson, Dictionary<string, UIBase> panels)
         {
             Type root = lesson.GetType();
@@ -104,7 +113,7 @@ namespace Host
                 if (lesson is PACChangeController pac)
                     DragItems(pac);
                 if (lesson is ChemistryCharacterBase)
-                    SliderHolders(lesson);
+                    Holders(lesson);
                 Quizzes(lesson);
                 if (lesson is OxygenProperties labels)
                     Labels(labels);
@@ -337,10 +346,11 @@ namespace Host
             }
         }
 
-        // Each slider of a chemistry lesson whose parent its code shows and hides (ldfld s; then get_parent within
-        // its next calls) sits under a holder of its own, hidden until the code shows it; an arc or circle slider
-        // has its handle beside it there.
-        static void SliderHolders(Component lesson)
+        // Each control of a chemistry lesson whose parent its code shows and hides (ldfld s; then get_parent within
+        // its next calls: the sliders, WireBurning's timer label) sits under a holder of its own where it was (an arc
+        // or circle slider on its canvas), hidden until the code shows it; an arc or circle slider has its handle
+        // beside it there.
+        static void Holders(Component lesson)
         {
             var shown = new HashSet<int>();
             foreach ((MethodBase body, byte[] il) in Bodies(lesson.GetType()))
@@ -352,23 +362,26 @@ namespace Host
                         shown.Add(BitConverter.ToInt32(il, i + 1));
                 }
             }
-            foreach (FieldInfo f in Fields(lesson.GetType()).Where(f => shown.Contains(f.MetadataToken) && f.FieldType.Name.EndsWith("Slider")))
+            foreach (FieldInfo f in Fields(lesson.GetType()).Where(f => shown.Contains(f.MetadataToken) && typeof(Component).IsAssignableFrom(f.FieldType)))
             {
-                GameObject holder = Blank(f.Name + "Holder", lesson.transform);
+                GameObject holder = Blank(f.Name + "Holder", f.GetValue(lesson) is Component placed ? placed.transform.parent : lesson.transform);
                 holder.SetActive(false);
-                Component slider = (Component)f.GetValue(lesson) ?? (Component)Placeholder(f.Name, f.FieldType, holder.transform);
-                slider.transform.SetParent(holder.transform, false);
-                f.SetValue(lesson, slider);
-                if (!(slider is Slider))
+                Component control = (Component)f.GetValue(lesson) ?? (Component)Placeholder(f.Name, f.FieldType, holder.transform);
+                control.transform.SetParent(holder.transform, false);
+                f.SetValue(lesson, control);
+                if (control is ArcSlider || control is CircleSlider)
                     new GameObject("Handle", typeof(RectTransform)).transform.SetParent(holder.transform, false);
+                if (control is ArcSlider arc && Untweened.Contains(lesson.GetType().Name + "." + f.Name))
+                    arc.isTween = false;
             }
         }
 
-        // A formula quiz (each model of Hidden, e.g. AtomicStructure's gongshiH): its tick (RightImage) and three
-        // pickers (ScrollView0..2), each a looping list of the numbers that the lesson's code names (its answers).
+        // A formula quiz (each model of Hidden, e.g. AtomicStructure's gongshiH) whose pickers are not the lesson's
+        // own fields (as WireBurning's check1 and check2 are): its tick (RightImage) and three pickers (ScrollView0..2),
+        // each a looping list of the numbers that the lesson's code names (its answers).
         static void Quizzes(Component lesson)
         {
-            if (!Hidden.TryGetValue(lesson.GetType().Name, out string[] quizzes))
+            if (!Hidden.TryGetValue(lesson.GetType().Name, out string[] quizzes) || Fields(lesson.GetType()).Any(f => f.FieldType == typeof(ChemistryItemCheck)))
                 return;
             string[] numbers = Bodies(lesson.GetType()).SelectMany(b => Enumerable.Range(0, Math.Max(0, b.Item2.Length - 4)).Where(i => b.Item2[i] == 0x72 && b.Item2[i + 4] == 0x70)
                 .Select(i => Token(b.Item1.Module, b.Item2, i + 1, true))).Where(n => !string.IsNullOrEmpty(n) && n.All(char.IsDigit))

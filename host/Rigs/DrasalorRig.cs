@@ -21,11 +21,13 @@
 // that index (one it walks whole, its size of Sizes), with blank placeholders; each transform it gets a
 // UI control from a UI object with that control; each label that it parses as a number shows the number it
 // resets the label to (else 0); each asset field a blank asset named after it; each arc or circle
-// slider the handle beside it; each field of a shared panel type (below; e.g. PhysicsGuidePanel, which
+// slider the handle beside it, a lesson root's on a canvas of its own under "Canvas" (whose raycaster
+// lets the slider follow the pointer); each field of a shared panel type (below; e.g. PhysicsGuidePanel, which
 // the lesson gets by UIPanelName) that panel, on the object of its UIPanelName; an array it picks
 // from at random one object; and a step-table lesson
 // (CharacterCurrencyController) one step per page of each section, playing the clip named after the
-// page ("Concept0"); each text picker (ChemistryItemCheck) its row prefab and one entry, its name;
+// page ("Concept0"); each text picker (ChemistryItemCheck) its row prefab and the entries that the code
+// compares the pickers' choices with (ldfld p; get_CurSelected; ldstr), else one entry, its name;
 // the models in Hidden are hidden; each slider of Ranges its range; an EVVETO lesson's null "anim" the
 // model "character" that its m_Animation plays on; the models of Receivers their anim-event receivers
 // and the clip events that call them; the clips of Lengths their length; an experiment lesson
@@ -77,6 +79,7 @@ namespace Host
         static readonly Dictionary<string, string[]> Hidden = new Dictionary<string, string[]>
         {
             ["AtomicStructure"] = new[] { "gongshiH", "gongshiC", "gongshiNA" },
+            ["WireBurningExperiment"] = new[] { "gongshi" },
         };
 
         // Sliders whose code reads their value on another range than 0..1 (<class>.<field>, digits aside:
@@ -290,11 +293,17 @@ namespace Host
         static UIBase Panel(string name, Type type)
         {
             var go = new GameObject(name, typeof(GraphicRaycaster));
-            go.transform.SetParent((go.scene.GetRootGameObjects().FirstOrDefault(g => g.name == "Canvas") ?? new GameObject("Canvas")).transform, false);
+            go.transform.SetParent(CanvasRoot(go), false);
             Children(go.transform, type, false);
             var panel = (UIBase)go.AddComponent(type);
             SceneData(panel);
             return panel;
+        }
+
+        // The scene's root object "Canvas", which holds the panels (made with the first thing it holds).
+        static Transform CanvasRoot(GameObject inScene)
+        {
+            return (inScene.scene.GetRootGameObjects().FirstOrDefault(g => g.name == "Canvas") ?? new GameObject("Canvas")).transform;
         }
 
         static ControllerData[] Steps(string section, int pages = Pages)
@@ -584,13 +593,15 @@ namespace Host
         // that it picks from at random, ldfld a; call GetRandom, one object; one of Sizes, its size),
         // numeric labels (ldfld t; get_text; Parse) showing the digits the code sets them to
         // (ldfld t; ldstr "1"; set_text), else "0", and transforms that it gets a UI control from
-        // (ldfld t; callvirt GetComponent<ProceduralImage>) on a UI object holding that control.
+        // (ldfld t; callvirt GetComponent<ProceduralImage>) on a UI object holding that control, and text pickers
+        // holding the entries that the code compares their choices with (ldfld p; get_CurSelected; ldstr "x").
         static void SceneData(Component c)
         {
             var size = new Dictionary<int, int>();
             var parsed = new HashSet<int>();
             var digits = new Dictionary<int, string>();
             var controls = new Dictionary<int, Type>();
+            var choices = new List<string>();
             foreach ((MethodBase body, byte[] il) in Bodies(c.GetType()))
             {
                 Module module = body.Module;
@@ -615,6 +626,8 @@ namespace Host
                     if (il[i + 5] == 0x6F && Member(body, il, i + 6) is MethodInfo get && get.Name == "GetComponent" && get.IsGenericMethod
                         && typeof(UnityEngine.EventSystems.UIBehaviour).IsAssignableFrom(get.GetGenericArguments()[0]))
                         controls[field] = get.GetGenericArguments()[0];
+                    if (il[i + 5] == 0x6F && il[i + 10] == 0x72 && i + 14 < il.Length && Token(module, il, i + 6) == "get_CurSelected")
+                        choices.Add(Token(module, il, i + 11, true));
                 }
             }
             foreach (FieldInfo f in Fields(c.GetType()))
@@ -646,7 +659,7 @@ namespace Host
                 else if (f.FieldType == typeof(ChemistryItemCheck))
                 {
                     var picker = (ChemistryItemCheck)Placeholder(f.Name, f.FieldType, c.transform);
-                    picker.mitemArray = new[] { f.Name };
+                    picker.mitemArray = choices.Count > 0 ? choices.Distinct().ToArray() : new[] { f.Name };
                     GameObject row = Blank("ItemPrefab1", picker.transform);
                     row.AddComponent<Text>();
                     row.SetActive(false);
@@ -655,9 +668,15 @@ namespace Host
                 }
                 else if (typeof(ArcSlider).IsAssignableFrom(f.FieldType) || typeof(CircleSlider).IsAssignableFrom(f.FieldType))
                 {
-                    f.SetValue(c, Placeholder(f.Name, f.FieldType, c.transform));
-                    if (!c.transform.Find("Handle"))
-                        new GameObject("Handle", typeof(RectTransform)).transform.SetParent(c.transform, false);
+                    Transform at = c.transform;
+                    if (!c.GetComponentInParent<GraphicRaycaster>(true))
+                    {
+                        at = new GameObject(f.Name + "Canvas", typeof(GraphicRaycaster)).transform;
+                        at.SetParent(CanvasRoot(c.gameObject), false);
+                    }
+                    f.SetValue(c, Placeholder(f.Name, f.FieldType, at));
+                    if (!at.Find("Handle"))
+                        new GameObject("Handle", typeof(RectTransform)).transform.SetParent(at, false);
                 }
                 else if (typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) && f.FieldType != typeof(GameObject)
                     && !typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
