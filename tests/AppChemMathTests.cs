@@ -21,13 +21,19 @@ namespace Tests
         {
             "AtomicStructure Concept clip:character/Concept0 zhongziBtn>zhiziBtn>dianziBtn>clip:character/caozuo1",
             "CharacterCurrencyController Concept clip:character/Concept0 clip:character/App0",
-            "CharcoalBurningExperiment ConceptR clip:character/yanshi1 _mutanBtn>clip:character/caozuo1; CompositionOfMatter Concept clip:character/yanshi1_1 _o2Btn>clip:character/caozuo_o2_1",
-            "DrainageGasCollectionDevice Concept clip:character/Concept0 panel:TipPanel",
-            "ImproveOxygenContent Concept clip:character/Concept0 _xiangzi2Btn>zhongzhaoBtn>quHongLinSlider=0>jiujingdengBtn>_honglindianranSlider=100>_honglindianranSlider=0>_honglinDownSlider=max>panel:ShowPanel; LiquidDrugsAccess Concept clip:character/Concept0 clip:character/App0",
-            "MeasureOxygenContent ConceptR clip:character/1_1 clip:character/1_1_c1; OxygenProperties Concept clip:character/Concept0 _muutanBtn>clip:character/mutanopen",
+            "CharcoalBurningExperiment ConceptR clip:character/yanshi1 _mutanBtn>clip:character/caozuo1",
+            "CompositionOfMatter Concept clip:character/yanshi1_1 _o2Btn>_o2FenziBtn>_returnBtn>_shuiBtn>_shuiFenziBtn>_returnBtn>_tieBtn>_tieFenziBtn>_returnBtn>panel:ShowPanel",
+            "DrainageGasCollectionDevice Concept clip:character/Concept0 _shuicaoBtn>_shaobeiBtn>_o2pingBtn>_shaobeiSlider=0>_pinggaiSlider=max>_o2pingyiBtn>_zhuangzhiyiBtn>_h2o2Slider=1>_o2pingShouJiBtn>_o2pingGaiBtn>panel:ShowPanel",
+            "ImproveOxygenContent Concept clip:character/Concept0 _xiangzi2Btn>zhongzhaoBtn>quHongLinSlider=0>jiujingdengBtn>_honglindianranSlider=100>_honglindianranSlider=0>_honglinDownSlider=max>panel:ShowPanel",
+            "LiquidDrugsAccess Concept clip:character/Concept0 shihuishuiBtn>daoSlider=0>fentaiBtn>dijiaBtn>dijiaBtn>dijiaBtn>panel:ShowPanel",
+            "MeasureOxygenContent ConceptR clip:character/1_1 _rightDownSlider=1>_jqpButton>_leftDownSlider=0>_jiaziSlider=max>_honglinButton>_honglinSlider=1>_jiujingdengButton>_dianHonglinSlider=100>_dianHonglinSlider=0>_honglinDownSlider=max>_jiaziSlider=0>panel:ShowPanel",
+            "OxygenProperties Concept clip:character/Concept0 _muutanBtn>_ganguoqianBtn>_jiujingdengBtn>_o21Slider=max>_kongqiSlider=max>_co2Slider=max>_o2BiaoQian@_qitiaBiaoQian>_kongqiBiaoQian@_qitibBiaoQian>_co2BiaoQian@_qiticBiaoQian>panel:ShowPanel",
             "PACChangeController ConceptR clip:a4/anim3 shown:app; PACPropertyController Concept audio:Concept0 audio:App0",
-            "SolidDrugsAccess Concept clip:character/1_0 fenmoBtn>clip:character/1_1; WashingGlassware ConceptR clip:character/yanshi2 clip:character/caozuo1_1",
-            "WireBurningExperiment Introduce clip:character/yindao _jiujingdengBtn>_tiesi1Btn>_tiesi1Slider=max>_tiesi2Btn>_timeText=3s>_tiesi2DownSlider=max>check2=四氧化三铁>check1=四氧化三铁>check1=铁>panel:ShowPanel; WoodReignition Concept clip:character/Concept0 clip:character/jjdout",
+            "SolidDrugsAccess Concept clip:character/1_0 fenmoBtn>yaoshiBtn>shiguanSlider=1>yaoshiSlider=max>shiguanUpSlider=0>kuaiBtn>nieziBtn>shiguanSlider=1>yaoshiSlider=max>shiguanUpSlider=0>panel:ShowPanel",
+            "WashingGlassware ConceptR clip:character/yanshi2 _shaobeiBtn>_shaobeiSlider=1>_zhengliushuiBtn>_yaohuangSlider=max>_shuicaoBtn>_shiguandaoshuicaoSlider=0>_shiguanshuaBtn>_shiguanupdownSlider=1>_zhengliushuiBtn>_yaohuangSlider=0>_yaohuangSlider=max>_shuicaoBtn>_shiguandaoshuicaoSlider=0>_shiguanBtn>_xijietuBtn>panel:ShowPanel",
+            "WireBurningExperiment Introduce clip:character/yindao _jiujingdengBtn>_tiesi1Btn>_tiesi1Slider=max>_tiesi2Btn>_timeText=3s>_tiesi2DownSlider=max>check2=四氧化三铁>check1=四氧化三铁>check1=铁>panel:ShowPanel",
+            "WoodReignition Concept clip:character/Concept0 _jiujingdengtn>_huocaihetn>_jiujingdengSlider=max>_mutiaoSlider=max>_mutiaoximieSlider=max>_mutiaoximieSlider=0>_mutiaoximieSlider=max>_jiqipingSlider=max>_mutiaofuranSlider=max>"
+                + string.Concat(Enumerable.Repeat("_resreshBtn>_mutiaoximieSlider2=max>_mutiaoximieSlider2=0>_mutiaoximieSlider2=max>_mutiaofuranSlider2=max>", 3)) + "panel:ShowPanel",
         };
 
         static readonly string[] Maths =
@@ -106,18 +112,30 @@ namespace Tests
         }
 
         // A use of a lesson's control, once the lesson shows it: "<button>" pressed; "<slider>=<value|max>" slid there;
-        // "<arc slider>=<0|1>" dragged along its arc to past that end, after which the lesson hides it; "<picker>=<entry>"
-        // turned to that entry; "<label>=<text>" waited for until it reads the text (a timer).
-        static void Use(string press)
+        // "<arc slider>=<0|1>" dragged along its arc to past that end ("<circle slider>=1" round its circle from its start
+        // to just short of it), after which the lesson hides it; "<picker>=<entry>" turned to that entry; "<label>=<text>"
+        // waited for until it reads the text (a timer); "<item>@<target>" dragged (its QuickDrag) onto the target.
+        internal static void Use(string press)
         {
-            string[] p = press.Split('=');
+            string[] p = press.Split('='), d = press.Split('@');
+            if (d.Length == 2)
+            {
+                Transform item = AppLesson.Child<Transform>(d[0]);
+                QuickDrag drag = item.GetComponent<QuickDrag>();
+                drag.DragStart(new Gesture());
+                item.position = AppLesson.Child<Transform>(d[1]).position;
+                EngineLoop.RunFrames(2);
+                drag.DragEnd(new Gesture());
+                EngineLoop.RunFrames(2);
+                return;
+            }
             if (p.Length == 1)
             {
                 AppLesson.Click(AppLesson.Child<Button>(press), 1);
                 return;
             }
             Behaviour control = UnityEngine.Object.FindObjectsOfType<Behaviour>(true)
-                .First(b => b.name == p[0] && (b is Slider || b is ArcSlider || b is ChemistryItemCheck || b is Text));
+                .First(b => b.name == p[0] && (b is Slider || b is ArcSlider || b is CircleSlider || b is ChemistryItemCheck || b is Text));
             Assert.True(EngineLoop.RunUntil(() => control.gameObject.activeInHierarchy && (!(control is Text t) || t.text == p[1]), 10), press);
             EngineLoop.RunFrames(2);
             switch (control)
@@ -125,20 +143,22 @@ namespace Tests
                 case Slider slider:
                     slider.value = p[1] == "max" ? slider.maxValue : float.Parse(p[1]);
                     break;
-                case ArcSlider arc:
-                    // The arc's angles run from the handle's left (the slider mirrors x): pressed at one end, moved in
-                    // steps to past the other.
-                    AppLesson.Pointer(arc, ExecuteEvents.pointerEnterHandler);
-                    AppLesson.Pointer(arc, ExecuteEvents.pointerDownHandler);
-                    float from = p[1] == "1" ? arc.startAngle : arc.endAngle, to = p[1] == "1" ? arc.endAngle + 15 : arc.startAngle - 15;
+                case ArcSlider _:
+                case CircleSlider _:
+                    // The angles run from the handle's left (the slider mirrors x): pressed at one end, moved in steps to
+                    // past the other.
+                    AppLesson.Pointer(control, ExecuteEvents.pointerEnterHandler);
+                    AppLesson.Pointer(control, ExecuteEvents.pointerDownHandler);
+                    var arc = control as ArcSlider;
+                    float from = !arc ? 2 : p[1] == "1" ? arc.startAngle : arc.endAngle, to = !arc ? 358 : p[1] == "1" ? arc.endAngle + 15 : arc.startAngle - 15;
                     for (int k = 0; k <= 4; k++)
                     {
                         float angle = (from + (to - from) * k / 4) * Mathf.Deg2Rad;
-                        Input.mousePosition = arc.transform.position + new Vector3(-100 * Mathf.Cos(angle), 100 * Mathf.Sin(angle), 0);
+                        Input.mousePosition = control.transform.position + new Vector3(-100 * Mathf.Cos(angle), 100 * Mathf.Sin(angle), 0);
                         EngineLoop.RunFrames(15);
                     }
-                    AppLesson.Pointer(arc, ExecuteEvents.pointerUpHandler);
-                    Assert.False(arc.gameObject.activeInHierarchy, press);
+                    AppLesson.Pointer(control, ExecuteEvents.pointerUpHandler);
+                    Assert.False(control.gameObject.activeInHierarchy, press);
                     break;
                 case ChemistryItemCheck picker:
                     picker.mLoopListView.SetSnapTargetItemIndex(Array.IndexOf(picker.mitemArray, p[1]));

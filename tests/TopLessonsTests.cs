@@ -346,25 +346,6 @@ namespace Tests
             return new Touch { fingerId = id, position = new Vector2(x, 500), phase = phase };
         }
 
-        // A formula picker as the burning lesson's scene holds it: a looping list of names whose row
-        // prefab is a Text.
-        static ChemistryItemCheck Picker(string name, params string[] items)
-        {
-            GameObject go = new GameObject(name);
-            go.SetActive(false);
-            go.AddComponent<ScrollRect>();
-            var list = go.AddComponent<SuperScrollView.LoopListView2>();
-            GameObject row = Child(go, "ItemPrefab1");
-            row.AddComponent<Text>();
-            row.SetActive(false);
-            list.mItemPrefabDataList.Add(new SuperScrollView.ItemPrefabConfData { mItemPrefab = row });
-            ChemistryItemCheck check = go.AddComponent<ChemistryItemCheck>();
-            check.mLoopListView = list;
-            check.mitemArray = items;
-            go.SetActive(true);
-            return check;
-        }
-
         // A callout label on a part 5 in front of the camera that faces it: shown; with the camera
         // moved behind the part it hides.
         static void LabelHidesFromBehind(Action<GameObject, Transform[]> make)
@@ -391,27 +372,26 @@ namespace Tests
         // scene object as its scene holds it.
         public static TheoryData<string, Action> Helpers => new TheoryData<string, Action>
         {
-            { "ChemistryItemCheck: the burning lesson's formula; sulphur to sulphur dioxide fills the tick", () =>
+            { "ChemistryItemCheck: the burning lesson's formula, reached by its App's controls; sulphur to sulphur dioxide fills the tick and opens the result", () =>
             {
                 var lesson = (S_BurnTestController)AppLesson.Open("S_BurnTestController");
-                // The rig's blank pickers (no items) fail in Awake; the scene's own have their items.
-                AppLesson.Errors.Clear();
-                lesson.check1 = Picker("check1", "碳", "硫", "铁");
-                lesson.check2 = Picker("check2", "二氧化碳", "二氧化硫", "四氧化三铁");
-                // The formula step (as the app step leaves it: tick empty, pickers unselected); a wrong
-                // product leaves the tick empty.
-                lesson.gongshi.SetActive(true);
-                lesson.rightImg.fillAmount = 0;
+                // The sample taken (btn1, its arc slider), lit (btn2) and pushed in (slider2) opens the formula, tick empty.
+                AppLesson.Click("AppBtn");
+                foreach (string use in new[] { "btn1", "slider=1", "btn2", "slider2=max" })
+                    AppChemMathTests.Use(use);
+                Assert.True(EngineLoop.RunUntil(() => lesson.gongshi.activeInHierarchy, 5));
                 Assert.Equal("", lesson.check1.CurSelected);
-                lesson.check1.mLoopListView.SetSnapTargetItemIndex(1);
-                lesson.check2.mLoopListView.SetSnapTargetItemIndex(2);
+                // A wrong reactant leaves the tick empty.
+                AppChemMathTests.Use("check1=二氧化硫");
+                AppChemMathTests.Use("check2=二氧化硫");
                 Run(30);
                 Assert.Equal(0f, lesson.rightImg.fillAmount);
-                lesson.check2.mLoopListView.SetSnapTargetItemIndex(1);
+                AppChemMathTests.Use("check1=硫");
                 Run(30);
                 Assert.Equal("硫 二氧化硫", lesson.check1.CurSelected + " " + lesson.check2.CurSelected);
                 Assert.Equal(1f, lesson.rightImg.fillAmount);
                 Assert.False(lesson.check1.GetComponent<ScrollRect>().enabled);
+                Assert.True(EngineLoop.RunUntil(() => DRASALOR.Core.UIMgr.Instance.GetPanel("ShowPanel").gameObject.activeSelf, 5));
                 Assert.Empty(AppLesson.Errors);
             } },
             { "ButtonUtil: a click on a weight of the gravity lesson reopens its operation tag", () =>

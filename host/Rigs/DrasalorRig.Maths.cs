@@ -3,12 +3,13 @@
 // (ChemistryCharacterBase) lessons held beyond what every DRASALOR lesson gets.
 // - Pages: a maths lesson, PACChange and PACProperty have one Introduce and one App page, and as many Concept pages
 //   as their arrow handlers step through (the largest page number ClickBtnRight/ClickBtnLeft compare with, plus
-//   one); a step-table lesson (CharacterCurrencyController) keeps 4 pages a section, and more Concept pages where
-//   its code steps further. The page texts, the narration clips and the step tables follow.
+//   one); a step-table lesson (CharacterCurrencyController) keeps 4 pages a section, more Concept pages where
+//   its code steps further and more App pages where it shows further (the largest page SwitchAppTxt is given,
+//   plus one). The page texts, the narration clips and the step tables follow.
 // - Panels: each panel name that the lesson opens (OpenUIView) gets its panel on the object of that name:
 //   MathOperatePanel (OperatePanel, OperatePanelI), MathIIOperatePanel (OperatePanelII), MathByTimeTipPanel (the
 //   tips: TipPanel, TipPanelBg, PlaneTipPanel, BubbleTextPanel, ResultPanel), ChemistryShowPanel (ShowPanel) and
-//   MathPurePanel (AnimationPanel).
+//   MathPurePanel (AnimationPanel); so does a top-level chemistry lesson (S_BurnTest's tips and result).
 // - A step-table lesson's model Animation ("character") has its default clip, the first Introduce step's: the
 //   steps' frame numbers are counted in its frame rate.
 // - Arrays that the code indexes by a field (up[_Index2_1], a grid's rows Row0..Row15 read as _Dians[x][y]) hold an
@@ -19,9 +20,10 @@
 // - PACChange: its App model holds the three drag items (huocai, jiandao, shuibei, as MatchSuccess names them)
 //   and the target they are dropped on, joined to OnDragStart and MatchSuccess; its answers (t1, t2) sit on the
 //   question's panel (OperatePanel).
-// - Chemistry: each slider (or label) whose parent the code shows and hides sits under a holder of its own, an arc
-//   slider whose code waits for the exact end of its arc untweened (Untweened); a formula quiz holds its tick and
-//   number pickers (Quizzes); OxygenProperties' jars wait for their labels (Labels).
+// - Chemistry: each slider (or label) whose parent the code shows and hides sits under a holder of its own, each
+//   control the code shows itself hidden until then, an arc slider whose code waits for the exact end of its arc
+//   untweened (Untweened); a formula quiz holds its tick and number pickers (Quizzes); OxygenProperties' jars wait
+//   for their labels (Labels).
 // - The scene's joins of a lesson's public handlers (Handlers): AudioMgr's audio events, the labels' drags, a tap
 //   on the model of Taps; and the counters' start values (Starts).
 // For every DRASALOR lesson, each serialized field of a DRASALOR.Core control (CountToggle, TIToggle, MIToggle ...)
@@ -73,6 +75,7 @@ namespace Host
             ("WireBurningExperiment", typeof(AudioMgr), "onUIAudioPlayProgressChange", "onUIAudioPlayProgressChange"),
             ("OxygenProperties", typeof(AudioMgr), "onUIAudioPlayEnd", "onAudioPlayEnd"),
             ("WoodReignition", typeof(AudioMgr), "onUIAudioPlayEnd", "onAudioPlayEnd"),
+            ("LiquidDrugsAccess", typeof(AudioMgr), "onUIAudioPlayEnd", "showPanel"),
             ("OxygenProperties", typeof(QuickDrag), "onDragStart", "onDragStart"),
             ("OxygenProperties", typeof(QuickDrag), "onDragEnd", "onDragEnd"),
             ("SolidAndPlaneGraphicsController", typeof(MouseCheck), "onMouseDown", "ClickModel"),
@@ -103,12 +106,16 @@ namespace Host
         static void MathsScene(Component lesson, Dictionary<string, UIBase> panels)
         {
             Type root = lesson.GetType();
-            if (root.Namespace != null && root.Namespace.StartsWith("DRASALOR.App")
-                && (lesson is MathCharacterBase || lesson is ChemistryCharacterBase))
+            bool app = root.Namespace != null && root.Namespace.StartsWith("DRASALOR.App")
+                && (lesson is MathCharacterBase || lesson is ChemistryCharacterBase);
+            if (app || lesson is ChemistryCharacterBase)
             {
-                SectionPages(lesson);
                 foreach (string name in Args(root, "OpenUIView").Select(n => ((UIPanelName)n).ToString()).Where(n => Opens.ContainsKey(n) && !panels.ContainsKey(n)))
                     panels[name] = Panel(name, Opens[name]);
+            }
+            if (app)
+            {
+                SectionPages(lesson);
                 IndexedArrays(lesson);
                 if (lesson is PACChangeController pac)
                     DragItems(pac);
@@ -137,16 +144,16 @@ namespace Host
         // Section pages (Introduce, Concept, App), with their texts, narration clips and steps.
         static void SectionPages(Component lesson)
         {
-            int concept = LastPage(lesson.GetType()) + 1;
+            int concept = LastPage(lesson.GetType()) + 1, app = Args(lesson.GetType(), "SwitchAppTxt").DefaultIfEmpty(0).Max() + 1;
             var steps = lesson as CharacterCurrencyController;
-            int[] pages = steps ? new[] { Pages, Math.Max(Pages, concept), Pages } : new[] { 1, concept, 1 };
+            int[] pages = steps ? new[] { Pages, Math.Max(Pages, concept), Math.Max(Pages, app) } : new[] { 1, concept, 1 };
             PhysicsTextData data = UnityEngine.Object.FindObjectOfType<PhysicsTextData>(true);
             TextData[] Section(int s) => Enumerable.Range(0, pages[s])
                 .Select(i => new TextData { titleTxt = Sections[s] + " title " + i, detailTxt = Sections[s] + " detail " + i, isPoint = i == 0 }).ToArray();
             (data.IntroduceStrArr, data.ConceptStrArr, data.AppStrArr) = (Section(0), Section(1), Section(2));
             AudioMgr audio = UnityEngine.Object.FindObjectOfType<AudioMgr>(true);
-            audio.audioClip = audio.audioClip.Concat(Enumerable.Range(Pages, Math.Max(0, pages[1] - Pages))
-                .Select(i => AudioClip.Create("Concept" + i, 2 * 44100, 1, 44100, false))).ToArray();
+            audio.audioClip = audio.audioClip.Concat(new[] { 1, 2 }.SelectMany(s => Enumerable.Range(Pages, Math.Max(0, pages[s] - Pages))
+                .Select(i => AudioClip.Create(Sections[s] + i, 2 * 44100, 1, 44100, false)))).ToArray();
             if (steps)
             {
                 steps._ConceptArr = Steps("Concept", pages[1]);
@@ -349,19 +356,28 @@ namespace Host
         // Each control of a chemistry lesson whose parent its code shows and hides (ldfld s; then get_parent within
         // its next calls: the sliders, WireBurning's timer label) sits under a holder of its own where it was (an arc
         // or circle slider on its canvas), hidden until the code shows it; an arc or circle slider has its handle
-        // beside it there.
+        // beside it there. Each control that the code shows itself (ldfld b; [get_gameObject;] ldc.i4.1; SetObjActive)
+        // is hidden until then too, unless repeatApp shows it again (the controls that the App starts with).
         static void Holders(Component lesson)
         {
             var shown = new HashSet<int>();
+            var revealed = new HashSet<int>();
+            var first = new HashSet<int>();
             foreach ((MethodBase body, byte[] il) in Bodies(lesson.GetType()))
             {
-                for (int i = 0; i + 20 < il.Length; i++)
+                for (int i = 0; i + 16 < il.Length; i++)
                 {
                     if (il[i] == 0x7B && Enumerable.Range(1, 3).Any(k => (il[i + 5 * k] == 0x6F || il[i + 5 * k] == 0x28)
                         && Token(body.Module, il, i + 5 * k + 1) == "get_parent"))
                         shown.Add(BitConverter.ToInt32(il, i + 1));
+                    int at = il[i + 5] == 0x6F && Token(body.Module, il, i + 6) == "get_gameObject" ? i + 10 : i + 5;
+                    if (il[i] == 0x7B && il[at] == 0x17 && (il[at + 1] == 0x28 || il[at + 1] == 0x6F) && Token(body.Module, il, at + 2) == "SetObjActive")
+                        (body.Name == "repeatApp" ? first : revealed).Add(BitConverter.ToInt32(il, i + 1));
                 }
             }
+            foreach (FieldInfo f in Fields(lesson.GetType()).Where(f => revealed.Contains(f.MetadataToken) && !first.Contains(f.MetadataToken)
+                && !shown.Contains(f.MetadataToken) && typeof(Component).IsAssignableFrom(f.FieldType)))
+                ((Component)Fill(lesson, f)).gameObject.SetActive(false);
             foreach (FieldInfo f in Fields(lesson.GetType()).Where(f => shown.Contains(f.MetadataToken) && typeof(Component).IsAssignableFrom(f.FieldType)))
             {
                 GameObject holder = Blank(f.Name + "Holder", f.GetValue(lesson) is Component placed ? placed.transform.parent : lesson.transform);

@@ -85,7 +85,8 @@ namespace Host
         // Sliders whose code reads their value on another range than 0..1 (<class>.<field>, digits aside:
         // its range): the ohm panels' readings and rheostat percentages, the reading resEvent gives, a
         // radius of 1..8 (BallVolume: "(f-1)/7"), angles in steps (CentralAngle: "(720 - f) / 6", "f / 720";
-        // ParallelLineDetermination: precision 4 times 180).
+        // ParallelLineDetermination: precision 4 times 180), the burning lesson's push of 0..10 ("numf==10") and
+        // the oxygen measure's lighting of 0..100 ("value /100").
         static readonly Dictionary<string, (float min, float max)> Ranges = new Dictionary<string, (float, float)>
         {
             ["VoltammterOperatePanel.slider"] = (0, 100),
@@ -98,6 +99,8 @@ namespace Host
             ["InscribelAngleTheoremIController.s"] = (0, 900),
             ["InscribelAngleTheoremIIController.s"] = (90, 630),
             ["ParallelLineDeterminationController.s"] = (0, 720),
+            ["S_BurnTestController.slider"] = (0, 10),
+            ["MeasureOxygenContent._dianHonglinSlider"] = (0, 100),
         };
 
         // Panel dials joined to a lesson's method (lesson: panel, dial, method), as the scenes joined
