@@ -407,17 +407,7 @@ namespace Host
                 var quiz = (GameObject)lesson.GetType().GetField(name).GetValue(lesson);
                 Blank("RightImage", quiz.transform).AddComponent<Image>();
                 for (int i = 0; i < 3; i++)
-                {
-                    GameObject go = Blank("ScrollView" + i, quiz.transform);
-                    go.AddComponent<ScrollRect>();
-                    var list = go.AddComponent<SuperScrollView.LoopListView2>();
-                    GameObject row = Blank("ItemPrefab1", go.transform);
-                    row.AddComponent<Text>();
-                    row.SetActive(false);
-                    list.mItemPrefabDataList.Add(new SuperScrollView.ItemPrefabConfData { mItemPrefab = row });
-                    ChemistryItemCheck picker = go.AddComponent<ChemistryItemCheck>();
-                    (picker.mLoopListView, picker.mitemArray) = (list, numbers);
-                }
+                    Picker("ScrollView" + i, quiz.transform, numbers);
             }
         }
 

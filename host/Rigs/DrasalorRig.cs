@@ -661,13 +661,7 @@ namespace Host
                 }
                 else if (f.FieldType == typeof(ChemistryItemCheck))
                 {
-                    var picker = (ChemistryItemCheck)Placeholder(f.Name, f.FieldType, c.transform);
-                    picker.mitemArray = choices.Count > 0 ? choices.Distinct().ToArray() : new[] { f.Name };
-                    GameObject row = Blank("ItemPrefab1", picker.transform);
-                    row.AddComponent<Text>();
-                    row.SetActive(false);
-                    picker.mLoopListView.mItemPrefabDataList.Add(new SuperScrollView.ItemPrefabConfData { mItemPrefab = row });
-                    f.SetValue(c, picker);
+                    f.SetValue(c, Picker(f.Name, c.transform, choices.Count > 0 ? choices.Distinct().ToArray() : new[] { f.Name }));
                 }
                 else if (typeof(ArcSlider).IsAssignableFrom(f.FieldType) || typeof(CircleSlider).IsAssignableFrom(f.FieldType))
                 {
@@ -695,6 +689,18 @@ namespace Host
             if (typeof(Component).IsAssignableFrom(type))
                 return Blank(name, parent).GetComponent(type);
             return Resources.Load(name, type);
+        }
+
+        // A text picker (ChemistryItemCheck): a looping list of the items, whose row prefab (ItemPrefab1) is a Text.
+        static ChemistryItemCheck Picker(string name, Transform parent, string[] items)
+        {
+            var picker = (ChemistryItemCheck)Placeholder(name, typeof(ChemistryItemCheck), parent);
+            picker.mitemArray = items;
+            GameObject row = Blank("ItemPrefab1", picker.transform);
+            row.AddComponent<Text>();
+            row.SetActive(false);
+            picker.mLoopListView.mItemPrefabDataList.Add(new SuperScrollView.ItemPrefabConfData { mItemPrefab = row });
+            return picker;
         }
 
         static FieldInfo Field(Type type, string field)
