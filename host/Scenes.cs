@@ -199,8 +199,7 @@ namespace Host
                     int tab = i;
                     tabs[i].onValueChanged.AddListener(on => { if (on) orders.changeTab(tab); });
                 }
-                foreach (FieldInfo f in typeof(OrderController).GetFields().Where(f => f.FieldType == typeof(Sprite)))
-                    f.SetValue(c, Resources.Load<Sprite>(f.Name));
+                Sprites(c);
             } },
             // The membership buy page, hidden until opened, with its two kinds (popular science, school
             // physics) in one group, and the membership panel's buttons that open it on each kind.
@@ -649,10 +648,15 @@ namespace Host
                 if (f != null)
                     f.SetValue(card, t.gameObject.AddComponent(f.FieldType));
             }
-            // Its sprites are art: blank ones named after the fields.
-            foreach (FieldInfo f in type.GetFields().Where(f => f.FieldType == typeof(Sprite)))
-                f.SetValue(card, Resources.Load<Sprite>(f.Name));
+            Sprites(card);
             return card;
+        }
+
+        // Its sprites are art: blank ones named after the fields.
+        static void Sprites(Component owner)
+        {
+            foreach (FieldInfo f in owner.GetType().GetFields().Where(f => f.FieldType == typeof(Sprite)))
+                f.SetValue(owner, Resources.Load<Sprite>(f.Name));
         }
     }
 }

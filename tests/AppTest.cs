@@ -69,14 +69,9 @@ namespace Tests
         // another and let go; then the given frames run.
         public static void MouseDrag(Vector3 from, Vector3 to, int frames = 2)
         {
-            Camera cam = Camera.main;
-            Input.mousePosition = cam.WorldToScreenPoint(from);
-            Input.SetMouseButton(0, true);
-            EngineLoop.RunFrames(2);
-            Input.mousePosition = cam.WorldToScreenPoint(to);
-            EngineLoop.RunFrames(3);
-            Input.SetMouseButton(0, false);
-            EngineLoop.RunFrames(frames);
+            AppLesson.Mouse(from, true, 2);
+            AppLesson.Mouse(to, true, 3);
+            AppLesson.Mouse(to, false, frames);
         }
 
         protected bool Asked(string request) { lock (Server.Requests) return Server.Requests.Contains(request); }
