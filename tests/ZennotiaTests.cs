@@ -205,9 +205,11 @@ namespace Tests
         }
 
         // Wood blocks, simple assembly: the model winds back and its parts are taken off one by one;
-        // then all but the last are hidden, to be put back.
+        // then all but the last are hidden, to be put back: each part, dragged from its tray button
+        // onto its slot in the assembly order, sits in the slot and shows the next; when the last
+        // is in, the bulb flashes.
         [Fact]
-        public void WoodBlockSimpleAssemblyTakesThePartsOff()
+        public void WoodBlockSimpleAssemblyPutsThePartsBack()
         {
             Open("JTStartApp");
             var ui = Object.FindObjectOfType<JTMinUI>();
@@ -216,6 +218,21 @@ namespace Tests
             Assert.True(EngineLoop.RunUntil(() => !parts[7].activeSelf, 20));
             Assert.DoesNotContain(parts.Take(8), p => p.activeSelf);
             Assert.True(parts[8].activeSelf);
+            JTSPlaneController planes = JTSPlaneController.Instance;
+            foreach (JTSPlaneType type in new[] { JTSPlaneType.C, JTSPlaneType.B1, JTSPlaneType.B2, JTSPlaneType.A1, JTSPlaneType.A2, JTSPlaneType.A3, JTSPlaneType.D, JTSPlaneType.A4, JTSPlaneType.A5 })
+            {
+                JTSZuZhuang z = planes.planeDic[type];
+                Assert.True(z.OnTra.gameObject.activeSelf);
+                Input.mousePosition = Camera.main.WorldToScreenPoint(z.OnTra.transform.position);
+                Press(z.btn, ExecuteEvents.dragHandler, 3);
+                ExecuteEvents.Execute(z.btn.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.endDragHandler);
+                EngineLoop.RunFrames(60);
+                Assert.Same(z.OnTra.transform, z.onDrag.transform.parent);
+                Assert.Equal(z.OnTra.transform.position, z.onDrag.transform.position);
+            }
+            MeshRenderer bulb = JTMondelManager.Instance.D.GetComponent<MeshRenderer>();
+            Assert.True(EngineLoop.RunUntil(() => bulb.sharedMaterial == JTMondelManager.Instance.Mate_Green[1], 2));
+            Assert.True(EngineLoop.RunUntil(() => bulb.sharedMaterial == JTMondelManager.Instance.Mate, 2));
             Assert.Empty(Errors);
         }
 

@@ -140,6 +140,8 @@ namespace Host
                 // The wood blocks' simple assembly reads their ninth part (Game_Zhi[8]).
                 foreach (JTMondelManager jt in made.OfType<JTMondelManager>())
                     jt.Game_Zhi = Enumerable.Range(0, 9).Select(i => Renderer("Game_Zhi" + i, jt.gameObject)).ToArray();
+                foreach (JTSPlaneController jt in made.OfType<JTSPlaneController>())
+                    WoodBlocks(jt, made.OfType<JTMinUI>().First());
                 foreach (Component c in made)
                     Arrays(c);
                 EngineTagsManager tags = Tags(5);
@@ -232,6 +234,42 @@ namespace Host
             }).ToArray();
             ui.snDrag = planes.planes.Select(z => z.onDrag).ToArray();
             ui.btn1 = planes.planes.Select(z => z.btn).ToArray();
+        }
+
+        // The wood blocks' simple assembly: one part of each type (C, B1, B2, A1-A5, D; hidden under
+        // Game_Paren until dragged) with its slot on the slot layer, 5 in front of the camera (only
+        // C's shown; each part put in shows the next), and the tray's buttons, one per letter, whose
+        // drag (JTSDragUI) moves the group's current part and whose drop puts it in the slot below.
+        static void WoodBlocks(JTSPlaneController planes, JTMinUI ui)
+        {
+            planes.Game_Paren = Child(planes.gameObject, "Game_Paren");
+            ui.RecttransForm = Child(ui.gameObject, "RecttransForm");
+            planes.planes = Enum.GetValues(typeof(JTSPlaneType)).Cast<JTSPlaneType>().Skip(1).Select((type, i) =>
+            {
+                GameObject slot = Renderer("slot" + type, planes.gameObject);
+                slot.transform.position = new Vector3(i % 3 * 1.5f - 1.5f, i / 3 * 1.5f - 1.5f, 5);
+                slot.layer = LayerMask.NameToLayer("layername");
+                slot.AddComponent<BoxCollider>();
+                slot.SetActive(type == JTSPlaneType.C);
+                GameObject piece = Renderer("piece" + type, planes.Game_Paren);
+                piece.AddComponent<BoxCollider>();
+                JTSDrag drag = piece.AddComponent<JTSDrag>();
+                drag.typeIndex = type;
+                drag.bujian = slot.transform;
+                JTSOnTrageer onTra = slot.AddComponent<JTSOnTrageer>();
+                onTra.thisType = type;
+                return new JTSZuZhuang { OnTra = onTra, onDrag = drag, _type = type, zujian = new[] { piece } };
+            }).ToArray();
+            ui.btn1 = planes.planes.GroupBy(z => z._type.ToString()[0]).Select(g =>
+            {
+                Button b = Button("tray" + g.Key, ui.RecttransForm);
+                JTSDragUI tray = b.gameObject.AddComponent<JTSDragUI>();
+                tray.Drag = g.Select(z => z.onDrag).ToArray();
+                tray.IndexType = g.First()._type;
+                foreach (JTSZuZhuang z in g)
+                    z.btn = b;
+                return b;
+            }).ToArray();
         }
 
         static void Camera()
