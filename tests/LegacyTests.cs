@@ -98,10 +98,8 @@ namespace Tests
         {
             var item = Child<LegacyUIEventTrigger>("AssemblePanel", "DragItem/" + part);
             Input.mousePosition = Camera.main.WorldToScreenPoint(Character().transform.Find("replace/" + part).position);
-            item.OnBeginDrag(null);
-            EngineLoop.RunFrames(3);
-            item.OnEndDrag(null);
-            EngineLoop.RunFrames(15);
+            AppTest.Press(item, ExecuteEvents.beginDragHandler, 3);
+            AppTest.Press(item, ExecuteEvents.endDragHandler, 15);
         }
 
         static LegacyCharacterBase Character()
@@ -174,7 +172,8 @@ namespace Tests
         }
 
         // Elements' feature panel: each button (the oxygen's slider moved to its middle; the
-        // chlorine's bottle in the demo tapped) plays its clip on the model.
+        // chlorine's bottle in the demo tapped once the demo has popped in: a tap during the pop-in
+        // sends nothing) plays its clip on the model.
         [Theory]
         [InlineData("ElementHController", "ChongBtn", "open")]
         [InlineData("ElementHController", "FangBtn", "close")]
@@ -187,13 +186,21 @@ namespace Tests
             Press("MainPanel", "FeatureBtn");
             Assert.False(Clips().IsPlaying(clip));
             if (control == "Slider") Child<Slider>("FeaturePanel", control).value = 0.5f;
-            else if (control == "pingziBox") Tap(((ElementClController)Character()).pingziBox);
+            else if (control == "pingziBox")
+            {
+                BoxCollider bottle = ((ElementClController)Character()).pingziBox;
+                Probe p = Listen(true, 3008, 3014);
+                AppLesson.Mouse(bottle.transform.position, true);
+                AppLesson.Mouse(bottle.transform.position, false);
+                Assert.Empty(p.Got);
+                Tap(bottle);
+            }
             else Press("FeaturePanel", control);
             Assert.True(Clips().IsPlaying(clip));
         }
 
-        // Hydrogen's feature panel (opened once the atom has popped up, and the demo in turn): the
-        // again button puts the balloon at rest (collider off); a flight button flies it up (0, 1)
+        // Hydrogen's feature panel (opened once the atom has popped up, and the demo in turn, with
+        // the pop panel, hidden until then): the again button puts the balloon at rest (collider off); a flight button flies it up (0, 1)
         // or throws it with its collider on (2); again puts it back.
         [Theory]
         [InlineData("SlowFlyBtn0")]
@@ -204,7 +211,9 @@ namespace Tests
             Open("ElementHController");
             ElementHController h = (ElementHController)Character();
             EngineLoop.RunFrames(30);
+            Assert.False(Panel("PopPanel").activeSelf);
             Press("MainPanel", "FeatureBtn");
+            Assert.True(Panel("PopPanel").activeSelf);
             EngineLoop.RunFrames(30);
             Press("FeaturePanel", "AgainBtn");
             Vector3 start = h.fly.position;
@@ -330,8 +339,8 @@ namespace Tests
             Assert.True(EngineLoop.RunUntil(() => Panel("AchievementPanel").activeSelf));
         }
 
-        // Da Vinci milemeter: the operate button opens the machine-gun panel, locked; the gun
-        // slides in and then unlocks the fire button (the lesson's Start id, 3019) and the stick,
+        // Da Vinci milemeter: the operate button opens the machine-gun panel, locked while the gun
+        // slides in (2.5 s); then it unlocks the fire button (the lesson's Start id, 3019) and the stick,
         // which held up walks the gun.
         [Fact]
         public void MilemeterWalksByJoystick()
@@ -340,8 +349,9 @@ namespace Tests
             Press("MainPanel", "OperateBtn");
             Button fire = Child<Button>("OperatePanel", "ClickRBtn");
             Assert.True(Panel("OperatePanel").activeSelf);
+            EngineLoop.RunFrames(60);
             Assert.False(fire.interactable);
-            EngineLoop.RunFrames(120);
+            EngineLoop.RunFrames(60);
             Assert.True(fire.interactable);
             Vector3 start = Character().transform.position;
             ETCJoystick stick = Child<ETCJoystick>("OperatePanel", "Joystick");
@@ -372,7 +382,6 @@ namespace Tests
         [InlineData("VinciPanzerController", "PackBtn + NextBtn", "pack", "PlayPackAnimFinish", "6035")]
         [InlineData("VinciPanzerController", "PackBtn", "pack", "ShowTagOne", "!6061")]
         [InlineData("VinciPanzerController", "SliderL=0.2", "walk", "WaNiEnd", "6060")]
-        [InlineData("VinciMilemeterController", "OperateBtn", "move", "ActiveOperate", "6042 3019")]
         [InlineData("VinciMilemeterController", "OperateBtn", "move", "ReadyFire", "6046 3023")]
         [InlineData("VinciMilemeterController", "OperateBtn", "move", "GunParticle", "6045")]
         [InlineData("VinciMilemeterController", "OperateBtn", "move", "ExplodeParticle", "6044")]

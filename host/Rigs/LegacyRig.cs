@@ -42,11 +42,12 @@ namespace Host
 
         // The clip events of the models' clips that the receivers (VinciAnimEvent) take and that no
         // lesson adds itself: lesson, clip, method, each at mid-clip. LeftLight and RightLight, which
-        // stop the moves (6043), are on no clip of these models.
+        // stop the moves (6043), are on no clip of these models, nor ActiveOperate (3019), which the
+        // milemeter sends itself when its slide-in, which plays "move", ends.
         static readonly (Type, string, string)[] ClipEvents =
         {
             (typeof(VinciPanzerController), "pack", "ShowTagOne"), (typeof(VinciPanzerController), "walk", "WaNiEnd"),
-            (typeof(VinciMilemeterController), "move", "ActiveOperate"), (typeof(VinciMilemeterController), "move", "ReadyFire"),
+            (typeof(VinciMilemeterController), "move", "ReadyFire"),
             (typeof(VinciMilemeterController), "move", "GunParticle"), (typeof(VinciMilemeterController), "move", "ExplodeParticle"),
         };
 
@@ -62,8 +63,12 @@ namespace Host
                 (typeof(ElementHController), "AgainBtn,BackBtn,ChongBtn,FangBtn,ExplodeBtn,SlowFlyBtn0,SlowFlyBtn1,SlowFlyBtn2,QuickFlyBtn0,QuickFlyBtn1,QuickFlyBtn2"),
                 (typeof(ElementOController), "BackBtn,Slider"), (typeof(ElementClController), "AgainBtn,BackBtn"),
             })
-                Lesson(element, "character,drag,other", "MainPanel=LegacyMainPanel:InitBtn,FeatureBtn", Info,
-                    "GuidePathPanel=LegacyShowGuidePathPanel:Hand", "FeaturePanel=ElementFeaturePanel:" + feature);
+            {
+                string[] panels = { "MainPanel=LegacyMainPanel:InitBtn,FeatureBtn", Info,
+                    "GuidePathPanel=LegacyShowGuidePathPanel:Hand", "FeaturePanel=ElementFeaturePanel:" + feature };
+                // The hydrogen's feature opens a pop panel too, a tip panel as the lock's.
+                Lesson(element, "character,drag,other", element == typeof(ElementHController) ? panels.Append(Pop).ToArray() : panels);
+            }
             Lesson(typeof(LockController), "character,replace,drag", "MainPanel=LegacyMainPanel:InitBtn,OperateBtn,PackBtn",
                 Introduce, Info, Tag, Assemble, Achievement, Tip, Pop);
             Lesson(typeof(ShenZhouController), "character,replace,earth,diqiu",
@@ -127,7 +132,8 @@ namespace Host
                 Set(sceneMgr, "m_Character", character.transform);
                 Set(sceneMgr, "m_ShadowPlane", plane.transform);
                 // The panels that the lesson opens later (the info panel after the introduce panel, the
-                // lock's tips) take their names at their Awake and are hidden before the lesson shows.
+                // lock's tips, the hydrogen's pop) take their names at their Awake and are hidden
+                // before the lesson shows.
                 var later = new List<GameObject>();
                 foreach (string panel in panels)
                 {
@@ -254,7 +260,8 @@ namespace Host
         }
 
         // The elements' demo ("m_Test"), hidden while the atom shows: the chlorine's bottle, beside
-        // the atom's collider, taking clicks, and the hydrogen's balloon, each with its collider.
+        // the atom's collider, taking clicks once the demo's pop-in ends and turns its collider on
+        // (it is built off), and the hydrogen's balloon, each with its collider.
         static void Demo(GameObject character, Component lesson)
         {
             GameObject test = SceneParts.Child(character, "m_Test", false);
@@ -264,6 +271,7 @@ namespace Host
                 GameObject bottle = SceneParts.Child(test, "pingziBox");
                 bottle.transform.localPosition = new Vector3(1, 0, 0);
                 chlorine.pingziBox = bottle.AddComponent<BoxCollider>();
+                chlorine.pingziBox.enabled = false;
                 bottle.AddComponent<LegacyClickModel>();
             }
             else if (lesson is ElementHController hydrogen)
