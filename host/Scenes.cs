@@ -123,9 +123,10 @@ namespace Host
             (typeof(MainPageController), "noNetPage/", "refreshNet offLineMode"),
             (typeof(MainPageController), "successLoginDig/", "destroySuccessDig"),
             (typeof(ItemSceneController), "dingyueBtn", "showBuyPage"),
-            (typeof(ItemSceneController), "bugPage/", "buyZhishi"),
+            (typeof(ItemSceneController), "bugPage/", "buyZhishi hideBuyPage"),
             (typeof(ItemSceneController), "tansuoBtn", "openResource"),
             (typeof(ItemSceneController), "UpdateAppDig/", "upDateVersion"),
+            (typeof(ItemSceneController), "UpdateAppChoseDig/", "upDateVersion"),
             (typeof(ItemSceneController), "returnBtn", "returnProduct"),
             (typeof(ItemSceneController), "clsCacheImg", "clearCache"),
             (typeof(ItemSceneController), "xufeiObj", "huiyuanClick"),
@@ -283,13 +284,35 @@ namespace Host
                 Key((GameObject)Held(main, "mainCanvas"), "searchBox", () => main.toSearchView(true)).onClick.AddListener(() => search.doSearch(false));
                 canvas.SetActive(false);
             } },
-            // The item's buy page's two choices: by the day and by the week.
+            // The item's pages and dialogs, hidden until shown: the buy page with its texts and two
+            // choices (by the day and by the week), the update dialogs each with its cancel (the one
+            // with a file goes on), the close dialog with its reason, the return button and the
+            // borrow days' holder.
             { typeof(ItemSceneController), c =>
             {
                 var item = (ItemSceneController)c;
-                var page = (GameObject)Held(c, "bugPage");
+                GameObject page = Page(c, "bugPage", "buyName", "dayPice", "weekPrice", "showPrice");
                 Key(page, "day", () => item.dayOrWeekCheck(true));
                 Key(page, "week", () => item.dayOrWeekCheck(false));
+                Key(Page(c, "UpdateAppDig"), "cancelUpdate", () => item.cancelUpdate(false));
+                Key(Page(c, "UpdateAppChoseDig"), "goon", () => item.cancelUpdate(true));
+                Page(c, "closeDig", "closeReasonText");
+                ((GameObject)Held(c, "returnBtn")).SetActive(false);
+                ((Text)Held(c, "jieyueDaytext")).transform.SetParent(Child(c.gameObject, "jieyueDay", false).transform, false);
+            } },
+            // The theme pack's buy page, hidden until opened, with its texts and its pay and close buttons.
+            { typeof(ZhuTiSceneController), c => Page(c, "buyPage", "buyPageTitle", "buyPagePriceText", "buyPagePriceBtnText", "payKxbBtn", "buyPageCloseBtn") },
+            // The book's dialogs, hidden until shown, each with its text (the refused one with the
+            // shops' buttons), and its resource list with its title and back.
+            { typeof(NewBookController), c =>
+            {
+                Page(c, "activeSuccessDig", "activeSuccessDigText");
+                Page(c, "cardbookactiveSuccessDig", "cardbookactiveSuccessDigText");
+                Page(c, "qrcodebookactiveSuccessDig", "qrcodebookactiveSuccessDigText");
+                Page(c, "activeFailedDig", "activeFailedDigText", "failedDigBuyBtn1", "failedDigBuyBtn2");
+                Page(c, "activeFailed1Dig");
+                Page(c, "updateAppDig", "updateAppDigText");
+                Page(c, "resourceListViewObj", "listMainTitle", "resourcePageBackBtn");
             } },
         };
 

@@ -193,6 +193,7 @@ namespace Tests
             Assert.Equal("余额：20科学币", page.CoinValueText.text);
             Assert.Equal(new[] { "火箭升空 1/2", "卫星轨道 2/2" }, Cells(page).Select(c => c.nameText.text + " " + c.numText.text));
             Assert.True(page.buyBtn.gameObject.activeSelf);
+            Assert.False(page.buyPage.activeSelf);
             Press(page.buyBtn);
             Assert.True(page.buyPage.activeSelf);
             Press(page.payKxbBtn);
@@ -240,6 +241,8 @@ namespace Tests
             Assert.Equal("5币/周", item.weekText.text);
             Assert.Equal("2.1.0", item.versionText.text);
             Assert.Equal("电与磁", item.categoryText.text);
+            // Opened from the store, the item is not borrowed: no return button or borrow days.
+            Assert.False(item.returnBtn.activeSelf || item.jieyueDaytext.gameObject.activeInHierarchy);
             Assert.True(item.dingyueBtn.activeSelf);
             Assert.False(item.tansuoBtn.activeSelf);
             Assert.Equal("余额：20科学币", item.CoinValueText.text);
@@ -309,6 +312,7 @@ namespace Tests
             EngineLoop.RunFrames(2);
             var item = Find<ItemSceneController>();
             Assert.Equal("剩余3天归还", item.jieyueDaytext.text);
+            Assert.True(item.jieyueDaytext.gameObject.activeInHierarchy);
             Assert.True(item.returnBtn.activeSelf);
             Assert.False(item.weekText.gameObject.activeSelf);
             Press(item.returnBtn.transform);
@@ -338,6 +342,7 @@ namespace Tests
             LogIn(8);
             Buy(5);
             var item = OpenItem("凸透镜成像");
+            Assert.False(item.UpdateAppDig.activeSelf);
             Press(item.tansuoBtn.transform);
             Assert.True(Wait(() => item.UpdateAppDig.activeSelf));
             Press(item.UpdateAppDig.transform.Find("upDateVersion"));
@@ -345,6 +350,8 @@ namespace Tests
             // The server's version names no download address.
             Assert.True(Wait(() => Toast == "获取更新地址失败"));
             Assert.False(Loaded("LoadingScene"));
+            Press(item.UpdateAppDig.transform.Find("cancelUpdate"));
+            Assert.False(item.UpdateAppDig.activeSelf);
         }
 
         // The item page's membership button opens the buy page on the item's kind (school physics), which orders it.
@@ -396,6 +403,7 @@ namespace Tests
             // The licence check refuses, so the camera opens for the book's licence code.
             Assert.True(Wait(() => Field<QRCodeDecodeController>(page, "qrcodecontroller") != null));
             var scanner = page.qrcodeObj.GetComponent<QRCodeDecodeController>();
+            Assert.False(page.activeFailedDig.activeSelf);
             Assert.True(Wait(() => scanner.ScanFinished("https://app.example/?qrtype=book&activecode=K1&bookId=1")));
             Assert.True(Wait(() => page.activeFailedDigText.text == "你输入的激活码不存在"));
             Assert.True(page.activeFailedDig.activeSelf);
