@@ -366,24 +366,25 @@ namespace Tests
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 
-        // The maths and chemistry panels in their own scenes (each closed at the start), opened, then one step of theirs:
-        // what it shows, as "<scale|text|rotz|open>:<child>".
+        // The maths and chemistry panels in their own scenes (each closed at the start), opened, then one step of theirs
+        // (the operate panels' buttons pressed, seen on their marks Btn1/BG and Btn2/BG; MathPurePanel, which no control or code
+        // closes, stays open): what it shows, as "<scale|text|rotz|open>:<child>".
         static readonly Dictionary<string, Action<UIBase>> PanelSteps = new Dictionary<string, Action<UIBase>>
         {
             ["MathOperatePanel"] = p => Press(p, "Btn1"),
             ["MathIIOperatePanel"] = p => Press(p, "Btn2"),
-            ["MathPurePanel"] = p => UIMgr.Instance.ClosePanel(p.name),
+            ["MathPurePanel"] = p => { },
             ["MathByTimeTipPanel"] = p => MgrCenter.Instance.SendMsg(new MsgString(3020, "tip")),
             ["ChemistryTitlePanel"] = p => { p.InitPanel(1); Press(p, "TipBtn"); },
             ["ChemistryTimePanel"] = p => p.InitPanel(30),
         };
 
-        static void Press(UIBase p, string button) => p.transform.Find(button).GetComponent<Button>().onClick.Invoke();
+        static void Press(UIBase p, string button) => Tap(p.transform.Find(button), 0);
 
         [Theory]
         [InlineData("MathOperatePanel", "scale:Btn1/BG", "0", 30)]
         [InlineData("MathIIOperatePanel", "scale:Btn1/BG scale:Btn2/BG", "0 1", 30)]
-        [InlineData("MathPurePanel", "open:", "False", 30)]
+        [InlineData("MathPurePanel", "open:", "True", 30)]
         [InlineData("MathByTimeTipPanel", "text:TipTxt open:", "tip True", 30)]
         [InlineData("MathByTimeTipPanel", "open:", "False", 150)]
         [InlineData("ChemistryTitlePanel", "text:TipTxt scale:BG", "TitleDetail 1 1", 30)]
@@ -392,19 +393,6 @@ namespace Tests
         {
             AppLesson.Open(scene, 2);
             UIBase panel = UnityEngine.Object.FindObjectsOfType<UIBase>(true).First(u => u.GetType().Name == scene);
-            if (what.Contains("/BG"))
-            {
-                // The marks that the lost scene held under the buttons (<button>/BG): a panel of its own with them.
-                var go = new GameObject(scene);
-                foreach (string b in new[] { "Btn1", "Btn2" })
-                {
-                    var btn = new GameObject(b, typeof(RectTransform), typeof(Button));
-                    btn.transform.SetParent(go.transform, false);
-                    new GameObject("BG", typeof(RectTransform)).transform.SetParent(btn.transform, false);
-                }
-                panel = (UIBase)go.AddComponent(panel.GetType());
-                EngineLoop.RunFrames(2);
-            }
             Assert.False(panel.gameObject.activeSelf);
             panel.OpenPanel();
             EngineLoop.RunFrames(30);
@@ -426,13 +414,15 @@ namespace Tests
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 
-        // MagneticStrengthTipPanel in its lesson: the fourth concept page opens it and counts its reading up to 18.
+        // MagneticStrengthTipPanel in its lesson: the right arrow, pressed on to the fourth concept page, opens it and
+        // counts its reading up to 18.
         [Fact]
         public void MagneticStrengthTipCountsUpToTheReading()
         {
-            Component c = AppLesson.Open("MagneticStrengthController");
+            AppLesson.Open("MagneticStrengthController");
             AppLesson.Click("ConceptBtn", 60);
-            AppLesson.Call(c, "ClickBtnRight", BtnState.Concept, 3);
+            for (int i = 0; i < 3; i++)
+                AppLesson.Click("SwitchRBtn", 70);
             UIBase tip = UIMgr.Instance.GetPanel("TipPanel");
             Text num = tip.transform.Find("NumTxt").GetComponent<Text>();
             Assert.True(EngineLoop.RunUntil(() => num.text == "18", 10), num.text);
