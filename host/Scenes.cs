@@ -202,7 +202,8 @@ namespace Host
                 Sprites(c);
             } },
             // The membership buy page, hidden until opened, with its two kinds (popular science, school
-            // physics) in one group, and the membership panel's buttons that open it on each kind.
+            // physics) in one group, and the membership panel's buttons that open it on each kind; its
+            // scan button opens the member-code scanner over the page, which gives the code back to it.
             { typeof(MemberController), c =>
             {
                 var member = (MemberController)c;
@@ -214,6 +215,7 @@ namespace Host
                     int kind = i;
                     Child(c.gameObject, "showBuyPageWithDefaultValue" + kind).AddComponent<Button>().onClick.AddListener(() => member.showBuyPageWithDefaultValue(kind));
                 }
+                Key(c.gameObject, "scanBtn", () => SceneManager.LoadSceneAsync("MemberCodeScanScene", LoadSceneMode.Additive));
             } },
             // The 18 and 48 coin options in one group, hidden until the price list names them, and the
             // select page (hidden until Pay), whose two choices pay by WeChat or Alipay.
@@ -527,7 +529,7 @@ namespace Host
         }
 
         // A page of the owner (its field), hidden until opened, with the owner's controls (its fields) under it.
-        static GameObject Page(Component owner, string field, params string[] controls)
+        internal static GameObject Page(Component owner, string field, params string[] controls)
         {
             GameObject page = Blank(field, owner.transform);
             page.SetActive(false);

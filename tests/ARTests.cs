@@ -13,12 +13,6 @@ namespace Tests
 {
     public class ARTests : AppTest
     {
-        class MemberPage : MonoBehaviour
-        {
-            public string code;
-            void memberScancodeBack(string s) { code = s; }
-        }
-
         readonly List<string> toasts;
 
         public ARTests()
@@ -126,7 +120,7 @@ namespace Tests
             Assert.True(Wait(() => toasts.Contains(toast)));
             if (request != null)
                 Assert.True(Asked(request));
-            Assert.Equal("", GameObject.Find("bookSuccessContentText").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.False(Find<QRImageScanController>().bookActiveSuccessDig.activeSelf);
             // The scanner is armed again for the next code.
             Assert.True(scanner.ScanFinished(code));
             Assert.True(Wait(() => toasts.Count(t => t == toast) == 2));
@@ -192,16 +186,17 @@ namespace Tests
             Assert.True(Wait(() => UIMgr.Instance.HasItBeenOpened("MainPanel")));
         }
 
+        // The QR scan scene opens scanning QR codes, its image-mode screen, Vuforia, progress bar and
+        // dialogs hidden; its back button leaves for the AR library's start.
         [Fact]
-        public void MemberCodeGoesBackToTheUserCentre()
+        public void QRScanOpensInQRModeAndLeavesByBack()
         {
-            SceneTable.Register("MemberBase", () => new GameObject("userCenterManager").AddComponent<MemberPage>());
-            SceneManager.LoadScene("MemberBase");
-            Open("MemberCodeScanScene", 2, LoadSceneMode.Additive);
-            Find<QRCodeDecodeController>().ScanFinished("VIP-42");
-            EngineLoop.RunFrames(2);
-            Assert.Equal("VIP-42", Find<MemberPage>().code);
-            Assert.False(Loaded("MemberCodeScanScene"));
+            Open("QRcodeScanScene", 2);
+            var scan = Find<QRImageScanController>();
+            Assert.True(scan.qrScanUI.activeSelf);
+            Assert.All(new[] { scan.imageScanUI, scan.vuforiaCompont, scan.progress, scan.tushubdig, scan.bookActiveSuccessDig, scan.bookActiveFaileDig }, d => Assert.False(d.activeSelf));
+            Press(scan.transform.Find("back"));
+            Assert.True(Wait(() => Loaded("ARLibResourceOpen") && !Loaded("QRcodeScanScene")));
         }
 
         [Theory]

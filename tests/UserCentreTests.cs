@@ -155,8 +155,12 @@ namespace Tests
             Assert.Equal("30科学币", uc.kexuebiNum.text);
             var member = uc.memberController;
             Assert.Equal("未开通", member.kepuStateText.text);
-            member.ScancodeBack("NOPE");
+            // The panel's scan button opens the member-code scanner, whose scan goes back to the panel.
+            Tap(member, "scanBtn");
+            Assert.True(Wait(() => Loaded("MemberCodeScanScene")));
+            Find<MemBerCodeScanController>().qrcodecontroller.ScanFinished("NOPE");
             Assert.True(Wait(() => Toast == "激活码不存在"));
+            Assert.False(Loaded("MemberCodeScanScene"));
             // Opened on popular science, the buy page orders the kind chosen next.
             Tap(member, "showBuyPageWithDefaultValue0");
             Assert.True(Wait(() => member.memberTypeToggles[1].GetComponentInChildren<Text>().text == "初中物理会员 298元/年"));

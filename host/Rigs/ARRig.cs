@@ -20,14 +20,30 @@ namespace Host
             SceneTable.Register("ARLibStartUp", typeof(ARLibStartUp));
             SceneTable.Register("ARLibResourceOpen", typeof(ARLibOpenResource));
             // The QR scan scene's mode toggle: on (as it opens) scans QR codes, off looks for image targets.
+            // The image-mode screen, Vuforia, the progress bar and the book and activation dialogs
+            // (each with its text; the success dialog's button tells the app) are hidden until its
+            // code shows them; its back button leaves the scanner.
             SceneTable.Register("QRcodeScanScene", () =>
             {
                 var scan = new GameObject("QRImageScanController").AddComponent<QRImageScanController>();
                 var mode = Child(scan.gameObject, "modeToggle").AddComponent<Toggle>();
                 mode.isOn = true;
                 mode.onValueChanged.AddListener(scan.toggleValueChanged);
+                foreach (string page in new[] { "imageScanUI", "vuforiaCompont", "progress" })
+                    Scenes.Page(scan, page);
+                Scenes.Page(scan, "tushubdig", "tushubTipText");
+                Scenes.Page(scan, "bookActiveFaileDig", "bookFaileContentText");
+                GameObject activated = Scenes.Page(scan, "bookActiveSuccessDig", "bookSuccessContentText");
+                Child(activated, "notifyBookHadActived").AddComponent<Button>().onClick.AddListener(scan.notifyBookHadActived);
+                Child(scan.gameObject, "back").AddComponent<Button>().onClick.AddListener(scan.back);
             });
-            SceneTable.Register("TushuBQRcodeScanScene", typeof(TushuQRcodeController));
+            // The book scan scene's dialog (with its text) and progress bar, hidden until its code shows them.
+            SceneTable.Register("TushuBQRcodeScanScene", () =>
+            {
+                var scan = new GameObject("TushuQRcodeController").AddComponent<TushuQRcodeController>();
+                Scenes.Page(scan, "dig", "digText");
+                Scenes.Page(scan, "progress");
+            });
             SceneTable.Register("MemberCodeScanScene", typeof(MemBerCodeScanController));
             SceneTable.Register("cardbookLoadingScene", typeof(LoadingScreen));
             SceneTable.Register("CardBookMain", () =>
