@@ -5,7 +5,6 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Tests
@@ -194,10 +193,10 @@ namespace Tests
             Assert.True(!Loaded("ForgetPsdScene") && Loaded("LoginScene"));
         }
 
-        // The user centre over FirstPage, once it shows the user's phone.
+        // The user centre over FirstPage (its user-centre button), once it shows the user's phone.
         UserCenterController OpenUserCentre()
         {
-            SceneManager.LoadScene("UserSettingScene", LoadSceneMode.Additive);
+            Press(Find<MainPageController>().transform.Find("userCenterClick"));
             Assert.True(Wait(() => Loaded("UserSettingScene") && Find<UserCenterController>().telText.text != ""));
             return Find<UserCenterController>();
         }
