@@ -289,10 +289,11 @@ namespace Host
             // The item's pages and dialogs, hidden until shown: the buy page with its texts and two
             // choices (by the day and by the week), the update dialogs each with its cancel (the one
             // with a file goes on), the close dialog with its reason, the return button and the
-            // borrow days' holder.
+            // borrow days' holder. Its root is tagged, so opening a lesson hides its canvas.
             { typeof(ItemSceneController), c =>
             {
                 var item = (ItemSceneController)c;
+                c.gameObject.tag = "ItemScene";
                 GameObject page = Page(c, "bugPage", "buyName", "dayPice", "weekPrice", "showPrice");
                 Key(page, "day", () => item.dayOrWeekCheck(true));
                 Key(page, "week", () => item.dayOrWeekCheck(false));

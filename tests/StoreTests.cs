@@ -376,6 +376,7 @@ namespace Tests
             var item = OpenItem("安培定则");
             Press(item.tansuoBtn.transform);
             Assert.True(Wait(() => Loaded("AmpereRuleController")));
+            Assert.False(item.mainCanvas.activeSelf);
             Assert.True(Asked("GET res/AmpereRuleController.unity3d"));
             Assert.True(Wait(() => !Loaded("LoadingScene")));
             Assert.True(Wait(() => Server.History(u).Contains(4)));
