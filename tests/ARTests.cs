@@ -243,18 +243,20 @@ namespace Tests
         }
 
         // The toolbar's plane toggle (CommonPlaneGroundScript, DeviceTrackModeUtil) in a lesson
-        // scene: tapped on it puts the model on the floor plane, tapped off back on the page's image target.
+        // scene: tapped on it puts the lesson's model (the one the AR layer shows) on the floor plane, tapped
+        // off back on the page's image target.
         [Fact]
         public void PlaneToggleMovesTheModelBetweenFloorAndPage()
         {
             Open("CopterController", 3);
             var gps = Find<CommonPlaneGroundScript>();
+            Transform model = Find<ARInterface>().mainShowModel.transform;
             Press(gps.imagePlaneToggle);
-            Assert.Same(gps.planeTransform, gps.mainModel.parent);
+            Assert.Same(gps.planeTransform, model.parent);
             Assert.True(gps.planeFinder.activeSelf);
             Assert.False(gps.imageTargetTransform.gameObject.activeSelf);
             Press(gps.imagePlaneToggle);
-            Assert.Same(gps.imageTargetTransform, gps.mainModel.parent);
+            Assert.Same(gps.imageTargetTransform, model.parent);
             Assert.False(gps.planeFinder.activeSelf);
         }
 

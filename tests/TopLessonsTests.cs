@@ -137,12 +137,12 @@ namespace Tests
                 Run(60);
                 Assert.True(c.rightArrowBtn.interactable);
             } },
-            { "drasalor_baolongAniTextShowController: attack shows one of the attack captions", () =>
+            { "drasalor_baolongAniTextShowController: the attack button attacks and shows one of the attack captions", () =>
             {
                 var c = Open<drasalor_baolongAniTextShowController>("drasalor_baolong");
-                c.jingongtext();
-                Run(2);
+                Press(c.aniBtnParent.Find("ani1"), 2);
                 Assert.Contains(((Text)Field(c, "text")).text, c.GetComponent<drasalor_baolongTexts>().attackTexts);
+                Assert.True(c.GetComponent<BaolongRunController>().ani.GetBool("Attack"));
             } },
             { "drasalor_baolongTrack/ThrowObj: the text page's second step throws the meat; in model mode the camera walks into the portal", () =>
             {
@@ -191,10 +191,10 @@ namespace Tests
             { "xitongController: the slider names the system and ends on the flag", () =>
             {
                 xitongController c = Open<xitongController>("xitongController");
-                c.mainSlideChangeListener(2.3f);
+                c.bottomSlider.value = 2.3f;
                 Assert.Equal("骨骼系统", c.sliderText.text);
                 Assert.False(c.flagEffect.activeSelf);
-                c.mainSlideChangeListener(8);
+                c.bottomSlider.value = c.bottomSlider.maxValue;
                 Assert.True(c.flagEffect.activeSelf);
             } },
             { "SiMainUI: next shows fact 2 of 3 with its tip", () =>
@@ -516,28 +516,25 @@ namespace Tests
                 Assert.Same(b, pool.GetObj("bubble1", Vector3.zero, false, parent, b));
                 Assert.True(b.activeSelf);
             } },
-            { "PeiyinStepExtrea: next plays the next step's voice; back from the first wraps to the last", () =>
+            { "PeiyinStepExtrea: the craft lesson's type button plays the first type's voice; back from the first wraps to the last, next past it to the first, next the next", () =>
             {
-                PeiyinStepExtrea p = Scene("peiyin", g =>
-                {
-                    var v = g.AddComponent<PeiyinStepExtrea>();
-                    v.audioPlayer = g.AddComponent<AudioSource>();
-                    v.stepClips = new[] { "step0", "step1", "step2" }.Select(n => Resources.Load<AudioClip>(n)).ToArray();
-                }).GetComponent<PeiyinStepExtrea>();
-                p.intoConstruct();
-                Assert.Equal("step0", p.audioPlayer.clip.name);
-                p.nextZhishi();
+                HLPMainUI c = Open<HLPMainUI>("HLPMainUI");
+                PeiyinStepExtrea p = UnityEngine.Object.FindObjectOfType<PeiyinStepExtrea>();
+                Press(c.Btn_Leixing, 0);
+                Assert.Equal(p.stepClips[0], p.audioPlayer.clip);
+                Press(c.Btn_Zuo, 0);
+                Assert.Equal(p.stepClips.Last(), p.audioPlayer.clip);
+                Press(c.Btn_You, 0);
+                Assert.Equal(p.stepClips[0], p.audioPlayer.clip);
+                Press(c.Btn_You, 0);
                 Assert.True(p.audioPlayer.isPlaying);
-                Assert.Equal("step1", p.audioPlayer.clip.name);
-                p.preZhishi();
-                p.preZhishi();
-                Assert.Equal("step2", p.audioPlayer.clip.name);
+                Assert.Equal(p.stepClips[1], p.audioPlayer.clip);
             } },
             { "lamSmoke: the helicopter's rotor smoke, three levels under the copter, runs through a flight", () =>
             {
                 CopterController c = Open<CopterController>("CopterController");
-                GameObject smoke = Child(Child(Child(c.copter, "body"), "rotor"), "smoke");
-                smoke.AddComponent<lamSmoke>().cc = c;
+                lamSmoke smoke = UnityEngine.Object.FindObjectOfType<lamSmoke>();
+                Assert.Same(c.copter.transform, smoke.transform.parent.parent.parent);
                 Press(c.showBtns.transform.Find("toPlaySceneBtn"), 40);
                 Assert.True(c.stopFlag);
             } },
@@ -597,8 +594,9 @@ namespace Tests
         }
 
         // The count games' crystal: colouring opens its panel, where a gem dragged onto a face
-        // colours it with the gem's colour; with every face coloured the game is complete; once
-        // more (btn_cx) puts every face back to its idle material and reopens the first panel.
+        // colours it with the gem's colour; with every face coloured the game is complete (its
+        // done panel, closed until then, opens); once more (btn_cx) puts every face back to its
+        // idle material and reopens the first panel.
         [Theory]
         [InlineData("BeStartManager", "BeCount", "BeOnTrageer")]
         [InlineData("SiStartManager", "SiCount", "SiOnTrageer")]
@@ -606,8 +604,9 @@ namespace Tests
         {
             Component c = Open<Component>(scene);
             c = GameObject.Find(count).GetComponent(count);
-            Press((Button)Field(c, "btn_shangse"), 30);
             Transform panel = ((GameObject)Field(c, "game_02")).transform;
+            Assert.False(panel.gameObject.activeSelf || ((GameObject)Field(c, "game_03")).activeSelf);
+            Press((Button)Field(c, "btn_shangse"), 30);
             Assert.True(panel.gameObject.activeSelf);
             for (int i = 0; i < c.transform.childCount; i++)
             {
@@ -648,11 +647,14 @@ namespace Tests
             NoErrors();
         }
 
+        // The craft lesson opens on its start page; the type button shows the first type and its model.
         [Fact]
         public void HLPTypePageShowsTheFirstTypeModel()
         {
             HLPMainUI ui = Open<HLPMainUI>("HLPMainUI");
-            ui.Show();
+            Assert.True(EngineLoop.RunUntil(() => ui.Text_Chushi.text == "　　" + ui.Star_Chushiyemian));
+            Assert.True(ui.Panel[0].activeSelf);
+            Assert.False(ui.Panel[1].activeSelf || ui.Btn_Chushi.gameObject.activeSelf);
             Press(ui.Btn_Leixing, 0);
             Assert.True(ui.Panel[1].activeSelf);
             Assert.False(ui.Panel[0].activeSelf);

@@ -32,7 +32,7 @@ namespace Host
             Lesson("BeStartManager", typeof(BeStartManager), typeof(BeMainUI), typeof(BeModeManager), typeof(BeCount), typeof(BeGesture));
             Lesson("WLStartApp", typeof(jixie.StartManager), typeof(WLStartApp), typeof(EngineMainUI1), typeof(EngineModeManager), typeof(PlaneController), typeof(EngineAnimaModelPlay), typeof(EngineTagsManager));
             Lesson("SiStartManager", typeof(SiStartManager), typeof(SiMainUI), typeof(SiModeManager), typeof(SiCount), typeof(SiGesture), typeof(ZENNOTIA.HandTopicUI));
-            Lesson("HLPMainUI", typeof(HLPMainUI), typeof(HLPModelManager));
+            Lesson("HLPMainUI", typeof(HLPMainUI), typeof(HLPModelManager), typeof(PeiyinStepExtrea));
             Lesson("drasalor_danaoController", typeof(drasalor_danaoController));
             Lesson("drasalor_feiController", typeof(drasalor_feiController));
             Lesson("drasalor_gugeController", typeof(drasalor_gugeController));
@@ -46,14 +46,14 @@ namespace Host
             Lesson("GameManager", typeof(GameManager));
         }
 
-        // Objects the lessons look up by name, as their scenes hold them.
-        static void Shared()
+        // Objects the lessons look up by name, as their scenes hold them; the plane toggle is returned.
+        static CommonPlaneGroundScript Shared()
         {
             GameObject cam = new GameObject("Main Camera");
             cam.tag = "MainCamera";
             cam.AddComponent<Camera>();
             cam.AddComponent<UnityStandardAssets.ImageEffects.ColorCorrectionCurves>();
-            // The plane toggle (on: the model on the floor, off: on the page), joined as the scene binds it.
+            // The plane toggle (on: the lesson's model on the floor, off: on the page), joined as the scene binds it.
             var ground = new GameObject("GroundPlaneManager").AddComponent<CommonPlaneGroundScript>();
             ground.imagePlaneToggle = Blank("imagePlaneToggle", ground.transform).AddComponent<Toggle>();
             ground.imagePlaneToggle.onValueChanged.AddListener(on => ground.ImagePlaneToogle());
@@ -67,6 +67,7 @@ namespace Host
             GameObject ui = new GameObject("CommonUICanvas");
             ui.AddComponent<Canvas>();
             ui.AddComponent<Image>();
+            return ground;
         }
 
         // What a lesson's own prefabs and objects hold beyond blank entries.
@@ -147,10 +148,50 @@ namespace Host
             {
                 Assembly(planes);
             }
-            if (root is CopterController)
+            if (root is CopterController copter)
             {
                 new GameObject("moveController").AddComponent<ETCJoystick>();
                 new GameObject("upDownController").AddComponent<ETCJoystick>();
+                // The rotor (xuanyi) on the copter's body, and under it the rotor's smoke (lamSmoke).
+                copter.copter = Blank("copter", root.transform);
+                copter.xuanyi = Child(Child(copter.copter, "body"), "xuanyi");
+                Child(copter.xuanyi, "smoke").AddComponent<lamSmoke>().cc = copter;
+            }
+            if (root is xitongController body)
+            {
+                // The bottom slider over the systems (0 to 8, the flag at its end) on its bar, with
+                // its label above it.
+                body.sliderBar = Child(root.gameObject, "sliderBar");
+                body.bottomSlider = Child(body.sliderBar, "bottomSlider").AddComponent<Slider>();
+                body.bottomSlider.maxValue = 8;
+                body.bottomSlider.onValueChanged.AddListener(body.mainSlideChangeListener);
+                body.sliderText = Child(Child(body.sliderBar, "sliderTip"), "sliderText").AddComponent<Text>();
+            }
+            if (root is drasalor_baolongAniTextShowController captions)
+            {
+                // The behaviour buttons (attack, defend, alert, sleep, relax): each plays its clip
+                // on the dinosaur and shows one of its captions beside the button.
+                captions.aniBtnParent = Child(root.gameObject, "aniBtnParent").transform;
+                foreach (string[] b in new[] { new[] { "ani1", "aniAttack", "jingongtext" }, new[] { "ani2", "anifangyu", "fangshoutext" },
+                    new[] { "ani3", "anijingti", "jingtiTexts" }, new[] { "ani4", "aniSleep", "sleapTexts" }, new[] { "ani7", "aniReleax", "relaxTexts" } })
+                {
+                    Button btn = Child(captions.aniBtnParent.gameObject, b[0]).AddComponent<Button>();
+                    btn.onClick.AddListener((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), root.GetComponent<BaolongRunController>(), b[1]));
+                    btn.onClick.AddListener((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), captions, b[2]));
+                }
+            }
+            if (root is PeiyinStepExtrea voice)
+            {
+                // The voices of the craft lesson's type steps: its type button starts them and the
+                // type page's arrows step them, once the engine has filled the lesson's buttons.
+                voice.audioPlayer = root.GetComponent<AudioSource>();
+                EngineLoop.Post(() =>
+                {
+                    HLPMainUI hlp = UnityEngine.Object.FindObjectOfType<HLPMainUI>();
+                    hlp.Btn_Leixing.onClick.AddListener(voice.intoConstruct);
+                    hlp.Btn_You.onClick.AddListener(voice.nextZhishi);
+                    hlp.Btn_Zuo.onClick.AddListener(voice.preZhishi);
+                });
             }
             if (root.GetType().GetField("constructbtn") is FieldInfo structure)
             {
@@ -205,6 +246,9 @@ namespace Host
                     f.SetValue(count, Entry(ui, f.Name, f.FieldType));
                 }
             }
+            // The colour panel and the done panel are closed until colouring starts and ends.
+            ((GameObject)count.GetType().GetField("game_02").GetValue(count)).SetActive(false);
+            ((GameObject)count.GetType().GetField("game_03").GetValue(count)).SetActive(false);
             FieldInfo picked = count.GetType().GetField("curTargeer");
             UnityEngine.Object.DestroyImmediate(((Component)picked.GetValue(count)).gameObject);
             FieldInfo boxs = count.GetType().GetField("boxs");
@@ -286,7 +330,7 @@ namespace Host
         {
             SceneTable.Register(scene, () =>
             {
-                Shared();
+                CommonPlaneGroundScript ground = Shared();
                 EngineLoop.Post(DalvidorRig.JoinButtons);
                 if (manager[0] == typeof(drasalor_xiaohuaController))
                 {
@@ -297,6 +341,7 @@ namespace Host
                 var roots = new List<Component>();
                 GameObject main = new GameObject(manager.Length > 1 ? "Manager" : manager[0].Name);
                 main.AddComponent<AudioSource>();
+                ground.mainModel = main.transform;
                 foreach (Type t in manager)
                 {
                     roots.Add(main.AddComponent(t));
@@ -311,6 +356,13 @@ namespace Host
                 {
                     SceneData(c, roots, 0);
                     Setup(c);
+                }
+                if (roots[0] is HLPMainUI hlp)
+                {
+                    // The craft lesson, which has no AR callbacks, opens its first page at the AR
+                    // check (as its twin SLPMainUI does through its StartApp).
+                    LessonScene.Common(main, (isAR, camera) => hlp.Show(), null);
+                    return;
                 }
                 LessonScene.Common(main, roots);
             });
