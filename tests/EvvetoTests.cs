@@ -117,7 +117,8 @@ namespace Tests
         // callbacks are registered on; LeBalance's app clip, ended, shows the choose-point button. Then
         // each pivot (A, B), with one weight and with two (the add button), plays its lever clip, which
         // the slider scrubs over its length: the slider in that case's window (A 5-6.2 s, A with two
-        // 3-3.2, B 7.5-7.7, B with two 3.9-4.2) shows its explanation, and the fourth the conclusion.
+        // 3-3.2, B 7.5-7.7, B with two 3.9-4.2) shows its explanation, and the fourth the conclusion and
+        // its hint. Each pivot and weight button shows only once its menu button has opened its menu.
         [Fact]
         public void ClipEndShowsTheNextControl()
         {
@@ -135,7 +136,8 @@ namespace Tests
             };
             foreach (var (presses, at, texts) in windows)
             {
-                Assert.False(lesson.jielun.gameObject.activeSelf);
+                Assert.False(lesson.jielun.gameObject.activeSelf || lesson.tishi.gameObject.activeSelf);
+                Assert.False(presses[1].gameObject.activeInHierarchy);
                 AppLesson.Click(presses[0], 2);
                 AppLesson.Click(presses[1], 60);
                 Assert.False(texts.Single().gameObject.activeSelf);
@@ -143,22 +145,27 @@ namespace Tests
                 EngineLoop.RunFrames(2);
                 Assert.True(texts.Single().gameObject.activeSelf, at + " s");
             }
-            Assert.True(lesson.jielun.gameObject.activeSelf);
+            Assert.True(lesson.jielun.gameObject.activeSelf && lesson.tishi.gameObject.activeSelf);
             Assert.Empty(AppLesson.Errors);
         }
 
-        // Ohm readings: in the app step each part, dragged onto its holder, snaps in; the circuit built,
-        // the switch button, the close button and the rheostat button are pressed in turn; the operate
-        // panel's rheostat slider (0..100, its value a percentage), moved to
+        // Ohm readings: in the app step a press of the close button before the circuit is built is refused
+        // (it sits in the switch menu, hidden: no clip, no rheostat button); each part, dragged onto its
+        // holder, snaps in; the circuit built, the switch button, the close button and the rheostat button
+        // are pressed in turn; the operate panel's rheostat slider (0..100, its value a percentage), moved to
         // 40 and let go, records a reading: Voltammter's 40-50 band (0.17 A, 1.7 V), MeasureTheResistance's
         // U = 0.25 s + 0.5 and I = 0.023 s + 0.15 (10.50 V, 1.07 A).
         [Theory]
-        [InlineData("VoltammterController", "btn_bihe", "0.17", "1.7")]
-        [InlineData("MeasureTheResistanceController", "btn_kai", "1.07", "10.50")]
-        public void RheostatGivesItsReading(string scene, string close, string current, string volt)
+        [InlineData("VoltammterController", "btn_bihe", "_voltmmbihe", "0.17", "1.7")]
+        [InlineData("MeasureTheResistanceController", "btn_kai", "_measOpen", "1.07", "10.50")]
+        public void RheostatGivesItsReading(string scene, string close, string clip, string current, string volt)
         {
             Component lesson = AppLesson.Open(scene, 5);
             Click("AppBtn");
+            Button Field(string name) => (Button)lesson.GetType().GetField(name).GetValue(lesson);
+            AppLesson.Pointer(Field(close), UnityEngine.EventSystems.ExecuteEvents.pointerClickHandler);
+            EngineLoop.RunFrames(2);
+            Assert.False(AppLesson.Playing(clip) || Field("btn_slider").gameObject.activeInHierarchy, close + " before the circuit is built");
             Transform replace = lesson.transform.Find("replace");
             foreach (DRASALOR.App.PhysicsDragItemByTrigger part in lesson.GetComponentsInChildren<DRASALOR.App.PhysicsDragItemByTrigger>())
             {
@@ -170,7 +177,7 @@ namespace Tests
                 EngineLoop.RunFrames(15);
             }
             foreach (string button in new[] { "btn_kaiguan", close, "btn_slider" })
-                AppLesson.Click((Button)lesson.GetType().GetField(button).GetValue(lesson), 2);
+                AppLesson.Click(Field(button), 2);
             UIBase panel = UIMgr.Instance.GetPanel("OperatePanel");
             Slider rheostat = (Slider)panel.GetType().GetField("slider").GetValue(panel);
             rheostat.value = 40;
@@ -181,14 +188,15 @@ namespace Tests
             Assert.Empty(AppLesson.Errors);
         }
 
-        // Caliper: in the app step each press of the right rotate button turns the ruler 15 degrees;
-        // six presses reach 90 degrees, whose marker (pos4) is then shown.
+        // Caliper: in the app step the rotate button opens the rotate menu, where each press of the right
+        // button turns the ruler 15 degrees; six presses reach 90 degrees, whose marker (pos4) is then shown.
         [Fact]
         public void CaliperRotatesToMarker()
         {
             AppLesson.Open("LengthController", 5);
             Click("AppBtn");
             LengthController lesson = Lesson<LengthController>();
+            AppLesson.Click(lesson.btn_Rota, 2);
             for (int i = 0; i < 6; i++)
                 AppLesson.Click(lesson.btn_right, 2);
             Assert.True(lesson.pos4.gameObject.activeSelf);
@@ -196,28 +204,24 @@ namespace Tests
             Assert.Empty(AppLesson.Errors);
         }
 
-        // Shared drag rule: released away from its slot the caliper goes back to its start; released
-        // over the slot it snaps in and stops the marker matching.
+        // Shared drag rule: a part of the experiment (shown lifted in the app step), dragged off its holder
+        // and let go there, goes back to its place in the scene, and its holder stays open.
         [Fact]
         public void WrongDragReturnsToStart()
         {
-            AppLesson.Open("LengthController", 5);
-            LengthDrag drag = Lesson<LengthController>().ldrag;
-            drag.firstPos.SetParent(null);
-            drag.parents.SetParent(null);
-            drag.currentObj = null;
-            drag.firstPos.position = new Vector3(1, 0, 0);
-            drag.transform.position = new Vector3(5, 5, 5);
-            drag.q.onDragEnd.Invoke(new Gesture());
-            Assert.Equal(new Vector3(1, 0, 0), drag.transform.position);
-            Assert.False(LengthDrag.enterPos);
-
-            var slot = new GameObject("pos").AddComponent<BoxCollider>();
-            slot.transform.position = new Vector3(2, 0, 0);
-            drag.SendMessage("OnTriggerEnter", slot);
-            drag.q.onDragEnd.Invoke(new Gesture());
-            Assert.Equal(slot.transform, drag.transform.parent);
-            Assert.True(LengthDrag.enterPos);
+            Component lesson = AppLesson.Open("VoltammterController", 5);
+            var part = lesson.GetComponentInChildren<DRASALOR.App.PhysicsDragItemByTrigger>(true);
+            Transform holder = lesson.transform.Find("replace").Find(part.name);
+            Vector3 start = part.transform.localPosition;
+            Click("AppBtn");
+            QuickDrag drag = part.GetComponent<QuickDrag>();
+            drag.DragStart(new Gesture());
+            part.transform.position = holder.position + 3 * Vector3.up;
+            EngineLoop.RunFrames(2);
+            drag.DragEnd(new Gesture());
+            EngineLoop.RunFrames(15);
+            Assert.Equal(start.ToString(), part.transform.localPosition.ToString());
+            Assert.True(holder.gameObject.activeSelf);
             Assert.Empty(AppLesson.Errors);
         }
 

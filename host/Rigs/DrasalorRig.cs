@@ -31,7 +31,8 @@
 // the models in Hidden are hidden; each slider of Ranges its range; an EVVETO lesson's null "anim" the
 // model "character" that its m_Animation plays on; the models of Receivers their anim-event receivers
 // and the clip events that call them; the clips of Lengths their length; an experiment lesson
-// (PhysicsEXPCharacterBase) its drag parts and their holders; StudySimpleInstrument its quiz, tapped
+// (PhysicsEXPCharacterBase) its drag parts and their holders; the menus of Menus (which the lesson's code
+// opens from a button) hidden, with their controls under them; StudySimpleInstrument its quiz, tapped
 // (Quiz); the dials of Joins and Roer's operate panel (opened by the main panel's App button) their
 // lesson's methods (Join), as the scenes joined them.
 // Every child the rig makes is a blank placeholder; a button has its label (a child Text showing 0,
@@ -142,6 +143,39 @@ namespace Host
             ["LeBalanceController.text04"] = 1,
         };
 
+        // The menus that a lesson's code opens from a button and closes again (lesson: "menu:control,control ..."), each
+        // held hidden with the controls it holds (an array field: its controls): the buttons, the ohm lessons' rheostat
+        // sliders; an entry without controls is a control that the code shows itself, held hidden too: the ohm
+        // lessons' switch and rheostat buttons (shown once the circuit is built), LeBalance's menu buttons and its
+        // hint tishi (shown at the conclusion).
+        static readonly Dictionary<string, string> Menus = new Dictionary<string, string>
+        {
+            ["VoltammterController"] = "kaiguanBG:btn_bihe,btn_kaiqi sliderBG:slider btn_kaiguan btn_slider",
+            ["MeasureTheResistanceController"] = "bg:btn_kai,btn_guan bgslider:slider btn_kaiguan btn_slider",
+            ["LeBalanceController"] = "choosePointPanel:btn_PointA,btn_PointB chooseAddPanel:btn_add,btn_down btn_ChoosePoint btn_chooseAdd tishi",
+            ["ArchimedesController"] = "firstbg:btn_shitou,btn_kongshuitong,btn_zhuangshuitong lastBG:btn_yishuitong",
+            ["DrainLiquidController"] = "firstbg:btn_shitou,btn_kongshuitong,btn_zhuangshuitong lastBG:btn_yishuitong",
+            ["BoilingController"] = "bg:btn_fire",
+            ["BuotancyController"] = "bg:btn_bufenshui,btn_quanbushui,btn_quanbuyanshui",
+            ["FlotageController"] = "bg:btn_bufenshui,btn_quanbushui,btn_quanbuyanshui",
+            ["CurrentLawController"] = "ChoosePointPanel:APoint,BPoint,CPoint BG:CloseButton,OpenButton",
+            ["ParallelController"] = "choosePointPanel:Apoint,Bpoint,Cpoint BG:open,close",
+            ["ResistanceController"] = "choosePointPanel:btn_pointA,btn_pointB,btn_pointC,btn_pointD chooseOpenPanel:btn_kaiqi,btn_bihe",
+            ["ResController"] = "kaibg:btn_open,btn_close bg:btn_tongsi,btn_niege",
+            ["EnergyController"] = "chooseFirePanel:btnOpen,btnClose",
+            ["ElasticController"] = "bg:addF,downF",
+            ["GravityController"] = "bg:btn_diqiu,btn_yueqiu,btn_taikong",
+            ["MeltingController"] = "bg:haibo,shila",
+            ["SublimationController"] = "bg:reshui,lengshui",
+            ["NewtonFirstLawController"] = "bg:btn_moajin,btn_haimian,btn_no",
+            ["TimeController"] = "choosePanel:btn_A,btn_B",
+            ["MeasuringAverageSpeedController"] = "choosePanel:btn_A,btn_B",
+            ["OnTheCondController"] = "posBG:left,right addbg1:left50,left100 addbg2:right50,right100",
+            ["TwoForceBalanceController"] = "posBG:left,right addbg1:left50,left100 addbg2:right50,right100",
+            ["FloatingController"] = "btn1BG:btn1_",
+            ["LengthController"] = "rotaPanel:btn_left,btn_right",
+        };
+
         // The instruments of StudySimpleInstrument's quiz (their names as its order list shows them).
         static readonly string[] Instruments = { "漏斗", "试管架", "烧杯", "量筒" };
 
@@ -230,6 +264,7 @@ namespace Host
             }
             SceneData(lesson);
             Models(lesson, character.transform);
+            HoldMenus(lesson);
             if (lesson is CharacterCurrencyController steps)
             {
                 steps._IntroduceArr = Steps("Introduce");
@@ -790,6 +825,23 @@ namespace Host
                 part.AddComponent<BoxCollider>();
                 part.AddComponent<Rigidbody>().isKinematic = true;
                 part.AddComponent<PhysicsDragItemByTrigger>();
+            }
+        }
+
+        // The menus of Menus, held hidden with their controls under them.
+        static void HoldMenus(Component lesson)
+        {
+            if (!Menus.TryGetValue(lesson.GetType().Name, out string menus))
+                return;
+            foreach (string[] m in menus.Split(' ').Select(m => m.Split(':')))
+            {
+                var menu = (Component)Fill(lesson, lesson.GetType().GetField(m[0]));
+                menu.gameObject.SetActive(false);
+                foreach (object c in m.Skip(1).SelectMany(c => c.Split(',')).Select(c => Fill(lesson, lesson.GetType().GetField(c))))
+                {
+                    foreach (Component control in c as Array ?? new[] { c })
+                        control.transform.SetParent(menu.transform, false);
+                }
             }
         }
 
