@@ -180,6 +180,22 @@ namespace Tests
                 Run(190);
                 Assert.True(c.backBtn.activeSelf && c.baozhaEffect.activeSelf);
             } },
+            { "drasalor_jilongController: without AR it opens in its sky view and the dinosaur walks in; then eat shows the fish, construct and eat locked until it is eaten; the AR toggle reloads it, back in the sky view", () =>
+            {
+                Open<drasalor_jilongController>("drasalor_jilongController");
+                drasalor_jilongController c = drasalor_jilongController.instance;
+                Assert.True(c.skyToggle.isOn && c.skyboxCamera.CompareTag("MainCamera"));
+                Assert.False(c.Button_eat.interactable || c.constructBtn.interactable);
+                Run(300); // the walk-in
+                Press(c.Button_eat, 0);
+                Assert.True(c.fish_obj.activeSelf && !c.constructBtn.interactable);
+                Run(130);
+                Assert.False(c.fish_obj.activeSelf);
+                Assert.True(c.Button_eat.interactable && c.constructBtn.interactable);
+                Press(c.arToggle, 6);
+                Assert.NotSame(c, drasalor_jilongController.instance);
+                Assert.True(drasalor_jilongController.instance.skyToggle.isOn);
+            } },
             { "drasalor_chunfen: next shows the ecliptic page", () =>
             {
                 drasalor_chunfen c = Open<drasalor_chunfen>("drasalor_chunfen");
@@ -408,17 +424,19 @@ namespace Tests
             {
                 drasalor_xiaohuaController c = Open<drasalor_xiaohuaController>("drasalor_xiaohuaController");
                 Transform model = c.rotateScript.transform;
-                c.intoQuwei(true);
+                Press(c.quweiBtn);
                 Swipe(50);
                 Assert.Equal(0f, model.eulerAngles.y, 2);
-                c.intoQuwei(false);
+                Press(c.quweiIntroduce.transform.Find("backBtn"));
                 Swipe(50);
                 Assert.Equal(-10f, Mathf.DeltaAngle(0, model.eulerAngles.y), 2);
             } },
             { "LeanTouchRotate: on the details page a one-finger drag turns the joystick dinosaur", () =>
             {
-                LeanTouchRotate r = Open<LeanTouchRotate>("drasalor_jilongController");
-                r.GetComponent<drasalor_jilongController>().showDetailsTxts(true);
+                Open<drasalor_jilongController>("drasalor_jilongController");
+                Run(300); // the walk-in
+                Press(drasalor_jilongController.instance.constructBtn);
+                LeanTouchRotate r = drasalor_jilongController.instance.GetComponent<LeanTouchRotate>();
                 Quaternion start = r.transform.rotation;
                 Swipe(-50);
                 Assert.Equal(10f, Quaternion.Angle(start, r.transform.rotation), 2);

@@ -5,6 +5,7 @@
 // file would hold besides objects (materials, clips, sprites, texts, and the arrays of them) is given
 // blank entries, ArrayLength to an array; the engine then fills the remaining object fields.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -123,10 +124,31 @@ namespace Host
                 path.onComplete = new UnityEngine.Events.UnityEvent();
                 path.onComplete.AddListener(hunt.pathOver);
             }
-            if (root is drasalor_jilongController)
+            if (root is drasalor_jilongController dino)
             {
                 root.gameObject.AddComponent<Lean.Touch.LeanTouch>();
                 root.gameObject.AddComponent<LeanTouchRotate>();
+                // The dinosaur (jilong_obj) and its holder (p), outside the lesson's object, which
+                // the walk-in hangs between them.
+                dino.p = new GameObject("p");
+                dino.jilong_obj = Child(dino.p, "jilong_obj");
+                // Its AR and sky toggles, one group (AR on) on ToggleAr: the AR toggle's value is
+                // the mode it switches to.
+                dino.ToggleAr = Child(root.gameObject, "ToggleAr");
+                ToggleGroup modes = dino.ToggleAr.AddComponent<ToggleGroup>();
+                dino.arToggle = Child(dino.ToggleAr, "arToggle").AddComponent<Toggle>();
+                dino.arToggle.isOn = true;
+                dino.skyToggle = Child(dino.ToggleAr, "skyToggle").AddComponent<Toggle>();
+                dino.arToggle.group = dino.skyToggle.group = modes;
+                dino.arToggle.onValueChanged.AddListener(dino.ArSkyModeValueChanged);
+            }
+            if (root is drasalor_xiaohuaController digestion)
+            {
+                // The fun-fact button opens the fruit page; the page's back button closes it.
+                digestion.quweiBtn = Child(root.gameObject, "quweiBtn").AddComponent<Button>();
+                digestion.quweiBtn.onClick.AddListener(() => digestion.intoQuwei(true));
+                digestion.quweiIntroduce = Child(root.gameObject, "quweiIntroduce", false);
+                Child(digestion.quweiIntroduce, "backBtn").AddComponent<Button>().onClick.AddListener(() => digestion.intoQuwei(false));
             }
             if (root is ZENNOTIA.HandTopicUI)
             {
@@ -357,6 +379,14 @@ namespace Host
                     SceneData(c, roots, 0);
                     Setup(c);
                 }
+                if (roots[0] is drasalor_jilongController dino)
+                {
+                    // The dinosaur lesson, which has no AR callbacks either, takes the AR check as
+                    // its mode (no AR: its sky view, which it reloads into, with the toolbar scene
+                    // loaded at its start, and which plays the opening) and opens when placed.
+                    LessonScene.Common(main, (isAR, camera) => dino.StartCoroutine(NextFrame(() => dino.ArSkyModeValueChanged(isAR))), dino.OpeningFound);
+                    return;
+                }
                 if (roots[0] is HLPMainUI hlp)
                 {
                     // The craft lesson, which has no AR callbacks, opens its first page at the AR
@@ -366,6 +396,12 @@ namespace Host
                 }
                 LessonScene.Common(main, roots);
             });
+        }
+
+        static IEnumerator NextFrame(UnityAction a)
+        {
+            yield return null;
+            a();
         }
 
         // Assets and arrays of a root's serialized fields, as its scene file would give them.
