@@ -25,7 +25,9 @@ namespace DRASALOR.Core
 
         /// <summary>
         /// Finds the buttons once and wires each to its event; every call makes them usable again,
-        /// with the confirm button out (or, for false, neither confirm nor cancel).
+        /// with the confirm button out and cancel in, whatever the flag: every caller, with false
+        /// (CylinderlStructuralFeaturesII's confirm plays its clip, SpatialGeometry's and CAAAngle's
+        /// picks start on confirm) or without it, goes on to press confirm.
         /// </summary>
         public void Init(bool isConfirm = true)
         {
@@ -39,7 +41,6 @@ namespace DRASALOR.Core
             }
             SetBtnsEnabled(true);
             ActiveConfirm();
-            if (!isConfirm) SetObjActive(m_ConfirmBtn, false);
         }
 
         public void EnableAddBtn() { if (m_AddBtn) m_AddBtn.interactable = true; }
