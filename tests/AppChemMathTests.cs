@@ -47,7 +47,7 @@ namespace Tests
             "CircularConeStructuralFeaturesIController ConceptR shown:anim3; CircularConeStructuralFeaturesIIController ConceptR shown:anim3; CircularTruncatedStructuralFeaturesIController ConceptR shown:anim3",
             "CircularTruncatedStructuralFeaturesIIController ConceptR shown:anim3; CombinationViewController ConceptR clip:anim/anim3; CongruentTriangleController ConceptR shown:anim3",
             "CoordinatesTranslationController Concept on:anim2; CubeExpansionDiagramIController ConceptR shown:anim3; CubeExpansionDiagramIIController ConceptR shown:anim3",
-            "CubeExpansionDiagramIIIController ConceptR shown:anim3; CylinderlStructuralFeaturesIController ConceptR shown:anim3; CylinderlStructuralFeaturesIIController ConceptR shown:anim3",
+            "CubeExpansionDiagramIIIController ConceptR shown:anim3; CylinderlStructuralFeaturesIController ConceptR shown:anim3; CylinderlStructuralFeaturesIIController ConceptR shown:anim3 AddBtn>ConfirmBtn>panel:AnimationPanel",
             "DetermineCircleController ConceptR clip:anim/anim3; DrawAxisymmetricFigureController ConceptR shown:anim3; DrawWhoIsLikeController ConceptR clip:anim/anim3",
             "EquilateralTriangleController ConceptR shown:anim3; EquipartitionSegmentTheoremController ConceptR clip:anim/anim3; GeneralDrankHorseController ConceptR shown:anim3",
             "GraphicSimilarityController ConceptR shown:anim3; InscribedQuadrilateralController ConceptR shown:anim3; InscribelAngleTheoremIController ConceptR clip:anim/anim3",
@@ -415,18 +415,23 @@ namespace Tests
         }
 
         // MagneticStrengthTipPanel in its lesson: the right arrow, pressed on to the fourth concept page, opens it and
-        // counts its reading up to 18.
+        // counts its reading up to 18; on the fifth and sixth pages (the six its arrow handlers step through) it
+        // counts again from 0, up to 58 and 82, each after its step's delay.
         [Fact]
         public void MagneticStrengthTipCountsUpToTheReading()
         {
             AppLesson.Open("MagneticStrengthController");
             AppLesson.Click("ConceptBtn", 60);
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < 2; i++)
                 AppLesson.Click("SwitchRBtn", 70);
             UIBase tip = UIMgr.Instance.GetPanel("TipPanel");
             Text num = tip.transform.Find("NumTxt").GetComponent<Text>();
-            Assert.True(EngineLoop.RunUntil(() => num.text == "18", 10), num.text);
-            Assert.True(tip.gameObject.activeSelf);
+            foreach (string reading in new[] { "18", "58", "82" })
+            {
+                AppLesson.Click("SwitchRBtn", 1);
+                Assert.True(EngineLoop.RunUntil(() => num.text == reading, 15), reading + ": " + num.text);
+                Assert.True(tip.gameObject.activeSelf);
+            }
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 

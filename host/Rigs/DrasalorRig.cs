@@ -191,7 +191,7 @@ namespace Host
         // The App panels that no lesson holds as its own: shared ones and panel-only lessons.
         static HashSet<Type> Shared = new HashSet<Type>();
 
-        static SceneMgr Managers()
+        static SceneMgr Managers(int concept = Pages)
         {
             new GameObject("EventSystem", typeof(UnityEngine.EventSystems.EventSystem), typeof(UnityEngine.EventSystems.StandaloneInputModule));
             var mgr = new GameObject("DrasalorMgr");
@@ -199,7 +199,7 @@ namespace Host
             mgr.AddComponent<UIMgr>();
             mgr.AddComponent<CharacterMgr>();
             AudioMgr audio = mgr.AddComponent<AudioMgr>();
-            Texts(new GameObject("TextData").AddComponent<PhysicsTextData>(), audio);
+            Texts(new GameObject("TextData").AddComponent<PhysicsTextData>(), audio, concept);
             return mgr.AddComponent<SceneMgr>();
         }
 
@@ -215,7 +215,9 @@ namespace Host
             cam.tag = "MainCamera";
             Camera camera = cam.AddComponent<Camera>();
             var plane = new GameObject("shadowPlane");
-            SceneMgr sceneMgr = Managers();
+            // A physics lesson of DRASALOR.App has as many Concept pages as its arrow handlers step through, as a maths one.
+            bool physics = root.Namespace == "DRASALOR.App" && !Derives(root, "MathCharacterBase") && !Derives(root, "ChemistryCharacterBase");
+            SceneMgr sceneMgr = Managers(physics ? Math.Max(Pages, LastPage(root) + 1) : Pages);
 
             var character = new GameObject("Character");
             Children(character.transform, root, true);
@@ -330,15 +332,15 @@ namespace Host
             }
         }
 
-        // Page texts of every section and the clip each page narrates ("Title", "Introduce0", ...),
-        // 2 s each, as the scene's AudioMgr holds them.
-        static void Texts(PhysicsTextData data, AudioMgr audio)
+        // Page texts of every section (Pages each, concept Concept pages) and the clip each page narrates
+        // ("Title", "Introduce0", ...), 2 s each, as the scene's AudioMgr holds them.
+        static void Texts(PhysicsTextData data, AudioMgr audio, int concept = Pages)
         {
             data.HeadStr = "Head";
             data.TitleStr = "Title";
             data.SummaryHeadStr = "SummaryHead";
             data.SummaryStr = "Summary";
-            TextData[] Section(string s) => Enumerable.Range(0, Pages)
+            TextData[] Section(string s) => Enumerable.Range(0, s == "Concept" ? concept : Pages)
                 .Select(i => new TextData { titleTxt = s + " title " + i, detailTxt = s + " detail " + i, isPoint = i == 0 }).ToArray();
             data.IntroduceStrArr = Section("Introduce");
             data.ConceptStrArr = Section("Concept");
@@ -350,7 +352,7 @@ namespace Host
             data.TagDetailTxtArr = Strings("TagDetail");
             data.TitleDetailTxtArr = Strings("TitleDetail");
             data.ShowStrArr = Strings("Show");
-            audio.audioClip = new[] { "Title" }.Concat(Sections.SelectMany(s => Enumerable.Range(0, Pages).Select(i => s + i)))
+            audio.audioClip = new[] { "Title" }.Concat(Sections.SelectMany(s => Enumerable.Range(0, s == "Concept" ? concept : Pages).Select(i => s + i)))
                 .Select(n => AudioClip.Create(n, 2 * 44100, 1, 44100, false)).ToArray();
         }
 
