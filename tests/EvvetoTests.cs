@@ -190,6 +190,9 @@ namespace Tests
 
         // Caliper: in the app step the rotate button opens the rotate menu, where each press of the right
         // button turns the ruler 15 degrees; six presses reach 90 degrees, whose marker (pos4) is then shown.
+        // The scene's caliper, dragged and let go away from its slot, goes back to its start; let go over its
+        // slot "pos" it snaps in and the markers stop (a turn there and back leaves pos4 hidden); the concept
+        // and app buttons take it out again, to its start, and the marker is shown again.
         [Fact]
         public void CaliperRotatesToMarker()
         {
@@ -201,6 +204,26 @@ namespace Tests
                 AppLesson.Click(lesson.btn_right, 2);
             Assert.True(lesson.pos4.gameObject.activeSelf);
             Assert.False(lesson.pos1.gameObject.activeSelf);
+            Transform caliper = lesson.ldrag.transform, slot = lesson.appObj.Find("pos");
+            Vector3 start = caliper.position;
+            foreach (Vector3 to in new[] { slot.position + 3 * Vector3.up, slot.position })
+            {
+                QuickDrag drag = caliper.GetComponent<QuickDrag>();
+                drag.DragStart(new Gesture());
+                caliper.position = to;
+                EngineLoop.RunFrames(2);
+                drag.DragEnd(new Gesture());
+                EngineLoop.RunFrames(2);
+                Assert.Equal(to == slot.position ? to : start, caliper.position);
+                Assert.Equal(to == slot.position, LengthDrag.enterPos);
+            }
+            AppLesson.Click(lesson.btn_right, 2);
+            AppLesson.Click(lesson.btn_left, 2);
+            Assert.False(lesson.pos4.gameObject.activeSelf);
+            Click("ConceptBtn");
+            Click("AppBtn");
+            Assert.Equal(start, caliper.position);
+            Assert.True(lesson.pos4.gameObject.activeSelf);
             Assert.Empty(AppLesson.Errors);
         }
 

@@ -31,10 +31,11 @@
 // the models in Hidden are hidden; each slider of Ranges its range; an EVVETO lesson's null "anim" the
 // model "character" that its m_Animation plays on; the models of Receivers their anim-event receivers
 // and the clip events that call them; the clips of Lengths their length; an experiment lesson
-// (PhysicsEXPCharacterBase) its drag parts and their holders; the menus of Menus (which the lesson's code
-// opens from a button) hidden, with their controls under them; StudySimpleInstrument its quiz, tapped
-// (Quiz); the dials of Joins and Roer's operate panel (opened by the main panel's App button) their
-// lesson's methods (Join), as the scenes joined them.
+// (PhysicsEXPCharacterBase) its drag parts and their holders; the length lesson its caliper and the
+// caliper's slot (Caliper); the menus of Menus (which the lesson's code opens from a button) hidden,
+// with their controls under them; StudySimpleInstrument its quiz, tapped (Quiz); the dials of Joins and
+// Roer's operate panel (opened by the main panel's App button) their lesson's methods (Join), as the
+// scenes joined them.
 // Every child the rig makes is a blank placeholder; a button has its label (a child Text showing 0,
 // as the lessons' keypad keys), and the helper scripts a lesson's models carry (Helpers) have the
 // objects they find by name.
@@ -773,7 +774,7 @@ namespace Host
 
         // The models' scene data: an EVVETO lesson's null "anim" is the model "character" that its
         // m_Animation plays on; the anim-event receivers of Receivers; the clips of Lengths; an
-        // experiment lesson's drag parts; StudySimpleInstrument's quiz.
+        // experiment lesson's drag parts; the length lesson's caliper; StudySimpleInstrument's quiz.
         static void Models(Component lesson, Transform character)
         {
             Type type = lesson.GetType();
@@ -807,6 +808,8 @@ namespace Host
             }
             if (lesson is PhysicsEXPCharacterBase)
                 DragParts(lesson, character);
+            if (lesson is DRASALOR.EVVETO.LengthController length)
+                Caliper(length);
             if (lesson is StudySimpleInstrumentController quiz)
                 Quiz(quiz, character);
         }
@@ -826,6 +829,21 @@ namespace Host
                 part.AddComponent<Rigidbody>().isKinematic = true;
                 part.AddComponent<PhysicsDragItemByTrigger>();
             }
+        }
+
+        // The length lesson's caliper (ldrag) in its app model (appObj, its parents): dragged (its QuickDrag; its
+        // collider, a kinematic body) from its start firstPos onto its slot "pos" beside it, a trigger.
+        static void Caliper(DRASALOR.EVVETO.LengthController lesson)
+        {
+            var app = (Transform)Fill(lesson, lesson.GetType().GetField("appObj"));
+            GameObject caliper = Blank("ldrag", app), start = Blank("firstPos", app), slot = Blank("pos", app);
+            caliper.transform.localPosition = start.transform.localPosition = new Vector3(0, 2, 0);
+            slot.transform.localPosition = new Vector3(3, 2, 0);
+            slot.AddComponent<BoxCollider>().isTrigger = true;
+            caliper.AddComponent<BoxCollider>();
+            caliper.AddComponent<Rigidbody>().isKinematic = true;
+            lesson.ldrag = caliper.AddComponent<DRASALOR.EVVETO.LengthDrag>();
+            (lesson.ldrag.q, lesson.ldrag.firstPos, lesson.ldrag.parents) = (caliper.AddComponent<HedgehogTeam.EasyTouch.QuickDrag>(), start.transform, app);
         }
 
         // The menus of Menus, held hidden with their controls under them.
