@@ -1,7 +1,8 @@
 // Stand-in for the EasyTouch asset's Quick* components (plugin stand-in): QuickDrag, QuickSwipe,
 // QuickPinch, QuickTwist, QuickTap and QuickEnterOverExist, each holding the UnityEvents that the
-// real component raises. A test raises them through the events or, for a drag, through
-// DragStart/DragUpdate/DragEnd, which follow the real component's order and enabled check.
+// real component raises. A drag follows the mouse pressed on the object's collider (the loop's
+// OnMouseDown/Drag/Up), moving the object at its depth from the camera, through DragStart/DragUpdate/
+// DragEnd, which follow the real component's order and enabled check; the other events are raised by a test.
 using System;
 using UnityEngine;
 using UnityEngine.Events;
@@ -61,6 +62,23 @@ namespace HedgehogTeam.EasyTouch
         {
             DragEnd(lastGesture ?? new Gesture());
         }
+
+        void OnMouseDown() => DragStart(new Gesture());
+
+        void OnMouseDrag()
+        {
+            if (!enabled || !isOnDrag)
+            {
+                return;
+            }
+            Camera cam = Camera.main;
+            Vector3 mouse = Input.mousePosition;
+            mouse.z = cam.WorldToScreenPoint(transform.position).z;
+            transform.position = cam.ScreenToWorldPoint(mouse);
+            DragUpdate(new Gesture());
+        }
+
+        void OnMouseUp() => DragEnd(new Gesture());
     }
 
     public class QuickSwipe : QuickBase
