@@ -120,13 +120,7 @@ namespace Tests
             string[] p = press.Split('='), d = press.Split('@');
             if (d.Length == 2)
             {
-                Transform item = AppLesson.Child<Transform>(d[0]);
-                QuickDrag drag = item.GetComponent<QuickDrag>();
-                drag.DragStart(new Gesture());
-                item.position = AppLesson.Child<Transform>(d[1]).position;
-                EngineLoop.RunFrames(2);
-                drag.DragEnd(new Gesture());
-                EngineLoop.RunFrames(2);
+                AppTest.MouseDrag(AppLesson.Child<Transform>(d[0]).position, AppLesson.Child<Transform>(d[1]).position);
                 return;
             }
             if (p.Length == 1)
@@ -451,12 +445,7 @@ namespace Tests
             void Drag()
             {
                 EngineLoop.RunFrames(2);
-                QuickDrag drag = item.GetComponent<QuickDrag>();
-                drag.DragStart(new Gesture());
-                item.position = target.position + (match ? Vector3.zero : new Vector3(0, 0, 5));
-                EngineLoop.RunFrames(2);
-                drag.DragEnd(new Gesture());
-                EngineLoop.RunFrames(15);
+                AppTest.MouseDrag(item.position, target.position + (match ? Vector3.zero : new Vector3(0, 3, 0)), 15);
             }
             Drag();
             Assert.Equal((match ? target.position : start).ToString(), item.position.ToString());

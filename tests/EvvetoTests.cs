@@ -169,12 +169,7 @@ namespace Tests
             Transform replace = lesson.transform.Find("replace");
             foreach (DRASALOR.App.PhysicsDragItemByTrigger part in lesson.GetComponentsInChildren<DRASALOR.App.PhysicsDragItemByTrigger>())
             {
-                QuickDrag drag = part.GetComponent<QuickDrag>();
-                drag.DragStart(new Gesture());
-                part.transform.position = replace.Find(part.name).position;
-                EngineLoop.RunFrames(2);
-                drag.DragEnd(new Gesture());
-                EngineLoop.RunFrames(15);
+                AppTest.MouseDrag(part.transform.position, replace.Find(part.name).position, 15);
             }
             foreach (string button in new[] { "btn_kaiguan", close, "btn_slider" })
                 AppLesson.Click(Field(button), 2);
@@ -208,12 +203,7 @@ namespace Tests
             Vector3 start = caliper.position;
             foreach (Vector3 to in new[] { slot.position + 3 * Vector3.up, slot.position })
             {
-                QuickDrag drag = caliper.GetComponent<QuickDrag>();
-                drag.DragStart(new Gesture());
-                caliper.position = to;
-                EngineLoop.RunFrames(2);
-                drag.DragEnd(new Gesture());
-                EngineLoop.RunFrames(2);
+                AppTest.MouseDrag(caliper.position, to);
                 Assert.Equal(to == slot.position ? to : start, caliper.position);
                 Assert.Equal(to == slot.position, LengthDrag.enterPos);
             }
@@ -237,12 +227,7 @@ namespace Tests
             Transform holder = lesson.transform.Find("replace").Find(part.name);
             Vector3 start = part.transform.localPosition;
             Click("AppBtn");
-            QuickDrag drag = part.GetComponent<QuickDrag>();
-            drag.DragStart(new Gesture());
-            part.transform.position = holder.position + 3 * Vector3.up;
-            EngineLoop.RunFrames(2);
-            drag.DragEnd(new Gesture());
-            EngineLoop.RunFrames(15);
+            AppTest.MouseDrag(part.transform.position, holder.position + 3 * Vector3.up, 15);
             Assert.Equal(start.ToString(), part.transform.localPosition.ToString());
             Assert.True(holder.gameObject.activeSelf);
             Assert.Empty(AppLesson.Errors);

@@ -308,7 +308,7 @@ namespace Host
             pac.app = app;
             var target = Blank("target", app.transform).AddComponent<BoxCollider>();
             target.isTrigger = true;
-            target.transform.localPosition = new Vector3(0, 0, 2);
+            target.transform.localPosition = new Vector3(0, 2, -2);
             string[] items = { "huocai", "jiandao", "shuibei" };
             for (int i = 0; i < items.Length; i++)
             {
@@ -420,7 +420,7 @@ namespace Host
             for (int i = 0; i < jars.Length; i++)
             {
                 GameObject jar = (GameObject)Fill(lesson, lesson.GetType().GetField(jars[i]));
-                jar.transform.localPosition = new Vector3(2 * i - 2, 0, 2);
+                jar.transform.localPosition = new Vector3(2 * i - 2, 2, -2);
                 jar.AddComponent<BoxCollider>().isTrigger = true;
                 GameObject label = i == 1 ? (GameObject)Fill(lesson, lesson.GetType().GetField("_kongqiBiaoQian"))
                     : Blank(i == 0 ? "_o2BiaoQian" : "_co2BiaoQian", lesson.transform);

@@ -824,7 +824,7 @@ namespace Host
             for (int i = 0; i < count; i++)
             {
                 GameObject holder = Blank("part" + i, character.Find("replace")), part = Blank("part" + i, character.Find("drag"));
-                holder.transform.localPosition = new Vector3(2 * i - 2, 0, 2);
+                holder.transform.localPosition = new Vector3(2 * i - 2, 2, -2);
                 holder.AddComponent<BoxCollider>().isTrigger = true;
                 part.transform.localPosition = new Vector3(2 * i - 2, 0, -2);
                 part.AddComponent<BoxCollider>();
