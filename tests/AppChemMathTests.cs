@@ -45,7 +45,7 @@ namespace Tests
             "CCPositionRelationController ConceptR clip:anim/anim3; CCTSuperficialAreaController ConceptR shown:anim3; CCTVolumeController ConceptR shown:anim3",
             "CentralAngleController ConceptR clip:anim/anim3; CentralSymmetricController ConceptR clip:anim/anim3; CentralSymmetricFigureController ConceptR shown:anim3",
             "CircularConeStructuralFeaturesIController ConceptR shown:anim3; CircularConeStructuralFeaturesIIController ConceptR shown:anim3; CircularTruncatedStructuralFeaturesIController ConceptR shown:anim3",
-            "CircularTruncatedStructuralFeaturesIIController ConceptR shown:anim3; CombinationViewController ConceptR clip:anim/anim3; CongruentTriangleController ConceptR shown:anim3",
+            "CircularTruncatedStructuralFeaturesIIController ConceptR shown:anim3; CombinationViewController ConceptR clip:anim/anim3; CongruentTriangleController ConceptR shown:anim3 ConfirmBtn>panel:TipPanel",
             "CoordinatesTranslationController Concept on:anim2; CubeExpansionDiagramIController ConceptR shown:anim3; CubeExpansionDiagramIIController ConceptR shown:anim3",
             "CubeExpansionDiagramIIIController ConceptR shown:anim3; CylinderlStructuralFeaturesIController ConceptR shown:anim3; CylinderlStructuralFeaturesIIController ConceptR shown:anim3 AddBtn>ConfirmBtn>panel:AnimationPanel",
             "DetermineCircleController ConceptR clip:anim/anim3; DrawAxisymmetricFigureController ConceptR shown:anim3; DrawWhoIsLikeController ConceptR clip:anim/anim3",

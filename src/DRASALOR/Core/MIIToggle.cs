@@ -29,7 +29,9 @@ namespace DRASALOR.Core
 
         /// <summary>
         /// Finds the buttons once and wires each to its event; every call makes them usable again,
-        /// with the confirm button out (or, for false, neither confirm nor cancel).
+        /// with the confirm button out and cancel in, whatever the flag: callers with false go on to press
+        /// confirm (CongruentTriangle's confirm at the start point tips, TrustumStructuralFeaturesII's and
+        /// math_CubeDevelopmentExpansionIII's pick the point under the cursor), as do those without it.
         /// </summary>
         public void Init(bool isConfirm = true)
         {
@@ -45,7 +47,6 @@ namespace DRASALOR.Core
             }
             SetBtnsEnabled(true);
             ActiveConfirm();
-            if (!isConfirm) SetObjActive(m_ConfirmBtn, false);
         }
 
         public void ActiveConfirm()
