@@ -225,15 +225,19 @@ namespace Tests
             Assert.Empty(AppLesson.Errors);
         }
 
-        // Shared step rule: past the last concept page the right arrow moves on to the app section
-        // (the lesson's app step plays); at the last app page the right arrow is disabled.
+        // Shared step rule: the right arrow steps through as many concept pages as the lesson's arrow handlers
+        // step through (Elastic: five, the fifth plays _elast6), past the last one it moves on to the app section
+        // (the lesson's app step plays); at the last app page the right arrow is disabled. The lesson is let open
+        // first (its opening's end plays _elast1, over any step's clip).
         [Fact]
         public void StepPastTheLast()
         {
-            AppLesson.Open("ElasticController", 5);
+            AppLesson.Open("ElasticController");
             Click("ConceptBtn");
-            for (int i = 0; i < Host.DrasalorRig.Pages; i++)
+            for (int i = 0; i < 4; i++)
                 Click("SwitchRBtn");
+            Assert.True(AppLesson.Playing("_elast6"));
+            Click("SwitchRBtn");
             Assert.True(AppLesson.Playing("_elast7"));
             for (int i = 1; i < Host.DrasalorRig.Pages; i++)
                 Click("SwitchRBtn");

@@ -52,13 +52,13 @@ namespace Tests
             Assert.Empty(AppLesson.Errors);
         }
 
-        // StudySimpleInstrument's App step (the App button, or the right arrow past the last concept page)
+        // StudySimpleInstrument's App step (the App button, or the right arrow past the last of its 5 concept pages)
         // deals the quiz: the order list holds the shuffled instruments' names, only the first one's bubble shown.
         // Taps answer it: the third tap on another instrument highlights the one asked for, and a tap on that
         // one hides it and its bubble and shows the next bubble.
         [Theory]
         [InlineData("AppBtn", 0)]
-        [InlineData("ConceptBtn", Pages)]
+        [InlineData("ConceptBtn", 5)]
         public void InstrumentQuizDealsItsOrder(string section, int arrows)
         {
             AppLesson.Open("StudySimpleInstrumentController");
@@ -104,13 +104,14 @@ namespace Tests
             Assert.Empty(AppLesson.Errors);
         }
 
-        // Shared step rule: past the last concept page the right arrow goes on to the app section, where
-        // the physics base keeps it on up to the last app page and the chemistry one switches it off.
+        // Shared step rule: past the last concept page (as many as the lesson's arrow handlers step through: Eye
+        // and DifferenceGass 6, ChemistryElement 5) the right arrow goes on to the app section, where the physics
+        // base keeps it on up to the last app page and the chemistry one switches it off.
         [Theory]
-        [InlineData("EyeController", Pages, true)]
-        [InlineData("EyeController", 2 * Pages - 1, false)]
-        [InlineData("ChemistryElementController", Pages, false)]
-        [InlineData("DifferenceGassController", Pages, false)]
+        [InlineData("EyeController", 6, true)]
+        [InlineData("EyeController", 6 + Pages - 1, false)]
+        [InlineData("ChemistryElementController", 5, false)]
+        [InlineData("DifferenceGassController", 6, false)]
         public void StepPastTheLast(string lesson, int presses, bool enabled) => AppLesson.StepPast(lesson, "Concept", presses, enabled);
     }
 }

@@ -163,8 +163,10 @@ namespace Host
         }
 
         // The largest page number that the lesson's arrow handlers compare their progress with (ldarg.2, or a local
-        // that holds it, then a constant and a compare, or a switch over it).
-        static int LastPage(Type root)
+        // that holds it, then a constant and a compare, or a switch over it) in a section (0 Introduce, 1 Concept, 2 App):
+        // within that section's cases of their switch on btnState (ldarg.1, or a local that holds it, then a switch over
+        // it, or a constant and a branch into the case, or past it), or outside any case.
+        static int LastPage(Type root, int section = 1)
         {
             int last = 0;
             for (Type t = root; t != null && t.Assembly == App && t.Namespace != "DRASALOR.Core"; t = t.BaseType)
@@ -172,25 +174,53 @@ namespace Host
                 foreach (MethodInfo m in t.GetMethods(All).Where(m => m.Name == "ClickBtnRight" || m.Name == "ClickBtnLeft"))
                 {
                     byte[] il = m.GetMethodBody()?.GetILAsByteArray() ?? new byte[0];
-                    var copies = new HashSet<int>();
+                    var copies = new[] { new HashSet<int>(), new HashSet<int>() };
+                    var cases = new SortedDictionary<int, int>();
+                    var pages = new List<(int at, int page)>();
+                    void Case(int at, int s) => cases[at] = (cases.TryGetValue(at, out int had) ? had : 0) | (s < 0 ? 7 : 1 << s);
+                    int Jump(int at) => il[at] < 0x38 ? at + 2 + (sbyte)il[at + 1] : at + 5 + BitConverter.ToInt32(il, at + 1);
                     for (int i = 0; i + 6 < il.Length; i++)
                     {
-                        int load = il[i] == 0x04 || il[i] >= 0x06 && il[i] <= 0x09 && copies.Contains(il[i] - 0x06) ? 1
-                            : il[i] == 0x11 && copies.Contains(il[i + 1]) ? 2 : 0;
+                        int v = il[i] == 0x03 || il[i] == 0x04 ? il[i] - 0x03 : -1, load = v >= 0 ? 1 : 0;
+                        for (int k = 0; k < 2 && load == 0; k++)
+                        {
+                            load = il[i] >= 0x06 && il[i] <= 0x09 && copies[k].Contains(il[i] - 0x06) ? 1 : il[i] == 0x11 && copies[k].Contains(il[i + 1]) ? 2 : 0;
+                            v = load > 0 ? k : -1;
+                        }
                         if (load == 0)
                             continue;
-                        int j = i + load, n, s = Ldc(il, j, out n);
+                        // A switch at il[at], over the value less from (ldc from; sub; switch); a compare or branch at il[b], or a
+                        // compare's result kept in a local and then branched on (ceq; stloc; ldloc; brfalse): that branch.
+                        int j = i + load, s = Ldc(il, j, out int n), b = j + s, at = s > 0 && il[b] == 0x59 ? b + 1 : j, from = at > j ? n : 0;
+                        if (s > 0 && il[b] == 0xFE && il[b + 1] == 0x01 && v == 0)
+                            b = Enumerable.Range(b + 2, 6).FirstOrDefault(k => k + 1 < il.Length && (il[k] >= 0x2C && il[k] <= 0x2D || il[k] >= 0x39 && il[k] <= 0x3A));
                         if (il[j] >= 0x0A && il[j] <= 0x0D)
-                            copies.Add(il[j] - 0x0A);
+                            copies[v].Add(il[j] - 0x0A);
                         else if (il[j] == 0x13)
-                            copies.Add(il[j + 1]);
-                        else if (il[j] == 0x45)
-                            last = Math.Max(last, BitConverter.ToInt32(il, j + 1) - 1);
-                        else if (s > 0 && il[j + s] == 0x59 && il[j + s + 1] == 0x45)
-                            last = Math.Max(last, n + BitConverter.ToInt32(il, j + s + 2) - 1);
-                        else if (s > 0 && Compares(il, j + s))
-                            last = Math.Max(last, n);
+                            copies[v].Add(il[j + 1]);
+                        else if (il[at] == 0x45 && v == 1)
+                            pages.Add((i, from + BitConverter.ToInt32(il, at + 1) - 1));
+                        else if (il[at] == 0x45)
+                        {
+                            int count = BitConverter.ToInt32(il, at + 1), next = at + 5 + 4 * count;
+                            for (int k = 0; k < count; k++)
+                                Case(next + BitConverter.ToInt32(il, at + 5 + 4 * k), from + k);
+                            if (il[next] == 0x2B || il[next] == 0x38)
+                                Case(Jump(next), -1);
+                        }
+                        else if (s > 0 && v == 1 && Compares(il, b))
+                            pages.Add((i, n));
+                        // beq, brtrue: the branch goes into the case; bne.un, brfalse: the case follows, the branch goes past it.
+                        else if (s > 0 && b > 0 && Array.IndexOf(new byte[] { 0x2D, 0x2E, 0x3A, 0x3B }, il[b]) >= 0)
+                            Case(Jump(b), n);
+                        else if (s > 0 && b > 0 && Array.IndexOf(new byte[] { 0x2C, 0x33, 0x39, 0x40 }, il[b]) >= 0)
+                        {
+                            Case(b + (il[b] < 0x38 ? 2 : 5), n);
+                            Case(Jump(b), -1);
+                        }
                     }
+                    foreach ((int at, int page) in pages.Where(p => (cases.Where(c => c.Key <= p.at).Select(c => c.Value).DefaultIfEmpty(7).Last() >> section & 1) == 1))
+                        last = Math.Max(last, page);
                 }
             }
             return last;

@@ -225,7 +225,7 @@ namespace Host
         // The App panels that no lesson holds as its own: shared ones and panel-only lessons.
         static HashSet<Type> Shared = new HashSet<Type>();
 
-        static SceneMgr Managers(int concept = Pages)
+        static SceneMgr Managers(int[] pages = null)
         {
             new GameObject("EventSystem", typeof(UnityEngine.EventSystems.EventSystem), typeof(UnityEngine.EventSystems.StandaloneInputModule));
             var mgr = new GameObject("DrasalorMgr");
@@ -233,7 +233,7 @@ namespace Host
             mgr.AddComponent<UIMgr>();
             mgr.AddComponent<CharacterMgr>();
             AudioMgr audio = mgr.AddComponent<AudioMgr>();
-            Texts(new GameObject("TextData").AddComponent<PhysicsTextData>(), audio, concept);
+            Texts(new GameObject("TextData").AddComponent<PhysicsTextData>(), audio, pages ?? Sections.Select(s => Pages).ToArray());
             return mgr.AddComponent<SceneMgr>();
         }
 
@@ -249,9 +249,10 @@ namespace Host
             cam.tag = "MainCamera";
             Camera camera = cam.AddComponent<Camera>();
             var plane = new GameObject("shadowPlane");
-            // A physics lesson of DRASALOR.App has as many Concept pages as its arrow handlers step through, as a maths one.
-            bool physics = root.Namespace == "DRASALOR.App" && !Derives(root, "MathCharacterBase") && !Derives(root, "ChemistryCharacterBase");
-            SceneMgr sceneMgr = Managers(physics ? Math.Max(Pages, LastPage(root) + 1) : Pages);
+            // A lesson has as many pages in a section as its arrow handlers step through there, at least Pages (a maths or
+            // chemistry one of DRASALOR.App gets its own from SectionPages).
+            bool own = root.Namespace?.StartsWith("DRASALOR.App") == true && (Derives(root, "MathCharacterBase") || Derives(root, "ChemistryCharacterBase"));
+            SceneMgr sceneMgr = Managers(Sections.Select((s, i) => Math.Max(Pages, own ? 0 : LastPage(root, i) + 1)).ToArray());
 
             var character = new GameObject("Character");
             Children(character.transform, root, true);
@@ -367,15 +368,15 @@ namespace Host
             }
         }
 
-        // Page texts of every section (Pages each, concept Concept pages) and the clip each page narrates
+        // Page texts of every section (pages[i] for Sections[i]) and the clip each page narrates
         // ("Title", "Introduce0", ...), 2 s each, as the scene's AudioMgr holds them.
-        static void Texts(PhysicsTextData data, AudioMgr audio, int concept = Pages)
+        static void Texts(PhysicsTextData data, AudioMgr audio, int[] pages)
         {
             data.HeadStr = "Head";
             data.TitleStr = "Title";
             data.SummaryHeadStr = "SummaryHead";
             data.SummaryStr = "Summary";
-            TextData[] Section(string s) => Enumerable.Range(0, s == "Concept" ? concept : Pages)
+            TextData[] Section(string s) => Enumerable.Range(0, pages[Array.IndexOf(Sections, s)])
                 .Select(i => new TextData { titleTxt = s + " title " + i, detailTxt = s + " detail " + i, isPoint = i == 0 }).ToArray();
             data.IntroduceStrArr = Section("Introduce");
             data.ConceptStrArr = Section("Concept");
@@ -387,7 +388,7 @@ namespace Host
             data.TagDetailTxtArr = Strings("TagDetail");
             data.TitleDetailTxtArr = Strings("TitleDetail");
             data.ShowStrArr = Strings("Show");
-            audio.audioClip = new[] { "Title" }.Concat(Sections.SelectMany(s => Enumerable.Range(0, s == "Concept" ? concept : Pages).Select(i => s + i)))
+            audio.audioClip = new[] { "Title" }.Concat(Sections.SelectMany(s => Enumerable.Range(0, pages[Array.IndexOf(Sections, s)]).Select(i => s + i)))
                 .Select(n => AudioClip.Create(n, 2 * 44100, 1, 44100, false)).ToArray();
         }
 
