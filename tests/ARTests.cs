@@ -3,7 +3,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text;
 using DRASALOR.Core;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -31,18 +30,26 @@ namespace Tests
             base.Dispose();
         }
 
-        // A plain bundle whose one scene is a blank lesson scene of that name.
-        static byte[] Bundle(string lesson)
+        // The card images the app carries in StreamingAssets/easyar/cardbook (art, not in the
+        // project), of which CardBookMain makes its easyar targets as it opens.
+        static void Cards(params string[] cards)
         {
-            SceneTable.Register(lesson, () => new GameObject(lesson + "Root"));
-            return Encoding.UTF8.GetBytes("{\"scenes\":[\"Assets/Scenes/" + lesson + ".unity\"]}");
+            string dir = Path.Combine(Application.streamingAssetsPath, "easyar", "cardbook");
+            Directory.CreateDirectory(dir);
+            foreach (string card in cards)
+                File.WriteAllBytes(Path.Combine(dir, card + ".jpg"), new byte[0]);
         }
 
-        static void Track(string card)
+        // The camera sees the card: the easyar tracker (the stand-in) finds the scene's target of it.
+        static void Track(string card) => GameObject.Find("ImageTarget-" + card).GetComponent<easyar.ImageTargetController>().OnTracking(true);
+
+        // The data set that Vuforia's image mode recognises (downloaded to persistentDataPath/Vuforia/ARwall.xml).
+        static void DataSet(params string[] images)
         {
-            var target = new GameObject("ImageTarget-" + card).AddComponent<easyar.ImageTargetController>();
-            target.ImageFileSource.Name = card;
-            target.OnTracking(true);
+            string dir = Path.Combine(Application.persistentDataPath, "Vuforia");
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "ARwall.xml"), "<?xml version=\"1.0\"?><QCARConfig><Tracking>"
+                + string.Concat(images.Select(i => "<ImageTarget name=\"" + i + "\" size=\"1 1\"/>")) + "</Tracking></QCARConfig>");
         }
 
         // A lesson the app opens through LoadingScene: the AR layer's first check finds no AR and
@@ -76,16 +83,15 @@ namespace Tests
         [Fact]
         public void CardFoundByTheTrackerOpensItsLesson()
         {
-            byte[] bundle = Bundle("CardLesson");
-            Server.Route("res/CardLesson.unity3d", r => new global::Server.Reply { ContentType = "application/octet-stream", Data = bundle });
-            string url = Server.BaseUrl + "res/CardLesson.unity3d";
+            Cards("huojian_scaled", "feichuan_scaled");
+            string url = Server.BaseUrl + "res/LaunchController.unity3d";
             OpenItemAction.curCardBookName = "卡片书";
             OpenItemAction.mCardBookList = new List<BookResourceItemBean> { new BookResourceItemBean { name = "huojian", resAndroidUrl = url, resIosUrl = url, version = "1.0" } };
             Open("CardBookMain", 3);
             Assert.Equal("《卡片书》", GameObject.Find("TitleText").GetComponent<UnityEngine.UI.Text>().text);
 
             Track("huojian_scaled");
-            Assert.True(Wait(() => Loaded("CardLesson")));
+            Assert.True(Wait(() => Loaded("LaunchController")));
             Assert.Equal(url, LoadingScreen.url);
             Assert.Contains("识别成功，正在加载知识，请勿移动卡片", toasts);
         }
@@ -95,6 +101,7 @@ namespace Tests
         {
             OpenItemAction.mCardBookList = new List<BookResourceItemBean> { new BookResourceItemBean { name = "feichuan", resAndroidUrl = "", resIosUrl = "" } };
             LoadingScreen.url = null;
+            Cards("xiaoche", "feichuan");
             Open("CardBookMain", 3);
 
             Track("xiaoche");
@@ -126,15 +133,23 @@ namespace Tests
             Assert.True(Wait(() => toasts.Count(t => t == toast) == 2));
         }
 
-        // With the mode toggle tapped off, a found image target asks the server for its resource and
-        // opens that lesson; an unknown one gets the server's refusal.
+        // With the mode toggle tapped off, the image mode reads its data set's target names
+        // (Vuforia.CreaterImageTarget); a found image target asks the server for its resource and
+        // opens that lesson; an unknown one gets the server's refusal. The target is the one the
+        // Vuforia engine makes of the loaded data set, with the handler the app adds to it: the
+        // stand-in Vuforia is off and makes none.
         [Theory]
         [InlineData("huojian", "LaunchController", null)]
         [InlineData("xiaoche", null, "没有你要找的图像识别资源")]
         public void ImageTargetFoundAsksForItsResource(string image, string lesson, string toast)
         {
+            DataSet("huojian", "xiaoche");
+            var logs = new List<string>();
+            EngineLoop.Log = logs.Add;
             Open("QRcodeScanScene", 2);
             Press(GameObject.Find("modeToggle").GetComponent<UnityEngine.UI.Toggle>());
+            EngineLoop.Log = System.Console.WriteLine;
+            Assert.Contains(logs, l => l.Contains("识别图总量:2"));
             var target = new GameObject(image).AddComponent<Vuforia.TrackableBehaviour>();
             target.gameObject.AddComponent<DefaultTrackableEventHandler>();
             EngineLoop.RunFrames(1);
@@ -202,14 +217,15 @@ namespace Tests
         [Theory]
         [InlineData("scan", "QRcodeScanScene")]
         [InlineData("qrbook", "TushuBQRcodeScanScene")]
-        [InlineData("FILE", "PathLesson")]
+        [InlineData("FILE", "LaunchController")]
         public void OpenResourceGoesToItsScene(string path, string scene)
         {
             if (path == "FILE")
             {
+                // A lesson's bundle that the native app downloaded from the server.
                 Directory.CreateDirectory(DataDir);
-                path = Path.Combine(DataDir, "PathLesson.unity3d");
-                File.WriteAllBytes(path, Bundle("PathLesson"));
+                path = Path.Combine(DataDir, "LaunchController.unity3d");
+                File.WriteAllBytes(path, new System.Net.Http.HttpClient().GetByteArrayAsync(Server.BaseUrl + "res/LaunchController.unity3d").Result);
             }
             SceneManager.LoadScene("ARLibStartUp");
             Assert.True(Wait(() => Loaded("ARLibResourceOpen"), 5));
@@ -346,65 +362,36 @@ namespace Tests
             Assert.False(placed);
         }
 
-        // Image targets from the data set's XML (Vuforia.CreaterImageTarget): it reads the target
-        // names from persistentDataPath/Vuforia/ARwall.xml; Vuforia is off here, so no scene object
-        // is turned into a target.
-        [Fact]
-        public void ImageTargetNamesAreReadFromTheDataSetXml()
-        {
-            string dir = Path.Combine(Application.persistentDataPath, "Vuforia");
-            Directory.CreateDirectory(dir);
-            File.WriteAllText(Path.Combine(dir, "ARwall.xml"), "<?xml version=\"1.0\"?><QCARConfig><Tracking>"
-                + "<ImageTarget name=\"huojian\" size=\"1 1\"/><ImageTarget name=\"feichuan\" size=\"1 1\"/></Tracking></QCARConfig>");
-            var logs = new List<string>();
-            EngineLoop.Log = logs.Add;
-            SceneTable.Register("ARwall", () =>
-            {
-                new GameObject("ImageTargetCreater").AddComponent<Vuforia.CreaterImageTarget>();
-                new GameObject("New Game Object");
-            });
-            Open("ARwall", 3);
-            EngineLoop.Log = System.Console.WriteLine;
-            Assert.Contains(logs, l => l.Contains("NAME :Tracking"));
-            Assert.Contains(logs, l => l.Contains("识别图总量:2"));
-            Assert.NotNull(GameObject.Find("ImageTargetCreater/ImageTargets"));
-            Assert.NotNull(GameObject.Find("New Game Object"));
-        }
-
-        // The guide page of a book scene (guidePageController): help opens the page with its
-        // narration, close hides it and shows the dotted frame, which turns still after 5 s; losing
-        // the book page shows the "find the page" window and hides the UI, finding it undoes that.
+        // The guide page of a book lesson (guidePageController, in CopterController's scene): the
+        // menu's help button opens the page with its narration, its close button hides it and shows
+        // the dotted frame, which turns still after 5 s; the tracker losing the book page shows the
+        // "find the page" window and hides the menu, finding it again undoes that.
         [Fact]
         public void GuidePageHelpCloseAndPageTracking()
         {
-            Canvas ui = null;
-            SceneTable.Register("GuideBook", () =>
-            {
-                ui = new GameObject("CommonUICanvas").AddComponent<Canvas>();
-                new GameObject("guidePage").AddComponent<guidePageController>().needHideUIs = new[] { ui };
-                new GameObject("page1").AddComponent<Vuforia.TrackableBehaviour>().gameObject.AddComponent<DefaultTrackableEventHandler>();
-            });
-            Open("GuideBook", 2);
+            Open("CopterController", 3);
             var guide = Find<guidePageController>();
             Assert.False(guide.guiPageMain.activeSelf);
-            guide.visiableGuidePage();
+            Press(GameObject.Find("CommonUICanvas/helpBtn").transform);
             AudioSource voice = guide.GetComponent<AudioSource>();
             Assert.True(guide.guiPageMain.activeSelf && guide.btns.activeSelf && voice.isPlaying);
             Assert.False(guide.suggestArea.activeSelf);
             Assert.Equal("0-3.使用说明", voice.clip.name);
-            guide.closePage();
+            Press(guide.btns.transform.Find("closeBtn"));
             Assert.False(voice.isPlaying || guide.guiPageMain.activeSelf);
             Assert.True(guide.suggestArea.activeSelf);
             EngineLoop.RunFrames(160);
             Assert.Equal("图书虚线框7", guide.suggestArea.transform.Find("Image").GetComponent<UnityEngine.UI.Image>().sprite.name);
 
-            var page = Find<Vuforia.TrackableBehaviour>();
+            var page = Find<CommonPlaneGroundScript>().imageTargetTransform.GetComponent<Vuforia.TrackableBehaviour>();
+            Canvas menu = GameObject.Find("CommonUICanvas").GetComponent<Canvas>();
             page.OnTrackerUpdate(Vuforia.TrackableBehaviour.Status.TRACKED);
-            Assert.False(guide.windowUIMain.activeSelf);
-            Assert.True(ui.enabled);
             page.OnTrackerUpdate(Vuforia.TrackableBehaviour.Status.NO_POSE);
             Assert.True(guide.windowUIMain.activeSelf);
-            Assert.False(ui.enabled);
+            Assert.False(menu.enabled);
+            page.OnTrackerUpdate(Vuforia.TrackableBehaviour.Status.TRACKED);
+            Assert.False(guide.windowUIMain.activeSelf);
+            Assert.True(menu.enabled);
         }
 
         // CacheManager: a picture is downloaded once into persistentDataPath/Cache/<ext>/<id>.<ext>,

@@ -2,7 +2,8 @@
 // scans, card book, the shared lesson toolbar, the card book's loading screen), and ARLayer, the AR
 // start that a lesson scene holds: the object tagged "Interface" (ARInterface, whose check result
 // and placement go to the lesson) and DeviceSupportCheck with the AR roots it may turn on (left
-// inactive, as in the scene files), the toolbar, the exam buttons and the non-AR orbit camera.
+// inactive, as in the scene files), the toolbar, the exam buttons and the non-AR orbit camera; in
+// a lesson that a book page carries, also the page's image target and the guide page.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
@@ -29,8 +30,11 @@ namespace Host
                 var mode = Child(scan.gameObject, "modeToggle").AddComponent<Toggle>();
                 mode.isOn = true;
                 mode.onValueChanged.AddListener(scan.toggleValueChanged);
-                foreach (string page in new[] { "imageScanUI", "vuforiaCompont", "progress" })
+                foreach (string page in new[] { "imageScanUI", "progress" })
                     Scenes.Page(scan, page);
+                // The image mode's Vuforia part reads the target names of its data set (the downloaded
+                // persistentDataPath/Vuforia/ARwall.xml) as it wakes.
+                Child(Scenes.Page(scan, "vuforiaCompont"), "ImageTargetCreater").AddComponent<Vuforia.CreaterImageTarget>();
                 Scenes.Page(scan, "tushubdig", "tushubTipText");
                 Scenes.Page(scan, "bookActiveFaileDig", "bookFaileContentText");
                 GameObject activated = Scenes.Page(scan, "bookActiveSuccessDig", "bookSuccessContentText");
@@ -141,7 +145,30 @@ namespace Host
             check.arrowTip = arrow.AddComponent<ARArrowTip>();
             check.arrowTip.selfChild = Child(arrow, "tip");
             check.arrowTip.selfChild.AddComponent<Image>();
+            // A lesson that a book page carries (its plane manager puts the model on the page or the floor).
+            GameObject ground = GameObject.Find("GroundPlaneManager");
+            if (ground)
+                BookPage(ground.GetComponent<CommonPlaneGroundScript>());
             return check;
+        }
+
+        // The book page's image target (DefaultTrackableEventHandler tells the scene when the tracker
+        // finds or loses it), which holds the model in page mode, and the guide page
+        // (guidePageController): the lesson menu's help button opens it, its close button closes it,
+        // and losing the page shows its "find the page" window (hidden until then) and hides the menu.
+        static void BookPage(CommonPlaneGroundScript ground)
+        {
+            var page = new GameObject("ImageTarget");
+            page.AddComponent<Vuforia.TrackableBehaviour>();
+            page.AddComponent<DefaultTrackableEventHandler>();
+            ground.imageTargetTransform = page.transform;
+            GameObject menu = GameObject.Find("CommonUICanvas");
+            var guide = new GameObject("guidePage").AddComponent<guidePageController>();
+            guide.needHideUIs = new[] { menu.GetComponent<Canvas>() };
+            Scenes.Page(guide, "windowUIMain");
+            Scenes.Page(guide, "guiPageMain", "btns");
+            Child(guide.btns, "closeBtn").AddComponent<Button>().onClick.AddListener(guide.closePage);
+            Child(menu, "helpBtn").AddComponent<Button>().onClick.AddListener(guide.visiableGuidePage);
         }
 
         // The toolbar (refresh, AR, sky) with its four refresh sprites: relocate, relocate pressed,
