@@ -357,7 +357,8 @@ namespace Host
         }
 
         // The toast box that PublicFunction.Toast finds by name: kept across scenes, hidden until a
-        // toast, with the size fitters that ToastUtils reads.
+        // toast, with the size fitters that ToastUtils reads; the box keeps itself left by half its
+        // width (AdjustToastBgSize).
         public static void ToastCanvas()
         {
             var canvas = new GameObject("ToastCanvas");
@@ -366,6 +367,7 @@ namespace Host
             var box = new GameObject("rt");
             box.transform.SetParent(canvas.transform, false);
             toast.rt = box.AddComponent<RectTransform>();
+            box.AddComponent<AdjustToastBgSize>().rt = toast.rt;
             box.AddComponent<ContentSizeFitter>();
             var label = new GameObject("toastText");
             label.transform.SetParent(box.transform, false);

@@ -321,7 +321,8 @@ namespace Tests
             Assert.Equal("1/" + n, progress.text);
         }
 
-        // A scene of one helper object (and the main camera), built as its scene holds it.
+        // A scene of one helper object (and the main camera), for the helpers that nothing in src
+        // places in a scene of the program.
         static GameObject Scene(string name, Action<GameObject> build)
         {
             GameObject made = null;
@@ -384,8 +385,8 @@ namespace Tests
             Assert.Equal(0f, group.alpha);
         }
 
-        // The small helpers of the top-level scripts, each in the lesson that uses it, or else on a
-        // scene object as its scene holds it.
+        // The small helpers of the top-level scripts, each in the scene that holds it, or else (as
+        // nothing in src places it) on a scene object of its own.
         public static TheoryData<string, Action> Helpers => new TheoryData<string, Action>
         {
             { "ChemistryItemCheck: the burning lesson's formula, reached by its App's controls; sulphur to sulphur dioxide fills the tick and opens the result", () =>
@@ -476,22 +477,30 @@ namespace Tests
                 Input.SetMouseButton(0, false);
                 Assert.True(Vector3.Distance(new Vector3(2, 1, 10), cube.transform.position) < 1e-3f);
             } },
-            { "ClickEffectAni: the click effect plays at double speed", () =>
+            { "ClickEffectAni: in walk mode a tap on the ground leaves a ripple whose click effect plays at double speed, over as the ripple goes", () =>
             {
-                Animation a = Scene("ClickEffect", g => { g.AddComponent<Animation>(); g.AddComponent<ClickEffectAni>(); }).GetComponent<Animation>();
-                a.Play("ClickEffect2");
-                Run(12);
-                Assert.True(a.IsPlaying("ClickEffect2"));
-                Run(6);
-                Assert.False(a.IsPlaying("ClickEffect2"));
-            } },
-            { "AdjustToastBgSize: the toast box sits left by half its width", () =>
-            {
-                RectTransform box = Scene("toastBg", g => g.AddComponent<AdjustToastBgSize>().rt = g.AddComponent<RectTransform>()).GetComponent<RectTransform>();
-                box.anchoredPosition = new Vector2(0, 40);
-                box.sizeDelta = new Vector2(300, 80);
+                BaolongRunController c = Open<BaolongRunController>("BaolongRunController");
+                Press(c.GetComponent<drasalor_baolong>().FirstUI.transform.Find("modelControlClickBtn"), 250);
+                Input.mousePosition = Camera.main.WorldToScreenPoint(c.ground.transform.position);
+                Input.SetMouseButton(0, true);
                 Run(1);
-                Assert.Equal(new Vector2(-150, 40), box.anchoredPosition);
+                Input.SetMouseButton(0, false);
+                Animation a = UnityEngine.Object.FindObjectOfType<ClickEffectAni>().GetComponent<Animation>();
+                Run(12);
+                Assert.True(a.IsPlaying("ClickEffect2") && a["ClickEffect2"].normalizedTime > 0.75f);
+                Run(6);
+                Assert.False(a);
+            } },
+            { "AdjustToastBgSize: a lesson's first no-AR toast sits left by half its box's width", () =>
+            {
+                // The app's first lesson on this player: AR not checked yet, the no-AR toast not shown yet.
+                DeviceSupportCheck.inArmodel = true;
+                PlayerPrefs.DeleteKey("showNoSupportAr");
+                Open<BallonController>("BallonController");
+                RectTransform box = GameObject.Find("ToastCanvas").GetComponent<ToastUtils>().rt;
+                Assert.Equal("手机不支持AR模式，将会进入非AR模式。", box.GetComponentInChildren<Text>().text);
+                Assert.True(box.sizeDelta.x > 0);
+                Assert.Equal(-box.sizeDelta.x / 2, box.anchoredPosition.x);
             } },
             { "ScaleRotate: one finger turns the model, two fingers pinching apart scale it up", () =>
             {
