@@ -502,7 +502,7 @@ namespace Host
                 foreach (MethodBase m in t.GetNestedTypes(all).Append(t).SelectMany(n => n.GetMethods(all).Concat<MethodBase>(n.GetConstructors(all))))
                 {
                     byte[] il = m.GetMethodBody()?.GetILAsByteArray() ?? new byte[0];
-                    for (int i = 0; i < il.Length; i++)
+                    foreach (int i in Starts(il))
                     {
                         int n = ConstantIndex(il, i), field = n > 0 ? BitConverter.ToInt32(il, i + 1) : 0;
                         if (n > 0)

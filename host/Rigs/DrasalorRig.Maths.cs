@@ -179,7 +179,7 @@ namespace Host
                     var pages = new List<(int at, int page)>();
                     void Case(int at, int s) => cases[at] = (cases.TryGetValue(at, out int had) ? had : 0) | (s < 0 ? 7 : 1 << s);
                     int Jump(int at) => il[at] < 0x38 ? at + 2 + (sbyte)il[at + 1] : at + 5 + BitConverter.ToInt32(il, at + 1);
-                    for (int i = 0; i + 6 < il.Length; i++)
+                    foreach (int i in Starts(il).Where(i => i + 6 < il.Length))
                     {
                         int v = il[i] == 0x03 || il[i] == 0x04 ? il[i] - 0x03 : -1, load = v >= 0 ? 1 : 0;
                         for (int k = 0; k < 2 && load == 0; k++)
@@ -264,7 +264,7 @@ namespace Host
             var bodies = Bodies(c.GetType()).ToList();
             foreach ((MethodBase body, byte[] il) in bodies)
             {
-                for (int i = 0; i + 11 < il.Length; i++)
+                foreach (int i in Starts(il).Where(i => i + 11 < il.Length))
                 {
                     int field = BitConverter.ToInt32(il, i + 1), s = Ldc(il, i + 5, out int n);
                     if (il[i] == 0x7B && s > 0 && Compares(il, i + 5 + s))
@@ -278,7 +278,7 @@ namespace Host
             foreach ((MethodBase body, byte[] il) in bodies)
             {
                 var locals = new Dictionary<int, int>();
-                for (int i = 6; i + 5 < il.Length; i++)
+                foreach (int i in Starts(il).Where(i => i >= 6 && i + 5 < il.Length))
                 {
                     int local = il[i + 5] >= 0x0A && il[i + 5] <= 0x0D ? il[i + 5] - 0x0A : il[i + 5] == 0x13 ? il[i + 6] : -1;
                     if (il[i] == 0x7B && local >= 0)
@@ -371,7 +371,7 @@ namespace Host
                     foreach (MethodBase m in t.GetMethods(All).Cast<MethodBase>().Concat(t.GetConstructors(All)))
                     {
                         byte[] il = m.GetMethodBody()?.GetILAsByteArray() ?? new byte[0];
-                        for (int i = 0; i + 4 < il.Length; i++)
+                        foreach (int i in Starts(il).Where(i => i + 4 < il.Length))
                             names.Add(il[i] == 0x72 && il[i + 4] == 0x70 ? Token(m.Module, il, i + 1, true) : null);
                     }
                 }
@@ -395,7 +395,7 @@ namespace Host
             var first = new HashSet<int>();
             foreach ((MethodBase body, byte[] il) in Bodies(lesson.GetType()))
             {
-                for (int i = 0; i + 16 < il.Length; i++)
+                foreach (int i in Starts(il).Where(i => i + 16 < il.Length))
                 {
                     if (il[i] == 0x7B && Enumerable.Range(1, 3).Any(k => (il[i + 5 * k] == 0x6F || il[i + 5 * k] == 0x28)
                         && Token(body.Module, il, i + 5 * k + 1) == "get_parent"))

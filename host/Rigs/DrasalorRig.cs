@@ -647,7 +647,7 @@ namespace Host
             foreach ((MethodBase body, byte[] il) in Bodies(c.GetType()))
             {
                 Module module = body.Module;
-                for (int i = 0; i + 10 < il.Length; i++)
+                foreach (int i in Starts(il).Where(i => i + 10 < il.Length))
                 {
                     if (il[i] != 0x7B)
                         continue;
@@ -932,7 +932,7 @@ namespace Host
             foreach ((MethodBase body, byte[] il) in Bodies(type))
             {
                 int pending = -1;
-                for (int i = 0; i + 6 < il.Length; i++)
+                foreach (int i in Starts(il).Where(i => i + 6 < il.Length))
                 {
                     int s = Ldc(il, i, out int n), k = s > 0 ? Ldc(il, i + s, out _) : 0;
                     if (s > 0 && (il[i + s] == 0x28 || il[i + s] == 0x6F) && methods.Contains(Token(body.Module, il, i + s + 1)))

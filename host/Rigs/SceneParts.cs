@@ -1,5 +1,9 @@
 // The plain parts that the host's scenes are built of, shared by the scene table and the rigs.
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine;
 
 namespace Host
@@ -21,6 +25,28 @@ namespace Host
             GameObject go = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(name), parent);
             go.name = name;
             return go;
+        }
+
+        static readonly Dictionary<short, OpCode> Codes = typeof(OpCodes).GetFields().Select(f => (OpCode)f.GetValue(null)).ToDictionary(o => o.Value);
+
+        // The offsets in a method body (IL) where its instructions start, so that a scan reads no operand as an
+        // opcode (a metadata token's bytes differ from one build to the next).
+        public static IEnumerable<int> Starts(byte[] il)
+        {
+            for (int i = 0; i < il.Length;)
+            {
+                yield return i;
+                OpCode op = Codes[il[i] == 0xFE ? unchecked((short)(0xFE00 | il[i + 1])) : il[i]];
+                i += op.Size + op.OperandType switch
+                {
+                    OperandType.InlineNone => 0,
+                    OperandType.ShortInlineBrTarget or OperandType.ShortInlineI or OperandType.ShortInlineVar => 1,
+                    OperandType.InlineVar => 2,
+                    OperandType.InlineI8 or OperandType.InlineR => 8,
+                    OperandType.InlineSwitch => 4 + 4 * BitConverter.ToInt32(il, i + op.Size),
+                    _ => 4,
+                };
+            }
         }
 
         // At il[i], an array field read at a constant index (ldfld a; ldc.i4 n; ldelem): the length that
