@@ -40,7 +40,7 @@ namespace Host
             new[] { "RegistScene", "yzmWebRequest", "RegistScript", "KeyBoard", "InputKeyboard" },
             new[] { "ForgetPsdScene", "yzmWebRequest", "ForgetPsdController", "KeyBoard", "InputKeyboard" },
             new[] { "FirstPage", "FirstSceneManager=MainPageController+ZhuTiDataSource+ZhuTiPullDownRefreshListView+BookDataSource+BookPullDownRefreshListView+NewCategaryDataSource+TuiJianXinPinDataSource+MainPageTabProvider+DownPullRefreshDataSource+DownPullRefreshListView+XueKeCategaryDataSource+SearchController", "NavigationBase", "shuxue=ShuxueDateSource+DownPullRefreshListView+XueKeCategaryDataSource", "jigou=JiGouPullDownRefreshListViewDataSource+DownPullRefreshListView", "wuli=WuliNavigationController", "tabs=ToggleChange" },
-            new[] { "ItemScene", "ItemSceneManager=ItemSceneController", "MemberController" },
+            new[] { "ItemScene", "ItemSceneManager=ItemSceneController+AndroidARcoreCheckDig", "MemberController" },
             new[] { "zhutiItemScene", "zhutiSceneManager=ZhuTiSceneController", "listView=zhutiDetailListView" },
             new[] { "UserSettingScene", "userCenterManager=UserCenterController+BindAndPhoneController+MyDownloadPage+MessagePageController+OrderController", "MemberController", "ZhiShiFeedBackController", "OrderDetailPage", "QiuZhiShiManager" },
             new[] { "ChargePage", "chargeManager=ChargePageController+iOSAppStorePay" },
@@ -132,6 +132,8 @@ namespace Host
             (typeof(ItemSceneController), "xufeiObj", "huiyuanClick"),
             (typeof(ItemSceneController), "shoucangBtnNoLogin", "shoucangClickNoLogin"),
             (typeof(ItemSceneController), "mainCanvas/", "BackAction"),
+            (typeof(AndroidARcoreCheckDig), "okClick", "okClickEvent"),
+            (typeof(AndroidARcoreCheckDig), "cancelClick", "cancelClickEvent"),
             (typeof(ZhuTiSceneController), "", "back"),
             (typeof(UserCenterController), "", "back toXiaoxiPage toShezhiPage tozhishiFeedPage toOrderPage toZiliaoPage toGuanyuPage toFanKuiPage tohuancunPage toPurchasePage changeHeadImage saveQRcode developingToast"),
             (typeof(UserCenterController), "shezhiPage/", "loginOut"),
@@ -289,10 +291,18 @@ namespace Host
             // The item's pages and dialogs, hidden until shown: the buy page with its texts and two
             // choices (by the day and by the week), the update dialogs each with its cancel (the one
             // with a file goes on), the close dialog with its reason, the return button and the
-            // borrow days' holder. Its root is tagged, so opening a lesson hides its canvas.
+            // borrow days' holder. Its root is tagged, so opening a lesson hides its canvas. On it, the
+            // ARCore dialog that Android's check shows (its texts, install and cancel buttons): once the
+            // check goes on (cancel, installed or no ARCore), the item opens as on other platforms; install
+            // clears the page's opening flag (through its setter, which no code calls), so that a later
+            // tap on explore checks again.
             { typeof(ItemSceneController), c =>
             {
                 var item = (ItemSceneController)c;
+                var arcore = c.GetComponent<AndroidARcoreCheckDig>();
+                Page(arcore, "dig", "ArcoreTitle", "content", "okButton", "cancelButton", "okClick", "cancelClick");
+                arcore.onPlacedAction.AddListener(item.toDownloadScene);
+                arcore.okClick.onClick.AddListener(() => item.setIsOpeningResourceValue(false));
                 c.gameObject.tag = "ItemScene";
                 GameObject page = Page(c, "bugPage", "buyName", "dayPice", "weekPrice", "showPrice");
                 Key(page, "day", () => item.dayOrWeekCheck(true));

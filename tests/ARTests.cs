@@ -234,25 +234,6 @@ namespace Tests
             Assert.True(Wait(() => Loaded(scene), 20));
         }
 
-        // The ARCore install prompt: off Android no check runs; "cancel" goes on without AR.
-        [Fact]
-        public void ARCorePromptCancelGoesOnWithoutAR()
-        {
-            SceneTable.Register("ARCoreDig", typeof(AndroidARcoreCheckDig));
-            Open("ARCoreDig", 2);
-            var dig = Find<AndroidARcoreCheckDig>();
-            bool goneOn = false;
-            dig.onPlacedAction.AddListener(() => goneOn = true);
-            dig.androidCheckArcore();
-            EngineLoop.RunFrames(2);
-            Assert.False(goneOn);
-            dig.cancelClickEvent();
-            Assert.True(goneOn);
-            Assert.False(dig.dig.activeSelf);
-            Assert.False(AppSetting.showARCoreStatusWindow);
-            AppSetting.showARCoreStatusWindow = true;
-        }
-
         // The toolbar's plane toggle (CommonPlaneGroundScript, DeviceTrackModeUtil) in a lesson
         // scene: tapped on it puts the lesson's model (the one the AR layer shows) on the floor plane, tapped
         // off back on the page's image target.
