@@ -1,6 +1,6 @@
 // Stand-in for Google's ARCore SDK for Unity (namespace GoogleARCore): Session, Frame, the
 // trackables, anchors and AsyncTask. This player has no ARCore: the APK check completes at once
-// with UnsupportedDeviceNotCapable, the session never tracks, no plane is found and no raycast hits.
+// with the device's Availability (UnsupportedDeviceNotCapable unless a test sets another device), the session never tracks, no plane is found and no raycast hits.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -107,9 +107,11 @@ namespace GoogleARCore
             get { return LostTrackingReason.None; }
         }
 
+        public static ApkAvailabilityStatus Availability = ApkAvailabilityStatus.UnsupportedDeviceNotCapable;
+
         public static AsyncTask<ApkAvailabilityStatus> CheckApkAvailability()
         {
-            return new AsyncTask<ApkAvailabilityStatus>(ApkAvailabilityStatus.UnsupportedDeviceNotCapable);
+            return new AsyncTask<ApkAvailabilityStatus>(Availability);
         }
 
         public static AsyncTask<ApkInstallationStatus> RequestApkInstallation(bool userRequested)

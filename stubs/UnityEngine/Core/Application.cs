@@ -50,10 +50,8 @@ namespace UnityEngine
             get { return Path.GetDirectoryName(Folder("persistent")); }
         }
 
-        public static RuntimePlatform platform
-        {
-            get { return RuntimePlatform.LinuxPlayer; }
-        }
+        // The player this runs as: a Linux player, unless a test sets another device.
+        public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
 
         public static string persistentDataPath
         {
