@@ -383,20 +383,27 @@ namespace Tests
             Assert.True(ZhishiCacheManager.getInstance().resourceHaveExist(OpenItemAction.mData));
         }
 
-        // The item page's ARCore prompt (its AndroidARcoreCheckDig), hidden: on Android the explore
-        // button runs the ARCore check first, which shows the prompt when ARCore is not installed. This
-        // player is not Android and the ARCore stand-in answers "not capable", neither settable, so the
-        // test does the check's part (the lesson's address that the button sets, the prompt shown); the
-        // prompt's cancel goes on to the lesson without AR, through LoadingScene, and is remembered.
+        // The item page's ARCore prompt (its AndroidARcoreCheckDig), hidden: on an Android device whose
+        // ARCore is not installed the explore button runs the ARCore check first, which shows the prompt;
+        // its cancel goes on to the lesson without AR, through LoadingScene, and is remembered.
         [Fact]
         public void ARCorePromptCancelGoesOnWithoutAR()
         {
-            LogIn();
+            LogIn(5);
+            Buy(4);
             var item = OpenItem("安培定则");
             var arcore = item.GetComponent<AndroidARcoreCheckDig>();
             Assert.False(arcore.dig.activeSelf);
-            LoadingScreen.url = OpenItemAction.mData.resourcefileAndroid;
-            arcore.dig.SetActive(true);
+            (Application.platform, GoogleARCore.Session.Availability) = (RuntimePlatform.Android, GoogleARCore.ApkAvailabilityStatus.SupportedNotInstalled);
+            try
+            {
+                Press(item.tansuoBtn.transform);
+                Assert.True(Wait(() => arcore.dig.activeSelf));
+            }
+            finally
+            {
+                (Application.platform, GoogleARCore.Session.Availability) = (RuntimePlatform.LinuxPlayer, GoogleARCore.ApkAvailabilityStatus.UnsupportedDeviceNotCapable);
+            }
             Press(arcore.cancelClick);
             Assert.False(arcore.dig.activeSelf);
             Assert.False(AppSetting.showARCoreStatusWindow);
