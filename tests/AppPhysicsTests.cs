@@ -1,12 +1,11 @@
 // DRASALOR.App physics lessons and the shared App panels: each lesson's scene opens through DrasalorRig
 // (which builds all the scene data), one of its steps is driven through the main panel's button (Introduce,
 // Concept, App, or Concept and then the right arrow, which reaches the lesson's own ClickBtnRight), and
-// what the step plays, shows or opens is asserted. AppLesson (open, click, probe, call, mouse, send) is shared by the other
+// what the step plays, shows or opens is asserted. AppLesson (open, click, probe, mouse, send) is shared by the other
 // DRASALOR test files; a click is a pointer click, which a hidden or disabled button refuses. The panel-only lessons and
 // shared panels open in the rig's panel scenes; the operate controls are driven on the panels the rig built.
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using DRASALOR.App;
 using DRASALOR.Core;
 using UnityEngine;
@@ -116,10 +115,6 @@ namespace Tests
         }
 
         public static IEnumerable<object[]> Cases(string[] table) => table.SelectMany(l => l.Split(';')).Select(c => c.Trim().Split(' ')).Select(c => c.Cast<object>().ToArray());
-
-        // A lesson's own handler that is not public (ClickBtnRight, ScaleCharacter ...), called as its message calls it.
-        public static object Call(object o, string method, params object[] args) => o.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-            .First(m => m.Name == method && m.GetParameters().Length == args.Length && m.GetParameters().Select((p, i) => args[i] == null || p.ParameterType.IsInstanceOfType(args[i])).All(b => b)).Invoke(o, args);
 
         // A mouse press at (or a drag to) a world point, one frame each: the loop sends OnMouseDown/Drag/Up.
         public static void Mouse(Vector3 world, bool down, int frames = 1)
@@ -316,21 +311,43 @@ namespace Tests
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 
-        // Shared drag rule (DragItemByTrigger, DragItemByRay, as the pack lessons drive them; the ray
-        // one follows a touch at the screen's centre): a part released over a holder of another name goes back to its start and hides, with no message;
-        // over its own holder it slides back and reports itself (6038).
+        // Roer's pack parts (DragItemByTrigger, under its "drag"), each dragged by the touch: the App has no pack or
+        // assemble panel (UIPanelName names them, no App class is one), so the test sends what their drags send (6039 the
+        // pack's start; 6022, 6023 with the part's name, as LegacyAssemblePanel sends them). Let go over another part's
+        // holder, the part goes back to its start and hides, with no message; over its own it slides back and reports itself (6038).
         [Theory]
-        [InlineData("Trigger", "other", false)]
-        [InlineData("Trigger", "part", true)]
-        [InlineData("Ray", "other", false)]
-        [InlineData("Ray", "part", true)]
-        public void DraggedPartMatchesItsHolderOnly(string by, string holder, bool match)
+        [InlineData("part1", false)]
+        [InlineData("part0", true)]
+        public void PackPartMatchesItsHolderOnly(string holder, bool match)
+        {
+            Component roer = AppLesson.Open("RoerController");
+            var probe = AppLesson.Probe.On(6038);
+            Transform part = roer.transform.Find("drag/part0"), over = roer.transform.Find("replace/" + holder);
+            Vector3 start = part.position;
+            AppLesson.Send(new MsgBase(6039));
+            Input.SetTouches(new Touch { position = Camera.main.WorldToScreenPoint(over.position) });
+            AppLesson.Send(new MsgString(6022, "part0"), 2);
+            Assert.Equal(over.position.ToString(), part.position.ToString());
+            AppLesson.Send(new MsgString(6023, "part0"), 15);
+            Input.SetTouches();
+            Assert.Equal(start.ToString(), part.position.ToString());
+            Assert.Equal(match, part.gameObject.activeSelf);
+            Assert.Equal(match, probe.Got.Contains(6038));
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
+
+        // DragItemByRay (a pack lesson's parts when its m_IsUseTrigger is off, which no lesson's scene data in src says):
+        // a part released over a holder of another name goes back to its start and hides, with no message; over its own
+        // it slides back and reports itself (6038). The ray follows a touch at the screen's centre.
+        [Theory]
+        [InlineData("other", false)]
+        [InlineData("part", true)]
+        public void RayPartMatchesItsHolderOnly(string holder, bool match)
         {
             AppLesson.Open("CircuitController");
             var probe = AppLesson.Probe.On(6038);
             var target = new GameObject(holder, typeof(BoxCollider), typeof(Rigidbody)) { layer = 15 };
             target.transform.position = new Vector3(0, 0, 5);
-            target.GetComponent<BoxCollider>().isTrigger = by == "Trigger";
             target.GetComponent<Rigidbody>().isKinematic = true;
             var replace = new GameObject("replace");
             var mesh = new GameObject("part", typeof(MeshRenderer));
@@ -339,26 +356,13 @@ namespace Tests
             var part = new GameObject("part", typeof(BoxCollider));
             part.transform.position = new Vector3(3, 0, 5);
             Input.SetTouches(new Touch { position = new Vector2(Screen.width / 2f, Screen.height / 2f) });
-            if (by == "Trigger")
-            {
-                var item = part.AddComponent<DragItemByTrigger>();
-                item.OnStart(null);
-                part.SetActive(true);
-                item.DragStart();
-                part.transform.position = new Vector3(0, 0, 5);
-                EngineLoop.RunFrames(2);
-                item.DragEnd();
-            }
-            else
-            {
-                var item = part.AddComponent<DragItemByRay>();
-                item.OnStart(replace.transform);
-                part.SetActive(true);
-                item.DragStart();
-                EngineLoop.RunFrames(2);
-                Assert.Equal(0f, part.transform.position.x, 3);
-                item.DragEnd();
-            }
+            var item = part.AddComponent<DragItemByRay>();
+            item.OnStart(replace.transform);
+            part.SetActive(true);
+            item.DragStart();
+            EngineLoop.RunFrames(2);
+            Assert.Equal(0f, part.transform.position.x, 3);
+            item.DragEnd();
             Input.SetTouches();
             EngineLoop.RunFrames(15);
             Assert.Equal(new Vector3(3, 0, 5).ToString(), part.transform.position.ToString());
@@ -367,30 +371,23 @@ namespace Tests
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 
-        // Click-select parts (EnergyUtilzaztionDrag, IntegralMultiplicationFormulaDrag): two parts clicked in turn are judged
-        // as a pair: a listed pair is joined by a green line, another by a red one, named after both; both are unhighlighted.
+        // Click-select parts (EnergyUtilzaztionDrag, IntegralMultiplicationFormulaDrag), shown by the App step: two parts
+        // clicked in turn are judged as a pair: a listed pair is joined by a green line, another by a red one, named after
+        // both; both are unhighlighted.
         [Theory]
         [InlineData("EnergyUtilizationController", "l1", "m2", "green")]
         [InlineData("EnergyUtilizationController", "l1", "m3", "red")]
         [InlineData("IntegralMultiplicationFormulaController", "l1", "m3", "green")]
-        [InlineData("IntegralMultiplicationFormulaController", "l1", "m2", "red")]
+        [InlineData("IntegralMultiplicationFormulaController", "l1", "zhengfangxing_1", "red")]
         public void ClickedPairGetsItsLine(string lesson, string a, string b, string color)
         {
             Component c = AppLesson.Open(lesson);
-            System.Type drag = c.GetType().Assembly.GetType(lesson.StartsWith("Energy") ? "DRASALOR.App.EnergyUtilzaztionDrag" : "DRASALOR.App.IntegralMultiplicationFormulaDrag");
-            var parts = new[] { a, b }.Select((n, i) =>
+            AppLesson.Click("AppBtn", 60);
+            Transform[] parts = { AppLesson.Child<Transform>(a), AppLesson.Child<Transform>(b) };
+            foreach (Transform part in parts)
             {
-                var go = new GameObject(n, typeof(BoxCollider), typeof(HighlightPlus.HighlightEffect));
-                go.transform.position = new Vector3(i * 2 - 1, -5, 5);
-                foreach (string end in i == 0 ? new[] { "l", "r" } : new[] { "l" })
-                    new GameObject(end).transform.SetParent(go.transform, false);
-                AppLesson.Call(go.AddComponent(drag), "OnStart", c);
-                return go;
-            }).ToArray();
-            foreach (GameObject part in parts)
-            {
-                AppLesson.Mouse(part.transform.position, true);
-                AppLesson.Mouse(part.transform.position, false);
+                AppLesson.Mouse(part.position, true);
+                AppLesson.Mouse(part.position, false);
             }
             LineRenderer line = c.GetComponentsInChildren<LineRenderer>(true).Single();
             Assert.Equal(a + b, line.name);
@@ -399,9 +396,8 @@ namespace Tests
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 
-        // Visual helpers in a lesson's scene: PhysicsLightScale keeps its light's range in step with the model's scale;
-        // FadeColor3 (a renderer's material) and FadeColor2 (a liquid) tint toward their colour once restarted and go back on
-        // reset; the obsolete App PosFollow and LookAtTarget follow and face their target.
+        // Visual helpers that no lesson's code holds (src names no scene of theirs): PhysicsLightScale keeps its light's
+        // range in step with the model's scale; the obsolete App LookAtTarget faces its target.
         [Fact]
         public void VisualHelpersFollowTheirSource()
         {
@@ -410,36 +406,51 @@ namespace Tests
             var lamp = new GameObject("lamp", typeof(Light));
             lamp.GetComponent<Light>().range = 10;
             lamp.AddComponent<PhysicsLightScale>();
-            var mr = new GameObject("water", typeof(MeshRenderer)).GetComponent<MeshRenderer>();
-            mr.sharedMaterial = new Material(Shader.Find("Standard"));
-            var fade3 = mr.gameObject.AddComponent<DRASALOR.App.Character.FadeColor3>();
-            var fade2 = new GameObject("liquid").AddComponent<DRASALOR.App.Character.FadeColor2>();
-            fade2.water = fade2.gameObject.AddComponent<LiquidVolumeFX.LiquidVolume>();
-            fade3.water = mr;
-            fade3.r = fade2.r = 255;
             var target = new GameObject("target").transform;
             target.position = new Vector3(3, 0, 4);
 #pragma warning disable CS0612
-            var follow = new GameObject("follow").AddComponent<DRASALOR.App.PosFollow>();
             var look = new GameObject("look").AddComponent<DRASALOR.App.LookAtTarget>();
 #pragma warning restore CS0612
-            follow.tran = look.target = target;
+            look.target = target;
             EngineLoop.RunFrames(2);
-            Color liquid = fade2.water.liquidColor1;
             model.localScale *= 2;
-            fade3.reStart();
-            fade2.reStart();
-            EngineLoop.RunFrames(40);
+            EngineLoop.RunFrames(2);
             Assert.Equal(20f, lamp.GetComponent<Light>().range, 3);
-            Color tint = new Color(1, 0, 0, 100f / 255);
-            Assert.Equal(tint.ToString(), mr.material.color.ToString());
-            Assert.Equal(tint.ToString(), fade2.water.liquidColor1.ToString());
-            Assert.Equal(target.position, follow.transform.position);
             Assert.Equal(new Vector3(3, 0, 4).normalized.ToString(), look.transform.forward.ToString());
-            fade3.resetColor();
-            fade2.resetColor();
-            Assert.Equal(Color.white.ToString(), mr.material.color.ToString());
-            Assert.Equal(liquid.ToString(), fade2.water.liquidColor1.ToString());
+        }
+
+        // MoleculeRun's liquid tints (FadeColor2): the second concept page starts the iodine's change (fade1), which tints
+        // the liquid toward its colour (fully in 1 s); the Introduce button's reset puts back its start colour.
+        [Fact]
+        public void ConceptPageTintsTheLiquid()
+        {
+            Component c = AppLesson.Open("MoleculeRunController");
+            var fade = (DRASALOR.App.Character.FadeColor2)c.GetType().GetField("fade1").GetValue(c);
+            Color start = fade.water.liquidColor1;
+            AppLesson.Click("ConceptBtn");
+            AppLesson.Click("SwitchRBtn", 70);
+            Assert.Equal(new Color(fade.r / 255, fade.g / 255, fade.b / 255, 100f / 255).ToString(), fade.water.liquidColor1.ToString());
+            Assert.NotEqual(start.ToString(), fade.water.liquidColor1.ToString());
+            AppLesson.Click("IntroduceBtn");
+            Assert.Equal(start.ToString(), fade.water.liquidColor1.ToString());
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
+
+        // NuclearEnergyStove's App: toggles E and F of its operate panel fly the marker (move) to the rod (di) and, once
+        // there (2.5 s), show the rod's label (diUI) and keep the marker on the rod as the reactor's clip moves it (PosFollow).
+        [Fact]
+        public void StoveMarkerFollowsTheRod()
+        {
+            AppLesson.Open("NuclearEnergyStoveController");
+            AppLesson.Click("AppBtn", 60);
+            var panel = (NuclearEnergyStoveOperatePanel)UIMgr.Instance.GetPanel("OperatePanel");
+            AppTest.Press(panel.e);
+            AppTest.Press(panel.f);
+            Assert.True(EngineLoop.RunUntil(() => panel.diUI.activeSelf, 5));
+            panel.di.position += new Vector3(1, 2, 0);
+            EngineLoop.RunFrames(2);
+            Assert.Equal(panel.di.position.ToString(), panel.move.position.ToString());
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 
         // Anim-event bridges, fired by a clip's events: CustomAnimCallback forwards the clip name (EndHandle); the obsolete App
@@ -533,8 +544,9 @@ namespace Tests
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 
-        // Video lessons: the concept page with the TV plays the StreamingAssets video (startApp.mp4); InfraredRay first fades
-        // its FadeFX overlay to 0.66 (page 4), then shows the TV and, once the TV clip is over, the video (page 5).
+        // Video lessons: the concept page with the TV (reached by the right arrow) plays the StreamingAssets video
+        // (startApp.mp4); InfraredRay first fades its FadeFX overlay to 0.66 (page 4), then shows the TV and, once the
+        // TV clip is over, the video (page 5).
         [Theory]
         [InlineData("InfraredRayController", 5)]
         [InlineData("LightDispersionController", 4)]
@@ -543,105 +555,76 @@ namespace Tests
             Component c = AppLesson.Open(lesson);
             AppLesson.Click("ConceptBtn", 60);
             var video = (UnityEngine.Video.VideoPlayer)c.GetType().GetField("video").GetValue(c);
+            for (int i = 1; i < page; i++)
+                AppLesson.Click("SwitchRBtn", 70);
             if (page == 5)
-            {
-                AppLesson.Call(c, "ClickBtnRight", BtnState.Concept, 4);
-                EngineLoop.RunFrames(45);
                 Assert.Equal(0.66f, ((FadeFX)c.GetType().GetField("fadeFX").GetValue(c)).opacity, 3);
-            }
             Assert.False(video.isPlaying);
-            AppLesson.Call(c, "ClickBtnRight", BtnState.Concept, page);
+            AppLesson.Click("SwitchRBtn", 1);
             Assert.True(EngineLoop.RunUntil(() => video.isPlaying, 15));
             Assert.EndsWith("startApp.mp4", video.url);
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 
-        // App/Effectofforce by the mouse: the moving cube follows a drag (its height kept) and drops where let go; the click
-        // cube, clicked, hides its label and slides to the iron block, then falls under physics; the magnet pulls only the
-        // iron ball ("tieqiu"), toward its centre (its position offset by m_Position).
+        // Effectofforce's App experiment: the bar magnet pulls the iron ball (only it) toward itself; dragged by the mouse it
+        // follows (its height kept) and drops where let go; the button above the ball, pressed, hides and slides the ball to
+        // the iron stand, where it falls under physics.
         [Fact]
-        public void EffectofforceCubesAndMagnet()
+        public void EffectofforceMagnetAndBall()
         {
-            AppLesson.Open("EffectofforceController");
-            Rigidbody Body(string name, Vector3 at)
-            {
-                var go = new GameObject(name, typeof(BoxCollider), typeof(Rigidbody));
-                go.transform.position = at;
-                return go.GetComponent<Rigidbody>();
-            }
-            var iron = new GameObject("tiejia");
-            iron.transform.position = new Vector3(0, 0, 8);
-            var move = Body("move", new Vector3(-1, 0, 5)).gameObject.AddComponent<DRASALOR.App.Effectofforce.EffectofforceCubeMove>();
-            move.toTiejia = iron;
-            var click = Body("click", new Vector3(1, 0, 5)).gameObject.AddComponent<DRASALOR.App.Effectofforce.EffectofforceClickCube>();
-            click.toTiejia = iron;
-            click.followUI = new GameObject("followUI");
-            var magnet = new GameObject("magnet").AddComponent<DRASALOR.App.Effectofforce.EffectofforceMagnetic>();
-            magnet.transform.position = new Vector3(0, -6, 5);
-            magnet.m_MagneticLayers = ~0;
-            magnet.m_Radius = 3;
-            magnet.m_Force = 10;
-            magnet.m_Position = Vector3.up;
-            Rigidbody ball = Body("tieqiu", new Vector3(0, -5, 6)), other = Body("qiu", new Vector3(0, -5, 4));
-            EngineLoop.RunFrames(2);
-            Vector3 pull = ball.velocity;
-            Assert.True(pull.z < 0 && Mathf.Abs(pull.y) < 1e-4f, pull.ToString());
-            Assert.Equal(Vector3.zero, other.velocity);
+            Component c = AppLesson.Open("EffectofforceController");
+            AppLesson.Click("AppBtn", 60);
+            Transform obj = ((GameObject)c.GetType().GetField("shiyanObj").GetValue(c)).transform;
+            Rigidbody magnet = obj.Find("tiaoxingcitie").GetComponent<Rigidbody>(), ball = obj.Find("tieqiu").GetComponent<Rigidbody>();
+            Assert.True(ball.velocity.x < 0 && Mathf.Abs(ball.velocity.y) < 1e-4f, ball.velocity.ToString());
+            Assert.Equal(Vector3.zero, magnet.velocity);
 
-            AppLesson.Mouse(new Vector3(-1, 0, 5), true, 2);
-            AppLesson.Mouse(new Vector3(-2, 1, 5), true, 2);
-            Assert.Equal(new Vector3(-2, 0, 5).ToString(), move.transform.position.ToString());
-            Assert.True(move.GetComponent<Rigidbody>().isKinematic);
-            AppLesson.Mouse(new Vector3(-2, 1, 5), false, 2);
-            Assert.False(move.GetComponent<Rigidbody>().isKinematic);
+            Vector3 at = magnet.position;
+            AppLesson.Mouse(at, true, 2);
+            AppLesson.Mouse(at + new Vector3(-1, 1, 0), true, 2);
+            Assert.Equal((at + Vector3.left).ToString(), magnet.position.ToString());
+            Assert.True(magnet.isKinematic);
+            AppLesson.Mouse(at + new Vector3(-1, 1, 0), false, 2);
+            Assert.False(magnet.isKinematic);
 
-            AppLesson.Mouse(new Vector3(1, 0, 5), true);
-            AppLesson.Mouse(new Vector3(1, 0, 5), false);
-            Assert.False(click.followUI.activeSelf);
-            Assert.True(click.GetComponent<Rigidbody>().isKinematic);
+            Button button = AppLesson.Child<Button>("clickBtn");
+            AppLesson.Click(button, 1);
+            Assert.False(button.gameObject.activeSelf);
+            Assert.True(ball.isKinematic);
             EngineLoop.RunFrames(40);
-            Assert.Equal(iron.transform.position.ToString(), click.transform.position.ToString());
-            Assert.False(click.GetComponent<Rigidbody>().isKinematic);
+            Assert.Equal(obj.Find("tiejia").position.ToString(), ball.position.ToString());
+            Assert.False(ball.isKinematic);
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 
-        // A pinch on a part (PhysicsCharacterBase.ScaleCharacter(tran, zoom)): the part, not the whole model, goes from its
-        // own x scale to that plus zoom * 0.01.
+        // A pinch on the lesson (its QuickPinch, which the stand-in leaves to the test to raise): the model goes from its x
+        // scale to that plus zoom * 0.01 (PhysicsCharacterBase.ScaleCharacter).
         [Fact]
-        public void PinchScalesTheGivenPartOnly()
+        public void PinchScalesTheLesson()
         {
             Component c = AppLesson.Open("CircuitController");
-            var part = new GameObject("part").transform;
-            part.SetParent(c.transform, false);
-            part.localScale = Vector3.one * 0.8f;
-            Vector3 whole = c.transform.localScale;
-            AppLesson.Call(c, "ScaleCharacter", part, 10f);
+            float from = c.transform.localScale.x;
+            c.GetComponent<HedgehogTeam.EasyTouch.QuickPinch>().onPinchAction.Invoke(new HedgehogTeam.EasyTouch.Gesture { deltaPinch = 10 });
             EngineLoop.RunFrames(30);
-            Assert.Equal(0.9f, part.localScale.x, 3);
-            Assert.Equal(whole, c.transform.localScale);
+            Assert.Equal(from + 0.1f, c.transform.localScale.x, 3);
         }
 
-        // PhysicsResetModel: a model let go anywhere falls on the floor (shadowPlane) and, after its
-        // wait, goes back to just above its start.
-        [Fact]
-        public void DroppedModelGoesBackToItsStart()
+        // ConductorsAndInsulators' App: a material dragged by the mouse onto the circuit's gap (check) and let go sits
+        // there, and copper (tong) lights the lamp; let go off the circuit, on the floor below it, it goes back
+        // (PhysicsResetModel) after its wait to just above its start, and the lamp stays off.
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void MaterialInTheGapLightsTheLamp(bool inGap)
         {
-            AppLesson.Open("CircuitController");
-            GameObject.Find("shadowPlane").AddComponent<BoxCollider>();
-            var model = new GameObject("model", typeof(BoxCollider));
-            model.transform.position = new Vector3(0, 3, 0);
-            var reset = model.AddComponent<PhysicsResetModel>();
-            reset.onResetFinish = new UnityEngine.Events.UnityEvent();
-            int done = 0;
-            reset.onResetFinish.AddListener(() => done++);
-            reset.OnDragStart();
-            model.transform.position = new Vector3(0.2f, 0, 0);
-            EngineLoop.RunFrames(2);
-            Assert.Equal(0, done);
-            reset.OnDragEnd();
-            EngineLoop.RunFrames(40);
-            Assert.Equal(new Vector3(0, 3.03f, 0).ToString(), model.transform.position.ToString());
-            Assert.Equal(1, done);
+            Component c = AppLesson.Open("ConductorsAndInsulatorsController");
+            AppLesson.Click("AppBtn", 60);
+            Transform tong = AppLesson.Child<Transform>("tong"), check = tong.parent.Find("check");
+            Vector3 start = tong.localPosition;
+            AppTest.MouseDrag(tong.position, inGap ? check.position : tong.position + Vector3.down, 80);
+            Assert.Equal((inGap ? check.localPosition : start + new Vector3(0, 0.03f, 0)).ToString(), tong.localPosition.ToString());
+            Assert.Equal(inGap, ((Light)c.GetType().GetField("deng").GetValue(c)).gameObject.activeSelf);
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
     }
 }

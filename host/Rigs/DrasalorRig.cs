@@ -30,12 +30,14 @@
 // compares the pickers' choices with (ldfld p; get_CurSelected; ldstr), else one entry, its name;
 // the models in Hidden are hidden; each slider of Ranges its range; an EVVETO lesson's null "anim" the
 // model "character" that its m_Animation plays on; the models of Receivers their anim-event receivers
-// and the clip events that call them; the clips of Lengths their length; an experiment lesson
-// (PhysicsEXPCharacterBase) its drag parts and their holders; the length lesson its caliper and the
+// and the clip events that call them; the clips of Lengths their length; an experiment or pack lesson
+// (PhysicsEXPCharacterBase, CommonCharacterPackBase: Roer) its drag parts and their holders; the click-pair
+// lessons of Pairs their parts (ClickPairs); ConductorsAndInsulators its materials, the circuit's gap and
+// the floor (Materials); Effectofforce its magnet and iron ball (Magnet); the length lesson its caliper and the
 // caliper's slot (Caliper); the menus of Menus (which the lesson's code opens from a button) hidden,
-// with their controls under them; StudySimpleInstrument its quiz, tapped (Quiz); the dials of Joins and
-// Roer's operate panel (opened by the main panel's App button) their lesson's methods (Join), as the
-// scenes joined them.
+// with their controls under them; StudySimpleInstrument its quiz, tapped (Quiz); the dials of Joins,
+// Roer's operate panel (opened by the main panel's App button) and NuclearEnergyStove's toggles and
+// marker (Stove) their lesson's methods (Join), as the scenes joined them.
 // Every child the rig makes is a blank placeholder; a button has its label (a child Text showing 0,
 // as the lessons' keypad keys), and the helper scripts a lesson's models carry (Helpers) have the
 // objects they find by name.
@@ -777,7 +779,8 @@ namespace Host
 
         // The models' scene data: an EVVETO lesson's null "anim" is the model "character" that its
         // m_Animation plays on; the anim-event receivers of Receivers; the clips of Lengths; an
-        // experiment lesson's drag parts; the length lesson's caliper; StudySimpleInstrument's quiz.
+        // experiment or pack lesson's drag parts; the click-pair parts; ConductorsAndInsulators' materials;
+        // Effectofforce's magnet; the length lesson's caliper; StudySimpleInstrument's quiz.
         static void Models(Component lesson, Transform character)
         {
             Type type = lesson.GetType();
@@ -810,18 +813,26 @@ namespace Host
                     clips.GetClip(clip).SetCurve("", typeof(Transform), "localPosition.x", AnimationCurve.Linear(0, 0, l.seconds, 0));
             }
             if (lesson is PhysicsEXPCharacterBase)
-                DragParts(lesson, character);
+                DragParts(character, ((PhysicsDragItemAttr)Field(type, "m_DragAttr").GetValue(lesson)).DragItemCount, typeof(PhysicsDragItemByTrigger));
+            if (lesson is CommonCharacterPackBase)
+                DragParts(character, (int)Field(typeof(CommonDragItemAttr), "_DragItemCount").GetValue(Field(type, "m_DragAttr").GetValue(lesson)), typeof(DragItemByTrigger));
+            if (Pairs.TryGetValue(type.Name, out var pairs))
+                ClickPairs(lesson, pairs.holder, pairs.part);
+            if (lesson is ConductorsAndInsulatorsController)
+                Materials(character);
+            if (lesson is EffectofforceController effect)
+                Magnet(effect, character);
             if (lesson is DRASALOR.EVVETO.LengthController length)
                 Caliper(length);
             if (lesson is StudySimpleInstrumentController quiz)
                 Quiz(quiz, character);
         }
 
-        // An experiment lesson's parts: as many drag items under "drag" as its code counts (m_DragAttr),
-        // each beside its holder of the same name under "replace", a trigger that it is dropped on.
-        static void DragParts(Component lesson, Transform character)
+        // An experiment or pack lesson's parts (item: PhysicsDragItemByTrigger, DragItemByTrigger): as many drag items
+        // under "drag" as its code counts (m_DragAttr), each beside its holder of the same name under "replace", a
+        // trigger that it is dropped on (whose mesh shows where it goes).
+        static void DragParts(Transform character, int count, Type item)
         {
-            int count = ((PhysicsDragItemAttr)Field(lesson.GetType(), "m_DragAttr").GetValue(lesson)).DragItemCount;
             for (int i = 0; i < count; i++)
             {
                 GameObject holder = Blank("part" + i, character.Find("replace")), part = Blank("part" + i, character.Find("drag"));
@@ -830,8 +841,74 @@ namespace Host
                 part.transform.localPosition = new Vector3(2 * i - 2, 0, -2);
                 part.AddComponent<BoxCollider>();
                 part.AddComponent<Rigidbody>().isKinematic = true;
-                part.AddComponent<PhysicsDragItemByTrigger>();
+                part.AddComponent(item);
             }
+        }
+
+        // The click-pair lessons (lesson: the model holding the parts, their class): a part (its collider and
+        // highlight) per name in the pairs that the lesson matches (_Match, "l1m3": l1 and m3), with its line ends
+        // ("l", "r"): a left-column part (l1) its right end, a right-column one (r1) its left end, any other both.
+        static readonly Dictionary<string, (string holder, Type part)> Pairs = new Dictionary<string, (string, Type)>
+        {
+            ["EnergyUtilizationController"] = ("kapian", typeof(EnergyUtilzaztionDrag)),
+            ["IntegralMultiplicationFormulaController"] = ("app", typeof(IntegralMultiplicationFormulaDrag)),
+        };
+
+        static void ClickPairs(Component lesson, string holder, Type type)
+        {
+            Transform at = ((GameObject)Fill(lesson, lesson.GetType().GetField(holder))).transform;
+            string[] names = ((string[])Field(lesson.GetType(), "_Match").GetValue(lesson))
+                .SelectMany(m => Regex.Matches(m, "[lrm][0-9]+|[a-z]+_[0-9]+").Select(n => n.Value)).Distinct().ToArray();
+            for (int i = 0; i < names.Length; i++)
+            {
+                var part = new GameObject(names[i], typeof(BoxCollider), typeof(HighlightPlus.HighlightEffect), type);
+                part.transform.SetParent(at, false);
+                part.transform.localPosition = new Vector3(i % 4 * 1.5f - 2, i / 4 * 1.5f - 2, 0);
+                foreach (string end in names[i][0] == 'l' ? new[] { "r" } : names[i][0] == 'r' ? new[] { "l" } : new[] { "l", "r" })
+                    new GameObject(end).transform.SetParent(part.transform, false);
+            }
+        }
+
+        // ConductorsAndInsulators' materials that it names (shimo, tong) under "drag" (each dragged by its QuickDrag,
+        // falling back to its start when let go off the circuit: PhysicsResetModel), beside the circuit's gap "check",
+        // a trigger whose mesh shows where a material goes; the floor they fall on is the shadow plane, a collider.
+        static void Materials(Transform character)
+        {
+            Transform drag = character.Find("drag"), check = drag.Find("check");
+            check.localPosition = new Vector3(0, 1, -2);
+            check.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+            foreach (string name in new[] { "shimo", "tong" })
+            {
+                Transform m = character.Find(name);
+                m.SetParent(drag, false);
+                m.localPosition = new Vector3(name == "tong" ? 2 : -2, 1, -2);
+                m.gameObject.AddComponent<BoxCollider>();
+                m.gameObject.AddComponent<ConductorsAndInsulatorsDragTrigger>();
+            }
+            GameObject.Find("shadowPlane").AddComponent<BoxCollider>().size = new Vector3(20, 0.02f, 20);
+        }
+
+        // Effectofforce's experiment (shiyanObj): the bar magnet (tiaoxingcitie), moved by the mouse, that pulls the
+        // iron ball (tieqiu, as EffectofforceMagnetic pulls that name) within its reach; the ball, tapped or its button
+        // (extMainPanel's clickBtn, above it) pressed, slides to the iron stand (tiejia).
+        static void Magnet(EffectofforceController lesson, Transform character)
+        {
+            Transform obj = ((GameObject)Fill(lesson, lesson.GetType().GetField("shiyanObj"))).transform;
+            GameObject Body(string name, float x)
+            {
+                var go = new GameObject(name, typeof(BoxCollider), typeof(Rigidbody));
+                go.transform.SetParent(obj, false);
+                go.transform.localPosition = new Vector3(x, 1, 0);
+                return go;
+            }
+            var magnet = Body("tiaoxingcitie", -1).AddComponent<DRASALOR.App.Effectofforce.EffectofforceMagnetic>();
+            magnet.gameObject.AddComponent<DRASALOR.App.Effectofforce.EffectofforceCubeMove>();
+            (magnet.m_MagneticLayers, magnet.m_Radius, magnet.m_Force) = (~0, 2, 10);
+            var ball = Body("tieqiu", 0.5f).AddComponent<DRASALOR.App.Effectofforce.EffectofforceClickCube>();
+            ball.toTiejia = Blank("tiejia", obj);
+            ball.toTiejia.transform.localPosition = new Vector3(2, 2, 0);
+            ball.followUI = character.Find("clickBtn").gameObject;
+            ball.followUI.transform.SetParent(((GameObject)Fill(lesson, lesson.GetType().GetField("extMainPanel"))).transform, false);
         }
 
         // The length lesson's caliper (ldrag) in its app model (appObj, its parents): dragged (its QuickDrag; its
@@ -954,7 +1031,7 @@ namespace Host
 
         // The panel controls the lost scenes joined to the lesson: the dials of Joins; Roer's operate
         // panel, opened by the main panel's App button, starts the lesson's operate step
-        // (UIEventID.Play), whose end unlocks its button.
+        // (UIEventID.Play), whose end unlocks its button; NuclearEnergyStove's operate panel (Stove).
         static void Join(Component lesson, Dictionary<string, UIBase> panels)
         {
             if (Joins.TryGetValue(lesson.GetType().Name, out var j))
@@ -965,6 +1042,25 @@ namespace Host
                 Event<UnityEngine.Events.UnityEvent>(roer, "m_OnOpenPanel").AddListener(() => MgrCenter.Instance.SendMsg(new MsgBase((ushort)UIEventID.Play)));
                 panels["MainPanel"].transform.GetAssignChildT<Button>("AppBtn").onClick.AddListener(() => roer.OpenPanel());
             }
+            if (panels.TryGetValue("OperatePanel", out UIBase op) && op is NuclearEnergyStoveOperatePanel stove)
+                Stove(stove);
+        }
+
+        // NuclearEnergyStove's operate panel: its toggles, named as the pairs it judges ("A" ... "F": "EF"), each raising
+        // its onValueChange on a user's click; the marker (move) that flies to a reactor part follows the rod (di) once
+        // there, by its PosFollow (pos).
+        static void Stove(NuclearEnergyStoveOperatePanel panel)
+        {
+            foreach (string t in new[] { "a", "b", "c", "d", "e", "f" })
+            {
+                var toggle = (CToggle)Fill(panel, panel.GetType().GetField(t));
+                toggle.name = t.ToUpper();
+                toggle.onValueChanged.AddListener(toggle.onValueChange.Invoke);
+            }
+#pragma warning disable CS0612
+            panel.pos = ((Transform)Fill(panel, panel.GetType().GetField("move"))).gameObject.AddComponent<DRASALOR.App.PosFollow>();
+#pragma warning restore CS0612
+            panel.pos.tran = (Transform)Fill(panel, panel.GetType().GetField("di"));
         }
     }
 }
