@@ -53,7 +53,7 @@ namespace Tests
             "GraphicSimilarityController ConceptR shown:anim3; InscribedQuadrilateralController ConceptR shown:anim3; InscribelAngleTheoremIController ConceptR clip:anim/anim3",
             "InscribelAngleTheoremIIController ConceptR clip:anim/anim3; IntersectionLineController ConceptR shown:anim3; IsoscelesTriangleController ConceptR shown:anim3",
             "KnowAngleController ConceptR shown:anim3 shown:UI; KnowCircleController ConceptR clip:anim/anim3; KnowParallelogramController ConceptR clip:anim/anim3",
-            "KnowPolygonController ConceptR shown:anim3; KnowProjectionController ConceptR clip:anim/anim3; KnowRectangleController ConceptR clip:anim/anim3",
+            "KnowPolygonController ConceptR shown:anim3; KnowProjectionController ConceptR clip:anim/anim3 panel:OperatePanel>toggle2>dim:toggle1; KnowRectangleController ConceptR clip:anim/anim3",
             "KnowRhombusController ConceptR clip:anim/anim3; KnowSquareController ConceptR clip:anim/anim3; KonwPlaneIController ConceptR shown:anim3",
             "KonwPlaneIIController ConceptR shown:anim3; KonwTranslationController ConceptR shown:anim3; LALPosRelationController ConceptR shown:anim3",
             "LAPParallelDeterminationController ConceptR shown:anim3; LAPParallelNatureController ConceptR clip:anim/anim3; LAPPosRelationController ConceptR shown:anim3",
@@ -73,7 +73,7 @@ namespace Tests
             "SolidFgureExpansionDiagramController ConceptR shown:anim2; SpatialGeometryController ConceptR shown:anim2; TheoremPiecewiseProportionalityController ConceptR clip:anim/anim3",
             "ThreeViewsController ConceptR clip:anim/anim3; TrangleHCAController ConceptR shown:anim3; TriangleCongruenceDecisionIController ConceptR shown:anim3",
             "TriangleCongruenceDecisionIIController ConceptR clip:anim/anim3; TriangleCongruenceDecisionIIIController ConceptR shown:anim3; TriangleExteriorAngleController ConceptR shown:anim3",
-            "TriangleInnerAngleController ConceptR shown:anim3; TriangleSidesController ConceptR shown:anim3; TriangleStabilityController ConceptR shown:anim3",
+            "TriangleInnerAngleController ConceptR shown:anim3; TriangleSidesController ConceptR shown:anim3 panel:OperatePanel>toggle1>toggle1>dim:toggle1; TriangleStabilityController ConceptR shown:anim3",
             "TriangularPrismExpansionDiagramController ConceptR shown:anim3; TrustumStructuralFeaturesIController ConceptR shown:anim3; TrustumStructuralFeaturesIIController ConceptR shown:anim3",
             "UseProtractorController ConceptR shown:anim3; VerticalBisectorMappingProblemController ConceptR clip:anim/anim3 clip:a/idle; VerticalLineController ConceptR shown:anim3",
             "VrticalBisectorPController ConceptR shown:anim3; WhoIsLikeController ConceptR shown:anim3; XYCoordinateSystemController ConceptR shown:anim3",
@@ -92,7 +92,8 @@ namespace Tests
         // section, then its App section (a maths lesson's opens its OperatePanel, unless the table says otherwise), with
         // the uses of the lesson's own controls that come first ("<control>>...>", see Use). Each shows within 3 s what
         // was not so before it: "clip:[<object>/]<clip>" plays, "panel:<name>" opens, "shown:<model>" shows a model of the
-        // lesson ("on:<model>": switches it on, in a lesson that hides its shadow plane), "audio:<clip>" narrates the page.
+        // lesson ("on:<model>": switches it on, in a lesson that hides its shadow plane), "audio:<clip>" narrates the page,
+        // "dim:<toggle>" dims the label of the lesson's option toggle (it is off).
         static void Sections(string lesson, string step, string expect, string app)
         {
             AppLesson.Open(lesson);
@@ -114,10 +115,16 @@ namespace Tests
         // A use of a lesson's control, once the lesson shows it: "<button>" pressed; "<slider>=<value|max>" slid there;
         // "<arc slider>=<0|1>" dragged along its arc to past that end ("<circle slider>=1" round its circle from its start
         // to just short of it), after which the lesson hides it; "<picker>=<entry>" turned to that entry; "<label>=<text>"
-        // waited for until it reads the text (a timer); "<item>@<target>" dragged (its QuickDrag) onto the target.
+        // waited for until it reads the text (a timer); "<item>@<target>" dragged (its QuickDrag) onto the target; a sign of
+        // a step (as "panel:<name>") waited for.
         internal static void Use(string press)
         {
             string[] p = press.Split('='), d = press.Split('@');
+            if (press.Contains(':'))
+            {
+                Assert.True(EngineLoop.RunUntil(() => Seen(press), 5), press);
+                return;
+            }
             if (d.Length == 2)
             {
                 AppTest.MouseDrag(AppLesson.Child<Transform>(d[0]).position, AppLesson.Child<Transform>(d[1]).position);
@@ -169,6 +176,7 @@ namespace Tests
                 case "clip": return UnityEngine.Object.FindObjectsOfType<Animation>(true).Any(a => (p.Length == 1 || a.name == p[0]) && a.IsPlaying(p[^1]));
                 case "panel": return UnityEngine.Object.FindObjectsOfType<UIBase>(true).Any(u => u.name == e[1] && u.gameObject.activeInHierarchy);
                 case "audio": return UnityEngine.Object.FindObjectsOfType<AudioSource>(true).Any(a => a.isPlaying && a.clip && a.clip.name == e[1]);
+                case "dim": return AppLesson.Child<MIIIToggle>(e[1]).GetComponentInChildren<Text>().color.a < 1;
             }
             return UnityEngine.Object.FindObjectsOfType<Transform>(true).Any(t => t.name == e[1] && t.parent && t.parent.name == "Character"
                 && (e[0] == "on" ? t.gameObject.activeSelf : t.gameObject.activeInHierarchy));

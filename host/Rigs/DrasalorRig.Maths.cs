@@ -28,7 +28,7 @@
 //   on the model of Taps; and the counters' start values (Starts).
 // For every DRASALOR lesson, each serialized field of a DRASALOR.Core control (CountToggle, TIToggle, MIToggle ...)
 // of the root and the panels is that control with the children its code looks up by name (AddBtn, NumTxt,
-// Correct ...), made as the rig makes the panels' children.
+// Correct ...), made as the rig makes the panels' children; a MIIIToggle is in the group of its choice's options (Groups), else in none.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -101,6 +101,22 @@ namespace Host
         {
             "DrainageGasCollectionDevice._shaobeiSlider", "ImproveOxygenContent.quHongLinSlider", "MeasureOxygenContent._rightDownSlider",
             "MeasureOxygenContent._leftDownSlider", "WashingGlassware._shiguandaoshuicaoSlider",
+        };
+
+        // The MIIIToggles that a lesson's scene held in one group (<lesson>: "a,b c,d,e", a group each): the options of one
+        // choice, whose handlers each set one field of the lesson to a value of its own (KnowProjection's view _IsP and
+        // object _S, KnowSquare's _TTT, Axisymmetric's shape, ThreeViews' _T1/_T2 and _T3/_T4, RotationOfFigure's shape
+        // and angle) or show one model of the set (SJXProperty, CentralSymmetric); ThreeViews, SJXProperty and CentralSymmetric
+        // clear their group's choice. The other MIIIToggles, each of which flips its own flag, held none.
+        static readonly Dictionary<string, string> Groups = new Dictionary<string, string>
+        {
+            ["KnowProjectionController"] = "toggle1,toggle2 s,b,m",
+            ["KnowSquareController"] = "t1_1,t1_2",
+            ["AxisymmetricController"] = "toggle1,toggle2,toggle3",
+            ["ThreeViewsController"] = "toggle1,toggle2 toggle3,toggle4",
+            ["RotationOfFigureController"] = "to,tn,tm,tp t30,t45,t60,t90",
+            ["SJXPropertyController"] = "toggle1,toggle2,toggle3",
+            ["CentralSymmetricController"] = "to,tn,tm,tp",
         };
 
         static void MathsScene(Component lesson, Dictionary<string, UIBase> panels)
@@ -358,7 +374,7 @@ namespace Host
         }
 
         // Each null serialized field of c that holds a DRASALOR.Core control: the control on its own object, with a
-        // child for each identifier-like literal of the control's code.
+        // child for each identifier-like literal of the control's code; each MIIIToggle in its group of Groups, else none.
         static void CoreControls(Component c)
         {
             foreach (FieldInfo f in Fields(c.GetType()).Where(f => f.FieldType.Namespace == "DRASALOR.Core" && !f.FieldType.IsAbstract
@@ -380,6 +396,17 @@ namespace Host
                 f.SetValue(c, go.GetComponent(f.FieldType));
                 if (go.GetComponent(f.FieldType) is CountToggle counter && Starts.TryGetValue(c.GetType().Name + "." + f.Name, out int start))
                     counter.startNum = start;
+            }
+            // A toggle of Groups shares the group of its set's first; another's blank group goes (a missing reference, as none).
+            string[][] sets = (Groups.TryGetValue(c.GetType().Name, out string g) ? g.Split(' ') : new string[0]).Select(s => s.Split(',')).ToArray();
+            foreach (FieldInfo f in Fields(c.GetType()).Where(f => f.GetValue(c) is MIIIToggle t && t.group))
+            {
+                var toggle = (MIIIToggle)f.GetValue(c);
+                string[] set = sets.FirstOrDefault(s => s.Contains(f.Name));
+                if (set == null)
+                    UnityEngine.Object.DestroyImmediate(toggle.group.gameObject);
+                else
+                    toggle.group = ((MIIIToggle)Field(c.GetType(), set[0]).GetValue(c)).group;
             }
         }
 

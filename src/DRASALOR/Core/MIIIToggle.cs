@@ -5,8 +5,8 @@ using UnityEngine.UI;
 namespace DRASALOR.Core
 {
     /// <summary>
-    /// 单选按钮：a click turns it on (and the group's previous one off) and raises onBtnClick; the
-    /// "On" child shows while it is on.
+    /// 单选按钮：a click turns it on (and the group's previous one off), or, outside a group, turns it
+    /// on or off, and raises onBtnClick; the "On" child shows while it is on.
     /// </summary>
     public class MIIIToggle : MonoBase
     {
@@ -44,7 +44,7 @@ namespace DRASALOR.Core
 
         protected void Click()
         {
-            IsOn = true;
+            IsOn = group || !IsOn;
             onBtnClick.Invoke();
         }
     }
