@@ -81,26 +81,20 @@ namespace Tests
             Assert.Empty(AppLesson.Errors);
         }
 
-        // Shared drag rule (Lens): a piece dropped on the wrong holder goes back to its start and the
-        // lesson is told; the right piece snaps onto the holder's target.
+        // Shared drag rule (Lens's App): a piece dragged by the mouse onto a holder for another lens goes back to its start;
+        // the holder's own lens snaps onto its slot.
         [Fact]
         public void WrongDragReturnsToStart()
         {
             AppLesson.Open("LensController");
-            var holder = new GameObject("holder").AddComponent<LensColliderTrack>();
-            holder.trueContains = "凸透镜";
-            holder.targetPos1 = new GameObject("t1").transform;
-            holder.targetPos1.localPosition = new Vector3(3, 0, 0);
-            GameObject Piece(string name)
-            {
-                var go = new GameObject(name, typeof(BoxCollider), typeof(HedgehogTeam.EasyTouch.QuickDrag));
-                go.AddComponent<LensInitPositionReset>().onStart();
-                go.transform.localPosition = new Vector3(5, 5, 5);
-                holder.SendMessage("OnTriggerEnter", go.GetComponent<Collider>());
-                return go;
-            }
-            Assert.Equal(Vector3.zero, Piece("凹透镜1").transform.localPosition);
-            Assert.Equal(new Vector3(3, 0, 0), Piece("凸透镜1").transform.localPosition);
+            AppLesson.Click("AppBtn");
+            Transform Part(string name) => AppLesson.Child<Transform>(name);
+            LensColliderTrack holder = Part("凸透镜").GetComponent<LensColliderTrack>();
+            Vector3 start = Part("凹透镜1").position;
+            AppTest.MouseDrag(start, holder.transform.position);
+            Assert.Equal(start, Part("凹透镜1").position);
+            AppTest.MouseDrag(Part("凸透镜1").position, holder.transform.position + new Vector3(0.3f, 0, 0));
+            Assert.Equal(holder.targetPos1.position, Part("凸透镜1").position);
             Assert.Empty(AppLesson.Errors);
         }
 

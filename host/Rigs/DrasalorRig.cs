@@ -33,7 +33,7 @@
 // and the clip events that call them; the clips of Lengths their length; an experiment lesson
 // (PhysicsEXPCharacterBase) its drag parts and their holders; the length lesson its caliper and the
 // caliper's slot (Caliper); the menus of Menus (which the lesson's code opens from a button) hidden,
-// with their controls under them; StudySimpleInstrument its quiz, tapped (Quiz); the dials of Joins and
+// with their controls under them; StudySimpleInstrument its quiz, tapped (Quiz); Lens its lens holders and pieces (Lenses); the dials of Joins and
 // Roer's operate panel (opened by the main panel's App button) their lesson's methods (Join), as the
 // scenes joined them.
 // Every child the rig makes is a blank placeholder; a button has its label (a child Text showing 0,
@@ -777,7 +777,7 @@ namespace Host
 
         // The models' scene data: an EVVETO lesson's null "anim" is the model "character" that its
         // m_Animation plays on; the anim-event receivers of Receivers; the clips of Lengths; an
-        // experiment lesson's drag parts; the length lesson's caliper; StudySimpleInstrument's quiz.
+        // experiment lesson's drag parts; the length lesson's caliper; StudySimpleInstrument's quiz; Lens's holders and pieces.
         static void Models(Component lesson, Transform character)
         {
             Type type = lesson.GetType();
@@ -815,6 +815,8 @@ namespace Host
                 Caliper(length);
             if (lesson is StudySimpleInstrumentController quiz)
                 Quiz(quiz, character);
+            if (lesson is LensController lens)
+                Lenses(lens);
         }
 
         // An experiment lesson's parts: as many drag items under "drag" as its code counts (m_DragAttr),
@@ -884,6 +886,31 @@ namespace Host
                 DalvidorRig.OnClick(target, () => quiz.clicktest(target.name));
                 return new StudySimpleInstrumentCaozuoitem { paopao = bubble, target = target.transform, showName = n };
             }).ToList();
+        }
+
+        // Lens's app model (caozuoObj): a holder (LensColliderTrack, a trigger) for each lens that the lesson tells apart by its
+        // name's start (trueContains: 凸透镜, 凹透镜), with the slot targetPos1 where its piece numbered 1 snaps; and beneath the
+        // holders, at their depth, the pieces (its numbered lenses, 三棱镜, 平面镜), each dragged (QuickDrag) from its start.
+        static void Lenses(LensController lesson)
+        {
+            var app = (GameObject)Fill(lesson, lesson.GetType().GetField("caozuoObj"));
+            string[] lenses = { "凸透镜", "凹透镜" }, pieces = { "凸透镜1", "凹透镜1", "三棱镜", "平面镜" };
+            for (int i = 0; i < lenses.Length; i++)
+            {
+                var holder = Blank(lenses[i], app.transform).AddComponent<LensColliderTrack>();
+                (holder.trueContains, holder.targetPos1) = (lenses[i], Blank("targetPos1", app.transform).transform);
+                holder.transform.localPosition = holder.targetPos1.localPosition = new Vector3(4 * i - 2, 2, -2);
+                holder.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+            }
+            for (int i = 0; i < pieces.Length; i++)
+            {
+                GameObject piece = Blank(pieces[i], app.transform);
+                piece.transform.localPosition = new Vector3(2 * i - 3, 0, -2);
+                piece.AddComponent<BoxCollider>();
+                piece.AddComponent<Rigidbody>().isKinematic = true;
+                piece.AddComponent<HedgehogTeam.EasyTouch.QuickDrag>();
+                piece.AddComponent<LensInitPositionReset>();
+            }
         }
 
         // The shared panels that a lesson's code opens by their UIPanelName only (OpenUIView), with
