@@ -38,7 +38,7 @@ namespace Tests
 
         static readonly string[] Maths =
         {
-            "AboutOriginSymmetryController ConceptR clip:anim/anim3; AngleCompareController ConceptR shown:anim3; AngularBisectorsPDController ConceptR shown:anim3",
+            "AboutOriginSymmetryController ConceptR clip:anim/anim3; AngleCompareController ConceptR shown:anim3>SwitchRBtn>SwitchRBtn>tag:0; AngularBisectorsPDController ConceptR shown:anim3",
             "ArcLengthAndAreaController ConceptR clip:anim/anim3; AxisymmetricController ConceptR shown:anim3; BallStructuralFeaturesIController ConceptR shown:anim3",
             "BallStructuralFeaturesIIController ConceptR shown:anim3; BallSuperficialAreaController ConceptR shown:anim3; BallVolumeController ConceptR shown:anim3",
             "BuildBridgeSiteSelectionController ConceptR shown:anim3; CAAAngleController ConceptR shown:anim3; CAngleAndSAngleController ConceptR shown:anim3",
@@ -93,7 +93,8 @@ namespace Tests
         // the uses of the lesson's own controls that come first ("<control>>...>", see Use). Each shows within 3 s what
         // was not so before it: "clip:[<object>/]<clip>" plays, "panel:<name>" opens, "shown:<model>" shows a model of the
         // lesson ("on:<model>": switches it on, in a lesson that hides its shadow plane), "audio:<clip>" narrates the page,
-        // "dim:<toggle>" dims the label of the lesson's option toggle (it is off).
+        // "dim:<toggle>" dims the label of the lesson's option toggle (it is off), "tag:<id>" shows that tag of the lesson
+        // (faded in beside its target).
         static void Sections(string lesson, string step, string expect, string app)
         {
             AppLesson.Open(lesson);
@@ -177,6 +178,7 @@ namespace Tests
                 case "panel": return UnityEngine.Object.FindObjectsOfType<UIBase>(true).Any(u => u.name == e[1] && u.gameObject.activeInHierarchy);
                 case "audio": return UnityEngine.Object.FindObjectsOfType<AudioSource>(true).Any(a => a.isPlaying && a.clip && a.clip.name == e[1]);
                 case "dim": return AppLesson.Child<MIIIToggle>(e[1]).GetComponentInChildren<Text>().color.a < 1;
+                case "tag": return UnityEngine.Object.FindObjectsOfType<TagItem>().Any(t => t.id == int.Parse(e[1]) && t.GetComponent<CanvasGroup>().alpha == 1);
             }
             return UnityEngine.Object.FindObjectsOfType<Transform>(true).Any(t => t.name == e[1] && t.parent && t.parent.name == "Character"
                 && (e[0] == "on" ? t.gameObject.activeSelf : t.gameObject.activeInHierarchy));

@@ -915,8 +915,9 @@ namespace Host
 
         // The shared panels that a lesson's code opens by their UIPanelName only (OpenUIView), with
         // their scene data: the tag panel a tag item (with its label) per tag id that the lesson
-        // switches to (SwitchTagSeq/Back) and its own tagID; the anim panel a mesh anim of its animId
-        // on the lesson's model, with a length label counting up to 1.
+        // switches to (SwitchTagSeq/Back) and its own tagID, beside its target: a spot of the lesson
+        // that faces the camera (so that showing it turns the model only once turned away); the anim
+        // panel a mesh anim of its animId on the lesson's model, with a length label counting up to 1.
         static readonly Dictionary<UIPanelName, Type> ByName = new Dictionary<UIPanelName, Type>
         {
             [UIPanelName.TagPanel] = typeof(PhysicsTagPanel),
@@ -931,11 +932,14 @@ namespace Host
                 UIBase panel = panels[name.ToString()] = Panel(name.ToString(), ByName[name]);
                 if (panel is PhysicsTagPanel tags)
                 {
+                    Transform spot = Blank("tagTarget", lesson.transform).transform;
+                    spot.rotation = Quaternion.LookRotation(-Camera.main.transform.forward);
                     foreach (int id in Args(lesson.GetType(), "SwitchTagSeq", "SwitchTagBack").Append(tags.tagID).Where(i => i >= 0).Distinct().OrderBy(i => i))
                     {
                         GameObject item = Blank("Tag" + id, panel.transform);
                         Blank("Text", item.transform).AddComponent<Text>();
-                        item.AddComponent<TagItem>().id = id;
+                        TagItem tag = item.AddComponent<TagItem>();
+                        (tag.id, tag.targets) = (id, new[] { spot });
                     }
                 }
                 else if (panel is PhysicsAnimPanel anims)
