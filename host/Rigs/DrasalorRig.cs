@@ -33,7 +33,7 @@
 // and the clip events that call them; the clips of Lengths their length; an experiment lesson
 // (PhysicsEXPCharacterBase) its drag parts and their holders; the length lesson its caliper and the
 // caliper's slot (Caliper); the menus of Menus (which the lesson's code opens from a button) hidden,
-// with their controls under them; StudySimpleInstrument its quiz, tapped (Quiz); Lens its lens holders and pieces (Lenses); the dials of Joins and
+// with their controls under them; StudySimpleInstrument its quiz, tapped (Quiz); the dials of Joins and
 // Roer's operate panel (opened by the main panel's App button) their lesson's methods (Join), as the
 // scenes joined them.
 // Every child the rig makes is a blank placeholder; a button has its label (a child Text showing 0,
@@ -777,7 +777,7 @@ namespace Host
 
         // The models' scene data: an EVVETO lesson's null "anim" is the model "character" that its
         // m_Animation plays on; the anim-event receivers of Receivers; the clips of Lengths; an
-        // experiment lesson's drag parts; the length lesson's caliper; StudySimpleInstrument's quiz; Lens's holders and pieces.
+        // experiment lesson's drag parts; the length lesson's caliper; StudySimpleInstrument's quiz.
         static void Models(Component lesson, Transform character)
         {
             Type type = lesson.GetType();
@@ -815,6 +815,7 @@ namespace Host
                 Caliper(length);
             if (lesson is StudySimpleInstrumentController quiz)
                 Quiz(quiz, character);
+            // Lens's lens holders and pieces.
             if (lesson is LensController lens)
                 Lenses(lens);
         }
