@@ -826,6 +826,9 @@ namespace Host
                 Caliper(length);
             if (lesson is StudySimpleInstrumentController quiz)
                 Quiz(quiz, character);
+            // Lens's lens holders and pieces.
+            if (lesson is LensController lens)
+                Lenses(lens);
         }
 
         // An experiment or pack lesson's parts (item: PhysicsDragItemByTrigger, DragItemByTrigger): as many drag items
@@ -963,10 +966,36 @@ namespace Host
             }).ToList();
         }
 
+        // Lens's app model (caozuoObj): a holder (LensColliderTrack, a trigger) for each lens that the lesson tells apart by its
+        // name's start (trueContains: 凸透镜, 凹透镜), with the slot targetPos1 where its piece numbered 1 snaps; and beneath the
+        // holders, at their depth, the pieces (its numbered lenses, 三棱镜, 平面镜), each dragged (QuickDrag) from its start.
+        static void Lenses(LensController lesson)
+        {
+            var app = (GameObject)Fill(lesson, lesson.GetType().GetField("caozuoObj"));
+            string[] lenses = { "凸透镜", "凹透镜" }, pieces = { "凸透镜1", "凹透镜1", "三棱镜", "平面镜" };
+            for (int i = 0; i < lenses.Length; i++)
+            {
+                var holder = Blank(lenses[i], app.transform).AddComponent<LensColliderTrack>();
+                (holder.trueContains, holder.targetPos1) = (lenses[i], Blank("targetPos1", app.transform).transform);
+                holder.transform.localPosition = holder.targetPos1.localPosition = new Vector3(4 * i - 2, 2, -2);
+                holder.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+            }
+            for (int i = 0; i < pieces.Length; i++)
+            {
+                GameObject piece = Blank(pieces[i], app.transform);
+                piece.transform.localPosition = new Vector3(2 * i - 3, 0, -2);
+                piece.AddComponent<BoxCollider>();
+                piece.AddComponent<Rigidbody>().isKinematic = true;
+                piece.AddComponent<HedgehogTeam.EasyTouch.QuickDrag>();
+                piece.AddComponent<LensInitPositionReset>();
+            }
+        }
+
         // The shared panels that a lesson's code opens by their UIPanelName only (OpenUIView), with
         // their scene data: the tag panel a tag item (with its label) per tag id that the lesson
-        // switches to (SwitchTagSeq/Back) and its own tagID; the anim panel a mesh anim of its animId
-        // on the lesson's model, with a length label counting up to 1.
+        // switches to (SwitchTagSeq/Back) and its own tagID, beside its target: a spot of the lesson
+        // that faces the camera (so that showing it turns the model only once turned away); the anim
+        // panel a mesh anim of its animId on the lesson's model, with a length label counting up to 1.
         static readonly Dictionary<UIPanelName, Type> ByName = new Dictionary<UIPanelName, Type>
         {
             [UIPanelName.TagPanel] = typeof(PhysicsTagPanel),
@@ -981,11 +1010,14 @@ namespace Host
                 UIBase panel = panels[name.ToString()] = Panel(name.ToString(), ByName[name]);
                 if (panel is PhysicsTagPanel tags)
                 {
+                    Transform spot = Blank("tagTarget", lesson.transform).transform;
+                    spot.rotation = Quaternion.LookRotation(-Camera.main.transform.forward);
                     foreach (int id in Args(lesson.GetType(), "SwitchTagSeq", "SwitchTagBack").Append(tags.tagID).Where(i => i >= 0).Distinct().OrderBy(i => i))
                     {
                         GameObject item = Blank("Tag" + id, panel.transform);
                         Blank("Text", item.transform).AddComponent<Text>();
-                        item.AddComponent<TagItem>().id = id;
+                        TagItem tag = item.AddComponent<TagItem>();
+                        (tag.id, tag.targets) = (id, new[] { spot });
                     }
                 }
                 else if (panel is PhysicsAnimPanel anims)
