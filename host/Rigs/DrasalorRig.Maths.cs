@@ -205,7 +205,7 @@ namespace Host
                         }
                         if (load == 0)
                             continue;
-                        // A switch at il[at] (its table within the body), over the value less from (ldc from; sub; switch); a compare or branch at il[b], or a
+                        // A switch at il[at], over the value less from (ldc from; sub; switch); a compare or branch at il[b], or a
                         // compare's result kept in a local and then branched on (ceq; stloc; ldloc; brfalse): that branch.
                         int j = i + load, s = Ldc(il, j, out int n), b = j + s, at = s > 0 && il[b] == 0x59 ? b + 1 : j, from = at > j ? n : 0;
                         if (s > 0 && il[b] == 0xFE && il[b + 1] == 0x01 && v == 0)
@@ -216,7 +216,7 @@ namespace Host
                             copies[v].Add(il[j + 1]);
                         else if (il[at] == 0x45 && v == 1)
                             pages.Add((i, from + BitConverter.ToInt32(il, at + 1) - 1));
-                        else if (il[at] == 0x45 && at + 5 + 4L * (uint)BitConverter.ToInt32(il, at + 1) < il.Length)
+                        else if (il[at] == 0x45)
                         {
                             int count = BitConverter.ToInt32(il, at + 1), next = at + 5 + 4 * count;
                             for (int k = 0; k < count; k++)
