@@ -991,8 +991,8 @@ namespace Host
             }
         }
 
-        // The shared panels that a lesson's code opens by their UIPanelName only (OpenUIView), with
-        // their scene data: the tag panel a tag item (with its label) per tag id that the lesson
+        // The shared panels that a lesson's code opens by their UIPanelName only (OpenUIView; the guide
+        // pointer of OxygenProperties and the mirror lessons), with their scene data: the tag panel a tag item (with its label) per tag id that the lesson
         // switches to (SwitchTagSeq/Back) and its own tagID, beside its target: a spot of the lesson
         // that faces the camera (so that showing it turns the model only once turned away); the anim
         // panel a mesh anim of its animId on the lesson's model, with a length label counting up to 1.
@@ -1000,6 +1000,7 @@ namespace Host
         {
             [UIPanelName.TagPanel] = typeof(PhysicsTagPanel),
             [UIPanelName.AnimPanel] = typeof(PhysicsAnimPanel),
+            [UIPanelName.GuidePanel] = typeof(PhysicsGuidePanel),
         };
 
         static void Named(Component lesson, Dictionary<string, UIBase> panels)
