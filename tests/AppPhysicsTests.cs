@@ -311,10 +311,11 @@ namespace Tests
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 
-        // Roer's pack parts (DragItemByTrigger, under its "drag"), each dragged by the touch: the App has no pack or
-        // assemble panel (UIPanelName names them, no App class is one), so the test sends what their drags send (6039 the
-        // pack's start; 6022, 6023 with the part's name, as LegacyAssemblePanel sends them). Let go over another part's
-        // holder, the part goes back to its start and hides, with no message; over its own it slides back and reports itself (6038).
+        // Roer's pack step: the main panel's pack button opens the pack panel while the take-apart clip plays; its play
+        // button holds the clip and plays it on, its next button runs it back and opens the assemble panel, a drag item
+        // per part (DragItemByTrigger, under "drag"). A drag begun on part0's item moves the part with the touch; let go
+        // over another part's holder, the part goes back to its start and hides, with no message; over its own it slides
+        // back and reports itself (6038), and its item turns gray.
         [Theory]
         [InlineData("part1", false)]
         [InlineData("part0", true)]
@@ -322,17 +323,30 @@ namespace Tests
         {
             Component roer = AppLesson.Open("RoerController");
             var probe = AppLesson.Probe.On(6038);
+            AnimationState clip = roer.transform.Find("character").GetComponent<Animation>()["pack"];
+            UIBase pack = UIMgr.Instance.GetPanel("PackPanel"), assemble = UIMgr.Instance.GetPanel("AssemblePanel");
+            AppLesson.Click("PackBtn", 2);
+            Assert.True(pack.gameObject.activeSelf);
+            Assert.True(AppLesson.Playing("pack"));
+            AppLesson.Click(pack.transform.Find("PlayBtn").GetComponent<Button>(), 2);
+            Assert.Equal(0f, clip.speed);
+            AppLesson.Click(pack.transform.Find("PlayBtn").GetComponent<Button>(), 2);
+            Assert.True(clip.speed > 0);
+            AppLesson.Click(pack.transform.Find("NextBtn").GetComponent<Button>(), 10);
+            Assert.True(assemble.gameObject.activeSelf);
+            Assert.False(pack.gameObject.activeSelf);
             Transform part = roer.transform.Find("drag/part0"), over = roer.transform.Find("replace/" + holder);
             Vector3 start = part.position;
-            AppLesson.Send(new MsgBase(6039));
+            Image item = assemble.transform.Find("DragItem/part0").GetComponent<Image>();
             Input.SetTouches(new Touch { position = Camera.main.WorldToScreenPoint(over.position) });
-            AppLesson.Send(new MsgString(6022, "part0"), 2);
+            AppTest.Press(item, ExecuteEvents.beginDragHandler, 2);
             Assert.Equal(over.position.ToString(), part.position.ToString());
-            AppLesson.Send(new MsgString(6023, "part0"), 15);
+            AppTest.Press(item, ExecuteEvents.endDragHandler, 15);
             Input.SetTouches();
             Assert.Equal(start.ToString(), part.position.ToString());
             Assert.Equal(match, part.gameObject.activeSelf);
             Assert.Equal(match, probe.Got.Contains(6038));
+            Assert.Equal(match ? Color.gray : Color.white, item.color);
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 

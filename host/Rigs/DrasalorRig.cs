@@ -36,7 +36,8 @@
 // the floor (Materials); Effectofforce its magnet and iron ball (Magnet); the length lesson its caliper and the
 // caliper's slot (Caliper); the menus of Menus (which the lesson's code opens from a button) hidden,
 // with their controls under them; StudySimpleInstrument its quiz, tapped (Quiz); the dials of Joins,
-// Roer's operate panel (opened by the main panel's App button) and NuclearEnergyStove's toggles and
+// Roer's operate panel (opened by the main panel's App button), Roer's pack panel (opened by the main
+// panel's PackBtn; its assemble panel has a drag item per part) and NuclearEnergyStove's toggles and
 // marker (Stove) their lesson's methods (Join), as the scenes joined them.
 // Every child the rig makes is a blank placeholder; a button has its label (a child Text showing 0,
 // as the lessons' keypad keys), and the helper scripts a lesson's models carry (Helpers) have the
@@ -1031,7 +1032,12 @@ namespace Host
 
         // The panel controls the lost scenes joined to the lesson: the dials of Joins; Roer's operate
         // panel, opened by the main panel's App button, starts the lesson's operate step
-        // (UIEventID.Play), whose end unlocks its button; NuclearEnergyStove's operate panel (Stove).
+        // (UIEventID.Play), whose end unlocks its button; NuclearEnergyStove's operate panel (Stove);
+        // a pack lesson's (Roer's) pack panel (CommonPackPanel), opened by the main panel's pack button
+        // PackBtn (as the Legacy main panel's), starts its take-apart clip (UIEventID.Img: ClickPack),
+        // the lesson's second step beside the operate one (each a button of CommonCharacterBase's); its
+        // assemble panel (CommonAssemblePanel), which the lesson opens, has a drag item (an Image under
+        // DragItem) per part under the lesson's "drag", named as the part.
         static void Join(Component lesson, Dictionary<string, UIBase> panels)
         {
             if (Joins.TryGetValue(lesson.GetType().Name, out var j))
@@ -1044,6 +1050,17 @@ namespace Host
             }
             if (panels.TryGetValue("OperatePanel", out UIBase op) && op is NuclearEnergyStoveOperatePanel stove)
                 Stove(stove);
+            if (lesson is CommonCharacterPackBase)
+            {
+                UIBase pack = panels["PackPanel"] = Panel("PackPanel", typeof(CommonPackPanel));
+                UIBase assemble = panels["AssemblePanel"] = Panel("AssemblePanel", typeof(CommonAssemblePanel));
+                foreach (Transform part in lesson.transform.Find("drag"))
+                    Blank(part.name, assemble.transform.Find("DragItem")).AddComponent<Image>();
+                Event<UnityEngine.Events.UnityEvent>(pack, "m_OnOpenPanel").AddListener(() => MgrCenter.Instance.SendMsg(new MsgBase((ushort)UIEventID.Img)));
+                GameObject btn = Blank("PackBtn", panels["MainPanel"].transform);
+                Kind(btn, btn.name, false);
+                btn.GetComponent<Button>().onClick.AddListener(() => pack.OpenPanel());
+            }
         }
 
         // NuclearEnergyStove's operate panel: its toggles, named as the pairs it judges ("A" ... "F": "EF"), each raising
