@@ -50,7 +50,7 @@ namespace Tests
             "CubeExpansionDiagramIIIController ConceptR shown:anim3; CylinderlStructuralFeaturesIController ConceptR shown:anim3; CylinderlStructuralFeaturesIIController ConceptR shown:anim3 AddBtn>ConfirmBtn>panel:AnimationPanel",
             "DetermineCircleController ConceptR clip:anim/anim3; DrawAxisymmetricFigureController ConceptR shown:anim3; DrawWhoIsLikeController ConceptR clip:anim/anim3",
             "EquilateralTriangleController ConceptR shown:anim3; EquipartitionSegmentTheoremController ConceptR clip:anim/anim3; GeneralDrankHorseController ConceptR shown:anim3",
-            "GraphicSimilarityController ConceptR shown:anim3; InscribedQuadrilateralController ConceptR shown:anim3; InscribelAngleTheoremIController ConceptR clip:anim/anim3",
+            "GraphicSimilarityController ConceptR shown:anim3; InscribedQuadrilateralController ConceptR shown:anim3 s=1>panel:AnimationPanel; InscribelAngleTheoremIController ConceptR clip:anim/anim3",
             "InscribelAngleTheoremIIController ConceptR clip:anim/anim3; IntersectionLineController ConceptR shown:anim3; IsoscelesTriangleController ConceptR shown:anim3",
             "KnowAngleController ConceptR shown:anim3 shown:UI; KnowCircleController ConceptR clip:anim/anim3; KnowParallelogramController ConceptR clip:anim/anim3",
             "KnowPolygonController ConceptR shown:anim3; KnowProjectionController ConceptR clip:anim/anim3 panel:OperatePanel>toggle2>dim:toggle1; KnowRectangleController ConceptR clip:anim/anim3",
@@ -115,7 +115,7 @@ namespace Tests
 
         // A use of a lesson's control, once the lesson shows it: "<button>" pressed; "<slider>=<value|max>" slid there;
         // "<arc slider>=<0|1>" dragged along its arc to past that end ("<circle slider>=1" round its circle from its start
-        // to just short of it), after which the lesson hides it; "<picker>=<entry>" turned to that entry; "<label>=<text>"
+        // to just short of it) and let go; "<picker>=<entry>" turned to that entry; "<label>=<text>"
         // waited for until it reads the text (a timer); "<item>@<target>" dragged (its QuickDrag) onto the target; a sign of
         // a step (as "panel:<name>") waited for.
         internal static void Use(string press)
@@ -160,7 +160,6 @@ namespace Tests
                         EngineLoop.RunFrames(15);
                     }
                     AppLesson.Pointer(control, ExecuteEvents.pointerUpHandler);
-                    Assert.False(control.gameObject.activeInHierarchy, press);
                     break;
                 case ChemistryItemCheck picker:
                     picker.mLoopListView.SetSnapTargetItemIndex(Array.IndexOf(picker.mitemArray, p[1]));

@@ -1,7 +1,8 @@
 namespace DRASALOR.Core
 {
     /// <summary>
-    /// UI界面名：ToString() is the GameObject name the panel registers under in UIMgr
+    /// UI界面名：ToString() is the GameObject name the panel registers under in UIMgr; AnimationPanel is 15, the
+    /// number InscribedQuadrilateral opens it by
     /// </summary>
     public enum UIPanelName
     {
@@ -16,11 +17,11 @@ namespace DRASALOR.Core
         ShowPanel,
         GuidePanel,
         AnimPanel,
-        AnimationPanel,
         PlaneTipPanel,
         AchievementPanel,
         PackPanel,
         AssemblePanel,
+        AnimationPanel,
         BubbleTextPanel,
         ResultPanel,
         AR平面展示,
