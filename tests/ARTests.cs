@@ -17,6 +17,7 @@ namespace Tests
         public ARTests()
         {
             Host.ARRig.Register();
+            // As the app starts (the flag's first value): its first lesson checks for AR.
             DeviceSupportCheck.inArmodel = true;
             toasts = KeepToasts();
         }
@@ -25,6 +26,8 @@ namespace Tests
         // (EngineLoop.Reset does not).
         public override void Dispose()
         {
+            Application.platform = RuntimePlatform.LinuxPlayer;
+            GoogleARCore.Session.Availability = GoogleARCore.ApkAvailabilityStatus.UnsupportedDeviceNotCapable;
             SceneTable.Register("ARTestsEnd", () => { });
             Open("ARTestsEnd", 1);
             base.Dispose();
@@ -312,35 +315,34 @@ namespace Tests
             Assert.Equal(1, placed);
         }
 
-        // Huawei place-on-plane: on a device without the AR Engine the check goes on to the no-AR
-        // start; the controller itself, with no plane ever tracked, keeps giving its search tips and
-        // never places the model.
-        [Fact]
-        public void HuaweiPlacementWithoutAREngineStaysNonAR()
+        // On an Android phone the lesson's AR start asks the Huawei AR Engine (the phone's native
+        // app says it is no Huawei), then ARCore. Not capable: the lesson starts in its non-AR view
+        // (Vuforia has no ground plane either). Installed: ARCore is turned on, the lesson is told
+        // AR with ARCore's camera and waits, its model hidden and no main panel; a tap on the
+        // screen while ARCore finds no plane places nothing.
+        [Theory]
+        [InlineData(GoogleARCore.ApkAvailabilityStatus.UnsupportedDeviceNotCapable)]
+        [InlineData(GoogleARCore.ApkAvailabilityStatus.SupportedInstalled)]
+        public void AndroidStartAsksARCore(GoogleARCore.ApkAvailabilityStatus arcore)
         {
-            DeviceSupportCheck check = OpenARLesson();
-            bool? lessonSawAR = null;
+            Application.platform = RuntimePlatform.Android;
+            GoogleARCore.Session.Availability = arcore;
+            bool ar = arcore == GoogleARCore.ApkAvailabilityStatus.SupportedInstalled;
+            OpenLesson("AmpereRuleController");
+            EngineLoop.RunFrames(3);
+            var check = Find<DeviceSupportCheck>();
+            SceneMgr mgr = SceneMgr.Instance;
             bool placed = false;
-            SceneMgr.Instance.onCheckARCallBack.AddListener((isAR, c) => lessonSawAR = isAR);
-            SceneMgr.Instance.onPlacedCallBack.AddListener(() => placed = true);
-            DeviceSupportCheck.inArmodel = true;
-            check.CheckHuaweiARSupport();
-            EngineLoop.RunFrames(5);
-            Assert.False(lessonSawAR);
-            Assert.False(check.huaweiar.activeSelf);
-            Assert.True(GameObject.Find("shadowPlane").activeSelf);
-
-            Preview.WorldARController huawei = check.mHuaweiController;
-            check.huaweiar.SetActive(true);
+            mgr.onPlacedCallBack.AddListener(() => placed = true);
+            Assert.Equal(ar, mgr.IsARMode && check.ARCore.activeSelf);
+            Assert.Same(ar ? check.arCameras[2] : mgr.MainCam, mgr.CurrentCam);
+            Assert.False(check.huaweiar.activeSelf || check.vuforia.activeSelf);
+            Assert.Equal(ar, DeviceSupportCheck.inArmodel);
+            Input.SetTouches(new Touch { phase = TouchPhase.Began, position = new Vector2(400, 300) });
             EngineLoop.RunFrames(2);
-            Assert.Equal("trackString1", check.trackTipText.text);
-            Assert.True(huawei.findAni.activeSelf);
-            Assert.False(huawei.placedAni.activeSelf);
-            EngineLoop.RunFrames(300);
-            Assert.Equal("trackString2", check.trackTipText.text);
-            Assert.Same(check.trackAudio2, check.tipAudioPlayer.clip);
-            Assert.False(huawei.isPalced());
+            Input.SetTouches();
             Assert.False(placed);
+            Assert.Equal(!ar, Find<ARInterface>().mainShowModel.activeSelf && UIMgr.Instance.HasItBeenOpened("MainPanel"));
         }
 
         // The guide page of a book lesson (guidePageController, in CopterController's scene): the
