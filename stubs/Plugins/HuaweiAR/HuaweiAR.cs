@@ -1,5 +1,5 @@
 // Stand-in for the Huawei AR Engine Unity SDK (namespaces HuaweiARUnitySDK and HuaweiARInternal):
-// the AR Engine APK is never ready on this player, the frame never tracks, no trackable is found
+// the AR Engine APK is not ready on this player unless a test sets Ready, the frame never tracks, no trackable is found
 // and hit tests return nothing. ARSession is not declared: src names only ARFoundation's ARSession.
 using System.Collections.Generic;
 using UnityEngine;
@@ -10,9 +10,11 @@ namespace HuaweiARUnitySDK
     {
         public static AREnginesApk Instance { get; } = new AREnginesApk();
 
+        public static bool Ready;
+
         public bool IsAREngineApkReady()
         {
-            return false;
+            return Ready;
         }
     }
 

@@ -1,6 +1,7 @@
 // Stand-in for Unity's device and native bridges (engine stand-in): AndroidJavaClass/Object/Proxy and
 // AndroidJavaRunnable do nothing and return defaults, a static object field (the activity) being a blank
-// object (this is a Linux player: there is no Java VM);
+// object (this is a Linux player: there is no Java VM), unless a test sets what the phone answers to a call
+// of a method by its name (AndroidJavaObject.Answers);
 // Handheld.PlayFullScreenMovie logs; FlareLayer is an empty component; DynamicGI does nothing.
 using System;
 
@@ -21,7 +22,9 @@ namespace UnityEngine
         {
         }
 
-        public ReturnType Call<ReturnType>(string methodName, params object[] args) => default(ReturnType);
+        public static readonly System.Collections.Generic.Dictionary<string, object> Answers = new System.Collections.Generic.Dictionary<string, object>();
+
+        public ReturnType Call<ReturnType>(string methodName, params object[] args) => Answers.TryGetValue(methodName, out object a) ? (ReturnType)a : default(ReturnType);
 
         public void CallStatic(string methodName, params object[] args)
         {
