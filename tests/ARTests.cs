@@ -28,6 +28,8 @@ namespace Tests
         {
             Application.platform = RuntimePlatform.LinuxPlayer;
             GoogleARCore.Session.Availability = GoogleARCore.ApkAvailabilityStatus.UnsupportedDeviceNotCapable;
+            HuaweiARUnitySDK.AREnginesApk.Ready = false;
+            AndroidJavaObject.Answers.Clear();
             SceneTable.Register("ARTestsEnd", () => { });
             Open("ARTestsEnd", 1);
             base.Dispose();
@@ -315,34 +317,44 @@ namespace Tests
             Assert.Equal(1, placed);
         }
 
-        // On an Android phone the lesson's AR start asks the Huawei AR Engine (the phone's native
-        // app says it is no Huawei), then ARCore. Not capable: the lesson starts in its non-AR view
-        // (Vuforia has no ground plane either). Installed: ARCore is turned on, the lesson is told
-        // AR with ARCore's camera and waits, its model hidden and no main panel; a tap on the
-        // screen while ARCore finds no plane places nothing.
+        // On an Android phone the lesson's AR start asks the Huawei AR Engine (on a Huawei phone whose
+        // AR Engine is ready), else ARCore. ARCore not capable: the lesson starts in its non-AR view
+        // (Vuforia has no ground plane either). Installed: ARCore is turned on; on the Huawei phone the
+        // AR Engine is, and its search tips change after 10 s. Either way the lesson is told AR with
+        // that part's camera and waits, its model hidden and no main panel; a tap on the screen while
+        // no plane is found places nothing.
         [Theory]
-        [InlineData(GoogleARCore.ApkAvailabilityStatus.UnsupportedDeviceNotCapable)]
-        [InlineData(GoogleARCore.ApkAvailabilityStatus.SupportedInstalled)]
-        public void AndroidStartAsksARCore(GoogleARCore.ApkAvailabilityStatus arcore)
+        [InlineData(GoogleARCore.ApkAvailabilityStatus.UnsupportedDeviceNotCapable, false)]
+        [InlineData(GoogleARCore.ApkAvailabilityStatus.SupportedInstalled, false)]
+        [InlineData(GoogleARCore.ApkAvailabilityStatus.UnsupportedDeviceNotCapable, true)]
+        public void AndroidStartAsksARCore(GoogleARCore.ApkAvailabilityStatus arcore, bool huawei)
         {
             Application.platform = RuntimePlatform.Android;
             GoogleARCore.Session.Availability = arcore;
-            bool ar = arcore == GoogleARCore.ApkAvailabilityStatus.SupportedInstalled;
+            AndroidJavaObject.Answers["isHuaWeiDevice"] = HuaweiARUnitySDK.AREnginesApk.Ready = huawei;
+            bool ar = huawei || arcore == GoogleARCore.ApkAvailabilityStatus.SupportedInstalled;
             OpenLesson("AmpereRuleController");
             EngineLoop.RunFrames(3);
             var check = Find<DeviceSupportCheck>();
             SceneMgr mgr = SceneMgr.Instance;
             bool placed = false;
             mgr.onPlacedCallBack.AddListener(() => placed = true);
-            Assert.Equal(ar, mgr.IsARMode && check.ARCore.activeSelf);
-            Assert.Same(ar ? check.arCameras[2] : mgr.MainCam, mgr.CurrentCam);
-            Assert.False(check.huaweiar.activeSelf || check.vuforia.activeSelf);
+            Assert.Equal(ar, mgr.IsARMode && (huawei ? check.huaweiar : check.ARCore).activeSelf);
+            Assert.Same(ar ? check.arCameras[huawei ? 3 : 2] : mgr.MainCam, mgr.CurrentCam);
+            Assert.False(check.huaweiar.activeSelf != huawei || check.vuforia.activeSelf);
             Assert.Equal(ar, DeviceSupportCheck.inArmodel);
             Input.SetTouches(new Touch { phase = TouchPhase.Began, position = new Vector2(400, 300) });
             EngineLoop.RunFrames(2);
             Input.SetTouches();
             Assert.False(placed);
             Assert.Equal(!ar, Find<ARInterface>().mainShowModel.activeSelf && UIMgr.Instance.HasItBeenOpened("MainPanel"));
+            if (huawei)
+            {
+                Assert.Equal("trackString1", check.trackTipText.text);
+                EngineLoop.RunFrames(300);
+                Assert.Equal("trackString2", check.trackTipText.text);
+                Assert.Same(check.trackAudio2, check.tipAudioPlayer.clip);
+            }
         }
 
         // The guide page of a book lesson (guidePageController, in CopterController's scene): the
