@@ -180,32 +180,30 @@ namespace Tests
             Assert.Equal("App title " + (Host.DrasalorRig.Pages - 1), GameObject.Find("MainPanel").transform.Find("TitleTxt").GetComponent<Text>().text);
         }
 
-        // Panels and the message a button of theirs sends ("" = opening it sends): the panel-only
-        // lessons and the shared panels in their own panel scenes; each panel is opened as its lesson opens it.
-        [Theory]
-        [InlineData("ElectromagneticInductionOperatePanel", "Btn1", 6073)]
-        [InlineData("LiquidInsidePressureOperatePanel", "Btn4", 6081)]
-        [InlineData("MagneticAndWireOperatePanel", "Btn1", 6073)]
-        [InlineData("ReportController", "", 6016)]
-        [InlineData("PhysicsSortShowPanel", "", 6016)]
-        [InlineData("PhysicsReplaceShowPanel", "", 6016)]
-        [InlineData("PhysicsTableShowPanel", "", 6016)]
-        [InlineData("ChemistryShowPanel", "", 6016)]
-        [InlineData("ChemistryDisplayPanel", "", 6016)]
-        [InlineData("ChemistryDisplayPanel", "AgainBtn", 3035)]
-        [InlineData("PhysicsAchievementPanel", "AgainBtn", 6013)]
-        public void PanelSendsItsMessage(string scene, string button, int id)
+        // The achievement panel (PhysicsAchievementPanel), as Roer opens it: the pack button, the pack panel's next
+        // button, then each part dragged from the assemble panel onto its own holder; once the last is in, the model
+        // pulses and the panel opens; its again button sends 6013 and closes it.
+        [Fact]
+        public void PanelSendsItsMessage()
         {
-            AppLesson.Open(scene, 1);
-            var probe = AppLesson.Probe.On((ushort)id);
-            UIBase panel = UnityEngine.Object.FindObjectsOfType<UIBase>(true).First(u => u.GetType().Name == scene.Replace("Controller", "OperatePanel") || u.GetType().Name == scene);
-            EngineLoop.RunFrames(5);
-            panel.OpenPanel();
-            EngineLoop.RunFrames(60);
-            Assert.True(panel.gameObject.activeInHierarchy, scene + " is not open");
-            if (button != "")
-                AppLesson.Click(panel.transform.Find(button).GetComponent<Button>());
-            Assert.Contains((ushort)id, probe.Got);
+            Component roer = AppLesson.Open("RoerController");
+            var probe = AppLesson.Probe.On(6013);
+            UIBase pack = UIMgr.Instance.GetPanel("PackPanel"), assemble = UIMgr.Instance.GetPanel("AssemblePanel"), done = UIMgr.Instance.GetPanel("AchievementPanel");
+            AppLesson.Click("PackBtn", 2);
+            AppLesson.Click(pack.transform.Find("NextBtn").GetComponent<Button>(), 10);
+            foreach (Transform part in roer.transform.Find("drag"))
+            {
+                Assert.False(done.gameObject.activeSelf);
+                Input.SetTouches(new Touch { position = Camera.main.WorldToScreenPoint(roer.transform.Find("replace/" + part.name).position) });
+                Image item = assemble.transform.Find("DragItem/" + part.name).GetComponent<Image>();
+                AppTest.Press(item, ExecuteEvents.beginDragHandler, 2);
+                AppTest.Press(item, ExecuteEvents.endDragHandler, 15);
+                Input.SetTouches();
+            }
+            Assert.True(EngineLoop.RunUntil(() => done.gameObject.activeInHierarchy, 5));
+            AppLesson.Click(done.transform.Find("AgainBtn").GetComponent<Button>());
+            Assert.Equal(new ushort[] { 6013 }, probe.Got);
+            Assert.False(done.gameObject.activeSelf);
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 

@@ -7,8 +7,8 @@
 // chemistry lessons, else PhysicsAppMainPanel) and each panel class of the lesson's namespace named
 // <Lesson><PanelName>, <PanelName> a UIPanelName, on an object named <PanelName> (e.g.
 // AmpereRuleOperatePanel on "OperatePanel"), each a canvas (with its GraphicRaycaster), and each
-// field of the lesson that holds one of these panel types is that panel; the shared tag and anim
-// panels that its code opens by UIPanelName only are there too, with their items (ByName).
+// field of the lesson that holds one of these panel types is that panel; the shared tag, anim, guide and
+// achievement panels that its code opens by UIPanelName only are there too, with their items (ByName).
 // Panels and the root get the children they look up by name: each identifier-like string literal of their classes (and of their App bases) becomes a child
 // (a path "a/b" nested children), placed where its lookup finds it: under the object that an earlier
 // lookup found when it is looked up there (Paths), else under the panel or root, and where a scene path
@@ -993,7 +993,8 @@ namespace Host
         }
 
         // The shared panels that a lesson's code opens by their UIPanelName only (OpenUIView; the guide
-        // pointer of OxygenProperties and the mirror lessons), with their scene data: the tag panel a tag item (with its label) per tag id that the lesson
+        // pointer of OxygenProperties and the mirror lessons; the achievement panel of Roer's finished assembly and of
+        // UltravioletRay's right order, whose again button, 6013, UltravioletRay takes), with their scene data: the tag panel a tag item (with its label) per tag id that the lesson
         // switches to (SwitchTagSeq/Back) and its own tagID, beside its target: a spot of the lesson
         // that faces the camera (so that showing it turns the model only once turned away); the anim
         // panel a mesh anim of its animId on the lesson's model, with a length label counting up to 1.
@@ -1002,6 +1003,7 @@ namespace Host
             [UIPanelName.TagPanel] = typeof(PhysicsTagPanel),
             [UIPanelName.AnimPanel] = typeof(PhysicsAnimPanel),
             [UIPanelName.GuidePanel] = typeof(PhysicsGuidePanel),
+            [UIPanelName.AchievementPanel] = typeof(PhysicsAchievementPanel),
         };
 
         static void Named(Component lesson, Dictionary<string, UIBase> panels)
