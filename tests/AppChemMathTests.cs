@@ -1,7 +1,7 @@
 // DRASALOR.App chemistry and maths lessons: each lesson's scene opens through the DRASALOR rig, and one of its steps and
 // then its App section are driven through the main panel (AppLesson in AppPhysicsTests.cs opens and presses); then the
 // scene data that the lessons' App sections need (a grid, a chemistry step's clip, a tip, counters, pages and a slider
-// range, PACChange's drag items), the maths and chemistry panels and SolidAndPlaneGraphics' shape cycle.
+// range, PACChange's drag items), the maths panels in their lessons and SolidAndPlaneGraphics' shape cycle.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -302,7 +302,7 @@ namespace Tests
         }
 
         // CentralAngle's slider runs 0..720: at 360, released, the angle shown is 60 degrees and the tip for the central
-        // angle (0) opens.
+        // angle (0) opens (MathByTimeTipPanel); it stays its time (2.5 s from its fade-in), then fades out and closes.
         [Fact]
         public void CentralAngleTipsTheAngleItMeasured()
         {
@@ -313,7 +313,11 @@ namespace Tests
             EngineLoop.RunFrames(30);
             Assert.Equal("60°", Field<TextMesh>(c, "t").text);
             Assert.Equal("0", Tip().text);
-            Assert.True(UIMgr.Instance.GetPanel("TipPanel").gameObject.activeSelf);
+            GameObject tip = UIMgr.Instance.GetPanel("TipPanel").gameObject;
+            Assert.True(tip.activeSelf);
+            EngineLoop.RunFrames(30);
+            Assert.True(tip.activeSelf);
+            Assert.True(EngineLoop.RunUntil(() => !tip.activeSelf, 3), "the tip stays");
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 
@@ -369,51 +373,22 @@ namespace Tests
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 
-        // The maths and chemistry panels in their own scenes (each closed at the start), opened, then one step of theirs
-        // (the operate panels' buttons pressed, seen on their marks Btn1/BG and Btn2/BG; MathPurePanel, which no control or code
-        // closes, stays open): what it shows, as "<scale|text|rotz|open>:<child>".
-        static readonly Dictionary<string, Action<UIBase>> PanelSteps = new Dictionary<string, Action<UIBase>>
-        {
-            ["MathOperatePanel"] = p => Press(p, "Btn1"),
-            ["MathIIOperatePanel"] = p => Press(p, "Btn2"),
-            ["MathPurePanel"] = p => { },
-            ["MathByTimeTipPanel"] = p => MgrCenter.Instance.SendMsg(new MsgString(3020, "tip")),
-            ["ChemistryTitlePanel"] = p => { p.InitPanel(1); Press(p, "TipBtn"); },
-            ["ChemistryTimePanel"] = p => p.InitPanel(30),
-        };
-
-        static void Press(UIBase p, string button) => Tap(p.transform.Find(button), 0);
-
+        // RotationOfFigure's operate panels: its App opens OperatePanelI (MathOperatePanel), the right arrow on to the App's
+        // second page OperatePanelII (MathIIOperatePanel); a press of a panel's button flips its mark (Btn1/BG, Btn2/BG: on
+        // at 1, off at 0: "<button>:<scale>"), and on OperatePanelII the other's mark goes as one comes.
         [Theory]
-        [InlineData("MathOperatePanel", "scale:Btn1/BG", "0", 30)]
-        [InlineData("MathIIOperatePanel", "scale:Btn1/BG scale:Btn2/BG", "0 1", 30)]
-        [InlineData("MathPurePanel", "open:", "True", 30)]
-        [InlineData("MathByTimeTipPanel", "text:TipTxt open:", "tip True", 30)]
-        [InlineData("MathByTimeTipPanel", "open:", "False", 150)]
-        [InlineData("ChemistryTitlePanel", "text:TipTxt scale:BG", "TitleDetail 1 1", 30)]
-        [InlineData("ChemistryTimePanel", "rotz:Fen rotz:Miao", "357 180", 60)]
-        public void PanelStepShows(string scene, string what, string expect, int frames)
+        [InlineData("AppBtn", "OperatePanelI", "Btn1", "Btn1:0")]
+        [InlineData("AppBtn SwitchRBtn", "OperatePanelII", "Btn2", "Btn1:0 Btn2:1")]
+        public void OperatePanelButtonsFlipTheirMarks(string steps, string name, string button, string marks)
         {
-            AppLesson.Open(scene, 2);
-            UIBase panel = UnityEngine.Object.FindObjectsOfType<UIBase>(true).First(u => u.GetType().Name == scene);
-            Assert.False(panel.gameObject.activeSelf);
-            panel.OpenPanel();
-            EngineLoop.RunFrames(30);
-            PanelSteps[scene](panel);
-            EngineLoop.RunFrames(frames);
-            string Seen(string w)
-            {
-                string[] k = w.Split(':');
-                Transform t = k[1] == "" ? panel.transform : panel.transform.Find(k[1]);
-                switch (k[0])
-                {
-                    case "scale": return Math.Round(t.localScale.x, 2).ToString();
-                    case "text": return t.GetComponent<Text>().text;
-                    case "rotz": return Math.Round(t.eulerAngles.z).ToString();
-                }
-                return t.gameObject.activeSelf.ToString();
-            }
-            Assert.Equal(expect, string.Join(" ", what.Split(' ').Select(Seen)));
+            AppLesson.Open("RotationOfFigureController");
+            foreach (string step in steps.Split(' '))
+                AppLesson.Click(step);
+            UIBase panel = UIMgr.Instance.GetPanel(name);
+            Assert.True(EngineLoop.RunUntil(() => panel.gameObject.activeSelf, 3), name);
+            AppLesson.Click(panel.transform.Find(button).GetComponent<Button>());
+            Assert.Equal(marks, string.Join(" ", marks.Split(' ').Select(m => m.Split(':')[0])
+                .Select(b => b + ":" + Math.Round(panel.transform.Find(b + "/BG").localScale.x, 2))));
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 

@@ -1,9 +1,9 @@
 // Lesson rig of the DRASALOR lessons, its maths and chemistry part (DrasalorRig.Build calls MathsScene at the end of
 // a lesson's build): what the lost scenes of the DRASALOR.App maths (MathCharacterBase) and chemistry
 // (ChemistryCharacterBase) lessons held beyond what every DRASALOR lesson gets.
-// - Pages: a maths lesson, PACChange and PACProperty have one Introduce and one App page, and as many Concept pages
-//   as their arrow handlers step through (the largest page number ClickBtnRight/ClickBtnLeft compare with, plus
-//   one); a step-table lesson (CharacterCurrencyController) keeps 4 pages a section, more Concept pages where
+// - Pages: a maths lesson, PACChange and PACProperty have one Introduce and one App page (those of AppPages more), and as
+//   many Concept pages as their arrow handlers step through (the largest page number ClickBtnRight/ClickBtnLeft compare with,
+//   plus one); a step-table lesson (CharacterCurrencyController) keeps 4 pages a section, more Concept pages where
 //   its code steps further and more App pages where it shows further (the largest page SwitchAppTxt is given,
 //   plus one). The page texts, the narration clips and the step tables follow.
 // - Panels: each panel name that the lesson opens (OpenUIView) gets its panel on the object of that name:
@@ -95,6 +95,13 @@ namespace Host
             ["GraphicSimilarityController.tdown"] = 2,
         };
 
+        // Lessons whose App has more pages than one (<class>: pages): their arrow handlers step on past the page they test
+        // (RotationOfFigure: its shape exercise on page 0, its angle exercise, on OperatePanelII, past it).
+        static readonly Dictionary<string, int> AppPages = new Dictionary<string, int>
+        {
+            ["RotationOfFigureController"] = 2,
+        };
+
         // Arc sliders whose code waits for the exact end of their arc (value == 0, 1 == value) (<class>.<field>): the
         // scene set them untweened (isTween off), as a tweened handle only nears the end it is dragged past.
         static readonly HashSet<string> Untweened = new HashSet<string>
@@ -162,7 +169,8 @@ namespace Host
         {
             int concept = LastPage(lesson.GetType()) + 1, app = Args(lesson.GetType(), "SwitchAppTxt").DefaultIfEmpty(0).Max() + 1;
             var steps = lesson as CharacterCurrencyController;
-            int[] pages = steps ? new[] { Pages, Math.Max(Pages, concept), Math.Max(Pages, app) } : new[] { 1, concept, 1 };
+            int[] pages = steps ? new[] { Pages, Math.Max(Pages, concept), Math.Max(Pages, app) }
+                : new[] { 1, concept, AppPages.TryGetValue(lesson.GetType().Name, out int more) ? more : 1 };
             PhysicsTextData data = UnityEngine.Object.FindObjectOfType<PhysicsTextData>(true);
             TextData[] Section(int s) => Enumerable.Range(0, pages[s])
                 .Select(i => new TextData { titleTxt = Sections[s] + " title " + i, detailTxt = Sections[s] + " detail " + i, isPoint = i == 0 }).ToArray();
