@@ -542,18 +542,21 @@ namespace Tests
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 
-        // Lab report (PhysicsShowPanel): a report of an experiment (3030 with its index) marks it done and is passed on
-        // (3031) the first time only.
+        // Lab report (PhysicsShowPanel), in LawOfSolidMelting's scene: the App's heat button, then (once the heating clip
+        // ends) its timing button, plays the melting clip, at whose end the lesson reports its experiment (3030, row 1);
+        // done twice, the report passes it on (3031) the first time only.
         [Fact]
         public void LabReportCountsEachExperimentOnce()
         {
-            AppLesson.Open("PhysicsShowPanel", 2);
+            AppLesson.Open("LawOfSolidMeltingController");
             var probe = AppLesson.Probe.On(3031);
-            UIBase panel = UnityEngine.Object.FindObjectsOfType<PhysicsShowPanel>(true).First();
-            panel.OpenPanel();
-            EngineLoop.RunFrames(60);
-            AppLesson.Send(new MsgInt(3030, 1));
-            AppLesson.Send(new MsgInt(3030, 1));
+            AppLesson.Click("AppBtn");
+            for (int i = 0; i < 2; i++)
+            {
+                AppLesson.Click(AppLesson.Child<Button>("btn"));
+                AppLesson.Click(AppLesson.Child<Button>("jishi"));
+                Assert.True(EngineLoop.RunUntil(() => AppLesson.Child<Button>("btn").gameObject.activeSelf, 10), "no end of the melting");
+            }
             Assert.Equal(new ushort[] { 3031 }, probe.Got);
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }

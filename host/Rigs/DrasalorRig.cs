@@ -8,7 +8,8 @@
 // <Lesson><PanelName>, <PanelName> a UIPanelName, on an object named <PanelName> (e.g.
 // AmpereRuleOperatePanel on "OperatePanel"), each a canvas (with its GraphicRaycaster), and each
 // field of the lesson that holds one of these panel types is that panel; the shared tag and anim
-// panels that its code opens by UIPanelName only are there too, with their items (ByName).
+// panels that its code opens by UIPanelName only are there too, with their items (ByName), and the lab report of the
+// lessons that report their experiments to it (Reports).
 // Panels and the root get the children they look up by name: each identifier-like string literal of their classes (and of their App bases) becomes a child
 // (a path "a/b" nested children), placed where its lookup finds it: under the object that an earlier
 // lookup found when it is looked up there (Paths), else under the panel or root, and where a scene path
@@ -1004,8 +1005,18 @@ namespace Host
             [UIPanelName.GuidePanel] = typeof(PhysicsGuidePanel),
         };
 
+        // The lessons whose scene held the shared lab report (PhysicsShowPanel, on ShowPanel), closed: they report each
+        // experiment done to it (3030 with its row), and no panel of their own takes the report.
+        static readonly HashSet<string> Reports = new HashSet<string>
+        {
+            "CompareHeatController", "EnergizedSolenoidController", "ExplorePlaneMirrorImagingController", "LawOfSolidMeltingController",
+            "TheEffectOfResistanceController",
+        };
+
         static void Named(Component lesson, Dictionary<string, UIBase> panels)
         {
+            if (Reports.Contains(lesson.GetType().Name))
+                panels["ShowPanel"] = Panel("ShowPanel", typeof(PhysicsShowPanel));
             HashSet<int> opened = Args(lesson.GetType(), "OpenUIView", "ShowUIView");
             foreach (UIPanelName name in ByName.Keys.Where(n => opened.Contains((int)n) && !panels.ContainsKey(n.ToString())))
             {
