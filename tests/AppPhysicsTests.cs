@@ -2,8 +2,8 @@
 // (which builds all the scene data), one of its steps is driven through the main panel's button (Introduce,
 // Concept, App, or Concept and then the right arrow, which reaches the lesson's own ClickBtnRight), and
 // what the step plays, shows or opens is asserted. AppLesson (open, click, probe, mouse, send) is shared by the other
-// DRASALOR test files; a click is a pointer click, which a hidden or disabled button refuses. The panel-only lessons and
-// shared panels open in the rig's panel scenes; the operate controls are driven on the panels the rig built.
+// DRASALOR test files; a click is a pointer click, which a hidden or disabled button refuses. The shared panels
+// are reached in the lessons that open them; the operate controls are driven on the panels the rig built.
 using System.Collections.Generic;
 using System.Linq;
 using DRASALOR.App;

@@ -43,9 +43,6 @@
 // Every child the rig makes is a blank placeholder; a button has its label (a child Text showing 0,
 // as the lessons' keypad keys), and the helper scripts a lesson's models carry (Helpers) have the
 // objects they find by name.
-// Each App panel that no lesson holds as its own (the shared panels, e.g. PhysicsSortShowPanel, and
-// the panel-only MagneticAndWireOperatePanel) also has a scene of its own, named after it: the
-// managers, texts and the panel on the object of its UIPanelName, closed until opened.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -216,15 +213,6 @@ namespace Host
             var prefixes = new HashSet<string>(lessons.Select(t => Prefix(t.Name)));
             Shared = new HashSet<Type>(Types.Where(t => t.IsClass && !t.IsAbstract && typeof(UIBase).IsAssignableFrom(t)
                 && t.Namespace == "DRASALOR.App" && !prefixes.Any(t.Name.StartsWith)));
-            foreach (Type p in Shared)
-            {
-                Type panel = p;
-                SceneTable.Register(p.Name, () =>
-                {
-                    Managers();
-                    Panel(PanelName(panel.Name), panel);
-                });
-            }
         }
 
         // The App panels that no lesson holds as its own: shared ones and panel-only lessons.
