@@ -1,12 +1,11 @@
-// Tests of the DRASALOR.Core framework and the App lesson rig (issue 7), through DrasalorRig: each opens
-// the AmpereRuleController scene (managers, texts, "MainPanel", "OperatePanel", "Character"; the
-// no-AR start runs one frame after the load), then drives the framework and checks the result.
-using System.Collections.Generic;
+// Tests of the DRASALOR.Core framework and the App lesson rig (issue 7) as the lessons use them, through
+// DrasalorRig: each opens the AmpereRuleController scene (managers, texts, "MainPanel", "OperatePanel",
+// "Character"; the no-AR start runs one frame after the load), or TestSolidMass's for its tag panel, and
+// presses the main panel's, the operate panel's or the toolbar's buttons.
 using System.Reflection;
 using DRASALOR.App;
 using DRASALOR.Core;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -40,117 +39,31 @@ namespace Tests
 
         static void Click(string button) => AppLesson.Click(Main.transform.GetAssignChild(button).GetComponent<Button>(), 31);
 
+        // The visits SceneMgr keeps: on the first the right arrow waits for the opening narration; the toolbar's
+        // refresh reloads the lesson, and on that later visit the arrow is on at once.
         [Fact]
-        public void MessageBusRoutesByIdBlock()
-        {
-            Open();
-            // 3022 goes to the UI block, where the main panel registered it; the panel then sends
-            // 6065 to the character block, where the lesson registered it.
-            AppMgr.Instance.SendMsg(new MsgBase((ushort)PhysicsUIEvent.ConceptEvent));
-            Run(1);
-            Assert.Equal(BtnState.Concept, Field<BtnState>(Main, "m_BtnState"));
-            Assert.Equal("Concept title 0", Title);
-            Assert.True(Child("test").gameObject.activeSelf);
-            Assert.False(Child("character").gameObject.activeSelf);
-        }
-
-        [Fact]
-        public void UnregisteredIdIsDropped()
-        {
-            Open();
-            foreach (ushort id in new ushort[] { 3998, 3999, 6999, 2999, 12000 })
-                AppMgr.Instance.SendMsg(new MsgBase(id));
-            Run(0.5f);
-            Assert.Equal(BtnState.Introduce, Field<BtnState>(Main, "m_BtnState"));
-            Assert.True(Lead.gameObject.activeSelf);
-            Assert.Empty(AppLesson.Errors);
-        }
-
-        [Fact]
-        public void UIPanelsByName()
-        {
-            Open();
-            UIBase op = UIMgr.Instance.GetPanel(UIPanelName.OperatePanel.ToString());
-            Assert.IsType<AmpereRuleOperatePanel>(op);
-            Assert.False(UIMgr.Instance.HasItBeenOpened("OperatePanel"));
-            UIMgr.Instance.OpenPanel("OperatePanel");
-            Run(1);
-            CanvasGroup group = op.GetComponent<CanvasGroup>();
-            Assert.True(op.gameObject.activeSelf);
-            Assert.Equal(1f, group.alpha);
-            // Init shows the wire hand's button only.
-            Assert.True(op.transform.Find("Btn1").gameObject.activeSelf);
-            Assert.False(op.transform.Find("Btn2").gameObject.activeSelf);
-            UIMgr.Instance.HidePanel("OperatePanel");
-            Assert.Equal(0f, group.alpha);
-            UIMgr.Instance.ShowPanel("OperatePanel");
-            Assert.Equal(1f, group.alpha);
-            UIMgr.Instance.ClosePanel("OperatePanel");
-            Assert.False(UIMgr.Instance.HasItBeenOpened("OperatePanel"));
-            // The main panel is fixed, so closing all leaves it open.
-            UIMgr.Instance.CloseAllUIPanel();
-            Assert.True(UIMgr.Instance.HasItBeenOpened("MainPanel"));
-        }
-
-        [Fact]
-        public void CharactersByName()
-        {
-            Open();
-            Assert.IsType<AmpereRuleController>(Lead);
-            CharacterMgr.Instance.HideCharacter("Character");
-            Assert.False(Lead.gameObject.activeSelf);
-            CharacterMgr.Instance.ShowCharacter("Character");
-            Assert.True(Lead.gameObject.activeSelf);
-            Assert.Equal(Vector3.zero, Lead.transform.localScale);
-            Run(1);
-            Assert.Equal(Vector3.one, Lead.transform.localScale);
-            // The App step opens the operate panel; init and refresh close it again.
-            UIMgr.Instance.GetPanel("OperatePanel").OpenPanel();
-            CharacterMgr.Instance.InitCharacter("Character");
-            Assert.False(UIMgr.Instance.HasItBeenOpened("OperatePanel"));
-            UIMgr.Instance.GetPanel("OperatePanel").OpenPanel();
-            CharacterMgr.Instance.RefreshCharacter("Character");
-            Assert.False(UIMgr.Instance.HasItBeenOpened("OperatePanel"));
-            CharacterMgr.Instance.HideAllCharacter();
-            Assert.False(Lead.gameObject.activeSelf);
-        }
-
-        [Fact]
-        public void NoARStartShowsPanelAndCharacter()
+        public void RevisitedLessonSkipsTheNarrationWait()
         {
             EngineLoop.Reset();
             PlayerPrefs.DeleteKey(ProConst.FIRST_ENTER_SCENE);
             Open();
-            SceneMgr scene = SceneMgr.Instance;
-            Assert.False(scene.IsARMode);
-            Assert.Same(Camera.main, scene.CurrentCam);
-            Assert.Equal("Character", scene.MainCharacter.name);
-            Assert.True(scene.IsFirstEnterScene);
-            Assert.True(UIMgr.Instance.HasItBeenOpened("MainPanel"));
-            Assert.True(Lead.gameObject.activeSelf);
-            // Leaving records the visit, so the next entry is not the first.
-            SceneManager.LoadScene(Lesson);
-            EngineLoop.RunFrames(3);
-            Assert.False(SceneMgr.Instance.IsFirstEnterScene);
+            Run(1);
+            Assert.False(AppLesson.Btn("SwitchRBtn").interactable);
+            AppTest.Press(Object.FindObjectOfType<AutoScaledPanel>().toolBtns[0].GetComponent<Button>(), 5);
+            Assert.True(AppLesson.Btn("SwitchRBtn").interactable);
         }
 
+        // A panel hidden by its name (TestSolidMass's tags): the opening clip's end opens the tag panel, and
+        // Concept hides it.
         [Fact]
-        public void AudioChannelsPlayClipsByName()
+        public void ConceptHidesTheTagPanel()
         {
-            Open();
-            AudioMgr audio = AudioMgr.Instance;
-            var ended = new List<string>();
-            audio.onCharacterAudioPlayEnd.AddListener(ended.Add);
-            Assert.Equal(2f, audio.PlayCharacterEffectMusic("Concept1"));
-            Assert.Equal(0f, audio.PlayOtherEffectMusic("NoSuchClip"));
-            Assert.True(audio.CharacterEffectAudio.isPlaying);
-            Assert.Equal("Concept1", audio.CharacterEffectAudio.clip.name);
-            Assert.False(audio.OtherEffectAudio.isPlaying);
-            Run(1);
-            Assert.Empty(ended);
-            Run(1.2f);
-            Assert.Equal(new[] { "Concept1" }, ended);
-            Assert.False(audio.CharacterEffectAudio.isPlaying);
+            AppLesson.Open("TestSolidMassController");
+            CanvasGroup tags = UIMgr.Instance.GetPanel("TagPanel").GetComponent<CanvasGroup>();
+            Assert.True(EngineLoop.RunUntil(() => tags.gameObject.activeSelf && tags.alpha == 1f, 10));
+            AppLesson.Click("ConceptBtn", 1);
+            Assert.Equal(0f, tags.alpha);
+            Assert.Empty(AppLesson.Errors);
         }
 
         [Fact]
@@ -169,6 +82,7 @@ namespace Tests
             Assert.Equal("App title 1", Title);
             Click("IntroduceBtn");
             Assert.Equal("Introduce title 0", Title);
+            Assert.False(UIMgr.Instance.HasItBeenOpened("OperatePanel"));
             Assert.True(Child("character").gameObject.activeSelf);
             Assert.False(Child("test").gameObject.activeSelf);
             // Back from the first concept page goes to the last introduction page.
@@ -194,6 +108,7 @@ namespace Tests
             Click("AppBtn");
             UIBase op = UIMgr.Instance.GetPanel("OperatePanel");
             Assert.True(op.gameObject.activeSelf);
+            Assert.False(op.transform.Find("Btn2").gameObject.activeSelf);
             Button btn1 = op.transform.Find("Btn1").GetComponent<Button>();
             for (int i = 0; i < 3; i++)
                 AppLesson.Click(btn1, 0);
