@@ -1,7 +1,9 @@
 // Stand-in for the Vuforia Engine's trackable classes (TrackableBehaviour, ITrackableEventHandler,
-// AnchorBehaviour, TurnOffBehaviour, ContentPositioningBehaviour, HitTestResult). Nothing is ever
-// tracked: a status change happens only when a test calls OnTrackerUpdate, which tells the
-// registered handlers as Vuforia's state manager would.
+// AnchorBehaviour, TurnOffBehaviour, PlaneFinderBehaviour, ContentPositioningBehaviour,
+// HitTestResult). Nothing is ever tracked: a status change happens only when a test calls
+// OnTrackerUpdate, which tells the registered handlers as Vuforia's state manager would. The plane
+// finder finds the floor (the plane y = 0) only on a device with ground plane (a test sets
+// VuforiaRuntimeUtilities.FusionProvider).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -26,7 +28,7 @@ namespace Vuforia
         }
 
         [SerializeField]
-        protected string mTrackableName = "";
+        protected internal string mTrackableName = "";
         readonly List<ITrackableEventHandler> handlers = new List<ITrackableEventHandler>();
 
         public string TrackableName
@@ -79,6 +81,37 @@ namespace Vuforia
         {
             Position = position;
             Rotation = rotation;
+        }
+    }
+
+    // The plane finder, with Vuforia's input listener (AnchorInputListenerBehaviour) in it: a tap (a
+    // touch beginning, or the mouse button pressed) makes an interactive hit test at its screen point,
+    // which hits the floor where the ray from Vuforia's AR camera through it meets the plane y = 0.
+    public class PlaneFinderBehaviour : MonoBehaviour
+    {
+        [Serializable]
+        public class HitTestEvent : UnityEvent<HitTestResult>
+        {
+        }
+
+        public HitTestEvent OnInteractiveHitTest = new HitTestEvent();
+
+        void Update()
+        {
+            if (Input.touchCount == 1 && Input.GetTouch(0).phase == TouchPhase.Began)
+                PerformHitTest(Input.GetTouch(0).position);
+            else if (Input.touchCount == 0 && Input.GetMouseButtonDown(0))
+                PerformHitTest(Input.mousePosition);
+        }
+
+        public void PerformHitTest(Vector2 screenPosition)
+        {
+            Camera camera = VuforiaBehaviour.Instance.GetComponent<Camera>();
+            if (camera == null || VuforiaRuntimeUtilities.GetActiveFusionProvider() == FusionProviderType.VUFORIA_VISION_ONLY)
+                return;
+            Ray ray = camera.ScreenPointToRay(screenPosition);
+            if (ray.origin.y > 0 && ray.direction.y < 0)
+                OnInteractiveHitTest.Invoke(new HitTestResult(ray.GetPoint(-ray.origin.y / ray.direction.y), Quaternion.identity));
         }
     }
 

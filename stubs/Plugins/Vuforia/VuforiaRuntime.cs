@@ -1,9 +1,15 @@
 // Stand-in for the Vuforia Engine's runtime classes (VuforiaBehaviour, VuforiaARController,
-// VuforiaRuntimeUtilities, TrackerManager, StateManager, the trackers and DataSet). Vuforia is
-// never enabled or initialized here: the fusion provider is vision-only (no ground plane), the
-// initialized callback never runs, data sets do not load and nothing is ever tracked.
+// VuforiaRuntimeUtilities, TrackerManager, StateManager, the trackers and DataSet). Vuforia runs
+// only while an AR camera's VuforiaBehaviour is active; as it starts it loads and activates the
+// data sets the app carries (StreamingAssets/Vuforia/<name>.xml), which makes one trackable
+// ("New Game Object", named in the data set) per image target. The device's fusion provider is
+// vision-only (no ground plane) unless a test sets VuforiaRuntimeUtilities.FusionProvider. The
+// initialized callback never runs and nothing is tracked unless a test calls OnTrackerUpdate.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
 using UnityEngine;
 
 namespace Vuforia
@@ -18,14 +24,18 @@ namespace Vuforia
 
     public static class VuforiaRuntimeUtilities
     {
+        // The device's fusion provider: a test sets another to stand for a device with ground plane.
+        public static FusionProviderType FusionProvider = FusionProviderType.VUFORIA_VISION_ONLY;
+
         public static bool IsVuforiaEnabled()
         {
-            return false;
+            VuforiaBehaviour camera = UnityEngine.Object.FindObjectOfType<VuforiaBehaviour>();
+            return camera != null && camera.enabled;
         }
 
         public static FusionProviderType GetActiveFusionProvider()
         {
-            return FusionProviderType.VUFORIA_VISION_ONLY;
+            return FusionProvider;
         }
     }
 
@@ -48,6 +58,19 @@ namespace Vuforia
                     instance = new GameObject("ARCamera").AddComponent<VuforiaBehaviour>();
                 }
                 return instance;
+            }
+        }
+
+        // Vuforia starts: each data set the app carries is loaded and activated.
+        void Start()
+        {
+            string dir = Path.Combine(Application.streamingAssetsPath, "Vuforia");
+            ObjectTracker tracker = TrackerManager.Instance.GetTracker<ObjectTracker>();
+            foreach (string file in Directory.Exists(dir) ? Directory.GetFiles(dir, "*.xml") : new string[0])
+            {
+                DataSet dataSet = tracker.CreateDataSet();
+                if (dataSet.Load(Path.GetFileNameWithoutExtension(file)))
+                    tracker.ActivateDataSet(dataSet);
             }
         }
     }
@@ -119,10 +142,14 @@ namespace Vuforia
             return new DataSet();
         }
 
-        // Only a loaded data set can be activated, and none ever loads.
+        // Only a loaded data set can be activated: Vuforia makes a trackable of each of its targets.
         public bool ActivateDataSet(DataSet dataSet)
         {
-            return false;
+            if (dataSet.Targets == null)
+                return false;
+            foreach (string name in dataSet.Targets)
+                new GameObject().AddComponent<TrackableBehaviour>().mTrackableName = name;
+            return true;
         }
     }
 
@@ -134,17 +161,28 @@ namespace Vuforia
         }
     }
 
-    // A Vuforia device database (.xml/.dat). No database exists on this player: Load fails.
+    // A Vuforia device database that the app carries (StreamingAssets/Vuforia/<name>.xml): its
+    // image targets' names, once loaded.
     public class DataSet
     {
+        internal List<string> Targets;
+
+        static string FilePath(string name)
+        {
+            return Path.Combine(Application.streamingAssetsPath, "Vuforia", name + ".xml");
+        }
+
         public static bool Exists(string name)
         {
-            return false;
+            return File.Exists(FilePath(name));
         }
 
         public bool Load(string name)
         {
-            return false;
+            if (!Exists(name))
+                return false;
+            Targets = XDocument.Load(FilePath(name)).Descendants("ImageTarget").Select(t => (string)t.Attribute("name")).ToList();
+            return true;
         }
     }
 }
