@@ -30,6 +30,7 @@ namespace Tests
             GoogleARCore.Session.Availability = GoogleARCore.ApkAvailabilityStatus.UnsupportedDeviceNotCapable;
             HuaweiARUnitySDK.AREnginesApk.Ready = false;
             AndroidJavaObject.Answers.Clear();
+            Vuforia.VuforiaRuntimeUtilities.FusionProvider = Vuforia.FusionProviderType.VUFORIA_VISION_ONLY;
             SceneTable.Register("ARTestsEnd", () => { });
             Open("ARTestsEnd", 1);
             base.Dispose();
@@ -48,13 +49,18 @@ namespace Tests
         // The camera sees the card: the easyar tracker (the stand-in) finds the scene's target of it.
         static void Track(string card) => GameObject.Find("ImageTarget-" + card).GetComponent<easyar.ImageTargetController>().OnTracking(true);
 
-        // The data set that Vuforia's image mode recognises (downloaded to persistentDataPath/Vuforia/ARwall.xml).
+        // The data set that Vuforia's image mode recognises: the one the app carries
+        // (StreamingAssets/Vuforia/ARwall.xml, which Vuforia loads) and its copy in
+        // persistentDataPath, from which the image mode reads the target names off the editor.
         static void DataSet(params string[] images)
         {
-            string dir = Path.Combine(Application.persistentDataPath, "Vuforia");
-            Directory.CreateDirectory(dir);
-            File.WriteAllText(Path.Combine(dir, "ARwall.xml"), "<?xml version=\"1.0\"?><QCARConfig><Tracking>"
-                + string.Concat(images.Select(i => "<ImageTarget name=\"" + i + "\" size=\"1 1\"/>")) + "</Tracking></QCARConfig>");
+            foreach (string root in new[] { Application.streamingAssetsPath, Application.persistentDataPath })
+            {
+                string dir = Path.Combine(root, "Vuforia");
+                Directory.CreateDirectory(dir);
+                File.WriteAllText(Path.Combine(dir, "ARwall.xml"), "<?xml version=\"1.0\"?><QCARConfig><Tracking>"
+                    + string.Concat(images.Select(i => "<ImageTarget name=\"" + i + "\" size=\"1 1\"/>")) + "</Tracking></QCARConfig>");
+            }
         }
 
         // A lesson the app opens through LoadingScene: the AR layer's first check finds no AR and
@@ -138,27 +144,20 @@ namespace Tests
             Assert.True(Wait(() => toasts.Count(t => t == toast) == 2));
         }
 
-        // With the mode toggle tapped off, the image mode reads its data set's target names
-        // (Vuforia.CreaterImageTarget); a found image target asks the server for its resource and
-        // opens that lesson; an unknown one gets the server's refusal. The target is the one the
-        // Vuforia engine makes of the loaded data set, with the handler the app adds to it: the
-        // stand-in Vuforia is off and makes none.
+        // With the mode toggle tapped off, the image mode turns Vuforia on, which makes a target of
+        // each image of its data set, and reads the data set's target names (Vuforia.CreaterImageTarget),
+        // giving the targets their handler; the tracker finding an image asks the server for its
+        // resource and opens that lesson; an unknown one gets the server's refusal.
         [Theory]
         [InlineData("huojian", "LaunchController", null)]
         [InlineData("xiaoche", null, "没有你要找的图像识别资源")]
         public void ImageTargetFoundAsksForItsResource(string image, string lesson, string toast)
         {
             DataSet("huojian", "xiaoche");
-            var logs = new List<string>();
-            EngineLoop.Log = logs.Add;
             Open("QRcodeScanScene", 2);
             Press(GameObject.Find("modeToggle").GetComponent<UnityEngine.UI.Toggle>());
-            EngineLoop.Log = System.Console.WriteLine;
-            Assert.Contains(logs, l => l.Contains("识别图总量:2"));
-            var target = new GameObject(image).AddComponent<Vuforia.TrackableBehaviour>();
-            target.gameObject.AddComponent<DefaultTrackableEventHandler>();
-            EngineLoop.RunFrames(1);
-            target.OnTrackerUpdate(Vuforia.TrackableBehaviour.Status.TRACKED);
+            EngineLoop.RunFrames(2);
+            Object.FindObjectsOfType<Vuforia.TrackableBehaviour>().Single(t => t.TrackableName == image).OnTrackerUpdate(Vuforia.TrackableBehaviour.Status.TRACKED);
             Assert.True(Wait(() => Asked("GET app/product/imageRecognition")));
             if (lesson != null)
                 Assert.True(Wait(() => Loaded(lesson)));
@@ -298,23 +297,40 @@ namespace Tests
             Assert.True(Wait(() => Loaded("ResourceCommonUIScene")));
         }
 
-        // Vuforia's floor tap (GroundPlaneClickWhenWaitTime) places the stage, but not while the
-        // forced rest page (zz_ForceWaitTime) is up.
+        // On an Android phone without ARCore whose Vuforia has ground plane, the lesson opens in
+        // Vuforia's AR view, its model hidden; a tap on the floor (Vuforia's plane finder, through
+        // GroundPlaneClickWhenWaitTime) places the stage there, shows the model and tells the lesson,
+        // but not while the forced rest page (zz_ForceWaitTime, after 15 minutes) is up.
         [Fact]
         public void FloorTapPlacesTheStageExceptDuringTheRestPage()
         {
-            OpenARLesson();
+            Application.platform = RuntimePlatform.Android;
+            Vuforia.VuforiaRuntimeUtilities.FusionProvider = Vuforia.FusionProviderType.PLATFORM_SENSOR_FUSION;
+            OpenLesson("AmpereRuleController");
+            EngineLoop.RunFrames(3);
+            var check = Find<DeviceSupportCheck>();
+            Assert.True(SceneMgr.Instance.IsARMode && check.vuforia.activeSelf);
+            Assert.Same(check.arCameras[0], SceneMgr.Instance.CurrentCam);
+            GameObject model = Find<ARInterface>().mainShowModel;
+            Assert.False(model.activeSelf);
             int placed = 0;
             SceneMgr.Instance.onPlacedCallBack.AddListener(() => placed++);
-            var tap = Object.FindObjectOfType<GroundPlaneClickWhenWaitTime>(true);
-            Transform stage = tap.cpb.AnchorStage.transform;
-            tap.PositionContentAtPlaneAnchor(new Vuforia.HitTestResult(new Vector3(1, 0, 3), Quaternion.identity));
-            Assert.Equal(new Vector3(1, 0, 3), stage.position);
+            Tap(new Vector2(960, 200));
+            Vector3 spot = check.vuforiaPlane.position;
+            Assert.Equal(0f, spot.y, 3);
+            Assert.True(spot.z > 1);
+            Assert.True(placed == 1 && model.activeSelf);
+            Assert.True(Wait(() => Loaded("zz_ForceWaitTime"), 60));
+            Tap(new Vector2(400, 100));
+            Assert.Equal(spot, check.vuforiaPlane.position);
             Assert.Equal(1, placed);
-            Open("zz_ForceWaitTime", 1, LoadSceneMode.Additive);
-            tap.PositionContentAtPlaneAnchor(new Vuforia.HitTestResult(new Vector3(-2, 0, 5), Quaternion.identity));
-            Assert.Equal(new Vector3(1, 0, 3), stage.position);
-            Assert.Equal(1, placed);
+        }
+
+        static void Tap(Vector2 point)
+        {
+            Input.SetTouches(new Touch { phase = TouchPhase.Began, position = point });
+            EngineLoop.RunFrames(2);
+            Input.SetTouches();
         }
 
         // On an Android phone the lesson's AR start asks the Huawei AR Engine (on a Huawei phone whose

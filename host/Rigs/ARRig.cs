@@ -107,13 +107,15 @@ namespace Host
 
             check.vuforia = Child(root, "Vuforia", false);
             check.vuforiaPlane = Child(check.vuforia, "GroundPlaneStage").transform;
-            // Vuforia's plane finder: a tap on the floor places the stage, unless the rest page is up;
-            // the placed stage shows the model and tells the lesson.
+            // Vuforia's plane finder: a tap on the floor (its interactive hit test) places the stage,
+            // unless the rest page is up; the placed stage shows the model and tells the lesson.
             var finder = Child(check.vuforia, "PlaneFinder");
             var cpb = finder.AddComponent<Vuforia.ContentPositioningBehaviour>();
             cpb.AnchorStage = check.vuforiaPlane.gameObject.AddComponent<Vuforia.AnchorBehaviour>();
             cpb.OnContentPlaced.AddListener(stage => check.vuforiaOnContentPlaced());
-            finder.AddComponent<GroundPlaneClickWhenWaitTime>().cpb = cpb;
+            var tap = finder.AddComponent<GroundPlaneClickWhenWaitTime>();
+            tap.cpb = cpb;
+            finder.AddComponent<Vuforia.PlaneFinderBehaviour>().OnInteractiveHitTest.AddListener(tap.PositionContentAtPlaneAnchor);
             check.ARKit = Child(root, "ARFoundation", false);
             check.ARKitSetting = check.ARKit.AddComponent<PlaceOnPlane>();
             check.ARKitSetting.mpc = check.ARKit.AddComponent<PlaneDetectionController>();
@@ -139,6 +141,9 @@ namespace Host
             check.arCameras = new[] { check.vuforia, check.ARKit, check.ARCore, check.huaweiar }
                 .Select(g => Child(g, "ARCamera").AddComponent<Camera>()).ToArray();
             check.ARCoreSetting.FirstPersonCamera = check.arCameras[2];
+            // Vuforia's AR camera, held at a phone's height above the floor.
+            check.arCameras[0].gameObject.AddComponent<Vuforia.VuforiaBehaviour>();
+            check.arCameras[0].transform.localPosition = new Vector3(0, 1.4f, 0);
 
             var arrow = Child(root, "arrowTip");
             arrow.AddComponent<Image>();
