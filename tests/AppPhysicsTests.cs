@@ -408,6 +408,27 @@ namespace Tests
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 
+        // Free-order cards (PhysicsDragItemByTrigger under "drag"), shown by the App step: each dragged by the mouse onto a
+        // slot under "replace" snaps in; once all slots are full, the order read opens the tip panel with tip 0 if it is a
+        // right answer, else 1.
+        [Theory]
+        [InlineData("InfraredRayController", true, "1")]
+        [InlineData("LightDispersionController", false, "0")]
+        [InlineData("KnowDensityController", false, "0")]
+        public void CardsInTheirSlotsGiveTheTip(string lesson, bool reversed, string tip)
+        {
+            Component c = AppLesson.Open(lesson);
+            AppLesson.Click("AppBtn", 60);
+            Transform slots = c.transform.Find("replace");
+            PhysicsDragItemByTrigger[] cards = c.transform.Find("drag").GetComponentsInChildren<PhysicsDragItemByTrigger>();
+            for (int i = 0; i < cards.Length; i++)
+                AppTest.MouseDrag(cards[i].transform.position, slots.GetChild(reversed ? cards.Length - 1 - i : i).position, 15);
+            UIBase panel = UIMgr.Instance.GetPanel("TipPanel");
+            Assert.True(panel.gameObject.activeSelf);
+            Assert.Equal(tip, panel.transform.GetAssignChildT<Text>("TipTxt").text);
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
+
         // Visual helpers that no lesson's code holds (src names no scene of theirs): PhysicsLightScale keeps its light's
         // range in step with the model's scale; the obsolete App LookAtTarget faces its target.
         [Fact]

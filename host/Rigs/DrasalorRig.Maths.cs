@@ -9,7 +9,8 @@
 // - Panels: each panel name that the lesson opens (OpenUIView) gets its panel on the object of that name:
 //   MathOperatePanel (OperatePanel, OperatePanelI), MathIIOperatePanel (OperatePanelII), MathByTimeTipPanel (the
 //   tips: TipPanel, TipPanelBg, PlaneTipPanel, BubbleTextPanel, ResultPanel), ChemistryShowPanel (ShowPanel) and
-//   MathPurePanel (AnimationPanel); so does a top-level chemistry lesson (S_BurnTest's tips and result).
+//   MathPurePanel (AnimationPanel); so does a top-level chemistry lesson (S_BurnTest's tips and result) and a card lesson
+//   of DrasalorRig's Cards (its tip, TipPanel, showing the tip number it is given).
 // - A step-table lesson's model Animation ("character") has its default clip, the first Introduce step's: the
 //   steps' frame numbers are counted in its frame rate.
 // - Arrays that the code indexes by a field (up[_Index2_1], a grid's rows Row0..Row15 read as _Dians[x][y]) hold an
@@ -131,7 +132,7 @@ namespace Host
             Type root = lesson.GetType();
             bool app = root.Namespace != null && root.Namespace.StartsWith("DRASALOR.App")
                 && (lesson is MathCharacterBase || lesson is ChemistryCharacterBase);
-            if (app || lesson is ChemistryCharacterBase)
+            if (app || lesson is ChemistryCharacterBase || Cards.ContainsKey(root.Name))
             {
                 foreach (string name in Args(root, "OpenUIView").Select(n => ((UIPanelName)n).ToString()).Where(n => Opens.ContainsKey(n) && !panels.ContainsKey(n)))
                     panels[name] = Panel(name, Opens[name]);

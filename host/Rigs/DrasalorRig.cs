@@ -32,7 +32,8 @@
 // the models in Hidden are hidden; each slider of Ranges its range; an EVVETO lesson's null "anim" the
 // model "character" that its m_Animation plays on; the models of Receivers their anim-event receivers
 // and the clip events that call them; the clips of Lengths their length; an experiment or pack lesson
-// (PhysicsEXPCharacterBase, CommonCharacterPackBase: Roer) its drag parts and their holders; the click-pair
+// (PhysicsEXPCharacterBase, CommonCharacterPackBase: Roer) its drag parts and their holders; the card lessons of
+// Cards their cards and slots (FreeCards); the click-pair
 // lessons of Pairs their parts (ClickPairs); ConductorsAndInsulators its materials, the circuit's gap and
 // the floor (Materials); Effectofforce its magnet and iron ball (Magnet); the length lesson its caliper and the
 // caliper's slot (Caliper); the menus of Menus (which the lesson's code opens from a button) hidden,
@@ -769,7 +770,7 @@ namespace Host
 
         // The models' scene data: an EVVETO lesson's null "anim" is the model "character" that its
         // m_Animation plays on; the anim-event receivers of Receivers; the clips of Lengths; an
-        // experiment or pack lesson's drag parts; the click-pair parts; ConductorsAndInsulators' materials;
+        // experiment or pack lesson's drag parts; the cards of Cards; the click-pair parts; ConductorsAndInsulators' materials;
         // Effectofforce's magnet; the length lesson's caliper; StudySimpleInstrument's quiz.
         static void Models(Component lesson, Transform character)
         {
@@ -806,6 +807,8 @@ namespace Host
                 DragParts(character, ((PhysicsDragItemAttr)Field(type, "m_DragAttr").GetValue(lesson)).DragItemCount, typeof(PhysicsDragItemByTrigger));
             if (lesson is CommonCharacterPackBase)
                 DragParts(character, (int)Field(typeof(CommonDragItemAttr), "_DragItemCount").GetValue(Field(type, "m_DragAttr").GetValue(lesson)), typeof(DragItemByTrigger));
+            if (Cards.TryGetValue(type.Name, out string cards))
+                FreeCards(character, cards);
             if (Pairs.TryGetValue(type.Name, out var pairs))
                 ClickPairs(lesson, pairs.holder, pairs.part);
             if (lesson is ConductorsAndInsulatorsController)
@@ -835,6 +838,26 @@ namespace Host
                 part.AddComponent<BoxCollider>();
                 part.AddComponent<Rigidbody>().isKinematic = true;
                 part.AddComponent(item);
+            }
+        }
+
+        // The free-order card lessons (PhysicsFreedomDragCharacterBase; lesson: a right answer, as its code reads the cards in
+        // slot order, m_IsDescending aside): a card (PhysicsDragItemByTrigger) per symbol of it under "drag", named as it and
+        // matching it, beside as many slots under "replace", each of which takes any card (none is named as a card).
+        static readonly Dictionary<string, string> Cards = new Dictionary<string, string>
+        {
+            ["InfraredRayController"] = "wroygbip",
+            ["LightDispersionController"] = "rblgypqw",
+            ["KnowDensityController"] = "p=miv",
+        };
+
+        static void FreeCards(Transform character, string cards)
+        {
+            DragParts(character, cards.Length, typeof(PhysicsDragItemByTrigger));
+            for (int i = 0; i < cards.Length; i++)
+            {
+                var card = character.Find("drag/part" + i).GetComponent<PhysicsDragItemByTrigger>();
+                card.name = card.matchName = cards[i].ToString();
             }
         }
 
