@@ -207,6 +207,36 @@ namespace Tests
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 
+        // UltravioletRay's App: the seven colour cards, each dragged by the mouse onto the next slot, in the spectrum's
+        // order (roygbip) show the light (guang), whose clip's end opens the achievement panel; its again button (6013)
+        // starts the App step over: the light hidden, the cards back at their start, the slots open. Any other order
+        // shows no light and opens no achievement panel.
+        [Theory]
+        [InlineData("roygbip")]
+        [InlineData("orygbip")]
+        public void SpectrumOrderOpensTheAchievement(string order)
+        {
+            Component lesson = AppLesson.Open("UltravioletRayController");
+            AppLesson.Click("AppBtn");
+            Transform drag = lesson.transform.Find("drag"), replace = lesson.transform.Find("replace");
+            GameObject guang = (GameObject)lesson.GetType().GetField("guang").GetValue(lesson);
+            UIBase done = UIMgr.Instance.GetPanel("AchievementPanel");
+            Vector3 start = drag.Find("r").position;
+            for (int i = 0; i < order.Length; i++)
+                AppTest.MouseDrag(drag.Find(order[i].ToString()).position, replace.GetChild(i).position, 15);
+            bool right = order == "roygbip";
+            Assert.Equal(right, guang.activeSelf);
+            Assert.Equal(right, EngineLoop.RunUntil(() => done.gameObject.activeInHierarchy, 5));
+            if (right)
+            {
+                AppLesson.Click(done.transform.Find("AgainBtn").GetComponent<Button>());
+                Assert.False(guang.activeSelf || done.gameObject.activeSelf);
+                Assert.Equal(start, drag.Find("r").position);
+                Assert.True(replace.GetChild(0).gameObject.activeSelf);
+            }
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
+
         // A step that hides the shadow plane (KnowVoltage's reset, before its introduction) leaves the
         // lesson and what the step shows on screen: the lesson sits beside the plane.
         [Fact]

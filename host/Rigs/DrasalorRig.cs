@@ -819,6 +819,19 @@ namespace Host
             // Lens's lens holders and pieces.
             if (lesson is LensController lens)
                 Lenses(lens);
+            // UltravioletRay's colour cards (r, o, y, g, b, i, p, laid out from p to r) under "drag", each dropped on any
+            // free slot of the seven under "replace", the row above them (both rows further back, all on screen); their
+            // match names in slot order are the order it checks.
+            if (lesson is UltravioletRayController)
+            {
+                DragParts(character, 7, typeof(PhysicsDragItemByTrigger));
+                for (int i = 0; i < 7; i++)
+                {
+                    Transform card = character.Find("drag/part" + i);
+                    (card.name, card.localPosition) = ("pibgyor"[i].ToString(), new Vector3(2 * i - 6, -1, 2));
+                    character.Find("replace/part" + i).localPosition = new Vector3(2 * i - 6, 2, 2);
+                }
+            }
         }
 
         // An experiment or pack lesson's parts (item: PhysicsDragItemByTrigger, DragItemByTrigger): as many drag items
