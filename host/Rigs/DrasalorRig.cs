@@ -822,32 +822,19 @@ namespace Host
             // Lens's lens holders and pieces.
             if (lesson is LensController lens)
                 Lenses(lens);
-            // UltravioletRay's colour cards (r, o, y, g, b, i, p, laid out from p to r) under "drag", each dropped on any
-            // free slot of the seven under "replace", the row above them (both rows further back, all on screen); their
-            // match names in slot order are the order it checks.
-            if (lesson is UltravioletRayController)
-            {
-                DragParts(character, 7, typeof(PhysicsDragItemByTrigger));
-                for (int i = 0; i < 7; i++)
-                {
-                    Transform card = character.Find("drag/part" + i);
-                    (card.name, card.localPosition) = ("pibgyor"[i].ToString(), new Vector3(2 * i - 6, -1, 2));
-                    character.Find("replace/part" + i).localPosition = new Vector3(2 * i - 6, 2, 2);
-                }
-            }
         }
 
         // An experiment or pack lesson's parts (item: PhysicsDragItemByTrigger, DragItemByTrigger): as many drag items
-        // under "drag" as its code counts (m_DragAttr), each beside its holder of the same name under "replace", a
-        // trigger that it is dropped on (whose mesh shows where it goes).
+        // under "drag" as its code counts (m_DragAttr), each below its holder of the same name under "replace", a
+        // trigger that it is dropped on (whose mesh shows where it goes), in two rows on screen at one depth.
         static void DragParts(Transform character, int count, Type item)
         {
             for (int i = 0; i < count; i++)
             {
                 GameObject holder = Blank("part" + i, character.Find("replace")), part = Blank("part" + i, character.Find("drag"));
-                holder.transform.localPosition = new Vector3(2 * i - 2, 2, -2);
+                holder.transform.localPosition = new Vector3(2 * i - count + 1, 2, 2);
                 holder.AddComponent<BoxCollider>().isTrigger = true;
-                part.transform.localPosition = new Vector3(2 * i - 2, 0, -2);
+                part.transform.localPosition = new Vector3(2 * i - count + 1, -1, 2);
                 part.AddComponent<BoxCollider>();
                 part.AddComponent<Rigidbody>().isKinematic = true;
                 part.AddComponent(item);
@@ -862,6 +849,7 @@ namespace Host
             ["InfraredRayController"] = "wroygbip",
             ["LightDispersionController"] = "rblgypqw",
             ["KnowDensityController"] = "p=miv",
+            ["UltravioletRayController"] = "roygbip",
         };
 
         static void FreeCards(Transform character, string cards)
