@@ -219,7 +219,7 @@ namespace Host
         // The App panels that no lesson holds as its own: shared ones and panel-only lessons.
         static HashSet<Type> Shared = new HashSet<Type>();
 
-        static SceneMgr Managers(int[] pages = null)
+        static SceneMgr Managers(int[] pages)
         {
             new GameObject("EventSystem", typeof(UnityEngine.EventSystems.EventSystem), typeof(UnityEngine.EventSystems.StandaloneInputModule));
             var mgr = new GameObject("DrasalorMgr");
@@ -227,7 +227,7 @@ namespace Host
             mgr.AddComponent<UIMgr>();
             mgr.AddComponent<CharacterMgr>();
             AudioMgr audio = mgr.AddComponent<AudioMgr>();
-            Texts(new GameObject("TextData").AddComponent<PhysicsTextData>(), audio, pages ?? Sections.Select(s => Pages).ToArray());
+            Texts(new GameObject("TextData").AddComponent<PhysicsTextData>(), audio, pages);
             return mgr.AddComponent<SceneMgr>();
         }
 
