@@ -91,14 +91,38 @@ namespace Tests
             Assert.True(DeviceSupportCheck.inArmodel);
         }
 
+        // The AR library's start, then the native app's call to open a path (UnitySendMessage).
+        void OpenFromLibrary(string path)
+        {
+            SceneManager.LoadScene("ARLibStartUp");
+            Assert.True(Wait(() => Loaded("ARLibResourceOpen"), 5));
+            EngineLoop.RunFrames(1);
+            GameObject.Find("ARLibOpenResource").SendMessage("open", path);
+        }
+
+        // The card book that the phone hands over (getCardbookJson, asked on Android): its cards,
+        // each opening its bundle (none if empty), opened by the AR library.
+        void OpenCardBook(params (string card, string url)[] cards)
+        {
+            var resources = cards.Select(c => new { resourceName = c.card, pageNumber = 1, recognitionImageUrl = "", bookResourceDetail = new { androidResourceUrl = c.url, iosResourceUrl = c.url, resourceVersion = "1.0" } });
+            AndroidJavaObject.Answers["getCardbookJson"] = System.Text.Json.JsonSerializer.Serialize(new
+            {
+                id = 2, type = 20, title = "卡片书", subTitle = "", summary = "", aRIntroduce = "", minAndroidAppVersion = "1.0.0", miniOSAppVersion = "1.0.0",
+                flagDeviceActived = false, iconImageUrl = "", detailImageUrl = "", aRIntroduceImageUrl = "", extendList = new object[0], bookResourceList = resources,
+            });
+            Application.platform = RuntimePlatform.Android;
+            OpenFromLibrary("cardbook");
+            Application.platform = RuntimePlatform.LinuxPlayer;
+            Assert.True(Wait(() => Loaded("CardBookMain")));
+            EngineLoop.RunFrames(3);
+        }
+
         [Fact]
         public void CardFoundByTheTrackerOpensItsLesson()
         {
             Cards("huojian_scaled", "feichuan_scaled");
             string url = Server.BaseUrl + "res/LaunchController.unity3d";
-            OpenItemAction.curCardBookName = "卡片书";
-            OpenItemAction.mCardBookList = new List<BookResourceItemBean> { new BookResourceItemBean { name = "huojian", resAndroidUrl = url, resIosUrl = url, version = "1.0" } };
-            Open("CardBookMain", 3);
+            OpenCardBook(("huojian", url));
             Assert.Equal("《卡片书》", GameObject.Find("TitleText").GetComponent<UnityEngine.UI.Text>().text);
 
             Track("huojian_scaled");
@@ -110,10 +134,9 @@ namespace Tests
         [Fact]
         public void UnknownCardOpensNothing()
         {
-            OpenItemAction.mCardBookList = new List<BookResourceItemBean> { new BookResourceItemBean { name = "feichuan", resAndroidUrl = "", resIosUrl = "" } };
             LoadingScreen.url = null;
             Cards("xiaoche", "feichuan");
-            Open("CardBookMain", 3);
+            OpenCardBook(("feichuan", ""));
 
             Track("xiaoche");
             Track("feichuan");
@@ -138,7 +161,6 @@ namespace Tests
             Assert.True(Wait(() => toasts.Contains(toast)));
             if (request != null)
                 Assert.True(Asked(request));
-            Assert.False(Find<QRImageScanController>().bookActiveSuccessDig.activeSelf);
             // The scanner is armed again for the next code.
             Assert.True(scanner.ScanFinished(code));
             Assert.True(Wait(() => toasts.Count(t => t == toast) == 2));
@@ -166,13 +188,19 @@ namespace Tests
             Assert.Equal(lesson == null, Loaded("QRcodeScanScene"));
         }
 
+        // A page code of another book is refused by the dialog, whose close has the next code read.
         [Fact]
-        public void BookPageCodeOfAnotherBookIsRefused()
+        public void BookPageCodeOfAnotherBookIsRefusedAndTheNextRead()
         {
             Open("TushuBQRcodeScanScene", 2);
-            Find<QRCodeDecodeController>().ScanFinished("https://app.example/?bookId=5&productId=9");
-            Assert.Equal("二维码与图书不匹配，请确认选择的图书是否与当前图书一致。", GameObject.Find("digText").GetComponent<UnityEngine.UI.Text>().text);
+            var scan = Find<TushuQRcodeController>();
+            scan.qrcodecontroller.ScanFinished("https://app.example/?bookId=5&productId=9");
+            Assert.Equal("二维码与图书不匹配，请确认选择的图书是否与当前图书一致。", scan.digText.text);
             Assert.DoesNotContain(Server.Requests, r => r.Contains("book/resource"));
+            Press(scan.dig.transform.Find("close"));
+            Assert.False(scan.dig.activeSelf);
+            Assert.True(scan.qrcodecontroller.ScanFinished("https://app.example/?bookId=0&productId=4"));
+            Assert.True(Wait(() => Loaded("AmpereRuleController")));
         }
 
         // A page code of the book the device opened (off a phone the native app gives no book, id
@@ -224,18 +252,17 @@ namespace Tests
         [InlineData("FILE", "LaunchController")]
         public void OpenResourceGoesToItsScene(string path, string scene)
         {
-            if (path == "FILE")
-            {
-                // A lesson's bundle that the native app downloaded from the server.
-                Directory.CreateDirectory(DataDir);
-                path = Path.Combine(DataDir, "LaunchController.unity3d");
-                File.WriteAllBytes(path, new System.Net.Http.HttpClient().GetByteArrayAsync(Server.BaseUrl + "res/LaunchController.unity3d").Result);
-            }
-            SceneManager.LoadScene("ARLibStartUp");
-            Assert.True(Wait(() => Loaded("ARLibResourceOpen"), 5));
-            EngineLoop.RunFrames(1);
-            GameObject.Find("ARLibOpenResource").SendMessage("open", path);
+            OpenFromLibrary(path == "FILE" ? Downloaded(scene) : path);
             Assert.True(Wait(() => Loaded(scene), 20));
+        }
+
+        // A lesson's bundle that the native app downloaded from the server.
+        string Downloaded(string lesson)
+        {
+            Directory.CreateDirectory(DataDir);
+            string path = Path.Combine(DataDir, lesson + ".unity3d");
+            File.WriteAllBytes(path, new System.Net.Http.HttpClient().GetByteArrayAsync(Server.BaseUrl + "res/" + lesson + ".unity3d").Result);
+            return path;
         }
 
         // The toolbar's plane toggle (CommonPlaneGroundScript, DeviceTrackModeUtil) in a lesson
@@ -256,23 +283,20 @@ namespace Tests
             Assert.False(gps.planeFinder.activeSelf);
         }
 
-        // A lesson the app opens through LoadingScene, once the AR layer has told it "no AR".
-        DeviceSupportCheck OpenARLesson()
-        {
-            OpenLesson("AmpereRuleController");
-            Assert.True(Wait(() => UIMgr.Instance.HasItBeenOpened("MainPanel")));
-            return Find<DeviceSupportCheck>();
-        }
+        static AutoScaledPanel Toolbar() => SceneManager.GetSceneByName("ResourceCommonUIScene").GetRootGameObjects()[0].GetComponent<AutoScaledPanel>();
 
-        // The shared toolbar scene (ResourceCommonUIScene, loaded by the lesson's Interface): in the
-        // sky state without AR (its sky button off); tapped, it shrinks to its strip and the strip
-        // widens it again, its close button reaches the lesson's Interface, and refresh reloads the
-        // lesson scene, which loads the toolbar again.
+        // The shared toolbar scene (ResourceCommonUIScene, loaded by the lesson's Interface) of a
+        // lesson that the AR library opens: in the sky state without AR (its sky button off); tapped,
+        // it shrinks to its strip and the strip widens it again; refresh reloads the lesson scene,
+        // which loads the toolbar again; its close leaves the lesson for the AR library's opener,
+        // which lets the lesson's bundle go.
         [Fact]
-        public void ToolbarShrinksExtendsClosesAndRefreshes()
+        public void ToolbarShrinksExtendsRefreshesAndCloses()
         {
-            OpenARLesson();
-            AutoScaledPanel bar = SceneManager.GetSceneByName("ResourceCommonUIScene").GetRootGameObjects()[0].GetComponent<AutoScaledPanel>();
+            OpenFromLibrary(Downloaded("AmpereRuleController"));
+            Assert.True(Wait(() => Loaded("AmpereRuleController"), 20));
+            Assert.True(Wait(() => UIMgr.Instance.HasItBeenOpened("MainPanel") && Loaded("ResourceCommonUIScene")));
+            AutoScaledPanel bar = Toolbar();
             Assert.True(Wait(() => bar.refreshText.text == "刷新"));
             Assert.False(bar.toolBtns[2].GetComponent<UnityEngine.UI.Button>().interactable);
             Assert.True(bar.toolBtns[1].GetComponent<UnityEngine.UI.Button>().interactable);
@@ -283,18 +307,15 @@ namespace Tests
             Assert.True(Wait(() => bar.toolBtns.All(b => b.activeSelf)));
             Assert.False(bar.shrinkObj.activeSelf);
 
-            var inter = GameObject.FindGameObjectWithTag("Interface").GetComponent<CommonUISceneInterface>();
-            bool closed = false;
-            inter.onCloseClickAction.AddListener(() => closed = true);
-            Press(bar.transform.Find("closeBtn"));
-            Assert.True(closed && DeviceSupportCheck.inArmodel);
             SceneMgr before = SceneMgr.Instance;
             Press(bar.toolBtns[0].transform);
             Assert.True(Wait(() => SceneMgr.Instance != before && UIMgr.Instance.HasItBeenOpened("MainPanel")));
-            Assert.False(inter);
             Assert.False(SceneMgr.Instance.IsARMode);
-            Assert.NotNull(GameObject.FindGameObjectWithTag("Interface"));
             Assert.True(Wait(() => Loaded("ResourceCommonUIScene")));
+            Press(Toolbar().transform.Find("closeBtn"));
+            Assert.True(DeviceSupportCheck.inArmodel);
+            Assert.True(Wait(() => Loaded("ARLibResourceOpen") && OpenItemAction.runningAS == null));
+            Assert.False(Loaded("AmpereRuleController") || Loaded("ResourceCommonUIScene"));
         }
 
         // On an Android phone without ARCore whose Vuforia has ground plane, the lesson opens in

@@ -228,7 +228,17 @@ namespace Tests
             Assert.True(Wait(() => !Loaded("LoadingScene")));
             Assert.False(page.rootUI.activeSelf);
             Assert.False(main.mainCanvas.activeSelf);
+            CloseLesson();
+            Assert.False(Loaded("LaunchController"));
+            Assert.True(page.rootUI.activeSelf && main.mainCanvas.activeSelf);
             Assert.Empty(errors);
+        }
+
+        // The lesson toolbar's close (in the shared toolbar scene, once the lesson has loaded it).
+        static void CloseLesson()
+        {
+            Assert.True(Wait(() => Loaded("ResourceCommonUIScene")));
+            Press(SceneManager.GetSceneByName("ResourceCommonUIScene").GetRootGameObjects()[0].transform.Find("closeBtn"));
         }
 
         [Fact]
@@ -367,9 +377,10 @@ namespace Tests
             Assert.Equal(("member", 2), (Server.Orders[0].Kind, Server.Orders[0].ItemId));
         }
 
-        // The AR issue's test: an item's lesson opens from the main page through LoadingScene.
+        // The AR issue's test: an item's lesson opens from the main page through LoadingScene; the
+        // toolbar's close goes back to the item page (its bundle let go), whose back returns to the main page.
         [Fact]
-        public void ItemLessonOpensThroughLoadingScene()
+        public void ItemLessonOpensThroughLoadingSceneAndIsLeft()
         {
             var u = LogIn(5);
             Buy(4);
@@ -381,6 +392,13 @@ namespace Tests
             Assert.True(Wait(() => !Loaded("LoadingScene")));
             Assert.True(Wait(() => Server.History(u).Contains(4)));
             Assert.True(ZhishiCacheManager.getInstance().resourceHaveExist(OpenItemAction.mData));
+            CloseLesson();
+            Assert.False(Loaded("AmpereRuleController") || Loaded("ResourceCommonUIScene"));
+            Assert.True(item.mainCanvas.activeSelf);
+            Assert.Null(OpenItemAction.runningAS);
+            Press(item.mainCanvas.transform.Find("BackAction"));
+            Assert.True(Wait(() => !Loaded("ItemScene")));
+            Assert.True(Find<MainPageController>().mainCanvas.activeSelf);
         }
 
         // The item page's ARCore prompt (its AndroidARcoreCheckDig), hidden: on an Android device whose

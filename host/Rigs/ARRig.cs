@@ -1,9 +1,10 @@
 // Rig of the AR layer: the scenes that the AR library loads by name (start-up, resource opening, QR
 // scans, card book, the shared lesson toolbar, the card book's loading screen), and ARLayer, the AR
 // start that a lesson scene holds: the object tagged "Interface" (ARInterface, whose check result
-// and placement go to the lesson) and DeviceSupportCheck with the AR roots it may turn on (left
-// inactive, as in the scene files), the toolbar, the exam buttons and the non-AR orbit camera; in
-// a lesson that a book page carries, also the page's image target and the guide page.
+// and placement go to the lesson, and the close that leaves the lesson) and DeviceSupportCheck with
+// the AR roots it may turn on (left inactive, as in the scene files), the toolbar, the exam buttons
+// and the non-AR orbit camera; in a lesson that a book page carries, also the page's image target
+// and the guide page.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
@@ -22,8 +23,8 @@ namespace Host
             SceneTable.Register("ARLibResourceOpen", typeof(ARLibOpenResource));
             // The QR scan scene's mode toggle: on (as it opens) scans QR codes, off looks for image targets.
             // The image-mode screen, Vuforia, the progress bar and the book and activation dialogs
-            // (each with its text; the success dialog's button tells the app) are hidden until its
-            // code shows them; its back button leaves the scanner.
+            // (each with its text; the success dialog's button tells the app, the book dialog's close
+            // hides it) are hidden until its code shows them; its back button leaves the scanner.
             SceneTable.Register("QRcodeScanScene", () =>
             {
                 var scan = new GameObject("QRImageScanController").AddComponent<QRImageScanController>();
@@ -35,20 +36,26 @@ namespace Host
                 // The image mode's Vuforia part reads the target names of its data set (the downloaded
                 // persistentDataPath/Vuforia/ARwall.xml) as it wakes.
                 Child(Scenes.Page(scan, "vuforiaCompont"), "ImageTargetCreater").AddComponent<Vuforia.CreaterImageTarget>();
-                Scenes.Page(scan, "tushubdig", "tushubTipText");
+                CloseButton(Scenes.Page(scan, "tushubdig", "tushubTipText"));
                 Scenes.Page(scan, "bookActiveFaileDig", "bookFaileContentText");
                 GameObject activated = Scenes.Page(scan, "bookActiveSuccessDig", "bookSuccessContentText");
                 Child(activated, "notifyBookHadActived").AddComponent<Button>().onClick.AddListener(scan.notifyBookHadActived);
                 Child(scan.gameObject, "back").AddComponent<Button>().onClick.AddListener(scan.back);
             });
-            // The book scan scene's dialog (with its text) and progress bar, hidden until its code shows them.
+            // The book scan scene's dialog (with its text) and progress bar, hidden until its code
+            // shows them; the dialog's close arms the scanner again for the next code.
             SceneTable.Register("TushuBQRcodeScanScene", () =>
             {
                 var scan = new GameObject("TushuQRcodeController").AddComponent<TushuQRcodeController>();
-                Scenes.Page(scan, "dig", "digText");
+                CloseButton(Scenes.Page(scan, "dig", "digText")).onClick.AddListener(() => scan.qrcodecontroller.Reset());
                 Scenes.Page(scan, "progress");
             });
-            SceneTable.Register("MemberCodeScanScene", typeof(MemBerCodeScanController));
+            // The member-code scanner's back button leaves it without a code.
+            SceneTable.Register("MemberCodeScanScene", () =>
+            {
+                var scan = new GameObject("MemBerCodeScanController").AddComponent<MemBerCodeScanController>();
+                Child(scan.gameObject, "back").AddComponent<Button>().onClick.AddListener(scan.back);
+            });
             SceneTable.Register("cardbookLoadingScene", typeof(LoadingScreen));
             SceneTable.Register("CardBookMain", () =>
             {
@@ -88,7 +95,22 @@ namespace Host
                 ar.onARCheckAction.AddListener(onCheck);
             if (onPlaced != null)
                 ar.onPlacedAction.AddListener(onPlaced);
-            inter.AddComponent<CommonUISceneInterface>();
+            // The toolbar's close leaves the lesson: opened by the AR library, back to its opener
+            // scene; from the store, back to the item page or theme pack that opened it.
+            var close = inter.AddComponent<CloseSlefCommon>();
+            inter.AddComponent<CommonUISceneInterface>().onCloseClickAction.AddListener(() =>
+            {
+                if (OpenItemAction.libOPenType != null)
+                {
+                    close.closeSelf();
+                    return;
+                }
+                foreach (ItemSceneController item in Object.FindObjectsOfType<ItemSceneController>())
+                    item.backFormOthers();
+                foreach (ZhuTiSceneController pack in Object.FindObjectsOfType<ZhuTiSceneController>())
+                    pack.intoResourceUiState(false);
+                close.closeEndScene();
+            });
 
             // The lessons hook their AR callbacks in Start: the check wakes once the lesson has started.
             var root = new GameObject("DeviceSupportCheck");

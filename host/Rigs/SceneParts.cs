@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Reflection.Emit;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Host
 {
@@ -16,6 +17,14 @@ namespace Host
             go.transform.SetParent(parent.transform, false);
             go.SetActive(active);
             return go;
+        }
+
+        // The close button that a dialog holds: it hides the dialog.
+        public static Button CloseButton(GameObject dialog)
+        {
+            var close = Child(dialog, "close").AddComponent<Button>();
+            close.onClick.AddListener(() => dialog.SetActive(false));
+            return close;
         }
 
         // A blank placeholder object (one that answers GetComponent and Find with blank ones, as the
