@@ -6,7 +6,7 @@
 // assembly; a scene whose classes are not all built yet is left out. A null serialized field whose
 // type is one of the app's classes is wired to the root of that class, as the scene file would; the
 // store pages' lists (with their row prefabs) and card prefabs, the user centre's lists, downloads
-// page, choice groups and hidden pages, the orders page's tabs, the membership buy page's kinds, the
+// page, choice groups, birthday picker and hidden pages, the orders page's tabs, the membership buy page's kinds, the
 // SMS buttons' count-downs, the charge page's options and select page, the on-screen keyboard with
 // the fields it types into, each array that the code indexes by a constant (blank entries), and the
 // buttons and inputs bound to handlers that no code calls (and the pages' back buttons) are made as
@@ -167,13 +167,20 @@ namespace Host
                 page.SetActive(false);
                 c.GetComponent<UserCenterController>().huancunPage = ((MyDownloadPage)c).downloadPage = page;
             } },
-            // The profile page's choice groups: two sexes and five school levels; the settings page,
-            // hidden until opened.
+            // The profile page's choice groups: two sexes and five school levels; its birthday picker
+            // (Calendar), whose title steps out to the months and years, with its steps to the last
+            // and next page and its 42 cells; the settings page, hidden until opened.
             { typeof(UserCenterController), c =>
             {
                 var uc = (UserCenterController)c;
                 uc.checkGroup = Choices("checkGroup", 2, c.transform);
                 uc.xueliCheckGroup = Choices("xueliCheckGroup", 5, c.transform);
+                var picker = Child(c.gameObject, "datePicker").AddComponent<Calendar>();
+                uc.datePicker = picker.gameObject;
+                picker.title = Key(uc.datePicker, "title", picker.up).gameObject.AddComponent<Text>();
+                Key(uc.datePicker, "last", picker.last);
+                Key(uc.datePicker, "next", picker.next);
+                picker.cells = Enumerable.Range(0, 42).Select(i => Key(uc.datePicker, "cell" + i)).ToArray();
                 Page(uc, "shezhiPage");
             } },
             // The account page and the pages it opens, hidden until opened, each with its controls:

@@ -58,8 +58,18 @@ namespace Tests
             Press(uc.xueliCheckGroup.GetComponentsInChildren<Toggle>()[4]);
             Press(uc.page2SubmitBtn.transform);
             Assert.True(Wait(() => uc.xueliText.text == "其他"));
+            // The picker's title steps out to the years, back to 2010, then in to March and its 5th.
             Tap(uc.ziliaoPage.transform, "birthdayClick");
-            uc.datePicker.GetComponent<Calendar>().clickDay(new DateTime(2010, 3, 5, 8, 0, 0));
+            var picker = uc.datePicker.GetComponent<Calendar>();
+            Func<string, Button> cell = label => picker.cells.FirstOrDefault(c => c.gameObject.activeSelf && c.GetComponentInChildren<Text>().text == label);
+            Press(picker.title);
+            Press(picker.title);
+            while (cell("2010") == null)
+                Tap(picker, "last");
+            Press(cell("2010"));
+            Assert.Equal("2010年", picker.title.text);
+            Press(cell("3"));
+            Press(cell("5"));
             Press(uc.page2SubmitBtn.transform);
             Assert.True(Wait(() => uc.shengriText.text == "2010年3月5日"));
             Assert.Equal(("小明", "女", "其他", "2010年3月5日"), (u.Alias, u.Sex, u.Education, u.Birthday));
