@@ -169,7 +169,8 @@ namespace Host
             } },
             // The profile page's choice groups: two sexes and five school levels; its birthday picker
             // (Calendar), whose title steps out to the months and years, with its steps to the last
-            // and next page and its 42 cells; the settings page, hidden until opened.
+            // and next page and its 42 cells; the settings page, hidden until opened. The roots shown
+            // at open are the ones that a page opened over the centre hides.
             { typeof(UserCenterController), c =>
             {
                 var uc = (UserCenterController)c;
@@ -182,6 +183,7 @@ namespace Host
                 Key(uc.datePicker, "next", picker.next);
                 picker.cells = Enumerable.Range(0, 42).Select(i => Key(uc.datePicker, "cell" + i)).ToArray();
                 Page(uc, "shezhiPage");
+                uc.canvasSet = c.gameObject.scene.GetRootGameObjects().Where(g => g.activeSelf).ToArray();
             } },
             // The account page and the pages it opens, hidden until opened, each with its controls:
             // changing the phone (the bound number, the old number's SMS check, the new number) and
@@ -298,7 +300,8 @@ namespace Host
             // The item's pages and dialogs, hidden until shown: the buy page with its texts and two
             // choices (by the day and by the week), the update dialogs each with its cancel (the one
             // with a file goes on), the close dialog with its reason, the return button and the
-            // borrow days' holder. Its root is tagged, so opening a lesson hides its canvas. On it, the
+            // borrow days' holder. Its root is tagged, so opening a lesson or the member-code scanner
+            // hides its canvas, which holds the membership panel. On it, the
             // ARCore dialog that Android's check shows (its texts, install and cancel buttons): once the
             // check goes on (cancel, installed or no ARCore), the item opens as on other platforms; install
             // clears the page's opening flag (through its setter, which no code calls), so that a later
@@ -311,6 +314,7 @@ namespace Host
                 arcore.onPlacedAction.AddListener(item.toDownloadScene);
                 arcore.okClick.onClick.AddListener(() => item.setIsOpeningResourceValue(false));
                 c.gameObject.tag = "ItemScene";
+                item.mc.transform.SetParent(((GameObject)Held(c, "mainCanvas")).transform, false);
                 GameObject page = Page(c, "bugPage", "buyName", "dayPice", "weekPrice", "showPrice");
                 Key(page, "day", () => item.dayOrWeekCheck(true));
                 Key(page, "week", () => item.dayOrWeekCheck(false));

@@ -24,9 +24,15 @@ namespace Tests
         // A part that the scene held, by its path under the parent.
         static T Part<T>(Component parent, string name) { return parent.transform.Find(name).GetComponent<T>(); }
 
+        // The user centre as FirstPage's user-centre button opens it (again: after the centre's back).
         UserCenterController OpenUserCentre()
         {
-            Open("UserSettingScene", 2);
+            if (!Loaded("FirstPage"))
+                Open("FirstPage", 1);
+            if (Loaded("UserSettingScene"))
+                Tap(Find<UserCenterController>(), "back");
+            Tap(Find<MainPageController>(), "userCenterClick");
+            Assert.True(Wait(() => Loaded("UserSettingScene")));
             var uc = Find<UserCenterController>();
             Assert.True(Wait(() => uc.kexuebiNum.text != ""));
             return uc;
@@ -76,6 +82,21 @@ namespace Tests
             UserCenterController.cacheUserData = null;
             uc = OpenUserCentre();
             Assert.True(Wait(() => uc.nichengText.text == "小明" && uc.xueliText.text == "其他"));
+        }
+
+        // The member-code scanner, opened over the centre (which it hides, scan button too), is left
+        // by its back without a code.
+        [Fact]
+        public void MemberScannerIsLeftWithoutACode()
+        {
+            LogIn(splash: true);
+            var member = OpenUserCentre().memberController;
+            Tap(member, "scanBtn");
+            Assert.True(Wait(() => Loaded("MemberCodeScanScene")));
+            Assert.False(member.transform.Find("scanBtn").gameObject.activeInHierarchy);
+            Tap(Find<MemBerCodeScanController>(), "back");
+            Assert.False(Loaded("MemberCodeScanScene"));
+            Assert.True(member.transform.Find("scanBtn").gameObject.activeInHierarchy);
         }
 
         [Fact]
