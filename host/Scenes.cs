@@ -6,9 +6,10 @@
 // assembly; a scene whose classes are not all built yet is left out. A null serialized field whose
 // type is one of the app's classes is wired to the root of that class, as the scene file would; the
 // store pages' lists (with their row prefabs) and card prefabs, the user centre's lists, downloads
-// page, choice groups, birthday picker and hidden pages, the orders page's tabs, the membership buy page's kinds, the
-// SMS buttons' count-downs, the charge page's options and select page, the on-screen keyboard with
-// the fields it types into, each array that the code indexes by a constant (blank entries), and the
+// page, choice groups, birthday picker and hidden pages, the pages and dialogs that the code shows
+// only later (hidden, the dialogs with their close), the orders page's tabs, the membership buy
+// page's kinds, the SMS buttons' count-downs, the charge page's options and select page, the
+// on-screen keyboard with the fields it types into, each array that the code indexes by a constant (blank entries), and the
 // buttons and inputs bound to handlers that no code calls (and the pages' back buttons) are made as
 // the scene file held them; the engine fills the rest with placeholders.
 using System;
@@ -155,6 +156,26 @@ namespace Host
             (typeof(BookController), "rootUI/", "back"),
             (typeof(BookController), "scanUI/", "backFormScan"),
             (typeof(NewBookController), "updateAppDig/", "upDateVersion"),
+        };
+
+        // The pages and dialogs that the code shows only later, hidden until then: owner, page, and
+        // the owner's controls on it (its buttons and inputs).
+        static readonly (Type owner, string page, string controls)[] Hidden =
+        {
+            (typeof(LoginScript), "progressDig", ""),
+            (typeof(LoginScriptExe), "progressDig", ""),
+            (typeof(RegistScript), "progressDig", ""),
+            (typeof(MainPageController), "noNetPage", ""),
+            (typeof(UserCenterController), "ziliaoPage", ""),
+            (typeof(UserCenterController), "ziliaoSecondPage", "ziliao2Input checkGroup xueliCheckGroup datePicker page2SubmitBtn"),
+            (typeof(UserCenterController), "xiaoxiPage", ""),
+            (typeof(UserCenterController), "fankuiPage", "name tel email message feedbackCommitBtn"),
+            (typeof(UserCenterController), "guanyuPage", ""),
+            (typeof(UserCenterController), "zhishiFeedPage", ""),
+            (typeof(BookController), "scanUI", ""),
+            (typeof(BookController), "ScanQRCodeCompont", ""),
+            (typeof(NewBookController), "scanUI", "scanPageBackBtn"),
+            (typeof(NewBookController), "ScanQRCodeCompont", ""),
         };
 
         // What else a scene file held for an owner: hidden pages, its options and their choices.
@@ -327,15 +348,15 @@ namespace Host
             // The theme pack's buy page, hidden until opened, with its texts and its pay and close buttons.
             { typeof(ZhuTiSceneController), c => Page(c, "buyPage", "buyPageTitle", "buyPagePriceText", "buyPagePriceBtnText", "payKxbBtn", "buyPageCloseBtn") },
             // The book's dialogs, hidden until shown, each with its text (the refused one with the
-            // shops' buttons), and its resource list with its title and back.
+            // shops' buttons) and its close, and its resource list with its title and back.
             { typeof(NewBookController), c =>
             {
-                Page(c, "activeSuccessDig", "activeSuccessDigText");
-                Page(c, "cardbookactiveSuccessDig", "cardbookactiveSuccessDigText");
-                Page(c, "qrcodebookactiveSuccessDig", "qrcodebookactiveSuccessDigText");
-                Page(c, "activeFailedDig", "activeFailedDigText", "failedDigBuyBtn1", "failedDigBuyBtn2");
-                Page(c, "activeFailed1Dig");
-                Page(c, "updateAppDig", "updateAppDigText");
+                CloseButton(Page(c, "activeSuccessDig", "activeSuccessDigText"));
+                CloseButton(Page(c, "cardbookactiveSuccessDig", "cardbookactiveSuccessDigText"));
+                CloseButton(Page(c, "qrcodebookactiveSuccessDig", "qrcodebookactiveSuccessDigText"));
+                CloseButton(Page(c, "activeFailedDig", "activeFailedDigText", "failedDigBuyBtn1", "failedDigBuyBtn2"));
+                CloseButton(Page(c, "activeFailed1Dig"));
+                CloseButton(Page(c, "updateAppDig", "updateAppDigText"));
                 Page(c, "resourceListViewObj", "listMainTitle", "resourcePageBackBtn");
             } },
         };
@@ -494,6 +515,8 @@ namespace Host
                 }
                 if (Parts.TryGetValue(c.GetType(), out var part))
                     part(c);
+                foreach (var h in Hidden.Where(h => h.owner == c.GetType()))
+                    Page(c, h.page, h.controls.Split(' ', StringSplitOptions.RemoveEmptyEntries));
             }
             // Once the pages above are in place.
             foreach (Component c in made)

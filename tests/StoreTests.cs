@@ -455,8 +455,9 @@ namespace Tests
             Assert.False(page.activeFailedDig.activeSelf);
             Assert.True(Wait(() => scanner.ScanFinished("https://app.example/?qrtype=book&activecode=K1&bookId=1")));
             Assert.True(Wait(() => page.activeFailedDigText.text == "你输入的激活码不存在"));
-            Assert.True(page.activeFailedDig.activeSelf);
             Assert.True(book.weijihuoObj.activeSelf);
+            Press(page.activeFailedDig.transform.Find("close"));
+            Assert.False(page.activeFailedDig.activeSelf);
         }
 
         [Fact]
