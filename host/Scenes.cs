@@ -6,9 +6,10 @@
 // assembly; a scene whose classes are not all built yet is left out. A null serialized field whose
 // type is one of the app's classes is wired to the root of that class, as the scene file would; the
 // store pages' lists (with their row prefabs) and card prefabs, the user centre's lists, downloads
-// page, choice groups and hidden pages, the orders page's tabs, the membership buy page's kinds, the
-// SMS buttons' count-downs, the charge page's options and select page, the on-screen keyboard with
-// the fields it types into, each array that the code indexes by a constant (blank entries), and the
+// page, choice groups, birthday picker and hidden pages, the pages and dialogs that the code shows
+// only later (hidden, the dialogs with their close), the orders page's tabs, the membership buy
+// page's kinds, the SMS buttons' count-downs, the charge page's options and select page, the
+// on-screen keyboard with the fields it types into, each array that the code indexes by a constant (blank entries), and the
 // buttons and inputs bound to handlers that no code calls (and the pages' back buttons) are made as
 // the scene file held them; the engine fills the rest with placeholders.
 using System;
@@ -157,6 +158,26 @@ namespace Host
             (typeof(NewBookController), "updateAppDig/", "upDateVersion"),
         };
 
+        // The pages and dialogs that the code shows only later, hidden until then: owner, page, and
+        // the owner's controls on it (its buttons and inputs).
+        static readonly (Type owner, string page, string controls)[] Hidden =
+        {
+            (typeof(LoginScript), "progressDig", ""),
+            (typeof(LoginScriptExe), "progressDig", ""),
+            (typeof(RegistScript), "progressDig", ""),
+            (typeof(MainPageController), "noNetPage", ""),
+            (typeof(UserCenterController), "ziliaoPage", ""),
+            (typeof(UserCenterController), "ziliaoSecondPage", "ziliao2Input checkGroup xueliCheckGroup datePicker page2SubmitBtn"),
+            (typeof(UserCenterController), "xiaoxiPage", ""),
+            (typeof(UserCenterController), "fankuiPage", "name tel email message feedbackCommitBtn"),
+            (typeof(UserCenterController), "guanyuPage", ""),
+            (typeof(UserCenterController), "zhishiFeedPage", ""),
+            (typeof(BookController), "scanUI", ""),
+            (typeof(BookController), "ScanQRCodeCompont", ""),
+            (typeof(NewBookController), "scanUI", "scanPageBackBtn"),
+            (typeof(NewBookController), "ScanQRCodeCompont", ""),
+        };
+
         // What else a scene file held for an owner: hidden pages, its options and their choices.
         static readonly Dictionary<Type, Action<Component>> Parts = new Dictionary<Type, Action<Component>>
         {
@@ -167,14 +188,23 @@ namespace Host
                 page.SetActive(false);
                 c.GetComponent<UserCenterController>().huancunPage = ((MyDownloadPage)c).downloadPage = page;
             } },
-            // The profile page's choice groups: two sexes and five school levels; the settings page,
-            // hidden until opened.
+            // The profile page's choice groups: two sexes and five school levels; its birthday picker
+            // (Calendar), whose title steps out to the months and years, with its steps to the last
+            // and next page and its 42 cells; the settings page, hidden until opened. The roots shown
+            // at open are the ones that a page opened over the centre hides.
             { typeof(UserCenterController), c =>
             {
                 var uc = (UserCenterController)c;
                 uc.checkGroup = Choices("checkGroup", 2, c.transform);
                 uc.xueliCheckGroup = Choices("xueliCheckGroup", 5, c.transform);
+                var picker = Child(c.gameObject, "datePicker").AddComponent<Calendar>();
+                uc.datePicker = picker.gameObject;
+                picker.title = Key(uc.datePicker, "title", picker.up).gameObject.AddComponent<Text>();
+                Key(uc.datePicker, "last", picker.last);
+                Key(uc.datePicker, "next", picker.next);
+                picker.cells = Enumerable.Range(0, 42).Select(i => Key(uc.datePicker, "cell" + i)).ToArray();
                 Page(uc, "shezhiPage");
+                uc.canvasSet = c.gameObject.scene.GetRootGameObjects().Where(g => g.activeSelf).ToArray();
             } },
             // The account page and the pages it opens, hidden until opened, each with its controls:
             // changing the phone (the bound number, the old number's SMS check, the new number) and
@@ -291,7 +321,8 @@ namespace Host
             // The item's pages and dialogs, hidden until shown: the buy page with its texts and two
             // choices (by the day and by the week), the update dialogs each with its cancel (the one
             // with a file goes on), the close dialog with its reason, the return button and the
-            // borrow days' holder. Its root is tagged, so opening a lesson hides its canvas. On it, the
+            // borrow days' holder. Its root is tagged, so opening a lesson or the member-code scanner
+            // hides its canvas, which holds the membership panel. On it, the
             // ARCore dialog that Android's check shows (its texts, install and cancel buttons): once the
             // check goes on (cancel, installed or no ARCore), the item opens as on other platforms; install
             // clears the page's opening flag (through its setter, which no code calls), so that a later
@@ -304,6 +335,7 @@ namespace Host
                 arcore.onPlacedAction.AddListener(item.toDownloadScene);
                 arcore.okClick.onClick.AddListener(() => item.setIsOpeningResourceValue(false));
                 c.gameObject.tag = "ItemScene";
+                item.mc.transform.SetParent(((GameObject)Held(c, "mainCanvas")).transform, false);
                 GameObject page = Page(c, "bugPage", "buyName", "dayPice", "weekPrice", "showPrice");
                 Key(page, "day", () => item.dayOrWeekCheck(true));
                 Key(page, "week", () => item.dayOrWeekCheck(false));
@@ -316,15 +348,15 @@ namespace Host
             // The theme pack's buy page, hidden until opened, with its texts and its pay and close buttons.
             { typeof(ZhuTiSceneController), c => Page(c, "buyPage", "buyPageTitle", "buyPagePriceText", "buyPagePriceBtnText", "payKxbBtn", "buyPageCloseBtn") },
             // The book's dialogs, hidden until shown, each with its text (the refused one with the
-            // shops' buttons), and its resource list with its title and back.
+            // shops' buttons) and its close, and its resource list with its title and back.
             { typeof(NewBookController), c =>
             {
-                Page(c, "activeSuccessDig", "activeSuccessDigText");
-                Page(c, "cardbookactiveSuccessDig", "cardbookactiveSuccessDigText");
-                Page(c, "qrcodebookactiveSuccessDig", "qrcodebookactiveSuccessDigText");
-                Page(c, "activeFailedDig", "activeFailedDigText", "failedDigBuyBtn1", "failedDigBuyBtn2");
-                Page(c, "activeFailed1Dig");
-                Page(c, "updateAppDig", "updateAppDigText");
+                CloseButton(Page(c, "activeSuccessDig", "activeSuccessDigText"));
+                CloseButton(Page(c, "cardbookactiveSuccessDig", "cardbookactiveSuccessDigText"));
+                CloseButton(Page(c, "qrcodebookactiveSuccessDig", "qrcodebookactiveSuccessDigText"));
+                CloseButton(Page(c, "activeFailedDig", "activeFailedDigText", "failedDigBuyBtn1", "failedDigBuyBtn2"));
+                CloseButton(Page(c, "activeFailed1Dig"));
+                CloseButton(Page(c, "updateAppDig", "updateAppDigText"));
                 Page(c, "resourceListViewObj", "listMainTitle", "resourcePageBackBtn");
             } },
         };
@@ -483,6 +515,8 @@ namespace Host
                 }
                 if (Parts.TryGetValue(c.GetType(), out var part))
                     part(c);
+                foreach (var h in Hidden.Where(h => h.owner == c.GetType()))
+                    Page(c, h.page, h.controls.Split(' ', StringSplitOptions.RemoveEmptyEntries));
             }
             // Once the pages above are in place.
             foreach (Component c in made)

@@ -24,9 +24,15 @@ namespace Tests
         // A part that the scene held, by its path under the parent.
         static T Part<T>(Component parent, string name) { return parent.transform.Find(name).GetComponent<T>(); }
 
+        // The user centre as FirstPage's user-centre button opens it (again: after the centre's back).
         UserCenterController OpenUserCentre()
         {
-            Open("UserSettingScene", 2);
+            if (!Loaded("FirstPage"))
+                Open("FirstPage", 1);
+            if (Loaded("UserSettingScene"))
+                Tap(Find<UserCenterController>(), "back");
+            Tap(Find<MainPageController>(), "userCenterClick");
+            Assert.True(Wait(() => Loaded("UserSettingScene")));
             var uc = Find<UserCenterController>();
             Assert.True(Wait(() => uc.kexuebiNum.text != ""));
             return uc;
@@ -58,14 +64,39 @@ namespace Tests
             Press(uc.xueliCheckGroup.GetComponentsInChildren<Toggle>()[4]);
             Press(uc.page2SubmitBtn.transform);
             Assert.True(Wait(() => uc.xueliText.text == "其他"));
+            // The picker's title steps out to the years, back to 2010, then in to March and its 5th.
             Tap(uc.ziliaoPage.transform, "birthdayClick");
-            uc.datePicker.GetComponent<Calendar>().clickDay(new DateTime(2010, 3, 5, 8, 0, 0));
+            var picker = uc.datePicker.GetComponent<Calendar>();
+            Func<string, Button> cell = label => picker.cells.FirstOrDefault(c => c.gameObject.activeSelf && c.GetComponentInChildren<Text>().text == label);
+            Press(picker.title);
+            Press(picker.title);
+            while (cell("2010") == null)
+                Tap(picker, "last");
+            Press(cell("2010"));
+            Assert.Equal("2010年", picker.title.text);
+            Press(cell("3"));
+            Press(cell("5"));
             Press(uc.page2SubmitBtn.transform);
             Assert.True(Wait(() => uc.shengriText.text == "2010年3月5日"));
             Assert.Equal(("小明", "女", "其他", "2010年3月5日"), (u.Alias, u.Sex, u.Education, u.Birthday));
             UserCenterController.cacheUserData = null;
             uc = OpenUserCentre();
             Assert.True(Wait(() => uc.nichengText.text == "小明" && uc.xueliText.text == "其他"));
+        }
+
+        // The member-code scanner, opened over the centre (which it hides, scan button too), is left
+        // by its back without a code.
+        [Fact]
+        public void MemberScannerIsLeftWithoutACode()
+        {
+            LogIn(splash: true);
+            var member = OpenUserCentre().memberController;
+            Tap(member, "scanBtn");
+            Assert.True(Wait(() => Loaded("MemberCodeScanScene")));
+            Assert.False(member.transform.Find("scanBtn").gameObject.activeInHierarchy);
+            Tap(Find<MemBerCodeScanController>(), "back");
+            Assert.False(Loaded("MemberCodeScanScene"));
+            Assert.True(member.transform.Find("scanBtn").gameObject.activeInHierarchy);
         }
 
         [Fact]
