@@ -165,17 +165,38 @@ namespace Tests
                 Assert.Equal("　　实验 1", page.experimentPageTips[0].text);
                 Assert.True(Said(0));
             } },
-            { "NaMainPage", "dragging chlorine onto sodium combines them", () =>
+            { "NaMainPage", "page 3 brings the chlorine, which let go on the sodium binds; the game runs to its end, whose close opens page 1", () =>
             {
-                MouseDrag(Find<NaDrag>().transform.position, new Vector3(3, 1, 5));
+                var page = Find<NaMainPage>();
+                var number = (Text)Get(page, "txtNumber");
+                Assert.Equal("1/3", number.text);
+                Click(page, "nextBtn");
+                Click(page, "nextBtn");
+                Assert.Equal("3/3", number.text);
+                var cl = Find<NaDrag>();
+                Assert.True(Until(() => cl.transform.localPosition.x == 2));
+                MouseDrag(cl.transform.position, new Vector3(3, 1, 5));
                 Assert.False(NaModelManager.Instance.isHecheng);
-                MouseDrag(Find<NaDrag>().transform.position, new Vector3(0, 0, 5));
+                MouseDrag(cl.transform.position, cl.targetPos.position);
                 Assert.True(NaModelManager.Instance.isHecheng);
+                var game = Find<NaGamePage>();
+                Click(page, "gameBtn");
+                Assert.True(game.gameObject.activeSelf);
+                Assert.False(page.gameObject.activeSelf);
+                Press(game.startBtn);
+                Assert.True(Until(() => game.gameOverPanel.activeSelf));
+                Press(game.closeBtn);
+                Assert.True(page.gameObject.activeSelf && !game.gameObject.activeSelf);
+                Assert.Equal("1/3", number.text);
+                Assert.True(Until(() => TagManager.Instance.tags[0].activeSelf));
             } },
-            { "ElementModelManager", "the oxide game: the oxygen atoms dragged onto their slots, then the beaker and the lamp", () =>
+            { "ElementModelManager", "the main atom comes in with its label; the oxygen atoms dragged onto their slots, then the beaker and the lamp", () =>
             {
                 var page = Find<SO2GamePage>();
                 var m = ElementModelManager.Instance;
+                Transform main = ((Element)Get(m, "mainElement")).transform;
+                Assert.True(Until(() => main.localPosition == new Vector3(0, 0.2f, 0) && main.localScale == Vector3.one * 9));
+                Assert.True(TagManager.Instance.tags[0].activeSelf);
                 var game = (Button)Get(page, "gameBtn");
                 Assert.False(game.interactable);
                 Press(page.startBtn, 90);
@@ -328,6 +349,37 @@ namespace Tests
             Assert.Equal(0, manager.modeIndex);
             Assert.Equal(" x 17", tray.comNumber.text);
             Assert.True(Until(() => !items[1].gameObject.activeSelf));
+            Assert.Empty(Errors);
+        }
+
+        // Lock assemblies: the finish panel (again/close), hidden at open, comes up when the parts,
+        // dragged from the tray onto their slots in order, stand and the flashing piece is clicked;
+        // its again button takes the lock apart for the assembly to start over.
+        [Theory]
+        [InlineData("BlockadeStartApp", 1)]
+        [InlineData("ClosedSelfStartApp", 2)]
+        public void LockAssemblyFinishes(string scene, int flashing)
+        {
+            Open(scene);
+            var panel = Find<LockPanelBase>();
+            var ctl = AssembleController.Instance;
+            Assert.False(panel.finishUI.gameObject.activeSelf);
+            Click(panel, "normalBtn", 40);
+            var model = (Component)Find<Blockade>() ?? Find<ClosedSelfLock>();
+            var slots = (Transform[])Get(model, "targetModels");
+            for (int i = 0; i < slots.Length; i++)
+            {
+                string name = ctl.assembleModels[i].name;
+                Assert.True(Until(() => panel.assUIPanel.uiItems.Any(t => t.modelName == name && t.gameObject.activeInHierarchy)));
+                TrayDrag(panel.assUIPanel.uiItems.First(t => t.modelName == name), Camera.main.WorldToScreenPoint(slots[i].position));
+            }
+            Assert.False(panel.finishUI.gameObject.activeSelf);
+            var pieces = (Component[])Get(model, "items");
+            Press(pieces[pieces.Length - flashing], 10);
+            Assert.True(Until(() => panel.finishUI.gameObject.activeSelf));
+            Press(panel.finishUI.onceBtn);
+            Assert.False(panel.finishUI.gameObject.activeSelf);
+            Assert.True(Until(() => !pieces[0].gameObject.activeSelf && slots[0].gameObject.activeSelf));
             Assert.Empty(Errors);
         }
 

@@ -99,15 +99,22 @@ namespace Tests
             Assert.True(ui.Btn_Jian.interactable);
         }
 
-        // SM: the drum button shows the run button with a full fill.
+        // SM: the drum button shows the turn button with a full fill; held, once it turns on, it
+        // runs the model and drains its fill; let go, the model stops.
         [Fact]
-        public void SmDrumShowsRunButton()
+        public void SmDrumThenHoldTurns()
         {
             Open("SMStartApp");
             var ui = SMMainUI.Instance;
             Press(ui.Btn_GUwu, 0);
             Assert.True(ui.Btn_Zhuandong.gameObject.activeSelf);
             Assert.Equal(1f, ui.Btn_Zhuandong.image.fillAmount);
+            Press(ui.Btn_Zhuandong, ExecuteEvents.pointerDownHandler, 10);
+            Assert.True(ui.Anim_Model.IsPlaying("运行动画"));
+            Assert.InRange(ui.Btn_Zhuandong.image.fillAmount, 0.8f, 0.99f);
+            Press(ui.Btn_Zhuandong, ExecuteEvents.pointerUpHandler, 0);
+            Assert.Equal(0f, ui.Anim_Model["运行动画"].speed);
+            Assert.Empty(Errors);
         }
 
         static Button Btn(string name) => Object.FindObjectsOfType<Button>(true).First(b => b.name == name);

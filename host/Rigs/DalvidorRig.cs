@@ -2,7 +2,8 @@
 // scene per lesson, named after its root class. A scene holds the main camera (5 back from the models), the narration object
 // "UIinterface" (a PeiYinAudioManager with blank clips), the tag and page managers, and the lesson's own objects (each of its classes on one root, wired to each other as the
 // scene file would). Pages that their start class opens start inactive, as in the scene. The scene holds
-// what every lesson scene holds (LessonScene), whose AR check calls StartApp() (or the page's Show()).
+// what every lesson scene holds (LessonScene), whose AR check calls StartApp() (or the page's Show(), the
+// Na lesson's PageUIManager.Show of its main page, the oxide lab's InitMainModel()).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -38,7 +39,7 @@ namespace Host
             Lesson("ClosedSelfStartApp", lockPages, typeof(ClosedSelfStartApp), typeof(ClosedLockUIPanel), typeof(ClosedSelfLock), typeof(AssembleController), typeof(AssembleHelper));
             Lesson("Stl_AppStart", null, typeof(Stl_AppStart), typeof(Stl_MainPage), typeof(Stl_ModelController), typeof(Stl_GamePage));
             Lesson("Sy_StartApp", machine, typeof(Sy_StartApp), typeof(Sy_MainPage), typeof(Sy_ModelController), typeof(Sy_ExpClickButton));
-            Lesson("NaMainPage", null, typeof(NaMainPage), typeof(NaGamePage), typeof(NaModelManager), typeof(NaManager), typeof(NaDrag));
+            Lesson("NaMainPage", null, typeof(NaMainPage), typeof(NaGamePage), typeof(NaModelManager), typeof(NaManager), typeof(NaDrag), typeof(ZENNOTIA.HandTopicUI));
             Lesson("ElementModelManager", null, typeof(ElementModelManager), typeof(DALVIDOR.GameManager), typeof(SO2GamePage));
             Lesson("Drasalor_JiLongCtl", null, typeof(Drasalor_JiLongCtl), typeof(FeedGrass));
             // The three dinosaur tours of ZENNOTIA, each a scene of its own built as that one.
@@ -73,6 +74,8 @@ namespace Host
                     LubanLock(manager, made);
                 foreach (ElementModelManager lab in made.OfType<ElementModelManager>())
                     OxygenAtoms(lab);
+                foreach (NaModelManager lab in made.OfType<NaModelManager>())
+                    SodiumAtoms(lab, made);
                 Wire(made);
                 foreach (Component c in made)
                     Fill(c, pageNames);
@@ -98,8 +101,15 @@ namespace Host
                     made[0].gameObject.SetActive(false);
                     begin = () => show.Invoke(made[0], null);
                 }
+                else if (made[0] is BaseView page)
+                {
+                    page.gameObject.SetActive(false);
+                    begin = () => PageUIManager.Instance.Show(page._uiName);
+                }
+                else if (made[0] is ElementModelManager lab)
+                    begin = lab.InitMainModel;
                 // The AR check starts the lesson; its model is the first root that is no page.
-                LessonScene.Common(made.First(c => c.GetType().GetMethod("Show", Type.EmptyTypes) == null).gameObject,
+                LessonScene.Common(made.First(c => !(c is BaseView) && c.GetType().GetMethod("Show", Type.EmptyTypes) == null).gameObject,
                     (isAR, camera) => begin?.Invoke(), null);
             });
         }
@@ -207,10 +217,9 @@ namespace Host
         // Scene values the lessons' steps need: the elevator's bell (its sound object, with a blank
         // clip) rung when the door opens at a floor; the fair cup's two liquids (on its inner cups), its
         // fill rate per frame and its pot's zoom; the inverted pot's liquid (on its inner parts); the
-        // finish panels, hidden, each with its popup (child 0), and the Luban lock's replay button,
-        // shown when the lock is done; the assemblies' parts and slots; the chlorine atom to drag
-        // (NaDrag, with its collider) 2 units beside the sodium atom it binds to, 10 in front of the
-        // camera.
+        // finish panels, hidden, each with its popup (child 0), the lock assemblies' finish panel
+        // (again/close), hidden, and the Luban lock's replay button, shown when the lock is done;
+        // the assemblies' parts and slots; the Na lesson's three pages and its game page's name.
         static void Values(List<Component> made)
         {
             foreach (ElevatorController car in made.OfType<ElevatorController>())
@@ -244,13 +253,15 @@ namespace Host
                 Assembly(c.models, made);
             foreach (GuideCarController c in made.OfType<GuideCarController>())
                 Assembly(c.models, made);
-            foreach (NaDrag cl in made.OfType<NaDrag>())
+            foreach (LockPanelBase panel in made.OfType<LockPanelBase>())
             {
-                cl.gameObject.AddComponent<BoxCollider>();
-                cl.transform.position = new Vector3(2, 0, 5);
-                cl.targetPos = new GameObject("targetPos").transform;
-                cl.targetPos.position = new Vector3(0, 0, 5);
+                panel.finishUI = Child(panel.gameObject, "finishUI").AddComponent<AssembleFinishUI>();
+                panel.finishUI.gameObject.SetActive(false);
             }
+            foreach (NaMainPage page in made.OfType<NaMainPage>())
+                typeof(ElementViewBase).GetField("knowList", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(page, Lines("知识").ToList());
+            foreach (NaGamePage page in made.OfType<NaGamePage>())
+                page._uiName = UIType.GAME_PAGE;
         }
 
         // The oxide lab's main atom and two oxygen atoms under the parent of all models, each an
@@ -261,18 +272,11 @@ namespace Host
         {
             const BindingFlags own = BindingFlags.Instance | BindingFlags.NonPublic;
             GameObject all = Child(lab.gameObject, "allElement");
-            Element Atom(string name)
-            {
-                Element atom = Child(all, name).AddComponent<Element>();
-                atom.spCl = atom.gameObject.AddComponent<SphereCollider>();
-                atom.spCl.radius = 0.01f;
-                return atom;
-            }
             typeof(ElementModelManager).GetField("allElement", own).SetValue(lab, all);
-            typeof(ElementModelManager).GetField("mainElement", own).SetValue(lab, Atom("mainElement"));
+            typeof(ElementModelManager).GetField("mainElement", own).SetValue(lab, Atom(Child(all, "mainElement")));
             typeof(ElementModelManager).GetField("oElements", own).SetValue(lab, Enumerable.Range(0, 2).Select(i =>
             {
-                Element atom = Atom("O" + i);
+                Element atom = Atom(Child(all, "O" + i));
                 atom.spCl.enabled = false;
                 atom.gameObject.AddComponent<SO2Drag>().index = i;
                 return atom;
@@ -283,6 +287,38 @@ namespace Host
                 slot.transform.position = new Vector3(i - 0.5f, 0, 0);
                 return slot.AddComponent<TargetGrid>();
             }).ToArray());
+        }
+
+        // An atom of the element labs: its collider (a small sphere) and its shell's material.
+        static Element Atom(GameObject go)
+        {
+            Element atom = go.AddComponent<Element>();
+            atom.spCl = go.AddComponent<SphereCollider>();
+            atom.spCl.radius = 0.01f;
+            atom.outKerMat = new Material(Shader.Find("Standard"));
+            return atom;
+        }
+
+        // The Na lesson's sodium atom and the chlorine atom to drag (NaDrag, with its collider, 1
+        // across at the scale it comes in with) under the parent of all models, 10 in front of the
+        // camera: the chlorine comes in 2 units beside the sodium and binds to it let go near its
+        // place there, 1 unit beside it; the hand hint points at it.
+        static void SodiumAtoms(NaModelManager lab, List<Component> made)
+        {
+            GameObject all = Child(lab.gameObject, "allElement");
+            all.transform.position = new Vector3(0, 0, 5);
+            NaDrag cl = made.OfType<NaDrag>().First();
+            cl.transform.SetParent(all.transform, false);
+            Element chlorine = Atom(cl.gameObject);
+            chlorine.spCl.radius = 0.1f;
+            Transform start = Child(all, "clStartPos").transform;
+            start.localPosition = new Vector3(2, 0, 0);
+            cl.targetPos = Child(all, "clTargetPos").transform;
+            cl.targetPos.localPosition = new Vector3(1, 0, 0);
+            foreach (var (field, value) in new (string, object)[] { ("allElement", all), ("mainElement", Atom(Child(all, "mainElement"))),
+                ("clElement", chlorine), ("clStartPos", start), ("clTargetPos", cl.targetPos) })
+                typeof(NaModelManager).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(lab, value);
+            ZennotiaRig.Hand(made.OfType<ZENNOTIA.HandTopicUI>().First(), cl.transform);
         }
 
         // A lock model as its scene holds it: its Animation and touch rotation, its pieces (items,

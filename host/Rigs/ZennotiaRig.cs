@@ -57,10 +57,7 @@ namespace Host
                 Component second = Atom(atomType, "N_Mode", atom, new Vector3(0.35f, 0, 0), 0.05f);
                 Component drag = second.gameObject.AddComponent(dragType);
                 List<Component> made = Roots(roots);
-                HandTopicUI hand = made.OfType<HandTopicUI>().First();
-                Transform img = Child(Child(hand.gameObject, "hand"), "img").transform;
-                Set(hand, "startPos", img.parent);
-                Set(hand, "endPos", second.transform);
+                Hand(made.OfType<HandTopicUI>().First(), second.transform);
                 foreach (Component c in made.Append(drag))
                 {
                     Set(c, "MainMode", main);
@@ -96,6 +93,14 @@ namespace Host
                 }
                 LessonScene.Common(atom, made);
             });
+        }
+
+        // The hand hint with its hand image, moving from its place to the atom to drag.
+        public static void Hand(HandTopicUI hand, Transform target)
+        {
+            GameObject img = Child(Child(hand.gameObject, "hand"), "img");
+            Set(hand, "startPos", img.transform.parent);
+            Set(hand, "endPos", target);
         }
 
         // The narration object, found by the name the lesson gives: a PeiYinAudioManager with blank
@@ -144,6 +149,12 @@ namespace Host
                     WoodBlocks(jt, made.OfType<JTMinUI>().First());
                 foreach (Component c in made)
                     Arrays(c);
+                // SM's turn button runs the model while it is held.
+                foreach (SMMainUI sm in made.OfType<SMMainUI>())
+                {
+                    DalvidorRig.On(sm.Btn_Zhuandong.gameObject, EventTriggerType.PointerDown, () => sm.LongPress(true));
+                    DalvidorRig.On(sm.Btn_Zhuandong.gameObject, EventTriggerType.PointerUp, () => sm.LongPress(false));
+                }
                 EngineTagsManager tags = Tags(5);
                 foreach (jixie.UIBaseMachine ui in made.OfType<jixie.UIBaseMachine>())
                 {
