@@ -140,10 +140,23 @@ namespace Tests
             Assert.True(Clips().isPlaying);
         }
 
-        // Elements: the info panel's step 1 sets the lesson's progress and fades the shell out; step 2
-        // shows the electron, which dragged onto the atom bonds with it; the main panel's feature
-        // button shows the demo and its feature panel, whose back button returns to the atom and the
-        // info steps.
+        // Visits: the start saves the visit, so the introduce panel's first-visit tip shows on the
+        // first visit only.
+        [Fact]
+        public void IntroduceTipOnTheFirstVisitOnly()
+        {
+            PlayerPrefs.DeleteKey("LegacyFirstEnterScene");
+            Open("SolarSystemMoonController");
+            Assert.True(Child<Text>("IntroducePanel", "TipTxt").gameObject.activeSelf);
+            Open("SolarSystemMoonController");
+            Assert.False(Child<Text>("IntroducePanel", "TipTxt").gameObject.activeSelf);
+        }
+
+        // Elements: the introduce panel's structure button opens the info panel, whose step 1 sets
+        // the lesson's progress and fades the shell out; step 2 shows the electron, which dragged
+        // onto the atom bonds with it; the main panel's feature button shows the demo and its
+        // feature panel, whose back button returns to the atom; the main panel's reset leads back
+        // through the introduce panel to the info steps, from the first.
         [Theory]
         [InlineData("ElementHController")]
         [InlineData("ElementOController")]
@@ -152,6 +165,8 @@ namespace Tests
         {
             Open(scene);
             ElementCharacterBase element = (ElementCharacterBase)Character();
+            Assert.False(Panel("InfoPanel").activeSelf);
+            Press("IntroducePanel", "StruBtn");
             Press("InfoPanel", "SwitchRBtn");
             EngineLoop.RunFrames(60);
             Assert.Equal(1, element.Progress);
@@ -169,6 +184,12 @@ namespace Tests
             Assert.False(element.transform.Find("m_Test").gameObject.activeSelf);
             Assert.True(Clips().gameObject.activeSelf);
             Assert.False(Panel("FeaturePanel").activeSelf);
+            Press("MainPanel", "InitBtn");
+            Assert.False(Panel("InfoPanel").activeSelf);
+            Assert.Equal(0, element.Progress);
+            Press("IntroducePanel", "StruBtn");
+            Press("InfoPanel", "SwitchRBtn");
+            Assert.Equal(1, element.Progress);
         }
 
         // Elements' feature panel: each button (the oxygen's slider moved to its middle; the
@@ -200,13 +221,15 @@ namespace Tests
         }
 
         // Hydrogen's feature panel (opened once the atom has popped up, and the demo in turn, with
-        // the pop panel, hidden until then): the again button puts the balloon at rest (collider off); a flight button flies it up (0, 1)
-        // or throws it with its collider on (2); again puts it back.
+        // the pop panel, hidden until then): the again button puts the balloon at rest (collider
+        // off); a flight button flies it up (0, 1) or throws it with its collider on (2); again puts
+        // it back. The pop panel's close closes only it; its again closes the feature panel and
+        // takes the demo down for the atom, whose reset opens the introduce panel again.
         [Theory]
-        [InlineData("SlowFlyBtn0")]
-        [InlineData("QuickFlyBtn1")]
-        [InlineData("SlowFlyBtn2")]
-        public void HydrogenBalloonFliesAndComesBack(string button)
+        [InlineData("SlowFlyBtn0", "CloseBtn")]
+        [InlineData("QuickFlyBtn1", "AgainBtn")]
+        [InlineData("SlowFlyBtn2", "AgainBtn")]
+        public void HydrogenBalloonFliesAndComesBack(string button, string pop)
         {
             Open("ElementHController");
             ElementHController h = (ElementHController)Character();
@@ -224,6 +247,15 @@ namespace Tests
             Press("FeaturePanel", "AgainBtn");
             Assert.Equal(start, h.fly.position);
             Assert.False(h.box.enabled);
+            Press("PopPanel", pop);
+            Assert.False(Panel("PopPanel").activeSelf);
+            Assert.Equal(pop == "CloseBtn", Panel("FeaturePanel").activeSelf && h.fly.gameObject.activeInHierarchy);
+            Assert.Equal(pop == "AgainBtn", Clips().gameObject.activeInHierarchy);
+            if (pop == "AgainBtn")
+            {
+                Press("MainPanel", "InitBtn");
+                Assert.True(Panel("IntroducePanel").activeSelf);
+            }
         }
 
         // Lock: the introduce panel's structure button opens the lock (its open clip) and the info
@@ -452,6 +484,7 @@ namespace Tests
         {
             Open("ElementClController");
             ElementCharacterBase element = (ElementCharacterBase)Character();
+            Press("IntroducePanel", "StruBtn");
             Press("InfoPanel", "SwitchRBtn");
             Press("InfoPanel", "SwitchRBtn");
             EngineLoop.RunFrames(60);

@@ -64,7 +64,7 @@ namespace Host
                 (typeof(ElementOController), "BackBtn,Slider"), (typeof(ElementClController), "AgainBtn,BackBtn"),
             })
             {
-                string[] panels = { "MainPanel=LegacyMainPanel:InitBtn,FeatureBtn", Info,
+                string[] panels = { "MainPanel=LegacyMainPanel:InitBtn,FeatureBtn", Introduce, Info,
                     "GuidePathPanel=LegacyShowGuidePathPanel:Hand", "FeaturePanel=ElementFeaturePanel:" + feature };
                 // The hydrogen's feature opens a pop panel too, a tip panel as the lock's.
                 Lesson(element, "character,drag,other", element == typeof(ElementHController) ? panels.Append(Pop).ToArray() : panels);
@@ -95,6 +95,9 @@ namespace Host
                 LegacySceneMgr sceneMgr = mgr.AddComponent<LegacySceneMgr>();
                 sceneMgr.onPlaced = new UnityEvent();
                 sceneMgr.noAR = new UnityEvent();
+                // The start, with AR or without, saves the visit.
+                sceneMgr.onPlaced.AddListener(sceneMgr.SaveFirstEnter);
+                sceneMgr.noAR.AddListener(sceneMgr.SaveFirstEnter);
                 var character = new GameObject("Character");
                 // The Da Vinci machines' pack step and the flight's launch hide the plane while their
                 // model plays on, so those models stand beside it.
