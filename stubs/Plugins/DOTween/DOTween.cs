@@ -1,6 +1,7 @@
 // Stand-in for DOTween's (Demigiant) DOTween class: creates tweens and sequences, keeps the live ones and
 // advances them once a frame from EngineLoop.Updating by Time.deltaTime (unscaledDeltaTime with
 // SetUpdate(true)). Tweens whose target Unity object was destroyed are killed, as in DOTween's safe mode.
+// The player's quitting (EngineLoop.Reset) ends them all.
 using System;
 using System.Collections.Generic;
 using DG.Tweening.Core;
@@ -22,6 +23,7 @@ namespace DG.Tweening
             {
                 hooked = true;
                 EngineLoop.Updating += Update;
+                EngineLoop.Quitting += tweens.Clear;
             }
             tweens.Add(t);
             return t;

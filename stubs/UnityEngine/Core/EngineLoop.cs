@@ -31,6 +31,8 @@ namespace UnityEngine
         static int generation;
 
         public static event Action Updating;
+        // Raised as the player quits (Reset): a plugin drops what it keeps across scenes.
+        public static event Action Quitting;
 
         public static Action<string> Log = Console.WriteLine;
 
@@ -357,6 +359,7 @@ namespace UnityEngine
             PhysicsMessages.ResetState();
             SceneManagement.SceneManager.ResetScenes();
             Resources.ResetCache();
+            Quitting?.Invoke();
         }
     }
 }
