@@ -213,6 +213,19 @@ namespace Tests
                 c.bottomSlider.value = c.bottomSlider.maxValue;
                 Assert.True(c.flagEffect.activeSelf);
             } },
+            { "drasalor_xueyexunhuanController: the circulation button shows the circulation and its page, again hides them; the heart button opens the heart, back returns", () =>
+            {
+                var c = Open<drasalor_xueyexunhuanController>("drasalor_xueyexunhuanController");
+                Assert.False(c.xunhuandain.activeSelf || c.uiAniMain.activeSelf);
+                Press(c.chuchangBtns[1], 0);
+                Assert.True(c.xunhuandain.activeSelf && c.uiAniMain.activeSelf);
+                Press(c.chuchangBtns[1], 0);
+                Assert.False(c.xunhuandain.activeSelf || c.uiAniMain.activeSelf);
+                Press(c.chuchangBtns[2], 35);
+                Assert.True(c.xinzangModel.activeSelf && c.SecondUi.activeSelf && !c.modelMain.activeSelf);
+                Press(c.SecondUi.transform.Find("backBtn"), 35);
+                Assert.True(c.modelMain.activeSelf && c.scene1Aniui.activeSelf && !c.xinzangModel.activeSelf);
+            } },
             { "SiMainUI: next shows fact 2 of 3 with its tip", () =>
             {
                 SiMainUI c = Open<SiMainUI>("SiStartManager");
@@ -297,21 +310,34 @@ namespace Tests
                 ?? ((GameObject)Field(c, "itemZhishiIndtroduceObj")).transform.Find("nextZhishiBtn").GetComponent<Button>(), 2);
         }
 
-        // The next button of the introduction pages: page 2 of N, and past the last page back to 1.
+        // The details pages (hidden at the start) open by their button (the lesson's field; of an
+        // array, the first) in place of the main page; their next button shows page 2 of N, and past
+        // the last page 1 again; their close button brings the main page back. Be's introduction
+        // pages are always shown.
         [Theory]
-        [InlineData("BallonController", "BallonController")]
-        [InlineData("LaunchController", "LaunchController")]
-        [InlineData("BeStartManager", "BeMainUI")]
-        [InlineData("drasalor_danaoController", "drasalor_danaoController")]
-        [InlineData("drasalor_feiController", "drasalor_feiController")]
-        [InlineData("drasalor_gugeController", "drasalor_gugeController")]
-        [InlineData("drasalor_xiaohuaController", "drasalor_xiaohuaController")]
-        [InlineData("drasalor_xueyexunhuanController", "drasalor_xueyexunhuanController")]
-        [InlineData("drasalor_jilongController", "drasalor_jilongController")]
-        public void NextPageShowsItsNumberAndWraps(string scene, string ui)
+        [InlineData("BallonController", "BallonController", "construBtn")]
+        [InlineData("LaunchController", "LaunchController", "construBtn")]
+        [InlineData("BeStartManager", "BeMainUI", null)]
+        [InlineData("drasalor_danaoController", "drasalor_danaoController", "construBtn")]
+        [InlineData("drasalor_feiController", "drasalor_feiController", "construBtn")]
+        [InlineData("drasalor_gugeController", "drasalor_gugeController", "construBtn")]
+        [InlineData("drasalor_xiaohuaController", "drasalor_xiaohuaController", "construBtn")]
+        [InlineData("drasalor_xueyexunhuanController", "drasalor_xueyexunhuanController", "chuchangBtns")]
+        [InlineData("drasalor_jilongController", "drasalor_jilongController", "constructBtn")]
+        public void DetailsPageOpensStepsAndCloses(string scene, string ui, string open)
         {
-            Component c = Open<Component>(scene);
-            c = GameObject.Find(ui).GetComponent(ui);
+            Open<Component>(scene);
+            Run(320); // the entrances (the dinosaur's walk-in)
+            Component c = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().First(m => m.GetType().Name == ui);
+            GameObject page = null, main = null;
+            if (open != null)
+            {
+                page = (GameObject)Field(c, "itemZhishiIndtroduceObj");
+                main = (GameObject)Field(c, "mainIntroduceObj");
+                Assert.False(page.activeSelf);
+                Press(Field(c, open) as Button ?? ((Button[])Field(c, open))[0], 15);
+                Assert.True(page.activeSelf && !main.activeSelf);
+            }
             int n = ((Array)Field(c, "introduceTxts")).Length;
             Text progress = (Text)Field(c, "progressText");
             Next(c);
@@ -319,6 +345,12 @@ namespace Tests
             for (int i = 1; i < n; i++)
                 Next(c);
             Assert.Equal("1/" + n, progress.text);
+            if (open != null)
+            {
+                Press(page.transform.Find("closeBtn"), 15);
+                Assert.True(main.activeSelf && !page.activeSelf);
+            }
+            NoErrors();
         }
 
         // A scene of one helper object (and the main camera), for the helpers that nothing in src

@@ -74,6 +74,7 @@ namespace Host
         // What a lesson's own prefabs and objects hold beyond blank entries.
         static void Setup(Component root)
         {
+            DetailsPage(root);
             if (root is GameManager game)
             {
                 GameObject card = new GameObject("CardPre");
@@ -215,6 +216,16 @@ namespace Host
                     hlp.Btn_Zuo.onClick.AddListener(voice.preZhishi);
                 });
             }
+            if (root is drasalor_xueyexunhuanController heart)
+            {
+                // The first view's buttons on its page (scene1Aniui): the details (clickModel), the
+                // circulation (playAni, whose line and page are hidden until then) and the heart.
+                heart.scene1Aniui = Blank("scene1Aniui", root.transform);
+                heart.chuchangBtns = new[] { Join(heart.scene1Aniui, "clickModelBtn", heart.clickModel),
+                    Join(heart.scene1Aniui, "playAniBtn", heart.playAni), Join(heart.scene1Aniui, "xinzangBtn", heart.xinzangbtnclick) };
+                heart.xunhuandain = Hidden("xunhuandain", root.transform);
+                heart.uiAniMain = Hidden("uiAniMain", root.transform);
+            }
             if (root.GetType().GetField("prefabRippleEffect") is FieldInfo ripple)
             {
                 // The tap's water ripple (a prefab, kept under an inactive holder): its effect plays
@@ -267,6 +278,47 @@ namespace Host
                 si.MainMode.game_waike = Child(si.MainMode.gameObject, "game_waike");
                 si.MainMode.game_waike.AddComponent<MeshRenderer>();
             }
+        }
+
+        // A lesson's details page (itemZhishiIndtroduceObj), hidden until its button opens it, holds
+        // its arrows and a close button (showDetailsTxts(false)). Its button is joined to clickModel
+        // where the lesson has one (in DalvidorRig's table, or the first view's button below); else
+        // it is the structure button (construBtn), joined to showDetailsTxts(true).
+        static void DetailsPage(Component root)
+        {
+            Type t = root.GetType();
+            if (t.GetMethod("showDetailsTxts") is not MethodInfo show)
+            {
+                return;
+            }
+            var details = (UnityAction<bool>)Delegate.CreateDelegate(typeof(UnityAction<bool>), root, show);
+            GameObject page = Hidden("itemZhishiIndtroduceObj", root.transform);
+            t.GetField("itemZhishiIndtroduceObj").SetValue(root, page);
+            Join(page, "closeBtn", () => details(false));
+            foreach (string arrow in new[] { "nextBtn", "preBtn" })
+            {
+                t.GetField(arrow)?.SetValue(root, Child(page, arrow).AddComponent<Button>());
+            }
+            if (t.GetMethod("clickModel") == null)
+            {
+                t.GetField("construBtn").SetValue(root, Join(root.gameObject, "construBtn", () => details(true)));
+            }
+        }
+
+        // A blank placeholder object that the scene holds hidden.
+        static GameObject Hidden(string name, Transform parent)
+        {
+            GameObject go = Blank(name, parent);
+            go.SetActive(false);
+            return go;
+        }
+
+        // A plain button under parent, joined to its handler as the scene joins it.
+        static Button Join(GameObject parent, string name, UnityAction handler)
+        {
+            Button button = Child(parent, name).AddComponent<Button>();
+            button.onClick.AddListener(handler);
+            return button;
         }
 
         // The crystal of a count game: the count's children are its faces (BeOnTrageer or
