@@ -3,6 +3,7 @@ using System;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -24,6 +25,9 @@ namespace Tests
 
         public void Dispose()
         {
+            Application.platform = RuntimePlatform.LinuxPlayer;
+            Vuforia.VuforiaRuntimeUtilities.FusionProvider = Vuforia.FusionProviderType.VUFORIA_VISION_ONLY;
+            DeviceSupportCheck.inArmodel = false;
             EngineLoop.Reset();
             EngineLoop.Log = Console.WriteLine;
         }
@@ -80,17 +84,26 @@ namespace Tests
         // One step of each lesson, driven through its buttons and controls as a user presses them.
         public static TheoryData<string, Action> Steps => new TheoryData<string, Action>
         {
-            { "CopterController: fly opens the flight scene behind a fade", () =>
+            { "CopterController: the structure button fades the parts in; fly opens the flight scene behind a fade, where the move stick tilts the copter and its release levels it", () =>
             {
                 CopterController c = Open<CopterController>("CopterController");
+                Assert.Equal(0f, c.jishenM[1].material.color.a);
+                Press(c.constructObj.transform, 125);
+                Assert.Equal(1f, c.jishenM[1].material.color.a);
+                Assert.Equal("隐藏结构", c.constructbtn.text);
                 Press(c.showBtns.transform.Find("toPlaySceneBtn"), 40);
                 Assert.True(c.playMain.activeSelf && c.playBtns.activeSelf && c.Joystick.activeSelf);
-                Assert.False(c.showMain.activeSelf);
+                Assert.False(c.showMain.activeSelf || c.constructObj.activeSelf);
                 Assert.True(c.stopFlag); // on the ground: the rotors spin down for 4 s
                 ETCInput.GetControlJoystick("upDownController").axisY.axisValue = 1;
                 Run(240);
                 Assert.True(c.copter.transform.localPosition.y > 0.05f);
                 ETCInput.GetControlJoystick("upDownController").axisY.axisValue = 0;
+                ETCJoystick stick = ETCInput.GetControlJoystick("moveController");
+                Stick(stick, new Vector2(100, 0), 20);
+                Assert.Equal(18f, c.actionMain.localEulerAngles.z, 1);
+                Press(stick, ExecuteEvents.pointerUpHandler, 20);
+                Assert.Equal(0f, Mathf.DeltaAngle(0, c.actionMain.localEulerAngles.z), 1);
                 Press(c.playBtns.transform.Find("toShowSceneBtn"), 40);
                 Assert.True(c.showMain.activeSelf && c.showBtns.activeSelf);
             } },
@@ -213,6 +226,44 @@ namespace Tests
                 c.bottomSlider.value = c.bottomSlider.maxValue;
                 Assert.True(c.flagEffect.activeSelf);
             } },
+            { "xitongController: the switch button shows the system toggles with the whole body; a toggle shows its system alone, and with none on the flag shows", () =>
+            {
+                xitongController c = Open<xitongController>("xitongController");
+                Assert.False(c.toggleGroup.activeSelf);
+                Press(c.transform.Find("changeBottomjiaohuBtn"), 0);
+                Assert.True(c.toggleGroup.activeSelf && !c.sliderBar.activeSelf);
+                Assert.True(c.rentiObj.activeSelf && !c.huxiObj.activeSelf);
+                Press(c.rentiToggle[3], 0);
+                Assert.True(c.huxiObj.activeSelf && !c.rentiObj.activeSelf && !c.rentiToggle[0].isOn && !c.flagEffect.activeSelf);
+                Press(c.rentiToggle[3], 0);
+                Assert.True(c.flagEffect.activeSelf && !c.huxiObj.activeSelf);
+            } },
+            { "BallonController: the flight shows its ground and controls; up lifts the balloon with the fire on; back ends the flight", () =>
+            {
+                BallonController c = Open<BallonController>("BallonController");
+                Assert.False(c.ControllerButtonParent.activeSelf || c.groundPlane.activeSelf || GameObject.Find("textCanvas/dialog"));
+                Press(c.gameBtn, 0);
+                Assert.True(c.ControllerButtonParent.activeSelf && c.ControllerBtns.activeSelf && c.groundPlane.activeSelf);
+                Assert.False(c.mainIntroduceObj.activeSelf);
+                Press(c.ControllerBtns.transform.Find("upPowerClickBtn"), 2);
+                Assert.Equal(0.06f, c.GetComponent<Rigidbody>().velocity.y, 3);
+                Assert.True(c.fireParticle.activeSelf);
+                Press(c.ControllerButtonParent.transform.Find("backBtn"), 2);
+                Assert.False(c.ControllerButtonParent.activeSelf || c.groundPlane.activeSelf || c.GetComponent<Rigidbody>());
+                Assert.True(c.mainIntroduceObj.activeSelf && c.gameBtn.gameObject.activeSelf);
+            } },
+            { "drasalor_feiController: the running mode plays the lung; faster shows 7 km/h at double speed; back leaves it", () =>
+            {
+                var c = Open<drasalor_feiController>("drasalor_feiController");
+                Assert.False(c.huxiModeUIs.activeSelf);
+                Press(c.gameBtn, 0);
+                Assert.True(c.huxiModeUIs.activeSelf && !c.mainIntroduceObj.activeSelf && c.feiAni.IsPlaying("ani"));
+                Press(c.huxiModeUIs.transform.Find("upSpeedBtn"), 0);
+                Assert.True(c.km_7.activeSelf && !c.km_4.activeSelf);
+                Assert.Equal(1f, c.feiAni["ani"].speed);
+                Press(c.huxiModeUIs.transform.Find("backBtn"), 0);
+                Assert.True(c.mainIntroduceObj.activeSelf && !c.huxiModeUIs.activeSelf && !c.feiAni.isPlaying);
+            } },
             { "drasalor_xueyexunhuanController: the circulation button shows the circulation and its page, again hides them; the heart button opens the heart, back returns", () =>
             {
                 var c = Open<drasalor_xueyexunhuanController>("drasalor_xueyexunhuanController");
@@ -225,6 +276,25 @@ namespace Tests
                 Assert.True(c.xinzangModel.activeSelf && c.SecondUi.activeSelf && !c.modelMain.activeSelf);
                 Press(c.SecondUi.transform.Find("backBtn"), 35);
                 Assert.True(c.modelMain.activeSelf && c.scene1Aniui.activeSelf && !c.xinzangModel.activeSelf);
+            } },
+            { "drasalor_jilongController: on an Android phone with ground plane it opens in AR; placed on the floor it walks in, then the joystick walks it the way pushed and its release hides the arrow", () =>
+            {
+                Application.platform = RuntimePlatform.Android;
+                Vuforia.VuforiaRuntimeUtilities.FusionProvider = Vuforia.FusionProviderType.PLATFORM_SENSOR_FUSION;
+                DeviceSupportCheck.inArmodel = true;
+                Open<drasalor_jilongController>("drasalor_jilongController");
+                drasalor_jilongController c = drasalor_jilongController.instance;
+                Assert.True(c.arToggle.isOn && c.ImgLucency_Joystick.gameObject.activeInHierarchy);
+                Input.SetTouches(new Touch { phase = TouchPhase.Began, position = new Vector2(960, 200) });
+                Run(2);
+                Input.SetTouches();
+                Run(320); // the walk-in
+                Stick(c.ImgLucency_Joystick.GetComponent<ETCJoystick>(), new Vector2(100, 0), 2);
+                Assert.True(c.anim.GetCurrentAnimatorStateInfo(0).IsName("beginzou") && c.image_zhixiang.enabled);
+                Assert.Equal(270f, c.image_zhixiang.rectTransform.localEulerAngles.z, 1);
+                Press(c.ImgLucency_Joystick, ExecuteEvents.pointerUpHandler, 1);
+                Assert.False(c.image_zhixiang.enabled);
+                Assert.Same(c.Thumbs_sprites[1], c.ImgLucency_Thumb.sprite);
             } },
             { "SiMainUI: next shows fact 2 of 3 with its tip", () =>
             {
@@ -255,6 +325,14 @@ namespace Tests
             Assert.NotNull(name);
             step();
             NoErrors();
+        }
+
+        // A joystick pressed and pushed by the given offset; then the given frames run.
+        static void Stick(ETCJoystick stick, Vector2 offset, int frames)
+        {
+            Press(stick, ExecuteEvents.pointerDownHandler, 0);
+            ExecuteEvents.Execute(stick.gameObject, new PointerEventData(EventSystem.current) { position = offset }, ExecuteEvents.dragHandler);
+            Run(frames);
         }
 
         // Drags a jet engine part from its button to the place of the given type and lets go.

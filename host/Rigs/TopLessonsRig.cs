@@ -5,7 +5,6 @@
 // file would hold besides objects (materials, clips, sprites, texts, and the arrays of them) is given
 // blank entries, ArrayLength to an array; the engine then fills the remaining object fields.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -63,8 +62,9 @@ namespace Host
             audio.AddComponent<CommonAudioManager>();
             GameObject textCanvas = new GameObject("textCanvas");
             textCanvas.AddComponent<Image>();
-            Child(textCanvas, "dialog");
-            Child(textCanvas, "playImg");
+            // The balloon's landing dialog and play hint, hidden until its flight shows them.
+            Child(textCanvas, "dialog", false);
+            Child(textCanvas, "playImg", false);
             GameObject ui = new GameObject("CommonUICanvas");
             ui.AddComponent<Canvas>();
             ui.AddComponent<Image>();
@@ -142,6 +142,13 @@ namespace Host
                 dino.skyToggle = Child(dino.ToggleAr, "skyToggle").AddComponent<Toggle>();
                 dino.arToggle.group = dino.skyToggle.group = modes;
                 dino.arToggle.onValueChanged.AddListener(dino.ArSkyModeValueChanged);
+                // The AR view's joystick (ImgLucency_Joystick, on the screen) walks the dinosaur: its
+                // press, move and release are joined to MoveStart, move2 and MoveEnd.
+                dino.ImgLucency_Joystick = new GameObject("ImgLucency_Joystick").AddComponent<Image>();
+                ETCJoystick stick = dino.ImgLucency_Joystick.gameObject.AddComponent<ETCJoystick>();
+                stick.onMoveStart.AddListener(dino.MoveStart);
+                stick.onMove.AddListener(dino.move2);
+                stick.onMoveEnd.AddListener(dino.MoveEnd);
             }
             if (root is drasalor_xiaohuaController digestion)
             {
@@ -173,7 +180,8 @@ namespace Host
             }
             if (root is CopterController copter)
             {
-                new GameObject("moveController").AddComponent<ETCJoystick>();
+                // The move stick's release levels the copter (moveend).
+                new GameObject("moveController").AddComponent<ETCJoystick>().onMoveEnd.AddListener(copter.moveend);
                 new GameObject("upDownController").AddComponent<ETCJoystick>();
                 // The rotor (xuanyi) on the copter's body, and under it the rotor's smoke (lamSmoke).
                 copter.copter = Blank("copter", root.transform);
@@ -189,6 +197,23 @@ namespace Host
                 body.bottomSlider.maxValue = 8;
                 body.bottomSlider.onValueChanged.AddListener(body.mainSlideChangeListener);
                 body.sliderText = Child(Child(body.sliderBar, "sliderTip"), "sliderText").AddComponent<Text>();
+                // The toggle bar (toggleGroup, its toggleParent), which the switch button shows, holds
+                // a toggle per system in the slider's order: it shows its system with it, turns the
+                // others off (toggleItemSelect) and shows the flag when none is on (checkToggleState).
+                // The lesson's Start lists its toggles, so it is hidden once that has run.
+                body.toggleGroup = body.toggleParent = Child(root.gameObject, "toggleGroup");
+                string[] systems = { "rentiObj", "jirouObj", "gugeObj", "huxiObj", "xiaohuaObj", "xueyeObj", "mianyiObj", "danaoObj" };
+                body.rentiToggle = new Toggle[systems.Length];
+                for (int i = 0; i < systems.Length; i++)
+                {
+                    int index = i;
+                    FieldInfo system = typeof(xitongController).GetField(systems[i]);
+                    Toggle toggle = body.rentiToggle[i] = Child(body.toggleGroup, systems[i] + "Toggle").AddComponent<Toggle>();
+                    toggle.onValueChanged.AddListener(on => ((GameObject)system.GetValue(body)).SetActive(on));
+                    toggle.onValueChanged.AddListener(on => body.toggleItemSelect(index));
+                    toggle.onValueChanged.AddListener(on => body.checkToggleState());
+                }
+                EngineLoop.Post(() => body.toggleGroup.SetActive(false));
             }
             if (root is drasalor_baolongAniTextShowController captions)
             {
@@ -215,6 +240,30 @@ namespace Host
                     hlp.Btn_You.onClick.AddListener(voice.nextZhishi);
                     hlp.Btn_Zuo.onClick.AddListener(voice.preZhishi);
                 });
+            }
+            if (root is BallonController balloon)
+            {
+                // The balloon (ReQiQiu, turned by touch) and the lesson's pinch scale. Its flight
+                // (gameBtn) shows the ground and the flight's controls, hidden until then: the up and
+                // down buttons and a back button (UpDwonBackButton).
+                root.gameObject.AddComponent<Lean.Touch.LeanScale>();
+                balloon.ReQiQiu = Child(root.gameObject, "ReQiQiu").transform;
+                balloon.ReQiQiu.gameObject.AddComponent<LeanTouchRotateX>();
+                balloon.gameBtn = Join(root.gameObject, "gameBtn", () => balloon.switchScene(false));
+                balloon.groundPlane = Hidden("groundPlane", root.transform);
+                balloon.ControllerButtonParent = Hidden("ControllerButtonParent", root.transform);
+                balloon.ControllerBtns = Hidden("ControllerBtns", balloon.ControllerButtonParent.transform);
+                Join(balloon.ControllerButtonParent, "backBtn", () => balloon.UpDwonBackButton(false));
+            }
+            if (root is drasalor_feiController lung)
+            {
+                // The running mode (gameBtn) and its page, hidden until then, with the back and
+                // speed buttons.
+                lung.gameBtn = Join(root.gameObject, "gameBtn", () => lung.intoHuxiMode(true));
+                lung.huxiModeUIs = Hidden("huxiModeUIs", root.transform);
+                Join(lung.huxiModeUIs, "backBtn", () => lung.intoHuxiMode(false));
+                Join(lung.huxiModeUIs, "upSpeedBtn", lung.upSpeed);
+                Join(lung.huxiModeUIs, "downSpeedBtn", lung.downSpeed);
             }
             if (root is drasalor_xueyexunhuanController heart)
             {
@@ -250,6 +299,13 @@ namespace Host
             {
                 // The structure button's text sits on the bottom bar, which the flight hides.
                 structure.SetValue(root, Child(new GameObject("bottomBar"), "constructbtn").AddComponent<Text>());
+            }
+            if (root is CopterController flier)
+            {
+                // The copter's structure button (hidden in the flight) carries that text and fades
+                // its parts in and out (showTagOrder).
+                flier.constructObj = flier.constructbtn.gameObject;
+                flier.constructObj.AddComponent<Button>().onClick.AddListener(flier.showTagOrder);
             }
             if (root is LaunchController launch)
             {
@@ -455,8 +511,9 @@ namespace Host
                 {
                     // The dinosaur lesson, which has no AR callbacks either, takes the AR check as
                     // its mode (no AR: its sky view, which it reloads into, with the toolbar scene
-                    // loaded at its start, and which plays the opening) and opens when placed.
-                    LessonScene.Common(main, (isAR, camera) => dino.StartCoroutine(NextFrame(() => dino.ArSkyModeValueChanged(isAR))), dino.OpeningFound);
+                    // loaded at its start, and which plays the opening) and opens when placed. The
+                    // mode is set after the check, whose AR start hides the lesson until placed.
+                    LessonScene.Common(main, (isAR, camera) => EngineLoop.Post(() => dino.ArSkyModeValueChanged(isAR)), dino.OpeningFound);
                     return;
                 }
                 if (roots[0] is HLPMainUI hlp)
@@ -468,12 +525,6 @@ namespace Host
                 }
                 LessonScene.Common(main, roots);
             });
-        }
-
-        static IEnumerator NextFrame(UnityAction a)
-        {
-            yield return null;
-            a();
         }
 
         // Assets and arrays of a root's serialized fields, as its scene file would give them.
