@@ -150,12 +150,27 @@ namespace Tests
                 Run(60);
                 Assert.True(c.rightArrowBtn.interactable);
             } },
-            { "drasalor_baolongAniTextShowController: the attack button attacks and shows one of the attack captions", () =>
+            { "drasalor_baolongAniTextShowController: its pages open hidden; walk mode's attack button attacks and shows an attack caption in the bubble beside it, sized to the text, for 4 s; back leaves walk mode", () =>
             {
                 var c = Open<drasalor_baolongAniTextShowController>("drasalor_baolong");
-                Press(c.aniBtnParent.Find("ani1"), 2);
-                Assert.Contains(((Text)Field(c, "text")).text, c.GetComponent<drasalor_baolongTexts>().attackTexts);
+                drasalor_baolong rex = c.GetComponent<drasalor_baolong>();
+                Assert.False(rex.FirstUI.activeSelf || rex.aniUI.activeSelf || rex.detailsUI.activeSelf || rex.inTip.activeSelf);
+                Assert.False(c.GetComponent<BaolongRunController>().fuhuoBtn.activeSelf);
+                Press(rex.FirstUI.transform.Find("modelControlClickBtn"), 0);
+                Assert.True(rex.aniUI.activeSelf && !rex.FirstUI.activeSelf);
+                Transform attack = c.aniBtnParent.Find("ani1");
+                Press(attack, 2);
+                Assert.Same(attack, c.textDig.parent);
+                Assert.True(c.textDig.gameObject.activeSelf);
+                RectTransform bg = (RectTransform)c.textDig.Find("textImgbg");
+                Text caption = bg.Find("Text").GetComponent<Text>();
+                Assert.Contains(caption.text, c.GetComponent<drasalor_baolongTexts>().attackTexts);
+                Assert.Equal(caption.rectTransform.sizeDelta.x + 82, bg.sizeDelta.x);
                 Assert.True(c.GetComponent<BaolongRunController>().ani.GetBool("Attack"));
+                Run(125);
+                Assert.False(c.textDig.gameObject.activeSelf);
+                Press(rex.aniUI.transform.Find("backBtn"), 0);
+                Assert.True(rex.FirstUI.activeSelf && !rex.aniUI.activeSelf);
             } },
             { "drasalor_baolongTrack/ThrowObj: the text page's second step throws the meat; in model mode the camera walks into the portal", () =>
             {
@@ -179,8 +194,8 @@ namespace Tests
             {
                 var c = Open<drasalor_BaolongAnimatorSceneController>("drasalor_BaolongAnimatorSceneController");
                 string[] texts = c.GetComponent<drasalor_baolongTexts>().aniStepTexts;
-                Press(c.transform.Find("startPlayBtn"), 0);
                 Assert.False(c.nextBtn.activeSelf);
+                Press(c.transform.Find("startPlayBtn"), 0);
                 Assert.Equal(texts[0], c.introduceText.text);
                 Run(130);
                 Assert.True(c.nextBtn.activeSelf);

@@ -103,6 +103,7 @@ namespace Host
                 GameObject portal = Child(rex.chufaqi, "root");
                 portal.transform.position = new Vector3(0, 0, 2);
                 portal.AddComponent<BoxCollider>().isTrigger = true;
+                RexPages(rex);
             }
             if (root is BaolongRunController run)
             {
@@ -124,6 +125,8 @@ namespace Host
                 path.wps.Add(Vector3.zero);
                 path.onComplete = new UnityEngine.Events.UnityEvent();
                 path.onComplete.AddListener(hunt.pathOver);
+                // Its next button shows once a step has played.
+                hunt.nextBtn = Hidden("nextBtn", root.transform);
             }
             if (root is drasalor_jilongController dino)
             {
@@ -217,9 +220,14 @@ namespace Host
             }
             if (root is drasalor_baolongAniTextShowController captions)
             {
-                // The behaviour buttons (attack, defend, alert, sleep, relax): each plays its clip
-                // on the dinosaur and shows one of its captions beside the button.
-                captions.aniBtnParent = Child(root.gameObject, "aniBtnParent").transform;
+                // The behaviour buttons on the walk mode's page (attack, defend, alert, sleep, relax):
+                // each plays its clip on the dinosaur and shows one of its captions in the bubble
+                // (textDig, hidden until then: its background and text), which moves beside it.
+                GameObject page = root.GetComponent<drasalor_baolong>().aniUI;
+                captions.aniBtnParent = Child(page, "aniBtnParent").transform;
+                RectTransform bubble = Child(page, "textDig", false).AddComponent<RectTransform>();
+                Child(Child(bubble.gameObject, "textImgbg").AddComponent<Image>().gameObject, "Text").AddComponent<Text>();
+                captions.textDig = bubble;
                 foreach (string[] b in new[] { new[] { "ani1", "aniAttack", "jingongtext" }, new[] { "ani2", "anifangyu", "fangshoutext" },
                     new[] { "ani3", "anijingti", "jingtiTexts" }, new[] { "ani4", "aniSleep", "sleapTexts" }, new[] { "ani7", "aniReleax", "relaxTexts" } })
                 {
@@ -359,6 +367,20 @@ namespace Host
             {
                 t.GetField("construBtn").SetValue(root, Join(root.gameObject, "construBtn", () => details(true)));
             }
+        }
+
+        // The dinosaur's pages, which its code shows (FirstUI once its show ends, the text page and
+        // aniUI, the walk mode's page, from it, inTip in the portal), and its revive button (after a
+        // death): hidden at the start. aniUI holds a back button (modelControlBack).
+        public static void RexPages(drasalor_baolong rex)
+        {
+            foreach (string page in new[] { "FirstUI", "aniUI", "inTip" })
+            {
+                typeof(drasalor_baolong).GetField(page).SetValue(rex, Hidden(page, rex.transform));
+            }
+            rex.detailsUI.SetActive(false);
+            Join(rex.aniUI, "backBtn", rex.modelControlBack);
+            rex.GetComponent<BaolongRunController>().fuhuoBtn = Hidden("fuhuoBtn", rex.transform);
         }
 
         // A blank placeholder object that the scene holds hidden.
