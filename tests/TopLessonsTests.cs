@@ -70,7 +70,7 @@ namespace Tests
             SceneManager.LoadScene(scene);
             Run(60);
             NoErrors();
-            Assert.NotNull(GameObject.Find(scene) ?? GameObject.Find("Manager"));
+            Assert.NotNull(GameObject.Find(scene) ?? GameObject.Find("Manager") ?? GameObject.Find("sceneManager"));
             foreach (Button b in UnityEngine.Object.FindObjectsOfType<Button>())
             {
                 if (b && b.gameObject.activeInHierarchy && b.interactable)
@@ -278,6 +278,20 @@ namespace Tests
                 Assert.Equal(1f, c.feiAni["ani"].speed);
                 Press(c.huxiModeUIs.transform.Find("backBtn"), 0);
                 Assert.True(c.mainIntroduceObj.activeSelf && !c.huxiModeUIs.activeSelf && !c.feiAni.isPlaying);
+            } },
+            { "drasalor_xiaohuaController: a fruit dragged from the plate to the mouth is eaten; another let go while it is eaten goes back with a tip", () =>
+            {
+                var c = Open<drasalor_xiaohuaController>("drasalor_xiaohuaController");
+                Assert.False(c.panziObj.activeSelf);
+                Press(c.quweiBtn);
+                Transform mouth = c.transform.Find("mouth"), apple = c.panziObj.transform.GetChild(3), orange = c.panziObj.transform.GetChild(0);
+                MouseDrag(apple.position, mouth.position);
+                Assert.False(apple.gameObject.activeSelf || c.shouUI.activeSelf);
+                Assert.True(c.PingguoOfAni.activeSelf && c.isFoodAnimating());
+                Vector3 start = orange.position;
+                MouseDrag(start, mouth.position);
+                Assert.Equal(start, orange.position);
+                Assert.True(c.caozuoTips.activeSelf);
             } },
             { "drasalor_xueyexunhuanController: the circulation button shows the circulation and its page, again hides them; the heart button opens the heart, back returns", () =>
             {
@@ -536,10 +550,10 @@ namespace Tests
                 Assert.True(EngineLoop.RunUntil(() => DRASALOR.Core.UIMgr.Instance.GetPanel("ShowPanel").gameObject.activeSelf, 5));
                 Assert.Empty(AppLesson.Errors);
             } },
-            { "ButtonUtil: a click on a weight of the gravity lesson reopens its operation tag", () =>
+            { "ButtonUtil: a click on a weight of the gravity lesson opens its operation tag, closed at the start", () =>
             {
                 var lesson = (DRASALOR.App.GravityAndMassController)AppLesson.Open("GravityAndMassController");
-                lesson.caoZuoTag.SetActive(false);
+                Assert.False(lesson.caoZuoTag.activeSelf);
                 ButtonUtil weight = new GameObject("gouma").AddComponent<ButtonUtil>();
                 Run(2);
                 Press(weight, 0);
@@ -668,20 +682,6 @@ namespace Tests
                 Assert.Same(b, pool.GetObj("bubble1", Vector3.zero, false, parent, b));
                 Assert.True(b.activeSelf);
             } },
-            { "PeiyinStepExtrea: the craft lesson's type button plays the first type's voice; back from the first wraps to the last, next past it to the first, next the next", () =>
-            {
-                HLPMainUI c = Open<HLPMainUI>("HLPMainUI");
-                PeiyinStepExtrea p = UnityEngine.Object.FindObjectOfType<PeiyinStepExtrea>();
-                Press(c.Btn_Leixing, 0);
-                Assert.Equal(p.stepClips[0], p.audioPlayer.clip);
-                Press(c.Btn_Zuo, 0);
-                Assert.Equal(p.stepClips.Last(), p.audioPlayer.clip);
-                Press(c.Btn_You, 0);
-                Assert.Equal(p.stepClips[0], p.audioPlayer.clip);
-                Press(c.Btn_You, 0);
-                Assert.True(p.audioPlayer.isPlaying);
-                Assert.Equal(p.stepClips[1], p.audioPlayer.clip);
-            } },
             { "lamSmoke: the helicopter's rotor smoke, three levels under the copter, runs through a flight", () =>
             {
                 CopterController c = Open<CopterController>("CopterController");
@@ -705,6 +705,7 @@ namespace Tests
         public void CardGameMatchesAPairAndWinsAfterTen()
         {
             GameManager game = Open<GameManager>("GameManager");
+            Assert.False(game.dialog.activeSelf || game.failImg.activeSelf);
             Press(game.transform.Find("RePlayBtn"));
             Card[] cards = game.CardsView.GetComponentsInChildren<Card>();
             Assert.Equal(20, cards.Length);
@@ -722,8 +723,8 @@ namespace Tests
                 EngineLoop.RunFrames(20);
                 Assert.All(pair, c => Assert.Equal(game.SuccessSprites[id], c.cardImg.sprite));
             }
-            Assert.True(game.dialog.activeSelf);
-            Assert.True(game.victoryImg.activeSelf);
+            Assert.True(game.dialog.activeSelf && game.victoryImg.activeSelf);
+            Assert.False(game.failImg.activeSelf);
         }
 
         [Fact]
@@ -799,20 +800,31 @@ namespace Tests
             NoErrors();
         }
 
-        // The craft lesson opens on its start page; the type button shows the first type and its model.
+        // The craft lesson opens on its start page; the type button shows the first of its three
+        // types with its voice (PeiyinStepExtrea); the type page's arrows step text and voice
+        // together, back from the first to the third, next past it to the first, then the second
+        // with its model.
         [Fact]
-        public void HLPTypePageShowsTheFirstTypeModel()
+        public void HLPTypePageStepsItsThreeTypesWithTheirVoices()
         {
             HLPMainUI ui = Open<HLPMainUI>("HLPMainUI");
+            PeiyinStepExtrea voice = UnityEngine.Object.FindObjectOfType<PeiyinStepExtrea>();
             Assert.True(EngineLoop.RunUntil(() => ui.Text_Chushi.text == "　　" + ui.Star_Chushiyemian));
             Assert.True(ui.Panel[0].activeSelf);
             Assert.False(ui.Panel[1].activeSelf || ui.Btn_Chushi.gameObject.activeSelf);
-            Press(ui.Btn_Leixing, 0);
+            void Shows(Button arrow, int type)
+            {
+                Press(arrow, 0);
+                Assert.Equal("　　" + ui.Star_Leixing[type], ui.Text_Leixing.text);
+                Assert.Equal(voice.stepClips[type], voice.audioPlayer.clip);
+                Assert.True(voice.audioPlayer.isPlaying);
+            }
+            Shows(ui.Btn_Leixing, 0);
             Assert.True(ui.Panel[1].activeSelf);
             Assert.False(ui.Panel[0].activeSelf);
-            Assert.Equal("　　" + ui.Star_Leixing[0], ui.Text_Leixing.text);
-            Press(ui.Btn_You, 0);
-            Assert.Equal("　　" + ui.Star_Leixing[1], ui.Text_Leixing.text);
+            Shows(ui.Btn_Zuo, 2);
+            Shows(ui.Btn_You, 0);
+            Shows(ui.Btn_You, 1);
             Assert.True(HLPModelManager.Instance.LupPan[1].activeSelf);
             Assert.False(HLPModelManager.Instance.LupPan[0].activeSelf);
         }

@@ -82,6 +82,10 @@ namespace Host
                 c.cardImg = card.AddComponent<Image>();
                 c.cardBtn = card.AddComponent<Button>();
                 game.CardPre = card;
+                // The win/lose dialog, hidden until the round ends, with its two images.
+                game.dialog = Hidden("dialog", root.transform);
+                game.victoryImg = Blank("victoryImg", game.dialog.transform);
+                game.failImg = Hidden("failImg", game.dialog.transform);
             }
             if (root is drasalor_baolong rex)
             {
@@ -160,6 +164,33 @@ namespace Host
                 digestion.quweiBtn.onClick.AddListener(() => digestion.intoQuwei(true));
                 digestion.quweiIntroduce = Child(root.gameObject, "quweiIntroduce", false);
                 Child(digestion.quweiIntroduce, "backBtn").AddComponent<Button>().onClick.AddListener(() => digestion.intoQuwei(false));
+                // The page's plate (shown with it) holds six fruits, three oranges (juzi) and three
+                // apples (pingguo), in a row 3 in front of the camera; each follows the mouse
+                // (QuickDrag: its start hides the hand hint, unableRotate; its end sends a fruit let
+                // go while one is eaten back, foodOndeselectListener). The mouth above them is the
+                // trigger (xiaohuaColliderTrack) that hands a fruit to the lesson's object, which it
+                // finds by the name sceneManager. The sky-box camera is the main camera.
+                root.gameObject.name = "sceneManager";
+                digestion.skyboxCamera = Camera.main.gameObject;
+                digestion.panziObj = Child(root.gameObject, "panziObj", false);
+                for (int i = 0; i < 6; i++)
+                {
+                    GameObject fruit = Child(digestion.panziObj, i < 3 ? "juzi" : "pingguo");
+                    fruit.transform.position = new Vector3(i * 0.4f - 1, -1, 3);
+                    fruit.AddComponent<BoxCollider>().size = Vector3.one * 0.3f;
+                    fruit.AddComponent<Rigidbody>().isKinematic = true;
+                    var drag = fruit.AddComponent<HedgehogTeam.EasyTouch.QuickDrag>();
+                    var back = fruit.AddComponent<foodOndeselectListener>();
+                    back.xiaohuaScript = digestion;
+                    drag.onDragStart.AddListener(_ => digestion.unableRotate());
+                    drag.onDragEnd.AddListener(_ => back.onDeselect());
+                }
+                GameObject mouth = Child(root.gameObject, "mouth");
+                mouth.transform.position = new Vector3(0, 1, 3);
+                BoxCollider trigger = mouth.AddComponent<BoxCollider>();
+                trigger.size = Vector3.one * 0.3f;
+                trigger.isTrigger = true;
+                mouth.AddComponent<xiaohuaColliderTrack>();
             }
             if (root is ZENNOTIA.HandTopicUI)
             {
@@ -241,6 +272,7 @@ namespace Host
                 // The voices of the craft lesson's type steps: its type button starts them and the
                 // type page's arrows step them, once the engine has filled the lesson's buttons.
                 voice.audioPlayer = root.GetComponent<AudioSource>();
+                voice.stepClips = Array.ConvertAll(new[] { "stepClips0", "stepClips1", "stepClips2" }, Resources.Load<AudioClip>);
                 EngineLoop.Post(() =>
                 {
                     HLPMainUI hlp = UnityEngine.Object.FindObjectOfType<HLPMainUI>();
@@ -248,6 +280,11 @@ namespace Host
                     hlp.Btn_You.onClick.AddListener(voice.nextZhishi);
                     hlp.Btn_Zuo.onClick.AddListener(voice.preZhishi);
                 });
+            }
+            if (root is HLPMainUI craft)
+            {
+                // The texts of the three types that its type page steps through.
+                craft.Star_Leixing = new[] { "类型1", "类型2", "类型3" };
             }
             if (root is BallonController balloon)
             {
