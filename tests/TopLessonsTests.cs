@@ -3,6 +3,7 @@ using System;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -24,6 +25,9 @@ namespace Tests
 
         public void Dispose()
         {
+            Application.platform = RuntimePlatform.LinuxPlayer;
+            Vuforia.VuforiaRuntimeUtilities.FusionProvider = Vuforia.FusionProviderType.VUFORIA_VISION_ONLY;
+            DeviceSupportCheck.inArmodel = false;
             EngineLoop.Reset();
             EngineLoop.Log = Console.WriteLine;
         }
@@ -66,7 +70,7 @@ namespace Tests
             SceneManager.LoadScene(scene);
             Run(60);
             NoErrors();
-            Assert.NotNull(GameObject.Find(scene) ?? GameObject.Find("Manager"));
+            Assert.NotNull(GameObject.Find(scene) ?? GameObject.Find("Manager") ?? GameObject.Find("sceneManager"));
             foreach (Button b in UnityEngine.Object.FindObjectsOfType<Button>())
             {
                 if (b && b.gameObject.activeInHierarchy && b.interactable)
@@ -80,17 +84,26 @@ namespace Tests
         // One step of each lesson, driven through its buttons and controls as a user presses them.
         public static TheoryData<string, Action> Steps => new TheoryData<string, Action>
         {
-            { "CopterController: fly opens the flight scene behind a fade", () =>
+            { "CopterController: the structure button fades the parts in; fly opens the flight scene behind a fade, where the move stick tilts the copter and its release levels it", () =>
             {
                 CopterController c = Open<CopterController>("CopterController");
+                Assert.Equal(0f, c.jishenM[1].material.color.a);
+                Press(c.constructObj.transform, 125);
+                Assert.Equal(1f, c.jishenM[1].material.color.a);
+                Assert.Equal("隐藏结构", c.constructbtn.text);
                 Press(c.showBtns.transform.Find("toPlaySceneBtn"), 40);
                 Assert.True(c.playMain.activeSelf && c.playBtns.activeSelf && c.Joystick.activeSelf);
-                Assert.False(c.showMain.activeSelf);
+                Assert.False(c.showMain.activeSelf || c.constructObj.activeSelf);
                 Assert.True(c.stopFlag); // on the ground: the rotors spin down for 4 s
                 ETCInput.GetControlJoystick("upDownController").axisY.axisValue = 1;
                 Run(240);
                 Assert.True(c.copter.transform.localPosition.y > 0.05f);
                 ETCInput.GetControlJoystick("upDownController").axisY.axisValue = 0;
+                ETCJoystick stick = ETCInput.GetControlJoystick("moveController");
+                Stick(stick, new Vector2(100, 0), 20);
+                Assert.Equal(18f, c.actionMain.localEulerAngles.z, 1);
+                Press(stick, ExecuteEvents.pointerUpHandler, 20);
+                Assert.Equal(0f, Mathf.DeltaAngle(0, c.actionMain.localEulerAngles.z), 1);
                 Press(c.playBtns.transform.Find("toShowSceneBtn"), 40);
                 Assert.True(c.showMain.activeSelf && c.showBtns.activeSelf);
             } },
@@ -137,12 +150,27 @@ namespace Tests
                 Run(60);
                 Assert.True(c.rightArrowBtn.interactable);
             } },
-            { "drasalor_baolongAniTextShowController: the attack button attacks and shows one of the attack captions", () =>
+            { "drasalor_baolongAniTextShowController: its pages open hidden; walk mode's attack button attacks and shows an attack caption in the bubble beside it, sized to the text, for 4 s; back leaves walk mode", () =>
             {
                 var c = Open<drasalor_baolongAniTextShowController>("drasalor_baolong");
-                Press(c.aniBtnParent.Find("ani1"), 2);
-                Assert.Contains(((Text)Field(c, "text")).text, c.GetComponent<drasalor_baolongTexts>().attackTexts);
+                drasalor_baolong rex = c.GetComponent<drasalor_baolong>();
+                Assert.False(rex.FirstUI.activeSelf || rex.aniUI.activeSelf || rex.detailsUI.activeSelf || rex.inTip.activeSelf);
+                Assert.False(c.GetComponent<BaolongRunController>().fuhuoBtn.activeSelf);
+                Press(rex.FirstUI.transform.Find("modelControlClickBtn"), 0);
+                Assert.True(rex.aniUI.activeSelf && !rex.FirstUI.activeSelf);
+                Transform attack = c.aniBtnParent.Find("ani1");
+                Press(attack, 2);
+                Assert.Same(attack, c.textDig.parent);
+                Assert.True(c.textDig.gameObject.activeSelf);
+                RectTransform bg = (RectTransform)c.textDig.Find("textImgbg");
+                Text caption = bg.Find("Text").GetComponent<Text>();
+                Assert.Contains(caption.text, c.GetComponent<drasalor_baolongTexts>().attackTexts);
+                Assert.Equal(caption.rectTransform.sizeDelta.x + 82, bg.sizeDelta.x);
                 Assert.True(c.GetComponent<BaolongRunController>().ani.GetBool("Attack"));
+                Run(125);
+                Assert.False(c.textDig.gameObject.activeSelf);
+                Press(rex.aniUI.transform.Find("backBtn"), 0);
+                Assert.True(rex.FirstUI.activeSelf && !rex.aniUI.activeSelf);
             } },
             { "drasalor_baolongTrack/ThrowObj: the text page's second step throws the meat; in model mode the camera walks into the portal", () =>
             {
@@ -166,8 +194,8 @@ namespace Tests
             {
                 var c = Open<drasalor_BaolongAnimatorSceneController>("drasalor_BaolongAnimatorSceneController");
                 string[] texts = c.GetComponent<drasalor_baolongTexts>().aniStepTexts;
-                Press(c.transform.Find("startPlayBtn"), 0);
                 Assert.False(c.nextBtn.activeSelf);
+                Press(c.transform.Find("startPlayBtn"), 0);
                 Assert.Equal(texts[0], c.introduceText.text);
                 Run(130);
                 Assert.True(c.nextBtn.activeSelf);
@@ -213,6 +241,90 @@ namespace Tests
                 c.bottomSlider.value = c.bottomSlider.maxValue;
                 Assert.True(c.flagEffect.activeSelf);
             } },
+            { "xitongController: the switch button shows the system toggles with the whole body; a toggle shows its system alone, and with none on the flag shows", () =>
+            {
+                xitongController c = Open<xitongController>("xitongController");
+                Assert.False(c.toggleGroup.activeSelf);
+                Press(c.transform.Find("changeBottomjiaohuBtn"), 0);
+                Assert.True(c.toggleGroup.activeSelf && !c.sliderBar.activeSelf);
+                Assert.True(c.rentiObj.activeSelf && !c.huxiObj.activeSelf);
+                Press(c.rentiToggle[3], 0);
+                Assert.True(c.huxiObj.activeSelf && !c.rentiObj.activeSelf && !c.rentiToggle[0].isOn && !c.flagEffect.activeSelf);
+                Press(c.rentiToggle[3], 0);
+                Assert.True(c.flagEffect.activeSelf && !c.huxiObj.activeSelf);
+            } },
+            { "BallonController: the flight shows its ground and controls; up lifts the balloon with the fire on; back ends the flight", () =>
+            {
+                BallonController c = Open<BallonController>("BallonController");
+                Assert.False(c.ControllerButtonParent.activeSelf || c.groundPlane.activeSelf || GameObject.Find("textCanvas/dialog"));
+                Press(c.gameBtn, 0);
+                Assert.True(c.ControllerButtonParent.activeSelf && c.ControllerBtns.activeSelf && c.groundPlane.activeSelf);
+                Assert.False(c.mainIntroduceObj.activeSelf);
+                Press(c.ControllerBtns.transform.Find("upPowerClickBtn"), 2);
+                Assert.Equal(0.06f, c.GetComponent<Rigidbody>().velocity.y, 3);
+                Assert.True(c.fireParticle.activeSelf);
+                Press(c.ControllerButtonParent.transform.Find("backBtn"), 2);
+                Assert.False(c.ControllerButtonParent.activeSelf || c.groundPlane.activeSelf || c.GetComponent<Rigidbody>());
+                Assert.True(c.mainIntroduceObj.activeSelf && c.gameBtn.gameObject.activeSelf);
+            } },
+            { "drasalor_feiController: the running mode plays the lung; faster shows 7 km/h at double speed; back leaves it", () =>
+            {
+                var c = Open<drasalor_feiController>("drasalor_feiController");
+                Assert.False(c.huxiModeUIs.activeSelf);
+                Press(c.gameBtn, 0);
+                Assert.True(c.huxiModeUIs.activeSelf && !c.mainIntroduceObj.activeSelf && c.feiAni.IsPlaying("ani"));
+                Press(c.huxiModeUIs.transform.Find("upSpeedBtn"), 0);
+                Assert.True(c.km_7.activeSelf && !c.km_4.activeSelf);
+                Assert.Equal(1f, c.feiAni["ani"].speed);
+                Press(c.huxiModeUIs.transform.Find("backBtn"), 0);
+                Assert.True(c.mainIntroduceObj.activeSelf && !c.huxiModeUIs.activeSelf && !c.feiAni.isPlaying);
+            } },
+            { "drasalor_xiaohuaController: a fruit dragged from the plate to the mouth is eaten; another let go while it is eaten goes back with a tip", () =>
+            {
+                var c = Open<drasalor_xiaohuaController>("drasalor_xiaohuaController");
+                Assert.False(c.panziObj.activeSelf);
+                Press(c.quweiBtn);
+                Transform mouth = c.transform.Find("mouth"), apple = c.panziObj.transform.GetChild(3), orange = c.panziObj.transform.GetChild(0);
+                MouseDrag(apple.position, mouth.position);
+                Assert.False(apple.gameObject.activeSelf || c.shouUI.activeSelf);
+                Assert.True(c.PingguoOfAni.activeSelf && c.isFoodAnimating());
+                Vector3 start = orange.position;
+                MouseDrag(start, mouth.position);
+                Assert.Equal(start, orange.position);
+                Assert.True(c.caozuoTips.activeSelf);
+            } },
+            { "drasalor_xueyexunhuanController: the circulation button shows the circulation and its page, again hides them; the heart button opens the heart, back returns", () =>
+            {
+                var c = Open<drasalor_xueyexunhuanController>("drasalor_xueyexunhuanController");
+                Assert.False(c.xunhuandain.activeSelf || c.uiAniMain.activeSelf);
+                Press(c.chuchangBtns[1], 0);
+                Assert.True(c.xunhuandain.activeSelf && c.uiAniMain.activeSelf);
+                Press(c.chuchangBtns[1], 0);
+                Assert.False(c.xunhuandain.activeSelf || c.uiAniMain.activeSelf);
+                Press(c.chuchangBtns[2], 35);
+                Assert.True(c.xinzangModel.activeSelf && c.SecondUi.activeSelf && !c.modelMain.activeSelf);
+                Press(c.SecondUi.transform.Find("backBtn"), 35);
+                Assert.True(c.modelMain.activeSelf && c.scene1Aniui.activeSelf && !c.xinzangModel.activeSelf);
+            } },
+            { "drasalor_jilongController: on an Android phone with ground plane it opens in AR; placed on the floor it walks in, then the joystick walks it the way pushed and its release hides the arrow", () =>
+            {
+                Application.platform = RuntimePlatform.Android;
+                Vuforia.VuforiaRuntimeUtilities.FusionProvider = Vuforia.FusionProviderType.PLATFORM_SENSOR_FUSION;
+                DeviceSupportCheck.inArmodel = true;
+                Open<drasalor_jilongController>("drasalor_jilongController");
+                drasalor_jilongController c = drasalor_jilongController.instance;
+                Assert.True(c.arToggle.isOn && c.ImgLucency_Joystick.gameObject.activeInHierarchy);
+                Input.SetTouches(new Touch { phase = TouchPhase.Began, position = new Vector2(960, 200) });
+                Run(2);
+                Input.SetTouches();
+                Run(320); // the walk-in
+                Stick(c.ImgLucency_Joystick.GetComponent<ETCJoystick>(), new Vector2(100, 0), 2);
+                Assert.True(c.anim.GetCurrentAnimatorStateInfo(0).IsName("beginzou") && c.image_zhixiang.enabled);
+                Assert.Equal(270f, c.image_zhixiang.rectTransform.localEulerAngles.z, 1);
+                Press(c.ImgLucency_Joystick, ExecuteEvents.pointerUpHandler, 1);
+                Assert.False(c.image_zhixiang.enabled);
+                Assert.Same(c.Thumbs_sprites[1], c.ImgLucency_Thumb.sprite);
+            } },
             { "SiMainUI: next shows fact 2 of 3 with its tip", () =>
             {
                 SiMainUI c = Open<SiMainUI>("SiStartManager");
@@ -242,6 +354,14 @@ namespace Tests
             Assert.NotNull(name);
             step();
             NoErrors();
+        }
+
+        // A joystick pressed and pushed by the given offset; then the given frames run.
+        static void Stick(ETCJoystick stick, Vector2 offset, int frames)
+        {
+            Press(stick, ExecuteEvents.pointerDownHandler, 0);
+            ExecuteEvents.Execute(stick.gameObject, new PointerEventData(EventSystem.current) { position = offset }, ExecuteEvents.dragHandler);
+            Run(frames);
         }
 
         // Drags a jet engine part from its button to the place of the given type and lets go.
@@ -297,21 +417,34 @@ namespace Tests
                 ?? ((GameObject)Field(c, "itemZhishiIndtroduceObj")).transform.Find("nextZhishiBtn").GetComponent<Button>(), 2);
         }
 
-        // The next button of the introduction pages: page 2 of N, and past the last page back to 1.
+        // The details pages (hidden at the start) open by their button (the lesson's field; of an
+        // array, the first) in place of the main page; their next button shows page 2 of N, and past
+        // the last page 1 again; their close button brings the main page back. Be's introduction
+        // pages are always shown.
         [Theory]
-        [InlineData("BallonController", "BallonController")]
-        [InlineData("LaunchController", "LaunchController")]
-        [InlineData("BeStartManager", "BeMainUI")]
-        [InlineData("drasalor_danaoController", "drasalor_danaoController")]
-        [InlineData("drasalor_feiController", "drasalor_feiController")]
-        [InlineData("drasalor_gugeController", "drasalor_gugeController")]
-        [InlineData("drasalor_xiaohuaController", "drasalor_xiaohuaController")]
-        [InlineData("drasalor_xueyexunhuanController", "drasalor_xueyexunhuanController")]
-        [InlineData("drasalor_jilongController", "drasalor_jilongController")]
-        public void NextPageShowsItsNumberAndWraps(string scene, string ui)
+        [InlineData("BallonController", "BallonController", "construBtn")]
+        [InlineData("LaunchController", "LaunchController", "construBtn")]
+        [InlineData("BeStartManager", "BeMainUI", null)]
+        [InlineData("drasalor_danaoController", "drasalor_danaoController", "construBtn")]
+        [InlineData("drasalor_feiController", "drasalor_feiController", "construBtn")]
+        [InlineData("drasalor_gugeController", "drasalor_gugeController", "construBtn")]
+        [InlineData("drasalor_xiaohuaController", "drasalor_xiaohuaController", "construBtn")]
+        [InlineData("drasalor_xueyexunhuanController", "drasalor_xueyexunhuanController", "chuchangBtns")]
+        [InlineData("drasalor_jilongController", "drasalor_jilongController", "constructBtn")]
+        public void DetailsPageOpensStepsAndCloses(string scene, string ui, string open)
         {
-            Component c = Open<Component>(scene);
-            c = GameObject.Find(ui).GetComponent(ui);
+            Open<Component>(scene);
+            Run(320); // the entrances (the dinosaur's walk-in)
+            Component c = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().First(m => m.GetType().Name == ui);
+            GameObject page = null, main = null;
+            if (open != null)
+            {
+                page = (GameObject)Field(c, "itemZhishiIndtroduceObj");
+                main = (GameObject)Field(c, "mainIntroduceObj");
+                Assert.False(page.activeSelf);
+                Press(Field(c, open) as Button ?? ((Button[])Field(c, open))[0], 15);
+                Assert.True(page.activeSelf && !main.activeSelf);
+            }
             int n = ((Array)Field(c, "introduceTxts")).Length;
             Text progress = (Text)Field(c, "progressText");
             Next(c);
@@ -319,6 +452,12 @@ namespace Tests
             for (int i = 1; i < n; i++)
                 Next(c);
             Assert.Equal("1/" + n, progress.text);
+            if (open != null)
+            {
+                Press(page.transform.Find("closeBtn"), 15);
+                Assert.True(main.activeSelf && !page.activeSelf);
+            }
+            NoErrors();
         }
 
         // A scene of one helper object (and the main camera), for the helpers that nothing in src
@@ -411,10 +550,10 @@ namespace Tests
                 Assert.True(EngineLoop.RunUntil(() => DRASALOR.Core.UIMgr.Instance.GetPanel("ShowPanel").gameObject.activeSelf, 5));
                 Assert.Empty(AppLesson.Errors);
             } },
-            { "ButtonUtil: a click on a weight of the gravity lesson reopens its operation tag", () =>
+            { "ButtonUtil: a click on a weight of the gravity lesson opens its operation tag, closed at the start", () =>
             {
                 var lesson = (DRASALOR.App.GravityAndMassController)AppLesson.Open("GravityAndMassController");
-                lesson.caoZuoTag.SetActive(false);
+                Assert.False(lesson.caoZuoTag.activeSelf);
                 ButtonUtil weight = new GameObject("gouma").AddComponent<ButtonUtil>();
                 Run(2);
                 Press(weight, 0);
@@ -543,20 +682,6 @@ namespace Tests
                 Assert.Same(b, pool.GetObj("bubble1", Vector3.zero, false, parent, b));
                 Assert.True(b.activeSelf);
             } },
-            { "PeiyinStepExtrea: the craft lesson's type button plays the first type's voice; back from the first wraps to the last, next past it to the first, next the next", () =>
-            {
-                HLPMainUI c = Open<HLPMainUI>("HLPMainUI");
-                PeiyinStepExtrea p = UnityEngine.Object.FindObjectOfType<PeiyinStepExtrea>();
-                Press(c.Btn_Leixing, 0);
-                Assert.Equal(p.stepClips[0], p.audioPlayer.clip);
-                Press(c.Btn_Zuo, 0);
-                Assert.Equal(p.stepClips.Last(), p.audioPlayer.clip);
-                Press(c.Btn_You, 0);
-                Assert.Equal(p.stepClips[0], p.audioPlayer.clip);
-                Press(c.Btn_You, 0);
-                Assert.True(p.audioPlayer.isPlaying);
-                Assert.Equal(p.stepClips[1], p.audioPlayer.clip);
-            } },
             { "lamSmoke: the helicopter's rotor smoke, three levels under the copter, runs through a flight", () =>
             {
                 CopterController c = Open<CopterController>("CopterController");
@@ -580,6 +705,7 @@ namespace Tests
         public void CardGameMatchesAPairAndWinsAfterTen()
         {
             GameManager game = Open<GameManager>("GameManager");
+            Assert.False(game.dialog.activeSelf || game.failImg.activeSelf);
             Press(game.transform.Find("RePlayBtn"));
             Card[] cards = game.CardsView.GetComponentsInChildren<Card>();
             Assert.Equal(20, cards.Length);
@@ -597,8 +723,8 @@ namespace Tests
                 EngineLoop.RunFrames(20);
                 Assert.All(pair, c => Assert.Equal(game.SuccessSprites[id], c.cardImg.sprite));
             }
-            Assert.True(game.dialog.activeSelf);
-            Assert.True(game.victoryImg.activeSelf);
+            Assert.True(game.dialog.activeSelf && game.victoryImg.activeSelf);
+            Assert.False(game.failImg.activeSelf);
         }
 
         [Fact]
@@ -674,20 +800,31 @@ namespace Tests
             NoErrors();
         }
 
-        // The craft lesson opens on its start page; the type button shows the first type and its model.
+        // The craft lesson opens on its start page; the type button shows the first of its three
+        // types with its voice (PeiyinStepExtrea); the type page's arrows step text and voice
+        // together, back from the first to the third, next past it to the first, then the second
+        // with its model.
         [Fact]
-        public void HLPTypePageShowsTheFirstTypeModel()
+        public void HLPTypePageStepsItsThreeTypesWithTheirVoices()
         {
             HLPMainUI ui = Open<HLPMainUI>("HLPMainUI");
+            PeiyinStepExtrea voice = UnityEngine.Object.FindObjectOfType<PeiyinStepExtrea>();
             Assert.True(EngineLoop.RunUntil(() => ui.Text_Chushi.text == "　　" + ui.Star_Chushiyemian));
             Assert.True(ui.Panel[0].activeSelf);
             Assert.False(ui.Panel[1].activeSelf || ui.Btn_Chushi.gameObject.activeSelf);
-            Press(ui.Btn_Leixing, 0);
+            void Shows(Button arrow, int type)
+            {
+                Press(arrow, 0);
+                Assert.Equal("　　" + ui.Star_Leixing[type], ui.Text_Leixing.text);
+                Assert.Equal(voice.stepClips[type], voice.audioPlayer.clip);
+                Assert.True(voice.audioPlayer.isPlaying);
+            }
+            Shows(ui.Btn_Leixing, 0);
             Assert.True(ui.Panel[1].activeSelf);
             Assert.False(ui.Panel[0].activeSelf);
-            Assert.Equal("　　" + ui.Star_Leixing[0], ui.Text_Leixing.text);
-            Press(ui.Btn_You, 0);
-            Assert.Equal("　　" + ui.Star_Leixing[1], ui.Text_Leixing.text);
+            Shows(ui.Btn_Zuo, 2);
+            Shows(ui.Btn_You, 0);
+            Shows(ui.Btn_You, 1);
             Assert.True(HLPModelManager.Instance.LupPan[1].activeSelf);
             Assert.False(HLPModelManager.Instance.LupPan[0].activeSelf);
         }

@@ -5,7 +5,6 @@
 // file would hold besides objects (materials, clips, sprites, texts, and the arrays of them) is given
 // blank entries, ArrayLength to an array; the engine then fills the remaining object fields.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -63,8 +62,9 @@ namespace Host
             audio.AddComponent<CommonAudioManager>();
             GameObject textCanvas = new GameObject("textCanvas");
             textCanvas.AddComponent<Image>();
-            Child(textCanvas, "dialog");
-            Child(textCanvas, "playImg");
+            // The balloon's landing dialog and play hint, hidden until its flight shows them.
+            Child(textCanvas, "dialog", false);
+            Child(textCanvas, "playImg", false);
             GameObject ui = new GameObject("CommonUICanvas");
             ui.AddComponent<Canvas>();
             ui.AddComponent<Image>();
@@ -74,6 +74,7 @@ namespace Host
         // What a lesson's own prefabs and objects hold beyond blank entries.
         static void Setup(Component root)
         {
+            DetailsPage(root);
             if (root is GameManager game)
             {
                 GameObject card = new GameObject("CardPre");
@@ -81,6 +82,10 @@ namespace Host
                 c.cardImg = card.AddComponent<Image>();
                 c.cardBtn = card.AddComponent<Button>();
                 game.CardPre = card;
+                // The win/lose dialog, hidden until the round ends, with its two images.
+                game.dialog = Hidden("dialog", root.transform);
+                game.victoryImg = Blank("victoryImg", game.dialog.transform);
+                game.failImg = Hidden("failImg", game.dialog.transform);
             }
             if (root is drasalor_baolong rex)
             {
@@ -102,6 +107,7 @@ namespace Host
                 GameObject portal = Child(rex.chufaqi, "root");
                 portal.transform.position = new Vector3(0, 0, 2);
                 portal.AddComponent<BoxCollider>().isTrigger = true;
+                RexPages(rex);
             }
             if (root is BaolongRunController run)
             {
@@ -123,6 +129,8 @@ namespace Host
                 path.wps.Add(Vector3.zero);
                 path.onComplete = new UnityEngine.Events.UnityEvent();
                 path.onComplete.AddListener(hunt.pathOver);
+                // Its next button shows once a step has played.
+                hunt.nextBtn = Hidden("nextBtn", root.transform);
             }
             if (root is drasalor_jilongController dino)
             {
@@ -141,6 +149,13 @@ namespace Host
                 dino.skyToggle = Child(dino.ToggleAr, "skyToggle").AddComponent<Toggle>();
                 dino.arToggle.group = dino.skyToggle.group = modes;
                 dino.arToggle.onValueChanged.AddListener(dino.ArSkyModeValueChanged);
+                // The AR view's joystick (ImgLucency_Joystick, on the screen) walks the dinosaur: its
+                // press, move and release are joined to MoveStart, move2 and MoveEnd.
+                dino.ImgLucency_Joystick = new GameObject("ImgLucency_Joystick").AddComponent<Image>();
+                ETCJoystick stick = dino.ImgLucency_Joystick.gameObject.AddComponent<ETCJoystick>();
+                stick.onMoveStart.AddListener(dino.MoveStart);
+                stick.onMove.AddListener(dino.move2);
+                stick.onMoveEnd.AddListener(dino.MoveEnd);
             }
             if (root is drasalor_xiaohuaController digestion)
             {
@@ -149,6 +164,33 @@ namespace Host
                 digestion.quweiBtn.onClick.AddListener(() => digestion.intoQuwei(true));
                 digestion.quweiIntroduce = Child(root.gameObject, "quweiIntroduce", false);
                 Child(digestion.quweiIntroduce, "backBtn").AddComponent<Button>().onClick.AddListener(() => digestion.intoQuwei(false));
+                // The page's plate (shown with it) holds six fruits, three oranges (juzi) and three
+                // apples (pingguo), in a row 3 in front of the camera; each follows the mouse
+                // (QuickDrag: its start hides the hand hint, unableRotate; its end sends a fruit let
+                // go while one is eaten back, foodOndeselectListener). The mouth above them is the
+                // trigger (xiaohuaColliderTrack) that hands a fruit to the lesson's object, which it
+                // finds by the name sceneManager. The sky-box camera is the main camera.
+                root.gameObject.name = "sceneManager";
+                digestion.skyboxCamera = Camera.main.gameObject;
+                digestion.panziObj = Child(root.gameObject, "panziObj", false);
+                for (int i = 0; i < 6; i++)
+                {
+                    GameObject fruit = Child(digestion.panziObj, i < 3 ? "juzi" : "pingguo");
+                    fruit.transform.position = new Vector3(i * 0.4f - 1, -1, 3);
+                    fruit.AddComponent<BoxCollider>().size = Vector3.one * 0.3f;
+                    fruit.AddComponent<Rigidbody>().isKinematic = true;
+                    var drag = fruit.AddComponent<HedgehogTeam.EasyTouch.QuickDrag>();
+                    var back = fruit.AddComponent<foodOndeselectListener>();
+                    back.xiaohuaScript = digestion;
+                    drag.onDragStart.AddListener(_ => digestion.unableRotate());
+                    drag.onDragEnd.AddListener(_ => back.onDeselect());
+                }
+                GameObject mouth = Child(root.gameObject, "mouth");
+                mouth.transform.position = new Vector3(0, 1, 3);
+                BoxCollider trigger = mouth.AddComponent<BoxCollider>();
+                trigger.size = Vector3.one * 0.3f;
+                trigger.isTrigger = true;
+                mouth.AddComponent<xiaohuaColliderTrack>();
             }
             if (root is ZENNOTIA.HandTopicUI)
             {
@@ -172,7 +214,8 @@ namespace Host
             }
             if (root is CopterController copter)
             {
-                new GameObject("moveController").AddComponent<ETCJoystick>();
+                // The move stick's release levels the copter (moveend).
+                new GameObject("moveController").AddComponent<ETCJoystick>().onMoveEnd.AddListener(copter.moveend);
                 new GameObject("upDownController").AddComponent<ETCJoystick>();
                 // The rotor (xuanyi) on the copter's body, and under it the rotor's smoke (lamSmoke).
                 copter.copter = Blank("copter", root.transform);
@@ -188,12 +231,34 @@ namespace Host
                 body.bottomSlider.maxValue = 8;
                 body.bottomSlider.onValueChanged.AddListener(body.mainSlideChangeListener);
                 body.sliderText = Child(Child(body.sliderBar, "sliderTip"), "sliderText").AddComponent<Text>();
+                // The toggle bar (toggleGroup, its toggleParent), which the switch button shows, holds
+                // a toggle per system in the slider's order: it shows its system with it, turns the
+                // others off (toggleItemSelect) and shows the flag when none is on (checkToggleState).
+                // The lesson's Start lists its toggles, so it is hidden once that has run.
+                body.toggleGroup = body.toggleParent = Child(root.gameObject, "toggleGroup");
+                string[] systems = { "rentiObj", "jirouObj", "gugeObj", "huxiObj", "xiaohuaObj", "xueyeObj", "mianyiObj", "danaoObj" };
+                body.rentiToggle = new Toggle[systems.Length];
+                for (int i = 0; i < systems.Length; i++)
+                {
+                    int index = i;
+                    FieldInfo system = typeof(xitongController).GetField(systems[i]);
+                    Toggle toggle = body.rentiToggle[i] = Child(body.toggleGroup, systems[i] + "Toggle").AddComponent<Toggle>();
+                    toggle.onValueChanged.AddListener(on => ((GameObject)system.GetValue(body)).SetActive(on));
+                    toggle.onValueChanged.AddListener(on => body.toggleItemSelect(index));
+                    toggle.onValueChanged.AddListener(on => body.checkToggleState());
+                }
+                EngineLoop.Post(() => body.toggleGroup.SetActive(false));
             }
             if (root is drasalor_baolongAniTextShowController captions)
             {
-                // The behaviour buttons (attack, defend, alert, sleep, relax): each plays its clip
-                // on the dinosaur and shows one of its captions beside the button.
-                captions.aniBtnParent = Child(root.gameObject, "aniBtnParent").transform;
+                // The behaviour buttons on the walk mode's page (attack, defend, alert, sleep, relax):
+                // each plays its clip on the dinosaur and shows one of its captions in the bubble
+                // (textDig, hidden until then: its background and text), which moves beside it.
+                GameObject page = root.GetComponent<drasalor_baolong>().aniUI;
+                captions.aniBtnParent = Child(page, "aniBtnParent").transform;
+                RectTransform bubble = Child(page, "textDig", false).AddComponent<RectTransform>();
+                Child(Child(bubble.gameObject, "textImgbg").AddComponent<Image>().gameObject, "Text").AddComponent<Text>();
+                captions.textDig = bubble;
                 foreach (string[] b in new[] { new[] { "ani1", "aniAttack", "jingongtext" }, new[] { "ani2", "anifangyu", "fangshoutext" },
                     new[] { "ani3", "anijingti", "jingtiTexts" }, new[] { "ani4", "aniSleep", "sleapTexts" }, new[] { "ani7", "aniReleax", "relaxTexts" } })
                 {
@@ -207,6 +272,7 @@ namespace Host
                 // The voices of the craft lesson's type steps: its type button starts them and the
                 // type page's arrows step them, once the engine has filled the lesson's buttons.
                 voice.audioPlayer = root.GetComponent<AudioSource>();
+                voice.stepClips = Array.ConvertAll(new[] { "stepClips0", "stepClips1", "stepClips2" }, Resources.Load<AudioClip>);
                 EngineLoop.Post(() =>
                 {
                     HLPMainUI hlp = UnityEngine.Object.FindObjectOfType<HLPMainUI>();
@@ -214,6 +280,45 @@ namespace Host
                     hlp.Btn_You.onClick.AddListener(voice.nextZhishi);
                     hlp.Btn_Zuo.onClick.AddListener(voice.preZhishi);
                 });
+            }
+            if (root is HLPMainUI craft)
+            {
+                // The texts of the three types that its type page steps through.
+                craft.Star_Leixing = new[] { "类型1", "类型2", "类型3" };
+            }
+            if (root is BallonController balloon)
+            {
+                // The balloon (ReQiQiu, turned by touch) and the lesson's pinch scale. Its flight
+                // (gameBtn) shows the ground and the flight's controls, hidden until then: the up and
+                // down buttons and a back button (UpDwonBackButton).
+                root.gameObject.AddComponent<Lean.Touch.LeanScale>();
+                balloon.ReQiQiu = Child(root.gameObject, "ReQiQiu").transform;
+                balloon.ReQiQiu.gameObject.AddComponent<LeanTouchRotateX>();
+                balloon.gameBtn = Join(root.gameObject, "gameBtn", () => balloon.switchScene(false));
+                balloon.groundPlane = Hidden("groundPlane", root.transform);
+                balloon.ControllerButtonParent = Hidden("ControllerButtonParent", root.transform);
+                balloon.ControllerBtns = Hidden("ControllerBtns", balloon.ControllerButtonParent.transform);
+                Join(balloon.ControllerButtonParent, "backBtn", () => balloon.UpDwonBackButton(false));
+            }
+            if (root is drasalor_feiController lung)
+            {
+                // The running mode (gameBtn) and its page, hidden until then, with the back and
+                // speed buttons.
+                lung.gameBtn = Join(root.gameObject, "gameBtn", () => lung.intoHuxiMode(true));
+                lung.huxiModeUIs = Hidden("huxiModeUIs", root.transform);
+                Join(lung.huxiModeUIs, "backBtn", () => lung.intoHuxiMode(false));
+                Join(lung.huxiModeUIs, "upSpeedBtn", lung.upSpeed);
+                Join(lung.huxiModeUIs, "downSpeedBtn", lung.downSpeed);
+            }
+            if (root is drasalor_xueyexunhuanController heart)
+            {
+                // The first view's buttons on its page (scene1Aniui): the details (clickModel), the
+                // circulation (playAni, whose line and page are hidden until then) and the heart.
+                heart.scene1Aniui = Blank("scene1Aniui", root.transform);
+                heart.chuchangBtns = new[] { Join(heart.scene1Aniui, "clickModelBtn", heart.clickModel),
+                    Join(heart.scene1Aniui, "playAniBtn", heart.playAni), Join(heart.scene1Aniui, "xinzangBtn", heart.xinzangbtnclick) };
+                heart.xunhuandain = Hidden("xunhuandain", root.transform);
+                heart.uiAniMain = Hidden("uiAniMain", root.transform);
             }
             if (root.GetType().GetField("prefabRippleEffect") is FieldInfo ripple)
             {
@@ -239,6 +344,13 @@ namespace Host
             {
                 // The structure button's text sits on the bottom bar, which the flight hides.
                 structure.SetValue(root, Child(new GameObject("bottomBar"), "constructbtn").AddComponent<Text>());
+            }
+            if (root is CopterController flier)
+            {
+                // The copter's structure button (hidden in the flight) carries that text and fades
+                // its parts in and out (showTagOrder).
+                flier.constructObj = flier.constructbtn.gameObject;
+                flier.constructObj.AddComponent<Button>().onClick.AddListener(flier.showTagOrder);
             }
             if (root is LaunchController launch)
             {
@@ -267,6 +379,61 @@ namespace Host
                 si.MainMode.game_waike = Child(si.MainMode.gameObject, "game_waike");
                 si.MainMode.game_waike.AddComponent<MeshRenderer>();
             }
+        }
+
+        // A lesson's details page (itemZhishiIndtroduceObj), hidden until its button opens it, holds
+        // its arrows and a close button (showDetailsTxts(false)). Its button is joined to clickModel
+        // where the lesson has one (in DalvidorRig's table, or the first view's button below); else
+        // it is the structure button (construBtn), joined to showDetailsTxts(true).
+        static void DetailsPage(Component root)
+        {
+            Type t = root.GetType();
+            if (t.GetMethod("showDetailsTxts") is not MethodInfo show)
+            {
+                return;
+            }
+            var details = (UnityAction<bool>)Delegate.CreateDelegate(typeof(UnityAction<bool>), root, show);
+            GameObject page = Hidden("itemZhishiIndtroduceObj", root.transform);
+            t.GetField("itemZhishiIndtroduceObj").SetValue(root, page);
+            Join(page, "closeBtn", () => details(false));
+            foreach (string arrow in new[] { "nextBtn", "preBtn" })
+            {
+                t.GetField(arrow)?.SetValue(root, Child(page, arrow).AddComponent<Button>());
+            }
+            if (t.GetMethod("clickModel") == null)
+            {
+                t.GetField("construBtn").SetValue(root, Join(root.gameObject, "construBtn", () => details(true)));
+            }
+        }
+
+        // The dinosaur's pages, which its code shows (FirstUI once its show ends, the text page and
+        // aniUI, the walk mode's page, from it, inTip in the portal), and its revive button (after a
+        // death): hidden at the start. aniUI holds a back button (modelControlBack).
+        public static void RexPages(drasalor_baolong rex)
+        {
+            foreach (string page in new[] { "FirstUI", "aniUI", "inTip" })
+            {
+                typeof(drasalor_baolong).GetField(page).SetValue(rex, Hidden(page, rex.transform));
+            }
+            rex.detailsUI.SetActive(false);
+            Join(rex.aniUI, "backBtn", rex.modelControlBack);
+            rex.GetComponent<BaolongRunController>().fuhuoBtn = Hidden("fuhuoBtn", rex.transform);
+        }
+
+        // A blank placeholder object that the scene holds hidden.
+        static GameObject Hidden(string name, Transform parent)
+        {
+            GameObject go = Blank(name, parent);
+            go.SetActive(false);
+            return go;
+        }
+
+        // A plain button under parent, joined to its handler as the scene joins it.
+        static Button Join(GameObject parent, string name, UnityAction handler)
+        {
+            Button button = Child(parent, name).AddComponent<Button>();
+            button.onClick.AddListener(handler);
+            return button;
         }
 
         // The crystal of a count game: the count's children are its faces (BeOnTrageer or
@@ -403,8 +570,9 @@ namespace Host
                 {
                     // The dinosaur lesson, which has no AR callbacks either, takes the AR check as
                     // its mode (no AR: its sky view, which it reloads into, with the toolbar scene
-                    // loaded at its start, and which plays the opening) and opens when placed.
-                    LessonScene.Common(main, (isAR, camera) => dino.StartCoroutine(NextFrame(() => dino.ArSkyModeValueChanged(isAR))), dino.OpeningFound);
+                    // loaded at its start, and which plays the opening) and opens when placed. The
+                    // mode is set after the check, whose AR start hides the lesson until placed.
+                    LessonScene.Common(main, (isAR, camera) => EngineLoop.Post(() => dino.ArSkyModeValueChanged(isAR)), dino.OpeningFound);
                     return;
                 }
                 if (roots[0] is HLPMainUI hlp)
@@ -416,12 +584,6 @@ namespace Host
                 }
                 LessonScene.Common(main, roots);
             });
-        }
-
-        static IEnumerator NextFrame(UnityAction a)
-        {
-            yield return null;
-            a();
         }
 
         // Assets and arrays of a root's serialized fields, as its scene file would give them.
