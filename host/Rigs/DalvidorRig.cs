@@ -108,9 +108,13 @@ namespace Host
                 }
                 else if (made[0] is ElementModelManager lab)
                     begin = lab.InitMainModel;
-                // The AR check starts the lesson; its model is the first root that is no page.
-                LessonScene.Common(made.First(c => !(c is BaseView) && c.GetType().GetMethod("Show", Type.EmptyTypes) == null).gameObject,
-                    (isAR, camera) => begin?.Invoke(), null);
+                // The AR check starts the lesson; its model is the first root that is no page. A
+                // dinosaur tour's check and placement go to the dinosaur, as the top-level tour's.
+                GameObject shown = made.First(c => !(c is BaseView) && c.GetType().GetMethod("Show", Type.EmptyTypes) == null).gameObject;
+                if (shown.GetComponent<drasalor_baolong>() is drasalor_baolong rex)
+                    LessonScene.Common(shown, new Component[] { rex });
+                else
+                    LessonScene.Common(shown, (isAR, camera) => begin?.Invoke(), null);
             });
         }
 
@@ -424,7 +428,6 @@ namespace Host
             new[] { "drasalor_jilongController drasalor_xueyexunhuanController", "nextZhishi", "nextBtn" },
             new[] { "drasalor_jilongController drasalor_xueyexunhuanController", "preZhishi", "preBtn" },
             new[] { "drasalor_feiController drasalor_gugeController drasalor_xiaohuaController", "nextZhishi preZhishi", "itemZhishiIndtroduceObj" },
-            new[] { "drasalor_xueyexunhuanController", "xinzangbtnclick", "scene1Aniui" },
             new[] { "drasalor_xueyexunhuanController", "back", "SecondUi" },
             new[] { "drasalor_chunfen", "nextZhishi", "rightArrow" },
             new[] { "drasalor_chunfen", "preZhishi", "leftArrow" },
@@ -554,7 +557,8 @@ namespace Host
         // The dinosaur of a feature tour: the step script sits on the dinosaur's object beside the
         // scripts that send it the steps (drasalor_baolong) and run the model, as in that scene (the
         // engine fills their other fields); the DALVIDOR tour's length value (txtLen) is scene data,
-        // lost, so a round length stands in; the skin material has three textures to change between.
+        // lost, so a round length stands in; the skin material has three textures to change between;
+        // its pages start hidden, as the top-level tour's (TopLessonsRig.RexPages).
         static void Dinosaur(Component tour)
         {
             GameObject go = tour.gameObject;
@@ -582,6 +586,7 @@ namespace Host
             rex.peiyinController.stepClips = go.GetComponent<drasalor_baolongTexts>().introduceTexts.Select(t => new AudioClip { name = "step" }).ToArray();
             rex.clothesMaterial = new Material(Shader.Find("Standard"));
             rex.ts = Enumerable.Range(0, 3).Select(i => new Texture2D(1, 1) { name = "clothes" + i }).ToArray();
+            TopLessonsRig.RexPages(rex);
         }
 
         public static PageInfoPanel Panel(GameObject parent, string name)
