@@ -3,7 +3,9 @@
 // its rows from the first index to its end (an unbounded list, count < 0, shows UnboundedShownCount
 // rows from it), and a move to an item makes that item the first; there is no scrolling layout. Row objects are made from mItemPrefabDataList by prefab
 // name (a blank row when the name is not there), parented under the ScrollRect's content, and
-// recycled per prefab on every refresh. Snapping lands at once on the target index.
+// recycled per prefab on every refresh. Snapping lands at once on the target index. A drag moves the list by whole rows,
+// RowHeight pixels of the pointer's travel each (up shows the later rows): at its end the list shows from the row it
+// reached and snaps to it.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -15,6 +17,7 @@ namespace SuperScrollView
     public class LoopListView2 : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
         const int UnboundedShownCount = 10;
+        public const float RowHeight = 100;
 
         public List<ItemPrefabConfData> mItemPrefabDataList = new List<ItemPrefabConfData>();
         public Action mOnBeginDragAction;
@@ -28,6 +31,7 @@ namespace SuperScrollView
         int mItemTotalCount;
         int mFirstIndex;
         ScrollRect mScrollRect;
+        Vector2 mDragStart;
 
         public int ShownItemCount => mItemList.Count;
         public int CurSnapNearestItemIndex { get; private set; } = -1;
@@ -227,6 +231,7 @@ namespace SuperScrollView
 
         public void OnBeginDrag(PointerEventData eventData)
         {
+            mDragStart = eventData.position;
             mOnBeginDragAction?.Invoke();
         }
 
@@ -237,6 +242,12 @@ namespace SuperScrollView
 
         public void OnEndDrag(PointerEventData eventData)
         {
+            int rows = Mathf.RoundToInt((eventData.position.y - mDragStart.y) / RowHeight);
+            if (rows != 0)
+            {
+                RefreshAllShownItemWithFirstIndex((CurSnapNearestItemIndex < 0 ? mFirstIndex : CurSnapNearestItemIndex) + rows);
+                SnapTo(mFirstIndex);
+            }
             mOnEndDragAction?.Invoke();
         }
     }
