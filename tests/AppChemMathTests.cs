@@ -1,7 +1,8 @@
 // DRASALOR.App chemistry and maths lessons: each lesson's scene opens through the DRASALOR rig, and one of its steps and
-// then its App section are driven through the main panel (AppLesson in AppPhysicsTests.cs opens and presses); then the
-// scene data that the lessons' App sections need (a grid, a chemistry step's clip, a tip, counters, pages and a slider
-// range, PACChange's drag items), the maths panels in their lessons and SolidAndPlaneGraphics' shape cycle.
+// then its App section are driven through the main panel (AppLesson in AppPhysicsTests.cs opens and presses), many on to
+// their results by their own controls; then the scene data that the lessons' App sections need (a grid, a chemistry
+// step's clip, a tip, counters, pages and a slider range, PACChange's drag items), the maths panels in their lessons and
+// SolidAndPlaneGraphics' shape cycle.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -41,16 +42,20 @@ namespace Tests
             "AboutOriginSymmetryController ConceptR clip:anim/anim3; AngleCompareController ConceptR shown:anim3>SwitchRBtn>SwitchRBtn>tag:0; AngularBisectorsPDController ConceptR shown:anim3",
             "ArcLengthAndAreaController ConceptR clip:anim/anim3; AxisymmetricController ConceptR shown:anim3; BallStructuralFeaturesIController ConceptR shown:anim3",
             "BallStructuralFeaturesIIController ConceptR shown:anim3; BallSuperficialAreaController ConceptR shown:anim3; BallVolumeController ConceptR shown:anim3",
-            "BuildBridgeSiteSelectionController ConceptR shown:anim3; CAAAngleController ConceptR shown:anim3; CAngleAndSAngleController ConceptR shown:anim3",
+            "BuildBridgeSiteSelectionController ConceptR shown:anim3; CAngleAndSAngleController ConceptR shown:anim3",
+            "CAAAngleController ConceptR shown:anim3 ConfirmBtn>AddBtn>AddBtn>AddBtn>AddBtn>ConfirmBtn>tip:∠1和∠5互为同位角",
             "CCPositionRelationController ConceptR clip:anim/anim3; CCTSuperficialAreaController ConceptR shown:anim3; CCTVolumeController ConceptR shown:anim3",
             "CentralAngleController ConceptR clip:anim/anim3; CentralSymmetricController ConceptR clip:anim/anim3; CentralSymmetricFigureController ConceptR shown:anim3",
             "CircularConeStructuralFeaturesIController ConceptR shown:anim3; CircularConeStructuralFeaturesIIController ConceptR shown:anim3; CircularTruncatedStructuralFeaturesIController ConceptR shown:anim3",
             "CircularTruncatedStructuralFeaturesIIController ConceptR shown:anim3; CombinationViewController ConceptR clip:anim/anim3; CongruentTriangleController ConceptR shown:anim3 ConfirmBtn>panel:TipPanel",
-            "CoordinatesTranslationController Concept on:anim2; CubeExpansionDiagramIController ConceptR shown:anim3; CubeExpansionDiagramIIController ConceptR shown:anim3",
-            "CubeExpansionDiagramIIIController ConceptR shown:anim3; CylinderlStructuralFeaturesIController ConceptR shown:anim3; CylinderlStructuralFeaturesIIController ConceptR shown:anim3 AddBtn>ConfirmBtn>panel:AnimationPanel",
+            "CoordinatesTranslationController Concept on:anim2; CubeExpansionDiagramIController ConceptR shown:anim3",
+            "CubeExpansionDiagramIIController ConceptR shown:anim3 ConfirmBtn>SubBtn>ConfirmBtn>shown:ddbb",
+            "CubeExpansionDiagramIIIController ConceptR shown:anim3 " + string.Concat(Enumerable.Repeat("ConfirmBtn>RightBtn>", 5)) + "ConfirmBtn>tip:0",
+            "CylinderlStructuralFeaturesIController ConceptR shown:anim3; CylinderlStructuralFeaturesIIController ConceptR shown:anim3 AddBtn>ConfirmBtn>panel:AnimationPanel",
             "DetermineCircleController ConceptR clip:anim/anim3; DrawAxisymmetricFigureController ConceptR shown:anim3; DrawWhoIsLikeController ConceptR clip:anim/anim3",
             "EquilateralTriangleController ConceptR shown:anim3; EquipartitionSegmentTheoremController ConceptR clip:anim/anim3; GeneralDrankHorseController ConceptR shown:anim3",
-            "GraphicSimilarityController ConceptR shown:anim3; InscribedQuadrilateralController ConceptR shown:anim3 s=1>panel:AnimationPanel; InscribelAngleTheoremIController ConceptR clip:anim/anim3",
+            "GraphicSimilarityController ConceptR shown:anim3; InscribelAngleTheoremIController ConceptR clip:anim/anim3",
+            "InscribedQuadrilateralController ConceptR shown:anim3 Btn1>hidden:g>s=1>panel:AnimationPanel>label:t2_1=50°>label:t1_1=130°",
             "InscribelAngleTheoremIIController ConceptR clip:anim/anim3; IntersectionLineController ConceptR shown:anim3; IsoscelesTriangleController ConceptR shown:anim3",
             "KnowAngleController ConceptR shown:anim3 shown:UI; KnowCircleController ConceptR clip:anim/anim3; KnowParallelogramController ConceptR clip:anim/anim3",
             "KnowPolygonController ConceptR shown:anim3; KnowProjectionController ConceptR clip:anim/anim3 panel:OperatePanel>toggle2>dim:toggle1; KnowRectangleController ConceptR clip:anim/anim3",
@@ -65,16 +70,19 @@ namespace Tests
             "ParallelLineNatureController ConceptR shown:anim3; ParallelogramPredicateController ConceptR clip:anim/anim3; PCPositionRelationController ConceptR clip:anim/anim3",
             "PerpendicularToStringController ConceptR clip:anim/anim3; PointLinePlaneBodyIController ConceptR shown:anim3; PointLinePlaneBodyIIController ConceptR shown:anim3",
             "PolarCoordinateSystemController Concept on:anim2; PolygonInnerAnglesController ConceptR shown:anim3; PolyhedralClassificationController ConceptR shown:anim3",
-            "PrismStructuralFeaturesIController1 ConceptR shown:anim3; PrismStructuralFeaturesIIController ConceptR shown:anim3; PyramidStructuralFeaturesIController ConceptR shown:anim2",
-            "PyramidStructuralFeaturesIIController ConceptR shown:anim3; PythagoreanTheoremController ConceptR shown:anim3; RectangleViewController ConceptR clip:anim/anim3",
+            "PrismStructuralFeaturesIController1 ConceptR shown:anim3 UpBtn>RightBtn>pose:1_5; PrismStructuralFeaturesIIController ConceptR shown:anim3 ConfirmBtn>AddBtn>AddBtn>ConfirmBtn>clip:ac",
+            "PyramidStructuralFeaturesIController ConceptR shown:anim2 AddBtn>ConfirmBtn>shown:sac>tip:1",
+            "PyramidStructuralFeaturesIIController ConceptR shown:anim3 SubBtn>ConfirmBtn>clip:sdh; PythagoreanTheoremController ConceptR shown:anim3; RectangleViewController ConceptR clip:anim/anim3",
             "RegularHexagonViewController ConceptR clip:anim/anim3; RegularPolygonsAndCircleController ConceptR clip:a/anim3; ReversePythagoreanTheoremController ConceptR shown:anim3",
             "RotationOfFigureController ConceptR shown:anim3 panel:OperatePanelI; SimpleAssemblyStructuralFeaturesController ConceptR shown:anim3; SineAngleTheoremController ConceptR clip:anim/anim3",
             "SJXPredicateController ConceptR clip:anim/anim3; SJXPropertyController ConceptR clip:anim/anim3; SolidAndPlaneGraphicsController ConceptR shown:anim2",
-            "SolidFgureExpansionDiagramController ConceptR shown:anim2; SpatialGeometryController ConceptR shown:anim2; TheoremPiecewiseProportionalityController ConceptR clip:anim/anim3",
+            "SolidFgureExpansionDiagramController ConceptR shown:anim2 ConfirmBtn>AddBtn>ConfirmBtn>AddBtn>ConfirmBtn>shown:ABACAD",
+            "SpatialGeometryController ConceptR shown:anim2 ConfirmBtn>AddBtn>AddBtn>ConfirmBtn>tip:AC是长方体的一条面对角线; TheoremPiecewiseProportionalityController ConceptR clip:anim/anim3",
             "ThreeViewsController ConceptR clip:anim/anim3; TrangleHCAController ConceptR shown:anim3; TriangleCongruenceDecisionIController ConceptR shown:anim3",
             "TriangleCongruenceDecisionIIController ConceptR clip:anim/anim3; TriangleCongruenceDecisionIIIController ConceptR shown:anim3; TriangleExteriorAngleController ConceptR shown:anim3",
-            "TriangleInnerAngleController ConceptR shown:anim3; TriangleSidesController ConceptR shown:anim3 panel:OperatePanel>toggle1>toggle1>dim:toggle1; TriangleStabilityController ConceptR shown:anim3",
-            "TriangularPrismExpansionDiagramController ConceptR shown:anim3; TrustumStructuralFeaturesIController ConceptR shown:anim3; TrustumStructuralFeaturesIIController ConceptR shown:anim3",
+            "TriangleInnerAngleController ConceptR shown:anim3; TriangleSidesController ConceptR shown:anim3 panel:OperatePanel>toggle1>clip:a1>label:t=c=1cm; TriangleStabilityController ConceptR shown:anim3",
+            "TriangularPrismExpansionDiagramController ConceptR shown:anim3; TrustumStructuralFeaturesIController ConceptR shown:anim3 AddBtn>AddBtn>ConfirmBtn>clip:a3>tip:0",
+            "TrustumStructuralFeaturesIIController ConceptR shown:anim3 ConfirmBtn>RightBtn>ConfirmBtn>UpBtn>ConfirmBtn>LeftBtn>ConfirmBtn>clip:OO'A'A",
             "UseProtractorController ConceptR shown:anim3; VerticalBisectorMappingProblemController ConceptR clip:anim/anim3 clip:a/idle; VerticalLineController ConceptR shown:anim3",
             "VrticalBisectorPController ConceptR shown:anim3; WhoIsLikeController ConceptR shown:anim3; XYCoordinateSystemController ConceptR shown:anim3",
             "XYGeographicPositionController Concept on:anim2; XYZCoordinateSystemController ConceptR shown:anim3",
@@ -90,14 +98,16 @@ namespace Tests
 
         // A lesson's step on its main panel (Introduce | Concept | ConceptR: Concept, then the right arrow) after another
         // section, then its App section (a maths lesson's opens its OperatePanel, unless the table says otherwise), with
-        // the uses of the lesson's own controls that come first ("<control>>...>", see Use). Each shows within 3 s what
-        // was not so before it: "clip:[<object>/]<clip>" plays, "panel:<name>" opens, "shown:<model>" shows a model of the
-        // lesson ("on:<model>": switches it on, in a lesson that hides its shadow plane), "audio:<clip>" narrates the page,
-        // "dim:<toggle>" dims the label of the lesson's option toggle (it is off), "tag:<id>" shows that tag of the lesson
-        // (faded in beside its target).
+        // the uses of the lesson's own controls that come first ("<control>>...>", see Use), which a maths lesson shows only
+        // from its App on. Each shows within 3 s what was not so before it: "clip:[<object>/]<clip>" plays, "panel:<name>"
+        // opens, "shown:<model>" shows a model of the lesson ("on:<model>": switches it on, in a lesson that hides its shadow
+        // plane; "hidden:[<holder>/]<object>" hides one), "audio:<clip>" narrates the page, "dim:<toggle>" dims the label of
+        // the lesson's option toggle (it is off), "tag:<id>" shows that tag of the lesson (faded in beside its target),
+        // "tip:<text>" shows the tip, "label:<label>=<text>" a label reads the text, "pose:<clip>" poses the model in that
+        // clip (its last one, played or not), "ended:<clip>" the clip has played to its end.
         static void Sections(string lesson, string step, string expect, string app)
         {
-            AppLesson.Open(lesson);
+            Component c = AppLesson.Open(lesson);
             AppLesson.Click(step == "Introduce" ? "ConceptBtn" : "IntroduceBtn");
             if (step == "ConceptR")
                 AppLesson.Click("ConceptBtn");
@@ -105,6 +115,8 @@ namespace Tests
             {
                 string what = presses[^1];
                 Assert.True(EngineLoop.RunUntil(() => !Seen(what), 5), lesson + ": " + what + " before " + button);
+                if (button == "AppBtn" && c is MathCharacterBase)
+                    Assert.DoesNotContain(presses.Where(p => !p.Contains(':')).Select(p => Control(p.Split('=')[0])), b => b && b.gameObject.activeInHierarchy);
                 AppLesson.Click(button, 1);
                 foreach (string press in presses.SkipLast(1))
                     Use(press);
@@ -113,17 +125,19 @@ namespace Tests
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 
-        // A use of a lesson's control, once the lesson shows it: "<button>" pressed; "<slider>=<value|max>" slid there;
-        // "<arc slider>=<0|1>" dragged along its arc to past that end ("<circle slider>=1" round its circle from its start
-        // to just short of it) and let go; "<picker>=<entry>" turned to that entry; "<label>=<text>"
-        // waited for until it reads the text (a timer); "<item>@<target>" dragged (its QuickDrag) onto the target; a sign of
-        // a step (as "panel:<name>") waited for.
+        // A use of a lesson's control, once the lesson shows it (and has it on): "<control>" pressed (a button, toggle or a
+        // tapped part, "<holder>/<part>" one under that holder); "<slider>=<value|max>" pressed, slid there and let go;
+        // "<arc slider>=<0..1>" dragged along its arc from its start to that point of it (0 and 1: from one end to past the
+        // other; "<circle slider>=<0..1>" round its circle from its start) and let go; "<picker>=<entry>" dragged until that
+        // entry snaps; "<label>=<text>" waited for until it reads the text (a timer); "<item>@<target>" dragged (its
+        // QuickDrag) onto the target; a sign of a step (as "panel:<name>") waited for.
         internal static void Use(string press)
         {
             string[] p = press.Split('='), d = press.Split('@');
             if (press.Contains(':'))
             {
-                Assert.True(EngineLoop.RunUntil(() => Seen(press), 5), press);
+                Assert.True(EngineLoop.RunUntil(() => Seen(press), 10), press);
+                EngineLoop.RunFrames(2);
                 return;
             }
             if (d.Length == 2)
@@ -131,28 +145,31 @@ namespace Tests
                 AppTest.MouseDrag(AppLesson.Child<Transform>(d[0]).position, AppLesson.Child<Transform>(d[1]).position);
                 return;
             }
-            if (p.Length == 1)
-            {
-                AppLesson.Click(AppLesson.Child<Button>(press), 1);
-                return;
-            }
-            Behaviour control = UnityEngine.Object.FindObjectsOfType<Behaviour>(true)
+            Behaviour control = p.Length == 1 ? Control(press) : UnityEngine.Object.FindObjectsOfType<Behaviour>(true)
                 .First(b => b.name == p[0] && (b is Slider || b is ArcSlider || b is CircleSlider || b is ChemistryItemCheck || b is Text));
-            Assert.True(EngineLoop.RunUntil(() => control.gameObject.activeInHierarchy && (!(control is Text t) || t.text == p[1]), 10), press);
+            Assert.True(control, press);
+            Assert.True(EngineLoop.RunUntil(() => control.isActiveAndEnabled && (!(control is Selectable s) || s.IsInteractable())
+                && (!(control is Text t) || t.text == p[1]), 30), press);
             EngineLoop.RunFrames(2);
             switch (control)
             {
+                case Behaviour _ when p.Length == 1:
+                    AppLesson.Pointer(control, ExecuteEvents.pointerClickHandler);
+                    break;
                 case Slider slider:
+                    AppLesson.Pointer(control, ExecuteEvents.pointerDownHandler);
                     slider.value = p[1] == "max" ? slider.maxValue : float.Parse(p[1]);
+                    AppLesson.Pointer(control, ExecuteEvents.pointerUpHandler);
                     break;
                 case ArcSlider _:
                 case CircleSlider _:
                     // The angles run from the handle's left (the slider mirrors x): pressed at one end, moved in steps to
-                    // past the other.
+                    // the point (past the other end).
                     AppLesson.Pointer(control, ExecuteEvents.pointerEnterHandler);
                     AppLesson.Pointer(control, ExecuteEvents.pointerDownHandler);
                     var arc = control as ArcSlider;
-                    float from = !arc ? 2 : p[1] == "1" ? arc.startAngle : arc.endAngle, to = !arc ? 358 : p[1] == "1" ? arc.endAngle + 15 : arc.startAngle - 15;
+                    float v = float.Parse(p[1]), from = !arc ? 2 : v == 0 ? arc.endAngle : arc.startAngle;
+                    float to = !arc ? 2 + 356 * v : v == 0 ? arc.startAngle - 15 : v == 1 ? arc.endAngle + 15 : Mathf.Lerp(arc.startAngle, arc.endAngle, v);
                     for (int k = 0; k <= 4; k++)
                     {
                         float angle = (from + (to - from) * k / 4) * Mathf.Deg2Rad;
@@ -162,17 +179,41 @@ namespace Tests
                     AppLesson.Pointer(control, ExecuteEvents.pointerUpHandler);
                     break;
                 case ChemistryItemCheck picker:
-                    picker.mLoopListView.SetSnapTargetItemIndex(Array.IndexOf(picker.mitemArray, p[1]));
+                    Pick(picker, p[1]);
                     break;
             }
             EngineLoop.RunFrames(2);
         }
 
+        // A user's drag of a picker's list until the entry snaps: up by a row's height per row shows the later entries.
+        static void Pick(ChemistryItemCheck picker, string entry)
+        {
+            EngineLoop.RunFrames(2);
+            var list = picker.mLoopListView;
+            var e = new PointerEventData(EventSystem.current) { position = Vector2.zero };
+            ExecuteEvents.Execute(list.gameObject, e, ExecuteEvents.beginDragHandler);
+            e.position = new Vector2(0, SuperScrollView.LoopListView2.RowHeight * (Array.IndexOf(picker.mitemArray, entry) - list.CurSnapNearestItemIndex));
+            ExecuteEvents.Execute(list.gameObject, e, ExecuteEvents.dragHandler);
+            ExecuteEvents.Execute(list.gameObject, e, ExecuteEvents.endDragHandler);
+        }
+
+        // A lesson's control that a use names ("<holder>/<name>": the one under that holder): a button or toggle, a slider,
+        // dial or picker, or a part of a model that a tap reaches.
+        static Behaviour Control(string name) => UnityEngine.Object.FindObjectsOfType<Behaviour>(true).FirstOrDefault(b => Named(b, name)
+            && (b is Selectable || b is ArcSlider || b is CircleSlider || b is ChemistryItemCheck || b is EventTrigger));
+
+        static bool Named(Component c, string path) => c.name == path.Split('/')[^1] && (!path.Contains('/') || c.transform.parent.name == path.Split('/')[0]);
+
         static bool Seen(string expect)
         {
-            string[] e = expect.Split(':'), p = e[1].Split('/');
+            string[] e = expect.Split(':'), p = e[1].Split('/'), label = e[1].Split('=', 2);
             switch (e[0])
             {
+                case "tip": return UIMgr.Instance.GetPanel("TipPanel").gameObject.activeSelf && Tip().text == e[1];
+                case "label": return UnityEngine.Object.FindObjectsOfType<Component>().Any(c => c.name == label[0] && ((c as TextMesh)?.text == label[1] || (c as Text)?.text == label[1]));
+                case "hidden": return !UnityEngine.Object.FindObjectsOfType<Transform>(true).First(t => Named(t, e[1])).gameObject.activeSelf;
+                case "ended": return !AppLesson.Playing(e[1]);
+                case "pose": return UnityEngine.Object.FindObjectsOfType<Animation>().Any(a => a.Cast<AnimationState>().Any(s => s.name == e[1] && s.weight == 1));
                 case "clip": return UnityEngine.Object.FindObjectsOfType<Animation>(true).Any(a => (p.Length == 1 || a.name == p[0]) && a.IsPlaying(p[^1]));
                 case "panel": return UnityEngine.Object.FindObjectsOfType<UIBase>(true).Any(u => u.name == e[1] && u.gameObject.activeInHierarchy);
                 case "audio": return UnityEngine.Object.FindObjectsOfType<AudioSource>(true).Any(a => a.isPlaying && a.clip && a.clip.name == e[1]);
@@ -290,8 +331,7 @@ namespace Tests
                 string[] numbers = answer.Split(' ');
                 for (int i = 0; i < 3; i++)
                 {
-                    var picker = formula.transform.Find("ScrollView" + i).GetComponent<ChemistryItemCheck>();
-                    picker.mLoopListView.SetSnapTargetItemIndex(Array.IndexOf(picker.mitemArray, numbers[i]));
+                    Pick(formula.transform.Find("ScrollView" + i).GetComponent<ChemistryItemCheck>(), numbers[i]);
                 }
                 Assert.True(EngineLoop.RunUntil(() => !formula.activeInHierarchy, 5), quiz);
             }

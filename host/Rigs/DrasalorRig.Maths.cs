@@ -6,7 +6,7 @@
 //   plus one); a step-table lesson (CharacterCurrencyController) keeps 4 pages a section, more Concept pages where
 //   its code steps further and more App pages where it shows further (the largest page SwitchAppTxt is given,
 //   plus one). The page texts, the narration clips and the step tables follow.
-// - Panels: each panel name that the lesson opens (OpenUIView) gets its panel on the object of that name:
+// - Panels: each panel name that a maths or chemistry lesson opens (OpenUIView) gets its panel on the object of that name:
 //   MathOperatePanel (OperatePanel, OperatePanelI), MathIIOperatePanel (OperatePanelII), MathByTimeTipPanel (the
 //   tips: TipPanel, TipPanelBg, PlaneTipPanel, BubbleTextPanel, ResultPanel), ChemistryShowPanel (ShowPanel) and
 //   MathPurePanel (AnimationPanel); so does a top-level chemistry lesson (S_BurnTest's tips and result) and a card lesson
@@ -15,7 +15,10 @@
 //   steps' frame numbers are counted in its frame rate.
 // - Arrays that the code indexes by a field (up[_Index2_1], a grid's rows Row0..Row15 read as _Dians[x][y]) hold an
 //   entry for each value the field reaches: the largest constant the code compares it with, plus one. A grid's
-//   cells lie one unit apart: cell y of the r-th row at (y, 0, -r).
+//   cells lie one unit apart: cell y of the r-th row at (y, 0, -r). Entries that the code tells apart by name are
+//   named so (Entries).
+// - A maths lesson's App controls sit under the panel that its App opens (AppControls), InscribedQuadrilateral's Btn1
+//   is its Click and its slider turns t as the clip "a" it scrubs would.
 // - Sliders have the range that their code reads them in (DrasalorRig's Ranges); the others stay 0..1, which their code reads
 //   as a clip's normalized time.
 // - PACChange: its App model holds the three drag items (huocai, jiandao, shuibei, as MatchSuccess names them)
@@ -26,7 +29,7 @@
 //   untweened (Untweened); a formula quiz holds its tick and number pickers (Quizzes); OxygenProperties' jars wait
 //   for their labels (Labels).
 // - The scene's joins of a lesson's public handlers (Handlers): AudioMgr's audio events, the labels' drags, a tap
-//   on the model of Taps; and the counters' start values (Starts).
+//   on the model of Taps, the maths step toggles' buttons; and the counters' start values (Starts).
 // For every DRASALOR lesson, each serialized field of a DRASALOR.Core control (CountToggle, TIToggle, MIToggle ...)
 // of the root and the panels is that control with the children its code looks up by name (AddBtn, NumTxt,
 // Correct ...), made as the rig makes the panels' children; a MIIIToggle is in the group of its choice's options (Groups), else in none.
@@ -63,9 +66,10 @@ namespace Host
         };
 
         // The joins that the scenes made from their objects' events to the lesson's public handlers (lesson, the
-        // component whose event it is, the event, the handler), each for every such component of the scene: the
-        // AudioMgr's audio events (its progress events reported, isCallBackProgress, when one is joined), the drags
-        // of OxygenProperties' labels (Labels), and the tap on the model of Taps, which passes the model's name.
+        // component whose event it is, the events, the handlers: each event joined to the handler in its place), each for
+        // every such component of the scene: the AudioMgr's audio events (its progress events reported, isCallBackProgress,
+        // when one is joined), the drags of OxygenProperties' labels (Labels), the tap on the model of Taps, which passes
+        // the model's name, and the buttons of the maths lessons' step toggles (MIToggle, MIIToggle).
         static readonly (string lesson, Type source, string evt, string handler)[] Handlers =
         {
             ("AtomicStructure", typeof(AudioMgr), "onUIAudioPlayProgressChange", "onUIAudioPlayProgressChange"),
@@ -80,7 +84,20 @@ namespace Host
             ("OxygenProperties", typeof(QuickDrag), "onDragStart", "onDragStart"),
             ("OxygenProperties", typeof(QuickDrag), "onDragEnd", "onDragEnd"),
             ("SolidAndPlaneGraphicsController", typeof(MouseCheck), "onMouseDown", "ClickModel"),
+            ("CubeExpansionDiagramIIController", typeof(MIToggle), Picks, "Add Sub QueDing QueDing"),
+            ("PrismStructuralFeaturesIIController", typeof(MIToggle), Picks, "Add Sub QueDing QueDing"),
+            ("PyramidStructuralFeaturesIController", typeof(MIToggle), Picks, "Add Sub QueDing QueDing"),
+            ("PyramidStructuralFeaturesIIController", typeof(MIToggle), Picks, "Add Sub QueDing QueDing"),
+            ("SolidFgureExpansionDiagramController", typeof(MIToggle), Picks, "Add Sub QueDing QueDing"),
+            ("SpatialGeometryController", typeof(MIToggle), Picks, "Add Sub QueDing QueDing"),
+            ("TrustumStructuralFeaturesIController", typeof(MIToggle), Picks, "Add Sub QueDing QueDing"),
+            ("CubeExpansionDiagramIIIController", typeof(MIIToggle), Moves + " onConfirmHandler", "Up Down Left Right QueDing"),
+            ("PrismStructuralFeaturesIController1", typeof(MIIToggle), Moves, "Up Down Left Right"),
         };
+
+        // A step toggle's events (MIToggle's; MIIToggle's moves): its steps, and its confirm and cancel, both QueDing, which
+        // tells a pick from an unpick by what is picked.
+        const string Picks = "onAddHandler onSubHandler onConfirmHandler onCancelHandler", Moves = "onUpHandler onDownHandler onLeftHandler onRightHandler";
 
         // The model that a lesson's user taps (its field), with a collider and a MouseCheck.
         static readonly Dictionary<string, string> Taps = new Dictionary<string, string>
@@ -151,6 +168,14 @@ namespace Host
             }
             foreach (Component c in UnityEngine.Object.FindObjectsOfType<UIBase>(true).Cast<Component>().Prepend(lesson))
                 CoreControls(c);
+            if (app && lesson is MathCharacterBase)
+                AppControls(lesson, panels);
+            if (lesson is InscribedQuadrilateralController quad)
+            {
+                panels["OperatePanel"].transform.GetAssignChildT<Button>("Btn1").onClick.AddListener(quad.Click);
+                var t = (Transform)Fill(quad, quad.GetType().GetField("t"));
+                Event<FloatEvent>(quad.s, "onValueChanged").AddListener(f => t.localEulerAngles = new Vector3(0, 0, Mathf.Lerp(50, 130, f)));
+            }
             if (lesson is PACChangeController question)
             {
                 foreach (TIToggle answer in new[] { question.t1, question.t2 })
@@ -340,21 +365,52 @@ namespace Host
             }
             foreach (int row in rows.Where(r => cells > 0))
                 size[row] = Math.Max(cells, size.TryGetValue(row, out int m) ? m : 0);
+            foreach (FieldInfo f in arrays.Values.Where(f => Entries.ContainsKey(c.GetType().Name + "." + f.Name)))
+                size[f.MetadataToken] = Math.Max(Entries[c.GetType().Name + "." + f.Name].Split(',').Length, size.TryGetValue(f.MetadataToken, out int m) ? m : 0);
             foreach (FieldInfo f in arrays.Values.Where(f => size.ContainsKey(f.MetadataToken)))
             {
+                string[] names = Entries.TryGetValue(c.GetType().Name + "." + f.Name, out string e) ? e.Split(',') : new string[0];
                 var old = (Array)f.GetValue(c) ?? Array.CreateInstance(f.FieldType.GetElementType(), 0);
                 Array a = Array.CreateInstance(f.FieldType.GetElementType(), Math.Max(old.Length, size[f.MetadataToken]));
                 old.CopyTo(a, 0);
-                for (int i = old.Length; i < a.Length; i++)
+                for (int i = 0; i < a.Length; i++)
                 {
-                    object cell = Placeholder(f.Name + "_" + i, f.FieldType.GetElementType(), c.transform);
-                    if (cell is Component t && rows.Contains(f.MetadataToken))
+                    object cell = i < old.Length ? old.GetValue(i) : Placeholder(f.Name + "_" + i, f.FieldType.GetElementType(), c.transform);
+                    if (cell is Component t && rows.Contains(f.MetadataToken) && i >= old.Length)
                         t.transform.localPosition = new Vector3(i, 0, -rows.IndexOf(f.MetadataToken));
+                    if (i < names.Length)
+                        ((UnityEngine.Object)cell).name = names[i];
                     a.SetValue(cell, i);
                 }
                 f.SetValue(c, a);
             }
         }
+
+        // The entries of arrays that the code tells apart by their names (<class>.<field>: the names in index order): CAAAngle's
+        // angles; the vertices (dian, dianE) of SpatialGeometry's cuboid ABCD-EFGH, whose picked pair it looks up by its two
+        // letters in the edges (lengE, AE one), the face diagonals (mian) and the body diagonals (ti); the points of
+        // TrustumStructuralFeaturesII's upper base (up, upE: O', A'..F') and lower base (down, downE: O, A..F); the edges and
+        // faces that the step lessons compare their picks with, the one their App starts on first; and InscribedQuadrilateral's
+        // angle marks (g), which its Click hides.
+        static readonly Dictionary<string, string> Entries = new Dictionary<string, string>
+        {
+            ["CAAAngleController.jiao"] = "1,2,3,4,5,6,7,8",
+            ["SpatialGeometryController.dian"] = "A,B,C,D,E,F,G,H",
+            ["SpatialGeometryController.dianE"] = "A,B,C,D,E,F,G,H",
+            ["SpatialGeometryController.lengE"] = "AB,BC,CD,DA,EF,FG,GH,HE,AE,BF,CG,DH",
+            ["SpatialGeometryController.mian"] = "AC,BD,EG,FH,AF,BE,BG,CF,CH,DG,AH,DE",
+            ["SpatialGeometryController.ti"] = "AG,BH,CE,DF",
+            ["TrustumStructuralFeaturesIIController.up"] = "O',A',B',C',D',E',F'",
+            ["TrustumStructuralFeaturesIIController.upE"] = "O',A',B',C',D',E',F'",
+            ["TrustumStructuralFeaturesIIController.down"] = "O,A,B,C,D,E,F",
+            ["TrustumStructuralFeaturesIIController.downE"] = "O,A,B,C,D,E,F",
+            ["CubeExpansionDiagramIIController.xian"] = "BB',A'B',B'D',C'D',DD'",
+            ["PrismStructuralFeaturesIIController.xianE"] = "AA,BB,CC,DD,EE,FF",
+            ["PyramidStructuralFeaturesIController.xianE"] = "abc,sac,sab,sbc",
+            ["PyramidStructuralFeaturesIIController.xianE"] = "SA 1,SB 1,SC 1,SD 1",
+            ["SolidFgureExpansionDiagramController.xian"] = "AD,AB,AC,BC,BD,CD",
+            ["InscribedQuadrilateralController.g"] = "g",
+        };
 
         // PACChange's App model: the three drag items (its models of those names) beside the target they are dropped on.
         static void DragItems(PACChangeController pac)
@@ -379,6 +435,33 @@ namespace Host
                 item.onDragStart.AddListener(pac.OnDragStart);
                 item.onMatchSuccess = new ChemistryDragItemByTrigger.MatchEvent();
                 item.onMatchSuccess.AddListener(pac.MatchSuccess);
+            }
+        }
+
+        // App controls that the scene held elsewhere than under the panel that the maths lesson's App opens (<class>:
+        // "holder:control,control ..."): RotationOfFigure's angle exercise on its second page, KnowAngle's sliders in the
+        // model UI that its App shows.
+        static readonly Dictionary<string, string> AppHolders = new Dictionary<string, string>
+        {
+            ["RotationOfFigureController"] = "OperatePanelII:t2,t30,t45,t60,t90",
+            ["KnowAngleController"] = "UI:s1,s2",
+        };
+
+        // A maths lesson's App controls (its serialized toggles, sliders and buttons; a slider with the canvas of its own that it
+        // sits on) under the panel that its App opens (OperatePanel, RotationOfFigure's OperatePanelI), else where AppHolders
+        // puts them: they show, and can be pressed, only while it is open.
+        static void AppControls(Component lesson, Dictionary<string, UIBase> panels)
+        {
+            string[] held = AppHolders.TryGetValue(lesson.GetType().Name, out string h) ? h.Split(':') : new[] { "", "" };
+            Transform panel = new[] { "OperatePanel", "OperatePanelI" }.Where(panels.ContainsKey).Select(n => panels[n].transform).FirstOrDefault();
+            foreach (FieldInfo f in Fields(lesson.GetType()).Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField), false))
+                && (f.FieldType.Name.EndsWith("Toggle") || f.FieldType.Name.EndsWith("Slider") || typeof(Selectable).IsAssignableFrom(f.FieldType))))
+            {
+                Transform control = ((Component)Fill(lesson, f)).transform;
+                Transform at = !held[1].Split(',').Contains(f.Name) ? panel
+                    : panels.TryGetValue(held[0], out UIBase p) ? p.transform : ((GameObject)Fill(lesson, lesson.GetType().GetField(held[0]))).transform;
+                if (at)
+                    (control.parent == lesson.transform ? control : control.parent).SetParent(at, false);
             }
         }
 
@@ -501,7 +584,7 @@ namespace Host
         // The joins of Handlers for the lesson.
         static void JoinHandlers(Component lesson)
         {
-            foreach (var h in Handlers.Where(h => h.lesson == lesson.GetType().Name))
+            foreach (var h in Handlers.Where(h => h.lesson == lesson.GetType().Name).SelectMany(h => h.evt.Split(' ').Zip(h.handler.Split(' '), (e, m) => (h.source, evt: e, handler: m))))
             {
                 MethodInfo m = lesson.GetType().GetMethod(h.handler);
                 foreach (Component source in UnityEngine.Object.FindObjectsOfType<Component>(true).Where(h.source.IsInstanceOfType))
@@ -521,10 +604,12 @@ namespace Host
                         var handler = (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), lesson, m);
                         gesture.AddListener(g => handler());
                     }
-                    else if (e is UnityEvent tap)
+                    else if (e is UnityEvent tap && m.GetParameters().Length == 0)
+                        tap.AddListener((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), lesson, m));
+                    else if (e is UnityEvent model)
                     {
                         var handler = (UnityAction<string>)Delegate.CreateDelegate(typeof(UnityAction<string>), lesson, m);
-                        tap.AddListener(() => handler(source.name));
+                        model.AddListener(() => handler(source.name));
                     }
                 }
             }

@@ -29,9 +29,8 @@ namespace DRASALOR.Core
 
         /// <summary>
         /// Finds the buttons once and wires each to its event; every call makes them usable again,
-        /// with the confirm button out and cancel in, whatever the flag: callers with false go on to press
-        /// confirm (CongruentTriangle's confirm at the start point tips, TrustumStructuralFeaturesII's and
-        /// math_CubeDevelopmentExpansionIII's pick the point under the cursor), as do those without it.
+        /// with the confirm button out and cancel in, whatever the flag: a caller, with false or
+        /// without it, starts on confirm, which its own listener or its scene's join answers.
         /// </summary>
         public void Init(bool isConfirm = true)
         {

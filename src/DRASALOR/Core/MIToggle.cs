@@ -25,9 +25,8 @@ namespace DRASALOR.Core
 
         /// <summary>
         /// Finds the buttons once and wires each to its event; every call makes them usable again,
-        /// with the confirm button out and cancel in, whatever the flag: every caller, with false
-        /// (CylinderlStructuralFeaturesII's confirm plays its clip, SpatialGeometry's and CAAAngle's
-        /// picks start on confirm) or without it, goes on to press confirm.
+        /// with the confirm button out and cancel in, whatever the flag: a caller, with false or
+        /// without it, starts on confirm, which its own listener or its scene's join answers.
         /// </summary>
         public void Init(bool isConfirm = true)
         {
