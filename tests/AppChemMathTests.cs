@@ -1,6 +1,7 @@
 // DRASALOR.App chemistry and maths lessons: each lesson's scene opens through the DRASALOR rig, and one of its steps and
 // then its App section are driven through the main panel (AppLesson in AppPhysicsTests.cs opens and presses), many on to
-// their results by their own controls; then the scene data that the lessons' App sections need (a grid, a chemistry
+// their results by their own controls; the top-level measuring and chemistry lessons' App run to their results, and the
+// controls they show only from their App on; then the scene data that the lessons' App sections need (a grid, a chemistry
 // step's clip, a tip, counters, pages and a slider range, PACChange's drag items), the maths panels in their lessons and
 // SolidAndPlaneGraphics' shape cycle.
 using System;
@@ -87,6 +88,57 @@ namespace Tests
             "VrticalBisectorPController ConceptR shown:anim3; WhoIsLikeController ConceptR shown:anim3; XYCoordinateSystemController ConceptR shown:anim3",
             "XYGeographicPositionController Concept on:anim2; XYZCoordinateSystemController ConceptR shown:anim3",
         };
+
+        // The measuring and chemistry lessons at the top level: their App run by their own controls to its result.
+        static readonly string[] Measuring =
+        {
+            "TestStoneDensity shikuaiuibtn>50g>20g>20g2>10g>youmaSlider=0.2>shown:shuju_1",
+            "TestVolumeMassController 5>20g>10g>youmaSlider=3.5>shown:shuju_5",
+            "TestWaterMassController shaobeiUIBtn>50g>20g>20g2>10g>youmaSlider=0.8>shown:shuju_kongshaobei",
+            "BalanceUseController slider=0>circleSlider=0.5>shaobeiObj@tuopan>tip:1>famaBtn>200g>100g>50g>20g>20g2>10g>5g>slideryouma2=10>panel:ShowPanel",
+            "getDrugController slider=0>luomuslider=0.5>famaBtn>20g>20g2>slider=10>" + string.Concat(Enumerable.Repeat("quyaoCircle=1>", 4))
+                + "quyaoCircle=0.5>fangyaoCircle=1>fangyaoCircle=1>panel:ShowPanel",
+            "UseGraduateController handClickUI>FalseBtn>tip:0>quyaoCircle=1>tip:1>freshUI>label:mlTextshow=0毫升",
+            "ConvesLensImageController xuanfamaBtn>tu10tg>sliderLz=20>slidergp=35.4>tip:0",
+            "PeriodicTableController " + string.Concat(Enumerable.Range(1, 9).Select(i => $"yuansu{i}>yuansu{i}_pos>ended:caozuoyuansu{i}>")) + "panel:ShowPanel",
+            "ChemistryElementSymbolController fe_2/card>cl_2/card>h_2/card>na_2/card>tip:0>"
+                + string.Concat(new[] { "fe", "cl", "h", "na" }.SelectMany(e => new[] { 1, 2 }.Select(i => $"{e}_{i}/card>{e}_{i + 2}/card>hidden:{e}_{i}/card>"))) + "panel:ShowPanel",
+            "ChemistryElementController C>H>tip:1>refreshBtn>C>O>panel:ShowPanel",
+        };
+
+        public static IEnumerable<object[]> MeasuringLessons => AppLesson.Cases(Measuring);
+
+        // A top-level measuring or chemistry lesson's App run by its controls (the uses of Use) to the sign of its result,
+        // which shows only then (within 40 s of the last use, as its clips and timers run).
+        [Theory]
+        [MemberData(nameof(MeasuringLessons))]
+        public void AppRunsToItsResult(string lesson, string app)
+        {
+            AppLesson.Open(lesson);
+            string[] presses = app.Split('>');
+            Assert.False(Seen(presses[^1]));
+            AppLesson.Click("AppBtn", 1);
+            foreach (string press in presses.SkipLast(1))
+                Use(press);
+            Assert.True(EngineLoop.RunUntil(() => Seen(presses[^1]), 40), lesson + ": no " + presses[^1]);
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
+
+        // Controls that the code shows or turns on only from its App (or a later step) on can't be pressed at the lesson's start.
+        [Theory]
+        [InlineData("MoleculeRunController", "shuiBtn")]
+        [InlineData("SolidDrugsAccess", "fenmoBtn kuaiBtn")]
+        [InlineData("ChemistryElementController", "refreshBtn")]
+        [InlineData("UseGraduateController", "handClickUI freshUI freshUI2")]
+        [InlineData("TestSolidMassController", "caozuoUIPanel uiBtnfama uiBtnyouma")]
+        [InlineData("BalanceUseController", "slider")]
+        public void AppControlsCantBePressedAtTheStart(string lesson, string controls)
+        {
+            Component c = AppLesson.Open(lesson);
+            Assert.DoesNotContain(controls.Split(' '), f => c.GetType().GetField(f).GetValue(c) is var v
+                && (v as GameObject ?? ((Component)v).gameObject).activeInHierarchy && (!(v is Behaviour b) || b.enabled));
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
 
         public static IEnumerable<object[]> ChemistryLessons => AppLesson.Cases(Chemistry);
         public static IEnumerable<object[]> MathsLessons => AppLesson.Cases(Maths).Select(c => c.Length == 4 ? c : c.Append("panel:OperatePanel").ToArray());

@@ -1,12 +1,13 @@
 // Lesson rig of the DRASALOR lessons, its maths and chemistry part (DrasalorRig.Build calls MathsScene at the end of
 // a lesson's build): what the lost scenes of the DRASALOR.App maths (MathCharacterBase) and chemistry
-// (ChemistryCharacterBase) lessons held beyond what every DRASALOR lesson gets.
+// (ChemistryCharacterBase) lessons and of the top-level measuring and chemistry lessons held beyond what every
+// DRASALOR lesson gets.
 // - Pages: a maths lesson, PACChange and PACProperty have one Introduce and one App page (those of AppPages more), and as
 //   many Concept pages as their arrow handlers step through (the largest page number ClickBtnRight/ClickBtnLeft compare with,
 //   plus one); a step-table lesson (CharacterCurrencyController) keeps 4 pages a section, more Concept pages where
 //   its code steps further and more App pages where it shows further (the largest page SwitchAppTxt is given,
 //   plus one). The page texts, the narration clips and the step tables follow.
-// - Panels: each panel name that a maths or chemistry lesson opens (OpenUIView) gets its panel on the object of that name:
+// - Panels: each panel name that a maths, chemistry or top-level lesson opens (OpenUIView) gets its panel on the object of that name:
 //   MathOperatePanel (OperatePanel, OperatePanelI), MathIIOperatePanel (OperatePanelII), MathByTimeTipPanel (the
 //   tips: TipPanel, TipPanelBg, PlaneTipPanel, BubbleTextPanel, ResultPanel), ChemistryShowPanel (ShowPanel) and
 //   MathPurePanel (AnimationPanel); so does a top-level chemistry lesson (S_BurnTest's tips and result) and a card lesson
@@ -30,6 +31,8 @@
 //   for their labels (Labels).
 // - The scene's joins of a lesson's public handlers (Handlers): AudioMgr's audio events, the labels' drags, a tap
 //   on the model of Taps, the maths step toggles' buttons; and the counters' start values (Starts).
+// - The measuring and chemistry lessons at the top level: their balances, sliders, buttons and game pieces (Measures);
+//   and the controls that any lesson's code shows or turns on only from its App on, held hidden or off (Unshown).
 // For every DRASALOR lesson, each serialized field of a DRASALOR.Core control (CountToggle, TIToggle, MIToggle ...)
 // of the root and the panels is that control with the children its code looks up by name (AddBtn, NumTxt,
 // Correct ...), made as the rig makes the panels' children; a MIIIToggle is in the group of its choice's options (Groups), else in none.
@@ -43,6 +46,7 @@ using DRASALOR.Core;
 using HedgehogTeam.EasyTouch;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using static Host.SceneParts;
 
@@ -149,7 +153,7 @@ namespace Host
             Type root = lesson.GetType();
             bool app = root.Namespace != null && root.Namespace.StartsWith("DRASALOR.App")
                 && (lesson is MathCharacterBase || lesson is ChemistryCharacterBase);
-            if (app || lesson is ChemistryCharacterBase || Cards.ContainsKey(root.Name))
+            if (app || lesson is ChemistryCharacterBase || Cards.ContainsKey(root.Name) || root.Namespace == null)
             {
                 foreach (string name in Args(root, "OpenUIView").Select(n => ((UIPanelName)n).ToString()).Where(n => Opens.ContainsKey(n) && !panels.ContainsKey(n)))
                     panels[name] = Panel(name, Opens[name]);
@@ -180,6 +184,15 @@ namespace Host
             {
                 foreach (TIToggle answer in new[] { question.t1, question.t2 })
                     answer.transform.SetParent(panels["OperatePanel"].transform, false);
+            }
+            Measures(lesson);
+            foreach (string[] field in (Unshown.TryGetValue(root.Name, out string unshown) ? unshown.Split(' ') : new string[0]).Select(f => f.Split('.')))
+            {
+                object control = Fill(lesson, Field(root, field[0]));
+                if (field.Length > 1)
+                    ((Behaviour)control).enabled = false;
+                else
+                    (control as GameObject ?? ((Component)control).gameObject).SetActive(false);
             }
             if (Taps.TryGetValue(root.Name, out string model))
             {
@@ -462,6 +475,173 @@ namespace Host
                     : panels.TryGetValue(held[0], out UIBase p) ? p.transform : ((GameObject)Fill(lesson, lesson.GetType().GetField(held[0]))).transform;
                 if (at)
                     (control.parent == lesson.transform ? control : control.parent).SetParent(at, false);
+            }
+        }
+
+        // Controls that the code shows only from its App (or a later step) on, held hidden until then (<class>: fields), and
+        // those that it turns on there (<field>.enabled), held off: SolidDrugsAccess's choices, which its App turns on.
+        static readonly Dictionary<string, string> Unshown = new Dictionary<string, string>
+        {
+            ["MoleculeRunController"] = "shuiBtn",
+            ["SolidDrugsAccess"] = "fenmoBtn.enabled kuaiBtn.enabled",
+            ["ChemistryElementController"] = "refreshBtn",
+            ["UseGraduateController"] = "handClickUI freshUI freshUI2",
+            ["TestSolidMassController"] = "caozuoUIPanel uiBtnfama uiBtnyouma",
+            ["BalanceUseController"] = "slider",
+        };
+
+        // The weights of a balance's box, named by their masses as the weighing lessons compare them (a second 20 g).
+        static readonly string[] Weights = { "200g", "100g", "50g", "20g", "20g2", "10g", "5g" };
+
+        // The scene parts and joins of the measuring and chemistry lessons at the top level, as their scenes held them:
+        // - The weighing lessons: the rider slider, which the code reads on 0..10, in the panel of its rider button (bg, a
+        //   BalanceExtendUI's BG), its release the lesson's sliderPointUp (TestSolidMass's value its OnvalueChanged); the
+        //   weights (Weights), each a toggle that reports to the lesson (TestSolidMassFamaToggle), in the panel of the weights
+        //   button, whose press opens it (TestSolidMass's and the BalanceExtendUIs' join; the others join their own).
+        //   TestVolumeMass's blocks, named by their volumes as it compares them, under its operate UI; BalanceUse's beaker,
+        //   dragged (QuickDrag) onto the right pan (BalanceColliderTrack) above it; getDrug's powder dials, whose release takes
+        //   (quyaoPointUp) or puts back (fangyaoPointUp) the powder, and its rider and weights buttons in its operate UI.
+        // - UseGraduate: two buttons under clickBtns for the cylinder picked (checkLiantong(true), checkLiantong(false)),
+        //   shown by the tap on handClickUI; its retry buttons (freshUI: daoshuiAgain, freshUI2: shixianAdjustAgain), its
+        //   pipette (dianguanUI: diguanClick) and dropper (ditouUI: ditouClick).
+        // - ConvesLensImage: the candle and screen sliders (0..48, the code reads them on 48 cm) in its operate UI, each
+        //   moved (DingSliderlazhu, DingSliderguangping), pressed (DingDown) and let go (DingUplz, DingUpgp) through the
+        //   lesson; its lens toggles in the lens menu (xuanfamaBtn's bg), each raising its onValueChange on a user's click.
+        // - The game pieces, each tapped (the scene's EventTrigger) to the lesson while its QuickTap is on: PeriodicTable's
+        //   nine pieces (yuansu1..9) and their places (yuansu1_pos ..., as the code splits the name at '_') in yanshiObj
+        //   (caozuoClicked); ChemistryElementSymbol's cards in kapian, each a card under a holder (its Animation) named
+        //   "<symbol>_<n>", four each of the symbols whose second card is a wrong one (cardClicked); ChemistryElement's atoms
+        //   C, H, O and S (its highlights, fxs) in its operate UI (clickYuanZi).
+        static void Measures(Component lesson)
+        {
+            T Held<T>(string field) where T : class => Fill(lesson, Field(lesson.GetType(), field)) as T;
+            Transform Panel(object button) => button is BalanceExtendUI extend ? extend.transform.Find("BG") : ((GameObject)button).transform.Find("bg");
+            void Rider(string field, object button, UnityAction release)
+            {
+                var slider = Held<Slider>(field);
+                (slider.minValue, slider.maxValue) = (0, 10);
+                if (button != null)
+                    slider.transform.SetParent(Panel(button), false);
+                if (release != null)
+                    DalvidorRig.On(slider.gameObject, EventTriggerType.PointerUp, release);
+            }
+            void Box(object button)
+            {
+                foreach (string weight in Weights)
+                    Blank(weight, Panel(button)).AddComponent<Toggle>().gameObject.AddComponent<TestSolidMassFamaToggle>();
+                if (button is BalanceExtendUI extend)
+                    extend.GetComponent<Button>().onClick.AddListener(extend.famaBtnClick);
+            }
+            void Tap(GameObject piece, UnityAction handler)
+            {
+                piece.AddComponent<BoxCollider>();
+                var tap = piece.AddComponent<QuickTap>();
+                DalvidorRig.OnClick(piece, () => { if (tap.enabled) handler(); });
+            }
+            switch (lesson)
+            {
+                case TestSolidMassController solid:
+                    Rider("youmaSlider", Held<GameObject>("uiBtnyouma"), solid.sliderPointUp);
+                    solid.youmaSlider.onValueChanged.AddListener(solid.OnvalueChanged);
+                    Box(Held<GameObject>("uiBtnfama"));
+                    solid.uiBtnfama.GetComponent<Button>().onClick.AddListener(solid.famaBtnClick);
+                    solid.uiBtnyouma.GetComponent<Button>().onClick.AddListener(solid.youmamaBtnClick);
+                    break;
+                case TestStoneDensity _:
+                case TestVolumeMassController _:
+                case TestWaterMassController _:
+                    Rider("youmaSlider", Held<GameObject>("youmauibtn"), (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), lesson, "sliderPointUp"));
+                    Box(Held<GameObject>("famauibtn"));
+                    if (lesson is TestVolumeMassController volumes)
+                        volumes.lvkuaiUIBtns = new[] { "5", "10", "15" }.Select(v => Blank(v, Held<GameObject>("caozuoUI").transform)).ToArray();
+                    break;
+                case BalanceUseController balance:
+                    Rider("slider", null, null);
+                    Rider("slideryouma2", null, balance.sliderPointUp);
+                    Box(Held<BalanceExtendUI>("famaBtn"));
+                    GameObject beaker = Held<GameObject>("shaobeiObj"), pan = Blank("tuopan", lesson.transform);
+                    beaker.transform.localPosition = new Vector3(-2, 0, -2);
+                    pan.transform.localPosition = new Vector3(0, 2, -2);
+                    pan.AddComponent<BoxCollider>().isTrigger = true;
+                    pan.AddComponent<BalanceColliderTrack>()._isTrueChose = true;
+                    beaker.AddComponent<BoxCollider>();
+                    beaker.AddComponent<Rigidbody>().isKinematic = true;
+                    balance.quickDrag = beaker.AddComponent<QuickDrag>();
+                    break;
+                case getDrugController drug:
+                    Transform operate = Held<GameObject>("operateUI").transform;
+                    foreach (BalanceExtendUI button in new[] { Held<BalanceExtendUI>("sliderBtn"), Held<BalanceExtendUI>("famaBtn") })
+                        button.transform.SetParent(operate, false);
+                    Rider("slider", drug.sliderBtn, null);
+                    drug.sliderBtn.GetComponent<Button>().onClick.AddListener(drug.sliderBtn.famaBtnClick);
+                    Box(drug.famaBtn);
+                    drug.quyaoCircle.onPointerUp.AddListener(drug.quyaoPointUp);
+                    drug.fangyaoCircle.onPointerUp.AddListener(drug.fangyaoPointUp);
+                    break;
+                case UseGraduateController graduate:
+                    Button Btn(GameObject go) => go.GetComponent<Button>();
+                    foreach (bool right in new[] { true, false })
+                        Btn(Blank(right + "Btn", Held<GameObject>("clickBtns").transform)).onClick.AddListener(() => graduate.checkLiantong(right));
+                    Btn(Held<GameObject>("handClickUI")).onClick.AddListener(() => graduate.clickBtns.SetActive(true));
+                    Btn(Held<GameObject>("freshUI")).onClick.AddListener(graduate.daoshuiAgain);
+                    Btn(Held<GameObject>("freshUI2")).onClick.AddListener(graduate.shixianAdjustAgain);
+                    Btn(Held<GameObject>("dianguanUI")).onClick.AddListener(graduate.diguanClick);
+                    Btn(Held<GameObject>("ditouUI")).onClick.AddListener(graduate.ditouClick);
+                    break;
+                case ConvesLensImageController lens:
+                    Transform ui = Held<GameObject>("caozuoUI").transform;
+                    foreach ((string field, UnityAction<float> moved, UnityAction<PointerEventData> up) in new (string, UnityAction<float>, UnityAction<PointerEventData>)[]
+                        { ("sliderLz", lens.DingSliderlazhu, lens.DingUplz), ("slidergp", lens.DingSliderguangping, lens.DingUpgp) })
+                    {
+                        var slider = Held<Slider>(field);
+                        (slider.minValue, slider.maxValue) = (0, 48);
+                        slider.transform.SetParent(ui, false);
+                        slider.onValueChanged.AddListener(moved);
+                        foreach ((EventTriggerType id, UnityAction<PointerEventData> handler) in new[] { (EventTriggerType.PointerDown, (UnityAction<PointerEventData>)lens.DingDown), (EventTriggerType.PointerUp, up) })
+                        {
+                            var entry = new EventTrigger.Entry { eventID = id };
+                            entry.callback.AddListener(e => handler((PointerEventData)e));
+                            (slider.GetComponent<EventTrigger>() ?? slider.gameObject.AddComponent<EventTrigger>()).triggers.Add(entry);
+                        }
+                    }
+                    foreach (CToggle toggle in new[] { Held<CToggle>("tu10tg"), Held<CToggle>("tu5tg") })
+                    {
+                        toggle.transform.SetParent(ui.Find("xuanfamaBtn").Find("bg"), false);
+                        toggle.onValueChanged.AddListener(toggle.onValueChange.Invoke);
+                    }
+                    break;
+                case PeriodicTableController table:
+                    Transform pieces = Held<GameObject>("yanshiObj").transform, places = Held<GameObject>("destPositionObj").transform;
+                    places.SetParent(pieces, false);
+                    for (int i = 1; i <= 9; i++)
+                    {
+                        foreach (GameObject piece in new[] { Blank("yuansu" + i, pieces), Blank("yuansu" + i + "_pos", places) })
+                        {
+                            piece.AddComponent<HighlightPlus.HighlightEffect>();
+                            Tap(piece, () => table.caozuoClicked(piece));
+                        }
+                    }
+                    break;
+                case ChemistryElementSymbolController symbols:
+                    foreach (string symbol in new[] { "fe", "cl", "h", "na" })
+                    {
+                        for (int i = 1; i <= 4; i++)
+                        {
+                            GameObject card = Blank("card", Blank(symbol + "_" + i, Held<GameObject>("kapian").transform).transform);
+                            card.transform.parent.gameObject.AddComponent<Animation>();
+                            card.AddComponent<MeshRenderer>();
+                            Tap(card, () => symbols.cardClicked(card));
+                        }
+                    }
+                    break;
+                case ChemistryElementController atoms:
+                    atoms.fxs = new[] { "C", "H", "O", "S" }.Select(n =>
+                    {
+                        GameObject atom = Blank(n, Held<GameObject>("operateUI").transform);
+                        Tap(atom, () => atoms.clickYuanZi(atom));
+                        return atom.AddComponent<HighlightPlus.HighlightEffect>();
+                    }).ToArray();
+                    break;
             }
         }
 
