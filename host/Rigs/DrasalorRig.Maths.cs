@@ -1,12 +1,13 @@
 // Lesson rig of the DRASALOR lessons, its maths and chemistry part (DrasalorRig.Build calls MathsScene at the end of
 // a lesson's build): what the lost scenes of the DRASALOR.App maths (MathCharacterBase) and chemistry
-// (ChemistryCharacterBase) lessons held beyond what every DRASALOR lesson gets.
+// (ChemistryCharacterBase) lessons and of the top-level measuring and chemistry lessons held beyond what every
+// DRASALOR lesson gets.
 // - Pages: a maths lesson, PACChange and PACProperty have one Introduce and one App page (those of AppPages more), and as
 //   many Concept pages as their arrow handlers step through (the largest page number ClickBtnRight/ClickBtnLeft compare with,
 //   plus one); a step-table lesson (CharacterCurrencyController) keeps 4 pages a section, more Concept pages where
 //   its code steps further and more App pages where it shows further (the largest page SwitchAppTxt is given,
 //   plus one). The page texts, the narration clips and the step tables follow.
-// - Panels: each panel name that the lesson opens (OpenUIView) gets its panel on the object of that name:
+// - Panels: each panel name that a maths, chemistry or top-level lesson opens (OpenUIView) gets its panel on the object of that name:
 //   MathOperatePanel (OperatePanel, OperatePanelI), MathIIOperatePanel (OperatePanelII), MathByTimeTipPanel (the
 //   tips: TipPanel, TipPanelBg, PlaneTipPanel, BubbleTextPanel, ResultPanel), ChemistryShowPanel (ShowPanel) and
 //   MathPurePanel (AnimationPanel); so does a top-level chemistry lesson (S_BurnTest's tips and result) and a card lesson
@@ -15,7 +16,10 @@
 //   steps' frame numbers are counted in its frame rate.
 // - Arrays that the code indexes by a field (up[_Index2_1], a grid's rows Row0..Row15 read as _Dians[x][y]) hold an
 //   entry for each value the field reaches: the largest constant the code compares it with, plus one. A grid's
-//   cells lie one unit apart: cell y of the r-th row at (y, 0, -r).
+//   cells lie one unit apart: cell y of the r-th row at (y, 0, -r). Entries that the code tells apart by name are
+//   named so (Entries).
+// - A maths lesson's App controls sit under the panel that its App opens (AppControls), InscribedQuadrilateral's Btn1
+//   is its Click and its slider turns t as the clip "a" it scrubs would.
 // - Sliders have the range that their code reads them in (DrasalorRig's Ranges); the others stay 0..1, which their code reads
 //   as a clip's normalized time.
 // - PACChange: its App model holds the three drag items (huocai, jiandao, shuibei, as MatchSuccess names them)
@@ -26,7 +30,9 @@
 //   untweened (Untweened); a formula quiz holds its tick and number pickers (Quizzes); OxygenProperties' jars wait
 //   for their labels (Labels).
 // - The scene's joins of a lesson's public handlers (Handlers): AudioMgr's audio events, the labels' drags, a tap
-//   on the model of Taps; and the counters' start values (Starts).
+//   on the model of Taps, the maths step toggles' buttons; and the counters' start values (Starts).
+// - The measuring and chemistry lessons at the top level: their balances, sliders, buttons and game pieces (Measures);
+//   and the controls that any lesson's code shows or turns on only from its App on, held hidden or off (Unshown).
 // For every DRASALOR lesson, each serialized field of a DRASALOR.Core control (CountToggle, TIToggle, MIToggle ...)
 // of the root and the panels is that control with the children its code looks up by name (AddBtn, NumTxt,
 // Correct ...), made as the rig makes the panels' children; a MIIIToggle is in the group of its choice's options (Groups), else in none.
@@ -40,6 +46,7 @@ using DRASALOR.Core;
 using HedgehogTeam.EasyTouch;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using static Host.SceneParts;
 
@@ -63,9 +70,10 @@ namespace Host
         };
 
         // The joins that the scenes made from their objects' events to the lesson's public handlers (lesson, the
-        // component whose event it is, the event, the handler), each for every such component of the scene: the
-        // AudioMgr's audio events (its progress events reported, isCallBackProgress, when one is joined), the drags
-        // of OxygenProperties' labels (Labels), and the tap on the model of Taps, which passes the model's name.
+        // component whose event it is, the events, the handlers: each event joined to the handler in its place), each for
+        // every such component of the scene: the AudioMgr's audio events (its progress events reported, isCallBackProgress,
+        // when one is joined), the drags of OxygenProperties' labels (Labels), the tap on the model of Taps, which passes
+        // the model's name, and the buttons of the maths lessons' step toggles (MIToggle, MIIToggle).
         static readonly (string lesson, Type source, string evt, string handler)[] Handlers =
         {
             ("AtomicStructure", typeof(AudioMgr), "onUIAudioPlayProgressChange", "onUIAudioPlayProgressChange"),
@@ -80,7 +88,20 @@ namespace Host
             ("OxygenProperties", typeof(QuickDrag), "onDragStart", "onDragStart"),
             ("OxygenProperties", typeof(QuickDrag), "onDragEnd", "onDragEnd"),
             ("SolidAndPlaneGraphicsController", typeof(MouseCheck), "onMouseDown", "ClickModel"),
+            ("CubeExpansionDiagramIIController", typeof(MIToggle), Picks, "Add Sub QueDing QueDing"),
+            ("PrismStructuralFeaturesIIController", typeof(MIToggle), Picks, "Add Sub QueDing QueDing"),
+            ("PyramidStructuralFeaturesIController", typeof(MIToggle), Picks, "Add Sub QueDing QueDing"),
+            ("PyramidStructuralFeaturesIIController", typeof(MIToggle), Picks, "Add Sub QueDing QueDing"),
+            ("SolidFgureExpansionDiagramController", typeof(MIToggle), Picks, "Add Sub QueDing QueDing"),
+            ("SpatialGeometryController", typeof(MIToggle), Picks, "Add Sub QueDing QueDing"),
+            ("TrustumStructuralFeaturesIController", typeof(MIToggle), Picks, "Add Sub QueDing QueDing"),
+            ("CubeExpansionDiagramIIIController", typeof(MIIToggle), Moves + " onConfirmHandler", "Up Down Left Right QueDing"),
+            ("PrismStructuralFeaturesIController1", typeof(MIIToggle), Moves, "Up Down Left Right"),
         };
+
+        // A step toggle's events (MIToggle's; MIIToggle's moves): its steps, and its confirm and cancel, both QueDing, which
+        // tells a pick from an unpick by what is picked.
+        const string Picks = "onAddHandler onSubHandler onConfirmHandler onCancelHandler", Moves = "onUpHandler onDownHandler onLeftHandler onRightHandler";
 
         // The model that a lesson's user taps (its field), with a collider and a MouseCheck.
         static readonly Dictionary<string, string> Taps = new Dictionary<string, string>
@@ -132,7 +153,7 @@ namespace Host
             Type root = lesson.GetType();
             bool app = root.Namespace != null && root.Namespace.StartsWith("DRASALOR.App")
                 && (lesson is MathCharacterBase || lesson is ChemistryCharacterBase);
-            if (app || lesson is ChemistryCharacterBase || Cards.ContainsKey(root.Name))
+            if (app || lesson is ChemistryCharacterBase || Cards.ContainsKey(root.Name) || root.Namespace == null)
             {
                 foreach (string name in Args(root, "OpenUIView").Select(n => ((UIPanelName)n).ToString()).Where(n => Opens.ContainsKey(n) && !panels.ContainsKey(n)))
                     panels[name] = Panel(name, Opens[name]);
@@ -151,10 +172,27 @@ namespace Host
             }
             foreach (Component c in UnityEngine.Object.FindObjectsOfType<UIBase>(true).Cast<Component>().Prepend(lesson))
                 CoreControls(c);
+            if (app && lesson is MathCharacterBase)
+                AppControls(lesson, panels);
+            if (lesson is InscribedQuadrilateralController quad)
+            {
+                panels["OperatePanel"].transform.GetAssignChildT<Button>("Btn1").onClick.AddListener(quad.Click);
+                var t = (Transform)Fill(quad, quad.GetType().GetField("t"));
+                Event<FloatEvent>(quad.s, "onValueChanged").AddListener(f => t.localEulerAngles = new Vector3(0, 0, Mathf.Lerp(50, 130, f)));
+            }
             if (lesson is PACChangeController question)
             {
                 foreach (TIToggle answer in new[] { question.t1, question.t2 })
                     answer.transform.SetParent(panels["OperatePanel"].transform, false);
+            }
+            Measures(lesson);
+            foreach (string[] field in (Unshown.TryGetValue(root.Name, out string unshown) ? unshown.Split(' ') : new string[0]).Select(f => f.Split('.')))
+            {
+                object control = Fill(lesson, Field(root, field[0]));
+                if (field.Length > 1)
+                    ((Behaviour)control).enabled = false;
+                else
+                    (control as GameObject ?? ((Component)control).gameObject).SetActive(false);
             }
             if (Taps.TryGetValue(root.Name, out string model))
             {
@@ -340,21 +378,52 @@ namespace Host
             }
             foreach (int row in rows.Where(r => cells > 0))
                 size[row] = Math.Max(cells, size.TryGetValue(row, out int m) ? m : 0);
+            foreach (FieldInfo f in arrays.Values.Where(f => Entries.ContainsKey(c.GetType().Name + "." + f.Name)))
+                size[f.MetadataToken] = Math.Max(Entries[c.GetType().Name + "." + f.Name].Split(',').Length, size.TryGetValue(f.MetadataToken, out int m) ? m : 0);
             foreach (FieldInfo f in arrays.Values.Where(f => size.ContainsKey(f.MetadataToken)))
             {
+                string[] names = Entries.TryGetValue(c.GetType().Name + "." + f.Name, out string e) ? e.Split(',') : new string[0];
                 var old = (Array)f.GetValue(c) ?? Array.CreateInstance(f.FieldType.GetElementType(), 0);
                 Array a = Array.CreateInstance(f.FieldType.GetElementType(), Math.Max(old.Length, size[f.MetadataToken]));
                 old.CopyTo(a, 0);
-                for (int i = old.Length; i < a.Length; i++)
+                for (int i = 0; i < a.Length; i++)
                 {
-                    object cell = Placeholder(f.Name + "_" + i, f.FieldType.GetElementType(), c.transform);
-                    if (cell is Component t && rows.Contains(f.MetadataToken))
+                    object cell = i < old.Length ? old.GetValue(i) : Placeholder(f.Name + "_" + i, f.FieldType.GetElementType(), c.transform);
+                    if (cell is Component t && rows.Contains(f.MetadataToken) && i >= old.Length)
                         t.transform.localPosition = new Vector3(i, 0, -rows.IndexOf(f.MetadataToken));
+                    if (i < names.Length)
+                        ((UnityEngine.Object)cell).name = names[i];
                     a.SetValue(cell, i);
                 }
                 f.SetValue(c, a);
             }
         }
+
+        // The entries of arrays that the code tells apart by their names (<class>.<field>: the names in index order): CAAAngle's
+        // angles; the vertices (dian, dianE) of SpatialGeometry's cuboid ABCD-EFGH, whose picked pair it looks up by its two
+        // letters in the edges (lengE, AE one), the face diagonals (mian) and the body diagonals (ti); the points of
+        // TrustumStructuralFeaturesII's upper base (up, upE: O', A'..F') and lower base (down, downE: O, A..F); the edges and
+        // faces that the step lessons compare their picks with, the one their App starts on first; and InscribedQuadrilateral's
+        // angle marks (g), which its Click hides.
+        static readonly Dictionary<string, string> Entries = new Dictionary<string, string>
+        {
+            ["CAAAngleController.jiao"] = "1,2,3,4,5,6,7,8",
+            ["SpatialGeometryController.dian"] = "A,B,C,D,E,F,G,H",
+            ["SpatialGeometryController.dianE"] = "A,B,C,D,E,F,G,H",
+            ["SpatialGeometryController.lengE"] = "AB,BC,CD,DA,EF,FG,GH,HE,AE,BF,CG,DH",
+            ["SpatialGeometryController.mian"] = "AC,BD,EG,FH,AF,BE,BG,CF,CH,DG,AH,DE",
+            ["SpatialGeometryController.ti"] = "AG,BH,CE,DF",
+            ["TrustumStructuralFeaturesIIController.up"] = "O',A',B',C',D',E',F'",
+            ["TrustumStructuralFeaturesIIController.upE"] = "O',A',B',C',D',E',F'",
+            ["TrustumStructuralFeaturesIIController.down"] = "O,A,B,C,D,E,F",
+            ["TrustumStructuralFeaturesIIController.downE"] = "O,A,B,C,D,E,F",
+            ["CubeExpansionDiagramIIController.xian"] = "BB',A'B',B'D',C'D',DD'",
+            ["PrismStructuralFeaturesIIController.xianE"] = "AA,BB,CC,DD,EE,FF",
+            ["PyramidStructuralFeaturesIController.xianE"] = "abc,sac,sab,sbc",
+            ["PyramidStructuralFeaturesIIController.xianE"] = "SA 1,SB 1,SC 1,SD 1",
+            ["SolidFgureExpansionDiagramController.xian"] = "AD,AB,AC,BC,BD,CD",
+            ["InscribedQuadrilateralController.g"] = "g",
+        };
 
         // PACChange's App model: the three drag items (its models of those names) beside the target they are dropped on.
         static void DragItems(PACChangeController pac)
@@ -379,6 +448,200 @@ namespace Host
                 item.onDragStart.AddListener(pac.OnDragStart);
                 item.onMatchSuccess = new ChemistryDragItemByTrigger.MatchEvent();
                 item.onMatchSuccess.AddListener(pac.MatchSuccess);
+            }
+        }
+
+        // App controls that the scene held elsewhere than under the panel that the maths lesson's App opens (<class>:
+        // "holder:control,control ..."): RotationOfFigure's angle exercise on its second page, KnowAngle's sliders in the
+        // model UI that its App shows.
+        static readonly Dictionary<string, string> AppHolders = new Dictionary<string, string>
+        {
+            ["RotationOfFigureController"] = "OperatePanelII:t2,t30,t45,t60,t90",
+            ["KnowAngleController"] = "UI:s1,s2",
+        };
+
+        // A maths lesson's App controls (its serialized toggles, sliders and buttons; a slider with the canvas of its own that it
+        // sits on) under the panel that its App opens (OperatePanel, RotationOfFigure's OperatePanelI), else where AppHolders
+        // puts them: they show, and can be pressed, only while it is open.
+        static void AppControls(Component lesson, Dictionary<string, UIBase> panels)
+        {
+            string[] held = AppHolders.TryGetValue(lesson.GetType().Name, out string h) ? h.Split(':') : new[] { "", "" };
+            Transform panel = new[] { "OperatePanel", "OperatePanelI" }.Where(panels.ContainsKey).Select(n => panels[n].transform).FirstOrDefault();
+            foreach (FieldInfo f in Fields(lesson.GetType()).Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField), false))
+                && (f.FieldType.Name.EndsWith("Toggle") || f.FieldType.Name.EndsWith("Slider") || typeof(Selectable).IsAssignableFrom(f.FieldType))))
+            {
+                Transform control = ((Component)Fill(lesson, f)).transform;
+                Transform at = !held[1].Split(',').Contains(f.Name) ? panel
+                    : panels.TryGetValue(held[0], out UIBase p) ? p.transform : ((GameObject)Fill(lesson, lesson.GetType().GetField(held[0]))).transform;
+                if (at)
+                    (control.parent == lesson.transform ? control : control.parent).SetParent(at, false);
+            }
+        }
+
+        // Controls that the code shows only from its App (or a later step) on, held hidden until then (<class>: fields), and
+        // those that it turns on there (<field>.enabled), held off: SolidDrugsAccess's choices, which its App turns on.
+        static readonly Dictionary<string, string> Unshown = new Dictionary<string, string>
+        {
+            ["MoleculeRunController"] = "shuiBtn",
+            ["SolidDrugsAccess"] = "fenmoBtn.enabled kuaiBtn.enabled",
+            ["ChemistryElementController"] = "refreshBtn",
+            ["UseGraduateController"] = "handClickUI freshUI freshUI2",
+            ["TestSolidMassController"] = "caozuoUIPanel uiBtnfama uiBtnyouma",
+            ["BalanceUseController"] = "slider",
+        };
+
+        // The weights of a balance's box, named by their masses as the weighing lessons compare them (a second 20 g).
+        static readonly string[] Weights = { "200g", "100g", "50g", "20g", "20g2", "10g", "5g" };
+
+        // The scene parts and joins of the measuring and chemistry lessons at the top level, as their scenes held them:
+        // - The weighing lessons: the rider slider, which the code reads on 0..10, in the panel of its rider button (bg, a
+        //   BalanceExtendUI's BG), its release the lesson's sliderPointUp (TestSolidMass's value its OnvalueChanged); the
+        //   weights (Weights), each a toggle that reports to the lesson (TestSolidMassFamaToggle), in the panel of the weights
+        //   button, whose press opens it (TestSolidMass's and the BalanceExtendUIs' join; the others join their own).
+        //   TestVolumeMass's blocks, named by their volumes as it compares them, under its operate UI; BalanceUse's beaker,
+        //   dragged (QuickDrag) onto the right pan (BalanceColliderTrack) above it; getDrug's powder dials, whose release takes
+        //   (quyaoPointUp) or puts back (fangyaoPointUp) the powder, and its rider and weights buttons in its operate UI.
+        // - UseGraduate: two buttons under clickBtns for the cylinder picked (checkLiantong(true), checkLiantong(false)),
+        //   shown by the tap on handClickUI; its retry buttons (freshUI: daoshuiAgain, freshUI2: shixianAdjustAgain), its
+        //   pipette (dianguanUI: diguanClick) and dropper (ditouUI: ditouClick).
+        // - ConvesLensImage: the candle and screen sliders (0..48, the code reads them on 48 cm) in its operate UI, each
+        //   moved (DingSliderlazhu, DingSliderguangping), pressed (DingDown) and let go (DingUplz, DingUpgp) through the
+        //   lesson; its lens toggles in the lens menu (xuanfamaBtn's bg), each raising its onValueChange on a user's click.
+        // - The game pieces, each tapped (the scene's EventTrigger) to the lesson while its QuickTap is on: PeriodicTable's
+        //   nine pieces (yuansu1..9) and their places (yuansu1_pos ..., as the code splits the name at '_') in yanshiObj
+        //   (caozuoClicked); ChemistryElementSymbol's cards in kapian, each a card under a holder (its Animation) named
+        //   "<symbol>_<n>", four each of the symbols whose second card is a wrong one (cardClicked); ChemistryElement's atoms
+        //   C, H, O and S (its highlights, fxs) in its operate UI (clickYuanZi).
+        static void Measures(Component lesson)
+        {
+            T Held<T>(string field) where T : class => Fill(lesson, Field(lesson.GetType(), field)) as T;
+            Transform Panel(object button) => button is BalanceExtendUI extend ? extend.transform.Find("BG") : ((GameObject)button).transform.Find("bg");
+            void Rider(string field, object button, UnityAction release)
+            {
+                var slider = Held<Slider>(field);
+                (slider.minValue, slider.maxValue) = (0, 10);
+                if (button != null)
+                    slider.transform.SetParent(Panel(button), false);
+                if (release != null)
+                    DalvidorRig.On(slider.gameObject, EventTriggerType.PointerUp, release);
+            }
+            void Box(object button)
+            {
+                foreach (string weight in Weights)
+                    Blank(weight, Panel(button)).AddComponent<Toggle>().gameObject.AddComponent<TestSolidMassFamaToggle>();
+                if (button is BalanceExtendUI extend)
+                    extend.GetComponent<Button>().onClick.AddListener(extend.famaBtnClick);
+            }
+            void Tap(GameObject piece, UnityAction handler)
+            {
+                piece.AddComponent<BoxCollider>();
+                var tap = piece.AddComponent<QuickTap>();
+                DalvidorRig.OnClick(piece, () => { if (tap.enabled) handler(); });
+            }
+            switch (lesson)
+            {
+                case TestSolidMassController solid:
+                    Rider("youmaSlider", Held<GameObject>("uiBtnyouma"), solid.sliderPointUp);
+                    solid.youmaSlider.onValueChanged.AddListener(solid.OnvalueChanged);
+                    Box(Held<GameObject>("uiBtnfama"));
+                    solid.uiBtnfama.GetComponent<Button>().onClick.AddListener(solid.famaBtnClick);
+                    solid.uiBtnyouma.GetComponent<Button>().onClick.AddListener(solid.youmamaBtnClick);
+                    break;
+                case TestStoneDensity _:
+                case TestVolumeMassController _:
+                case TestWaterMassController _:
+                    Rider("youmaSlider", Held<GameObject>("youmauibtn"), (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), lesson, "sliderPointUp"));
+                    Box(Held<GameObject>("famauibtn"));
+                    if (lesson is TestVolumeMassController volumes)
+                        volumes.lvkuaiUIBtns = new[] { "5", "10", "15" }.Select(v => Blank(v, Held<GameObject>("caozuoUI").transform)).ToArray();
+                    break;
+                case BalanceUseController balance:
+                    Rider("slider", null, null);
+                    Rider("slideryouma2", null, balance.sliderPointUp);
+                    Box(Held<BalanceExtendUI>("famaBtn"));
+                    GameObject beaker = Held<GameObject>("shaobeiObj"), pan = Blank("tuopan", lesson.transform);
+                    beaker.transform.localPosition = new Vector3(-2, 0, -2);
+                    pan.transform.localPosition = new Vector3(0, 2, -2);
+                    pan.AddComponent<BoxCollider>().isTrigger = true;
+                    pan.AddComponent<BalanceColliderTrack>()._isTrueChose = true;
+                    beaker.AddComponent<BoxCollider>();
+                    beaker.AddComponent<Rigidbody>().isKinematic = true;
+                    balance.quickDrag = beaker.AddComponent<QuickDrag>();
+                    break;
+                case getDrugController drug:
+                    Transform operate = Held<GameObject>("operateUI").transform;
+                    foreach (BalanceExtendUI button in new[] { Held<BalanceExtendUI>("sliderBtn"), Held<BalanceExtendUI>("famaBtn") })
+                        button.transform.SetParent(operate, false);
+                    Rider("slider", drug.sliderBtn, null);
+                    drug.sliderBtn.GetComponent<Button>().onClick.AddListener(drug.sliderBtn.famaBtnClick);
+                    Box(drug.famaBtn);
+                    drug.quyaoCircle.onPointerUp.AddListener(drug.quyaoPointUp);
+                    drug.fangyaoCircle.onPointerUp.AddListener(drug.fangyaoPointUp);
+                    break;
+                case UseGraduateController graduate:
+                    Button Btn(GameObject go) => go.GetComponent<Button>();
+                    foreach (bool right in new[] { true, false })
+                        Btn(Blank(right + "Btn", Held<GameObject>("clickBtns").transform)).onClick.AddListener(() => graduate.checkLiantong(right));
+                    Btn(Held<GameObject>("handClickUI")).onClick.AddListener(() => graduate.clickBtns.SetActive(true));
+                    Btn(Held<GameObject>("freshUI")).onClick.AddListener(graduate.daoshuiAgain);
+                    Btn(Held<GameObject>("freshUI2")).onClick.AddListener(graduate.shixianAdjustAgain);
+                    Btn(Held<GameObject>("dianguanUI")).onClick.AddListener(graduate.diguanClick);
+                    Btn(Held<GameObject>("ditouUI")).onClick.AddListener(graduate.ditouClick);
+                    break;
+                case ConvesLensImageController lens:
+                    Transform ui = Held<GameObject>("caozuoUI").transform;
+                    foreach ((string field, UnityAction<float> moved, UnityAction<PointerEventData> up) in new (string, UnityAction<float>, UnityAction<PointerEventData>)[]
+                        { ("sliderLz", lens.DingSliderlazhu, lens.DingUplz), ("slidergp", lens.DingSliderguangping, lens.DingUpgp) })
+                    {
+                        var slider = Held<Slider>(field);
+                        (slider.minValue, slider.maxValue) = (0, 48);
+                        slider.transform.SetParent(ui, false);
+                        slider.onValueChanged.AddListener(moved);
+                        foreach ((EventTriggerType id, UnityAction<PointerEventData> handler) in new[] { (EventTriggerType.PointerDown, (UnityAction<PointerEventData>)lens.DingDown), (EventTriggerType.PointerUp, up) })
+                        {
+                            var entry = new EventTrigger.Entry { eventID = id };
+                            entry.callback.AddListener(e => handler((PointerEventData)e));
+                            (slider.GetComponent<EventTrigger>() ?? slider.gameObject.AddComponent<EventTrigger>()).triggers.Add(entry);
+                        }
+                    }
+                    foreach (CToggle toggle in new[] { Held<CToggle>("tu10tg"), Held<CToggle>("tu5tg") })
+                    {
+                        toggle.transform.SetParent(ui.Find("xuanfamaBtn").Find("bg"), false);
+                        toggle.onValueChanged.AddListener(toggle.onValueChange.Invoke);
+                    }
+                    break;
+                case PeriodicTableController table:
+                    Transform pieces = Held<GameObject>("yanshiObj").transform, places = Held<GameObject>("destPositionObj").transform;
+                    places.SetParent(pieces, false);
+                    for (int i = 1; i <= 9; i++)
+                    {
+                        foreach (GameObject piece in new[] { Blank("yuansu" + i, pieces), Blank("yuansu" + i + "_pos", places) })
+                        {
+                            piece.AddComponent<HighlightPlus.HighlightEffect>();
+                            Tap(piece, () => table.caozuoClicked(piece));
+                        }
+                    }
+                    break;
+                case ChemistryElementSymbolController symbols:
+                    foreach (string symbol in new[] { "fe", "cl", "h", "na" })
+                    {
+                        for (int i = 1; i <= 4; i++)
+                        {
+                            GameObject card = Blank("card", Blank(symbol + "_" + i, Held<GameObject>("kapian").transform).transform);
+                            card.transform.parent.gameObject.AddComponent<Animation>();
+                            card.AddComponent<MeshRenderer>();
+                            Tap(card, () => symbols.cardClicked(card));
+                        }
+                    }
+                    break;
+                case ChemistryElementController atoms:
+                    atoms.fxs = new[] { "C", "H", "O", "S" }.Select(n =>
+                    {
+                        GameObject atom = Blank(n, Held<GameObject>("operateUI").transform);
+                        Tap(atom, () => atoms.clickYuanZi(atom));
+                        return atom.AddComponent<HighlightPlus.HighlightEffect>();
+                    }).ToArray();
+                    break;
             }
         }
 
@@ -501,7 +764,7 @@ namespace Host
         // The joins of Handlers for the lesson.
         static void JoinHandlers(Component lesson)
         {
-            foreach (var h in Handlers.Where(h => h.lesson == lesson.GetType().Name))
+            foreach (var h in Handlers.Where(h => h.lesson == lesson.GetType().Name).SelectMany(h => h.evt.Split(' ').Zip(h.handler.Split(' '), (e, m) => (h.source, evt: e, handler: m))))
             {
                 MethodInfo m = lesson.GetType().GetMethod(h.handler);
                 foreach (Component source in UnityEngine.Object.FindObjectsOfType<Component>(true).Where(h.source.IsInstanceOfType))
@@ -521,10 +784,12 @@ namespace Host
                         var handler = (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), lesson, m);
                         gesture.AddListener(g => handler());
                     }
-                    else if (e is UnityEvent tap)
+                    else if (e is UnityEvent tap && m.GetParameters().Length == 0)
+                        tap.AddListener((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), lesson, m));
+                    else if (e is UnityEvent model)
                     {
                         var handler = (UnityAction<string>)Delegate.CreateDelegate(typeof(UnityAction<string>), lesson, m);
-                        tap.AddListener(() => handler(source.name));
+                        model.AddListener(() => handler(source.name));
                     }
                 }
             }
