@@ -98,7 +98,8 @@ namespace Tests
             "BalanceUseController slider=0>circleSlider=0.5>shaobeiObj@tuopan>tip:1>famaBtn>200g>100g>50g>20g>20g2>10g>5g>slideryouma2=10>panel:ShowPanel",
             "getDrugController slider=0>luomuslider=0.5>famaBtn>20g>20g2>slider=10>" + string.Concat(Enumerable.Repeat("quyaoCircle=1>", 4))
                 + "quyaoCircle=0.5>fangyaoCircle=1>fangyaoCircle=1>panel:ShowPanel",
-            "UseGraduateController handClickUI>FalseBtn>tip:0>quyaoCircle=1>tip:1>freshUI>label:mlTextshow=0毫升",
+            "UseGraduateController handClickUI>FalseBtn>tip:0>quyaoCircle=1>tip:1>freshUI>label:mlTextshow=0毫升>quyaoCircle=0.45>label:mlTextshow=≈30毫升"
+                + ">dianguanUI>shixianCircle=0.8>tip:3>freshUI2>shixianCircle=0.5>ditouUI>panel:ShowPanel",
             "ConvesLensImageController xuanfamaBtn>tu10tg>sliderLz=20>slidergp=35.4>tip:0",
             "PeriodicTableController " + string.Concat(Enumerable.Range(1, 9).Select(i => $"yuansu{i}>yuansu{i}_pos>ended:caozuoyuansu{i}>")) + "panel:ShowPanel",
             "ChemistryElementSymbolController fe_2/card>cl_2/card>h_2/card>na_2/card>tip:0>"

@@ -19,7 +19,7 @@
 //   cells lie one unit apart: cell y of the r-th row at (y, 0, -r). Entries that the code tells apart by name are
 //   named so (Entries).
 // - A maths lesson's App controls sit under the panel that its App opens (AppControls), InscribedQuadrilateral's Btn1
-//   is its Click and its slider turns t as the clip "a" it scrubs would.
+//   is its Click, and its clip "a", which the slider scrubs, turns t from 50 to 130 degrees.
 // - Sliders have the range that their code reads them in (DrasalorRig's Ranges); the others stay 0..1, which their code reads
 //   as a clip's normalized time.
 // - PACChange: its App model holds the three drag items (huocai, jiandao, shuibei, as MatchSuccess names them)
@@ -177,8 +177,11 @@ namespace Host
             if (lesson is InscribedQuadrilateralController quad)
             {
                 panels["OperatePanel"].transform.GetAssignChildT<Button>("Btn1").onClick.AddListener(quad.Click);
+                // Clip "a" of the App model, which the slider scrubs, turns t from 50 to 130 degrees.
                 var t = (Transform)Fill(quad, quad.GetType().GetField("t"));
-                Event<FloatEvent>(quad.s, "onValueChanged").AddListener(f => t.localEulerAngles = new Vector3(0, 0, Mathf.Lerp(50, 130, f)));
+                var turned = (GameObject)Fill(quad, quad.GetType().GetField("app"));
+                t.SetParent(turned.transform, false);
+                (turned.GetComponent<Animation>() ?? turned.AddComponent<Animation>()).GetClip("a").SetCurve(t.name, typeof(Transform), "localEulerAngles.z", AnimationCurve.Linear(0, 50, 1, 130));
             }
             if (lesson is PACChangeController question)
             {
@@ -501,9 +504,9 @@ namespace Host
         //   TestVolumeMass's blocks, named by their volumes as it compares them, under its operate UI; BalanceUse's beaker,
         //   dragged (QuickDrag) onto the right pan (BalanceColliderTrack) above it; getDrug's powder dials, whose release takes
         //   (quyaoPointUp) or puts back (fangyaoPointUp) the powder, and its rider and weights buttons in its operate UI.
-        // - UseGraduate: two buttons under clickBtns for the cylinder picked (checkLiantong(true), checkLiantong(false)),
-        //   shown by the tap on handClickUI; its retry buttons (freshUI: daoshuiAgain, freshUI2: shixianAdjustAgain), its
-        //   pipette (dianguanUI: diguanClick) and dropper (ditouUI: ditouClick).
+        // - UseGraduate: its pour clip's volume (0..50 ml); two buttons under clickBtns for the cylinder picked
+        //   (checkLiantong(true), checkLiantong(false)), shown by the tap on handClickUI; its retry buttons (freshUI:
+        //   daoshuiAgain, freshUI2: shixianAdjustAgain), its pipette (dianguanUI: diguanClick) and dropper (ditouUI: ditouClick).
         // - ConvesLensImage: the candle and screen sliders (0..48, the code reads them on 48 cm) in its operate UI, each
         //   moved (DingSliderlazhu, DingSliderguangping), pressed (DingDown) and let go (DingUplz, DingUpgp) through the
         //   lesson; its lens toggles in the lens menu (xuanfamaBtn's bg), each raising its onValueChange on a user's click.
@@ -579,6 +582,11 @@ namespace Host
                     drug.fangyaoCircle.onPointerUp.AddListener(drug.fangyaoPointUp);
                     break;
                 case UseGraduateController graduate:
+                    // The pour (clip "daoshui", which the dial scrubs) fills the cylinder's volume marker, its x
+                    // scale in ml, from 0 to 50 ml.
+                    Transform model = lesson.transform.Find("character");
+                    Held<Transform>("mlFlagTf").SetParent(model, false);
+                    model.GetComponent<Animation>().GetClip("daoshui").SetCurve("mlFlagTf", typeof(Transform), "localScale.x", AnimationCurve.Linear(0, 0, 1, 50));
                     Button Btn(GameObject go) => go.GetComponent<Button>();
                     foreach (bool right in new[] { true, false })
                         Btn(Blank(right + "Btn", Held<GameObject>("clickBtns").transform)).onClick.AddListener(() => graduate.checkLiantong(right));

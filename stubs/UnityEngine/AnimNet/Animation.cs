@@ -2,7 +2,8 @@
 // the WrapMode, PlayMode, QueueMode, AnimationBlendMode and AnimationCullingType enums (engine stand-in).
 // States advance on the player loop (scaled by speed, from the state's time: one played backwards from 0 ends at once, as in Unity),
 // a non-looping state ends after its length and the queue goes on, weights fade for CrossFade and Blend, and
-// clip events are sent by name to the MonoBehaviours of the GameObject. A name the component does not hold
+// clip events are sent by name to the MonoBehaviours of the GameObject; each frame, and on Sample, a playing
+// state poses its clip's curves. A name the component does not hold
 // gets a blank placeholder clip of that name (AnimationClip's placeholder length), so Play("x") works and ends.
 using System;
 using System.Collections;
@@ -433,6 +434,16 @@ namespace UnityEngine
 
         public void Sample()
         {
+            foreach (AnimationState s in States.ToArray())
+            {
+                if (s.enabled)
+                    Pose(s, s.time);
+            }
+        }
+
+        void Pose(AnimationState s, float time)
+        {
+            s.clip.SampleAnimation(gameObject, s.wrapMode == WrapMode.Loop ? Mathf.Repeat(time, s.length) : time);
         }
 
         public bool IsPlaying(string name)
@@ -511,7 +522,11 @@ namespace UnityEngine
             foreach (AnimationState s in States.ToArray())
             {
                 if (s.enabled)
+                {
                     s.Advance(dt);
+                    // The pose: at the state's time, or at the end it stopped at.
+                    Pose(s, s.enabled ? s.time : s.speed < 0f ? 0f : s.length);
+                }
             }
             while (Queue.Count > 0 && !isPlaying)
             {
