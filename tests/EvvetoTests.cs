@@ -183,6 +183,43 @@ namespace Tests
             Assert.Empty(AppLesson.Errors);
         }
 
+        // App controls that the code shows in its App step only: none is shown (so none can be pressed) when the lesson
+        // opens or in its concept.
+        [Theory]
+        [InlineData("GravityController", "btn_choose")]
+        [InlineData("ElasticController", "btn_fama")]
+        [InlineData("FloatingController", "btn_button1")]
+        [InlineData("ThreeElementController", "btn_chose")]
+        [InlineData("ResistanceController", "btn_choosePoint btn_chooseSwitch")]
+        [InlineData("ResController", "btn_chosse btn_kaiguan")]
+        [InlineData("UniformController", "btn_chosseSpeed")]
+        [InlineData("TimeController", "btn_biao btn_chossePos")]
+        [InlineData("MeasuringAverageSpeedController", "btn_biao btn_chossePos")]
+        [InlineData("BoilingController", "btn_dianhuo btn_biao")]
+        [InlineData("MeltingController", "btn_choose")]
+        [InlineData("SublimationController", "btn_choose")]
+        [InlineData("NewtonFirstLawController", "btn_chosobj")]
+        [InlineData("OnTheCondController", "chosPos ok addLeft addright")]
+        [InlineData("TwoForceBalanceController", "chosPos ok addLeft addright")]
+        [InlineData("ParallelController", "choosePoint chooseSithch")]
+        [InlineData("BuotancyController", "btn_chosse")]
+        [InlineData("FlotageController", "btn_chosse")]
+        [InlineData("ArchimedesController", "btn_first btn_last")]
+        [InlineData("DrainLiquidController", "btn_first btn_last")]
+        [InlineData("DianCiTieController", "button1 button2")]
+        [InlineData("LengthController", "btn_Rota")]
+        [InlineData("UnderstandingSlidingRheostatController", "slider")]
+        [InlineData("LeBalanceController", "jielun")]
+        public void AppControlsWaitForTheApp(string scene, string controls)
+        {
+            Component lesson = AppLesson.Open(scene, 5);
+            Component[] all = controls.Split(' ').Select(n => (Component)lesson.GetType().GetField(n).GetValue(lesson)).ToArray();
+            Assert.DoesNotContain(all, c => c.gameObject.activeInHierarchy);
+            Click("ConceptBtn");
+            Assert.DoesNotContain(all, c => c.gameObject.activeInHierarchy);
+            Assert.Empty(AppLesson.Errors);
+        }
+
         // Caliper: in the app step the rotate button opens the rotate menu, where each press of the right
         // button turns the ruler 15 degrees; six presses reach 90 degrees, whose marker (pos4) is then shown.
         // The scene's caliper, dragged and let go away from its slot, goes back to its start; let go over its

@@ -148,35 +148,39 @@ namespace Host
 
         // The menus that a lesson's code opens from a button and closes again (lesson: "menu:control,control ..."), each
         // held hidden with the controls it holds (an array field: its controls): the buttons, the ohm lessons' rheostat
-        // sliders; an entry without controls is a control that the code shows itself, held hidden too: the ohm
-        // lessons' switch and rheostat buttons (shown once the circuit is built), LeBalance's menu buttons and its
-        // hint tishi (shown at the conclusion).
+        // sliders; an entry without controls is a control that the code shows itself, held hidden too: the App
+        // controls that the code shows in its App step only (the menu buttons, the ohm lessons' switch and rheostat buttons,
+        // shown once the circuit is built), LeBalance's hint tishi and conclusion jielun (shown at the conclusion).
         static readonly Dictionary<string, string> Menus = new Dictionary<string, string>
         {
             ["VoltammterController"] = "kaiguanBG:btn_bihe,btn_kaiqi sliderBG:slider btn_kaiguan btn_slider",
             ["MeasureTheResistanceController"] = "bg:btn_kai,btn_guan bgslider:slider btn_kaiguan btn_slider",
-            ["LeBalanceController"] = "choosePointPanel:btn_PointA,btn_PointB chooseAddPanel:btn_add,btn_down btn_ChoosePoint btn_chooseAdd tishi",
-            ["ArchimedesController"] = "firstbg:btn_shitou,btn_kongshuitong,btn_zhuangshuitong lastBG:btn_yishuitong",
-            ["DrainLiquidController"] = "firstbg:btn_shitou,btn_kongshuitong,btn_zhuangshuitong lastBG:btn_yishuitong",
-            ["BoilingController"] = "bg:btn_fire",
-            ["BuotancyController"] = "bg:btn_bufenshui,btn_quanbushui,btn_quanbuyanshui",
-            ["FlotageController"] = "bg:btn_bufenshui,btn_quanbushui,btn_quanbuyanshui",
+            ["LeBalanceController"] = "choosePointPanel:btn_PointA,btn_PointB chooseAddPanel:btn_add,btn_down btn_ChoosePoint btn_chooseAdd tishi jielun",
+            ["ArchimedesController"] = "firstbg:btn_shitou,btn_kongshuitong,btn_zhuangshuitong lastBG:btn_yishuitong btn_first btn_last",
+            ["DrainLiquidController"] = "firstbg:btn_shitou,btn_kongshuitong,btn_zhuangshuitong lastBG:btn_yishuitong btn_first btn_last",
+            ["BoilingController"] = "bg:btn_fire btn_dianhuo btn_biao",
+            ["BuotancyController"] = "bg:btn_bufenshui,btn_quanbushui,btn_quanbuyanshui btn_chosse",
+            ["FlotageController"] = "bg:btn_bufenshui,btn_quanbushui,btn_quanbuyanshui btn_chosse",
             ["CurrentLawController"] = "ChoosePointPanel:APoint,BPoint,CPoint BG:CloseButton,OpenButton",
-            ["ParallelController"] = "choosePointPanel:Apoint,Bpoint,Cpoint BG:open,close",
-            ["ResistanceController"] = "choosePointPanel:btn_pointA,btn_pointB,btn_pointC,btn_pointD chooseOpenPanel:btn_kaiqi,btn_bihe",
-            ["ResController"] = "kaibg:btn_open,btn_close bg:btn_tongsi,btn_niege",
+            ["ParallelController"] = "choosePointPanel:Apoint,Bpoint,Cpoint BG:open,close choosePoint chooseSithch",
+            ["ResistanceController"] = "choosePointPanel:btn_pointA,btn_pointB,btn_pointC,btn_pointD chooseOpenPanel:btn_kaiqi,btn_bihe btn_choosePoint btn_chooseSwitch",
+            ["ResController"] = "kaibg:btn_open,btn_close bg:btn_tongsi,btn_niege btn_kaiguan btn_chosse",
             ["EnergyController"] = "chooseFirePanel:btnOpen,btnClose",
-            ["ElasticController"] = "bg:addF,downF",
-            ["GravityController"] = "bg:btn_diqiu,btn_yueqiu,btn_taikong",
-            ["MeltingController"] = "bg:haibo,shila",
-            ["SublimationController"] = "bg:reshui,lengshui",
-            ["NewtonFirstLawController"] = "bg:btn_moajin,btn_haimian,btn_no",
-            ["TimeController"] = "choosePanel:btn_A,btn_B",
-            ["MeasuringAverageSpeedController"] = "choosePanel:btn_A,btn_B",
-            ["OnTheCondController"] = "posBG:left,right addbg1:left50,left100 addbg2:right50,right100",
-            ["TwoForceBalanceController"] = "posBG:left,right addbg1:left50,left100 addbg2:right50,right100",
-            ["FloatingController"] = "btn1BG:btn1_",
-            ["LengthController"] = "rotaPanel:btn_left,btn_right",
+            ["ElasticController"] = "bg:addF,downF btn_fama",
+            ["GravityController"] = "bg:btn_diqiu,btn_yueqiu,btn_taikong btn_choose",
+            ["MeltingController"] = "bg:haibo,shila btn_choose",
+            ["SublimationController"] = "bg:reshui,lengshui btn_choose",
+            ["NewtonFirstLawController"] = "bg:btn_moajin,btn_haimian,btn_no btn_chosobj",
+            ["TimeController"] = "choosePanel:btn_A,btn_B btn_biao btn_chossePos",
+            ["MeasuringAverageSpeedController"] = "choosePanel:btn_A,btn_B btn_biao btn_chossePos",
+            ["OnTheCondController"] = "posBG:left,right addbg1:left50,left100 addbg2:right50,right100 chosPos ok addLeft addright",
+            ["TwoForceBalanceController"] = "posBG:left,right addbg1:left50,left100 addbg2:right50,right100 chosPos ok addLeft addright",
+            ["FloatingController"] = "btn1BG:btn1_ btn_button1",
+            ["LengthController"] = "rotaPanel:btn_left,btn_right btn_Rota",
+            ["ThreeElementController"] = "btn_chose",
+            ["UniformController"] = "btn_chosseSpeed",
+            ["DianCiTieController"] = "button1 button2",
+            ["UnderstandingSlidingRheostatController"] = "slider",
         };
 
         // The instruments of StudySimpleInstrument's quiz (their names as its order list shows them).
