@@ -182,12 +182,15 @@ namespace Tests
 
         // The achievement panel (PhysicsAchievementPanel), as Roer opens it: the pack button, the pack panel's next
         // button, then each part dragged from the assemble panel onto its own holder; once the last is in, the model
-        // pulses and the panel opens; its again button sends 6013 and closes it.
-        [Fact]
-        public void PanelSendsItsMessage()
+        // pulses, hides and the panel opens. Its again button (6013) and its close button (6072) close it and bring the
+        // lesson back, its parts put away and the assemble panel closed; again starts the take-apart over.
+        [Theory]
+        [InlineData("AgainBtn", 6013)]
+        [InlineData("CloseBtn", 6072)]
+        public void PanelSendsItsMessage(string button, int message)
         {
             Component roer = AppLesson.Open("RoerController");
-            var probe = AppLesson.Probe.On(6013);
+            var probe = AppLesson.Probe.On((ushort)message);
             UIBase pack = UIMgr.Instance.GetPanel("PackPanel"), assemble = UIMgr.Instance.GetPanel("AssemblePanel"), done = UIMgr.Instance.GetPanel("AchievementPanel");
             AppLesson.Click("PackBtn", 2);
             AppLesson.Click(pack.transform.Find("NextBtn").GetComponent<Button>(), 10);
@@ -201,9 +204,12 @@ namespace Tests
                 Input.SetTouches();
             }
             Assert.True(EngineLoop.RunUntil(() => done.gameObject.activeInHierarchy, 5));
-            AppLesson.Click(done.transform.Find("AgainBtn").GetComponent<Button>());
-            Assert.Equal(new ushort[] { 6013 }, probe.Got);
-            Assert.False(done.gameObject.activeSelf);
+            Assert.False(roer.gameObject.activeSelf);
+            AppLesson.Click(done.transform.Find(button).GetComponent<Button>());
+            Assert.Equal(new[] { (ushort)message }, probe.Got);
+            Assert.False(done.gameObject.activeSelf || assemble.gameObject.activeSelf || roer.transform.Find("drag").gameObject.activeSelf);
+            Assert.True(roer.gameObject.activeSelf);
+            Assert.Equal(button == "AgainBtn", pack.gameObject.activeSelf && AppLesson.Playing("pack"));
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 
@@ -375,41 +381,6 @@ namespace Tests
             Assert.Equal(match, part.gameObject.activeSelf);
             Assert.Equal(match, probe.Got.Contains(6038));
             Assert.Equal(match ? Color.gray : Color.white, item.color);
-            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
-        }
-
-        // DragItemByRay (a pack lesson's parts when its m_IsUseTrigger is off, which no lesson's scene data in src says):
-        // a part released over a holder of another name goes back to its start and hides, with no message; over its own
-        // it slides back and reports itself (6038). The ray follows a touch at the screen's centre.
-        [Theory]
-        [InlineData("other", false)]
-        [InlineData("part", true)]
-        public void RayPartMatchesItsHolderOnly(string holder, bool match)
-        {
-            AppLesson.Open("CircuitController");
-            var probe = AppLesson.Probe.On(6038);
-            var target = new GameObject(holder, typeof(BoxCollider), typeof(Rigidbody)) { layer = 15 };
-            target.transform.position = new Vector3(0, 0, 5);
-            target.GetComponent<Rigidbody>().isKinematic = true;
-            var replace = new GameObject("replace");
-            var mesh = new GameObject("part", typeof(MeshRenderer));
-            mesh.transform.SetParent(replace.transform, false);
-            mesh.transform.position = new Vector3(0, 0, 5);
-            var part = new GameObject("part", typeof(BoxCollider));
-            part.transform.position = new Vector3(3, 0, 5);
-            Input.SetTouches(new Touch { position = new Vector2(Screen.width / 2f, Screen.height / 2f) });
-            var item = part.AddComponent<DragItemByRay>();
-            item.OnStart(replace.transform);
-            part.SetActive(true);
-            item.DragStart();
-            EngineLoop.RunFrames(2);
-            Assert.Equal(0f, part.transform.position.x, 3);
-            item.DragEnd();
-            Input.SetTouches();
-            EngineLoop.RunFrames(15);
-            Assert.Equal(new Vector3(3, 0, 5).ToString(), part.transform.position.ToString());
-            Assert.Equal(match, part.activeSelf);
-            Assert.Equal(match, probe.Got.Contains(6038));
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 

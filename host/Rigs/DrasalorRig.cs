@@ -39,8 +39,8 @@
 // caliper's slot (Caliper); the menus of Menus (which the lesson's code opens from a button) hidden,
 // with their controls under them; StudySimpleInstrument its quiz, tapped (Quiz); the dials of Joins,
 // Roer's operate panel (opened by the main panel's App button), Roer's pack panel (opened by the main
-// panel's PackBtn; its assemble panel has a drag item per part) and NuclearEnergyStove's toggles and
-// marker (Stove) their lesson's methods (Join), as the scenes joined them.
+// panel's PackBtn; its assemble panel has a drag item per part; its achievement panel brings it back) and
+// NuclearEnergyStove's toggles and marker (Stove) their lesson's methods (Join), as the scenes joined them.
 // Every child the rig makes is a blank placeholder; a button has its label (a child Text showing 0,
 // as the lessons' keypad keys), and the helper scripts a lesson's models carry (Helpers) have the
 // objects they find by name.
@@ -1099,7 +1099,9 @@ namespace Host
         // PackBtn (as the Legacy main panel's), starts its take-apart clip (UIEventID.Img: ClickPack),
         // the lesson's second step beside the operate one (each a button of CommonCharacterBase's); its
         // assemble panel (CommonAssemblePanel), which the lesson opens, has a drag item (an Image under
-        // DragItem) per part under the lesson's "drag", named as the part.
+        // DragItem) per part under the lesson's "drag", named as the part; the again and close buttons of its
+        // achievement panel bring the lesson back, reset and shown, and close the assemble panel (as the Legacy
+        // achievement panel does), again starting the take-apart over.
         static void Join(Component lesson, Dictionary<string, UIBase> panels)
         {
             if (Joins.TryGetValue(lesson.GetType().Name, out var j))
@@ -1122,6 +1124,16 @@ namespace Host
                 GameObject btn = Blank("PackBtn", panels["MainPanel"].transform);
                 Kind(btn, btn.name, false);
                 btn.GetComponent<Button>().onClick.AddListener(() => pack.OpenPanel());
+                foreach (string again in new[] { "AgainBtn", "CloseBtn" })
+                {
+                    panels["AchievementPanel"].transform.GetAssignChildT<Button>(again).onClick.AddListener(() =>
+                    {
+                        ((CharacterBase)lesson).InitCharacter();
+                        assemble.ClosePanel();
+                        if (again == "AgainBtn")
+                            pack.OpenPanel();
+                    });
+                }
             }
         }
 
