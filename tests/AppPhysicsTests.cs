@@ -6,6 +6,7 @@
 // are reached in the lessons that open them; the operate controls are driven on the panels the rig built.
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using DRASALOR.App;
 using DRASALOR.Core;
 using UnityEngine;
@@ -381,6 +382,77 @@ namespace Tests
             Assert.Equal(match, part.gameObject.activeSelf);
             Assert.Equal(match, probe.Got.Contains(6038));
             Assert.Equal(match ? Color.gray : Color.white, item.color);
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
+
+        // App controls as the scenes joined them. After App, the steps in turn: a control (by its path from the lesson's
+        // panel or model) pressed, or tapped with the mouse where it is a model's part, "*n" n times; a dial dragged to a
+        // screen point ("@x,y", held) or let go ("^"); or a result waited for (up to 20 s), which the presses before it do
+        // not meet until the last: the tip panel's tip, a lamp (the lesson's Light) lit or off, a clip playing, a control
+        // shown, the lab report's row (3030).
+        [Theory]
+        [InlineData("SeriesAndParallelController", "OperatePanel/Btn1 OperatePanel/Btn1/OpenBtn OperatePanel/Btn2 OperatePanel/Btn2/OpenBtn lit:l1 off:l2 tip:1")]
+        [InlineData("TwoKindsOfChargesController", "OperatePanel/btn1 OperatePanel/btn1/BG/BBBtn clip:bb tip:0 shown:OperatePanel/btn2")]
+        [InlineData("ProvincialWorkController", "OperatePanel/Btn1 OperatePanel/Btn1/BG/cs10 OperatePanel/Btn2 OperatePanel/Btn2/BG/cs20 clip:h10 shown:OperatePanel/Btn2")]
+        [InlineData("TAndCOfEnergyController", "OperatePanel/Handle@-100,100 lit:deng OperatePanel/Handle^ off:deng")]
+        [InlineData("ExploreLightReflectionController", "OperatePanel/circleSlider@-100,100 OperatePanel/circleSlider^ clip:r10 shown:OperatePanel/Btn1")]
+        [InlineData("HeatMachineController", "UI/Btn clip:app1 tip:0 tip:1")]
+        [InlineData("CalorificValueOfFuelController", "OperatePanel/mucai/AddBtn OperatePanel/yanmei/AddBtn*6 OperatePanel/jiaotan/AddBtn*5 OperatePanel/dian tip:1")]
+        [InlineData("CompareHeatController", "OperatePanel/btn1 tip:0 tip:1 report:1 shown:OperatePanel/btn2")]
+        [InlineData("GasolineAndDieseController", "OperatePanel/Btn1 OperatePanel/Btn1/BG/T4 OperatePanel/Btn1/BG/YunXingBtn clip:qyyasuo tip:1")]
+        [InlineData("TimbreController", "app/makebei clip:qiao3")]
+        [InlineData("ToneController", "app/3 clip:3")]
+        public void AppControlsReachTheResult(string lesson, string steps)
+        {
+            Component c = AppLesson.Open(lesson);
+            var report = AppLesson.Probe.On(3030);
+            AppLesson.Click("AppBtn", 60);
+            Transform At(string path)
+            {
+                string[] p = path.Split('/', 2);
+                Transform top = UIMgr.Instance.GetPanel(p[0]) is UIBase panel ? panel.transform : c.transform.Find(p[0]);
+                return p.Length > 1 ? top.Find(p[1]) : top;
+            }
+            bool Met(string[] e) => e[0] switch
+            {
+                "tip" => UIMgr.Instance.GetPanel("TipPanel") is UIBase tip && tip.gameObject.activeSelf && tip.transform.GetAssignChildT<Text>("TipTxt").text == e[1],
+                "lit" or "off" => ((Light)c.GetType().GetField(e[1]).GetValue(c)).enabled == (e[0] == "lit"),
+                "clip" => AppLesson.Playing(e[1]),
+                "shown" => At(e[1]).gameObject.activeInHierarchy,
+                _ => report.Last is MsgInt row && row.Value.ToString() == e[1],
+            };
+            string[] tokens = steps.Split(' ');
+            for (int i = 0; i < tokens.Length; i++)
+            {
+                if (tokens[i].Contains(':'))
+                {
+                    Assert.True(EngineLoop.RunUntil(() => Met(tokens[i].Split(':')), 20), lesson + ": " + tokens[i]);
+                    continue;
+                }
+                string next = tokens.Skip(i).First(t => t.Contains(':'));
+                Assert.False(Met(next.Split(':')), lesson + ": " + next + " before " + tokens[i]);
+                Match m = Regex.Match(tokens[i], @"^([^@^*]+)(\*(\d+)|@(-?\d+),(-?\d+)|\^)?$");
+                Transform control = At(m.Groups[1].Value);
+                if (m.Groups[4].Success)
+                {
+                    AppLesson.Pointer(control, ExecuteEvents.pointerEnterHandler);
+                    AppLesson.Pointer(control, ExecuteEvents.pointerDownHandler);
+                    Input.mousePosition = new Vector3(int.Parse(m.Groups[4].Value), int.Parse(m.Groups[5].Value), 0);
+                    EngineLoop.RunFrames(10);
+                }
+                else if (m.Groups[2].Value == "^")
+                    AppLesson.Pointer(control, ExecuteEvents.pointerUpHandler);
+                else if (control.GetComponents<Collider>().Length > 0)
+                {
+                    AppLesson.Mouse(control.position, true);
+                    AppLesson.Mouse(control.position, false);
+                }
+                else
+                {
+                    for (int k = m.Groups[3].Success ? int.Parse(m.Groups[3].Value) : 1; k > 0; k--)
+                        AppTest.Press(control, 2);
+                }
+            }
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 

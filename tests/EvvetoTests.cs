@@ -153,8 +153,8 @@ namespace Tests
         // (it sits in the switch menu, hidden: no clip, no rheostat button); each part, dragged onto its
         // holder, snaps in; the circuit built, the switch button, the close button and the rheostat button
         // are pressed in turn; the operate panel's rheostat slider (0..100, its value a percentage), moved to
-        // 40 and let go, records a reading: Voltammter's 40-50 band (0.17 A, 1.7 V), MeasureTheResistance's
-        // U = 0.25 s + 0.5 and I = 0.023 s + 0.15 (10.50 V, 1.07 A).
+        // 40, shows its percentage and, let go, records a reading: Voltammter's 40-50 band (0.17 A, 1.7 V),
+        // MeasureTheResistance's U = 0.25 s + 0.5 and I = 0.023 s + 0.15 (10.50 V, 1.07 A).
         [Theory]
         [InlineData("VoltammterController", "btn_bihe", "_voltmmbihe", "0.17", "1.7")]
         [InlineData("MeasureTheResistanceController", "btn_kai", "_measOpen", "1.07", "10.50")]
@@ -176,6 +176,7 @@ namespace Tests
             UIBase panel = UIMgr.Instance.GetPanel("OperatePanel");
             Slider rheostat = (Slider)panel.GetType().GetField("slider").GetValue(panel);
             rheostat.value = 40;
+            Assert.Equal("40%", ((Text)panel.GetType().GetField("sliderText").GetValue(panel)).text);
             AppLesson.Pointer(rheostat, UnityEngine.EventSystems.ExecuteEvents.pointerUpHandler);
             EngineLoop.RunFrames(2);
             Assert.Equal(current, ((Text)panel.GetType().GetField("I1").GetValue(panel)).text);

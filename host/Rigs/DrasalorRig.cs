@@ -7,8 +7,8 @@
 // chemistry lessons, else PhysicsAppMainPanel) and each panel class of the lesson's namespace named
 // <Lesson><PanelName>, <PanelName> a UIPanelName, on an object named <PanelName> (e.g.
 // AmpereRuleOperatePanel on "OperatePanel"), each a canvas (with its GraphicRaycaster), and each
-// field of the lesson that holds one of these panel types is that panel; the shared tag, anim, guide and
-// achievement panels that its code opens by UIPanelName only are there too, with their items (ByName), and the
+// field of the lesson that holds one of these panel types is that panel; the shared tag, anim, guide,
+// achievement and tip panels that its code opens by UIPanelName only are there too, with their items (ByName), and the
 // lab report of the lessons that report their experiments to it (Reports).
 // Panels and the root get the children they look up by name: each identifier-like string literal of their classes (and of their App bases) becomes a child
 // (a path "a/b" nested children), placed where its lookup finds it: under the object that an earlier
@@ -24,8 +24,8 @@
 // resets the label to (else 0); each asset field a blank asset named after it; each arc or circle
 // slider the handle beside it, a lesson root's on a canvas of its own under "Canvas" (whose raycaster
 // lets the slider follow the pointer); each field of a shared panel type (below; e.g. PhysicsGuidePanel, which
-// the lesson gets by UIPanelName) that panel, on the object of its UIPanelName; an array it picks
-// from at random one object; and a step-table lesson
+// the lesson gets by UIPanelName), or of another lesson's that its scene held (Borrowed), that panel, on the object of
+// its UIPanelName; an array it picks from at random one object; and a step-table lesson
 // (CharacterCurrencyController) one step per page of each section, playing the clip named after the
 // page ("Concept0"); each text picker (ChemistryItemCheck) its row prefab and the entries that the code
 // compares the pickers' choices with (ldfld p; get_CurSelected; ldstr), else one entry, its name;
@@ -34,10 +34,10 @@
 // and the clip events that call them; the clips of Lengths their length; an experiment or pack lesson
 // (PhysicsEXPCharacterBase, CommonCharacterPackBase: Roer) its drag parts and their holders; the card lessons of
 // Cards their cards and slots (FreeCards); the click-pair
-// lessons of Pairs their parts (ClickPairs); ConductorsAndInsulators its materials, the circuit's gap and
+// lessons of Pairs their parts (ClickPairs); the tapping lessons of Tapped their parts (TappedParts); ConductorsAndInsulators its materials, the circuit's gap and
 // the floor (Materials); Effectofforce its magnet and iron ball (Magnet); the length lesson its caliper and the
 // caliper's slot (Caliper); the menus of Menus (which the lesson's code opens from a button) hidden,
-// with their controls under them; StudySimpleInstrument its quiz, tapped (Quiz); the dials of Joins,
+// with their controls under them; StudySimpleInstrument its quiz, tapped (Quiz); the controls and clip events of Joins,
 // Roer's operate panel (opened by the main panel's App button), Roer's pack panel (opened by the main
 // panel's PackBtn; its assemble panel has a drag item per part; its achievement panel brings it back) and
 // NuclearEnergyStove's toggles and marker (Stove) their lesson's methods (Join), as the scenes joined them.
@@ -47,6 +47,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Linq.Expressions;
 using System.Reflection;
 using System.Reflection.Emit;
 using System.Text.RegularExpressions;
@@ -107,19 +108,50 @@ namespace Host
             ["MeasureOxygenContent._dianHonglinSlider"] = (0, 100),
         };
 
-        // Panel dials joined to a lesson's method (lesson: panel, dial, method), as the scenes joined
-        // them; the pulley lessons' panels join their sliders themselves.
-        static readonly Dictionary<string, (string panel, string dial, string method)> Joins = new Dictionary<string, (string, string, string)>
+        // The controls and clip events that the scenes joined to a public handler (lesson: "control:handler ..."; the pulley
+        // lessons' panels join their sliders themselves). A control is a path from one of the lesson's panels or models
+        // (OperatePanel/Btn1/OpenBtn, character), made there if the rig made none, or moved there if its panel holds it
+        // directly (a panel's field, cs10); a blank one gets its control by its name's kind (Kind) or the type after "=". Its
+        // event is the one named after a dot (slider.onMoveStop), else its onClick, onValueChanged or onMouseDown. The handler is
+        // the lesson's method, or a panel's (OperatePanel.sliderT); one that takes a name from an event that gives none gets the
+        // control's name.
+        static readonly Dictionary<string, string> Joins = new Dictionary<string, string>
         {
-            ["LightReflectionController"] = ("OperatePanel", "circleSlider", "guang"),
-            ["LightRefractionController"] = ("OperatePanel", "circleSlider", "guang"),
+            ["LightReflectionController"] = "OperatePanel/circleSlider:guang",
+            ["LightRefractionController"] = "OperatePanel/circleSlider:guang",
+            ["ExploreLightReflectionController"] = "OperatePanel/circleSlider:Guang OperatePanel/circleSlider.onPointerUp:OnClickUp",
+            ["SeriesAndParallelController"] = "OperatePanel/Btn1/OpenBtn:OpenS0 OperatePanel/Btn1/CloseBtn:CloseS0 OperatePanel/Btn2/OpenBtn:OpenS1"
+                + " OperatePanel/Btn2/CloseBtn:CloseS1 OperatePanel/Btn3/OpenBtn:OpenS2 OperatePanel/Btn3/CloseBtn:CloseS2",
+            ["TwoKindsOfChargesController"] = "OperatePanel/btn1/BG/BXBtn:BXBtn OperatePanel/btn1/BG/BBBtn:BBBtn OperatePanel/btn2/BG/XBBtn:XBBtn"
+                + " OperatePanel/btn2/BG/XXBtn:XXBtn",
+            ["ProvincialWorkController"] = "OperatePanel/Btn1/BG/cs10:ShiYong OperatePanel/Btn1/BG/cs11:BuShiYong OperatePanel/Btn2/BG/cs20:F10"
+                + " OperatePanel/Btn2/BG/cs21:F20 OperatePanel/Btn2/BG/cs22:F40 character.onEndHandle:Finish",
+            ["TAndCOfEnergyController"] = "OperatePanel/slider:OnValueChange OperatePanel/slider.onMoveStop:OnStop OperatePanel/slider.onPointerUp:OnUp",
+            ["HeatMachineController"] = "UI/Btn:OnApp",
+            ["CalorificValueOfFuelController"] = "OperatePanel/mucai.onAddHandler:MuCaiAdd OperatePanel/mucai.onSubHandler:MuCaiSub"
+                + " OperatePanel/yanmei.onAddHandler:YanMeiAdd OperatePanel/yanmei.onSubHandler:YanMeiSub"
+                + " OperatePanel/jiaotan.onAddHandler:JiaoTanAdd OperatePanel/jiaotan.onSubHandler:JiaoTanSub",
+            ["CompareHeatController"] = "character.onStartHandle:S character.onHandleI:HandleI character.onEndHandle:End",
+            ["GasolineAndDieseController"] = "OperatePanel/Btn1/BG/T1=SToggle:T1 OperatePanel/Btn1/BG/T2=SToggle:T2 OperatePanel/Btn1/BG/T3=SToggle:T3"
+                + " OperatePanel/Btn1/BG/T4=SToggle:T4 OperatePanel/Btn1/BG/YunXingBtn:YunXing",
+            ["VoltammterController"] = "OperatePanel/slider:OperatePanel.sliderT",
+            ["MeasureTheResistanceController"] = "OperatePanel/slider:OperatePanel.sliderT",
         };
 
-        // Anim-event receivers on a lesson's model (the lesson's field), with the clip events that call
-        // them: "clip:m1,m2" spreads the methods' events evenly over the clip. The receiver's fields are
-        // the lesson's of the same name, its Animation the model's, else blank ones.
+        // Anim-event receivers on a lesson's model (the lesson's field, else its child), with the clip events that call
+        // them: "clip:m1,m2" spreads the methods' events evenly over the clip, each given the clip's name, or the
+        // string in brackets ("mj:HandleI(m)"). The receiver's fields are the lesson's of the same name, its Animation
+        // the model's, else blank ones. CompareHeat's and ProvincialWork's CustomAnimCallback hands them on (Joins):
+        // CompareHeat's clip of a material (m, s) starts its collision (S: mj, sj), whose clip starts its heating and report
+        // (HandleI: me, se), whose clip brings the buttons back (End).
         static readonly Dictionary<string, (Type receiver, string model, string[] events)> Receivers = new Dictionary<string, (Type, string, string[])>
         {
+#pragma warning disable CS0612
+            ["CompareHeatController"] = (typeof(CustomAnimCallback), "character", new[] { "m:StartHandle", "mj:HandleI(m)", "me:EndHandle(m)",
+                "s:StartHandle", "sj:HandleI(s)", "se:EndHandle(s)" }),
+            ["ProvincialWorkController"] = (typeof(CustomAnimCallback), "character", new[] { "h10:EndHandle", "h20:EndHandle", "h40:EndHandle",
+                "s10:EndHandle", "s20:EndHandle", "s40:EndHandle" }),
+#pragma warning restore CS0612
             ["CurrentLawController"] = (typeof(DRASALOR.EVVETO.AnimaEvetnVolt), "anim", new[] { "Current185-192:show", "Current192-350:close" }),
             ["ResController"] = (typeof(DRASALOR.EVVETO.resEvent), "anim", new[] { "_res11:a,b,tongssi,c,d,niege,e" }),
             ["VoltammterController"] = (typeof(DRASALOR.EVVETO.OhmAnimaEvents), "anim", new[] { "_voltmmConcept0:changeIUoumu",
@@ -136,7 +168,8 @@ namespace Host
         };
 
         // Arrays that a lesson's code walks whole (<class>.<field>: its size): MechanicalEfficiency's weights
-        // (FaMa shows fama[0] to fama[count - 2], count up to 4), LeBalance's explanation groups (a label each).
+        // (FaMa shows fama[0] to fama[count - 2], count up to 4), LeBalance's explanation groups (a label each),
+        // ProvincialWork's two toggles of the lifting way (with and without the tool).
         static readonly Dictionary<string, int> Sizes = new Dictionary<string, int>
         {
             ["MechanicalEfficiencyController.fama"] = 3,
@@ -144,6 +177,7 @@ namespace Host
             ["LeBalanceController.text02"] = 1,
             ["LeBalanceController.text03"] = 1,
             ["LeBalanceController.text04"] = 1,
+            ["ProvincialWorkOperatePanel.cs1"] = 2,
         };
 
         // The menus that a lesson's code opens from a button and closes again (lesson: "menu:control,control ..."), each
@@ -223,6 +257,13 @@ namespace Host
         // The App panels that no lesson holds as its own: shared ones and panel-only lessons.
         static HashSet<Type> Shared = new HashSet<Type>();
 
+        // Another lesson's panels that a lesson's scene held (lesson: the field that holds it, which it opens itself):
+        // ExploreLightReflection's operate panel, a LightRefractionOperatePanel.
+        static readonly Dictionary<string, string> Borrowed = new Dictionary<string, string>
+        {
+            ["ExploreLightReflectionController"] = "_OperatePanel",
+        };
+
         static SceneMgr Managers(int[] pages)
         {
             new GameObject("EventSystem", typeof(UnityEngine.EventSystems.EventSystem), typeof(UnityEngine.EventSystems.StandaloneInputModule));
@@ -288,7 +329,7 @@ namespace Host
                 string name = p.Name.Substring(prefix.Length);
                 panels[name] = Panel(name, p);
             }
-            foreach (FieldInfo f in Fields(root).Where(f => Shared.Contains(f.FieldType)))
+            foreach (FieldInfo f in Fields(root).Where(f => Shared.Contains(f.FieldType) || Borrowed.TryGetValue(root.Name, out string b) && b == f.Name))
             {
                 string name = PanelName(f.FieldType.Name);
                 if (!panels.ContainsKey(name))
@@ -755,13 +796,18 @@ namespace Host
             Field(target.GetType(), field)?.SetValue(target, value);
         }
 
-        // An event field of target, made as the scene's data would have made it if it is still null.
-        static T Event<T>(object target, string field) where T : class, new()
+        // An event of target (a field made as the scene's data would have made it if it is still null), or of the first of a
+        // GameObject's components that has one; null if there is none.
+        static object Event(object target, string name)
         {
-            FieldInfo f = Field(target.GetType(), field);
-            if (f.GetValue(target) == null)
-                f.SetValue(target, new T());
-            return (T)f.GetValue(target);
+            if (target is GameObject go)
+                return go.GetComponents<Component>().Select(c => Event(c, name)).FirstOrDefault(e => e != null);
+            if (target.GetType().GetProperty(name) is PropertyInfo p)
+                return p.GetValue(target);
+            FieldInfo f = Field(target.GetType(), name);
+            if (f != null && f.GetValue(target) == null)
+                f.SetValue(target, Activator.CreateInstance(f.FieldType));
+            return f?.GetValue(target);
         }
 
         // A lesson's field filled with a blank placeholder under the lesson, as the engine fills it.
@@ -772,10 +818,18 @@ namespace Host
             return v;
         }
 
+        // A lesson's model: its field of that name (filled as the engine fills it), else its child.
+        static Transform Model(Component lesson, string name)
+        {
+            FieldInfo f = lesson.GetType().GetField(name);
+            object model = f != null ? Fill(lesson, f) : lesson.transform.Find(name);
+            return model is GameObject go ? go.transform : ((Component)model).transform;
+        }
+
         // The models' scene data: an EVVETO lesson's null "anim" is the model "character" that its
         // m_Animation plays on; the anim-event receivers of Receivers; the clips of Lengths; an
-        // experiment or pack lesson's drag parts; the cards of Cards; the click-pair parts; ConductorsAndInsulators' materials;
-        // Effectofforce's magnet; the length lesson's caliper; StudySimpleInstrument's quiz.
+        // experiment or pack lesson's drag parts; the cards of Cards; the click-pair parts; the tapped parts;
+        // ConductorsAndInsulators' materials; Effectofforce's magnet; the length lesson's caliper; StudySimpleInstrument's quiz.
         static void Models(Component lesson, Transform character)
         {
             Type type = lesson.GetType();
@@ -784,7 +838,7 @@ namespace Host
                 anim.SetValue(lesson, character.Find("character"));
             if (Receivers.TryGetValue(type.Name, out var r))
             {
-                GameObject model = ((Component)Fill(lesson, type.GetField(r.model))).gameObject;
+                GameObject model = Model(lesson, r.model).gameObject;
                 Animation clips = model.GetComponent<Animation>() ?? model.AddComponent<Animation>();
                 Component receiver = model.AddComponent(r.receiver);
                 foreach (FieldInfo f in r.receiver.GetFields(BindingFlags.Public | BindingFlags.Instance).Where(f => typeof(Component).IsAssignableFrom(f.FieldType)))
@@ -795,10 +849,11 @@ namespace Host
                 }
                 foreach (string[] e in r.events.Select(e => e.Split(':')))
                 {
-                    string[] methods = e[1].Split(',');
+                    Match[] methods = Regex.Matches(e[1], @"(\w+)(?:\((\w+)\))?").ToArray();
                     AnimationClip clip = clips.GetClip(e[0]);
                     for (int i = 0; i < methods.Length; i++)
-                        clip.AddEvent(new AnimationEvent { functionName = methods[i], time = clip.length * (i + 1) / (methods.Length + 1) });
+                        clip.AddEvent(new AnimationEvent { functionName = methods[i].Groups[1].Value, time = clip.length * (i + 1) / (methods.Length + 1),
+                            stringParameter = methods[i].Groups[2].Success ? methods[i].Groups[2].Value : e[0] });
                 }
             }
             if (Lengths.TryGetValue(type.Name, out var l))
@@ -815,6 +870,8 @@ namespace Host
                 FreeCards(character, cards);
             if (Pairs.TryGetValue(type.Name, out var pairs))
                 ClickPairs(lesson, pairs.holder, pairs.part);
+            if (Tapped.TryGetValue(type.Name, out var tapped))
+                TappedParts(lesson, tapped.model, tapped.parts);
             if (lesson is ConductorsAndInsulatorsController)
                 Materials(character);
             if (lesson is EffectofforceController effect)
@@ -877,16 +934,45 @@ namespace Host
 
         static void ClickPairs(Component lesson, string holder, Type type)
         {
-            Transform at = ((GameObject)Fill(lesson, lesson.GetType().GetField(holder))).transform;
+            Transform at = Model(lesson, holder);
             string[] names = ((string[])Field(lesson.GetType(), "_Match").GetValue(lesson))
                 .SelectMany(m => Regex.Matches(m, "[lrm][0-9]+|[a-z]+_[0-9]+").Select(n => n.Value)).Distinct().ToArray();
             for (int i = 0; i < names.Length; i++)
             {
                 var part = new GameObject(names[i], typeof(BoxCollider), typeof(HighlightPlus.HighlightEffect), type);
                 part.transform.SetParent(at, false);
-                part.transform.localPosition = new Vector3(i % 4 * 1.5f - 2, i / 4 * 1.5f - 2, 0);
+                part.transform.localPosition = Spot(i);
                 foreach (string end in names[i][0] == 'l' ? new[] { "r" } : names[i][0] == 'r' ? new[] { "l" } : new[] { "l", "r" })
                     new GameObject(end).transform.SetParent(part.transform, false);
+            }
+        }
+
+        // The i-th part of a model's parts, in rows of four facing the camera.
+        static Vector3 Spot(int i)
+        {
+            return new Vector3(i % 4 * 1.5f - 2, i / 4 * 1.5f - 2, 0);
+        }
+
+        // The parts of a lesson's App model that its user taps (lesson: the model, the names its Click tells apart), each with
+        // its collider and a MouseCheck, whose tap the scene joined to Click with the part's name, placed as ClickPairs' parts.
+        static readonly Dictionary<string, (string model, string[] parts)> Tapped = new Dictionary<string, (string, string[])>
+        {
+            ["TimbreController"] = ("app", new[] { "makebei", "shuibei_di" }),
+            ["ToneController"] = ("app", new[] { "1", "2", "3", "4", "5", "6", "7", "8" }),
+        };
+
+        static void TappedParts(Component lesson, string model, string[] parts)
+        {
+            Transform at = Model(lesson, model);
+            for (int i = 0; i < parts.Length; i++)
+            {
+                Transform part = lesson.transform.Find(parts[i]);
+                if (!part)
+                    part = Blank(parts[i], at).transform;
+                part.SetParent(at, false);
+                part.localPosition = Spot(i);
+                part.gameObject.AddComponent<BoxCollider>();
+                Wire(Event(part.gameObject.AddComponent<MouseCheck>(), "onMouseDown"), lesson, "Click", part.name);
             }
         }
 
@@ -1011,7 +1097,8 @@ namespace Host
 
         // The shared panels that a lesson's code opens by their UIPanelName only (OpenUIView; the guide
         // pointer of OxygenProperties and the mirror lessons; the achievement panel of Roer's finished assembly and of
-        // UltravioletRay's right order, whose again button, 6013, UltravioletRay takes), with their scene data: the tag panel a tag item (with its label) per tag id that the lesson
+        // UltravioletRay's right order, whose again button, 6013, UltravioletRay takes; the tip panel, which shows the tip
+        // number it is given, as the card lessons' does), with their scene data: the tag panel a tag item (with its label) per tag id that the lesson
         // switches to (SwitchTagSeq/Back) and its own tagID, beside its target: a spot of the lesson
         // that faces the camera (so that showing it turns the model only once turned away); the anim
         // panel a mesh anim of its animId on the lesson's model, with a length label counting up to 1.
@@ -1021,6 +1108,7 @@ namespace Host
             [UIPanelName.AnimPanel] = typeof(PhysicsAnimPanel),
             [UIPanelName.GuidePanel] = typeof(PhysicsGuidePanel),
             [UIPanelName.AchievementPanel] = typeof(PhysicsAchievementPanel),
+            [UIPanelName.TipPanel] = typeof(MathByTimeTipPanel),
         };
 
         // The lessons whose scene held the shared lab report (PhysicsShowPanel, on ShowPanel), closed: they report each
@@ -1092,7 +1180,7 @@ namespace Host
             return found;
         }
 
-        // The panel controls the lost scenes joined to the lesson: the dials of Joins; Roer's operate
+        // The panel controls the lost scenes joined to the lesson: the controls of Joins; Roer's operate
         // panel, opened by the main panel's App button, starts the lesson's operate step
         // (UIEventID.Play), whose end unlocks its button; NuclearEnergyStove's operate panel (Stove);
         // a pack lesson's (Roer's) pack panel (CommonPackPanel), opened by the main panel's pack button
@@ -1104,12 +1192,17 @@ namespace Host
         // achievement panel does), again starting the take-apart over.
         static void Join(Component lesson, Dictionary<string, UIBase> panels)
         {
-            if (Joins.TryGetValue(lesson.GetType().Name, out var j))
-                Event<FloatEvent>(panels[j.panel].GetType().GetField(j.dial).GetValue(panels[j.panel]), "onValueChanged")
-                    .AddListener((UnityEngine.Events.UnityAction<float>)Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction<float>), lesson, j.method));
+            foreach (string[] j in (Joins.TryGetValue(lesson.GetType().Name, out string joins) ? joins.Split(' ') : new string[0]).Select(j => j.Split(':')))
+            {
+                int dot = j[0].LastIndexOf('.');
+                GameObject control = Control(dot > 0 ? j[0].Substring(0, dot) : j[0], lesson, panels);
+                string[] handler = j[1].Split('.');
+                object evt = dot > 0 ? Event(control, j[0].Substring(dot + 1)) : new[] { "onClick", "onValueChanged", "onMouseDown" }.Select(e => Event(control, e)).First(e => e != null);
+                Wire(evt, handler.Length > 1 ? panels[handler[0]] : lesson, handler[^1], control.name);
+            }
             if (panels.TryGetValue("OperatePanel", out UIBase roer) && roer is RoerOperatePanel)
             {
-                Event<UnityEngine.Events.UnityEvent>(roer, "m_OnOpenPanel").AddListener(() => MgrCenter.Instance.SendMsg(new MsgBase((ushort)UIEventID.Play)));
+                ((UnityEngine.Events.UnityEvent)Event(roer, "m_OnOpenPanel")).AddListener(() => MgrCenter.Instance.SendMsg(new MsgBase((ushort)UIEventID.Play)));
                 panels["MainPanel"].transform.GetAssignChildT<Button>("AppBtn").onClick.AddListener(() => roer.OpenPanel());
             }
             if (panels.TryGetValue("OperatePanel", out UIBase op) && op is NuclearEnergyStoveOperatePanel stove)
@@ -1120,7 +1213,7 @@ namespace Host
                 UIBase assemble = panels["AssemblePanel"] = Panel("AssemblePanel", typeof(CommonAssemblePanel));
                 foreach (Transform part in lesson.transform.Find("drag"))
                     Blank(part.name, assemble.transform.Find("DragItem")).AddComponent<Image>();
-                Event<UnityEngine.Events.UnityEvent>(pack, "m_OnOpenPanel").AddListener(() => MgrCenter.Instance.SendMsg(new MsgBase((ushort)UIEventID.Img)));
+                ((UnityEngine.Events.UnityEvent)Event(pack, "m_OnOpenPanel")).AddListener(() => MgrCenter.Instance.SendMsg(new MsgBase((ushort)UIEventID.Img)));
                 GameObject btn = Blank("PackBtn", panels["MainPanel"].transform);
                 Kind(btn, btn.name, false);
                 btn.GetComponent<Button>().onClick.AddListener(() => pack.OpenPanel());
@@ -1135,6 +1228,37 @@ namespace Host
                     });
                 }
             }
+        }
+
+        // The control at a path of Joins: under the lesson's panel or model that its first name names, each further name
+        // a child (looked up among the children, as a placeholder's Find makes what it looks for), made there unless the panel
+        // holds it directly, whence it moves there; a blank one is given its control (by its name's kind, or the type after "=").
+        static GameObject Control(string path, Component lesson, Dictionary<string, UIBase> panels)
+        {
+            string[] names = path.Split('/');
+            Transform top = panels.TryGetValue(names[0], out UIBase panel) ? panel.transform : Model(lesson, names[0]), at = top;
+            foreach (string[] n in names.Skip(1).Select(n => n.Split('=')))
+            {
+                Transform c = at.Cast<Transform>().Concat(top.Cast<Transform>()).FirstOrDefault(t => t.name == n[0]) ?? Blank(n[0], at).transform;
+                if (c.GetComponents<Component>().Length == 1 && n.Length > 1)
+                    c.gameObject.AddComponent(Types.First(t => t.Name == n[1]));
+                else if (c.GetComponents<Component>().Length == 1)
+                    Kind(c.gameObject, n[0], false);
+                c.SetParent(at, false);
+                at = c;
+            }
+            return at.gameObject;
+        }
+
+        // Joins an event to the target's public method named handler, which takes what the event gives, else the name
+        // (or nothing).
+        static void Wire(object evt, object target, string handler, string name)
+        {
+            MethodInfo add = evt.GetType().GetMethod("AddListener"), m = target.GetType().GetMethod(handler);
+            Type action = add.GetParameters()[0].ParameterType;
+            ParameterExpression[] given = action.GetGenericArguments().Select(t => Expression.Parameter(t)).ToArray();
+            IEnumerable<Expression> args = m.GetParameters().Length == given.Length ? given : m.GetParameters().Select(p => Expression.Constant(name));
+            add.Invoke(evt, new object[] { Expression.Lambda(action, Expression.Call(Expression.Constant(target), m, args), given).Compile() });
         }
 
         // NuclearEnergyStove's operate panel: its toggles, named as the pairs it judges ("A" ... "F": "EF"), each raising
