@@ -153,8 +153,8 @@ namespace Tests
         // (it sits in the switch menu, hidden: no clip, no rheostat button); each part, dragged onto its
         // holder, snaps in; the circuit built, the switch button, the close button and the rheostat button
         // are pressed in turn; the operate panel's rheostat slider (0..100, its value a percentage), moved to
-        // 40 and let go, records a reading: Voltammter's 40-50 band (0.17 A, 1.7 V), MeasureTheResistance's
-        // U = 0.25 s + 0.5 and I = 0.023 s + 0.15 (10.50 V, 1.07 A).
+        // 40, shows its percentage and, let go, records a reading: Voltammter's 40-50 band (0.17 A, 1.7 V),
+        // MeasureTheResistance's U = 0.25 s + 0.5 and I = 0.023 s + 0.15 (10.50 V, 1.07 A).
         [Theory]
         [InlineData("VoltammterController", "btn_bihe", "_voltmmbihe", "0.17", "1.7")]
         [InlineData("MeasureTheResistanceController", "btn_kai", "_measOpen", "1.07", "10.50")]
@@ -176,10 +176,48 @@ namespace Tests
             UIBase panel = UIMgr.Instance.GetPanel("OperatePanel");
             Slider rheostat = (Slider)panel.GetType().GetField("slider").GetValue(panel);
             rheostat.value = 40;
+            Assert.Equal("40%", ((Text)panel.GetType().GetField("sliderText").GetValue(panel)).text);
             AppLesson.Pointer(rheostat, UnityEngine.EventSystems.ExecuteEvents.pointerUpHandler);
             EngineLoop.RunFrames(2);
             Assert.Equal(current, ((Text)panel.GetType().GetField("I1").GetValue(panel)).text);
             Assert.Equal(volt, ((Text)panel.GetType().GetField("U1").GetValue(panel)).text);
+            Assert.Empty(AppLesson.Errors);
+        }
+
+        // App controls that the code shows in its App step only: none is shown (so none can be pressed) when the lesson
+        // opens or in its concept.
+        [Theory]
+        [InlineData("GravityController", "btn_choose")]
+        [InlineData("ElasticController", "btn_fama")]
+        [InlineData("FloatingController", "btn_button1")]
+        [InlineData("ThreeElementController", "btn_chose")]
+        [InlineData("ResistanceController", "btn_choosePoint btn_chooseSwitch")]
+        [InlineData("ResController", "btn_chosse btn_kaiguan")]
+        [InlineData("UniformController", "btn_chosseSpeed")]
+        [InlineData("TimeController", "btn_biao btn_chossePos")]
+        [InlineData("MeasuringAverageSpeedController", "btn_biao btn_chossePos")]
+        [InlineData("BoilingController", "btn_dianhuo btn_biao")]
+        [InlineData("MeltingController", "btn_choose")]
+        [InlineData("SublimationController", "btn_choose")]
+        [InlineData("NewtonFirstLawController", "btn_chosobj")]
+        [InlineData("OnTheCondController", "chosPos ok addLeft addright")]
+        [InlineData("TwoForceBalanceController", "chosPos ok addLeft addright")]
+        [InlineData("ParallelController", "choosePoint chooseSithch")]
+        [InlineData("BuotancyController", "btn_chosse")]
+        [InlineData("FlotageController", "btn_chosse")]
+        [InlineData("ArchimedesController", "btn_first btn_last")]
+        [InlineData("DrainLiquidController", "btn_first btn_last")]
+        [InlineData("DianCiTieController", "button1 button2")]
+        [InlineData("LengthController", "btn_Rota")]
+        [InlineData("UnderstandingSlidingRheostatController", "slider")]
+        [InlineData("LeBalanceController", "jielun")]
+        public void AppControlsWaitForTheApp(string scene, string controls)
+        {
+            Component lesson = AppLesson.Open(scene, 5);
+            Component[] all = controls.Split(' ').Select(n => (Component)lesson.GetType().GetField(n).GetValue(lesson)).ToArray();
+            Assert.DoesNotContain(all, c => c.gameObject.activeInHierarchy);
+            Click("ConceptBtn");
+            Assert.DoesNotContain(all, c => c.gameObject.activeInHierarchy);
             Assert.Empty(AppLesson.Errors);
         }
 
