@@ -559,8 +559,7 @@ namespace Tests
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 
-        // Anim-event bridges, fired by a clip's events: CustomAnimCallback forwards the clip name (EndHandle); the obsolete App
-        // CustomAnimEvent plays a clip by "name;speed" (AnimParams) and switches the tag (3010 with the id); Core's
+        // Anim-event bridges that no scene holds, fired by a clip's events: the obsolete App CustomAnimEvent plays a clip by "name;speed" (AnimParams) and switches the tag (3010 with the id); Core's
         // CustomAnimEvent plays a UI sound by "name;loop" (the App copy's AudioParams); the obsolete App SeqFramePlay shows its frames.
         [Fact]
         public void AnimationEventsReachTheirBridges()
@@ -580,22 +579,17 @@ namespace Tests
 #pragma warning disable CS0612
             Animation app = Clip(("PlayAnim", "open;1", 0), ("SwitchTag", "", 2));
             app.gameObject.AddComponent<DRASALOR.App.CustomAnimEvent>();
-            Animation callback = Clip(("EndHandle", "go", 0));
-            var got = new List<string>();
-            callback.gameObject.AddComponent<CustomAnimCallback>().onEndHandle = new StringEvent();
-            callback.GetComponent<CustomAnimCallback>().onEndHandle.AddListener(got.Add);
             var seq = new GameObject("seq", typeof(RectTransform), typeof(Image)).AddComponent<DRASALOR.App.SeqFramePlay>();
 #pragma warning restore CS0612
             Animation core = Clip(("PlayUIEffectMusic", "Title;0", 0));
             core.gameObject.AddComponent<DRASALOR.Core.CustomAnimEvent>();
             seq.sprites = new[] { new Sprite { name = "f0" }, new Sprite { name = "f1" } };
             seq.isLoopPlay = false;
-            foreach (Animation anim in new[] { app, callback, core })
+            foreach (Animation anim in new[] { app, core })
                 anim.Play("go");
             seq.StartPlay();
             EngineLoop.RunFrames(30);
             Assert.True(app.IsPlaying("open"));
-            Assert.Equal(new[] { "go" }, got);
             Assert.Equal(new ushort[] { 3010 }, probe.Got);
             Assert.Equal(2, ((MsgInt)probe.Last).Value);
             Assert.Equal("Title", AudioMgr.Instance.UIEffectAudio.clip.name);

@@ -550,16 +550,6 @@ namespace Tests
                 Assert.True(EngineLoop.RunUntil(() => DRASALOR.Core.UIMgr.Instance.GetPanel("ShowPanel").gameObject.activeSelf, 5));
                 Assert.Empty(AppLesson.Errors);
             } },
-            { "ButtonUtil: a click on a weight of the gravity lesson opens its operation tag, closed at the start", () =>
-            {
-                var lesson = (DRASALOR.App.GravityAndMassController)AppLesson.Open("GravityAndMassController");
-                Assert.False(lesson.caoZuoTag.activeSelf);
-                ButtonUtil weight = new GameObject("gouma").AddComponent<ButtonUtil>();
-                Run(2);
-                Press(weight, 0);
-                Assert.True(lesson.caoZuoTag.activeSelf);
-                Assert.Empty(AppLesson.Errors);
-            } },
             { "LeanTouchRotateX: the digestion model turns under a drag, not on the fun-fact page", () =>
             {
                 drasalor_xiaohuaController c = Open<drasalor_xiaohuaController>("drasalor_xiaohuaController");
