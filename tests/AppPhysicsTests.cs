@@ -389,7 +389,7 @@ namespace Tests
         // panel or model) pressed, or tapped with the mouse where it is a model's part, "*n" n times; a dial dragged to a
         // screen point ("@x,y", held) or let go ("^"); or a result waited for (up to 20 s), which the presses before it do
         // not meet until the last: the tip panel's tip, a lamp (the lesson's Light) lit or off, a clip playing, a control
-        // shown, the lab report's row (3030).
+        // shown, a model grown to full size, the lab report's row (3030).
         [Theory]
         [InlineData("SeriesAndParallelController", "OperatePanel/Btn1 OperatePanel/Btn1/OpenBtn OperatePanel/Btn2 OperatePanel/Btn2/OpenBtn lit:l1 off:l2 tip:1")]
         [InlineData("TwoKindsOfChargesController", "OperatePanel/btn1 OperatePanel/btn1/BG/BBBtn clip:bb tip:0 shown:OperatePanel/btn2")]
@@ -402,6 +402,8 @@ namespace Tests
         [InlineData("GasolineAndDieseController", "OperatePanel/Btn1 OperatePanel/Btn1/BG/T4 OperatePanel/Btn1/BG/YunXingBtn clip:qyyasuo tip:1")]
         [InlineData("TimbreController", "app/makebei clip:qiao3")]
         [InlineData("ToneController", "app/3 clip:3")]
+        [InlineData("NuclearEnergyController", "OperatePanel/dian OperatePanel/BG/zhong tip:0 OperatePanel/BG/zhong OperatePanel/zhong OperatePanel/BG/zhong tip:2"
+            + " OperatePanel/zhi OperatePanel/BG/zhi OperatePanel/he OperatePanel/BG/he OperatePanel/dian OperatePanel/BG/dian tip:1 grown:qiu1")]
         public void AppControlsReachTheResult(string lesson, string steps)
         {
             Component c = AppLesson.Open(lesson);
@@ -419,6 +421,7 @@ namespace Tests
                 "lit" or "off" => ((Light)c.GetType().GetField(e[1]).GetValue(c)).enabled == (e[0] == "lit"),
                 "clip" => AppLesson.Playing(e[1]),
                 "shown" => At(e[1]).gameObject.activeInHierarchy,
+                "grown" => At(e[1]).localScale == Vector3.one,
                 _ => report.Last is MsgInt row && row.Value.ToString() == e[1],
             };
             string[] tokens = steps.Split(' ');

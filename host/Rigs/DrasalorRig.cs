@@ -8,7 +8,7 @@
 // <Lesson><PanelName>, <PanelName> a UIPanelName, on an object named <PanelName> (e.g.
 // AmpereRuleOperatePanel on "OperatePanel"), each a canvas (with its GraphicRaycaster), and each
 // field of the lesson that holds one of these panel types is that panel; the shared tag, anim, guide,
-// achievement and tip panels that its code opens by UIPanelName only are there too, with their items (ByName), and the
+// achievement and tip panels that its code (or its panels') opens by UIPanelName only are there too, with their items (ByName), and the
 // lab report of the lessons that report their experiments to it (Reports).
 // Panels and the root get the children they look up by name: each identifier-like string literal of their classes (and of their App bases) becomes a child
 // (a path "a/b" nested children), placed where its lookup finds it: under the object that an earlier
@@ -39,8 +39,9 @@
 // caliper's slot (Caliper); the menus of Menus (which the lesson's code opens from a button) hidden,
 // with their controls under them; StudySimpleInstrument its quiz, tapped (Quiz); the controls and clip events of Joins,
 // Roer's operate panel (opened by the main panel's App button), Roer's pack panel (opened by the main
-// panel's PackBtn; its assemble panel has a drag item per part; its achievement panel brings it back) and
-// NuclearEnergyStove's toggles and marker (Stove) their lesson's methods (Join), as the scenes joined them.
+// panel's PackBtn; its assemble panel has a drag item per part; its achievement panel brings it back),
+// NuclearEnergyStove's toggles and marker (Stove) and NuclearEnergy's material buttons and position toggles (Nuclear)
+// their lesson's methods (Join), as the scenes joined them.
 // Every child the rig makes is a blank placeholder; a button has its label (a child Text showing 0,
 // as the lessons' keypad keys), and the helper scripts a lesson's models carry (Helpers) have the
 // objects they find by name.
@@ -1095,7 +1096,7 @@ namespace Host
             }
         }
 
-        // The shared panels that a lesson's code opens by their UIPanelName only (OpenUIView; the guide
+        // The shared panels that a lesson's code or its panels' open by their UIPanelName only (OpenUIView; the guide
         // pointer of OxygenProperties and the mirror lessons; the achievement panel of Roer's finished assembly and of
         // UltravioletRay's right order, whose again button, 6013, UltravioletRay takes; the tip panel, which shows the tip
         // number it is given, as the card lessons' does), with their scene data: the tag panel a tag item (with its label) per tag id that the lesson
@@ -1124,6 +1125,8 @@ namespace Host
             if (Reports.Contains(lesson.GetType().Name))
                 panels["ShowPanel"] = Panel("ShowPanel", typeof(PhysicsShowPanel));
             HashSet<int> opened = Args(lesson.GetType(), "OpenUIView", "ShowUIView");
+            foreach (UIBase p in panels.Values)
+                opened.UnionWith(Args(p.GetType(), "OpenUIView", "ShowUIView"));
             foreach (UIPanelName name in ByName.Keys.Where(n => opened.Contains((int)n) && !panels.ContainsKey(n.ToString())))
             {
                 UIBase panel = panels[name.ToString()] = Panel(name.ToString(), ByName[name]);
@@ -1182,7 +1185,7 @@ namespace Host
 
         // The panel controls the lost scenes joined to the lesson: the controls of Joins; Roer's operate
         // panel, opened by the main panel's App button, starts the lesson's operate step
-        // (UIEventID.Play), whose end unlocks its button; NuclearEnergyStove's operate panel (Stove);
+        // (UIEventID.Play), whose end unlocks its button; NuclearEnergyStove's operate panel (Stove) and NuclearEnergy's (Nuclear);
         // a pack lesson's (Roer's) pack panel (CommonPackPanel), opened by the main panel's pack button
         // PackBtn (as the Legacy main panel's), starts its take-apart clip (UIEventID.Img: ClickPack),
         // the lesson's second step beside the operate one (each a button of CommonCharacterBase's); its
@@ -1207,6 +1210,8 @@ namespace Host
             }
             if (panels.TryGetValue("OperatePanel", out UIBase op) && op is NuclearEnergyStoveOperatePanel stove)
                 Stove(stove);
+            if (op is NuclearEnergyOperatePanel nuclear)
+                Nuclear(nuclear);
             if (lesson is CommonCharacterPackBase)
             {
                 UIBase pack = panels["PackPanel"] = Panel("PackPanel", typeof(CommonPackPanel));
@@ -1276,6 +1281,23 @@ namespace Host
             panel.pos = ((Transform)Fill(panel, panel.GetType().GetField("move"))).gameObject.AddComponent<DRASALOR.App.PosFollow>();
 #pragma warning restore CS0612
             panel.pos.tran = (Transform)Fill(panel, panel.GetType().GetField("di"));
+        }
+
+        // NuclearEnergy's operate panel: a button per material (zhong, zhi, he, dian) selects it (Show); its position
+        // toggles wei1..wei4, under the background BG that pops in as a material is selected, are named as the material
+        // each takes (zhong, zhi, he, dian), as IsSuccess reads them; mat holds a blank material named after each.
+        static void Nuclear(NuclearEnergyOperatePanel panel)
+        {
+            string[] keys = { "zhong", "zhi", "he", "dian" };
+            for (int i = 0; i < keys.Length; i++)
+            {
+                string key = keys[i];
+                var toggle = (CToggle)Fill(panel, panel.GetType().GetField("wei" + (i + 1)));
+                toggle.name = key;
+                toggle.transform.SetParent(panel.transform.Find("BG"), false);
+                panel.mat[key] = Resources.Load<Material>(key);
+                panel.transform.Find(key).gameObject.AddComponent<Button>().onClick.AddListener(() => panel.Show(key));
+            }
         }
     }
 }
