@@ -681,7 +681,8 @@ namespace Host
             return key;
         }
 
-        static Button Key(GameObject panel, string name, UnityAction press)
+        // A plain button under the panel, joined to its handler as the scene joins it.
+        internal static Button Key(GameObject panel, string name, UnityAction press)
         {
             var key = Child(panel, name).AddComponent<Button>();
             key.onClick.AddListener(press);

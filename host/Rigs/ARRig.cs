@@ -54,7 +54,7 @@ namespace Host
             SceneTable.Register("MemberCodeScanScene", () =>
             {
                 var scan = new GameObject("MemBerCodeScanController").AddComponent<MemBerCodeScanController>();
-                Child(scan.gameObject, "back").AddComponent<Button>().onClick.AddListener(scan.back);
+                Scenes.Key(scan.gameObject, "back", scan.back);
             });
             SceneTable.Register("cardbookLoadingScene", typeof(LoadingScreen));
             SceneTable.Register("CardBookMain", () =>

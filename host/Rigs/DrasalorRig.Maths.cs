@@ -774,31 +774,14 @@ namespace Host
         {
             foreach (var h in Handlers.Where(h => h.lesson == lesson.GetType().Name).SelectMany(h => h.evt.Split(' ').Zip(h.handler.Split(' '), (e, m) => (h.source, evt: e, handler: m))))
             {
-                MethodInfo m = lesson.GetType().GetMethod(h.handler);
                 foreach (Component source in UnityEngine.Object.FindObjectsOfType<Component>(true).Where(h.source.IsInstanceOfType))
                 {
                     FieldInfo f = Field(h.source, h.evt);
                     object e = f.GetValue(source) ?? Activator.CreateInstance(f.FieldType);
                     f.SetValue(source, e);
-                    if (e is AudioPlayProgressEvent progress)
-                    {
-                        progress.AddListener((UnityAction<string, float>)Delegate.CreateDelegate(typeof(UnityAction<string, float>), lesson, m));
+                    Wire(e, lesson, h.handler, source.name);
+                    if (e is AudioPlayProgressEvent)
                         ((AudioMgr)source).isCallBackProgress = true;
-                    }
-                    else if (e is StringEvent named)
-                        named.AddListener((UnityAction<string>)Delegate.CreateDelegate(typeof(UnityAction<string>), lesson, m));
-                    else if (e is GestureEvent gesture)
-                    {
-                        var handler = (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), lesson, m);
-                        gesture.AddListener(g => handler());
-                    }
-                    else if (e is UnityEvent tap && m.GetParameters().Length == 0)
-                        tap.AddListener((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), lesson, m));
-                    else if (e is UnityEvent model)
-                    {
-                        var handler = (UnityAction<string>)Delegate.CreateDelegate(typeof(UnityAction<string>), lesson, m);
-                        model.AddListener(() => handler(source.name));
-                    }
                 }
             }
         }

@@ -294,29 +294,29 @@ namespace Host
                 root.gameObject.AddComponent<Lean.Touch.LeanScale>();
                 balloon.ReQiQiu = Child(root.gameObject, "ReQiQiu").transform;
                 balloon.ReQiQiu.gameObject.AddComponent<LeanTouchRotateX>();
-                balloon.gameBtn = Join(root.gameObject, "gameBtn", () => balloon.switchScene(false));
+                balloon.gameBtn = Scenes.Key(root.gameObject, "gameBtn", () => balloon.switchScene(false));
                 balloon.groundPlane = Hidden("groundPlane", root.transform);
                 balloon.ControllerButtonParent = Hidden("ControllerButtonParent", root.transform);
                 balloon.ControllerBtns = Hidden("ControllerBtns", balloon.ControllerButtonParent.transform);
-                Join(balloon.ControllerButtonParent, "backBtn", () => balloon.UpDwonBackButton(false));
+                Scenes.Key(balloon.ControllerButtonParent, "backBtn", () => balloon.UpDwonBackButton(false));
             }
             if (root is drasalor_feiController lung)
             {
                 // The running mode (gameBtn) and its page, hidden until then, with the back and
                 // speed buttons.
-                lung.gameBtn = Join(root.gameObject, "gameBtn", () => lung.intoHuxiMode(true));
+                lung.gameBtn = Scenes.Key(root.gameObject, "gameBtn", () => lung.intoHuxiMode(true));
                 lung.huxiModeUIs = Hidden("huxiModeUIs", root.transform);
-                Join(lung.huxiModeUIs, "backBtn", () => lung.intoHuxiMode(false));
-                Join(lung.huxiModeUIs, "upSpeedBtn", lung.upSpeed);
-                Join(lung.huxiModeUIs, "downSpeedBtn", lung.downSpeed);
+                Scenes.Key(lung.huxiModeUIs, "backBtn", () => lung.intoHuxiMode(false));
+                Scenes.Key(lung.huxiModeUIs, "upSpeedBtn", lung.upSpeed);
+                Scenes.Key(lung.huxiModeUIs, "downSpeedBtn", lung.downSpeed);
             }
             if (root is drasalor_xueyexunhuanController heart)
             {
                 // The first view's buttons on its page (scene1Aniui): the details (clickModel), the
                 // circulation (playAni, whose line and page are hidden until then) and the heart.
                 heart.scene1Aniui = Blank("scene1Aniui", root.transform);
-                heart.chuchangBtns = new[] { Join(heart.scene1Aniui, "clickModelBtn", heart.clickModel),
-                    Join(heart.scene1Aniui, "playAniBtn", heart.playAni), Join(heart.scene1Aniui, "xinzangBtn", heart.xinzangbtnclick) };
+                heart.chuchangBtns = new[] { Scenes.Key(heart.scene1Aniui, "clickModelBtn", heart.clickModel),
+                    Scenes.Key(heart.scene1Aniui, "playAniBtn", heart.playAni), Scenes.Key(heart.scene1Aniui, "xinzangBtn", heart.xinzangbtnclick) };
                 heart.xunhuandain = Hidden("xunhuandain", root.transform);
                 heart.uiAniMain = Hidden("uiAniMain", root.transform);
             }
@@ -395,14 +395,14 @@ namespace Host
             var details = (UnityAction<bool>)Delegate.CreateDelegate(typeof(UnityAction<bool>), root, show);
             GameObject page = Hidden("itemZhishiIndtroduceObj", root.transform);
             t.GetField("itemZhishiIndtroduceObj").SetValue(root, page);
-            Join(page, "closeBtn", () => details(false));
+            Scenes.Key(page, "closeBtn", () => details(false));
             foreach (string arrow in new[] { "nextBtn", "preBtn" })
             {
                 t.GetField(arrow)?.SetValue(root, Child(page, arrow).AddComponent<Button>());
             }
             if (t.GetMethod("clickModel") == null)
             {
-                t.GetField("construBtn").SetValue(root, Join(root.gameObject, "construBtn", () => details(true)));
+                t.GetField("construBtn").SetValue(root, Scenes.Key(root.gameObject, "construBtn", () => details(true)));
             }
         }
 
@@ -416,7 +416,7 @@ namespace Host
                 typeof(drasalor_baolong).GetField(page).SetValue(rex, Hidden(page, rex.transform));
             }
             rex.detailsUI.SetActive(false);
-            Join(rex.aniUI, "backBtn", rex.modelControlBack);
+            Scenes.Key(rex.aniUI, "backBtn", rex.modelControlBack);
             rex.GetComponent<BaolongRunController>().fuhuoBtn = Hidden("fuhuoBtn", rex.transform);
         }
 
@@ -426,14 +426,6 @@ namespace Host
             GameObject go = Blank(name, parent);
             go.SetActive(false);
             return go;
-        }
-
-        // A plain button under parent, joined to its handler as the scene joins it.
-        static Button Join(GameObject parent, string name, UnityAction handler)
-        {
-            Button button = Child(parent, name).AddComponent<Button>();
-            button.onClick.AddListener(handler);
-            return button;
         }
 
         // The crystal of a count game: the count's children are its faces (BeOnTrageer or
