@@ -393,8 +393,7 @@ namespace Host
                 return;
             }
             var details = (UnityAction<bool>)Delegate.CreateDelegate(typeof(UnityAction<bool>), root, show);
-            GameObject page = Hidden("itemZhishiIndtroduceObj", root.transform);
-            t.GetField("itemZhishiIndtroduceObj").SetValue(root, page);
+            GameObject page = Scenes.Page(root, "itemZhishiIndtroduceObj");
             Scenes.Key(page, "closeBtn", () => details(false));
             foreach (string arrow in new[] { "nextBtn", "preBtn" })
             {
@@ -413,11 +412,11 @@ namespace Host
         {
             foreach (string page in new[] { "FirstUI", "aniUI", "inTip" })
             {
-                typeof(drasalor_baolong).GetField(page).SetValue(rex, Hidden(page, rex.transform));
+                Scenes.Page(rex, page);
             }
             rex.detailsUI.SetActive(false);
             Scenes.Key(rex.aniUI, "backBtn", rex.modelControlBack);
-            rex.GetComponent<BaolongRunController>().fuhuoBtn = Hidden("fuhuoBtn", rex.transform);
+            Scenes.Page(rex.GetComponent<BaolongRunController>(), "fuhuoBtn");
         }
 
         // A blank placeholder object that the scene holds hidden.
