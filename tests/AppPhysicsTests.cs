@@ -672,8 +672,8 @@ namespace Tests
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 
-        // Effectofforce's App experiment: the bar magnet pulls the iron ball (only it) toward itself; dragged by the mouse it
-        // follows (its height kept) and drops where let go; the button above the ball, pressed, hides and slides the ball to
+        // Effectofforce's App experiment: the bar magnet pulls the iron ball (only it) to itself, where the ball rests; dragged
+        // by the mouse the magnet follows (its height kept) and drops where let go, and the ball comes to it again; the button above the ball, pressed, hides and slides the ball to
         // the iron stand, where it falls under physics.
         [Fact]
         public void EffectofforceMagnetAndBall()
@@ -682,16 +682,15 @@ namespace Tests
             AppLesson.Click("AppBtn", 60);
             Transform obj = ((GameObject)c.GetType().GetField("shiyanObj").GetValue(c)).transform;
             Rigidbody magnet = obj.Find("tiaoxingcitie").GetComponent<Rigidbody>(), ball = obj.Find("tieqiu").GetComponent<Rigidbody>();
-            Assert.True(ball.velocity.x < 0 && Mathf.Abs(ball.velocity.y) < 1e-4f, ball.velocity.ToString());
-            Assert.Equal(Vector3.zero, magnet.velocity);
-
             Vector3 at = magnet.position;
+            Assert.Equal(at.x + 1, ball.position.x, 1);
             AppLesson.Mouse(at, true, 2);
             AppLesson.Mouse(at + new Vector3(-1, 1, 0), true, 2);
             Assert.Equal((at + Vector3.left).ToString(), magnet.position.ToString());
             Assert.True(magnet.isKinematic);
-            AppLesson.Mouse(at + new Vector3(-1, 1, 0), false, 2);
+            AppLesson.Mouse(at + new Vector3(-1, 1, 0), false, 150);
             Assert.False(magnet.isKinematic);
+            Assert.Equal(at.x, ball.position.x, 1);
 
             Button button = AppLesson.Child<Button>("clickBtn");
             AppLesson.Click(button, 1);

@@ -1,7 +1,8 @@
 // Stand-in for Unity's 3D physics (engine stand-in): colliders with world bounds computed from the transform,
 // Raycast/ClosestPoint per collider, Physics queries (Raycast, RaycastAll, OverlapSphere, gravity) run for
 // real against the live colliders (boxes, capsules and meshes by their world bounds, spheres exactly);
-// Rigidbody as data (forces change the velocity, nothing is simulated); Collision, ContactPoint, RaycastHit.
+// Rigidbody: forces change the velocity, and each fixed step moves a non-kinematic body by it (no gravity or drag)
+// until it comes into a solid collider; Collision, ContactPoint, RaycastHit.
 using System;
 using System.Collections.Generic;
 
@@ -221,6 +222,8 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
+        static readonly List<Rigidbody> s_All = new List<Rigidbody>();
+
         public Vector3 velocity;
         public float mass = 1f;
         public float drag;
@@ -285,6 +288,53 @@ namespace UnityEngine
         public void Sleep()
         {
             velocity = Vector3.zero;
+        }
+
+        public Rigidbody()
+        {
+            lock (s_All)
+                s_All.Add(this);
+        }
+
+        // One fixed step of the simulation: each non-kinematic body moves by its velocity on its free axes. A body that
+        // comes into a solid (non-trigger) collider stops there (its velocity is lost) and moves no further into it.
+        internal static void Move(float dt)
+        {
+            List<Rigidbody> bodies;
+            lock (s_All)
+            {
+                s_All.RemoveAll(b => b == null);
+                bodies = new List<Rigidbody>(s_All);
+            }
+            List<Collider> live = Collider.Live();
+            foreach (var b in bodies)
+            {
+                if (b.isKinematic || b.gameObject == null || !b.gameObject.activeInHierarchy || b.velocity == Vector3.zero)
+                    continue;
+                Vector3 step = b.velocity * dt;
+                for (int i = 0; i < 3; i++)
+                    if (((int)b.constraints & (2 << i)) != 0)
+                        step[i] = 0f;
+                var own = live.FindAll(c => !c.isTrigger && c.attachedRigidbody == b);
+                var before = own.ConvertAll(c => c.bounds);
+                b.transform.position += step;
+                foreach (var other in live)
+                {
+                    if (other.isTrigger || other.attachedRigidbody == b)
+                        continue;
+                    Bounds ob = other.bounds;
+                    for (int i = 0; i < own.Count; i++)
+                    {
+                        if (!PhysicsMessages.Overlap(own[i].bounds, ob))
+                            continue;
+                        if (PhysicsMessages.Overlap(before[i], ob) && Vector3.Dot(step, ob.center - before[i].center) > 0f)
+                            b.transform.position -= step;
+                        b.velocity = Vector3.zero;
+                        goto next;
+                    }
+                }
+                next:;
+            }
         }
     }
 

@@ -50,7 +50,7 @@ namespace UnityEngine
             Send(over, "OnMouseOver");
         }
 
-        static bool Overlap(Bounds a, Bounds b)
+        internal static bool Overlap(Bounds a, Bounds b)
         {
             Vector3 amin = a.min, amax = a.max, bmin = b.min, bmax = b.max;
             return amin.x <= bmax.x && bmin.x <= amax.x && amin.y <= bmax.y && bmin.y <= amax.y && amin.z <= bmax.z && bmin.z <= amax.z;

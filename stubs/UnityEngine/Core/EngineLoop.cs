@@ -191,6 +191,7 @@ namespace UnityEngine
             {
                 Time.fixedTimeAsDouble += Time.fixedDeltaTime;
                 CallAll("FixedUpdate");
+                Rigidbody.Move(Time.fixedDeltaTime);
                 PhysicsMessages.Contacts();
                 RunRoutines(Coroutine.Wait.Fixed);
             }

@@ -40,7 +40,7 @@ namespace UnityEngine
         {
             if (t.IsPrimitive || t.IsEnum || t == typeof(string) || t.IsArray && t.GetArrayRank() == 1 || IsList(t))
                 return true;
-            if (typeof(Object).IsAssignableFrom(t))
+            if (typeof(Object).IsAssignableFrom(t) || t == typeof(object))
                 return false;
             if (t.IsGenericType || t.IsAbstract || t.IsInterface)
                 return false;
