@@ -49,8 +49,9 @@ namespace Tests
             return Object.FindObjectOfType<jixie.UIBaseMachine>();
         }
 
-        // The jixie page base: the structure button opens page 1 of 5, next goes on, and next past
-        // the last page wraps to the first.
+        // The jixie page base: the intro page shows no other page's controls (the assembly's part
+        // buttons and again, the water buttons); the structure button opens page 1 of 5, next goes
+        // on, and next past the last page wraps to the first.
         [Theory]
         [InlineData("SMStartApp")]
         [InlineData("LGSCStartApp")]
@@ -60,6 +61,7 @@ namespace Tests
         {
             Open(scene);
             jixie.UIBaseMachine ui = Page();
+            Assert.DoesNotContain(Object.FindObjectsOfType<Button>(), b => b.name is "btn10" or "ZailaiyichiBtn" or "pingzhuangBtn" or "Btn_Jia" or "nextBtn");
             Press(ui.structBtn, 0);
             EngineLoop.Step();
             Assert.Equal("1/5", ui.structPageTips[1].text);
@@ -99,13 +101,16 @@ namespace Tests
             Assert.True(ui.Btn_Jian.interactable);
         }
 
-        // SM: the drum button shows the turn button with a full fill; held, once it turns on, it
-        // runs the model and drains its fill; let go, the model stops.
+        // SM: the drum button is on the experiment page, not on the intro page; there it shows the
+        // turn button with a full fill; held, once it turns on, it runs the model and drains its
+        // fill; let go, the model stops.
         [Fact]
         public void SmDrumThenHoldTurns()
         {
             Open("SMStartApp");
             var ui = SMMainUI.Instance;
+            Assert.False(ui.Btn_GUwu.gameObject.activeInHierarchy);
+            Press(ui.experimentBtn, 0);
             Press(ui.Btn_GUwu, 0);
             Assert.True(ui.Btn_Zhuandong.gameObject.activeSelf);
             Assert.Equal(1f, ui.Btn_Zhuandong.image.fillAmount);
@@ -256,15 +261,17 @@ namespace Tests
             Assert.Empty(Errors);
         }
 
-        // Spoon compass game: a spoon dropped beside the board goes back; one dropped on the board
-        // gives its verdict and sits on the board; the next one replaces it, freeing its button.
+        // Spoon compass game: its spoon buttons are on its own page only; a spoon dropped beside the
+        // board goes back; one dropped on the board gives its verdict and sits on the board; the
+        // next one replaces it, freeing its button.
         [Fact]
         public void SpoonGamePicksASpoon()
         {
             Open("SNStartApp");
             var ui = Object.FindObjectOfType<SNMainUI>();
-            Press(ui.Btn_Xiaoyouxi, 0);
             SN.ZuZhuang[] spoons = SN.SNPlaneController.Instance.planes;
+            Assert.False(spoons[0].btn.gameObject.activeInHierarchy);
+            Press(ui.Btn_Xiaoyouxi, 0);
             Transform board = Object.FindObjectOfType<SNOnTrageer>().Pos;
             void Drop(SNDrag s, Vector3 at)
             {

@@ -160,6 +160,37 @@ namespace Host
                 {
                     Pages(ui);
                     ui.togManger = tags;
+                    Under(ui.GetPage(UIPageType.结构).pageObj, ui, "nextBtn", "preBtn");
+                }
+                // Each page's own controls are on it and shown with it: SM's drum and turn buttons,
+                // LGSC's pedals and Shuinian's water buttons on the experiment page; the assembly (its
+                // pause, self-assembly, again and finish, and its strip with the part buttons) and
+                // ShuiDui's water buttons on the principle page; the spoon compass's page buttons on
+                // its home panel, the pick-up button on its principle panel and the spoon game's tray
+                // (with the spoon buttons) and its buttons on the game panel.
+                foreach (SMMainUI sm in made.OfType<SMMainUI>())
+                {
+                    Under(sm.GetPage(UIPageType.实验).pageObj, sm, "Btn_GUwu", "Btn_Zhuandong", "Imag_Dianji");
+                    AssemblyPage(sm.GetPage(UIPageType.原理).pageObj, sm.Zhuzhuang, "Btn_Zanting", "Btn_ZhijiPingzhuang", "ZailaiyichiBtn");
+                }
+                foreach (LGSCMainUIManager lg in made.OfType<LGSCMainUIManager>())
+                {
+                    Under(lg.GetPage(UIPageType.实验).pageObj, lg, "Btn_Zuo", "Btn_You");
+                    AssemblyPage(lg.GetPage(UIPageType.原理).pageObj, lg.Zhuzhuang, "Btn_Zanting", "Btn_ZhijiPingzhuang", "ZailaiyichiBtn");
+                }
+                foreach (MainUISuinian sn in made.OfType<MainUISuinian>())
+                {
+                    Under(sn.GetPage(UIPageType.实验).pageObj, sn, "Btn_Jia", "Btn_Jian");
+                    AssemblyPage(sn.GetPage(UIPageType.原理).pageObj, sn, "Btn_zanting", "Btn_zhijizhuzhuang", "pingzhuangBtn", "pzCsBtn");
+                }
+                foreach (ShuiDui.MainUIShuidui sd in made.OfType<ShuiDui.MainUIShuidui>())
+                    Under(sd.GetPage(UIPageType.原理).pageObj, sd, "Btn_Jia", "Btn_Jian");
+                foreach (SNMainUI sn in made.OfType<SNMainUI>())
+                {
+                    Under(sn.Panel[0], sn, "Btn_Yuanli", "Btn_Xiaoyouxi");
+                    Under(sn.Panel[1], sn, "Btn_naqi");
+                    Under(sn.RecttransForm, sn, "btn1");
+                    Under(sn.Panel[2], sn, "RecttransForm", "Btn_Zuzhuang", "Btn_Zuzhuangkai");
                 }
                 foreach (JTMinUIBase ui in made.OfType<JTMinUIBase>())
                     Pages(ui);
@@ -356,6 +387,26 @@ namespace Host
                         f.SetValue(c, v);
                 }
             }
+        }
+
+        // The owner's controls (its fields: each a control or an object, or an array of them) put
+        // under the page.
+        static void Under(GameObject page, Component owner, params string[] fields)
+        {
+            foreach (string name in fields)
+            {
+                object v = owner.GetType().GetField(name).GetValue(owner);
+                foreach (object part in v as Array ?? new[] { v })
+                    (part as GameObject ?? ((Component)part).gameObject).transform.SetParent(page.transform, false);
+            }
+        }
+
+        // An assembly on its page: its buttons (named by the owner), its opening panel, its
+        // finish panel and its strip, with the part buttons on the strip.
+        static void AssemblyPage(GameObject page, Component owner, params string[] buttons)
+        {
+            Under((GameObject)owner.GetType().GetField("RecttransForm").GetValue(owner), owner, "btn1");
+            Under(page, owner, buttons.Concat(new[] { "pingzhuang", "wancheng", "RecttransForm" }).ToArray());
         }
 
         // The page data of a jixie page: the four pages, five structure texts, one of each other,
