@@ -100,7 +100,7 @@ namespace Tests
                 + "quyaoCircle=0.5>fangyaoCircle=1>fangyaoCircle=1>panel:ShowPanel",
             "UseGraduateController handClickUI>FalseBtn>tip:0>quyaoCircle=1>tip:1>freshUI>label:mlTextshow=0毫升>quyaoCircle=0.45>label:mlTextshow=≈30毫升"
                 + ">dianguanUI>shixianCircle=0.8>tip:3>freshUI2>shixianCircle=0.5>ditouUI>panel:ShowPanel",
-            "ConvesLensImageController xuanfamaBtn>tu10tg>sliderLz=20>slidergp=35.4>tip:0",
+            "ConvesLensImageController xuanfamaBtn>tu5tg>xuanfamaBtn>tu10tg>sliderLz=20>slidergp=35.4>tip:0",
             "PeriodicTableController " + string.Concat(Enumerable.Range(1, 9).Select(i => $"yuansu{i}>yuansu{i}_pos>ended:caozuoyuansu{i}>")) + "panel:ShowPanel",
             "ChemistryElementSymbolController fe_2/card>cl_2/card>h_2/card>na_2/card>tip:0>"
                 + string.Concat(new[] { "fe", "cl", "h", "na" }.SelectMany(e => new[] { 1, 2 }.Select(i => $"{e}_{i}/card>{e}_{i + 2}/card>hidden:{e}_{i}/card>"))) + "panel:ShowPanel",

@@ -509,7 +509,8 @@ namespace Host
         //   daoshuiAgain, freshUI2: shixianAdjustAgain), its pipette (dianguanUI: diguanClick) and dropper (ditouUI: ditouClick).
         // - ConvesLensImage: the candle and screen sliders (0..48, the code reads them on 48 cm) in its operate UI, each
         //   moved (DingSliderlazhu, DingSliderguangping), pressed (DingDown) and let go (DingUplz, DingUpgp) through the
-        //   lesson; its lens toggles in the lens menu (xuanfamaBtn's bg), each raising its onValueChange on a user's click.
+        //   lesson; its lens toggles in the lens menu (xuanfamaBtn's bg), in one group (one lens at a time, none at the App's
+        //   start), each raising its onValueChange on a user's click.
         // - The game pieces, each tapped (the scene's EventTrigger) to the lesson while its QuickTap is on: PeriodicTable's
         //   nine pieces (yuansu1..9) and their places (yuansu1_pos ..., as the code splits the name at '_') in yanshiObj
         //   (caozuoClicked); ChemistryElementSymbol's cards in kapian, each a card under a holder (its Animation) named
@@ -612,9 +613,12 @@ namespace Host
                             (slider.GetComponent<EventTrigger>() ?? slider.gameObject.AddComponent<EventTrigger>()).triggers.Add(entry);
                         }
                     }
+                    ToggleGroup lenses = ui.Find("xuanfamaBtn").Find("bg").gameObject.AddComponent<ToggleGroup>();
+                    lenses.allowSwitchOff = true;
                     foreach (CToggle toggle in new[] { Held<CToggle>("tu10tg"), Held<CToggle>("tu5tg") })
                     {
-                        toggle.transform.SetParent(ui.Find("xuanfamaBtn").Find("bg"), false);
+                        toggle.transform.SetParent(lenses.transform, false);
+                        toggle.group = lenses;
                         toggle.onValueChanged.AddListener(toggle.onValueChange.Invoke);
                     }
                     break;
