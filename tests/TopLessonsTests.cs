@@ -253,19 +253,28 @@ namespace Tests
                 Press(c.rentiToggle[3], 0);
                 Assert.True(c.flagEffect.activeSelf && !c.huxiObj.activeSelf);
             } },
-            { "BallonController: the flight shows its ground and controls; up lifts the balloon with the fire on; back ends the flight", () =>
+            { "BallonController: the flight shows its ground and controls, not the details button; up lifts the balloon with the fire on, down at once lands it on the ground (fail); back ends the flight; down later lands it on the target", () =>
             {
                 BallonController c = Open<BallonController>("BallonController");
-                Assert.False(c.ControllerButtonParent.activeSelf || c.groundPlane.activeSelf || GameObject.Find("textCanvas/dialog"));
+                Assert.False(c.ControllerButtonParent.activeSelf || c.groundPlane.activeSelf || c.fireParticle.activeSelf || GameObject.Find("textCanvas/dialog"));
                 Press(c.gameBtn, 0);
                 Assert.True(c.ControllerButtonParent.activeSelf && c.ControllerBtns.activeSelf && c.groundPlane.activeSelf);
-                Assert.False(c.mainIntroduceObj.activeSelf);
-                Press(c.ControllerBtns.transform.Find("upPowerClickBtn"), 2);
-                Assert.Equal(0.06f, c.GetComponent<Rigidbody>().velocity.y, 3);
+                Assert.False(c.mainIntroduceObj.activeSelf || c.construBtn.gameObject.activeInHierarchy);
+                Transform up = c.ControllerBtns.transform.Find("upPowerClickBtn"), down = c.ControllerBtns.transform.Find("downClickBtn");
+                Press(up, 2);
                 Assert.True(c.fireParticle.activeSelf);
+                Press(down, 90);
+                Image landing = GameObject.Find("textCanvas/dialog/ContentImage").GetComponent<Image>();
+                Assert.Same(c.landFaile, landing.sprite);
+                Press(landing.transform.parent.Find("dismissDigBtn"), 0);
                 Press(c.ControllerButtonParent.transform.Find("backBtn"), 2);
                 Assert.False(c.ControllerButtonParent.activeSelf || c.groundPlane.activeSelf || c.GetComponent<Rigidbody>());
                 Assert.True(c.mainIntroduceObj.activeSelf && c.gameBtn.gameObject.activeSelf);
+                Press(c.gameBtn, 0);
+                Press(up, 75);
+                Press(down, 150);
+                Assert.Same(c.landSuccess, landing.sprite);
+                Assert.True(landing.transform.parent.gameObject.activeSelf);
             } },
             { "drasalor_feiController: the running mode plays the lung; faster shows 7 km/h at double speed; back leaves it", () =>
             {
@@ -282,7 +291,7 @@ namespace Tests
             { "drasalor_xiaohuaController: a fruit dragged from the plate to the mouth is eaten; another let go while it is eaten goes back with a tip", () =>
             {
                 var c = Open<drasalor_xiaohuaController>("drasalor_xiaohuaController");
-                Assert.False(c.panziObj.activeSelf);
+                Assert.False(c.panziObj.activeSelf || c.juziOfAni.activeSelf || c.PingguoOfAni.activeSelf || c.heloObj.activeSelf || c.caozuoTips.activeSelf);
                 Press(c.quweiBtn);
                 Transform mouth = c.transform.Find("mouth"), apple = c.panziObj.transform.GetChild(3), orange = c.panziObj.transform.GetChild(0);
                 MouseDrag(apple.position, mouth.position);
@@ -296,7 +305,7 @@ namespace Tests
             { "drasalor_xueyexunhuanController: the circulation button shows the circulation and its page, again hides them; the heart button opens the heart, back returns", () =>
             {
                 var c = Open<drasalor_xueyexunhuanController>("drasalor_xueyexunhuanController");
-                Assert.False(c.xunhuandain.activeSelf || c.uiAniMain.activeSelf);
+                Assert.False(c.xunhuandain.activeSelf || c.uiAniMain.activeSelf || c.xinzangModel.activeSelf || c.SecondUi.activeSelf);
                 Press(c.chuchangBtns[1], 0);
                 Assert.True(c.xunhuandain.activeSelf && c.uiAniMain.activeSelf);
                 Press(c.chuchangBtns[1], 0);
@@ -715,6 +724,10 @@ namespace Tests
             }
             Assert.True(game.dialog.activeSelf && game.victoryImg.activeSelf);
             Assert.False(game.failImg.activeSelf);
+            Press(game.dialog.transform.Find("close"), 0);
+            Press(game.transform.Find("RePlayBtn"));
+            Assert.False(game.dialog.activeSelf);
+            Assert.Equal("60s", game.timeText.text);
         }
 
         [Fact]
@@ -779,7 +792,7 @@ namespace Tests
             Canvas controls = GameObject.Find("EasyTouchControlsCanvas").GetComponent<Canvas>();
             Assert.False(controls.enabled);
             Press(c.playBtn.transform, 0);
-            Assert.True(controls.enabled && c.rotateJoystick.activeSelf);
+            Assert.True(controls.enabled && c.rotateJoystick.activeSelf && !c.construBtn.gameObject.activeInHierarchy);
             ETCInput.GetControlJoystick("rotateJoystick").axisX.axisValue = 1;
             float y = c.moveObj.localEulerAngles.y;
             Run(10);

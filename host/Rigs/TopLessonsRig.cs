@@ -62,8 +62,11 @@ namespace Host
             audio.AddComponent<CommonAudioManager>();
             GameObject textCanvas = new GameObject("textCanvas");
             textCanvas.AddComponent<Image>();
-            // The balloon's landing dialog and play hint, hidden until its flight shows them.
-            Child(textCanvas, "dialog", false);
+            // The balloon's landing dialog (its frame and the landing's picture, ContentImage) and
+            // play hint, hidden until its flight shows them.
+            GameObject dialog = Child(textCanvas, "dialog", false);
+            dialog.AddComponent<Image>();
+            Child(dialog, "ContentImage").AddComponent<Image>();
             Child(textCanvas, "playImg", false);
             GameObject ui = new GameObject("CommonUICanvas");
             ui.AddComponent<Canvas>();
@@ -86,6 +89,7 @@ namespace Host
                 game.dialog = Hidden("dialog", root.transform);
                 game.victoryImg = Blank("victoryImg", game.dialog.transform);
                 game.failImg = Hidden("failImg", game.dialog.transform);
+                CloseButton(game.dialog);
             }
             if (root is drasalor_baolong rex)
             {
@@ -173,6 +177,11 @@ namespace Host
                 root.gameObject.name = "sceneManager";
                 digestion.skyboxCamera = Camera.main.gameObject;
                 digestion.panziObj = Child(root.gameObject, "panziObj", false);
+                // The eaten fruit's animations, heloObj and the tip, hidden until the code shows them.
+                foreach (string page in new[] { "juziOfAni", "PingguoOfAni", "heloObj", "caozuoTips" })
+                {
+                    Scenes.Page(digestion, page);
+                }
                 for (int i = 0; i < 6; i++)
                 {
                     GameObject fruit = Child(digestion.panziObj, i < 3 ? "juzi" : "pingguo");
@@ -290,12 +299,23 @@ namespace Host
             {
                 // The balloon (ReQiQiu, turned by touch) and the lesson's pinch scale. Its flight
                 // (gameBtn) shows the ground and the flight's controls, hidden until then: the up and
-                // down buttons and a back button (UpDwonBackButton).
+                // down buttons and a back button (UpDwonBackButton); up lights the fire, hidden too.
+                // The flying balloon (the lesson's object, its collider 0.1 high and wide) lands on
+                // the ground (its top at 0) or on the landing target on it (0.05 high), 0.15 to 0.35
+                // to the right of the start.
                 root.gameObject.AddComponent<Lean.Touch.LeanScale>();
+                BoxCollider hull = root.gameObject.AddComponent<BoxCollider>();
+                hull.center = new Vector3(0, 0.05f, 0);
+                hull.size = Vector3.one * 0.1f;
                 balloon.ReQiQiu = Child(root.gameObject, "ReQiQiu").transform;
                 balloon.ReQiQiu.gameObject.AddComponent<LeanTouchRotateX>();
                 balloon.gameBtn = Scenes.Key(root.gameObject, "gameBtn", () => balloon.switchScene(false));
-                balloon.groundPlane = Hidden("groundPlane", root.transform);
+                balloon.groundPlane = Hidden("groundPlane", null);
+                balloon.groundPlane.AddComponent<BoxCollider>().size = new Vector3(2, 0, 2);
+                GameObject target = Child(balloon.groundPlane, "CubeLandTarget");
+                target.transform.position = new Vector3(0.25f, 0.025f, 0);
+                target.AddComponent<BoxCollider>().size = new Vector3(0.2f, 0.05f, 0.2f);
+                Scenes.Page(balloon, "fireParticle");
                 balloon.ControllerButtonParent = Hidden("ControllerButtonParent", root.transform);
                 balloon.ControllerBtns = Hidden("ControllerBtns", balloon.ControllerButtonParent.transform);
                 Scenes.Key(balloon.ControllerButtonParent, "backBtn", () => balloon.UpDwonBackButton(false));
@@ -319,6 +339,9 @@ namespace Host
                     Scenes.Key(heart.scene1Aniui, "playAniBtn", heart.playAni), Scenes.Key(heart.scene1Aniui, "xinzangBtn", heart.xinzangbtnclick) };
                 heart.xunhuandain = Hidden("xunhuandain", root.transform);
                 heart.uiAniMain = Hidden("uiAniMain", root.transform);
+                // The heart's view (xinzangModel and its page, SecondUi), hidden until its button.
+                Scenes.Page(heart, "xinzangModel");
+                Scenes.Page(heart, "SecondUi");
             }
             if (root.GetType().GetField("prefabRippleEffect") is FieldInfo ripple)
             {
@@ -342,8 +365,11 @@ namespace Host
             }
             if (root.GetType().GetField("constructbtn") is FieldInfo structure)
             {
-                // The structure button's text sits on the bottom bar, which the flight hides.
-                structure.SetValue(root, Child(new GameObject("bottomBar"), "constructbtn").AddComponent<Text>());
+                // The structure button's text sits on the bottom bar, which the flight hides; it is
+                // the details button (construBtn) where the lesson has one.
+                Text text = Child(new GameObject("bottomBar"), "constructbtn").AddComponent<Text>();
+                structure.SetValue(root, text);
+                root.GetType().GetField("construBtn")?.SetValue(root, text.gameObject.AddComponent<Button>());
             }
             if (root is CopterController flier)
             {
