@@ -145,6 +145,7 @@ namespace Host
             (typeof(UserCenterController), "page2SubmitBtn", "page2Submit"),
             (typeof(UserCenterController), "feedbackCommitBtn", "feedBackBtnClick"),
             (typeof(UserCenterController), "huancunPage/", "backFromdownload"),
+            (typeof(UserCenterController), "ziliaoSecondPage/", "SecondPageBack"),
             (typeof(UserCenterController), "deleteCacheBtn", "deleteCache"),
             (typeof(UserCenterController), "headImgFromChose/", "takephoto openGallery"),
             (typeof(MemberController), "buyPage/", "buy"),
@@ -166,12 +167,7 @@ namespace Host
             (typeof(LoginScriptExe), "progressDig", ""),
             (typeof(RegistScript), "progressDig", ""),
             (typeof(MainPageController), "noNetPage", ""),
-            (typeof(UserCenterController), "ziliaoPage", ""),
             (typeof(UserCenterController), "ziliaoSecondPage", "ziliao2Input checkGroup xueliCheckGroup datePicker page2SubmitBtn"),
-            (typeof(UserCenterController), "xiaoxiPage", ""),
-            (typeof(UserCenterController), "fankuiPage", "name tel email message feedbackCommitBtn"),
-            (typeof(UserCenterController), "guanyuPage", ""),
-            (typeof(UserCenterController), "zhishiFeedPage", ""),
             (typeof(BookController), "scanUI", ""),
             (typeof(BookController), "ScanQRCodeCompont", ""),
             (typeof(NewBookController), "scanUI", "scanPageBackBtn"),
@@ -190,7 +186,9 @@ namespace Host
             } },
             // The profile page's choice groups: two sexes and five school levels; its birthday picker
             // (Calendar), whose title steps out to the months and years, with its steps to the last
-            // and next page and its 42 cells; the settings page, hidden until opened. The roots shown
+            // and next page and its 42 cells; the pages it opens (profile, messages, about, knowledge
+            // feedback, settings, and feedback with its fields), hidden until opened, each with its
+            // close. The roots shown
             // at open are the ones that a page opened over the centre hides.
             { typeof(UserCenterController), c =>
             {
@@ -203,7 +201,9 @@ namespace Host
                 Key(uc.datePicker, "last", picker.last);
                 Key(uc.datePicker, "next", picker.next);
                 picker.cells = Enumerable.Range(0, 42).Select(i => Key(uc.datePicker, "cell" + i)).ToArray();
-                Page(uc, "shezhiPage");
+                foreach (string page in new[] { "ziliaoPage", "xiaoxiPage", "guanyuPage", "zhishiFeedPage", "shezhiPage" })
+                    CloseButton(Page(uc, page));
+                CloseButton(Page(uc, "fankuiPage", "name", "tel", "email", "message", "feedbackCommitBtn"));
                 uc.canvasSet = c.gameObject.scene.GetRootGameObjects().Where(g => g.activeSelf).ToArray();
             } },
             // The account page and the pages it opens, hidden until opened, each with its controls:
@@ -218,13 +218,14 @@ namespace Host
                 Page(c, "jiebangPage1", "weixinBtn", "qqBtn");
                 Page(c, "jiebangPage2", "jiebangBtn");
             } },
-            // The user centre's orders page, hidden until opened, with its three tabs in one group
+            // The user centre's orders page, hidden until opened, with its close and its three tabs in one group
             // (coins, memberships, products; the first is firstTab), each showing its orders once
             // chosen. The list's badges are art: blank sprites named after the fields.
             { typeof(OrderController), c =>
             {
                 var orders = (OrderController)c;
                 GameObject page = Page(c.GetComponent<UserCenterController>(), "orderPage");
+                CloseButton(page);
                 Toggle[] tabs = Choices("tabs", 3, page.transform).GetComponentsInChildren<Toggle>(true);
                 orders.firstTab = tabs[0];
                 for (int i = 0; i < tabs.Length; i++)
@@ -322,7 +323,7 @@ namespace Host
             // choices (by the day and by the week), the update dialogs each with its cancel (the one
             // with a file goes on), the close dialog with its reason, the return button and the
             // borrow days' holder. Its root is tagged, so opening a lesson or the member-code scanner
-            // hides its canvas, which holds the membership panel. On it, the
+            // hides its canvas, which holds the membership panel and the buy and renew buttons. On it, the
             // ARCore dialog that Android's check shows (its texts, install and cancel buttons): once the
             // check goes on (cancel, installed or no ARCore), the item opens as on other platforms; install
             // clears the page's opening flag (through its setter, which no code calls), so that a later
@@ -335,7 +336,8 @@ namespace Host
                 arcore.onPlacedAction.AddListener(item.toDownloadScene);
                 arcore.okClick.onClick.AddListener(() => item.setIsOpeningResourceValue(false));
                 c.gameObject.tag = "ItemScene";
-                item.mc.transform.SetParent(((GameObject)Held(c, "mainCanvas")).transform, false);
+                foreach (GameObject part in new[] { item.mc.gameObject, (GameObject)Held(c, "dingyueBtn"), (GameObject)Held(c, "xufeiObj") })
+                    part.transform.SetParent(((GameObject)Held(c, "mainCanvas")).transform, false);
                 GameObject page = Page(c, "bugPage", "buyName", "dayPice", "weekPrice", "showPrice");
                 Key(page, "day", () => item.dayOrWeekCheck(true));
                 Key(page, "week", () => item.dayOrWeekCheck(false));
@@ -345,6 +347,8 @@ namespace Host
                 ((GameObject)Held(c, "returnBtn")).SetActive(false);
                 ((Text)Held(c, "jieyueDaytext")).transform.SetParent(Child(c.gameObject, "jieyueDay", false).transform, false);
             } },
+            // The order's details page, hidden until a row opens it, with its panels and texts and its close.
+            { typeof(OrderDetailPage), c => CloseButton(Page(c, "detailsPage", "objProduct", "objmem", "objCoin", "createText", "payText", "completeText", "orderText", "payTypeText")) },
             // The theme pack's buy page, hidden until opened, with its texts and its pay and close buttons.
             { typeof(ZhuTiSceneController), c => Page(c, "buyPage", "buyPageTitle", "buyPagePriceText", "buyPagePriceBtnText", "payKxbBtn", "buyPageCloseBtn") },
             // The book's dialogs, hidden until shown, each with its text (the refused one with the

@@ -63,6 +63,17 @@ namespace Tests
             Assert.Equal(new[] { "卫星轨道", "恐龙骨架" }, Shown<ResourceItem>(main.mLoopListView).Select(c => c.mainTitleText.text));
             Press(main.tuijianTab.GetComponent<ResoureTab>().btn);
             Assert.Equal(6, Shown<ResourceItem>(main.mLoopListView).Count);
+            // Started again with no network (as at a new start, no data loaded yet), the page shows
+            // the cards cached by the first load; once the no-network page has faded in, its offline button makes them live.
+            Server.Dispose();
+            MainPageController.isComplete = false;
+            main = OpenMain();
+            TopTab(1);
+            var shade = main.noNetPage.GetComponent<Image>();
+            Assert.True(Wait(() => main.noNetPage.activeSelf && shade.color.a == 1 && !DG.Tweening.DOTween.IsTweening(shade)));
+            Press(main.noNetPage.transform.Find("offLineMode"));
+            Assert.False(main.noNetPage.activeSelf);
+            Assert.Equal("3币/天", Shown<ResourceItem>(main.mLoopListView).First(c => c.mainTitleText.text == "卫星轨道").priceDayText.text);
             Assert.Empty(errors);
         }
 
@@ -207,7 +218,7 @@ namespace Tests
             Assert.Equal("余额：5科学币", page.CoinValueText.text);
         }
 
-        // The chosen resource opens through LoadingScene to its lesson; one without a bundle is refused.
+        // The chosen resource opens through LoadingScene to its lesson (its bundle let go when it closes); one without a bundle is refused.
         [Fact]
         public void ThemePackOpensTheChosenResource()
         {
@@ -228,9 +239,11 @@ namespace Tests
             Assert.True(Wait(() => !Loaded("LoadingScene")));
             Assert.False(page.rootUI.activeSelf);
             Assert.False(main.mainCanvas.activeSelf);
+            Assert.NotNull(OpenItemAction.runningAS);
             CloseLesson();
             Assert.False(Loaded("LaunchController"));
             Assert.True(page.rootUI.activeSelf && main.mainCanvas.activeSelf);
+            Assert.Null(OpenItemAction.runningAS);
             Assert.Empty(errors);
         }
 
@@ -387,7 +400,7 @@ namespace Tests
             var item = OpenItem("安培定则");
             Press(item.tansuoBtn.transform);
             Assert.True(Wait(() => Loaded("AmpereRuleController")));
-            Assert.False(item.mainCanvas.activeSelf);
+            Assert.False(item.mainCanvas.activeSelf || item.xufeiObj.activeInHierarchy);
             Assert.True(Asked("GET res/AmpereRuleController.unity3d"));
             Assert.True(Wait(() => !Loaded("LoadingScene")));
             Assert.True(Wait(() => Server.History(u).Contains(4)));

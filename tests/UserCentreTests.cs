@@ -79,6 +79,15 @@ namespace Tests
             Press(uc.page2SubmitBtn.transform);
             Assert.True(Wait(() => uc.shengriText.text == "2010年3月5日"));
             Assert.Equal(("小明", "女", "其他", "2010年3月5日"), (u.Alias, u.Sex, u.Education, u.Birthday));
+            // The second page's back drops an unsaved edit; the profile's close goes back to the centre.
+            Tap(uc.ziliaoPage.transform, "nichengClick");
+            uc.ziliao2Input.text = "小红";
+            Tap(uc.ziliaoSecondPage.transform, "SecondPageBack");
+            Assert.Equal(("小明", "", false), (uc.nichengText.text, uc.ziliao2Input.text, uc.ziliaoSecondPage.activeSelf));
+            Tap(uc.ziliaoPage.transform, "close");
+            Assert.False(uc.ziliaoPage.activeSelf);
+            Tap(uc, "toGuanyuPage");
+            Assert.True(uc.guanyuPage.activeSelf);
             UserCenterController.cacheUserData = null;
             uc = OpenUserCentre();
             Assert.True(Wait(() => uc.nichengText.text == "小明" && uc.xueliText.text == "其他"));
@@ -246,8 +255,16 @@ namespace Tests
             Assert.True(tab(2, r => r.productTypeObj));
             Assert.Equal(("火箭升空", false), (row().productNameText.text, row().memberTypeObj.activeSelf));
             Assert.Equal(1, orders.mLisetVeiw.ShownItemCount);
+            // A row opens its details over the list; their close goes back to it, where another row opens its own.
+            GameObject details = orders.detailPage.detailsPage;
+            Assert.False(details.activeSelf);
             Press(row().clickBtn);
             Assert.Equal(("火箭升空", "<color=#333333>实付：</color>10科学币", true), (orders.detailPage.mainName_chanpin.text, orders.detailPage.shifu_chanpin.text, orders.detailPage.objProduct.activeSelf));
+            Press(details.transform.Find("close"));
+            Assert.False(details.activeSelf);
+            Assert.True(tab(1, r => r.memberTypeObj));
+            Press(row().clickBtn);
+            Assert.Equal(("科普知识会员", true, false), (orders.detailPage.mainName_huiyuan.text, orders.detailPage.objmem.activeSelf, orders.detailPage.objProduct.activeSelf));
             Assert.Equal(108, u.Coins);
         }
 

@@ -96,7 +96,7 @@ namespace Host
             if (onPlaced != null)
                 ar.onPlacedAction.AddListener(onPlaced);
             // The toolbar's close leaves the lesson: opened by the AR library, back to its opener
-            // scene; from the store, back to the item page or theme pack that opened it.
+            // scene; from the store, back to the item page or theme pack that opened it, its bundle let go.
             var close = inter.AddComponent<CloseSlefCommon>();
             inter.AddComponent<CommonUISceneInterface>().onCloseClickAction.AddListener(() =>
             {
@@ -108,7 +108,14 @@ namespace Host
                 foreach (ItemSceneController item in Object.FindObjectsOfType<ItemSceneController>())
                     item.backFormOthers();
                 foreach (ZhuTiSceneController pack in Object.FindObjectsOfType<ZhuTiSceneController>())
+                {
                     pack.intoResourceUiState(false);
+                    if (OpenItemAction.runningAS != null)
+                    {
+                        OpenItemAction.runningAS.Unload(true);
+                        OpenItemAction.runningAS = null;
+                    }
+                }
                 close.closeEndScene();
             });
 
