@@ -188,8 +188,7 @@ namespace Host
             // (Calendar), whose title steps out to the months and years, with its steps to the last
             // and next page and its 42 cells; the pages it opens (profile, messages, about, knowledge
             // feedback, settings, and feedback with its fields), hidden until opened, each with its
-            // close. The roots shown
-            // at open are the ones that a page opened over the centre hides.
+            // close. The roots shown at open are the ones that a page opened over the centre hides.
             { typeof(UserCenterController), c =>
             {
                 var uc = (UserCenterController)c;
@@ -218,9 +217,9 @@ namespace Host
                 Page(c, "jiebangPage1", "weixinBtn", "qqBtn");
                 Page(c, "jiebangPage2", "jiebangBtn");
             } },
-            // The user centre's orders page, hidden until opened, with its close and its three tabs in one group
-            // (coins, memberships, products; the first is firstTab), each showing its orders once
-            // chosen. The list's badges are art: blank sprites named after the fields.
+            // The user centre's orders page, hidden until opened, with its close and its three tabs in
+            // one group (coins, memberships, products; the first is firstTab), each showing its orders
+            // once chosen. The list's badges are art: blank sprites named after the fields.
             { typeof(OrderController), c =>
             {
                 var orders = (OrderController)c;
