@@ -389,13 +389,14 @@ namespace Tests
         // panel or model) pressed, or tapped with the mouse where it is a model's part, "*n" n times; a dial dragged to a
         // screen point ("@x,y", held) or let go ("^"); or a result waited for (up to 20 s), which the presses before it do
         // not meet until the last: the tip panel's tip, a lamp (the lesson's Light) lit or off, a clip playing, a control
-        // shown, a model grown to full size, the lab report's row (3030).
+        // shown or hidden, a model grown to full size, the lab report's row (3030).
         [Theory]
         [InlineData("SeriesAndParallelController", "OperatePanel/Btn1 OperatePanel/Btn1/OpenBtn OperatePanel/Btn2 OperatePanel/Btn2/OpenBtn lit:l1 off:l2 tip:1")]
-        [InlineData("TwoKindsOfChargesController", "OperatePanel/btn1 OperatePanel/btn1/BG/BBBtn clip:bb tip:0 shown:OperatePanel/btn2")]
+        [InlineData("TwoKindsOfChargesController", "OperatePanel/btn1 OperatePanel/btn1/BG/BBBtn clip:bb hidden:OperatePanel/btn2 tip:0 shown:OperatePanel/btn2")]
         [InlineData("ProvincialWorkController", "OperatePanel/Btn1 OperatePanel/Btn1/BG/cs10 OperatePanel/Btn2 OperatePanel/Btn2/BG/cs20 clip:h10 shown:OperatePanel/Btn2")]
         [InlineData("TAndCOfEnergyController", "OperatePanel/Handle@-100,100 lit:deng OperatePanel/Handle^ off:deng")]
-        [InlineData("ExploreLightReflectionController", "OperatePanel/circleSlider@-100,100 OperatePanel/circleSlider^ clip:r10 shown:OperatePanel/Btn1")]
+        [InlineData("ExploreLightReflectionController", "OperatePanel/circleSlider@0,100 OperatePanel/circleSlider^ clip:r10 shown:OperatePanel/Btn1"
+            + " OperatePanel/circleSlider@-100,100 OperatePanel/circleSlider^ clip:r5 shown:OperatePanel/Btn1 OperatePanel/circleSlider@100,100 OperatePanel/circleSlider^ tip:0")]
         [InlineData("HeatMachineController", "UI/Btn clip:app1 tip:0 tip:1")]
         [InlineData("CalorificValueOfFuelController", "OperatePanel/mucai/AddBtn OperatePanel/yanmei/AddBtn*6 OperatePanel/jiaotan/AddBtn*5 OperatePanel/dian tip:1")]
         [InlineData("CompareHeatController", "OperatePanel/btn1 tip:0 tip:1 report:1 shown:OperatePanel/btn2")]
@@ -420,7 +421,7 @@ namespace Tests
                 "tip" => UIMgr.Instance.GetPanel("TipPanel") is UIBase tip && tip.gameObject.activeSelf && tip.transform.GetAssignChildT<Text>("TipTxt").text == e[1],
                 "lit" or "off" => ((Light)c.GetType().GetField(e[1]).GetValue(c)).enabled == (e[0] == "lit"),
                 "clip" => AppLesson.Playing(e[1]),
-                "shown" => At(e[1]).gameObject.activeInHierarchy,
+                "shown" or "hidden" => At(e[1]).gameObject.activeInHierarchy == (e[0] == "shown"),
                 "grown" => At(e[1]).localScale == Vector3.one,
                 _ => report.Last is MsgInt row && row.Value.ToString() == e[1],
             };

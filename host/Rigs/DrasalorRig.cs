@@ -29,7 +29,7 @@
 // (CharacterCurrencyController) one step per page of each section, playing the clip named after the
 // page ("Concept0"); each text picker (ChemistryItemCheck) its row prefab and the entries that the code
 // compares the pickers' choices with (ldfld p; get_CurSelected; ldstr), else one entry, its name;
-// the models in Hidden are hidden; each slider of Ranges its range; an EVVETO lesson's null "anim" the
+// the models in Hidden are hidden; each slider of Ranges its range; the dials of Stops their stops; an EVVETO lesson's null "anim" the
 // model "character" that its m_Animation plays on; the models of Receivers their anim-event receivers
 // and the clip events that call them; the clips of Lengths their length; an experiment or pack lesson
 // (PhysicsEXPCharacterBase, CommonCharacterPackBase: Roer) its drag parts and their holders; the card lessons of
@@ -265,6 +265,13 @@ namespace Host
             ["ExploreLightReflectionController"] = "_OperatePanel",
         };
 
+        // The stops that a lesson's dials snap to (lesson: their ArcSlider.node): ExploreLightReflection's three angles, which
+        // OnClickUp tells apart by the dial at 0, between, or 1.
+        static readonly Dictionary<string, int> Stops = new Dictionary<string, int>
+        {
+            ["ExploreLightReflectionController"] = 3,
+        };
+
         static SceneMgr Managers(int[] pages)
         {
             new GameObject("EventSystem", typeof(UnityEngine.EventSystems.EventSystem), typeof(UnityEngine.EventSystems.StandaloneInputModule));
@@ -289,10 +296,10 @@ namespace Host
             cam.tag = "MainCamera";
             Camera camera = cam.AddComponent<Camera>();
             var plane = new GameObject("shadowPlane");
-            // A lesson has as many pages in a section as its arrow handlers step through there, at least Pages (a maths or
-            // chemistry one of DRASALOR.App gets its own from SectionPages).
+            // A lesson has as many pages in a section as its arrow handlers step through there or its progress messages name,
+            // at least Pages (a maths or chemistry one of DRASALOR.App gets its own from SectionPages).
             bool own = root.Namespace?.StartsWith("DRASALOR.App") == true && (Derives(root, "MathCharacterBase") || Derives(root, "ChemistryCharacterBase"));
-            SceneMgr sceneMgr = Managers(Sections.Select((s, i) => Math.Max(Pages, own ? 0 : LastPage(root, i) + 1)).ToArray());
+            SceneMgr sceneMgr = Managers(Sections.Select((s, i) => Math.Max(Pages, own ? 0 : Math.Max(LastPage(root, i), ProgressPage(root, i)) + 1)).ToArray());
 
             var character = new GameObject("Character");
             Children(character.transform, root, true);
@@ -336,6 +343,8 @@ namespace Host
                 if (!panels.ContainsKey(name))
                     f.SetValue(lesson, panels[name] = Panel(name, f.FieldType));
             }
+            foreach (ArcSlider dial in panels.Values.SelectMany(p => p.GetComponentsInChildren<ArcSlider>(true)).Where(d => Stops.ContainsKey(root.Name)))
+                dial.node = Stops[root.Name];
             Named(lesson, panels);
             MathsScene(lesson, panels);
             foreach (FieldInfo f in Fields(root).Where(f => f.GetValue(lesson) == null))
@@ -343,6 +352,24 @@ namespace Host
             Join(lesson, panels);
             Children(panels["MainPanel"].transform.parent, root, false, "/Canvas/");
             LessonScene.Common(character, sceneMgr.CheckARCallBack, sceneMgr.PlacedCallBack);
+        }
+
+        // The highest page of a section that the lesson's own progress messages name (3008 with the section and the page:
+        // ldc 3008; ldc section; ldc page; call SendParamMsg), else -1.
+        static int ProgressPage(Type root, int section)
+        {
+            int last = -1;
+            foreach ((MethodBase body, byte[] il) in Bodies(root))
+            {
+                foreach (int i in Starts(il))
+                {
+                    int a = Ldc(il, i, out int id), b = Ldc(il, i + a, out int s), c = Ldc(il, i + a + b, out int page), at = i + a + b + c;
+                    if (a > 0 && b > 0 && c > 0 && id == 3008 && s == section && at + 4 < il.Length && (il[at] == 0x28 || il[at] == 0x6F)
+                        && Token(body.Module, il, at + 1) == "SendParamMsg")
+                        last = Math.Max(last, page);
+                }
+            }
+            return last;
         }
 
         // The lesson's name without its role suffix: AmpereRuleController -> AmpereRule.
@@ -1236,15 +1263,17 @@ namespace Host
         }
 
         // The control at a path of Joins: under the lesson's panel or model that its first name names, each further name
-        // a child (looked up among the children, as a placeholder's Find makes what it looks for), made there unless the panel
-        // holds it directly, whence it moves there; a blank one is given its control (by its name's kind, or the type after "=").
+        // a child (looked up among the children, as a placeholder's Find makes what it looks for; the panel's field of the
+        // first name, filled as the engine fills it), made there unless the panel holds it directly, whence it moves there;
+        // a blank one is given its control (by its name's kind, or the type after "=").
         static GameObject Control(string path, Component lesson, Dictionary<string, UIBase> panels)
         {
             string[] names = path.Split('/');
             Transform top = panels.TryGetValue(names[0], out UIBase panel) ? panel.transform : Model(lesson, names[0]), at = top;
             foreach (string[] n in names.Skip(1).Select(n => n.Split('=')))
             {
-                Transform c = at.Cast<Transform>().Concat(top.Cast<Transform>()).FirstOrDefault(t => t.name == n[0]) ?? Blank(n[0], at).transform;
+                Transform c = at == top && panel && panel.GetType().GetField(n[0]) != null ? Model(panel, n[0])
+                    : at.Cast<Transform>().Concat(top.Cast<Transform>()).FirstOrDefault(t => t.name == n[0]) ?? Blank(n[0], at).transform;
                 if (c.GetComponents<Component>().Length == 1 && n.Length > 1)
                     c.gameObject.AddComponent(Types.First(t => t.Name == n[1]));
                 else if (c.GetComponents<Component>().Length == 1)
