@@ -255,6 +255,38 @@ namespace Tests
             Assert.Empty(AppLesson.Errors);
         }
 
+        // Archimedes' and DrainLiquid's App: the stone and the empty bucket weighed (each from the menu button), the stone hung
+        // again shows the block; let go beside its slot it goes back to its start and the full-bucket button stays off; let go on
+        // the slot it stays there, and the full-bucket step it opens plays the last clip (Archimedes) or shows the conclusion.
+        [Theory]
+        [InlineData("ArchimedesController", "_archilast")]
+        [InlineData("DrainLiquidController", "jielun")]
+        public void BlockOnItsSlotRunsToTheEnd(string scene, string end)
+        {
+            Component lesson = AppLesson.Open(scene);
+            T F<T>(string n) => (T)lesson.GetType().GetField(n)?.GetValue(lesson);
+            bool Ended() => F<Component>(end) is Component c ? c.gameObject.activeInHierarchy : AppLesson.Playing(end);
+            Click("AppBtn");
+            foreach (Button b in "btn_first btn_shitou btn_first btn_kongshuitong btn_first btn_shitou".Split(' ').Select(F<Button>))
+            {
+                EngineLoop.RunUntil(() => b.gameObject.activeInHierarchy && b.IsInteractable(), 20);
+                AppLesson.Click(b, 2);
+            }
+            Transform block = F<ArchiDrag>("ArchiDrag").transform, slot = F<Transform>("repl");
+            Assert.True(EngineLoop.RunUntil(() => block.gameObject.activeInHierarchy, 10));
+            Vector3 start = block.position;
+            AppTest.MouseDrag(start, slot.position + 3 * Vector3.up, 60);
+            Assert.Equal(start, block.position);
+            Assert.False(F<Button>("btn_zhuangshuitong").interactable);
+            AppTest.MouseDrag(start, slot.position);
+            Assert.Equal(slot.position, block.position);
+            AppLesson.Click(F<Button>("btn_first"), 2);
+            Assert.False(Ended());
+            AppLesson.Click(F<Button>("btn_zhuangshuitong"), 2);
+            Assert.True(EngineLoop.RunUntil(Ended, 10), scene + ": " + end);
+            Assert.Empty(AppLesson.Errors);
+        }
+
         // Shared drag rule: a part of the experiment (shown lifted in the app step), dragged off its holder
         // and let go there, goes back to its place in the scene, and its holder stays open.
         [Fact]

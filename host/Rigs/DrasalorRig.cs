@@ -36,7 +36,7 @@
 // Cards their cards and slots (FreeCards); the click-pair
 // lessons of Pairs their parts (ClickPairs); the tapping lessons of Tapped their parts (TappedParts); ConductorsAndInsulators its materials, the circuit's gap and
 // the floor (Materials); Effectofforce its magnet and iron ball (Magnet); the length lesson its caliper and the
-// caliper's slot (Caliper); the menus of Menus (which the lesson's code opens from a button) hidden,
+// caliper's slot (Caliper); Archimedes and DrainLiquid their block and its slot (Block); the menus of Menus (which the lesson's code opens from a button) hidden,
 // with their controls under them; StudySimpleInstrument its quiz, tapped (Quiz); the controls and clip events of Joins,
 // Roer's operate panel (opened by the main panel's App button), Roer's pack panel (opened by the main
 // panel's PackBtn; its assemble panel has a drag item per part; its achievement panel brings it back),
@@ -161,11 +161,17 @@ namespace Host
                 "LeverBalancefama2:changePointAfama2", "LeverBalance20fama2:changePointBfama2", "LeverBalancefamadown:playa", "LeverBalance20famadown:playB" }),
         };
 
+        // Archimedes' and DrainLiquid's hanging clips: the stone or the empty bucket hung, or swapped for the other.
+        static readonly string[] Hangs = { "_archifangshitou", "_archishuitonghuanshikuai", "_archikongshuitong", "_archishiutouhuanshuitong" };
+
         // Clips whose length a lesson's code reads (lesson: model, seconds, clips): LeBalance's slider scrubs
-        // its lever clips over their length, and its windows lie between 3 and 7.7 s.
+        // its lever clips over their length, and its windows lie between 3 and 7.7 s; Archimedes' and DrainLiquid's
+        // hanging clips take their readings at 2 s.
         static readonly Dictionary<string, (string model, float seconds, string[] clips)> Lengths = new Dictionary<string, (string, float, string[])>
         {
             ["LeBalanceController"] = ("app_anima", 8, new[] { "LeverBalance", "LeverBalance20", "LeverBalance2", "LeverBalance202" }),
+            ["ArchimedesController"] = ("anim", 2.5f, Hangs),
+            ["DrainLiquidController"] = ("anim", 2.5f, Hangs),
         };
 
         // Arrays that a lesson's code walks whole (<class>.<field>: its size): MechanicalEfficiency's weights
@@ -185,14 +191,15 @@ namespace Host
         // held hidden with the controls it holds (an array field: its controls): the buttons, the ohm lessons' rheostat
         // sliders; an entry without controls is a control that the code shows itself, held hidden too: the App
         // controls that the code shows in its App step only (the menu buttons, the ohm lessons' switch and rheostat buttons,
-        // shown once the circuit is built), LeBalance's hint tishi and conclusion jielun (shown at the conclusion).
+        // shown once the circuit is built), LeBalance's hint tishi and conclusion jielun (shown at the conclusion), Archimedes' and
+        // DrainLiquid's block holder drag and its slot repl (shown once the stone and the bucket are weighed).
         static readonly Dictionary<string, string> Menus = new Dictionary<string, string>
         {
             ["VoltammterController"] = "kaiguanBG:btn_bihe,btn_kaiqi sliderBG:slider btn_kaiguan btn_slider",
             ["MeasureTheResistanceController"] = "bg:btn_kai,btn_guan bgslider:slider btn_kaiguan btn_slider",
             ["LeBalanceController"] = "choosePointPanel:btn_PointA,btn_PointB chooseAddPanel:btn_add,btn_down btn_ChoosePoint btn_chooseAdd tishi jielun",
-            ["ArchimedesController"] = "firstbg:btn_shitou,btn_kongshuitong,btn_zhuangshuitong lastBG:btn_yishuitong btn_first btn_last",
-            ["DrainLiquidController"] = "firstbg:btn_shitou,btn_kongshuitong,btn_zhuangshuitong lastBG:btn_yishuitong btn_first btn_last",
+            ["ArchimedesController"] = "firstbg:btn_shitou,btn_kongshuitong,btn_zhuangshuitong lastBG:btn_yishuitong btn_first btn_last drag repl",
+            ["DrainLiquidController"] = "firstbg:btn_shitou,btn_kongshuitong,btn_zhuangshuitong lastBG:btn_yishuitong btn_first btn_last drag repl",
             ["BoilingController"] = "bg:btn_fire btn_dianhuo btn_biao",
             ["BuotancyController"] = "bg:btn_bufenshui,btn_quanbushui,btn_quanbuyanshui btn_chosse",
             ["FlotageController"] = "bg:btn_bufenshui,btn_quanbushui,btn_quanbuyanshui btn_chosse",
@@ -857,7 +864,8 @@ namespace Host
         // The models' scene data: an EVVETO lesson's null "anim" is the model "character" that its
         // m_Animation plays on; the anim-event receivers of Receivers; the clips of Lengths; an
         // experiment or pack lesson's drag parts; the cards of Cards; the click-pair parts; the tapped parts;
-        // ConductorsAndInsulators' materials; Effectofforce's magnet; the length lesson's caliper; StudySimpleInstrument's quiz.
+        // ConductorsAndInsulators' materials; Effectofforce's magnet; the length lesson's caliper; Archimedes' and DrainLiquid's
+        // block; StudySimpleInstrument's quiz.
         static void Models(Component lesson, Transform character)
         {
             Type type = lesson.GetType();
@@ -906,6 +914,8 @@ namespace Host
                 Magnet(effect, character);
             if (lesson is DRASALOR.EVVETO.LengthController length)
                 Caliper(length);
+            if (lesson is DRASALOR.EVVETO.ArchimedesController || lesson is DRASALOR.EVVETO.DrainLiquidController)
+                Block(lesson);
             if (lesson is StudySimpleInstrumentController quiz)
                 Quiz(quiz, character);
             // Lens's lens holders and pieces.
@@ -1059,6 +1069,31 @@ namespace Host
             caliper.AddComponent<Rigidbody>().isKinematic = true;
             lesson.ldrag = caliper.AddComponent<DRASALOR.EVVETO.LengthDrag>();
             (lesson.ldrag.q, lesson.ldrag.firstPos, lesson.ldrag.parents) = (caliper.AddComponent<HedgehogTeam.EasyTouch.QuickDrag>(), start.transform, app);
+        }
+
+        // Archimedes' and DrainLiquid's block (ArchiDrag, the lesson's field; its collider, a kinematic body): dragged (its
+        // QuickDrag) from its start firstPos in the lesson's drag onto the slot "repl" beside it (the lesson's repl: a trigger, with
+        // the highlight the block turns on), where it plays the lesson's clip on anim and sets the lesson's menu: its buttons
+        // btn_first, btn_shitou, btn_kongshuitong and btn_zhuangshuitong, labels _1.._3 and marks xuanzhong1, xuanzhong2.
+        static void Block(Component lesson)
+        {
+            Component Held(string field) => (Component)Fill(lesson, lesson.GetType().GetField(field));
+            Transform drag = Held("drag").transform, slot = Held("repl").transform;
+            GameObject block = Blank("ArchiDrag", drag), start = Blank("firstPos", drag);
+            block.transform.localPosition = start.transform.localPosition = new Vector3(0, 2, 0);
+            slot.localPosition = new Vector3(3, 2, 0);
+            slot.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+            slot.gameObject.AddComponent<HighlightPlus.HighlightEffect>();
+            block.AddComponent<BoxCollider>();
+            block.AddComponent<Rigidbody>().isKinematic = true;
+            var d = block.AddComponent<DRASALOR.EVVETO.ArchiDrag>();
+            lesson.GetType().GetField("ArchiDrag").SetValue(lesson, d);
+            (d.q, d.firstPos, d.parents, d.obj, d.other, d.anima) = (block.AddComponent<HedgehogTeam.EasyTouch.QuickDrag>(), start.transform, drag,
+                block.transform, slot, Held("anim").transform);
+            (d.btn_first, d.btn_1, d.btn_2, d.btn_3) = ((Button)Held("btn_first"), (Button)Held("btn_shitou"), (Button)Held("btn_kongshuitong"),
+                (Button)Held("btn_zhuangshuitong"));
+            (d.te1, d.te2, d.te3, d.xuanzhong1, d.xuanzhong2) = ((Text)Held("_1"), (Text)Held("_2"), (Text)Held("_3"), Held("xuanzhong1").transform,
+                Held("xuanzhong2").transform);
         }
 
         // The menus of Menus, held hidden with their controls under them.
