@@ -89,10 +89,14 @@ namespace Tests
             "XYGeographicPositionController Concept on:anim2; XYZCoordinateSystemController ConceptR shown:anim3",
         };
 
+        // TestStoneDensity weighed and its beaker step run, up to its cards, each put on a slot (a wrong one: tip 5).
+        const string StoneCards = "TestStoneDensity shikuaiuibtn>50g>20g>20g2>10g>youmaSlider=0.2>shown:shuju_1>shaobeiuibtn>shown:shuju_4>shown:kapian>";
+
         // The measuring and chemistry lessons at the top level: their App run by their own controls to its result.
         static readonly string[] Measuring =
         {
-            "TestStoneDensity shikuaiuibtn>50g>20g>20g2>10g>youmaSlider=0.2>shown:shuju_1",
+            StoneCards + "kapian/30.2@kacao/30.2>kapian/11@kacao/11>tip:4>shown:shuju_5",
+            StoneCards + "kapian/30.2@kacao/11>kapian/11@kacao/30.2>tip:5",
             "TestVolumeMassController 5>20g>10g>youmaSlider=3.5>shown:shuju_5",
             "TestWaterMassController shaobeiUIBtn>50g>20g>20g2>10g>youmaSlider=0.8>shown:shuju_kongshaobei",
             "BalanceUseController slider=0>circleSlider=0.5>shaobeiObj@tuopan>tip:1>famaBtn>200g>100g>50g>20g>20g2>10g>5g>slideryouma2=10>panel:ShowPanel",
@@ -183,7 +187,7 @@ namespace Tests
         // "<arc slider>=<0..1>" dragged along its arc from its start to that point of it (0 and 1: from one end to past the
         // other; "<circle slider>=<0..1>" round its circle from its start) and let go; "<picker>=<entry>" dragged until that
         // entry snaps; "<label>=<text>" waited for until it reads the text (a timer); "<item>@<target>" dragged (its
-        // QuickDrag) onto the target; a sign of a step (as "panel:<name>") waited for.
+        // QuickDrag) onto the target (each may be "<holder>/<name>"); a sign of a step (as "panel:<name>") waited for.
         internal static void Use(string press)
         {
             string[] p = press.Split('='), d = press.Split('@');
@@ -195,7 +199,7 @@ namespace Tests
             }
             if (d.Length == 2)
             {
-                AppTest.MouseDrag(AppLesson.Child<Transform>(d[0]).position, AppLesson.Child<Transform>(d[1]).position);
+                AppTest.MouseDrag(Part(d[0]).position, Part(d[1]).position);
                 return;
             }
             Behaviour control = p.Length == 1 ? Control(press) : UnityEngine.Object.FindObjectsOfType<Behaviour>(true)
@@ -257,6 +261,8 @@ namespace Tests
 
         static bool Named(Component c, string path) => c.name == path.Split('/')[^1] && (!path.Contains('/') || c.transform.parent.name == path.Split('/')[0]);
 
+        static Transform Part(string path) => UnityEngine.Object.FindObjectsOfType<Transform>(true).First(t => Named(t, path));
+
         static bool Seen(string expect)
         {
             string[] e = expect.Split(':'), p = e[1].Split('/'), label = e[1].Split('=', 2);
@@ -264,7 +270,7 @@ namespace Tests
             {
                 case "tip": return UIMgr.Instance.GetPanel("TipPanel").gameObject.activeSelf && Tip().text == e[1];
                 case "label": return UnityEngine.Object.FindObjectsOfType<Component>().Any(c => c.name == label[0] && ((c as TextMesh)?.text == label[1] || (c as Text)?.text == label[1]));
-                case "hidden": return !UnityEngine.Object.FindObjectsOfType<Transform>(true).First(t => Named(t, e[1])).gameObject.activeSelf;
+                case "hidden": return !Part(e[1]).gameObject.activeSelf;
                 case "ended": return !AppLesson.Playing(e[1]);
                 case "pose": return UnityEngine.Object.FindObjectsOfType<Animation>().Any(a => a.Cast<AnimationState>().Any(s => s.name == e[1] && s.weight == 1));
                 case "clip": return UnityEngine.Object.FindObjectsOfType<Animation>(true).Any(a => (p.Length == 1 || a.name == p[0]) && a.IsPlaying(p[^1]));

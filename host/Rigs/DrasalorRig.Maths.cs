@@ -502,7 +502,9 @@ namespace Host
         //   weights (Weights), each a toggle that reports to the lesson (TestSolidMassFamaToggle), in the panel of the weights
         //   button, whose press opens it (TestSolidMass's and the BalanceExtendUIs' join; the others join their own).
         //   TestVolumeMass's blocks, named by their volumes as it compares them, under its operate UI; BalanceUse's beaker,
-        //   dragged (QuickDrag) onto the right pan (BalanceColliderTrack) above it; getDrug's powder dials, whose release takes
+        //   dragged (QuickDrag) onto the right pan (BalanceColliderTrack) above it; TestStoneDensity's two cards in kapian,
+        //   named (our names) by the mass and volume its density is worked from (30.2, 11), each dragged (QuickDrag) onto the
+        //   slot of its name (TestStoneCardCollider) under kacao above them; getDrug's powder dials, whose release takes
         //   (quyaoPointUp) or puts back (fangyaoPointUp) the powder, and its rider and weights buttons in its operate UI.
         // - UseGraduate: its pour clip's volume (0..50 ml); two buttons under clickBtns for the cylinder picked
         //   (checkLiantong(true), checkLiantong(false)), shown by the tap on handClickUI; its retry buttons (freshUI:
@@ -558,6 +560,21 @@ namespace Host
                     Box(Held<GameObject>("famauibtn"));
                     if (lesson is TestVolumeMassController volumes)
                         volumes.lvkuaiUIBtns = new[] { "5", "10", "15" }.Select(v => Blank(v, Held<GameObject>("caozuoUI").transform)).ToArray();
+                    if (lesson is TestStoneDensity)
+                    {
+                        Transform cards = Held<GameObject>("kapian").transform, slots = Blank("kacao", cards).transform;
+                        foreach ((string value, float x) in new[] { ("30.2", -1f), ("11", 1f) })
+                        {
+                            GameObject card = Blank(value, cards), slot = Blank(value, slots);
+                            card.transform.localPosition = new Vector3(2 * x, 0, -2);
+                            slot.transform.localPosition = new Vector3(x, 2, -2);
+                            slot.AddComponent<BoxCollider>().isTrigger = true;
+                            slot.AddComponent<TestStoneCardCollider>();
+                            card.AddComponent<BoxCollider>();
+                            card.AddComponent<Rigidbody>().isKinematic = true;
+                            card.AddComponent<QuickDrag>();
+                        }
+                    }
                     break;
                 case BalanceUseController balance:
                     Rider("slider", null, null);
