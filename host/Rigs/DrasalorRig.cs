@@ -350,8 +350,9 @@ namespace Host
                 if (!panels.ContainsKey(name))
                     f.SetValue(lesson, panels[name] = Panel(name, f.FieldType));
             }
-            foreach (ArcSlider dial in panels.Values.SelectMany(p => p.GetComponentsInChildren<ArcSlider>(true)).Where(d => Stops.ContainsKey(root.Name)))
-                dial.node = Stops[root.Name];
+            if (Stops.TryGetValue(root.Name, out int stops))
+                foreach (ArcSlider dial in panels.Values.SelectMany(p => p.GetComponentsInChildren<ArcSlider>(true)))
+                    dial.node = stops;
             Named(lesson, panels);
             MathsScene(lesson, panels);
             foreach (FieldInfo f in Fields(root).Where(f => f.GetValue(lesson) == null))
