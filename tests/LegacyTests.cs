@@ -222,7 +222,7 @@ namespace Tests
 
         // Hydrogen's feature panel (opened once the atom has popped up, and the demo in turn, with
         // the pop panel, hidden until then): the again button puts the balloon at rest (collider
-        // off); a flight button flies it up (0, 1) or throws it with its collider on (2); again puts
+        // off); a flight button flies it up (0, 1) or throws it away with its collider on (2); again puts
         // it back. The pop panel's close closes only it; its again closes the feature panel and
         // takes the demo down for the atom, whose reset opens the introduce panel again.
         [Theory]
@@ -243,7 +243,7 @@ namespace Tests
             Assert.False(h.box.enabled);
             Press("FeaturePanel", button);
             EngineLoop.RunFrames(30);
-            Assert.True(button.EndsWith("2") ? h.box.enabled : h.fly.position.y > start.y);
+            Assert.True(button.EndsWith("2") ? h.box.enabled && Vector3.Distance(start, h.fly.position) > 0.1f : h.fly.position.y > start.y);
             Press("FeaturePanel", "AgainBtn");
             Assert.Equal(start, h.fly.position);
             Assert.False(h.box.enabled);

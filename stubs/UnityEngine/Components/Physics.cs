@@ -296,8 +296,11 @@ namespace UnityEngine
                 s_All.Add(this);
         }
 
+        readonly List<Collider> m_Met = new List<Collider>();
+
         // One fixed step of the simulation: each non-kinematic body moves by its velocity on its free axes. A body that
-        // comes into a solid (non-trigger) collider stops there (its velocity is lost) and moves no further into it.
+        // comes into a solid (non-trigger) collider stops there (its velocity is lost) and moves no further into it; one it
+        // was already in when it was set moving (m_Met holds the ones it came into) does not stop it.
         internal static void Move(float dt)
         {
             List<Rigidbody> bodies;
@@ -317,6 +320,7 @@ namespace UnityEngine
                         step[i] = 0f;
                 var own = live.FindAll(c => !c.isTrigger && c.attachedRigidbody == b);
                 var before = own.ConvertAll(c => c.bounds);
+                b.m_Met.RemoveAll(m => m == null || !before.Exists(o => PhysicsMessages.Overlap(o, m.bounds)));
                 b.transform.position += step;
                 foreach (var other in live)
                 {
@@ -327,8 +331,13 @@ namespace UnityEngine
                     {
                         if (!PhysicsMessages.Overlap(own[i].bounds, ob))
                             continue;
-                        if (PhysicsMessages.Overlap(before[i], ob) && Vector3.Dot(step, ob.center - before[i].center) > 0f)
+                        bool was = PhysicsMessages.Overlap(before[i], ob);
+                        if (was && !b.m_Met.Contains(other))
+                            continue;
+                        if (was && Vector3.Dot(step, ob.center - before[i].center) > 0f)
                             b.transform.position -= step;
+                        if (!was)
+                            b.m_Met.Add(other);
                         b.velocity = Vector3.zero;
                         goto next;
                     }
