@@ -346,8 +346,15 @@ namespace Host
                 ((GameObject)Held(c, "returnBtn")).SetActive(false);
                 ((Text)Held(c, "jieyueDaytext")).transform.SetParent(Child(c.gameObject, "jieyueDay", false).transform, false);
             } },
-            // The order's details page, hidden until a row opens it, with its panels and texts and its close.
-            { typeof(OrderDetailPage), c => CloseButton(Page(c, "detailsPage", "objProduct", "objmem", "objCoin", "createText", "payText", "completeText", "orderText", "payTypeText")) },
+            // The order's details page, hidden until a row opens it, with its panels and texts and its close;
+            // each order type's texts under its own panel (the wuli icon with the membership ones).
+            { typeof(OrderDetailPage), c =>
+            {
+                Page(c, "objmem", "mainName_huiyuan", "shifu_huiyuan", "zongjia_huiyuan", "wuliIconObj");
+                Page(c, "objCoin", "mainName_kexuebi", "shifu_kexuebi", "zongjia_kexuebi");
+                Page(c, "objProduct", "mainName_chanpin", "shifu_chanpin", "zongjia_chanpin", "image_chanpin");
+                CloseButton(Page(c, "detailsPage", "objProduct", "objmem", "objCoin", "createText", "payText", "completeText", "orderText", "payTypeText"));
+            } },
             // The theme pack's buy page, hidden until opened, with its texts and its pay and close buttons.
             { typeof(ZhuTiSceneController), c => Page(c, "buyPage", "buyPageTitle", "buyPagePriceText", "buyPagePriceBtnText", "payKxbBtn", "buyPageCloseBtn") },
             // The book's dialogs, hidden until shown, each with its text (the refused one with the

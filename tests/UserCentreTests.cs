@@ -255,7 +255,7 @@ namespace Tests
             Assert.True(tab(2, r => r.productTypeObj));
             Assert.Equal(("火箭升空", false), (row().productNameText.text, row().memberTypeObj.activeSelf));
             Assert.Equal(1, orders.mLisetVeiw.ShownItemCount);
-            // A row opens its details over the list; their close goes back to it, where another row opens its own.
+            // A row opens its details over the list; their close goes back to it, where another row opens its own (the first's texts hidden).
             GameObject details = orders.detailPage.detailsPage;
             Assert.False(details.activeSelf);
             Press(row().clickBtn);
@@ -264,7 +264,7 @@ namespace Tests
             Assert.False(details.activeSelf);
             Assert.True(tab(1, r => r.memberTypeObj));
             Press(row().clickBtn);
-            Assert.Equal(("科普知识会员", true, false), (orders.detailPage.mainName_huiyuan.text, orders.detailPage.objmem.activeSelf, orders.detailPage.objProduct.activeSelf));
+            Assert.Equal(("科普知识会员", true, false), (orders.detailPage.mainName_huiyuan.text, orders.detailPage.objmem.activeSelf, orders.detailPage.mainName_chanpin.gameObject.activeInHierarchy));
             Assert.Equal(108, u.Coins);
         }
 
