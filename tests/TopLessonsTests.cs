@@ -784,7 +784,7 @@ namespace Tests
         }
 
         // Airship: the flight turns on the EasyTouch controls; the steering joystick turns the
-        // airship; back turns the controls off.
+        // airship; back turns the controls off, and the details button opens the details page again.
         [Fact]
         public void AirshipFlightSteersWithTheJoystick()
         {
@@ -800,6 +800,8 @@ namespace Tests
             Assert.Equal(6f, Mathf.DeltaAngle(y, c.moveObj.localEulerAngles.y), 2);
             Press(c.backBtn.transform, 0);
             Assert.False(controls.enabled || c.rotateJoystick.activeSelf);
+            Press(c.construBtn, 0);
+            Assert.True(c.itemZhishiIndtroduceObj.activeSelf);
             NoErrors();
         }
 

@@ -365,11 +365,11 @@ namespace Host
             }
             if (root.GetType().GetField("constructbtn") is FieldInfo structure)
             {
-                // The structure button's text sits on the bottom bar, which the flight hides; it is
-                // the details button (construBtn) where the lesson has one.
+                // The structure button's text sits on the bottom bar, which the flight hides; the
+                // bar is the details button (construBtn) where the lesson has one.
                 Text text = Child(new GameObject("bottomBar"), "constructbtn").AddComponent<Text>();
                 structure.SetValue(root, text);
-                root.GetType().GetField("construBtn")?.SetValue(root, text.gameObject.AddComponent<Button>());
+                root.GetType().GetField("construBtn")?.SetValue(root, text.transform.parent.gameObject.AddComponent<Button>());
             }
             if (root is CopterController flier)
             {
