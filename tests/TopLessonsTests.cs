@@ -288,10 +288,10 @@ namespace Tests
                 Press(c.huxiModeUIs.transform.Find("backBtn"), 0);
                 Assert.True(c.mainIntroduceObj.activeSelf && !c.huxiModeUIs.activeSelf && !c.feiAni.isPlaying);
             } },
-            { "drasalor_xiaohuaController: a fruit dragged from the plate to the mouth is eaten; another let go while it is eaten goes back with a tip", () =>
+            { "drasalor_xiaohuaController: a fruit dragged from the plate to the mouth is eaten; another let go while it is eaten goes back with a tip, its text set", () =>
             {
                 var c = Open<drasalor_xiaohuaController>("drasalor_xiaohuaController");
-                Assert.False(c.panziObj.activeSelf || c.juziOfAni.activeSelf || c.PingguoOfAni.activeSelf || c.heloObj.activeSelf || c.caozuoTips.activeSelf);
+                Assert.False(c.panziObj.activeSelf || c.juziOfAni.activeSelf || c.PingguoOfAni.activeSelf || c.heloObj.activeSelf);
                 Press(c.quweiBtn);
                 Transform mouth = c.transform.Find("mouth"), apple = c.panziObj.transform.GetChild(3), orange = c.panziObj.transform.GetChild(0);
                 MouseDrag(apple.position, mouth.position);
@@ -301,6 +301,7 @@ namespace Tests
                 MouseDrag(start, mouth.position);
                 Assert.Equal(start, orange.position);
                 Assert.True(c.caozuoTips.activeSelf);
+                Assert.Equal("已经吃饱啦，待会再吃吧", c.caozuoTips.GetComponentInChildren<Text>().text);
             } },
             { "drasalor_xueyexunhuanController: the circulation button shows the circulation and its page, again hides them; the heart button opens the heart, back returns", () =>
             {

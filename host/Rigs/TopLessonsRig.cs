@@ -177,8 +177,9 @@ namespace Host
                 root.gameObject.name = "sceneManager";
                 digestion.skyboxCamera = Camera.main.gameObject;
                 digestion.panziObj = Child(root.gameObject, "panziObj", false);
-                // The eaten fruit's animations, heloObj and the tip, hidden until the code shows them.
-                foreach (string page in new[] { "juziOfAni", "PingguoOfAni", "heloObj", "caozuoTips" })
+                // The eaten fruit's animations and heloObj, hidden until the code shows them (the tip
+                // stays shown: the code sets its text before it shows it).
+                foreach (string page in new[] { "juziOfAni", "PingguoOfAni", "heloObj" })
                 {
                     Scenes.Page(digestion, page);
                 }
