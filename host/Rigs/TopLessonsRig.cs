@@ -177,8 +177,9 @@ namespace Host
                 root.gameObject.name = "sceneManager";
                 digestion.skyboxCamera = Camera.main.gameObject;
                 digestion.panziObj = Child(root.gameObject, "panziObj", false);
-                // The eaten fruit's animations, heloObj and the tip, hidden until the code shows them.
-                foreach (string page in new[] { "juziOfAni", "PingguoOfAni", "heloObj", "caozuoTips" })
+                // The eaten fruit's animations and heloObj, hidden until the code shows them (the tip
+                // stays shown: the code sets its text before it shows it).
+                foreach (string page in new[] { "juziOfAni", "PingguoOfAni", "heloObj" })
                 {
                     Scenes.Page(digestion, page);
                 }
@@ -365,11 +366,11 @@ namespace Host
             }
             if (root.GetType().GetField("constructbtn") is FieldInfo structure)
             {
-                // The structure button's text sits on the bottom bar, which the flight hides; it is
-                // the details button (construBtn) where the lesson has one.
+                // The structure button's text sits on the bottom bar, which the flight hides; the
+                // bar is the details button (construBtn) where the lesson has one.
                 Text text = Child(new GameObject("bottomBar"), "constructbtn").AddComponent<Text>();
                 structure.SetValue(root, text);
-                root.GetType().GetField("construBtn")?.SetValue(root, text.gameObject.AddComponent<Button>());
+                root.GetType().GetField("construBtn")?.SetValue(root, text.transform.parent.gameObject.AddComponent<Button>());
             }
             if (root is CopterController flier)
             {
