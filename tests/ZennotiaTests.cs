@@ -61,7 +61,7 @@ namespace Tests
         {
             Open(scene);
             jixie.UIBaseMachine ui = Page();
-            Assert.DoesNotContain(Object.FindObjectsOfType<Button>(), b => b.name is "btn10" or "ZailaiyichiBtn" or "pingzhuangBtn" or "Btn_Jia" or "nextBtn");
+            Assert.DoesNotContain(Object.FindObjectsOfType<Button>(), b => b.name is "btn1" or "ZailaiyichiBtn" or "pingzhuangBtn" or "Btn_Jia" or "nextBtn");
             Press(ui.structBtn, 0);
             EngineLoop.Step();
             Assert.Equal("1/5", ui.structPageTips[1].text);
@@ -124,6 +124,44 @@ namespace Tests
 
         static Button Btn(string name) => Object.FindObjectsOfType<Button>(true).First(b => b.name == name);
         static GameObject Go(string name) => Object.FindObjectsOfType<Transform>(true).First(t => t.name == name).gameObject;
+
+        // SM, LGSC and Shuinian: on the principle page, the self-assembly button brings the strip; a
+        // part dragged from its button onto another's place goes back; each one dragged to its place
+        // turns its button off and its pieces to the placed look, and the last one shows the finish
+        // panel, whose "again" starts over.
+        [Theory]
+        [InlineData("SMStartApp", "Btn_ZhijiPingzhuang", "ZailaiyichiBtn", 3)]
+        [InlineData("LGSCStartApp", "Btn_ZhijiPingzhuang", "ZailaiyichiBtn", 4)]
+        [InlineData("StartAppShuinian", "Btn_zhijizhuzhuang", "pingzhuangBtn", 4)]
+        public void SelfAssemblyFinishes(string scene, string self, string again, int parts)
+        {
+            Open(scene);
+            Press(Page().principleBtn, 0);
+            Press(Btn(self), 60);
+            void Drop(int part, int place)
+            {
+                Input.mousePosition = Camera.main.WorldToScreenPoint(Go("place" + place).transform.position);
+                Press(Btn("btn" + part), ExecuteEvents.beginDragHandler, 3);
+                Press(Btn("btn" + part), ExecuteEvents.endDragHandler, 0);
+            }
+            Vector3 start = Go("part1").transform.position;
+            Drop(1, 2);
+            Assert.Equal(start, Go("part1").transform.position);
+            GameObject finish = Btn(again).transform.parent.gameObject;
+            MonoBehaviour planes = Object.FindObjectsOfType<MonoBehaviour>().First(m => m.GetType().Name.EndsWith("PlaneController"));
+            var placed = ((Material[])planes.GetType().GetField("material").GetValue(planes))[2];
+            for (int i = 1; i <= parts; i++)
+            {
+                Assert.False(finish.activeSelf);
+                Drop(i, i);
+                Assert.False(Btn("btn" + i).interactable);
+                Assert.Same(placed, Go("place" + i).transform.Find("piece0").GetComponent<MeshRenderer>().sharedMaterial);
+            }
+            Assert.True(EngineLoop.RunUntil(() => finish.activeSelf, 5));
+            Press(Btn(again), 60);
+            Assert.True(Btn("btn1").interactable);
+            Assert.Empty(Errors);
+        }
 
         // Copper and nitrogen: on page 3 the second atom comes in; dragging it so that its bond
         // point reaches the main atom bonds them (tag 1 shows, the bond effect plays); a drag the

@@ -513,34 +513,11 @@ namespace Host
             }
         }
 
-        // The jet engine's assembly: per part type, the part to drag (EngineDrag, below the model, 10
-        // in front of the camera) and its place in the model (EngineOnTrageer's trigger, above it),
-        // the pieces it recolours and its button (whose EventTrigger joins its begin and end drag to
-        // the part), as the scene lists them in PlaneController.planes.
+        // The jet engine's assembly (ZennotiaRig.Assembly): its five part types, as the scene lists
+        // them in PlaneController.planes.
         static void Assembly(PlaneController planes)
         {
-            planes.planes = new ZuZhuang[5];
-            for (int i = 0; i < 5; i++)
-            {
-                PlaneType type = (PlaneType)(i + 1);
-                GameObject part = Child(planes.gameObject, "part" + (i + 1));
-                part.transform.position = new Vector3(i * 3, -3, 10);
-                part.AddComponent<BoxCollider>();
-                part.AddComponent<Rigidbody>().isKinematic = true;
-                EngineDrag drag = part.AddComponent<EngineDrag>();
-                drag.typeIndex = type;
-                drag.bujian = part.transform;
-                GameObject place = Child(planes.gameObject, "place" + (i + 1));
-                place.transform.position = new Vector3(i * 3, 3, 10);
-                place.AddComponent<BoxCollider>().isTrigger = true;
-                place.AddComponent<EngineOnTrageer>().thisType = type;
-                GameObject[] pieces = { Child(place, "piece0"), Child(place, "piece1") };
-                Array.ForEach(pieces, p => p.AddComponent<MeshRenderer>());
-                Button btn = Child(planes.gameObject, "btn" + (i + 1)).AddComponent<Button>();
-                DalvidorRig.On(btn.gameObject, EventTriggerType.BeginDrag, drag.BeginDrag);
-                DalvidorRig.On(btn.gameObject, EventTriggerType.EndDrag, () => drag.EndDrag((int)type));
-                planes.planes[i] = new ZuZhuang { onDrag = drag, btn = btn, _type = type, zujian = pieces };
-            }
+            ZennotiaRig.Assembly(planes, typeof(EngineDrag), typeof(EngineOnTrageer), 5);
         }
 
         // The first type is the lesson's root; the others are the managers of its scene, each on

@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -147,6 +148,14 @@ namespace Host
                     jt.Game_Zhi = Enumerable.Range(0, 9).Select(i => Renderer("Game_Zhi" + i, jt.gameObject)).ToArray();
                 foreach (JTSPlaneController jt in made.OfType<JTSPlaneController>())
                     WoodBlocks(jt, made.OfType<JTMinUI>().First());
+                // The self-assembly's parts: SM's types one to three, LGSC's and Shuinian's Chen1 to
+                // Chen4; their buttons are the strip's.
+                foreach (SM.SMPlaneController p in made.OfType<SM.SMPlaneController>())
+                    made.OfType<SM.SMZhuzhuangManager>().First().btn1 = Assembly(p, typeof(SMDrag), typeof(SMOnTrageer), 3);
+                foreach (LGSC.LGSCPlaneController p in made.OfType<LGSC.LGSCPlaneController>())
+                    made.OfType<LGSCZuzhuang>().First().btn1 = Assembly(p, typeof(LGSCDrag), typeof(LGSCOnTrageer), 4);
+                foreach (Shuinian.ShuinianPlaneController p in made.OfType<Shuinian.ShuinianPlaneController>())
+                    made.OfType<MainUISuinian>().First().btn1 = Assembly(p, typeof(ShuinianDrag), typeof(ShuinianOnTrageer), 4);
                 foreach (Component c in made)
                     Arrays(c);
                 // SM's turn button runs the model while it is held.
@@ -171,17 +180,17 @@ namespace Host
                 foreach (SMMainUI sm in made.OfType<SMMainUI>())
                 {
                     Under(sm.GetPage(UIPageType.实验).pageObj, sm, "Btn_GUwu", "Btn_Zhuandong", "Imag_Dianji");
-                    AssemblyPage(sm.GetPage(UIPageType.原理).pageObj, sm.Zhuzhuang, "Btn_Zanting", "Btn_ZhijiPingzhuang", "ZailaiyichiBtn");
+                    AssemblyPage(sm.GetPage(UIPageType.原理).pageObj, sm.Zhuzhuang, new[] { "ZailaiyichiBtn" }, "Btn_Zanting", "Btn_ZhijiPingzhuang");
                 }
                 foreach (LGSCMainUIManager lg in made.OfType<LGSCMainUIManager>())
                 {
                     Under(lg.GetPage(UIPageType.实验).pageObj, lg, "Btn_Zuo", "Btn_You");
-                    AssemblyPage(lg.GetPage(UIPageType.原理).pageObj, lg.Zhuzhuang, "Btn_Zanting", "Btn_ZhijiPingzhuang", "ZailaiyichiBtn");
+                    AssemblyPage(lg.GetPage(UIPageType.原理).pageObj, lg.Zhuzhuang, new[] { "ZailaiyichiBtn" }, "Btn_Zanting", "Btn_ZhijiPingzhuang");
                 }
                 foreach (MainUISuinian sn in made.OfType<MainUISuinian>())
                 {
                     Under(sn.GetPage(UIPageType.实验).pageObj, sn, "Btn_Jia", "Btn_Jian");
-                    AssemblyPage(sn.GetPage(UIPageType.原理).pageObj, sn, "Btn_zanting", "Btn_zhijizhuzhuang", "pingzhuangBtn", "pzCsBtn");
+                    AssemblyPage(sn.GetPage(UIPageType.原理).pageObj, sn, new[] { "pingzhuangBtn", "pzCsBtn" }, "Btn_zanting", "Btn_zhijizhuzhuang");
                 }
                 foreach (ShuiDui.MainUIShuidui sd in made.OfType<ShuiDui.MainUIShuidui>())
                     Under(sd.GetPage(UIPageType.原理).pageObj, sd, "Btn_Jia", "Btn_Jian");
@@ -314,6 +323,48 @@ namespace Host
             }).ToArray();
         }
 
+        // A drag-and-drop assembly (the jet engine's, SM's, LGSC's, Shuinian's): per part type (1 to
+        // n), the part to drag (hidden until dragged, below the model, 10 in front of the camera) and
+        // its place in the model (a trigger with the OnTrageer, above it), the pieces it recolours and
+        // its button (whose EventTrigger joins its begin and end drag to the part), as the scene lists
+        // them in the controller's planes; the buttons are returned.
+        public static Button[] Assembly(Component planes, Type drag, Type onTrageer, int n)
+        {
+            FieldInfo list = planes.GetType().GetField("planes");
+            Type entry = list.FieldType.GetElementType(), type = drag.GetField("typeIndex").FieldType;
+            Array all = Array.CreateInstance(entry, n);
+            var buttons = new Button[n];
+            for (int i = 0; i < n; i++)
+            {
+                int index = i + 1;
+                object t = Enum.ToObject(type, index);
+                GameObject part = Child(planes.gameObject, "part" + index);
+                part.transform.position = new Vector3(i * 3, -3, 10);
+                part.AddComponent<BoxCollider>();
+                part.AddComponent<Rigidbody>().isKinematic = true;
+                Component d = part.AddComponent(drag);
+                drag.GetField("typeIndex").SetValue(d, t);
+                drag.GetField("bujian").SetValue(d, part.transform);
+                part.SetActive(false);
+                GameObject place = Child(planes.gameObject, "place" + index);
+                place.transform.position = new Vector3(i * 3, 3, 10);
+                place.AddComponent<BoxCollider>().isTrigger = true;
+                onTrageer.GetField("thisType").SetValue(place.AddComponent(onTrageer), t);
+                GameObject[] pieces = { Child(place, "piece0"), Child(place, "piece1") };
+                Array.ForEach(pieces, p => p.AddComponent<MeshRenderer>());
+                Button btn = buttons[i] = Button("btn" + index, planes.gameObject);
+                var end = (UnityAction<int>)Delegate.CreateDelegate(typeof(UnityAction<int>), d, "EndDrag");
+                DalvidorRig.On(btn.gameObject, EventTriggerType.BeginDrag, (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), d, "BeginDrag"));
+                DalvidorRig.On(btn.gameObject, EventTriggerType.EndDrag, () => end(index));
+                object z = Activator.CreateInstance(entry);
+                foreach ((string field, object value) in new[] { ("onDrag", (object)d), ("btn", btn), ("_type", t), ("zujian", pieces) })
+                    entry.GetField(field).SetValue(z, value);
+                all.SetValue(z, i);
+            }
+            list.SetValue(planes, all);
+            return buttons;
+        }
+
         static void Camera()
         {
             var cam = new GameObject("Main Camera");
@@ -402,10 +453,14 @@ namespace Host
         }
 
         // An assembly on its page: its buttons (named by the owner), its opening panel, its
-        // finish panel and its strip, with the part buttons on the strip.
-        static void AssemblyPage(GameObject page, Component owner, params string[] buttons)
+        // finish panel (hidden until the last part is placed, with the "again" buttons on it) and
+        // its strip, with the part buttons on the strip.
+        static void AssemblyPage(GameObject page, Component owner, string[] again, params string[] buttons)
         {
             Under((GameObject)owner.GetType().GetField("RecttransForm").GetValue(owner), owner, "btn1");
+            var wancheng = (GameObject)owner.GetType().GetField("wancheng").GetValue(owner);
+            Under(wancheng, owner, again);
+            wancheng.SetActive(false);
             Under(page, owner, buttons.Concat(new[] { "pingzhuang", "wancheng", "RecttransForm" }).ToArray());
         }
 
