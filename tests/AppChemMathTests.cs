@@ -89,14 +89,15 @@ namespace Tests
             "XYGeographicPositionController Concept on:anim2; XYZCoordinateSystemController ConceptR shown:anim3",
         };
 
-        // TestStoneDensity weighed and its beaker step run, up to its cards, each put on a slot (a wrong one: tip 5).
+        // TestStoneDensity weighed and its beaker step run, up to its cards, each put on a slot (a wrong one: tip 5, then each
+        // card taken off by the mouse and put right).
         const string StoneCards = "TestStoneDensity shikuaiuibtn>50g>20g>20g2>10g>youmaSlider=0.2>shown:shuju_1>shaobeiuibtn>shown:shuju_4>shown:kapian>";
 
         // The measuring and chemistry lessons at the top level: their App run by their own controls to its result.
         static readonly string[] Measuring =
         {
             StoneCards + "kapian/30.2@kacao/30.2>kapian/11@kacao/11>tip:4>shown:shuju_5",
-            StoneCards + "kapian/30.2@kacao/11>kapian/11@kacao/30.2>tip:5",
+            StoneCards + "kapian/30.2@kacao/11>kapian/11@kacao/30.2>tip:5>kapian/11@kapian>kapian/30.2@kacao/30.2>kapian/11@kacao/11>shown:shuju_5",
             "TestVolumeMassController 5>20g>10g>youmaSlider=3.5>shown:shuju_5",
             "TestWaterMassController shaobeiUIBtn>50g>20g>20g2>10g>youmaSlider=0.8>shown:shuju_kongshaobei",
             "BalanceUseController slider=0>circleSlider=0.5>shaobeiObj@tuopan>tip:1>famaBtn>200g>100g>50g>20g>20g2>10g>5g>slideryouma2=10>panel:ShowPanel",

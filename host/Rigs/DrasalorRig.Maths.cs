@@ -504,7 +504,8 @@ namespace Host
         //   TestVolumeMass's blocks, named by their volumes as it compares them, under its operate UI; BalanceUse's beaker,
         //   dragged (QuickDrag) onto the right pan (BalanceColliderTrack) above it; TestStoneDensity's two cards in kapian,
         //   named (our names) by the mass and volume its density is worked from (30.2, 11), each dragged (QuickDrag) onto the
-        //   slot of its name (TestStoneCardCollider) under kacao above them; getDrug's powder dials, whose release takes
+        //   slot of its name (TestStoneCardCollider) under kacao above them, on the Ignore Raycast layer (2) so that a card on
+        //   it takes the mouse; getDrug's powder dials, whose release takes
         //   (quyaoPointUp) or puts back (fangyaoPointUp) the powder, and its rider and weights buttons in its operate UI.
         // - UseGraduate: its pour clip's volume (0..50 ml); two buttons under clickBtns for the cylinder picked
         //   (checkLiantong(true), checkLiantong(false)), shown by the tap on handClickUI; its retry buttons (freshUI:
@@ -568,6 +569,7 @@ namespace Host
                             GameObject card = Blank(value, cards), slot = Blank(value, slots);
                             card.transform.localPosition = new Vector3(2 * x, 0, -2);
                             slot.transform.localPosition = new Vector3(x, 2, -2);
+                            slot.layer = 2;
                             slot.AddComponent<BoxCollider>().isTrigger = true;
                             slot.AddComponent<TestStoneCardCollider>();
                             card.AddComponent<BoxCollider>();
