@@ -70,7 +70,7 @@ namespace Tests
             "PAPVerticalNatureController ConceptR shown:anim3; ParallelLineController ConceptR shown:anim3; ParallelLineDeterminationController ConceptR shown:anim3",
             "ParallelLineNatureController ConceptR shown:anim3; ParallelogramPredicateController ConceptR clip:anim/anim3; PCPositionRelationController ConceptR clip:anim/anim3",
             "PerpendicularToStringController ConceptR clip:anim/anim3; PointLinePlaneBodyIController ConceptR shown:anim3; PointLinePlaneBodyIIController ConceptR shown:anim3",
-            "PolarCoordinateSystemController Concept on:anim2; PolygonInnerAnglesController ConceptR shown:anim3; PolyhedralClassificationController ConceptR shown:anim3",
+            "PolarCoordinateSystemController Concept on:anim2 panel:OperatePanel>dim:DownBtn>dim:UpBtn; PolygonInnerAnglesController ConceptR shown:anim3; PolyhedralClassificationController ConceptR shown:anim3",
             "PrismStructuralFeaturesIController1 ConceptR shown:anim3 UpBtn>RightBtn>pose:1_5; PrismStructuralFeaturesIIController ConceptR shown:anim3 ConfirmBtn>AddBtn>AddBtn>ConfirmBtn>clip:ac",
             "PyramidStructuralFeaturesIController ConceptR shown:anim2 AddBtn>ConfirmBtn>shown:sac>tip:1",
             "PyramidStructuralFeaturesIIController ConceptR shown:anim3 SubBtn>ConfirmBtn>clip:sdh; PythagoreanTheoremController ConceptR shown:anim3; RectangleViewController ConceptR clip:anim/anim3",
@@ -160,8 +160,8 @@ namespace Tests
         // from its App on. Each shows within 3 s what was not so before it: "clip:[<object>/]<clip>" plays, "panel:<name>"
         // opens, "shown:<model>" shows a model of the lesson ("on:<model>": switches it on, in a lesson that hides its shadow
         // plane; "hidden:[<holder>/]<object>" hides one), "audio:<clip>" narrates the page, "dim:<toggle>" dims the label of
-        // the lesson's option toggle (it is off), "tag:<id>" shows that tag of the lesson (faded in beside its target),
-        // "tip:<text>" shows the tip, "label:<label>=<text>" a label reads the text, "pose:<clip>" poses the model in that
+        // the lesson's option toggle (it is off; "dim:<button>": the button can't be pressed), "tag:<id>" shows that tag of
+        // the lesson (faded in beside its target), "tip:<text>" shows the tip, "label:<label>=<text>" a label reads the text, "pose:<clip>" poses the model in that
         // clip (its last one, played or not), "ended:<clip>" the clip has played to its end.
         static void Sections(string lesson, string step, string expect, string app)
         {
@@ -277,7 +277,8 @@ namespace Tests
                 case "clip": return UnityEngine.Object.FindObjectsOfType<Animation>(true).Any(a => (p.Length == 1 || a.name == p[0]) && a.IsPlaying(p[^1]));
                 case "panel": return UnityEngine.Object.FindObjectsOfType<UIBase>(true).Any(u => u.name == e[1] && u.gameObject.activeInHierarchy);
                 case "audio": return UnityEngine.Object.FindObjectsOfType<AudioSource>(true).Any(a => a.isPlaying && a.clip && a.clip.name == e[1]);
-                case "dim": return AppLesson.Child<MIIIToggle>(e[1]).GetComponentInChildren<Text>().color.a < 1;
+                case "dim": return UnityEngine.Object.FindObjectsOfType<MIIIToggle>(true).FirstOrDefault(m => m.name == e[1]) is MIIIToggle m
+                    ? m.GetComponentInChildren<Text>().color.a < 1 : !((Selectable)Control(e[1])).IsInteractable();
                 case "tag": return UnityEngine.Object.FindObjectsOfType<TagItem>().Any(t => t.id == int.Parse(e[1]) && t.GetComponent<CanvasGroup>().alpha == 1);
             }
             return UnityEngine.Object.FindObjectsOfType<Transform>(true).Any(t => t.name == e[1] && t.parent && t.parent.name == "Character"

@@ -43,11 +43,11 @@ namespace DRASALOR.Core
             SetBtnsEnabled(isEnabled);
         }
 
-        public void EnableUpBtn() { if (m_UpBtn) m_UpBtn.interactable = true; }
-        public void DisableUpBtn() { if (m_UpBtn) m_UpBtn.interactable = false; }
+        public void EnableUpBtn() { if (!_IsInit) Init(); if (m_UpBtn) m_UpBtn.interactable = true; }
+        public void DisableUpBtn() { if (!_IsInit) Init(); if (m_UpBtn) m_UpBtn.interactable = false; }
 
-        public void EnableDownBtn() { if (m_DownBtn) m_DownBtn.interactable = true; }
-        public void DisableDownBtn() { if (m_DownBtn) m_DownBtn.interactable = false; }
+        public void EnableDownBtn() { if (!_IsInit) Init(); if (m_DownBtn) m_DownBtn.interactable = true; }
+        public void DisableDownBtn() { if (!_IsInit) Init(); if (m_DownBtn) m_DownBtn.interactable = false; }
 
         protected Button AddBtnEvent(string btnName, UnityEvent evt)
         {
