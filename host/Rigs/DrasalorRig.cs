@@ -192,14 +192,15 @@ namespace Host
         // sliders; an entry without controls is a control that the code shows itself, held hidden too: the App
         // controls that the code shows in its App step only (the menu buttons, the ohm lessons' switch and rheostat buttons,
         // shown once the circuit is built), LeBalance's hint tishi and conclusion jielun (shown at the conclusion), Archimedes' and
-        // DrainLiquid's block holder drag and its slot repl (shown once the stone and the bucket are weighed).
+        // DrainLiquid's block holder drag and its slot repl (shown once the stone and the bucket are weighed), their hand, and
+        // their readings and conclusion (Archimedes' xuanzhong1 and _tip2; DrainLiquid's jielun, a-f and _tip).
         static readonly Dictionary<string, string> Menus = new Dictionary<string, string>
         {
             ["VoltammterController"] = "kaiguanBG:btn_bihe,btn_kaiqi sliderBG:slider btn_kaiguan btn_slider",
             ["MeasureTheResistanceController"] = "bg:btn_kai,btn_guan bgslider:slider btn_kaiguan btn_slider",
             ["LeBalanceController"] = "choosePointPanel:btn_PointA,btn_PointB chooseAddPanel:btn_add,btn_down btn_ChoosePoint btn_chooseAdd tishi jielun",
-            ["ArchimedesController"] = "firstbg:btn_shitou,btn_kongshuitong,btn_zhuangshuitong lastBG:btn_yishuitong btn_first btn_last drag repl",
-            ["DrainLiquidController"] = "firstbg:btn_shitou,btn_kongshuitong,btn_zhuangshuitong lastBG:btn_yishuitong btn_first btn_last drag repl",
+            ["ArchimedesController"] = "firstbg:btn_shitou,btn_kongshuitong,btn_zhuangshuitong lastBG:btn_yishuitong btn_first btn_last drag repl hand xuanzhong1 _tip2",
+            ["DrainLiquidController"] = "firstbg:btn_shitou,btn_kongshuitong,btn_zhuangshuitong lastBG:btn_yishuitong btn_first btn_last drag repl jielun a b c d e f _tip hand",
             ["BoilingController"] = "bg:btn_fire btn_dianhuo btn_biao",
             ["BuotancyController"] = "bg:btn_bufenshui,btn_quanbushui,btn_quanbuyanshui btn_chosse",
             ["FlotageController"] = "bg:btn_bufenshui,btn_quanbushui,btn_quanbuyanshui btn_chosse",
