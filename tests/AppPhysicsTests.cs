@@ -715,8 +715,8 @@ namespace Tests
             Assert.Equal(from + 0.1f, c.transform.localScale.x, 3);
         }
 
-        // ConductorsAndInsulators' App: a material dragged by the mouse onto the circuit's gap (check) and let go sits
-        // there, and copper (tong) lights the lamp; let go off the circuit, on the floor below it, it goes back
+        // ConductorsAndInsulators' App: the circuit's gap (check), dragged by the mouse, stays put; a material dragged onto it
+        // and let go sits there, and copper (tong) lights the lamp; let go off the circuit, on the floor below it, it goes back
         // (PhysicsResetModel) after its wait to just above its start, and the lamp stays off.
         [Theory]
         [InlineData(true)]
@@ -725,8 +725,10 @@ namespace Tests
         {
             Component c = AppLesson.Open("ConductorsAndInsulatorsController");
             AppLesson.Click("AppBtn", 60);
-            Transform tong = AppLesson.Child<Transform>("tong"), check = tong.parent.Find("check");
-            Vector3 start = tong.localPosition;
+            Transform tong = AppLesson.Child<Transform>("tong"), check = AppLesson.Child<Transform>("check");
+            Vector3 start = tong.localPosition, gap = check.position;
+            AppTest.MouseDrag(gap, gap + Vector3.left, 80);
+            Assert.Equal(gap, check.position);
             AppTest.MouseDrag(tong.position, inGap ? check.position : tong.position + Vector3.down, 80);
             Assert.Equal((inGap ? check.localPosition : start + new Vector3(0, 0.03f, 0)).ToString(), tong.localPosition.ToString());
             Assert.Equal(inGap, ((Light)c.GetType().GetField("deng").GetValue(c)).gameObject.activeSelf);
