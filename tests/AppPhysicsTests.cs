@@ -327,22 +327,42 @@ namespace Tests
             Assert.Equal(time, light.normalizedTime, 3);
         }
 
-        // Roer's operate panel, opened by the App button, starts the aiming step; once the model has moved up to the
-        // camera, OperateBtn is unlocked, and its press fires the shot (the ammo is shown and sent).
-        [Fact]
-        public void RoerOperateButtonFires()
+        // Roer's operate panel, opened by the App button, starts the aiming step; once the model has moved up to the camera,
+        // OperateBtn is unlocked; the joystick moves the crosshair onto the board bazi (or beside it, onto the target behind),
+        // and the button's press fires the shot (the ammo is shown and sent) until it lands (the ammo is hidden): on bazi the
+        // target goes; beside it the tip panel opens and the aim result (3007) is 0.
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void RoerOperateButtonFires(bool onBazi)
         {
             Component roer = AppLesson.Open("RoerController");
+            var aim = AppLesson.Probe.On(3007);
+            T F<T>(string n) => (T)roer.GetType().GetField(n).GetValue(roer);
             UIBase panel = UIMgr.Instance.GetPanel("OperatePanel");
             AppLesson.Click("AppBtn", 1);
             Assert.True(panel.gameObject.activeInHierarchy);
             Button fire = panel.transform.Find("OperateBtn").GetComponent<Button>();
             Assert.True(EngineLoop.RunUntil(() => fire.IsInteractable(), 5));
-            GameObject ammo = ((Transform)roer.GetType().GetField("ammo").GetValue(roer)).gameObject;
+            // The stick is held a little toward the spot until the crosshair is there.
+            Transform circle = panel.transform.Find("Circle");
+            Vector3 spot = Camera.main.WorldToScreenPoint(F<Transform>("bazi").position) + (onBazi ? Vector3.zero : 300 * Vector3.right);
+            spot.z = 0;
+            ETCJoystick stick = panel.transform.Find("Joystick").GetComponent<ETCJoystick>();
+            AppTest.Press(stick, ExecuteEvents.pointerDownHandler, 0);
+            ExecuteEvents.Execute(stick.gameObject, new PointerEventData(EventSystem.current) { position = (spot - circle.position).normalized * 20 },
+                ExecuteEvents.dragHandler);
+            Assert.True(EngineLoop.RunUntil(() => Vector3.Distance(spot, circle.position) < 10, 10));
+            AppTest.Press(stick, ExecuteEvents.pointerUpHandler);
+            GameObject ammo = F<Transform>("ammo").gameObject;
             Assert.False(ammo.activeSelf);
             AppLesson.Click(fire, 2);
             Assert.True(ammo.activeSelf);
             Assert.False(fire.IsInteractable());
+            Assert.True(EngineLoop.RunUntil(() => !ammo.activeSelf, 2));
+            Assert.Equal(onBazi, !F<Transform>("target").gameObject.activeSelf);
+            Assert.Equal(!onBazi, UIMgr.Instance.GetPanel("TipPanel").gameObject.activeSelf);
+            Assert.Equal(onBazi ? null : 0, (aim.Last as MsgInt)?.Value);
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 

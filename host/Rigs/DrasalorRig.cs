@@ -36,7 +36,8 @@
 // Cards their cards and slots (FreeCards); the click-pair
 // lessons of Pairs their parts (ClickPairs); the tapping lessons of Tapped their parts (TappedParts); ConductorsAndInsulators its materials, the circuit's gap and
 // the floor (Materials); Effectofforce its magnet and iron ball (Magnet); the length lesson its caliper and the
-// caliper's slot (Caliper); Archimedes and DrainLiquid their block and its slot (Block); the menus of Menus (which the lesson's code opens from a button) hidden,
+// caliper's slot (Caliper); Archimedes and DrainLiquid their block and its slot (Block); Roer its board, target and ammo (Range);
+// the menus of Menus (which the lesson's code opens from a button) hidden,
 // with their controls under them; StudySimpleInstrument its quiz, tapped (Quiz); the controls and clip events of Joins,
 // Roer's operate panel (opened by the main panel's App button), Roer's pack panel (opened by the main
 // panel's PackBtn; its assemble panel has a drag item per part; its achievement panel brings it back),
@@ -867,7 +868,7 @@ namespace Host
         // m_Animation plays on; the anim-event receivers of Receivers; the clips of Lengths; an
         // experiment or pack lesson's drag parts; the cards of Cards; the click-pair parts; the tapped parts;
         // ConductorsAndInsulators' materials; Effectofforce's magnet; the length lesson's caliper; Archimedes' and DrainLiquid's
-        // block; StudySimpleInstrument's quiz.
+        // block; StudySimpleInstrument's quiz; Roer's range.
         static void Models(Component lesson, Transform character)
         {
             Type type = lesson.GetType();
@@ -923,6 +924,27 @@ namespace Host
             // Lens's lens holders and pieces.
             if (lesson is LensController lens)
                 Lenses(lens);
+            if (lesson is RoerController roer)
+                Range(roer);
+        }
+
+        // Roer's range, in front of its aiming camera (the lesson's camPos, camRot), out of the character that turns to aim:
+        // the board bazi where its randomPos puts it, and behind it the target, colliders on layer 15 (the aiming ray's); the
+        // ammo a trigger with its TriggerCheck, which tells the lesson what the shot came into (6050), so a miss ends it too.
+        static void Range(RoerController roer)
+        {
+            Transform target = Model(roer, "target"), bazi = Model(roer, "bazi"), ammo = Model(roer, "ammo");
+            roer.randomPos[0].SetParent(null);
+            roer.randomPos[0].position = new Vector3(1, -1.5f, 4);
+            target.SetParent(null);
+            target.position = new Vector3(0, -3.2f, 6.5f);
+            target.gameObject.AddComponent<BoxCollider>().size = new Vector3(12, 10, 1);
+            bazi.SetParent(null);
+            bazi.gameObject.AddComponent<BoxCollider>();
+            target.gameObject.layer = bazi.gameObject.layer = 15;
+            var shot = ammo.gameObject.AddComponent<BoxCollider>();
+            (shot.isTrigger, shot.size) = (true, 0.2f * Vector3.one);
+            ammo.gameObject.AddComponent<TriggerCheck>();
         }
 
         // An experiment or pack lesson's parts (item: PhysicsDragItemByTrigger, DragItemByTrigger): as many drag items
@@ -1251,7 +1273,8 @@ namespace Host
 
         // The panel controls the lost scenes joined to the lesson: the controls of Joins; Roer's operate
         // panel, opened by the main panel's App button, starts the lesson's operate step
-        // (UIEventID.Play), whose end unlocks its button; NuclearEnergyStove's operate panel (Stove) and NuclearEnergy's (Nuclear);
+        // (UIEventID.Play), whose end unlocks its button, and its crosshair Circle, at the screen's centre, is the lesson's aimPos;
+        // NuclearEnergyStove's operate panel (Stove) and NuclearEnergy's (Nuclear);
         // a pack lesson's (Roer's) pack panel (CommonPackPanel), opened by the main panel's pack button
         // PackBtn (as the Legacy main panel's), starts its take-apart clip (UIEventID.Img: ClickPack),
         // the lesson's second step beside the operate one (each a button of CommonCharacterBase's); its
@@ -1273,6 +1296,8 @@ namespace Host
             {
                 ((UnityEngine.Events.UnityEvent)Event(roer, "m_OnOpenPanel")).AddListener(() => MgrCenter.Instance.SendMsg(new MsgBase((ushort)UIEventID.Play)));
                 panels["MainPanel"].transform.GetAssignChildT<Button>("AppBtn").onClick.AddListener(() => roer.OpenPanel());
+                Transform aim = ((RoerController)lesson).aimPos = roer.transform.Find("Circle").gameObject.AddComponent<RectTransform>();
+                aim.position = new Vector3(Screen.width / 2, Screen.height / 2);
             }
             if (panels.TryGetValue("OperatePanel", out UIBase op) && op is NuclearEnergyStoveOperatePanel stove)
                 Stove(stove);
