@@ -65,6 +65,15 @@ namespace Tests
             EngineLoop.RunFrames(frames);
         }
 
+        // A part of an assembly dragged from its button (strip) to the place of the given number:
+        // the drag begins with the mouse on that place and ends there.
+        public static void DragToPlace(Button button, int place)
+        {
+            Input.mousePosition = Camera.main.WorldToScreenPoint(GameObject.Find("place" + place).transform.position);
+            Press(button, ExecuteEvents.beginDragHandler, 3);
+            Press(button, ExecuteEvents.endDragHandler, 0);
+        }
+
         // A user's mouse drag in the main camera's view: pressed on one world point, moved to
         // another and let go; then the given frames run.
         public static void MouseDrag(Vector3 from, Vector3 to, int frames = 2)

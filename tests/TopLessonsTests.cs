@@ -375,14 +375,6 @@ namespace Tests
         }
 
         // Drags a jet engine part from its button to the place of the given type and lets go.
-        static void Drag(ZuZhuang part, PlaneType to)
-        {
-            Transform place = GameObject.Find("place" + (int)to).transform;
-            Input.mousePosition = Camera.main.WorldToScreenPoint(place.position);
-            Press(part.btn, UnityEngine.EventSystems.ExecuteEvents.beginDragHandler, 3);
-            Press(part.btn, UnityEngine.EventSystems.ExecuteEvents.endDragHandler, 0);
-        }
-
         [Fact]
         public void JetEngineWrongDragSendsThePartBackAndRightOnesFinish()
         {
@@ -390,13 +382,13 @@ namespace Tests
             PlaneController planes = PlaneController.Instance;
             EngineDrag part = planes.planes[0].onDrag;
             Vector3 start = part.transform.position;
-            Drag(planes.planes[0], PlaneType.压气机);
+            DragToPlace(planes.planes[0].btn, (int)PlaneType.压气机);
             Assert.False(part.isFinish);
             Assert.Equal(start, part.transform.position);
             Assert.NotEqual(planes.material[3], planes.planes[0].zujian[0].GetComponent<MeshRenderer>().sharedMaterial);
             foreach (ZuZhuang z in planes.planes)
             {
-                Drag(z, z._type);
+                DragToPlace(z.btn, (int)z._type);
                 Assert.True(z.onDrag.isFinish);
                 Assert.False(z.btn.interactable);
                 Assert.Equal(planes.material[z._type == PlaneType.外罩 ? 2 : 3], z.zujian[0].GetComponent<MeshRenderer>().sharedMaterial);

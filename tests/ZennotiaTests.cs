@@ -138,14 +138,8 @@ namespace Tests
             Open(scene);
             Press(Page().principleBtn, 0);
             Press(Btn(self), 60);
-            void Drop(int part, int place)
-            {
-                Input.mousePosition = Camera.main.WorldToScreenPoint(Go("place" + place).transform.position);
-                Press(Btn("btn" + part), ExecuteEvents.beginDragHandler, 3);
-                Press(Btn("btn" + part), ExecuteEvents.endDragHandler, 0);
-            }
             Vector3 start = Go("part1").transform.position;
-            Drop(1, 2);
+            DragToPlace(Btn("btn1"), 2);
             Assert.Equal(start, Go("part1").transform.position);
             GameObject finish = Btn(again).transform.parent.gameObject;
             MonoBehaviour planes = Object.FindObjectsOfType<MonoBehaviour>().First(m => m.GetType().Name.EndsWith("PlaneController"));
@@ -153,7 +147,7 @@ namespace Tests
             for (int i = 1; i <= parts; i++)
             {
                 Assert.False(finish.activeSelf);
-                Drop(i, i);
+                DragToPlace(Btn("btn" + i), i);
                 Assert.False(Btn("btn" + i).interactable);
                 Assert.Same(placed, Go("place" + i).transform.Find("piece0").GetComponent<MeshRenderer>().sharedMaterial);
             }
