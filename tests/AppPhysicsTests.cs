@@ -737,7 +737,8 @@ namespace Tests
 
         // ConductorsAndInsulators' App: the circuit's gap (check), dragged by the mouse, stays put; a material dragged onto it
         // and let go sits there, and copper (tong) lights the lamp; let go off the circuit, on the floor below it, it goes back
-        // (PhysicsResetModel) after its wait to just above its start, and the lamp stays off.
+        // (PhysicsResetModel) after its wait to just above its start, and the lamp stays off. Copper taken out of the gap onto
+        // the floor puts the lamp out and goes back so; graphite (shimo) then dragged into the gap lights the lamp too.
         [Theory]
         [InlineData(true)]
         [InlineData(false)]
@@ -746,12 +747,23 @@ namespace Tests
             Component c = AppLesson.Open("ConductorsAndInsulatorsController");
             AppLesson.Click("AppBtn", 60);
             Transform tong = AppLesson.Child<Transform>("tong"), check = AppLesson.Child<Transform>("check");
-            Vector3 start = tong.localPosition, gap = check.position;
+            Vector3 start = tong.localPosition, gap = check.position, floor = tong.position + Vector3.down;
             AppTest.MouseDrag(gap, gap + Vector3.left, 80);
             Assert.Equal(gap, check.position);
-            AppTest.MouseDrag(tong.position, inGap ? check.position : tong.position + Vector3.down, 80);
+            AppTest.MouseDrag(tong.position, inGap ? gap : floor, 80);
             Assert.Equal((inGap ? check.localPosition : start + new Vector3(0, 0.03f, 0)).ToString(), tong.localPosition.ToString());
-            Assert.Equal(inGap, ((Light)c.GetType().GetField("deng").GetValue(c)).gameObject.activeSelf);
+            GameObject lamp = ((Light)c.GetType().GetField("deng").GetValue(c)).gameObject;
+            Assert.Equal(inGap, lamp.activeSelf);
+            if (inGap)
+            {
+                AppTest.MouseDrag(gap, floor, 80);
+                Assert.False(lamp.activeSelf);
+                Assert.Equal((start + new Vector3(0, 0.03f, 0)).ToString(), tong.localPosition.ToString());
+                Transform shimo = AppLesson.Child<Transform>("shimo");
+                AppTest.MouseDrag(shimo.position, gap, 80);
+                Assert.Equal(check.localPosition.ToString(), shimo.localPosition.ToString());
+                Assert.True(lamp.activeSelf);
+            }
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
     }

@@ -1090,12 +1090,14 @@ namespace Host
         // ConductorsAndInsulators' materials that it names (shimo, tong) under "drag" (each dragged by its QuickDrag,
         // falling back to its start when let go off the circuit: PhysicsResetModel), beside the circuit's gap "check",
         // a trigger whose mesh shows where a material goes, one level down (in "circuit", at drag's origin: every child of drag is
-        // a material to the lesson); the floor they fall on is the shadow plane, a collider.
+        // a material to the lesson), on Ignore Raycast (layer 2) so that the mouse takes a placed material out; the floor they
+        // fall on is the shadow plane, a collider.
         static void Materials(Transform character)
         {
             Transform drag = character.Find("drag"), check = drag.Find("check");
             check.SetParent(Blank("circuit", drag).transform, false);
             check.localPosition = new Vector3(0, 1, -2);
+            check.gameObject.layer = 2;
             check.gameObject.AddComponent<BoxCollider>().isTrigger = true;
             foreach (string name in new[] { "shimo", "tong" })
             {
