@@ -694,8 +694,9 @@ namespace Tests
         }
 
         // Effectofforce's App experiment: the bar magnet pulls the iron ball (only it) to itself, where the ball rests; dragged
-        // by the mouse the magnet follows (its height kept) and drops where let go, and the ball comes to it again; the button above the ball, pressed, hides and slides the ball to
-        // the iron stand, where it falls under physics.
+        // by the mouse the magnet follows (its height kept) and drops where let go, and the ball comes to it again; dragged
+        // away and, while the ball is pulled after it, let go on the ball, it holds the ball, which rests with its button
+        // shown; the button above the ball, pressed, hides and slides the ball to the iron stand, where it falls under physics.
         [Fact]
         public void EffectofforceMagnetAndBall()
         {
@@ -714,6 +715,15 @@ namespace Tests
             Assert.Equal(at.x, ball.position.x, 1);
 
             Button button = AppLesson.Child<Button>("clickBtn");
+            AppLesson.Mouse(magnet.position, true, 2);
+            AppLesson.Mouse(magnet.position + Vector3.left * 0.5f, true, 9);
+            Assert.True(ball.velocity.x < 0);
+            AppLesson.Mouse(ball.position, true, 1);
+            AppLesson.Mouse(ball.position, false, 90);
+            Vector3 rest = ball.position;
+            EngineLoop.RunFrames(30);
+            Assert.Equal(rest, ball.position);
+            Assert.True(button.gameObject.activeSelf);
             AppLesson.Click(button, 1);
             Assert.False(button.gameObject.activeSelf);
             Assert.True(ball.isKinematic);

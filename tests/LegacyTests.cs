@@ -223,8 +223,10 @@ namespace Tests
         // Hydrogen's feature panel (opened once the atom has popped up, and the demo in turn, with
         // the pop panel, hidden until then): the again button puts the balloon at rest (collider
         // off); a flight button flies it up (0, 1) or throws it away with its collider on (2); again puts
-        // it back. The pop panel's close closes only it; its again closes the feature panel and
-        // takes the demo down for the atom, whose reset opens the introduce panel again.
+        // it back; done twice, the second throw goes as far as the first (within its random force,
+        // 10 to 14), not from the first one's speed. The pop panel's close closes only it; its again
+        // closes the feature panel and takes the demo down for the atom, whose reset opens the
+        // introduce panel again.
         [Theory]
         [InlineData("SlowFlyBtn0", "CloseBtn")]
         [InlineData("QuickFlyBtn1", "AgainBtn")]
@@ -241,12 +243,19 @@ namespace Tests
             Press("FeaturePanel", "AgainBtn");
             Vector3 start = h.fly.position;
             Assert.False(h.box.enabled);
-            Press("FeaturePanel", button);
-            EngineLoop.RunFrames(30);
-            Assert.True(button.EndsWith("2") ? h.box.enabled && Vector3.Distance(start, h.fly.position) > 0.1f : h.fly.position.y > start.y);
-            Press("FeaturePanel", "AgainBtn");
-            Assert.Equal(start, h.fly.position);
-            Assert.False(h.box.enabled);
+            var flown = new List<float>();
+            for (int i = 0; i < 2; i++)
+            {
+                Press("FeaturePanel", button);
+                EngineLoop.RunFrames(30);
+                flown.Add(Vector3.Distance(start, h.fly.position));
+                Assert.True(button.EndsWith("2") ? h.box.enabled && flown[i] > 0.1f : h.fly.position.y > start.y);
+                Press("FeaturePanel", "AgainBtn");
+                Assert.Equal(start, h.fly.position);
+                Assert.False(h.box.enabled);
+            }
+            if (button.EndsWith("2"))
+                Assert.InRange(flown[1] / flown[0], 10f / 14, 14f / 10);
             Press("PopPanel", pop);
             Assert.False(Panel("PopPanel").activeSelf);
             Assert.Equal(pop == "CloseBtn", Panel("FeaturePanel").activeSelf && h.fly.gameObject.activeInHierarchy);

@@ -1,8 +1,8 @@
 // Stand-in for Unity's 3D physics (engine stand-in): colliders with world bounds computed from the transform,
 // Raycast/ClosestPoint per collider, Physics queries (Raycast, RaycastAll, OverlapSphere, gravity) run for
 // real against the live colliders (boxes, capsules and meshes by their world bounds, spheres exactly);
-// Rigidbody: forces change the velocity, and each fixed step moves a non-kinematic body by it (no gravity or drag)
-// until it comes into a solid collider; Collision, ContactPoint, RaycastHit.
+// Rigidbody: forces change the velocity (none while kinematic), and each fixed step moves a non-kinematic body by it
+// (no gravity or drag) until it comes into a solid collider or one comes onto it; Collision, ContactPoint, RaycastHit.
 using System;
 using System.Collections.Generic;
 
@@ -297,10 +297,13 @@ namespace UnityEngine
         }
 
         readonly List<Collider> m_Met = new List<Collider>();
+        List<Collider> m_In;
 
-        // One fixed step of the simulation: each non-kinematic body moves by its velocity on its free axes. A body that
-        // comes into a solid (non-trigger) collider stops there (its velocity is lost) and moves no further into it; one it
-        // was already in when it was set moving (m_Met holds the ones it came into) does not stop it.
+        // One fixed step of the simulation: a kinematic body has no velocity (the engine returns it to zero at each step,
+        // so a body made kinematic starts again from rest); each other body moves by its velocity on its free axes. A body
+        // that comes into a solid (non-trigger) collider, or that one comes onto, stops there (its velocity is lost) and
+        // moves no further into it (m_Met holds these); it passes out only of the ones it was in when it was set moving
+        // (m_In, taken at its first step from rest, less m_Met).
         internal static void Move(float dt)
         {
             List<Rigidbody> bodies;
@@ -312,15 +315,23 @@ namespace UnityEngine
             List<Collider> live = Collider.Live();
             foreach (var b in bodies)
             {
-                if (b.isKinematic || b.gameObject == null || !b.gameObject.activeInHierarchy || b.velocity == Vector3.zero)
+                if (b.isKinematic)
+                    b.velocity = Vector3.zero;
+                if (b.gameObject == null || !b.gameObject.activeInHierarchy || b.velocity == Vector3.zero)
+                {
+                    b.m_In = null;
                     continue;
+                }
                 Vector3 step = b.velocity * dt;
                 for (int i = 0; i < 3; i++)
                     if (((int)b.constraints & (2 << i)) != 0)
                         step[i] = 0f;
                 var own = live.FindAll(c => !c.isTrigger && c.attachedRigidbody == b);
                 var before = own.ConvertAll(c => c.bounds);
-                b.m_Met.RemoveAll(m => m == null || !before.Exists(o => PhysicsMessages.Overlap(o, m.bounds)));
+                b.m_In ??= live.FindAll(c => !b.m_Met.Contains(c));
+                Predicate<Collider> left = m => m == null || !before.Exists(o => PhysicsMessages.Overlap(o, m.bounds));
+                b.m_Met.RemoveAll(left);
+                b.m_In.RemoveAll(left);
                 b.transform.position += step;
                 foreach (var other in live)
                 {
@@ -332,11 +343,11 @@ namespace UnityEngine
                         if (!PhysicsMessages.Overlap(own[i].bounds, ob))
                             continue;
                         bool was = PhysicsMessages.Overlap(before[i], ob);
-                        if (was && !b.m_Met.Contains(other))
+                        if (was && b.m_In.Contains(other))
                             continue;
                         if (was && Vector3.Dot(step, ob.center - before[i].center) > 0f)
                             b.transform.position -= step;
-                        if (!was)
+                        if (!b.m_Met.Contains(other))
                             b.m_Met.Add(other);
                         b.velocity = Vector3.zero;
                         goto next;
