@@ -374,15 +374,24 @@ namespace Tests
             Run(frames);
         }
 
-        // Drags a jet engine part from its button to the place of the given type and lets go.
+        // The jet engine's assembly: its parts' buttons are the strip's, hidden until the experiment
+        // page, whose self-assembly button brings the strip. A part dragged from its button onto
+        // another's place goes back; each one on its place is finished with its button off and its
+        // pieces in the placed look; the last one shows the finish panel, whose "again" starts over
+        // with the pieces back in the look the assembly started with.
         [Fact]
         public void JetEngineWrongDragSendsThePartBackAndRightOnesFinish()
         {
-            Open<EngineMainUI1>("WLStartApp");
+            EngineMainUI1 ui = Open<EngineMainUI1>("WLStartApp");
             PlaneController planes = PlaneController.Instance;
+            Assert.Equal(ui.btn1, planes.planes.Select(z => z.btn));
+            Assert.False(ui.btn1[0].gameObject.activeInHierarchy);
+            Press(ui.experimentBtn, 0);
+            Press(ui.btn_zhijizuzhuang, 60);
+            Material[] look = ZennotiaTests.Pieces(planes.planes.Length);
             EngineDrag part = planes.planes[0].onDrag;
             Vector3 start = part.transform.position;
-            DragToPlace(planes.planes[0].btn, (int)PlaneType.压气机);
+            DragToPlace(ui.btn1[0], (int)PlaneType.压气机);
             Assert.False(part.isFinish);
             Assert.Equal(start, part.transform.position);
             Assert.NotEqual(planes.material[3], planes.planes[0].zujian[0].GetComponent<MeshRenderer>().sharedMaterial);
@@ -396,6 +405,9 @@ namespace Tests
             Assert.False(EngineMainUI1.Instance.backBtn.interactable);
             Run(200);
             Assert.True(EngineMainUI1.Instance.wancheng.activeSelf);
+            Press(ui.pingzhuangBtn, 60);
+            Assert.True(ui.btn1[0].interactable);
+            Assert.Equal(look, ZennotiaTests.Pieces(planes.planes.Length));
             NoErrors();
         }
 

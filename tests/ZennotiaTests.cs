@@ -125,10 +125,15 @@ namespace Tests
         static Button Btn(string name) => Object.FindObjectsOfType<Button>(true).First(b => b.name == name);
         static GameObject Go(string name) => Object.FindObjectsOfType<Transform>(true).First(t => t.name == name).gameObject;
 
+        // The look of an assembly's pieces (each place's two), place by place.
+        internal static Material[] Pieces(int parts) => Enumerable.Range(1, parts)
+            .SelectMany(i => new[] { "piece0", "piece1" }.Select(p => Go("place" + i).transform.Find(p).GetComponent<MeshRenderer>().sharedMaterial)).ToArray();
+
         // SM, LGSC and Shuinian: on the principle page, the self-assembly button brings the strip; a
         // part dragged from its button onto another's place goes back; each one dragged to its place
-        // turns its button off and its pieces to the placed look, and the last one shows the finish
-        // panel, whose "again" starts over.
+        // turns its button off and its pieces to the placed look, and the last one finishes the model
+        // (Shuinian's then in its play look) and shows the finish panel, whose "again" starts over,
+        // the pieces back in the look the assembly started with.
         [Theory]
         [InlineData("SMStartApp", "Btn_ZhijiPingzhuang", "ZailaiyichiBtn", 3)]
         [InlineData("LGSCStartApp", "Btn_ZhijiPingzhuang", "ZailaiyichiBtn", 4)]
@@ -138,6 +143,7 @@ namespace Tests
             Open(scene);
             Press(Page().principleBtn, 0);
             Press(Btn(self), 60);
+            Material[] look = Pieces(parts);
             Vector3 start = Go("part1").transform.position;
             DragToPlace(Btn("btn1"), 2);
             Assert.Equal(start, Go("part1").transform.position);
@@ -149,11 +155,13 @@ namespace Tests
                 Assert.False(finish.activeSelf);
                 DragToPlace(Btn("btn" + i), i);
                 Assert.False(Btn("btn" + i).interactable);
-                Assert.Same(placed, Go("place" + i).transform.Find("piece0").GetComponent<MeshRenderer>().sharedMaterial);
+                if (i < parts)
+                    Assert.Same(placed, Go("place" + i).transform.Find("piece0").GetComponent<MeshRenderer>().sharedMaterial);
             }
             Assert.True(EngineLoop.RunUntil(() => finish.activeSelf, 5));
             Press(Btn(again), 60);
             Assert.True(Btn("btn1").interactable);
+            Assert.Equal(look, Pieces(parts));
             Assert.Empty(Errors);
         }
 

@@ -30,7 +30,7 @@ namespace Host
                 typeof(drasalor_baolongAniTextShowController), typeof(drasalor_BaolongAnimatorSceneController) };
             Lesson("BaolongRunController", rex, typeof(PeiYinAudioManager));
             Lesson("BeStartManager", typeof(BeStartManager), typeof(BeMainUI), typeof(BeModeManager), typeof(BeCount), typeof(BeGesture));
-            Lesson("WLStartApp", typeof(jixie.StartManager), typeof(WLStartApp), typeof(EngineMainUI1), typeof(EngineModeManager), typeof(PlaneController), typeof(EngineAnimaModelPlay), typeof(EngineTagsManager));
+            Lesson("WLStartApp", typeof(jixie.StartManager), typeof(WLStartApp), typeof(PlaneController), typeof(EngineMainUI1), typeof(EngineModeManager), typeof(EngineAnimaModelPlay), typeof(EngineTagsManager));
             Lesson("SiStartManager", typeof(SiStartManager), typeof(SiMainUI), typeof(SiModeManager), typeof(SiCount), typeof(SiGesture), typeof(ZENNOTIA.HandTopicUI));
             Lesson("HLPMainUI", typeof(HLPMainUI), typeof(HLPModelManager), typeof(PeiyinStepExtrea));
             Lesson("drasalor_danaoController", typeof(drasalor_danaoController));
@@ -515,10 +515,16 @@ namespace Host
         }
 
         // The jet engine's assembly (ZennotiaRig.Assembly): its five part types, as the scene lists
-        // them in PlaneController.planes.
+        // them in PlaneController.planes. Their buttons are the strip's (EngineMainUI1.btn1) and their
+        // pieces the assembly model's (EngineModeManager.Game_pingzhuang), set before those two get
+        // their scene data (PlaneController is made before them). Once the engine has filled the
+        // page's controls, the strip, the pause and self-assembly buttons, the opening panel and the
+        // finish panel (with again and back) are on the experiment page, whose clip brings the strip.
         static void Assembly(PlaneController planes)
         {
-            ZennotiaRig.Assembly(planes, typeof(EngineDrag), typeof(EngineOnTrageer), 5);
+            EngineMainUI1 ui = UnityEngine.Object.FindObjectOfType<EngineMainUI1>();
+            ui.btn1 = ZennotiaRig.Assembly(planes, typeof(EngineDrag), typeof(EngineOnTrageer), 5, UnityEngine.Object.FindObjectOfType<EngineModeManager>(), "Game_pingzhuang");
+            EngineLoop.Post(() => ZennotiaRig.AssemblyPage(ui.GetPage(UIPageType.实验).pageObj, ui, new[] { "pingzhuangBtn", "pzCsBtn" }, "btn_zanting", "btn_zhijizuzhuang"));
         }
 
         // The first type is the lesson's root; the others are the managers of its scene, each on

@@ -149,13 +149,13 @@ namespace Host
                 foreach (JTSPlaneController jt in made.OfType<JTSPlaneController>())
                     WoodBlocks(jt, made.OfType<JTMinUI>().First());
                 // The self-assembly's parts: SM's types one to three, LGSC's and Shuinian's Chen1 to
-                // Chen4; their buttons are the strip's.
+                // Chen4; their buttons are the strip's, their pieces the model's (Game_Model).
                 foreach (SM.SMPlaneController p in made.OfType<SM.SMPlaneController>())
-                    made.OfType<SM.SMZhuzhuangManager>().First().btn1 = Assembly(p, typeof(SMDrag), typeof(SMOnTrageer), 3);
+                    p.Zhuzhuang.btn1 = Assembly(p, typeof(SMDrag), typeof(SMOnTrageer), 3, p.Zhuzhuang);
                 foreach (LGSC.LGSCPlaneController p in made.OfType<LGSC.LGSCPlaneController>())
-                    made.OfType<LGSCZuzhuang>().First().btn1 = Assembly(p, typeof(LGSCDrag), typeof(LGSCOnTrageer), 4);
+                    made.OfType<LGSCZuzhuang>().First().btn1 = Assembly(p, typeof(LGSCDrag), typeof(LGSCOnTrageer), 4, made.OfType<LGSCZuzhuang>().First());
                 foreach (Shuinian.ShuinianPlaneController p in made.OfType<Shuinian.ShuinianPlaneController>())
-                    made.OfType<MainUISuinian>().First().btn1 = Assembly(p, typeof(ShuinianDrag), typeof(ShuinianOnTrageer), 4);
+                    made.OfType<MainUISuinian>().First().btn1 = Assembly(p, typeof(ShuinianDrag), typeof(ShuinianOnTrageer), 4, made.OfType<Suinian_ModelManager>().First());
                 foreach (Component c in made)
                     Arrays(c);
                 // SM's turn button runs the model while it is held.
@@ -327,13 +327,15 @@ namespace Host
         // n), the part to drag (hidden until dragged, below the model, 10 in front of the camera) and
         // its place in the model (a trigger with the OnTrageer, above it), the pieces it recolours and
         // its button (whose EventTrigger joins its begin and end drag to the part), as the scene lists
-        // them in the controller's planes; the buttons are returned.
-        public static Button[] Assembly(Component planes, Type drag, Type onTrageer, int n)
+        // them in the controller's planes; the buttons are returned. The pieces, together, are the
+        // model whose look the lesson sets (the model owner's field, Game_Model unless named).
+        public static Button[] Assembly(Component planes, Type drag, Type onTrageer, int n, Component model, string modelField = "Game_Model")
         {
             FieldInfo list = planes.GetType().GetField("planes");
             Type entry = list.FieldType.GetElementType(), type = drag.GetField("typeIndex").FieldType;
             Array all = Array.CreateInstance(entry, n);
             var buttons = new Button[n];
+            var look = new List<GameObject>();
             for (int i = 0; i < n; i++)
             {
                 int index = i + 1;
@@ -352,6 +354,7 @@ namespace Host
                 onTrageer.GetField("thisType").SetValue(place.AddComponent(onTrageer), t);
                 GameObject[] pieces = { Child(place, "piece0"), Child(place, "piece1") };
                 Array.ForEach(pieces, p => p.AddComponent<MeshRenderer>());
+                look.AddRange(pieces);
                 Button btn = buttons[i] = Button("btn" + index, planes.gameObject);
                 var end = (UnityAction<int>)Delegate.CreateDelegate(typeof(UnityAction<int>), d, "EndDrag");
                 DalvidorRig.On(btn.gameObject, EventTriggerType.BeginDrag, (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), d, "BeginDrag"));
@@ -362,6 +365,7 @@ namespace Host
                 all.SetValue(z, i);
             }
             list.SetValue(planes, all);
+            model.GetType().GetField(modelField).SetValue(model, look.ToArray());
             return buttons;
         }
 
@@ -455,7 +459,7 @@ namespace Host
         // An assembly on its page: its buttons (named by the owner), its opening panel, its
         // finish panel (hidden until the last part is placed, with the "again" buttons on it) and
         // its strip, with the part buttons on the strip.
-        static void AssemblyPage(GameObject page, Component owner, string[] again, params string[] buttons)
+        public static void AssemblyPage(GameObject page, Component owner, string[] again, params string[] buttons)
         {
             Under((GameObject)owner.GetType().GetField("RecttransForm").GetValue(owner), owner, "btn1");
             var wancheng = (GameObject)owner.GetType().GetField("wancheng").GetValue(owner);
