@@ -303,16 +303,19 @@ namespace Tests
                 Assert.True(c.caozuoTips.activeSelf);
                 Assert.Equal("已经吃饱啦，待会再吃吧", c.caozuoTips.GetComponentInChildren<Text>().text);
             } },
-            { "drasalor_xueyexunhuanController: the circulation button shows the circulation and its page, again hides them; the heart button opens the heart, back returns", () =>
+            { "drasalor_xueyexunhuanController: the circulation button shows the circulation and its page, again hides them; the heart button opens the heart, whose flag shows while it is turned away, back returns", () =>
             {
                 var c = Open<drasalor_xueyexunhuanController>("drasalor_xueyexunhuanController");
-                Assert.False(c.xunhuandain.activeSelf || c.uiAniMain.activeSelf || c.xinzangModel.activeSelf || c.SecondUi.activeSelf);
+                Assert.False(c.xunhuandain.activeSelf || c.uiAniMain.activeSelf || c.xinzangModel.activeSelf || c.SecondUi.activeSelf || c.xinzangFlag.activeSelf);
                 Press(c.chuchangBtns[1], 0);
                 Assert.True(c.xunhuandain.activeSelf && c.uiAniMain.activeSelf);
                 Press(c.chuchangBtns[1], 0);
                 Assert.False(c.xunhuandain.activeSelf || c.uiAniMain.activeSelf);
                 Press(c.chuchangBtns[2], 35);
                 Assert.True(c.xinzangModel.activeSelf && c.SecondUi.activeSelf && !c.modelMain.activeSelf);
+                c.xinzangModel.transform.localRotation = Quaternion.Euler(0, 270, 0); // turned away: no control of the scene turns it
+                Run(1);
+                Assert.True(c.xinzangFlag.activeSelf);
                 Press(c.SecondUi.transform.Find("backBtn"), 35);
                 Assert.True(c.modelMain.activeSelf && c.scene1Aniui.activeSelf && !c.xinzangModel.activeSelf);
             } },

@@ -340,8 +340,10 @@ namespace Host
                     Scenes.Key(heart.scene1Aniui, "playAniBtn", heart.playAni), Scenes.Key(heart.scene1Aniui, "xinzangBtn", heart.xinzangbtnclick) };
                 heart.xunhuandain = Hidden("xunhuandain", root.transform);
                 heart.uiAniMain = Hidden("uiAniMain", root.transform);
-                // The heart's view (xinzangModel and its page, SecondUi), hidden until its button.
+                // The heart's view (xinzangModel and its page, SecondUi), hidden until its button, and
+                // the heart's flag, which the lesson sets only while that view is up.
                 Scenes.Page(heart, "xinzangModel");
+                Scenes.Page(heart, "xinzangFlag");
                 Scenes.Page(heart, "SecondUi");
             }
             if (root.GetType().GetField("prefabRippleEffect") is FieldInfo ripple)
