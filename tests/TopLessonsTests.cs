@@ -313,8 +313,8 @@ namespace Tests
                 Assert.False(c.xunhuandain.activeSelf || c.uiAniMain.activeSelf);
                 Press(c.chuchangBtns[2], 35);
                 Assert.True(c.xinzangModel.activeSelf && c.SecondUi.activeSelf && !c.modelMain.activeSelf);
-                c.xinzangModel.transform.localRotation = Quaternion.Euler(0, 270, 0); // turned away: no control of the scene turns it
-                Run(1);
+                Assert.False(c.xinzangFlag.activeSelf);
+                Swipe(50);
                 Assert.True(c.xinzangFlag.activeSelf);
                 Press(c.SecondUi.transform.Find("backBtn"), 35);
                 Assert.True(c.modelMain.activeSelf && c.scene1Aniui.activeSelf && !c.xinzangModel.activeSelf);

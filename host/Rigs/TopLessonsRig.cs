@@ -340,9 +340,9 @@ namespace Host
                     Scenes.Key(heart.scene1Aniui, "playAniBtn", heart.playAni), Scenes.Key(heart.scene1Aniui, "xinzangBtn", heart.xinzangbtnclick) };
                 heart.xunhuandain = Hidden("xunhuandain", root.transform);
                 heart.uiAniMain = Hidden("uiAniMain", root.transform);
-                // The heart's view (xinzangModel and its page, SecondUi), hidden until its button, and
-                // the heart's flag, which the lesson sets only while that view is up.
-                Scenes.Page(heart, "xinzangModel");
+                // The heart's view (xinzangModel, turned by a drag, and its page, SecondUi), hidden until its
+                // button, and the heart's flag, which the lesson sets only while that view is up.
+                Scenes.Page(heart, "xinzangModel").AddComponent<LeanTouchRotateX>();
                 Scenes.Page(heart, "xinzangFlag");
                 Scenes.Page(heart, "SecondUi");
             }
@@ -544,9 +544,9 @@ namespace Host
             {
                 CommonPlaneGroundScript ground = Shared();
                 EngineLoop.Post(DalvidorRig.JoinButtons);
-                if (manager[0] == typeof(drasalor_xiaohuaController))
+                if (manager[0] == typeof(drasalor_xiaohuaController) || manager[0] == typeof(drasalor_xueyexunhuanController))
                 {
-                    // Its model turns with LeanTouchRotateX, which reads the fingers of LeanTouch
+                    // Their models (the digestion model, the heart) turn with LeanTouchRotateX, which reads the fingers of LeanTouch
                     // (made first, so that they are read in the frame they change).
                     new GameObject("LeanTouch").AddComponent<Lean.Touch.LeanTouch>();
                 }
