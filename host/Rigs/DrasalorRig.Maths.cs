@@ -428,11 +428,11 @@ namespace Host
             ["InscribedQuadrilateralController.g"] = "g",
         };
 
-        // PACChange's App model: the three drag items (its models of those names) beside the target they are dropped on.
+        // PACChange's App model (the one held hidden at open): the three drag items (its models of those names) beside the
+        // target they are dropped on.
         static void DragItems(PACChangeController pac)
         {
-            GameObject app = Blank("app", pac.transform);
-            pac.app = app;
+            var app = (GameObject)Fill(pac, pac.GetType().GetField("app"));
             var target = Blank("target", app.transform).AddComponent<BoxCollider>();
             target.isTrigger = true;
             target.transform.localPosition = new Vector3(0, 2, -2);
