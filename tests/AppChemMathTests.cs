@@ -130,19 +130,28 @@ namespace Tests
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 
-        // Controls that the code shows or turns on only from its App (or a later step) on can't be pressed at the lesson's start.
+        // Controls that the code shows or turns on only from its App (or a later step) on, and what its Introduce hides until
+        // a later step (tips, lab panels, later models), can't be pressed or seen at the lesson's start; the step given (its
+        // main panel's buttons in turn) shows the first of them again.
         [Theory]
         [InlineData("MoleculeRunController", "shuiBtn")]
         [InlineData("SolidDrugsAccess", "fenmoBtn kuaiBtn")]
         [InlineData("ChemistryElementController", "refreshBtn")]
         [InlineData("UseGraduateController", "handClickUI freshUI freshUI2")]
-        [InlineData("TestSolidMassController", "caozuoUIPanel uiBtnfama uiBtnyouma")]
+        [InlineData("TestSolidMassController", "shiyanqicai xijie heiban lvkuai1shuju famaMassText caozuoUIPanel uiBtnfama uiBtnyouma", "ConceptBtn")]
         [InlineData("BalanceUseController", "slider")]
-        public void AppControlsCantBePressedAtTheStart(string lesson, string controls)
+        [InlineData("UseThermometersController", "wenduji tiwen", "ConceptBtn")]
+        [InlineData("PACChangeController", "app anim2 anim3 anim9", "AppBtn")]
+        [InlineData("PythagoreanTheoremController", "anim2 anim3 anim6 app", "ConceptBtn")]
+        public void AppControlsCantBePressedAtTheStart(string lesson, string controls, string step = null)
         {
             Component c = AppLesson.Open(lesson);
-            Assert.DoesNotContain(controls.Split(' '), f => c.GetType().GetField(f).GetValue(c) is var v
-                && (v as GameObject ?? ((Component)v).gameObject).activeInHierarchy && (!(v is Behaviour b) || b.enabled));
+            bool Shown(string f) => c.GetType().GetField(f).GetValue(c) is var v
+                && (v as GameObject ?? ((Component)v).gameObject).activeInHierarchy && (!(v is Behaviour b) || b.enabled);
+            Assert.DoesNotContain(controls.Split(' '), Shown);
+            foreach (string button in step?.Split(' ') ?? new string[0])
+                AppLesson.Click(button, 1);
+            Assert.True(step == null || EngineLoop.RunUntil(() => Shown(controls.Split(' ')[0]), 5), step);
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 

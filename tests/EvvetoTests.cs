@@ -184,8 +184,8 @@ namespace Tests
             Assert.Empty(AppLesson.Errors);
         }
 
-        // App controls that the code shows in its App step only: none is shown (so none can be pressed) when the lesson
-        // opens or in its concept.
+        // App controls that the code shows in its App step only, and what its Introduce hides until then: none is shown (so
+        // none can be pressed) when the lesson opens or in its concept; the App step shows the one named (its clip's end).
         [Theory]
         [InlineData("GravityController", "btn_choose")]
         [InlineData("ElasticController", "btn_fama")]
@@ -210,14 +210,20 @@ namespace Tests
         [InlineData("DianCiTieController", "button1 button2")]
         [InlineData("LengthController", "btn_Rota")]
         [InlineData("UnderstandingSlidingRheostatController", "slider")]
-        [InlineData("LeBalanceController", "jielun")]
-        public void AppControlsWaitForTheApp(string scene, string controls)
+        [InlineData("LeBalanceController", "jielun xuanzhong1 xuanzhong2 tip appobj", "appobj")]
+        public void AppControlsWaitForTheApp(string scene, string controls, string app = null)
         {
             Component lesson = AppLesson.Open(scene, 5);
             Component[] all = controls.Split(' ').Select(n => (Component)lesson.GetType().GetField(n).GetValue(lesson)).ToArray();
             Assert.DoesNotContain(all, c => c.gameObject.activeInHierarchy);
             Click("ConceptBtn");
             Assert.DoesNotContain(all, c => c.gameObject.activeInHierarchy);
+            if (app != null)
+            {
+                Click("AppBtn");
+                var shown = (Component)lesson.GetType().GetField(app).GetValue(lesson);
+                Assert.True(EngineLoop.RunUntil(() => shown.gameObject.activeInHierarchy, 5), app);
+            }
             Assert.Empty(AppLesson.Errors);
         }
 
