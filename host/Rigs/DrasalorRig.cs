@@ -241,7 +241,6 @@ namespace Host
             ["ConnectDeviceController"] = "xiangjiaosaiObj",
             ["DetermineCircleController"] = "app",
             ["DrawWhoIsLikeController"] = "app",
-            ["ElectricPowerController"] = "jiantou",
             ["EquipartitionSegmentTheoremController"] = "anim app",
             ["EyeController"] = "tag1",
             ["GlassesAndFixVisionController"] = "tag2",
