@@ -1179,8 +1179,7 @@ namespace Host
                 return;
             foreach (string[] m in menus.Split(' ').Select(m => m.Split(':')))
             {
-                object held = Fill(lesson, lesson.GetType().GetField(m[0]));
-                Transform menu = (held as GameObject)?.transform ?? ((Component)held).transform;
+                Transform menu = Model(lesson, m[0]);
                 menu.gameObject.SetActive(false);
                 foreach (object c in m.Skip(1).SelectMany(c => c.Split(',')).Select(c => Fill(lesson, lesson.GetType().GetField(c))))
                 {
