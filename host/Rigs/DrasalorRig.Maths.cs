@@ -500,7 +500,8 @@ namespace Host
         // - The weighing lessons: the rider slider, which the code reads on 0..10, in the panel of its rider button (bg, a
         //   BalanceExtendUI's BG), its release the lesson's sliderPointUp (TestSolidMass's value its OnvalueChanged); the
         //   weights (Weights), each a toggle that reports to the lesson (TestSolidMassFamaToggle), in the panel of the weights
-        //   button, whose press opens it (TestSolidMass's and the BalanceExtendUIs' join; the others join their own).
+        //   button, whose press opens it (TestSolidMass's and the BalanceExtendUIs' join; the others join their own); TestMass's
+        //   weights button is its operate panel's xuanfamaBtn, its box without the 5 g, which its code never reads.
         //   TestVolumeMass's blocks, named by their volumes as it compares them, under its operate UI; BalanceUse's beaker,
         //   dragged (QuickDrag) onto the right pan (BalanceColliderTrack) above it; TestStoneDensity's two cards in kapian,
         //   named (our names) by the mass and volume its density is worked from (30.2, 11), each dragged (QuickDrag) onto the
@@ -534,7 +535,7 @@ namespace Host
             }
             void Box(object button)
             {
-                foreach (string weight in Weights)
+                foreach (string weight in Weights.Take(lesson is TestMassController ? 6 : Weights.Length))
                     Blank(weight, Panel(button)).AddComponent<Toggle>().gameObject.AddComponent<TestSolidMassFamaToggle>();
                 if (button is BalanceExtendUI extend)
                     extend.GetComponent<Button>().onClick.AddListener(extend.famaBtnClick);
@@ -553,6 +554,12 @@ namespace Host
                     Box(Held<GameObject>("uiBtnfama"));
                     solid.uiBtnfama.GetComponent<Button>().onClick.AddListener(solid.famaBtnClick);
                     solid.uiBtnyouma.GetComponent<Button>().onClick.AddListener(solid.youmamaBtnClick);
+                    break;
+                case TestMassController mass:
+                    mass.famaUIbtn = lesson.transform.Find("xuanfamaBtn").GetComponent<Button>();
+                    mass.famaUIbtn.transform.SetParent(Held<GameObject>("caozuoUIPanel").transform, false);
+                    lesson.transform.Find("bg").SetParent(mass.famaUIbtn.transform, false);
+                    Box(mass.famaUIbtn.gameObject);
                     break;
                 case TestStoneDensity _:
                 case TestVolumeMassController _:
