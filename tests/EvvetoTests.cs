@@ -25,14 +25,15 @@ namespace Tests
 
         // The scene holds one lesson (no second one made for a helper's field of a lesson's type);
         // page 1 of its concept section (of the app section where it has no concept steps) plays
-        // that step's clip.
+        // that step's clip; each "field:value" of pages (a model shown, a label's text) is met at the
+        // end of a page's clip, the first on this page, the next ones after a press of the right arrow.
         [Theory]
         [InlineData("ArchimedesController", "Concept", "_archi3")]
         [InlineData("BoilingController", "Concept", "_boiling3")]
         [InlineData("BuotancyController", "Concept", "_buoy3")]
         [InlineData("CognitiveCurrentController", "Concept", "_Cogn0-30")]
         [InlineData("CurrentLawController", "Concept", "Current185-192")]
-        [InlineData("DianCiTieController", "Concept", "Take130-150")]
+        [InlineData("DianCiTieController", "Concept", "Take130-150", "ciGanXian:on bt1:22枚")]
         [InlineData("LengthController", "Concept", "Length2")]
         [InlineData("DrainLiquidController", "Concept", "_archiguaceliji")]
         [InlineData("ElasticController", "Concept", "_elast3")]
@@ -62,13 +63,22 @@ namespace Tests
         [InlineData("UnderstandingSlidingRheostatController", "App", "_slidingac")]
         [InlineData("UniformController", "Concept", "uniform3")]
         [InlineData("VoltammterController", "Concept", "_voltmmConcept1")]
-        public void LessonStepPlaysClip(string scene, string section, string clip)
+        public void LessonStepPlaysClip(string scene, string section, string clip, string pages = "")
         {
-            AppLesson.Open(scene, 5);
+            Component lesson = AppLesson.Open(scene, 5);
             Assert.True(Assert.Single(Object.FindObjectsOfType<CharacterBase>(true)).gameObject.activeSelf);
             Click(section + "Btn");
             Click("SwitchRBtn");
             Assert.True(AppLesson.Playing(clip), scene + " does not play " + clip);
+            string[] want = pages.Split(' ', System.StringSplitOptions.RemoveEmptyEntries);
+            for (int i = 0; i < want.Length; i++)
+            {
+                string[] w = want[i].Split(':');
+                if (i > 0)
+                    Click("SwitchRBtn");
+                var c = (Component)lesson.GetType().GetField(w[0]).GetValue(lesson);
+                Assert.True(EngineLoop.RunUntil(() => c is Text t ? t.text == w[1] : c.gameObject.activeInHierarchy, 10), scene + ": " + string.Join(":", w));
+            }
             Assert.Empty(AppLesson.Errors);
         }
 

@@ -912,7 +912,7 @@ namespace Host
             return model is GameObject go ? go.transform : ((Component)model).transform;
         }
 
-        // The models' scene data: an EVVETO lesson's null "anim" is the model "character" that its
+        // The models' scene data: an EVVETO lesson's null "anim" (DianCiTie's "all") is the model "character" that its
         // m_Animation plays on; the anim-event receivers of Receivers; the clips of Lengths; an
         // experiment or pack lesson's drag parts; the cards of Cards; the click-pair parts; the tapped parts;
         // ConductorsAndInsulators' materials; Effectofforce's magnet; the length lesson's caliper; Archimedes' and DrainLiquid's
@@ -920,7 +920,7 @@ namespace Host
         static void Models(Component lesson, Transform character)
         {
             Type type = lesson.GetType();
-            FieldInfo anim = type.GetField("anim");
+            FieldInfo anim = type.GetField("anim") ?? type.GetField("all");
             if (type.Namespace == "DRASALOR.EVVETO" && anim?.FieldType == typeof(Transform) && anim.GetValue(lesson) == null)
                 anim.SetValue(lesson, character.Find("character"));
             if (Receivers.TryGetValue(type.Name, out var r))
