@@ -745,7 +745,8 @@ namespace Tests
             Assert.Equal(from + 0.1f, c.transform.localScale.x, 3);
         }
 
-        // ConductorsAndInsulators' App: the circuit's gap (check), dragged by the mouse, stays put; a material dragged onto it
+        // ConductorsAndInsulators' App: the circuit's gap (check), dragged up by the mouse, stays put (the drag turns the view
+        // down, to its lowest pitch, below the floor); a material dragged onto it
         // and let go sits there, and copper (tong) lights the lamp; let go off the circuit, on the floor below it, it goes back
         // (PhysicsResetModel) after its wait to just above its start, and the lamp stays off. Copper taken out of the gap onto
         // the floor puts the lamp out and goes back so; graphite (shimo) then dragged into the gap lights the lamp too.
@@ -758,7 +759,7 @@ namespace Tests
             AppLesson.Click("AppBtn", 60);
             Transform tong = AppLesson.Child<Transform>("tong"), check = AppLesson.Child<Transform>("check");
             Vector3 start = tong.localPosition, gap = check.position, floor = tong.position + Vector3.down;
-            AppTest.MouseDrag(gap, gap + Vector3.left, 80);
+            AppTest.MouseDrag(gap, gap + 3 * Vector3.up, 80);
             Assert.Equal(gap, check.position);
             AppTest.MouseDrag(tong.position, inGap ? gap : floor, 80);
             Assert.Equal((inGap ? check.localPosition : start + new Vector3(0, 0.03f, 0)).ToString(), tong.localPosition.ToString());

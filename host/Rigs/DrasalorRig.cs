@@ -1090,7 +1090,7 @@ namespace Host
         // falling back to its start when let go off the circuit: PhysicsResetModel), beside the circuit's gap "check",
         // a trigger whose mesh shows where a material goes, one level down (in "circuit", at drag's origin: every child of drag is
         // a material to the lesson), on Ignore Raycast (layer 2) so that the mouse takes a placed material out; the floor they
-        // fall on is the shadow plane, a collider.
+        // fall on is the shadow plane, a collider, on layer 2 too (a view turned below it looks at the materials through it).
         static void Materials(Transform character)
         {
             Transform drag = character.Find("drag"), check = drag.Find("check");
@@ -1106,6 +1106,7 @@ namespace Host
                 m.gameObject.AddComponent<BoxCollider>();
                 m.gameObject.AddComponent<ConductorsAndInsulatorsDragTrigger>();
             }
+            GameObject.Find("shadowPlane").layer = 2;
             GameObject.Find("shadowPlane").AddComponent<BoxCollider>().size = new Vector3(20, 0.02f, 20);
         }
 
