@@ -303,7 +303,7 @@ namespace Tests
                 Assert.True(c.caozuoTips.activeSelf);
                 Assert.Equal("已经吃饱啦，待会再吃吧", c.caozuoTips.GetComponentInChildren<Text>().text);
             } },
-            { "drasalor_xueyexunhuanController: the circulation button shows the circulation and its page, again hides them; the heart button opens the heart, whose flag shows while it is turned away, back returns", () =>
+            { "drasalor_xueyexunhuanController: the circulation button shows the circulation and its page, again hides them; the heart button opens the heart, whose flag shows while it is turned away, back returns and hides the flag", () =>
             {
                 var c = Open<drasalor_xueyexunhuanController>("drasalor_xueyexunhuanController");
                 Assert.False(c.xunhuandain.activeSelf || c.uiAniMain.activeSelf || c.xinzangModel.activeSelf || c.SecondUi.activeSelf || c.xinzangFlag.activeSelf);
@@ -317,7 +317,7 @@ namespace Tests
                 Swipe(50);
                 Assert.True(c.xinzangFlag.activeSelf);
                 Press(c.SecondUi.transform.Find("backBtn"), 35);
-                Assert.True(c.modelMain.activeSelf && c.scene1Aniui.activeSelf && !c.xinzangModel.activeSelf);
+                Assert.True(c.modelMain.activeSelf && c.scene1Aniui.activeSelf && !c.xinzangModel.activeSelf && !c.xinzangFlag.activeInHierarchy);
             } },
             { "drasalor_jilongController: on an Android phone with ground plane it opens in AR; placed on the floor it walks in, then the joystick walks it the way pushed and its release hides the arrow", () =>
             {
@@ -377,11 +377,11 @@ namespace Tests
             Run(frames);
         }
 
-        // The jet engine's assembly: its parts' buttons are the strip's, hidden until the experiment
-        // page, whose self-assembly button brings the strip. A part dragged from its button onto
-        // another's place goes back; each one on its place is finished with its button off and its
-        // pieces in the placed look; the last one shows the finish panel, whose "again" starts over
-        // with the pieces back in the look the assembly started with.
+        // The jet engine's assembly: its parts' buttons are the strip's and its pieces the model's,
+        // hidden until the experiment page, whose self-assembly button brings the strip. A part dragged
+        // from its button onto another's place goes back; each one on its place is finished with its
+        // button off and its pieces in the placed look; the last one shows the finish panel, whose
+        // "again" starts over with the pieces back in the look the assembly started with.
         [Fact]
         public void JetEngineWrongDragSendsThePartBackAndRightOnesFinish()
         {
@@ -389,6 +389,7 @@ namespace Tests
             PlaneController planes = PlaneController.Instance;
             Assert.Equal(ui.btn1, planes.planes.Select(z => z.btn));
             Assert.False(ui.btn1[0].gameObject.activeInHierarchy);
+            Assert.DoesNotContain(EngineModeManager.Instance.Game_pingzhuang, p => p.activeInHierarchy);
             Press(ui.experimentBtn, 0);
             Press(ui.btn_zhijizuzhuang, 60);
             Material[] look = ZennotiaTests.Pieces(planes.planes.Length);

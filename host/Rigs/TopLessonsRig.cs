@@ -341,9 +341,9 @@ namespace Host
                 heart.xunhuandain = Hidden("xunhuandain", root.transform);
                 heart.uiAniMain = Hidden("uiAniMain", root.transform);
                 // The heart's view (xinzangModel, turned by a drag, and its page, SecondUi), hidden until its
-                // button, and the heart's flag, which the lesson sets only while that view is up.
+                // button, and the heart's flag on the heart, which the lesson sets only while that view is up.
                 Scenes.Page(heart, "xinzangModel").AddComponent<LeanTouchRotateX>();
-                Scenes.Page(heart, "xinzangFlag");
+                Scenes.Page(heart, "xinzangFlag").transform.SetParent(heart.xinzangModel.transform, false);
                 Scenes.Page(heart, "SecondUi");
             }
             if (root.GetType().GetField("prefabRippleEffect") is FieldInfo ripple)
@@ -519,13 +519,17 @@ namespace Host
         // The jet engine's assembly (ZennotiaRig.Assembly): its five part types, as the scene lists
         // them in PlaneController.planes. Their buttons are the strip's (EngineMainUI1.btn1) and their
         // pieces the assembly model's (EngineModeManager.Game_pingzhuang), set before those two get
-        // their scene data (PlaneController is made before them). Once the engine has filled the
-        // page's controls, the strip, the pause and self-assembly buttons, the opening panel and the
-        // finish panel (with again and back) are on the experiment page, whose clip brings the strip.
+        // their scene data (PlaneController is made before them); once the model has its own, their
+        // places with the pieces are under it (zuzhuang, hidden outside the assembly). Once the engine
+        // has filled the page's controls, the strip, the pause and self-assembly buttons, the opening
+        // panel and the finish panel (with again and back) are on the experiment page, whose clip
+        // brings the strip.
         static void Assembly(PlaneController planes)
         {
             EngineMainUI1 ui = UnityEngine.Object.FindObjectOfType<EngineMainUI1>();
-            ui.btn1 = ZennotiaRig.Assembly(planes, typeof(EngineDrag), typeof(EngineOnTrageer), 5, UnityEngine.Object.FindObjectOfType<EngineModeManager>(), "Game_pingzhuang");
+            EngineModeManager model = UnityEngine.Object.FindObjectOfType<EngineModeManager>();
+            ui.btn1 = ZennotiaRig.Assembly(planes, typeof(EngineDrag), typeof(EngineOnTrageer), 5, model, "Game_pingzhuang");
+            EngineLoop.Post(() => Array.ForEach(planes.GetComponentsInChildren<EngineOnTrageer>(), place => place.transform.SetParent(model.zuzhuang.transform)));
             EngineLoop.Post(() => ZennotiaRig.AssemblyPage(ui.GetPage(UIPageType.实验).pageObj, ui, new[] { "pingzhuangBtn", "pzCsBtn" }, "btn_zanting", "btn_zhijizuzhuang"));
         }
 
