@@ -132,13 +132,14 @@ namespace Tests
 
         // Controls that the code shows or turns on only from its App (or a later step) on, and what its Introduce hides until
         // a later step (tips, lab panels, later models), can't be pressed or seen at the lesson's start; the step given (its
-        // main panel's buttons in turn) shows the first of them again.
+        // main panel's buttons in turn) shows the first of them again; a step "<label>=<text>": the lesson's label reads the text
+        // (TestSolidMass' Concept weighing, page 3, ends on its weights' 30 g).
         [Theory]
         [InlineData("MoleculeRunController", "shuiBtn")]
         [InlineData("SolidDrugsAccess", "fenmoBtn kuaiBtn")]
         [InlineData("ChemistryElementController", "refreshBtn")]
         [InlineData("UseGraduateController", "handClickUI freshUI freshUI2")]
-        [InlineData("TestSolidMassController", "shiyanqicai xijie heiban lvkuai1shuju famaMassText caozuoUIPanel uiBtnfama uiBtnyouma", "ConceptBtn")]
+        [InlineData("TestSolidMassController", "shiyanqicai xijie heiban lvkuai1shuju famaMassText caozuoUIPanel uiBtnfama uiBtnyouma", "ConceptBtn SwitchRBtn SwitchRBtn famaMassText=30g")]
         [InlineData("BalanceUseController", "slider")]
         [InlineData("UseThermometersController", "wenduji tiwen", "ConceptBtn")]
         [InlineData("PACChangeController", "app anim2 anim3 anim9", "AppBtn")]
@@ -150,7 +151,10 @@ namespace Tests
                 && (v as GameObject ?? ((Component)v).gameObject).activeInHierarchy && (!(v is Behaviour b) || b.enabled);
             Assert.DoesNotContain(controls.Split(' '), Shown);
             foreach (string button in step?.Split(' ') ?? new string[0])
-                AppLesson.Click(button, 1);
+                if (button.Split('=') is var r && r.Length == 2)
+                    Assert.True(EngineLoop.RunUntil(() => ((GameObject)c.GetType().GetField(r[0]).GetValue(c)).GetComponent<TextMesh>().text == r[1], 5), button);
+                else
+                    AppLesson.Click(button, 1);
             Assert.True(step == null || EngineLoop.RunUntil(() => Shown(controls.Split(' ')[0]), 5), step);
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }

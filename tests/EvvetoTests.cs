@@ -185,16 +185,20 @@ namespace Tests
         }
 
         // App controls that the code shows in its App step only, and what its Introduce hides until then: none is shown (so
-        // none can be pressed) when the lesson opens or in its concept; the App step shows the one named (its clip's end).
+        // none can be pressed) when the lesson opens or in its concept; the App step shows the one named (its clip's end), or,
+        // with the lesson's buttons pressed in turn (a number: seconds let run), each one named in turn: Resistance's wires A
+        // and B, each closed (once its opening's end has replayed its first clip), show the first conclusion; Time's stopwatch
+        // stopped in its window (2.5-3 s) shows mytip3, and stopped at once the "too early" tip.
         [Theory]
         [InlineData("GravityController", "btn_choose")]
         [InlineData("ElasticController", "btn_fama")]
         [InlineData("FloatingController", "btn_button1")]
         [InlineData("ThreeElementController", "btn_chose")]
-        [InlineData("ResistanceController", "btn_choosePoint btn_chooseSwitch")]
+        [InlineData("ResistanceController", "btn_choosePoint btn_chooseSwitch", "2 btn_choosePoint btn_pointA btn_chooseSwitch btn_kaiqi 5 btn_chooseSwitch btn_bihe"
+            + " btn_choosePoint btn_pointB btn_chooseSwitch btn_kaiqi zongjie1")]
         [InlineData("ResController", "btn_chosse btn_kaiguan")]
         [InlineData("UniformController", "btn_chosseSpeed")]
-        [InlineData("TimeController", "btn_biao btn_chossePos")]
+        [InlineData("TimeController", "btn_biao btn_chossePos", "btn_biao 2.7 btn_biao mytip3 btn_biao btn_biao btn_biao myTip1")]
         [InlineData("MeasuringAverageSpeedController", "btn_biao btn_chossePos")]
         [InlineData("BoilingController", "btn_dianhuo btn_biao")]
         [InlineData("MeltingController", "btn_choose")]
@@ -221,8 +225,16 @@ namespace Tests
             if (app != null)
             {
                 Click("AppBtn");
-                var shown = (Component)lesson.GetType().GetField(app).GetValue(lesson);
-                Assert.True(EngineLoop.RunUntil(() => shown.gameObject.activeInHierarchy, 5), app);
+                foreach (string step in app.Split(' '))
+                {
+                    object o = lesson.GetType().GetField(step)?.GetValue(lesson);
+                    if (o is Button b)
+                        AppLesson.Click(b, 2);
+                    else if (o == null)
+                        EngineLoop.RunFrames((int)(float.Parse(step, System.Globalization.CultureInfo.InvariantCulture) * 30));
+                    else
+                        Assert.True(EngineLoop.RunUntil(() => ((Component)o).gameObject.activeInHierarchy, 5), step);
+                }
             }
             Assert.Empty(AppLesson.Errors);
         }

@@ -165,14 +165,38 @@ namespace Host
         // Archimedes' and DrainLiquid's hanging clips: the stone or the empty bucket hung, or swapped for the other.
         static readonly string[] Hangs = { "_archifangshitou", "_archishuitonghuanshikuai", "_archikongshuitong", "_archishiutouhuanshuitong" };
 
-        // Clips whose length a lesson's code reads (lesson: model, seconds, clips): LeBalance's slider scrubs
-        // its lever clips over their length, and its windows lie between 3 and 7.7 s; Archimedes' and DrainLiquid's
-        // hanging clips take their readings at 2 s.
+        // Clips whose length a lesson's code reads (lesson: the model it plays them on, seconds, clips; "clip:seconds" a clip's
+        // own): LeBalance's slider scrubs its lever clips over their length, and its windows lie between 3 and 7.7 s; Archimedes'
+        // and DrainLiquid's hanging clips take their readings at 2 s; Time's and MeasuringAverageSpeed's stopwatches are read in
+        // windows up to 3 s and 8.5 s; the others' events and times lie up to a little before their clip's length.
         static readonly Dictionary<string, (string model, float seconds, string[] clips)> Lengths = new Dictionary<string, (string, float, string[])>
         {
             ["LeBalanceController"] = ("app_anima", 8, new[] { "LeverBalance", "LeverBalance20", "LeverBalance2", "LeverBalance202" }),
             ["ArchimedesController"] = ("anim", 2.5f, Hangs),
             ["DrainLiquidController"] = ("anim", 2.5f, Hangs),
+            ["TimeController"] = ("miaobiao", 3.5f, new[] { "Time8" }),
+            ["MeasuringAverageSpeedController"] = ("miaobiao", 9, new[] { "Time10" }),
+            ["ResistanceController"] = ("anim", 2, new[] { "_resistanceabihe", "_resistancebbihe", "_resistancecbihe", "_resistancedbihe" }),
+            ["CurrentLawController"] = ("anim", 9, new[] { "Current192-350:6", "Current350-570", "Current562-789", "Current790-870:3", "Current870-1500:26" }),
+            ["ParallelController"] = ("anim", 7.5f, new[] { "_Para190-350:6.5", "_ParaB", "_ParaC", "_Parahuan:4.5" }),
+            ["SpeedController"] = ("anim", 10.5f, new[] { "speed5" }),
+            ["SublimationController"] = ("anim", 2, new[] { "_sublimation4" }),
+            ["UnderstandingSlidingRheostatController"] = ("anim", 9.7f, new[] { "_sliding0-60" }),
+            ["ElectromagneticRelayController"] = ("character", 2.5f, new[] { "jia", "jian:3.5" }),
+            ["PowerPController"] = ("character", 3.5f, new[] { "qiu" }),
+            ["ChemistryElementController"] = ("character", 10, new[] { "yanshi1", "yanshi2:14" }),
+            ["ChemistryElementSymbolController"] = ("character", 2, new[] { "yanshi4" }),
+            ["EyeController"] = ("character", 3.5f, new[] { "start:2", "yanshi1", "yanshi3:3" }),
+            ["GlassesAndFixVisionController"] = ("character", 1.5f, new[] { "yanshi1" }),
+            ["LensController"] = ("character", 3.5f, new[] { "yanshi2", "yanshi4:1.5" }),
+            ["MoleculeRunController"] = ("character", 18.5f, new[] { "yanshi1" }),
+            ["SoundBrocastController"] = ("character", 5, new[] { "yanshi1", "yanshi3_1:1.5", "yanshi5:4" }),
+            ["StudySimpleInstrumentController"] = ("character", 12.5f, new[] { "yanshi2", "yanshi3:17.5", "yanshi4:7.5" }),
+            ["TestMassController"] = ("character", 2.5f, new[] { "shan" }),
+            ["TestSolidMassController"] = ("character", 7.5f, new[] { "celiangzhiliang" }),
+            ["TestStoneDensity"] = ("character", 6, new[] { "start:3.5", "yanshi2:9", "yanshi3" }),
+            ["TestVolumeMassController"] = ("character", 7.5f, new[] { "yanshi2", "yanshi3:10.5", "yanshi4:11.5" }),
+            ["TestWaterMassController"] = ("character", 7, new[] { "start:3", "yanshi2", "yanshi4:5.5" }),
         };
 
         // Arrays that a lesson's code walks whole (<class>.<field>: its size): MechanicalEfficiency's weights
@@ -945,9 +969,10 @@ namespace Host
             }
             if (Lengths.TryGetValue(type.Name, out var l))
             {
-                Animation clips = ((Component)Fill(lesson, type.GetField(l.model))).GetComponent<Animation>();
-                foreach (string clip in l.clips)
-                    clips.GetClip(clip).SetCurve("", typeof(Transform), "localPosition.x", AnimationCurve.Linear(0, 0, l.seconds, 0));
+                Animation clips = Model(lesson, l.model).GetComponent<Animation>();
+                foreach (string[] clip in l.clips.Select(c => c.Split(':')))
+                    clips.GetClip(clip[0]).SetCurve("", typeof(Transform), "localPosition.x",
+                        AnimationCurve.Linear(0, 0, clip.Length > 1 ? float.Parse(clip[1], System.Globalization.CultureInfo.InvariantCulture) : l.seconds, 0));
             }
             if (lesson is PhysicsEXPCharacterBase)
                 DragParts(character, ((PhysicsDragItemAttr)Field(type, "m_DragAttr").GetValue(lesson)).DragItemCount, typeof(PhysicsDragItemByTrigger));
