@@ -224,7 +224,7 @@ namespace Tests
         // the pop panel, hidden until then): the again button puts the balloon at rest (collider
         // off); a flight button flies it up (0, 1) or throws it away with its collider on (2); again puts
         // it back; done twice, the second throw goes as far as the first (within its random force,
-        // 10 to 14), not from the first one's speed. The pop panel's close closes only it; its again
+        // 10 to 14, and the steps' rounding), not from the first one's speed. The pop panel's close closes only it; its again
         // closes the feature panel and takes the demo down for the atom, whose reset opens the
         // introduce panel again.
         [Theory]
@@ -255,7 +255,7 @@ namespace Tests
                 Assert.False(h.box.enabled);
             }
             if (button.EndsWith("2"))
-                Assert.InRange(flown[1] / flown[0], 10f / 14, 14f / 10);
+                Assert.InRange(flown[1] / flown[0], 10f / 14 - 0.01f, 14f / 10 + 0.01f);
             Press("PopPanel", pop);
             Assert.False(Panel("PopPanel").activeSelf);
             Assert.Equal(pop == "CloseBtn", Panel("FeaturePanel").activeSelf && h.fly.gameObject.activeInHierarchy);
