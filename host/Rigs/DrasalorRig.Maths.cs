@@ -533,9 +533,9 @@ namespace Host
                 if (release != null)
                     DalvidorRig.On(slider.gameObject, EventTriggerType.PointerUp, release);
             }
-            void Box(object button)
+            void Box(object button, IEnumerable<string> weights = null)
             {
-                foreach (string weight in Weights.Take(lesson is TestMassController ? 6 : Weights.Length))
+                foreach (string weight in weights ?? Weights)
                     Blank(weight, Panel(button)).AddComponent<Toggle>().gameObject.AddComponent<TestSolidMassFamaToggle>();
                 if (button is BalanceExtendUI extend)
                     extend.GetComponent<Button>().onClick.AddListener(extend.famaBtnClick);
@@ -559,7 +559,7 @@ namespace Host
                     mass.famaUIbtn = lesson.transform.Find("xuanfamaBtn").GetComponent<Button>();
                     mass.famaUIbtn.transform.SetParent(Held<GameObject>("caozuoUIPanel").transform, false);
                     lesson.transform.Find("bg").SetParent(mass.famaUIbtn.transform, false);
-                    Box(mass.famaUIbtn.gameObject);
+                    Box(mass.famaUIbtn.gameObject, Weights.Where(w => w != "5g"));
                     break;
                 case TestStoneDensity _:
                 case TestVolumeMassController _:

@@ -1131,8 +1131,9 @@ namespace Host
                 m.gameObject.AddComponent<BoxCollider>();
                 m.gameObject.AddComponent<ConductorsAndInsulatorsDragTrigger>();
             }
-            GameObject.Find("shadowPlane").layer = 2;
-            GameObject.Find("shadowPlane").AddComponent<BoxCollider>().size = new Vector3(20, 0.02f, 20);
+            GameObject floor = GameObject.Find("shadowPlane");
+            floor.layer = 2;
+            floor.AddComponent<BoxCollider>().size = new Vector3(20, 0.02f, 20);
         }
 
         // Effectofforce's experiment (shiyanObj): the bar magnet (tiaoxingcitie), moved by the mouse, that pulls the
