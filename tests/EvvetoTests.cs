@@ -198,7 +198,7 @@ namespace Tests
         // none can be pressed) when the lesson opens or in its concept; the App step shows the one named (its clip's end), or,
         // with the lesson's buttons pressed in turn (a number: seconds let run), each one named in turn: Resistance's wires A
         // and B, each closed (once its opening's end has replayed its first clip), show the first conclusion; Time's stopwatch
-        // stopped in its window (2.5-3 s) shows mytip3, and stopped at once the "too early" tip.
+        // stopped in its window (2.5-3 s) shows mytip3, stopped at once the "too early" tip, and after 4.5 s the "too late" one.
         [Theory]
         [InlineData("GravityController", "btn_choose")]
         [InlineData("ElasticController", "btn_fama")]
@@ -208,7 +208,7 @@ namespace Tests
             + " btn_choosePoint btn_pointB btn_chooseSwitch btn_kaiqi zongjie1")]
         [InlineData("ResController", "btn_chosse btn_kaiguan")]
         [InlineData("UniformController", "btn_chosseSpeed")]
-        [InlineData("TimeController", "btn_biao btn_chossePos", "btn_biao 2.7 btn_biao mytip3 btn_biao btn_biao btn_biao myTip1")]
+        [InlineData("TimeController", "btn_biao btn_chossePos", "btn_biao 2.7 btn_biao mytip3 btn_biao btn_biao btn_biao myTip1 btn_biao btn_biao 4.5 btn_biao myTip2")]
         [InlineData("MeasuringAverageSpeedController", "btn_biao btn_chossePos")]
         [InlineData("BoilingController", "btn_dianhuo btn_biao")]
         [InlineData("MeltingController", "btn_choose")]
@@ -216,7 +216,7 @@ namespace Tests
         [InlineData("NewtonFirstLawController", "btn_chosobj")]
         [InlineData("OnTheCondController", "chosPos ok addLeft addright")]
         [InlineData("TwoForceBalanceController", "chosPos ok addLeft addright")]
-        [InlineData("ParallelController", "choosePoint chooseSithch")]
+        [InlineData("ParallelController", "choosePoint chooseSithch jielun")]
         [InlineData("BuotancyController", "btn_chosse")]
         [InlineData("FlotageController", "btn_chosse")]
         [InlineData("ArchimedesController", "btn_first btn_last hand")]

@@ -167,15 +167,15 @@ namespace Host
 
         // Clips whose length a lesson's code reads (lesson: the model it plays them on, seconds, clips; "clip:seconds" a clip's
         // own): LeBalance's slider scrubs its lever clips over their length, and its windows lie between 3 and 7.7 s; Archimedes'
-        // and DrainLiquid's hanging clips take their readings at 2 s; Time's and MeasuringAverageSpeed's stopwatches are read in
-        // windows up to 3 s and 8.5 s; the others' events and times lie up to a little before their clip's length.
+        // and DrainLiquid's hanging clips take their readings at 2 s; Time's and MeasuringAverageSpeed's stopwatches run a full
+        // minute (read in windows up to 3 s and 8.5 s, later "too late"); the others' events and times lie up to a little before their clip's length.
         static readonly Dictionary<string, (string model, float seconds, string[] clips)> Lengths = new Dictionary<string, (string, float, string[])>
         {
             ["LeBalanceController"] = ("app_anima", 8, new[] { "LeverBalance", "LeverBalance20", "LeverBalance2", "LeverBalance202" }),
             ["ArchimedesController"] = ("anim", 2.5f, Hangs),
             ["DrainLiquidController"] = ("anim", 2.5f, Hangs),
-            ["TimeController"] = ("miaobiao", 3.5f, new[] { "Time8" }),
-            ["MeasuringAverageSpeedController"] = ("miaobiao", 9, new[] { "Time10" }),
+            ["TimeController"] = ("miaobiao", 60, new[] { "Time8" }),
+            ["MeasuringAverageSpeedController"] = ("miaobiao", 60, new[] { "Time10" }),
             ["ResistanceController"] = ("anim", 2, new[] { "_resistanceabihe", "_resistancebbihe", "_resistancecbihe", "_resistancedbihe" }),
             ["CurrentLawController"] = ("anim", 9, new[] { "Current192-350:6", "Current350-570", "Current562-789", "Current790-870:3", "Current870-1500:26" }),
             ["ParallelController"] = ("anim", 7.5f, new[] { "_Para190-350:6.5", "_ParaB", "_ParaC", "_Parahuan:4.5" }),
@@ -233,7 +233,7 @@ namespace Host
             ["BuotancyController"] = "bg:btn_bufenshui,btn_quanbushui,btn_quanbuyanshui btn_chosse xuanzhong1 xuanzhong2 xuanzhong3 tip shujuf11 shujuf12 shujuf21 shujuf22 shujuf31 shujuf32 _tipxiao _tipjiaoda _tipda",
             ["FlotageController"] = "bg:btn_bufenshui,btn_quanbushui,btn_quanbuyanshui btn_chosse xuanzhong1 xuanzhong2 xuanzhong3 _tipxiao _tipjiaoda _tipda",
             ["CurrentLawController"] = "ChoosePointPanel:APoint,BPoint,CPoint BG:CloseButton,OpenButton xuanzhong1 xuanzhong2 xuanzhong3 dianLiuBiaoA dianLiuBiaoB dianLiuBiaoC frame textA textB textC jieguo Tip Tiping TextureACamera TextureBCamera TextureCCamera",
-            ["ParallelController"] = "choosePointPanel:Apoint,Bpoint,Cpoint BG:open,close choosePoint chooseSithch xuanzhong1 xuanzhong2 xuanzhong3 daoxianA daoxianB daoxianC tip textureCamera textureA frame nkong",
+            ["ParallelController"] = "choosePointPanel:Apoint,Bpoint,Cpoint BG:open,close choosePoint chooseSithch jielun xuanzhong1 xuanzhong2 xuanzhong3 daoxianA daoxianB daoxianC tip textureCamera textureA frame nkong",
             ["ResistanceController"] = "choosePointPanel:btn_pointA,btn_pointB,btn_pointC,btn_pointD chooseOpenPanel:btn_kaiqi,btn_bihe btn_choosePoint btn_chooseSwitch intobj2 xuanzhonga xuanzhongb xuanzhongc xuanzhongd zongjie1 zongjie2 zongjie3 endjielun myTip",
             ["ResController"] = "kaibg:btn_open,btn_close bg:btn_tongsi,btn_niege btn_kaiguan btn_chosse xiao _tip _tiplianjiadianlu xuanniege xuantoingsi",
             ["EnergyController"] = "chooseFirePanel:btnOpen,btnClose concept_dongneng concept_shineng concept_jiujingdeng uif_slider app_slider app_wenduji app_dengmao needCloseFire",
