@@ -101,6 +101,7 @@ namespace Tests
             "TestVolumeMassController 5>20g>10g>youmaSlider=3.5>shown:shuju_5",
             "TestWaterMassController shaobeiUIBtn>50g>20g>20g2>10g>youmaSlider=0.8>shown:shuju_kongshaobei",
             "TestMassController xuanfamaBtn>20g>20g2>10g>label:Text100g=50g",
+            "TestSolidMassController uiBtn_lvkuai1>uiBtnfama>50g>20g>20g2>10g>youmaSlider=2>shown:lvkuai1shuju",
             "BalanceUseController slider=0>circleSlider=0.5>shaobeiObj@tuopan>tip:1>famaBtn>200g>100g>50g>20g>20g2>10g>5g>slideryouma2=10>panel:ShowPanel",
             "getDrugController slider=0>luomuslider=0.5>famaBtn>20g>20g2>slider=10>" + string.Concat(Enumerable.Repeat("quyaoCircle=1>", 4))
                 + "quyaoCircle=0.5>fangyaoCircle=1>fangyaoCircle=1>panel:ShowPanel",

@@ -502,6 +502,8 @@ namespace Host
         //   weights (Weights), each a toggle that reports to the lesson (TestSolidMassFamaToggle), in the panel of the weights
         //   button, whose press opens it (TestSolidMass's and the BalanceExtendUIs' join; the others join their own); TestMass's
         //   weights button is its operate panel's xuanfamaBtn, its box without the 5 g, which its code never reads.
+        //   TestSolidMass's three block buttons (uiBtn_lvkuai1..3) in its operate panel, button i placing block i
+        //   (lvkuaiBtnClicked(i), the scene's saved call), its blocks named as it compares them (lvkuai (1) ..).
         //   TestVolumeMass's blocks, named by their volumes as it compares them, under its operate UI; BalanceUse's beaker,
         //   dragged (QuickDrag) onto the right pan (BalanceColliderTrack) above it; TestStoneDensity's two cards in kapian,
         //   named (our names) by the mass and volume its density is worked from (30.2, 11), each dragged (QuickDrag) onto the
@@ -554,6 +556,14 @@ namespace Host
                     Box(Held<GameObject>("uiBtnfama"));
                     solid.uiBtnfama.GetComponent<Button>().onClick.AddListener(solid.famaBtnClick);
                     solid.uiBtnyouma.GetComponent<Button>().onClick.AddListener(solid.youmamaBtnClick);
+                    var place = (UnityAction<int>)Delegate.CreateDelegate(typeof(UnityAction<int>), solid, "lvkuaiBtnClicked");
+                    solid.uiBtn_lvkuais = new GameObject[3];
+                    foreach (int i in new[] { 0, 1, 2 })
+                    {
+                        solid.uiBtn_lvkuais[i] = Blank("uiBtn_lvkuai" + (i + 1), Held<GameObject>("caozuoUIPanel").transform);
+                        solid.uiBtn_lvkuais[i].GetComponent<Button>().onClick.AddListener(() => place(i));
+                        Held<HighlightPlus.HighlightEffect>("dragLvkuai" + (i + 1)).name = "lvkuai (" + (i + 1) + ")";
+                    }
                     break;
                 case TestMassController mass:
                     mass.famaUIbtn = lesson.transform.Find("xuanfamaBtn").GetComponent<Button>();
