@@ -417,6 +417,26 @@ namespace Tests
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 
+        // AtomicStructure's Concept page 4 shows its table with the rows hidden, and its narration (Concept3) shows them one
+        // by one, at its 10th, 17th and 26th second.
+        [Fact]
+        public void AtomicStructureNarrationShowsItsTableRows()
+        {
+            Component c = AppLesson.Open("AtomicStructure");
+            AppLesson.Click("ConceptBtn");
+            for (int page = 1; page <= 3; page++)
+                AppLesson.Click("SwitchRBtn", 1);
+            var shown = new List<string>();
+            // At 9.5, 12.5, 19.5 and 27.5 s of the narration (30 frames a second).
+            foreach (int frames in new[] { 285, 90, 210, 240 })
+            {
+                EngineLoop.RunFrames(frames);
+                shown.Add(string.Join(",", Field<GameObject[]>(c, "_tableLineObj").Select(r => r.activeSelf)));
+            }
+            Assert.Equal("False,False,False True,False,False True,True,False True,True,True", string.Join(" ", shown));
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
+
         // CentralAngle's slider runs 0..720: at 360, released, the angle shown is 60 degrees and the tip for the central
         // angle (0) opens (MathByTimeTipPanel); it stays its time (2.5 s from its fade-in), then fades out and closes.
         [Fact]

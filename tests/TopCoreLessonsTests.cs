@@ -81,6 +81,19 @@ namespace Tests
             Assert.Empty(AppLesson.Errors);
         }
 
+        // A demo timed by its narration, whose progress the lesson's code listens for: SoundBrocast's Concept page 1
+        // (narration Concept0) starts yanshi1 at the narration's 7th second.
+        [Fact]
+        public void NarrationStartsItsDemoAtItsSecond()
+        {
+            AppLesson.Open("SoundBrocastController");
+            AppLesson.Click("ConceptBtn", 195);
+            Assert.False(AppLesson.Playing("yanshi1"));
+            EngineLoop.RunFrames(30);
+            Assert.True(AppLesson.Playing("yanshi1"));
+            Assert.Empty(AppLesson.Errors);
+        }
+
         // Shared drag rule (Lens's App): a piece dragged by the mouse onto a holder for another lens goes back to its start;
         // the holder's own lens snaps onto its slot.
         [Fact]

@@ -6,7 +6,8 @@
 //   many Concept pages as their arrow handlers step through (the largest page number ClickBtnRight/ClickBtnLeft compare with,
 //   plus one); a step-table lesson (CharacterCurrencyController) keeps 4 pages a section, more Concept pages where
 //   its code steps further and more App pages where it shows further (the largest page SwitchAppTxt is given,
-//   plus one). The page texts, the narration clips and the step tables follow.
+//   plus one). The page texts, the narration clips (those of Narrations as long as their lesson's code reads them) and the
+//   step tables follow.
 // - Panels: each panel name that a maths, chemistry or top-level lesson opens (OpenUIView) gets its panel on the object of that name:
 //   MathOperatePanel (OperatePanel, OperatePanelI), MathIIOperatePanel (OperatePanelII), MathByTimeTipPanel (the
 //   tips: TipPanel, TipPanelBg, PlaneTipPanel, BubbleTextPanel, ResultPanel), ChemistryShowPanel (ShowPanel) and
@@ -117,6 +118,22 @@ namespace Host
             ["GraphicSimilarityController.tdown"] = 2,
         };
 
+        // Narrations that a lesson's code starts a demo at a second of (<class>: "narration:seconds ..."), each lasting a
+        // little past its latest cue (the others 2 s, Texts); the AudioMgr reports their progress, which the lesson's code
+        // listens for (SoundBrocast, Timbre, Tone and SoundProduction add their listener themselves, the others through Handlers).
+        static readonly Dictionary<string, string> Narrations = new Dictionary<string, string>
+        {
+            ["SoundBrocastController"] = "Concept0:8 Concept1:6 Concept3:15",
+            ["TimbreController"] = "Introduce0:9 Concept1:11.5 Concept2:11.5 Concept3:11",
+            ["ToneController"] = "Introduce0:13.5 Concept0:14.5 Concept3:28.5",
+            ["SoundProductionController"] = "Introduce0:10.5 Concept0:12.5 Concept1:6 Concept2:15.5 Concept3:19",
+            ["CharcoalBurningExperiment"] = "Concept0:9",
+            ["CompositionOfMatter"] = "Introduce0:13 Concept0:15",
+            ["DrainageGasCollectionDevice"] = "Introduce0:13",
+            ["WireBurningExperiment"] = "Concept0:10",
+            ["AtomicStructure"] = "Concept3:28",
+        };
+
         // Lessons whose App has more pages than one (<class>: pages): their arrow handlers step on past the page they test
         // (RotationOfFigure: its shape exercise on page 0, its angle exercise, on OperatePanelII, past it).
         static readonly Dictionary<string, int> AppPages = new Dictionary<string, int>
@@ -202,6 +219,13 @@ namespace Host
                 GameObject tapped = (GameObject)Fill(lesson, root.GetField(model));
                 tapped.AddComponent<BoxCollider>();
                 tapped.AddComponent<MouseCheck>();
+            }
+            if (Narrations.TryGetValue(root.Name, out string narrations))
+            {
+                AudioMgr audio = UnityEngine.Object.FindObjectOfType<AudioMgr>(true);
+                var seconds = narrations.Split(' ').Select(n => n.Split(':')).ToDictionary(n => n[0], n => float.Parse(n[1], System.Globalization.CultureInfo.InvariantCulture));
+                audio.audioClip = audio.audioClip.Select(c => seconds.TryGetValue(c.name, out float s) ? AudioClip.Create(c.name, (int)(s * 44100), 1, 44100, false) : c).ToArray();
+                audio.isCallBackProgress = true;
             }
             JoinHandlers(lesson);
         }
