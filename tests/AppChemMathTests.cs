@@ -101,6 +101,7 @@ namespace Tests
             "TestVolumeMassController 5>20g>10g>youmaSlider=3.5>shown:shuju_5",
             "TestWaterMassController shaobeiUIBtn>50g>20g>20g2>10g>youmaSlider=0.8>shown:shuju_kongshaobei",
             "TestMassController xuanfamaBtn>20g>20g2>10g>label:Text100g=50g",
+            "TestSolidMassController uiBtn_lvkuai1>uiBtnfama>50g>20g>20g2>10g>youmaSlider=2>shown:lvkuai1shuju",
             "BalanceUseController slider=0>circleSlider=0.5>shaobeiObj@tuopan>tip:1>famaBtn>200g>100g>50g>20g>20g2>10g>5g>slideryouma2=10>panel:ShowPanel",
             "getDrugController slider=0>luomuslider=0.5>famaBtn>20g>20g2>slider=10>" + string.Concat(Enumerable.Repeat("quyaoCircle=1>", 4))
                 + "quyaoCircle=0.5>fangyaoCircle=1>fangyaoCircle=1>panel:ShowPanel",
@@ -413,6 +414,26 @@ namespace Tests
             Assert.False(Seen("panel:ShowPanel"));
             Assert.True(Seen("audio:App2"));
             Assert.True(EngineLoop.RunUntil(() => Seen("panel:ShowPanel"), 5));
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
+
+        // AtomicStructure's Concept page 4 shows its table with the rows hidden, and its narration (Concept3) shows them one
+        // by one, at its 10th, 17th and 26th second.
+        [Fact]
+        public void AtomicStructureNarrationShowsItsTableRows()
+        {
+            Component c = AppLesson.Open("AtomicStructure");
+            AppLesson.Click("ConceptBtn");
+            for (int page = 1; page <= 3; page++)
+                AppLesson.Click("SwitchRBtn", 1);
+            var shown = new List<string>();
+            // At 9.5, 12.5, 19.5 and 27.5 s of the narration (30 frames a second).
+            foreach (int frames in new[] { 285, 90, 210, 240 })
+            {
+                EngineLoop.RunFrames(frames);
+                shown.Add(string.Join(",", Field<GameObject[]>(c, "_tableLineObj").Select(r => r.activeSelf)));
+            }
+            Assert.Equal("False,False,False True,False,False True,True,False True,True,True", string.Join(" ", shown));
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 

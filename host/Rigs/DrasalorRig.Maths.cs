@@ -6,7 +6,8 @@
 //   many Concept pages as their arrow handlers step through (the largest page number ClickBtnRight/ClickBtnLeft compare with,
 //   plus one); a step-table lesson (CharacterCurrencyController) keeps 4 pages a section, more Concept pages where
 //   its code steps further and more App pages where it shows further (the largest page SwitchAppTxt is given,
-//   plus one). The page texts, the narration clips and the step tables follow.
+//   plus one). The page texts, the narration clips (those of Narrations as long as their lesson's code reads them) and the
+//   step tables follow.
 // - Panels: each panel name that a maths, chemistry or top-level lesson opens (OpenUIView) gets its panel on the object of that name:
 //   MathOperatePanel (OperatePanel, OperatePanelI), MathIIOperatePanel (OperatePanelII), MathByTimeTipPanel (the
 //   tips: TipPanel, TipPanelBg, PlaneTipPanel, BubbleTextPanel, ResultPanel), ChemistryShowPanel (ShowPanel) and
@@ -117,6 +118,22 @@ namespace Host
             ["GraphicSimilarityController.tdown"] = 2,
         };
 
+        // Narrations that a lesson's code starts a demo at a second of (<class>: "narration:seconds ..."), each lasting a
+        // little past its latest cue (the others 2 s, Texts); the AudioMgr reports their progress, which the lesson's code
+        // listens for (SoundBrocast, Timbre, Tone and SoundProduction add their listener themselves, the others through Handlers).
+        static readonly Dictionary<string, string> Narrations = new Dictionary<string, string>
+        {
+            ["SoundBrocastController"] = "Concept0:8 Concept1:6 Concept3:15",
+            ["TimbreController"] = "Introduce0:9 Concept1:11.5 Concept2:11.5 Concept3:11",
+            ["ToneController"] = "Introduce0:13.5 Concept0:14.5 Concept3:28.5",
+            ["SoundProductionController"] = "Introduce0:10.5 Concept0:12.5 Concept1:6 Concept2:15.5 Concept3:19",
+            ["CharcoalBurningExperiment"] = "Concept0:9",
+            ["CompositionOfMatter"] = "Introduce0:13 Concept0:15",
+            ["DrainageGasCollectionDevice"] = "Introduce0:13",
+            ["WireBurningExperiment"] = "Concept0:10",
+            ["AtomicStructure"] = "Concept3:28",
+        };
+
         // Lessons whose App has more pages than one (<class>: pages): their arrow handlers step on past the page they test
         // (RotationOfFigure: its shape exercise on page 0, its angle exercise, on OperatePanelII, past it).
         static readonly Dictionary<string, int> AppPages = new Dictionary<string, int>
@@ -202,6 +219,13 @@ namespace Host
                 GameObject tapped = (GameObject)Fill(lesson, root.GetField(model));
                 tapped.AddComponent<BoxCollider>();
                 tapped.AddComponent<MouseCheck>();
+            }
+            if (Narrations.TryGetValue(root.Name, out string narrations))
+            {
+                AudioMgr audio = UnityEngine.Object.FindObjectOfType<AudioMgr>(true);
+                var seconds = narrations.Split(' ').Select(n => n.Split(':')).ToDictionary(n => n[0], n => float.Parse(n[1], System.Globalization.CultureInfo.InvariantCulture));
+                audio.audioClip = audio.audioClip.Select(c => seconds.TryGetValue(c.name, out float s) ? AudioClip.Create(c.name, (int)(s * 44100), 1, 44100, false) : c).ToArray();
+                audio.isCallBackProgress = true;
             }
             JoinHandlers(lesson);
         }
@@ -502,6 +526,8 @@ namespace Host
         //   weights (Weights), each a toggle that reports to the lesson (TestSolidMassFamaToggle), in the panel of the weights
         //   button, whose press opens it (TestSolidMass's and the BalanceExtendUIs' join; the others join their own); TestMass's
         //   weights button is its operate panel's xuanfamaBtn, its box without the 5 g, which its code never reads.
+        //   TestSolidMass's three block buttons (uiBtn_lvkuai1..3) in its operate panel, button i placing block i
+        //   (lvkuaiBtnClicked(i), the scene's saved call), its blocks named as it compares them (lvkuai (1) ..).
         //   TestVolumeMass's blocks, named by their volumes as it compares them, under its operate UI; BalanceUse's beaker,
         //   dragged (QuickDrag) onto the right pan (BalanceColliderTrack) above it; TestStoneDensity's two cards in kapian,
         //   named (our names) by the mass and volume its density is worked from (30.2, 11), each dragged (QuickDrag) onto the
@@ -554,6 +580,14 @@ namespace Host
                     Box(Held<GameObject>("uiBtnfama"));
                     solid.uiBtnfama.GetComponent<Button>().onClick.AddListener(solid.famaBtnClick);
                     solid.uiBtnyouma.GetComponent<Button>().onClick.AddListener(solid.youmamaBtnClick);
+                    var place = (UnityAction<int>)Delegate.CreateDelegate(typeof(UnityAction<int>), solid, "lvkuaiBtnClicked");
+                    solid.uiBtn_lvkuais = new GameObject[3];
+                    foreach (int i in new[] { 0, 1, 2 })
+                    {
+                        solid.uiBtn_lvkuais[i] = Blank("uiBtn_lvkuai" + (i + 1), Held<GameObject>("caozuoUIPanel").transform);
+                        solid.uiBtn_lvkuais[i].GetComponent<Button>().onClick.AddListener(() => place(i));
+                        Held<HighlightPlus.HighlightEffect>("dragLvkuai" + (i + 1)).name = "lvkuai (" + (i + 1) + ")";
+                    }
                     break;
                 case TestMassController mass:
                     mass.famaUIbtn = lesson.transform.Find("xuanfamaBtn").GetComponent<Button>();
