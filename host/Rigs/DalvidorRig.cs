@@ -1,5 +1,6 @@
 // Lesson rig of the DALVIDOR lessons, the top-level inverted pot and the ZENNOTIA dinosaur tours: one
-// scene per lesson, named after its root class. A scene holds the main camera (5 back from the models), the narration object
+// scene per lesson, named after its root class. A scene holds the main camera (5 back from the models), the touch input
+// that turns the models (LeanTouch, before them, so that its fingers are read in the frame they change), the narration object
 // "UIinterface" (a PeiYinAudioManager with blank clips), the tag and page managers, and the lesson's own objects (each of its classes on one root, wired to each other as the
 // scene file would). Pages that their start class opens start inactive, as in the scene. The scene holds
 // what every lesson scene holds (LessonScene), whose AR check calls StartApp() (or the page's Show(), the
@@ -56,6 +57,7 @@ namespace Host
                 cam.tag = "MainCamera";
                 cam.AddComponent<Camera>();
                 cam.transform.position = new Vector3(0, 0, -5);
+                new GameObject("LeanTouch").AddComponent<Lean.Touch.LeanTouch>();
                 EngineLoop.Post(JoinButtons);
                 var voice = new GameObject("UIinterface").AddComponent<PeiYinAudioManager>();
                 voice.audioPlayer = voice.gameObject.AddComponent<AudioSource>();
@@ -141,7 +143,7 @@ namespace Host
 
         // The scene's models, materials, buttons and page panels: each null GameObject, Material or
         // Button, and each empty array of them or of components, gets blank ones (Count of them). A
-        // model has a renderer, an Animation and the touch rotation that the lessons lock and unlock.
+        // model has a renderer, an Animation, and the touch rotation where the lesson locks and unlocks it.
         static void Fill(Component c, string[] pageNames)
         {
             foreach (FieldInfo f in Fields(c.GetType()))
@@ -176,7 +178,7 @@ namespace Host
                     continue;
                 }
                 if (f.GetValue(c) == null && (ft == typeof(GameObject) || ft == typeof(Material) || ft == typeof(Button)))
-                    f.SetValue(c, Make(ft, f.Name, c.gameObject));
+                    f.SetValue(c, Make(ft, f.Name, c.gameObject, Turned(f)));
                 Type e = ft.GetElementType();
                 if (e == null || (f.GetValue(c) is Array a && a.Length > 0))
                     continue;
@@ -189,7 +191,7 @@ namespace Host
             }
         }
 
-        static object Make(Type t, string name, GameObject parent)
+        static object Make(Type t, string name, GameObject parent, bool turned = false)
         {
             if (t == typeof(Material))
                 return new Material(Shader.Find("Standard"));
@@ -200,7 +202,8 @@ namespace Host
             {
                 go.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Standard"));
                 go.AddComponent<Animation>();
-                go.AddComponent<LeanTouchRotateX>();
+                if (turned)
+                    go.AddComponent<LeanTouchRotateX>();
                 return go;
             }
             if (t == typeof(Button))
@@ -293,10 +296,12 @@ namespace Host
             }).ToArray());
         }
 
-        // An atom of the element labs: its collider (a small sphere) and its shell's material.
+        // An atom of the element labs: its collider (a small sphere), its shell's material and its
+        // touch rotation, off until the lesson turns it on (the oxide lab's main atom, once bonded).
         static Element Atom(GameObject go)
         {
             Element atom = go.AddComponent<Element>();
+            (atom.rotateX = go.AddComponent<LeanTouchRotateX>()).enabled = false;
             atom.spCl = go.AddComponent<SphereCollider>();
             atom.spCl.radius = 0.01f;
             atom.outKerMat = new Material(Shader.Find("Standard"));
@@ -498,7 +503,7 @@ namespace Host
         // polySurface4.
         static void LubanLock(LockManager manager, List<Component> made)
         {
-            GameObject model = (GameObject)Make(typeof(GameObject), "lock", manager.gameObject);
+            GameObject model = (GameObject)Make(typeof(GameObject), "lock", manager.gameObject, true);
             GameObject page = made.OfType<LockUIPnael>().First().gameObject;
             LockBase lockBase = model.AddComponent<LockBase>();
             typeof(LockBase).GetField("lockAni", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(lockBase, model.GetComponent<Animation>());

@@ -74,5 +74,29 @@ namespace Host
             }
             return n >= 0 && (il[j] == 0x9A || il[j] == 0xA3 || il[j] == 0x8F) ? n + 1 : 0;
         }
+
+        // Whether the app's code turns the object of field f by a drag: it reads f (or an entry of it,
+        // ldfld f; index; ldelem.ref) and gets that object's LeanTouchRotateX (of either namespace).
+        public static bool Turned(FieldInfo f) => Turning.Value.Contains(f.MetadataToken);
+
+        static readonly Lazy<HashSet<int>> Turning = new Lazy<HashSet<int>>(() =>
+        {
+            const BindingFlags all = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            var fields = new HashSet<int>();
+            foreach (MethodInfo m in typeof(LeanTouchRotateX).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters).SelectMany(t => t.GetMethods(all)))
+            {
+                byte[] il = m.GetMethodBody()?.GetILAsByteArray() ?? new byte[0];
+                int[] at = Starts(il).ToArray();
+                for (int k = 0; k + 1 < at.Length; k++)
+                {
+                    int call = k + 3 < at.Length && il[at[k + 2]] == 0x9A ? at[k + 3] : at[k + 1];
+                    if (il[at[k]] == 0x7B && (il[call] == 0x6F || il[call] == 0x28) && !m.IsGenericMethod
+                        && m.Module.ResolveMethod(BitConverter.ToInt32(il, call + 1)) is MethodInfo get && get.Name == "GetComponent"
+                        && get.IsGenericMethod && get.GetGenericArguments()[0].Name == "LeanTouchRotateX")
+                        fields.Add(BitConverter.ToInt32(il, at[k] + 1));
+                }
+            }
+            return fields;
+        });
     }
 }

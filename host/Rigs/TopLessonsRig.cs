@@ -53,6 +53,8 @@ namespace Host
             cam.tag = "MainCamera";
             cam.AddComponent<Camera>();
             cam.AddComponent<UnityStandardAssets.ImageEffects.ColorCorrectionCurves>();
+            // The touch input that turns the models (made first, so that its fingers are read in the frame they change).
+            new GameObject("LeanTouch").AddComponent<Lean.Touch.LeanTouch>();
             // The plane toggle (on: the lesson's model on the floor, off: on the page), joined as the scene binds it.
             var ground = new GameObject("GroundPlaneManager").AddComponent<CommonPlaneGroundScript>();
             ground.imagePlaneToggle = Blank("imagePlaneToggle", ground.transform).AddComponent<Toggle>();
@@ -548,12 +550,6 @@ namespace Host
             {
                 CommonPlaneGroundScript ground = Shared();
                 EngineLoop.Post(DalvidorRig.JoinButtons);
-                if (manager[0] == typeof(drasalor_xiaohuaController) || manager[0] == typeof(drasalor_xueyexunhuanController))
-                {
-                    // Their models (the digestion model, the heart) turn with LeanTouchRotateX, which reads the fingers of LeanTouch
-                    // (made first, so that they are read in the frame they change).
-                    new GameObject("LeanTouch").AddComponent<Lean.Touch.LeanTouch>();
-                }
                 var roots = new List<Component>();
                 GameObject main = new GameObject(manager.Length > 1 ? "Manager" : manager[0].Name);
                 main.AddComponent<AudioSource>();

@@ -116,8 +116,7 @@ namespace Host
         static Component Atom(Type type, string name, GameObject parent, Vector3 at, float radius)
         {
             GameObject go = Renderer(name, parent);
-            if (type.Namespace == "C")
-                go.AddComponent<C.LeanTouchRotateX>();
+            go.AddComponent(type.Namespace == "C" ? typeof(C.LeanTouchRotateX) : typeof(LeanTouchRotateX));
             go.transform.localPosition = at;
             SphereCollider sphere = go.AddComponent<SphereCollider>();
             sphere.radius = radius;
@@ -369,20 +368,24 @@ namespace Host
             return buttons;
         }
 
+        // The main camera, and the touch input that turns the models (LeanTouch, made before them, so
+        // that its fingers are read in the frame they change).
         static void Camera()
         {
             var cam = new GameObject("Main Camera");
             cam.tag = "MainCamera";
             cam.AddComponent<Camera>();
+            new GameObject("LeanTouch").AddComponent<Lean.Touch.LeanTouch>();
         }
 
-        public static GameObject Renderer(string name, GameObject parent = null)
+        public static GameObject Renderer(string name, GameObject parent = null, bool turned = false)
         {
             var go = new GameObject(name);
             if (parent != null)
                 go.transform.SetParent(parent.transform, false);
             go.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Standard"));
-            go.AddComponent<LeanTouchRotateX>();
+            if (turned)
+                go.AddComponent<LeanTouchRotateX>();
             return go;
         }
 
@@ -408,7 +411,7 @@ namespace Host
 
         // The scene's models, materials and UI parts: each null GameObject or Material and each empty
         // array of GameObject, Material, Sprite or Component gets blank ones (Count of them); a model
-        // has a renderer and the touch rotation that the lessons lock and unlock.
+        // has a renderer, and the touch rotation where the lesson locks and unlocks it.
         public const int Count = 6;
 
         static void Arrays(Component c)
@@ -418,7 +421,7 @@ namespace Host
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if ((f.FieldType == typeof(GameObject) || f.FieldType == typeof(Material)) && f.GetValue(c) == null && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
-                        f.SetValue(c, f.FieldType == typeof(Material) ? (object)new Material(Shader.Find("Standard")) : Renderer(f.Name, c.gameObject));
+                        f.SetValue(c, f.FieldType == typeof(Material) ? (object)new Material(Shader.Find("Standard")) : Renderer(f.Name, c.gameObject, Turned(f)));
                     if (f.FieldType == typeof(Button) && f.GetValue(c) == null && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
                         f.SetValue(c, Button(f.Name, c.gameObject));
                     Type e = f.FieldType.GetElementType();
@@ -428,7 +431,7 @@ namespace Host
                     for (int i = 0; i < Count; i++)
                     {
                         if (e == typeof(GameObject))
-                            v.SetValue(Renderer(f.Name + i, c.gameObject), i);
+                            v.SetValue(Renderer(f.Name + i, c.gameObject, Turned(f)), i);
                         else if (e == typeof(Material))
                             v.SetValue(new Material(Shader.Find("Standard")), i);
                         else if (e == typeof(Button))
