@@ -321,7 +321,8 @@ namespace Tests
 
         // Luban lock, simple assembly: all pieces but the first hide; each piece the tray hands out
         // and that is let go on its slot shows the next piece of the lock; when all 18 stand, the
-        // last piece flashes, a click on it takes the lock apart and the replay button starts over.
+        // last piece flashes, a click on it takes the lock apart and the replay button starts over; a
+        // drag turns the lock (unlocked as each piece is let go).
         [Fact]
         public void LubanLockAssemblesAndReplays()
         {
@@ -349,6 +350,9 @@ namespace Tests
             Assert.Equal(0, manager.modeIndex);
             Assert.Equal(" x 17", tray.comNumber.text);
             Assert.True(Until(() => !items[1].gameObject.activeSelf));
+            Quaternion was = manager.lockbase.transform.rotation;
+            float turn = TopLessonsTests.DragAcross();
+            Assert.Equal(turn, Quaternion.Angle(was, manager.lockbase.transform.rotation), 2);
             Assert.Empty(Errors);
         }
 

@@ -381,7 +381,8 @@ namespace Tests
         // hidden until the experiment page, whose self-assembly button brings the strip. A part dragged
         // from its button onto another's place goes back; each one on its place is finished with its
         // button off and its pieces in the placed look; the last one shows the finish panel, whose
-        // "again" starts over with the pieces back in the look the assembly started with.
+        // "again" starts over with the pieces back in the look the assembly started with, and the model,
+        // unlocked again, turns under a drag.
         [Fact]
         public void JetEngineWrongDragSendsThePartBackAndRightOnesFinish()
         {
@@ -412,7 +413,20 @@ namespace Tests
             Press(ui.pingzhuangBtn, 60);
             Assert.True(ui.btn1[0].interactable);
             Assert.Equal(look, ZennotiaTests.Pieces(planes.planes.Length));
+            Transform model = EngineModeManager.Instance.zuzhuang.transform;
+            Quaternion was = model.rotation;
+            float turn = DragAcross();
+            Assert.Equal(turn, Quaternion.Angle(was, model.rotation), 2);
             NoErrors();
+        }
+
+        // A user's drag across the view (1 to the right, 10 in front of the camera); the turn (degrees)
+        // that it gives a model that the code lets turn: a degree per 5 pixels.
+        internal static float DragAcross()
+        {
+            float pixels = Camera.main.WorldToScreenPoint(new Vector3(1, 0, 10)).x - Camera.main.WorldToScreenPoint(new Vector3(0, 0, 10)).x;
+            MouseDrag(new Vector3(0, 0, 10), new Vector3(1, 0, 10));
+            return pixels / 5;
         }
 
         static T Open<T>(string scene) where T : Component

@@ -133,12 +133,13 @@ namespace Tests
         // part dragged from its button onto another's place goes back; each one dragged to its place
         // turns its button off and its pieces to the placed look, and the last one finishes the model
         // (Shuinian's then in its play look) and shows the finish panel, whose "again" starts over,
-        // the pieces back in the look the assembly started with.
+        // the pieces back in the look the assembly started with, and a drag turns the model (unlocked
+        // again), not the strip.
         [Theory]
-        [InlineData("SMStartApp", "Btn_ZhijiPingzhuang", "ZailaiyichiBtn", 3)]
-        [InlineData("LGSCStartApp", "Btn_ZhijiPingzhuang", "ZailaiyichiBtn", 4)]
-        [InlineData("StartAppShuinian", "Btn_zhijizhuzhuang", "pingzhuangBtn", 4)]
-        public void SelfAssemblyFinishes(string scene, string self, string again, int parts)
+        [InlineData("SMStartApp", "Btn_ZhijiPingzhuang", "ZailaiyichiBtn", 3, "SMZhuzhuangManager/Game_Main")]
+        [InlineData("LGSCStartApp", "Btn_ZhijiPingzhuang", "ZailaiyichiBtn", 4, "LGSCZuzhuang/Game_Main")]
+        [InlineData("StartAppShuinian", "Btn_zhijizhuzhuang", "pingzhuangBtn", 4, "Suinian_ModelManager/Main")]
+        public void SelfAssemblyFinishes(string scene, string self, string again, int parts, string model)
         {
             Open(scene);
             Press(Page().principleBtn, 0);
@@ -162,6 +163,11 @@ namespace Tests
             Press(Btn(again), 60);
             Assert.True(Btn("btn1").interactable);
             Assert.Equal(look, Pieces(parts));
+            Transform turned = GameObject.Find(model).transform, strip = Btn("btn1").transform.parent;
+            Quaternion was = turned.rotation;
+            float turn = TopLessonsTests.DragAcross();
+            Assert.Equal(turn, Quaternion.Angle(was, turned.rotation), 2);
+            Assert.Equal(Quaternion.identity, strip.rotation);
             Assert.Empty(Errors);
         }
 
