@@ -140,6 +140,9 @@ namespace Host
             }
             if (root is drasalor_jilongController dino)
             {
+                // Its own LeanTouch, which its code switches with its rotation, in place of the scene's (two would read
+                // each finger twice a frame, so its move would read none).
+                UnityEngine.Object.DestroyImmediate(GameObject.Find("LeanTouch"));
                 root.gameObject.AddComponent<Lean.Touch.LeanTouch>();
                 root.gameObject.AddComponent<LeanTouchRotate>();
                 // The dinosaur (jilong_obj) and its holder (p), outside the lesson's object, which
