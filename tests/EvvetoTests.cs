@@ -249,6 +249,25 @@ namespace Tests
             Assert.Empty(AppLesson.Errors);
         }
 
+        // DianCiTie's App: button3 shows the slider (0..100, the clip's length), which the user drags to 35 and lets go: the
+        // operate panel plays Take60-0 on the lesson's model, whose end shows the pin counts of the 30-40 band.
+        [Fact]
+        public void DianCiTieSliderShowsPinCounts()
+        {
+            AppLesson.Open("DianCiTieController", 5);
+            DianCiTieController lesson = Lesson<DianCiTieController>();
+            Click("AppBtn");
+            AppLesson.Click(lesson.button3, 2);
+            Slider slider = lesson.slider.GetComponent<Slider>();
+            Assert.True(EngineLoop.RunUntil(() => slider.gameObject.activeInHierarchy, 10));
+            slider.value = 35;
+            AppLesson.Pointer(slider, UnityEngine.EventSystems.ExecuteEvents.pointerUpHandler);
+            int Pins(Text t) => int.Parse(t.text.TrimEnd('枚'));
+            Assert.True(EngineLoop.RunUntil(() => Pins(lesson.bt1) >= 28 && Pins(lesson.bt1) <= 30 && Pins(lesson.bt2) >= 19 && Pins(lesson.bt2) <= 21, 10),
+                lesson.bt1.text + " " + lesson.bt2.text);
+            Assert.Empty(AppLesson.Errors);
+        }
+
         // Caliper: in the app step the rotate button opens the rotate menu, where each press of the right
         // button turns the ruler 15 degrees; six presses reach 90 degrees, whose marker (pos4) is then shown.
         // The scene's caliper, dragged and let go away from its slot, goes back to its start; let go over its

@@ -42,7 +42,7 @@
 // Roer's operate panel (opened by the main panel's App button), Roer's pack panel (opened by the main
 // panel's PackBtn; its assemble panel has a drag item per part; its achievement panel brings it back),
 // NuclearEnergyStove's toggles and marker (Stove) and NuclearEnergy's material buttons and position toggles (Nuclear)
-// their lesson's methods (Join), as the scenes joined them.
+// their lesson's methods, and DianCiTie's operate panel the lesson's model and slider (Join), as the scenes joined them.
 // Every child the rig makes is a blank placeholder; a button has its label (a child Text showing 0,
 // as the lessons' keypad keys), and the helper scripts a lesson's models carry (Helpers) have the
 // objects they find by name.
@@ -168,12 +168,14 @@ namespace Host
         // Clips whose length a lesson's code reads (lesson: the model it plays them on, seconds, clips; "clip:seconds" a clip's
         // own): LeBalance's slider scrubs its lever clips over their length, and its windows lie between 3 and 7.7 s; Archimedes'
         // and DrainLiquid's hanging clips take their readings at 2 s; Time's and MeasuringAverageSpeed's stopwatches run a full
-        // minute (read in windows up to 3 s and 8.5 s, later "too late"); the others' events and times lie up to a little before their clip's length.
+        // minute (read in windows up to 3 s and 8.5 s, later "too late"); DianCiTie's App slider ranges over its clip's length, read in
+        // bands up to 100; the others' events and times lie up to a little before their clip's length.
         static readonly Dictionary<string, (string model, float seconds, string[] clips)> Lengths = new Dictionary<string, (string, float, string[])>
         {
             ["LeBalanceController"] = ("app_anima", 8, new[] { "LeverBalance", "LeverBalance20", "LeverBalance2", "LeverBalance202" }),
             ["ArchimedesController"] = ("anim", 2.5f, Hangs),
             ["DrainLiquidController"] = ("anim", 2.5f, Hangs),
+            ["DianCiTieController"] = ("app", 100, new[] { "diancitieapp" }),
             ["TimeController"] = ("miaobiao", 60, new[] { "Time8" }),
             ["MeasuringAverageSpeedController"] = ("miaobiao", 60, new[] { "Time10" }),
             ["ResistanceController"] = ("anim", 2, new[] { "_resistanceabihe", "_resistancebbihe", "_resistancecbihe", "_resistancedbihe" }),
@@ -1351,7 +1353,8 @@ namespace Host
         // The panel controls the lost scenes joined to the lesson: the controls of Joins; Roer's operate
         // panel, opened by the main panel's App button, starts the lesson's operate step
         // (UIEventID.Play), whose end unlocks its button, and its crosshair Circle, at the screen's centre, is the lesson's aimPos;
-        // NuclearEnergyStove's operate panel (Stove) and NuclearEnergy's (Nuclear);
+        // NuclearEnergyStove's operate panel (Stove) and NuclearEnergy's (Nuclear); DianCiTie's, whose model (all) and slider
+        // ("01", its one entry of Sliders) are the lesson's;
         // a pack lesson's (Roer's) pack panel (CommonPackPanel), opened by the main panel's pack button
         // PackBtn (as the Legacy main panel's), starts its take-apart clip (UIEventID.Img: ClickPack),
         // the lesson's second step beside the operate one (each a button of CommonCharacterBase's); its
@@ -1380,6 +1383,11 @@ namespace Host
                 Stove(stove);
             if (op is NuclearEnergyOperatePanel nuclear)
                 Nuclear(nuclear);
+            if (op is DRASALOR.EVVETO.DianCiTieOperatePanel dian && lesson is DRASALOR.EVVETO.DianCiTieController d)
+            {
+                d.slider.name = "01";
+                (dian.all, dian.slider, dian.Sliders) = (d.all, d.slider.GetComponent<Slider>(), new[] { d.slider.GetComponent<Slider>() });
+            }
             if (lesson is CommonCharacterPackBase)
             {
                 UIBase pack = panels["PackPanel"] = Panel("PackPanel", typeof(CommonPackPanel));
