@@ -25,14 +25,14 @@ namespace Tests
 
         // The scene holds one lesson (no second one made for a helper's field of a lesson's type);
         // page 1 of its concept section (of the app section where it has no concept steps) plays
-        // that step's clip; each "field:value" of pages (a model shown, a label's text) is met at the
+        // that step's clip; each "field:value" of pages (a model shown, an array's first, a label's text) is met at the
         // end of a page's clip, the first on this page, the next ones after a press of the right arrow.
         [Theory]
         [InlineData("ArchimedesController", "Concept", "_archi3")]
         [InlineData("BoilingController", "Concept", "_boiling3")]
         [InlineData("BuotancyController", "Concept", "_buoy3")]
         [InlineData("CognitiveCurrentController", "Concept", "_Cogn0-30")]
-        [InlineData("CurrentLawController", "Concept", "Current185-192")]
+        [InlineData("CurrentLawController", "Concept", "Current185-192", "dengpaoAll:on _light:on")]
         [InlineData("DianCiTieController", "Concept", "Take130-150", "ciGanXian:on bt1:22枚")]
         [InlineData("LengthController", "Concept", "Length2")]
         [InlineData("DrainLiquidController", "Concept", "_archiguaceliji")]
@@ -76,7 +76,8 @@ namespace Tests
                 string[] w = want[i].Split(':');
                 if (i > 0)
                     Click("SwitchRBtn");
-                var c = (Component)lesson.GetType().GetField(w[0]).GetValue(lesson);
+                object v = lesson.GetType().GetField(w[0]).GetValue(lesson);
+                var c = (Component)(v is System.Array a ? a.GetValue(0) : v);
                 Assert.True(EngineLoop.RunUntil(() => c is Text t ? t.text == w[1] : c.gameObject.activeInHierarchy, 10), scene + ": " + string.Join(":", w));
             }
             Assert.Empty(AppLesson.Errors);

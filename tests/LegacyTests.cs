@@ -153,7 +153,7 @@ namespace Tests
         }
 
         // Elements: the introduce panel's structure button opens the info panel, whose step 1 sets
-        // the lesson's progress and fades the shell out; step 2 shows the electron, which dragged
+        // the lesson's progress, fades the shell out and shows the effects; step 2 shows the electron, which dragged
         // onto the atom bonds with it; the main panel's feature button shows the demo and its
         // feature panel, whose back button returns to the atom; the main panel's reset leads back
         // through the introduce panel to the info steps, from the first.
@@ -171,6 +171,7 @@ namespace Tests
             EngineLoop.RunFrames(60);
             Assert.Equal(1, element.Progress);
             Assert.Equal(0f, element.Alpha);
+            Assert.True(element.transform.Find("m_Effects").gameObject.activeSelf);
             Press("InfoPanel", "SwitchRBtn");
             Transform drag = element.transform.Find("drag");
             Assert.True(drag.gameObject.activeSelf);

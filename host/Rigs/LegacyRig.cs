@@ -108,6 +108,8 @@ namespace Host
                 Component lesson = character.AddComponent(root);
                 if (lesson is ElementCharacterBase)
                 {
+                    // The effects that the structure steps show, hidden until then.
+                    Set(lesson, "m_Effects", new Component[] { SceneParts.Child(character, "m_Effects", false).transform });
                     DragItems(character.transform, lesson);
                     Demo(character, lesson);
                 }
