@@ -19,8 +19,8 @@
 // tells SceneMgr.CheckARCallBack "no AR": it opens MainPanel and shows the character.
 // The root and the panels also get the scene data their code
 // reads (SceneData): each array of objects or assets that it indexes by a constant is sized to hold
-// that index (one it walks whole, its size of Sizes; one it only shows or enables whole, one, hidden or disabled
-// if the code shows or enables it), with blank placeholders; each transform it gets a
+// that index (one it walks whole, its size of Sizes; one it only shows or enables whole, one, as the opening's
+// Introduce state leaves it), with blank placeholders; each transform it gets a
 // UI control from a UI object with that control; each label that it parses as a number shows the number it
 // resets the label to (else 0); each asset field a blank asset named after it; each arc or circle
 // slider the handle beside it, a lesson root's on a canvas of its own under "Canvas" (whose raycaster
@@ -783,9 +783,11 @@ namespace Host
 
         // What the lost scene file held for the code of c, in its plainest form: arrays of objects
         // indexed by a constant (ldfld a; ldc.i4 n; ldelem) sized n + 1 with placeholder objects (one
-        // that it picks from at random, ldfld a; call GetRandom, one object; one of Sizes, its size; one that
-        // it only passes whole, ldfld a; ldc.i4 b (or a variable); call SetObjsActive or SetMonosEnabled, with the
-        // compiler's copy to a local between, one object, hidden (disabled) at the start if b is true: only later steps show it),
+        // that it picks from at random, ldfld a; call GetRandom, one object; one of Sizes, its size; one that it
+        // shows or enables only whole, ldfld a; ldc.i4.1 (or a variable); call SetObjsActive or SetMonosEnabled, the
+        // compiler's copy to a local aside, one object, started as the opening's Introduce state leaves it: as the
+        // lesson's ClickIntroduce or InitCharacter sets it, else shown where a variable shows it, else hidden (disabled),
+        // as a later step shows it),
         // numeric labels (ldfld t; get_text; Parse) showing the digits the code sets them to
         // (ldfld t; ldstr "1"; set_text), else "0", and transforms that it gets a UI control from
         // (ldfld t; callvirt GetComponent<ProceduralImage>) on a UI object holding that control, and text pickers
@@ -797,7 +799,8 @@ namespace Host
             var digits = new Dictionary<int, string>();
             var controls = new Dictionary<int, Type>();
             var choices = new List<string>();
-            var shown = new Dictionary<int, string>();
+            var shows = new HashSet<int>();
+            var start = new Dictionary<int, (int rank, bool hidden, string call)>();
             foreach ((MethodBase body, byte[] il) in Bodies(c.GetType()))
             {
                 Module module = body.Module;
@@ -814,8 +817,12 @@ namespace Host
                         : il[i + 5] == 0x13 && il[i + 7] == 0x11 && il[i + 6] == il[i + 8] ? 4 : 0);
                     int b = il[j] >= 0x02 && il[j] <= 0x09 || il[j] == 0x16 || il[j] == 0x17 ? 1 : il[j] == 0x0E || il[j] == 0x11 ? 2 : 0;
                     string whole = j + b + 4 < il.Length && (il[j + b] == 0x28 || il[j + b] == 0x6F) ? Token(module, il, j + b + 1) : null;
-                    if (whole == "SetObjsActive" || whole == "SetMonosEnabled")
-                        shown[field] = il[j] == 0x17 ? whole : shown.GetValueOrDefault(field);
+                    bool intro = body.Name == "ClickIntroduce" || body.Name == "InitCharacter", on = il[j] != 0x16;
+                    int rank = intro ? 3 : il[j] == 0x17 ? 1 : on ? 2 : 0;
+                    if ((whole == "SetObjsActive" || whole == "SetMonosEnabled") && on)
+                        shows.Add(field);
+                    if ((whole == "SetObjsActive" || whole == "SetMonosEnabled") && rank > start.GetValueOrDefault(field).rank)
+                        start[field] = (rank, intro ? !on : rank == 1, whole);
                     if (il[i + 5] == 0x6F && il[i + 10] == 0x28 && Token(module, il, i + 6) == "get_text"
                         && Token(module, il, i + 11) == "Parse")
                         parsed.Add(field);
@@ -838,16 +845,16 @@ namespace Host
                     continue;
                 Type e = f.FieldType.GetElementType();
                 if (f.FieldType.IsArray && (size.TryGetValue(f.MetadataToken, out int n) || Sizes.TryGetValue(c.GetType().Name + "." + f.Name, out n)
-                    || shown.ContainsKey(f.MetadataToken) && (n = 1) > 0) && typeof(UnityEngine.Object).IsAssignableFrom(e))
+                    || shows.Contains(f.MetadataToken) && (n = 1) > 0) && typeof(UnityEngine.Object).IsAssignableFrom(e))
                 {
                     Array a = Array.CreateInstance(e, n);
                     for (int i = 0; i < n; i++)
                         a.SetValue(Placeholder(f.Name + i, e, c.transform), i);
                     f.SetValue(c, a);
-                    string shows = shown.GetValueOrDefault(f.MetadataToken);
-                    foreach (object o in shows != null && !size.ContainsKey(f.MetadataToken) ? a : new object[0])
+                    var (_, hidden, call) = start.GetValueOrDefault(f.MetadataToken);
+                    foreach (object o in hidden && shows.Contains(f.MetadataToken) && !size.ContainsKey(f.MetadataToken) ? a : new object[0])
                     {
-                        if (shows == "SetObjsActive")
+                        if (call == "SetObjsActive")
                             (o as GameObject ?? ((Component)o).gameObject).SetActive(false);
                         else if (o is Renderer r)
                             r.enabled = false;
