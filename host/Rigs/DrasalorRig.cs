@@ -817,12 +817,15 @@ namespace Host
                         : il[i + 5] == 0x13 && il[i + 7] == 0x11 && il[i + 6] == il[i + 8] ? 4 : 0);
                     int b = il[j] >= 0x02 && il[j] <= 0x09 || il[j] == 0x16 || il[j] == 0x17 ? 1 : il[j] == 0x0E || il[j] == 0x11 ? 2 : 0;
                     string whole = j + b + 4 < il.Length && (il[j + b] == 0x28 || il[j + b] == 0x6F) ? Token(module, il, j + b + 1) : null;
-                    bool intro = body.Name == "ClickIntroduce" || body.Name == "InitCharacter", on = il[j] != 0x16;
-                    int rank = intro ? 3 : il[j] == 0x17 ? 1 : on ? 2 : 0;
-                    if ((whole == "SetObjsActive" || whole == "SetMonosEnabled") && on)
-                        shows.Add(field);
-                    if ((whole == "SetObjsActive" || whole == "SetMonosEnabled") && rank > start.GetValueOrDefault(field).rank)
-                        start[field] = (rank, intro ? !on : rank == 1, whole);
+                    if (whole == "SetObjsActive" || whole == "SetMonosEnabled")
+                    {
+                        bool intro = body.Name == "ClickIntroduce" || body.Name == "InitCharacter", on = il[j] != 0x16;
+                        int rank = intro ? 3 : il[j] == 0x17 ? 1 : on ? 2 : 0;
+                        if (on)
+                            shows.Add(field);
+                        if (rank > start.GetValueOrDefault(field).rank)
+                            start[field] = (rank, intro ? !on : rank == 1, whole);
+                    }
                     if (il[i + 5] == 0x6F && il[i + 10] == 0x28 && Token(module, il, i + 6) == "get_text"
                         && Token(module, il, i + 11) == "Parse")
                         parsed.Add(field);
