@@ -19,7 +19,8 @@
 // tells SceneMgr.CheckARCallBack "no AR": it opens MainPanel and shows the character.
 // The root and the panels also get the scene data their code
 // reads (SceneData): each array of objects or assets that it indexes by a constant is sized to hold
-// that index (one it walks whole, its size of Sizes), with blank placeholders; each transform it gets a
+// that index (one it walks whole, its size of Sizes; one it only shows or enables whole, one, as the opening's
+// Introduce state leaves it), with blank placeholders; each transform it gets a
 // UI control from a UI object with that control; each label that it parses as a number shows the number it
 // resets the label to (else 0); each asset field a blank asset named after it; each arc or circle
 // slider the handle beside it, a lesson root's on a canvas of its own under "Canvas" (whose raycaster
@@ -42,7 +43,7 @@
 // Roer's operate panel (opened by the main panel's App button), Roer's pack panel (opened by the main
 // panel's PackBtn; its assemble panel has a drag item per part; its achievement panel brings it back),
 // NuclearEnergyStove's toggles and marker (Stove) and NuclearEnergy's material buttons and position toggles (Nuclear)
-// their lesson's methods (Join), as the scenes joined them.
+// their lesson's methods, and DianCiTie's operate panel the lesson's model and slider (Join), as the scenes joined them.
 // Every child the rig makes is a blank placeholder; a button has its label (a child Text showing 0,
 // as the lessons' keypad keys), and the helper scripts a lesson's models carry (Helpers) have the
 // objects they find by name.
@@ -168,12 +169,14 @@ namespace Host
         // Clips whose length a lesson's code reads (lesson: the model it plays them on, seconds, clips; "clip:seconds" a clip's
         // own): LeBalance's slider scrubs its lever clips over their length, and its windows lie between 3 and 7.7 s; Archimedes'
         // and DrainLiquid's hanging clips take their readings at 2 s; Time's and MeasuringAverageSpeed's stopwatches run a full
-        // minute (read in windows up to 3 s and 8.5 s, later "too late"); the others' events and times lie up to a little before their clip's length.
+        // minute (read in windows up to 3 s and 8.5 s, later "too late"); DianCiTie's App slider ranges over its clip's length, read in
+        // bands up to 100; the others' events and times lie up to a little before their clip's length.
         static readonly Dictionary<string, (string model, float seconds, string[] clips)> Lengths = new Dictionary<string, (string, float, string[])>
         {
             ["LeBalanceController"] = ("app_anima", 8, new[] { "LeverBalance", "LeverBalance20", "LeverBalance2", "LeverBalance202" }),
             ["ArchimedesController"] = ("anim", 2.5f, Hangs),
             ["DrainLiquidController"] = ("anim", 2.5f, Hangs),
+            ["DianCiTieController"] = ("app", 100, new[] { "diancitieapp" }),
             ["TimeController"] = ("miaobiao", 60, new[] { "Time8" }),
             ["MeasuringAverageSpeedController"] = ("miaobiao", 60, new[] { "Time10" }),
             ["ResistanceController"] = ("anim", 2, new[] { "_resistanceabihe", "_resistancebbihe", "_resistancecbihe", "_resistancedbihe" }),
@@ -780,7 +783,11 @@ namespace Host
 
         // What the lost scene file held for the code of c, in its plainest form: arrays of objects
         // indexed by a constant (ldfld a; ldc.i4 n; ldelem) sized n + 1 with placeholder objects (one
-        // that it picks from at random, ldfld a; call GetRandom, one object; one of Sizes, its size),
+        // that it picks from at random, ldfld a; call GetRandom, one object; one of Sizes, its size; one that it
+        // shows or enables only whole, ldfld a; ldc.i4.1 (or a variable); call SetObjsActive or SetMonosEnabled, the
+        // compiler's copy to a local aside, one object, started as the opening's Introduce state leaves it: as the
+        // lesson's ClickIntroduce or InitCharacter sets it, else shown where a variable shows it, else hidden (disabled),
+        // as a later step shows it),
         // numeric labels (ldfld t; get_text; Parse) showing the digits the code sets them to
         // (ldfld t; ldstr "1"; set_text), else "0", and transforms that it gets a UI control from
         // (ldfld t; callvirt GetComponent<ProceduralImage>) on a UI object holding that control, and text pickers
@@ -792,6 +799,8 @@ namespace Host
             var digits = new Dictionary<int, string>();
             var controls = new Dictionary<int, Type>();
             var choices = new List<string>();
+            var shows = new HashSet<int>();
+            var start = new Dictionary<int, (int rank, bool hidden, string call)>();
             foreach ((MethodBase body, byte[] il) in Bodies(c.GetType()))
             {
                 Module module = body.Module;
@@ -804,6 +813,19 @@ namespace Host
                         size[field] = Math.Max(size.TryGetValue(field, out int m) ? m : 0, n);
                     else if (il[i + 5] == 0x28 && Token(module, il, i + 6) == "GetRandom" && !size.ContainsKey(field))
                         size[field] = 1;
+                    int j = i + 5 + (il[i + 5] >= 0x0A && il[i + 5] <= 0x0D && il[i + 6] == il[i + 5] - 4 ? 2
+                        : il[i + 5] == 0x13 && il[i + 7] == 0x11 && il[i + 6] == il[i + 8] ? 4 : 0);
+                    int b = il[j] >= 0x02 && il[j] <= 0x09 || il[j] == 0x16 || il[j] == 0x17 ? 1 : il[j] == 0x0E || il[j] == 0x11 ? 2 : 0;
+                    string whole = j + b + 4 < il.Length && (il[j + b] == 0x28 || il[j + b] == 0x6F) ? Token(module, il, j + b + 1) : null;
+                    if (whole == "SetObjsActive" || whole == "SetMonosEnabled")
+                    {
+                        bool intro = body.Name == "ClickIntroduce" || body.Name == "InitCharacter", on = il[j] != 0x16;
+                        int rank = intro ? 3 : il[j] == 0x17 ? 1 : on ? 2 : 0;
+                        if (on)
+                            shows.Add(field);
+                        if (rank > start.GetValueOrDefault(field).rank)
+                            start[field] = (rank, intro ? !on : rank == 1, whole);
+                    }
                     if (il[i + 5] == 0x6F && il[i + 10] == 0x28 && Token(module, il, i + 6) == "get_text"
                         && Token(module, il, i + 11) == "Parse")
                         parsed.Add(field);
@@ -825,13 +847,23 @@ namespace Host
                 if (f.GetValue(c) != null || (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)))
                     continue;
                 Type e = f.FieldType.GetElementType();
-                if (f.FieldType.IsArray && (size.TryGetValue(f.MetadataToken, out int n) || Sizes.TryGetValue(c.GetType().Name + "." + f.Name, out n))
-                    && typeof(UnityEngine.Object).IsAssignableFrom(e))
+                if (f.FieldType.IsArray && (size.TryGetValue(f.MetadataToken, out int n) || Sizes.TryGetValue(c.GetType().Name + "." + f.Name, out n)
+                    || shows.Contains(f.MetadataToken) && (n = 1) > 0) && typeof(UnityEngine.Object).IsAssignableFrom(e))
                 {
                     Array a = Array.CreateInstance(e, n);
                     for (int i = 0; i < n; i++)
                         a.SetValue(Placeholder(f.Name + i, e, c.transform), i);
                     f.SetValue(c, a);
+                    var (_, hidden, call) = start.GetValueOrDefault(f.MetadataToken);
+                    foreach (object o in hidden && shows.Contains(f.MetadataToken) && !size.ContainsKey(f.MetadataToken) ? a : new object[0])
+                    {
+                        if (call == "SetObjsActive")
+                            (o as GameObject ?? ((Component)o).gameObject).SetActive(false);
+                        else if (o is Renderer r)
+                            r.enabled = false;
+                        else
+                            ((Behaviour)o).enabled = false;
+                    }
                 }
                 else if (f.FieldType == typeof(Transform) && controls.TryGetValue(f.MetadataToken, out Type control))
                     f.SetValue(c, Blank(f.Name, c.transform).AddComponent(control).transform);
@@ -1351,7 +1383,8 @@ namespace Host
         // The panel controls the lost scenes joined to the lesson: the controls of Joins; Roer's operate
         // panel, opened by the main panel's App button, starts the lesson's operate step
         // (UIEventID.Play), whose end unlocks its button, and its crosshair Circle, at the screen's centre, is the lesson's aimPos;
-        // NuclearEnergyStove's operate panel (Stove) and NuclearEnergy's (Nuclear);
+        // NuclearEnergyStove's operate panel (Stove) and NuclearEnergy's (Nuclear); DianCiTie's, whose model (all) and slider
+        // ("01", its one entry of Sliders) are the lesson's;
         // a pack lesson's (Roer's) pack panel (CommonPackPanel), opened by the main panel's pack button
         // PackBtn (as the Legacy main panel's), starts its take-apart clip (UIEventID.Img: ClickPack),
         // the lesson's second step beside the operate one (each a button of CommonCharacterBase's); its
@@ -1380,6 +1413,11 @@ namespace Host
                 Stove(stove);
             if (op is NuclearEnergyOperatePanel nuclear)
                 Nuclear(nuclear);
+            if (op is DRASALOR.EVVETO.DianCiTieOperatePanel dian && lesson is DRASALOR.EVVETO.DianCiTieController d)
+            {
+                d.slider.name = "01";
+                (dian.all, dian.slider, dian.Sliders) = (d.all, d.slider.GetComponent<Slider>(), new[] { d.slider.GetComponent<Slider>() });
+            }
             if (lesson is CommonCharacterPackBase)
             {
                 UIBase pack = panels["PackPanel"] = Panel("PackPanel", typeof(CommonPackPanel));
