@@ -521,7 +521,7 @@ namespace Host
         }
 
         // Page texts of every section (pages[i] for Sections[i]) and the clip each page narrates
-        // ("Title", "Introduce0", ...), 2 s each, as the scene's AudioMgr holds them.
+        // ("Title", "Introduce0", ...), 2 s each (those of Narrations longer), as the scene's AudioMgr holds them.
         static void Texts(PhysicsTextData data, AudioMgr audio, int[] pages)
         {
             data.HeadStr = "Head";
