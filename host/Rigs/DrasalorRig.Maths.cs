@@ -119,7 +119,7 @@ namespace Host
         };
 
         // Narrations that a lesson's code starts a demo at a second of (<class>: "narration:seconds ..."), each lasting a
-        // little past its latest cue (the others 2 s, Texts); the AudioMgr reports their progress, which the lesson's code
+        // little past its latest cue (the others 2 s, Narration); the AudioMgr reports their progress, which the lesson's code
         // listens for (SoundBrocast, Timbre, Tone and SoundProduction add their listener themselves, the others through Handlers).
         static readonly Dictionary<string, string> Narrations = new Dictionary<string, string>
         {
@@ -208,24 +208,13 @@ namespace Host
             Measures(lesson);
             foreach (string[] field in (Unshown.TryGetValue(root.Name, out string unshown) ? unshown.Split(' ') : new string[0]).Select(f => f.Split('.')))
             {
-                object control = Fill(lesson, Field(root, field[0]));
-                if (field.Length > 1)
-                    ((Behaviour)control).enabled = false;
-                else
-                    (control as GameObject ?? ((Component)control).gameObject).SetActive(false);
+                Hide(Fill(lesson, Field(root, field[0])), field.Length == 1);
             }
             if (Taps.TryGetValue(root.Name, out string model))
             {
                 GameObject tapped = (GameObject)Fill(lesson, root.GetField(model));
                 tapped.AddComponent<BoxCollider>();
                 tapped.AddComponent<MouseCheck>();
-            }
-            if (Narrations.TryGetValue(root.Name, out string narrations))
-            {
-                AudioMgr audio = UnityEngine.Object.FindObjectOfType<AudioMgr>(true);
-                var seconds = narrations.Split(' ').Select(n => n.Split(':')).ToDictionary(n => n[0], n => float.Parse(n[1], System.Globalization.CultureInfo.InvariantCulture));
-                audio.audioClip = audio.audioClip.Select(c => seconds.TryGetValue(c.name, out float s) ? AudioClip.Create(c.name, (int)(s * 44100), 1, 44100, false) : c).ToArray();
-                audio.isCallBackProgress = true;
             }
             JoinHandlers(lesson);
         }
@@ -243,7 +232,7 @@ namespace Host
             (data.IntroduceStrArr, data.ConceptStrArr, data.AppStrArr) = (Section(0), Section(1), Section(2));
             AudioMgr audio = UnityEngine.Object.FindObjectOfType<AudioMgr>(true);
             audio.audioClip = audio.audioClip.Concat(new[] { 1, 2 }.SelectMany(s => Enumerable.Range(Pages, Math.Max(0, pages[s] - Pages))
-                .Select(i => AudioClip.Create(Sections[s] + i, 2 * 44100, 1, 44100, false)))).ToArray();
+                .Select(i => Narration(lesson.GetType(), Sections[s] + i)))).ToArray();
             if (steps)
             {
                 steps._ConceptArr = Steps("Concept", pages[1]);
@@ -582,9 +571,10 @@ namespace Host
                     solid.uiBtnyouma.GetComponent<Button>().onClick.AddListener(solid.youmamaBtnClick);
                     var place = (UnityAction<int>)Delegate.CreateDelegate(typeof(UnityAction<int>), solid, "lvkuaiBtnClicked");
                     solid.uiBtn_lvkuais = new GameObject[3];
+                    Transform panel = Held<GameObject>("caozuoUIPanel").transform;
                     foreach (int i in new[] { 0, 1, 2 })
                     {
-                        solid.uiBtn_lvkuais[i] = Blank("uiBtn_lvkuai" + (i + 1), Held<GameObject>("caozuoUIPanel").transform);
+                        solid.uiBtn_lvkuais[i] = Blank("uiBtn_lvkuai" + (i + 1), panel);
                         solid.uiBtn_lvkuais[i].GetComponent<Button>().onClick.AddListener(() => place(i));
                         Held<HighlightPlus.HighlightEffect>("dragLvkuai" + (i + 1)).name = "lvkuai (" + (i + 1) + ")";
                     }

@@ -356,7 +356,7 @@ namespace Host
             ["ExploreLightReflectionController"] = 3,
         };
 
-        static SceneMgr Managers(int[] pages)
+        static SceneMgr Managers(Type root, int[] pages)
         {
             new GameObject("EventSystem", typeof(UnityEngine.EventSystems.EventSystem), typeof(UnityEngine.EventSystems.StandaloneInputModule));
             var mgr = new GameObject("DrasalorMgr");
@@ -364,7 +364,7 @@ namespace Host
             mgr.AddComponent<UIMgr>();
             mgr.AddComponent<CharacterMgr>();
             AudioMgr audio = mgr.AddComponent<AudioMgr>();
-            Texts(new GameObject("TextData").AddComponent<PhysicsTextData>(), audio, pages);
+            Texts(new GameObject("TextData").AddComponent<PhysicsTextData>(), audio, root, pages);
             return mgr.AddComponent<SceneMgr>();
         }
 
@@ -383,7 +383,7 @@ namespace Host
             // A lesson has as many pages in a section as its arrow handlers step through there or its progress messages name,
             // at least Pages (a maths or chemistry one of DRASALOR.App gets its own from SectionPages).
             bool own = root.Namespace?.StartsWith("DRASALOR.App") == true && (Derives(root, "MathCharacterBase") || Derives(root, "ChemistryCharacterBase"));
-            SceneMgr sceneMgr = Managers(Sections.Select((s, i) => Math.Max(Pages, own ? 0 : Math.Max(LastPage(root, i), ProgressPage(root, i)) + 1)).ToArray());
+            SceneMgr sceneMgr = Managers(root, Sections.Select((s, i) => Math.Max(Pages, own ? 0 : Math.Max(LastPage(root, i), ProgressPage(root, i)) + 1)).ToArray());
 
             var character = new GameObject("Character");
             Children(character.transform, root, true);
@@ -521,8 +521,8 @@ namespace Host
         }
 
         // Page texts of every section (pages[i] for Sections[i]) and the clip each page narrates
-        // ("Title", "Introduce0", ...), 2 s each (those of Narrations longer), as the scene's AudioMgr holds them.
-        static void Texts(PhysicsTextData data, AudioMgr audio, int[] pages)
+        // ("Title", "Introduce0", ...), as the scene's AudioMgr holds them; it reports the progress of those of Narrations.
+        static void Texts(PhysicsTextData data, AudioMgr audio, Type root, int[] pages)
         {
             data.HeadStr = "Head";
             data.TitleStr = "Title";
@@ -541,7 +541,23 @@ namespace Host
             data.TitleDetailTxtArr = Strings("TitleDetail");
             data.ShowStrArr = Strings("Show");
             audio.audioClip = new[] { "Title" }.Concat(Sections.SelectMany(s => Enumerable.Range(0, pages[Array.IndexOf(Sections, s)]).Select(i => s + i)))
-                .Select(n => AudioClip.Create(n, 2 * 44100, 1, 44100, false)).ToArray();
+                .Select(n => Narration(root, n)).ToArray();
+            audio.isCallBackProgress = Narrations.ContainsKey(root.Name);
+        }
+
+        // A page's narration clip: 2 s, or as long as its lesson's code reads it (Narrations).
+        static AudioClip Narration(Type root, string name)
+        {
+            float seconds = (Narrations.TryGetValue(root.Name, out string n) ? n.Split(' ') : new string[0]).Select(e => Timed(e, 2))
+                .Where(e => e.name == name).Select(e => e.seconds).DefaultIfEmpty(2).First();
+            return AudioClip.Create(name, (int)(seconds * 44100), 1, 44100, false);
+        }
+
+        // An entry "name" or "name:seconds" of Lengths or Narrations: its name and its seconds (else the given ones).
+        static (string name, float seconds) Timed(string entry, float seconds)
+        {
+            string[] e = entry.Split(':');
+            return (e[0], e.Length > 1 ? float.Parse(e[1], System.Globalization.CultureInfo.InvariantCulture) : seconds);
         }
 
         static readonly Regex Identifier = new Regex("^[A-Za-z][A-Za-z0-9_]{1,39}(/[A-Za-z0-9_]{1,40})*$");
@@ -781,6 +797,17 @@ namespace Host
             }
         }
 
+        // Hides a placeholder object or component: its object (whole), else the component (a renderer or a behaviour) disabled.
+        static void Hide(object o, bool whole)
+        {
+            if (whole)
+                (o as GameObject ?? ((Component)o).gameObject).SetActive(false);
+            else if (o is Renderer r)
+                r.enabled = false;
+            else
+                ((Behaviour)o).enabled = false;
+        }
+
         // What the lost scene file held for the code of c, in its plainest form: arrays of objects
         // indexed by a constant (ldfld a; ldc.i4 n; ldelem) sized n + 1 with placeholder objects (one
         // that it picks from at random, ldfld a; call GetRandom, one object; one of Sizes, its size; one that it
@@ -855,15 +882,9 @@ namespace Host
                         a.SetValue(Placeholder(f.Name + i, e, c.transform), i);
                     f.SetValue(c, a);
                     var (_, hidden, call) = start.GetValueOrDefault(f.MetadataToken);
-                    foreach (object o in hidden && shows.Contains(f.MetadataToken) && !size.ContainsKey(f.MetadataToken) ? a : new object[0])
-                    {
-                        if (call == "SetObjsActive")
-                            (o as GameObject ?? ((Component)o).gameObject).SetActive(false);
-                        else if (o is Renderer r)
-                            r.enabled = false;
-                        else
-                            ((Behaviour)o).enabled = false;
-                    }
+                    if (hidden && shows.Contains(f.MetadataToken) && !size.ContainsKey(f.MetadataToken))
+                        foreach (object o in a)
+                            Hide(o, call == "SetObjsActive");
                 }
                 else if (f.FieldType == typeof(Transform) && controls.TryGetValue(f.MetadataToken, out Type control))
                     f.SetValue(c, Blank(f.Name, c.transform).AddComponent(control).transform);
@@ -1002,9 +1023,8 @@ namespace Host
             if (Lengths.TryGetValue(type.Name, out var l))
             {
                 Animation clips = Model(lesson, l.model).GetComponent<Animation>();
-                foreach (string[] clip in l.clips.Select(c => c.Split(':')))
-                    clips.GetClip(clip[0]).SetCurve("", typeof(Transform), "localPosition.x",
-                        AnimationCurve.Linear(0, 0, clip.Length > 1 ? float.Parse(clip[1], System.Globalization.CultureInfo.InvariantCulture) : l.seconds, 0));
+                foreach ((string clip, float seconds) in l.clips.Select(c => Timed(c, l.seconds)))
+                    clips.GetClip(clip).SetCurve("", typeof(Transform), "localPosition.x", AnimationCurve.Linear(0, 0, seconds, 0));
             }
             if (lesson is PhysicsEXPCharacterBase)
                 DragParts(character, ((PhysicsDragItemAttr)Field(type, "m_DragAttr").GetValue(lesson)).DragItemCount, typeof(PhysicsDragItemByTrigger));
@@ -1416,7 +1436,8 @@ namespace Host
             if (op is DRASALOR.EVVETO.DianCiTieOperatePanel dian && lesson is DRASALOR.EVVETO.DianCiTieController d)
             {
                 d.slider.name = "01";
-                (dian.all, dian.slider, dian.Sliders) = (d.all, d.slider.GetComponent<Slider>(), new[] { d.slider.GetComponent<Slider>() });
+                Slider slider = d.slider.GetComponent<Slider>();
+                (dian.all, dian.slider, dian.Sliders) = (d.all, slider, new[] { slider });
             }
             if (lesson is CommonCharacterPackBase)
             {
