@@ -382,7 +382,7 @@ namespace Tests
         // from its button onto another's place goes back; each one on its place is finished with its
         // button off and its pieces in the placed look; the last one shows the finish panel, whose
         // "again" starts over with the pieces back in the look the assembly started with, and the model,
-        // unlocked again, turns under a drag.
+        // unlocked again, turns under a drag; on the turned model every part is placed again.
         [Fact]
         public void JetEngineWrongDragSendsThePartBackAndRightOnesFinish()
         {
@@ -417,6 +417,11 @@ namespace Tests
             Quaternion was = model.rotation;
             float turn = DragAcross();
             Assert.Equal(turn, Quaternion.Angle(was, model.rotation), 2);
+            foreach (ZuZhuang z in planes.planes)
+            {
+                DragToPlace(z.btn, (int)z._type);
+                Assert.True(z.onDrag.isFinish, z._type + " not placed on the turned model");
+            }
             NoErrors();
         }
 

@@ -259,7 +259,7 @@ namespace Host
         // The spoon-picking game of the spoon compass: the four spoons shaozi_1..4 of their spoon
         // types (hidden until dragged from their buttons, whose EventTrigger joins their begin and
         // end drag to the spoon), 10 in front of the camera and below, and the compass board
-        // (SNOnTrageer's trigger) above them, where a spoon is dropped.
+        // (SNOnTrageer's trigger) above them, where a spoon is dropped (dragged at its depth, bujian).
         static readonly SN.PlaneType[] SpoonTypes = { SN.PlaneType.长柄勺子, SN.PlaneType.直柄无勺池小勺, SN.PlaneType.平底勺子, SN.PlaneType.王振泽先生复原司南 };
 
         static void Spoons(SN.SNPlaneController planes, SNMainUI ui, SNOnTrageer board)
@@ -275,7 +275,7 @@ namespace Host
                 spoon.AddComponent<Rigidbody>().isKinematic = true;
                 SNDrag drag = spoon.AddComponent<SNDrag>();
                 drag.Index = type;
-                drag.bujian = spoon.transform;
+                drag.bujian = board.transform;
                 drag.Image = Button("spoonBtn" + (i + 1), ui.gameObject);
                 DalvidorRig.On(drag.Image.gameObject, EventTriggerType.BeginDrag, drag.BeginDrag);
                 DalvidorRig.On(drag.Image.gameObject, EventTriggerType.EndDrag, () => drag.EndDrag((int)type));
@@ -324,7 +324,8 @@ namespace Host
 
         // A drag-and-drop assembly (the jet engine's, SM's, LGSC's, Shuinian's): per part type (1 to
         // n), the part to drag (hidden until dragged, below the model, 10 in front of the camera) and
-        // its place in the model (a trigger with the OnTrageer, above it), the pieces it recolours and
+        // its place in the model (a trigger with the OnTrageer, above it; the part is dragged at its
+        // depth, bujian, also once the model is turned), the pieces it recolours and
         // its button (whose EventTrigger joins its begin and end drag to the part), as the scene lists
         // them in the controller's planes; the buttons are returned. The pieces, together, are the
         // model whose look the lesson sets (the model owner's field, Game_Model unless named).
@@ -345,10 +346,10 @@ namespace Host
                 part.AddComponent<Rigidbody>().isKinematic = true;
                 Component d = part.AddComponent(drag);
                 drag.GetField("typeIndex").SetValue(d, t);
-                drag.GetField("bujian").SetValue(d, part.transform);
                 part.SetActive(false);
                 GameObject place = Child(planes.gameObject, "place" + index);
                 place.transform.position = new Vector3(i * 3, 3, 10);
+                drag.GetField("bujian").SetValue(d, place.transform);
                 place.AddComponent<BoxCollider>().isTrigger = true;
                 onTrageer.GetField("thisType").SetValue(place.AddComponent(onTrageer), t);
                 GameObject[] pieces = { Child(place, "piece0"), Child(place, "piece1") };
