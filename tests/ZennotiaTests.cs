@@ -101,6 +101,28 @@ namespace Tests
             Assert.True(ui.Btn_Jian.interactable);
         }
 
+        // ShuiDui: in the experiment a mouse press on the UI fixes the inner model (its zoom and turn
+        // off) and one off the UI frees it again.
+        [Fact]
+        public void ShuiDuiPressesSwitchTheInnerModel()
+        {
+            Open("StartAppShuiDui");
+            var ui = Object.FindObjectOfType<ShuiDui.MainUIShuidui>();
+            Press(ui.experimentBtn, 0);
+            GameObject inner = ShuiDui.ModelManagerShuiDui.Instance.Game_Rotation[1];
+            foreach (bool onUi in new[] { true, false })
+            {
+                EventSystem.current.pointerOverGameObject = onUi ? ui.backBtn.gameObject : null;
+                Input.SetMouseButton(0, true);
+                EngineLoop.RunFrames(2);
+                Input.SetMouseButton(0, false);
+                EngineLoop.RunFrames(2);
+                Assert.True(Errors.Count == 0, string.Join("\n", Errors));
+                Assert.Equal(!onUi, inner.GetComponent<EngineModelZoom>().enabled);
+                Assert.Equal(!onUi, inner.GetComponent<LeanTouchRotateX>().enabled);
+            }
+        }
+
         // SM: the drum button is on the experiment page, not on the intro page; there it shows the
         // turn button with a full fill; held, once it turns on, it runs the model and drains its
         // fill; let go, the model stops.

@@ -157,6 +157,10 @@ namespace Host
                     made.OfType<MainUISuinian>().First().btn1 = Assembly(p, typeof(ShuinianDrag), typeof(ShuinianOnTrageer), 4, made.OfType<Suinian_ModelManager>().First());
                 foreach (Component c in made)
                     Arrays(c);
+                // ShuiDui's inner model (Game_Rotation[1]) zooms as it turns; a press in the
+                // experiment switches both.
+                foreach (ShuiDui.ModelManagerShuiDui sd in made.OfType<ShuiDui.ModelManagerShuiDui>())
+                    sd.Game_Rotation[1].AddComponent<EngineModelZoom>();
                 // SM's turn button runs the model while it is held.
                 foreach (SMMainUI sm in made.OfType<SMMainUI>())
                 {
