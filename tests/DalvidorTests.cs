@@ -269,6 +269,29 @@ namespace Tests
             Assert.True(Errors.Count == 0, step + "\n" + string.Join("\n", Errors));
         }
 
+        // Dinosaur tours: in walk mode the third tap on the dinosaur's body attacks.
+        [Theory]
+        [InlineData("Drasalor_JiLongCtl")]
+        [InlineData("drasalor_DingZhuangConstructShow")]
+        [InlineData("drasalor_JianLongConstructShow")]
+        [InlineData("drasalor_SnajiaoLongConstructShow")]
+        public void DinosaurBodyTapsAttack(string scene)
+        {
+            Open(scene);
+            var run = Find<BaolongRunController>();
+            Press(run.GetComponent<drasalor_baolong>().FirstUI.transform.Find("modelControlClickBtn"), 250);
+            Input.mousePosition = Camera.main.WorldToScreenPoint(run.transform.position);
+            for (int i = 0; i < 3; i++)
+            {
+                Input.SetMouseButton(0, true);
+                EngineLoop.RunFrames(1);
+                Input.SetMouseButton(0, false);
+                EngineLoop.RunFrames(1);
+            }
+            Assert.True(run.ani.GetBool("Attack"));
+            Assert.Empty(Errors);
+        }
+
         static void LockDemo(Component model, string clip)
         {
             var panel = Find<LockPanelBase>();

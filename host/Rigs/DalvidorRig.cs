@@ -570,7 +570,13 @@ namespace Host
             go.AddComponent<AudioSource>();
             go.AddComponent<drasalor_baolongTexts>();
             var rex = go.AddComponent<drasalor_baolong>();
-            go.AddComponent<BaolongRunController>();
+            // The body, tapped in walk mode: its two parts (matched by name) at the dinosaur's place,
+            // the first with its collider on the layer that the tap's raycast takes (2, Ignore
+            // Raycast), as the top-level tour's.
+            var run = go.AddComponent<BaolongRunController>();
+            run.modelCollider = new[] { Child(go, "modelCollider0"), Child(go, "modelCollider1") };
+            run.modelCollider[0].AddComponent<BoxCollider>();
+            run.modelCollider[0].layer = 2;
             rex.detailsUI = Child(go, "detailsUI");
             GameObject panel = Child(rex.detailsUI, "panel");
             Child(panel, "progressText").AddComponent<Text>();
