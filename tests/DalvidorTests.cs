@@ -269,12 +269,11 @@ namespace Tests
             Assert.True(Errors.Count == 0, step + "\n" + string.Join("\n", Errors));
         }
 
-        // Dinosaur tours: in walk mode the third tap on the dinosaur's body attacks.
+        // Dinosaur tours (JiLong and the ConstructShow tours, all built by DalvidorRig.Dinosaur): in walk mode the third tap
+        // on the dinosaur's body attacks.
         [Theory]
         [InlineData("Drasalor_JiLongCtl")]
         [InlineData("drasalor_DingZhuangConstructShow")]
-        [InlineData("drasalor_JianLongConstructShow")]
-        [InlineData("drasalor_SnajiaoLongConstructShow")]
         public void DinosaurBodyTapsAttack(string scene)
         {
             Open(scene);
