@@ -303,6 +303,28 @@ namespace Tests
             Assert.Empty(AppLesson.Errors);
         }
 
+        // MeasureTheLengthWithAScale's App: the ruler "20" follows the mouse, shows the tip mytip and goes back to its start
+        // when let go; the "30" (the lesson's mdrag) let go on its slot "pos2" shows the conclusion and lastApp; each press of
+        // the right turn button turns appRuler 10 degrees from 30, and the sixth, at 90, shows pos.
+        [Fact]
+        public void RulerDraggedAndTurned()
+        {
+            AppLesson.Open("MeasureTheLengthWithAScaleController");
+            Click("AppBtn");
+            MeasureDrag m = Lesson<MeasureTheLengthWithAScaleController>().mdrag;
+            Vector3 start = m.ruler20.position, away = start + 3 * Vector3.up;
+            AppLesson.Mouse(start, true, 2);
+            AppLesson.Mouse(away, true, 3);
+            Assert.True(Vector3.Distance(m.ruler20.position, away) < 0.1f);
+            AppLesson.Mouse(away, false, 2);
+            Assert.Equal((start, true), (m.ruler20.position, m.mytip.gameObject.activeSelf));
+            AppTest.MouseDrag(m.transform.position, m.parents.Find("pos2").position);
+            Assert.True(m.endejielun.gameObject.activeSelf && m.lastApp.Length == 1 && m.lastApp[0].gameObject.activeSelf);
+            bool[] shown = Enumerable.Range(0, 6).Select(i => { AppLesson.Click(m.btn_right, 2); return m.pos.gameObject.activeSelf; }).ToArray();
+            Assert.Equal(new[] { false, false, false, false, false, true }, shown);
+            Assert.Empty(AppLesson.Errors);
+        }
+
         // Archimedes' and DrainLiquid's App: the stone and the empty bucket weighed (each from the menu button), the stone hung
         // again shows the block; let go beside its slot it goes back to its start and the full-bucket button stays off; let go on
         // the slot it stays there, and the full-bucket step it opens plays the last clip (Archimedes) or shows the conclusion.

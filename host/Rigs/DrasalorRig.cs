@@ -1042,6 +1042,8 @@ namespace Host
                 Magnet(effect, character);
             if (lesson is DRASALOR.EVVETO.LengthController length)
                 Caliper(length);
+            if (lesson is DRASALOR.EVVETO.MeasureTheLengthWithAScaleController measure)
+                Ruler(measure);
             if (lesson is DRASALOR.EVVETO.ArchimedesController || lesson is DRASALOR.EVVETO.DrainLiquidController)
                 Block(lesson);
             if (lesson is StudySimpleInstrumentController quiz)
@@ -1224,6 +1226,38 @@ namespace Host
             caliper.AddComponent<Rigidbody>().isKinematic = true;
             lesson.ldrag = caliper.AddComponent<DRASALOR.EVVETO.LengthDrag>();
             (lesson.ldrag.q, lesson.ldrag.firstPos, lesson.ldrag.parents) = (caliper.AddComponent<HedgehogTeam.EasyTouch.QuickDrag>(), start.transform, app);
+        }
+
+        // The length-with-a-scale lesson's rulers "15", "20" and "30" (MeasureDrag; the lesson's mdrag is the "30", which holds
+        // the other two and the turn buttons), in a row beside the slot "pos2", a trigger: each dragged (its QuickDrag; its
+        // collider, a kinematic body) from its own start firstPos. The three share their other fields but the slot each is in
+        // (currentObj): the scene's tips and buttons (pos and pos1 hidden until a turn shows them), the turned ruler appRuler,
+        // lastApp (hidden until a ruler is in its slot) and hs, the highlight on each ruler.
+        static void Ruler(DRASALOR.EVVETO.MeasureTheLengthWithAScaleController lesson)
+        {
+            Transform at = lesson.transform;
+            GameObject slot = Blank("pos2", at);
+            slot.transform.localPosition = new Vector3(3, 2, 0);
+            slot.AddComponent<BoxCollider>().isTrigger = true;
+            DRASALOR.EVVETO.MeasureDrag[] rulers = new[] { "30", "20", "15" }.Select((n, i) =>
+            {
+                GameObject ruler = Blank(n, at), start = Blank("firstPos" + n, at);
+                ruler.transform.localPosition = start.transform.localPosition = new Vector3(-2 * i, 2, 0);
+                ruler.AddComponent<BoxCollider>();
+                ruler.AddComponent<Rigidbody>().isKinematic = true;
+                var d = ruler.AddComponent<DRASALOR.EVVETO.MeasureDrag>();
+                (d.q, d.firstPos, d.parents) = (ruler.AddComponent<HedgehogTeam.EasyTouch.QuickDrag>(), start.transform, at);
+                return d;
+            }).ToArray();
+            var m = lesson.mdrag = rulers[0];
+            (m.ruler20, m.ruler15, m.lastApp) = (rulers[1].transform, rulers[2].transform, new[] { Blank("lastApp0", at).transform });
+            m.hs = rulers.Select(d => d.gameObject.AddComponent<HighlightPlus.HighlightEffect>()).ToArray();
+            var shared = typeof(DRASALOR.EVVETO.MeasureDrag).GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
+            foreach (FieldInfo f in shared.Where(f => f.Name != "currentObj"))
+                foreach (DRASALOR.EVVETO.MeasureDrag d in rulers)
+                    f.SetValue(d, f.GetValue(d) ?? f.GetValue(m) ?? Placeholder(f.Name, f.FieldType, at));
+            foreach (Transform hidden in new[] { m.pos, m.pos1, m.lastApp[0] })
+                hidden.gameObject.SetActive(false);
         }
 
         // Archimedes' and DrainLiquid's block (ArchiDrag, the lesson's field; its collider, a kinematic body): dragged (its
