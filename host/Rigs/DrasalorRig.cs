@@ -37,7 +37,8 @@
 // Cards their cards and slots (FreeCards); the click-pair
 // lessons of Pairs their parts (ClickPairs); the tapping lessons of Tapped their parts (TappedParts); ConductorsAndInsulators its materials, the circuit's gap and
 // the floor (Materials); Effectofforce its magnet and iron ball (Magnet); the length lesson its caliper and the
-// caliper's slot (Caliper); Archimedes and DrainLiquid their block and its slot (Block); Roer its board, target and ammo (Range);
+// caliper's slot (Caliper); MeasureTheLengthWithAScale its rulers "15", "20" and "30", their slot, tips and
+// highlights (Ruler); Archimedes and DrainLiquid their block and its slot (Block); Roer its board, target and ammo (Range);
 // the menus of Menus (which the lesson's code opens from a button) hidden,
 // with their controls under them; StudySimpleInstrument its quiz, tapped (Quiz); the controls and clip events of Joins,
 // Roer's operate panel (opened by the main panel's App button), Roer's pack panel (opened by the main
@@ -992,8 +993,8 @@ namespace Host
         // The models' scene data: an EVVETO lesson's null "anim" (DianCiTie's "all") is the model "character" that its
         // m_Animation plays on; the anim-event receivers of Receivers; the clips of Lengths; an
         // experiment or pack lesson's drag parts; the cards of Cards; the click-pair parts; the tapped parts;
-        // ConductorsAndInsulators' materials; Effectofforce's magnet; the length lesson's caliper; Archimedes' and DrainLiquid's
-        // block; StudySimpleInstrument's quiz; Roer's range.
+        // ConductorsAndInsulators' materials; Effectofforce's magnet; the length lesson's caliper;
+        // MeasureTheLengthWithAScale's rulers; Archimedes' and DrainLiquid's block; StudySimpleInstrument's quiz; Roer's range.
         static void Models(Component lesson, Transform character)
         {
             Type type = lesson.GetType();
