@@ -250,8 +250,9 @@ namespace Tests
             Assert.Empty(AppLesson.Errors);
         }
 
-        // DianCiTie's App: button3 shows the slider (0..100, the clip's length), which the user drags to 35 and lets go: the
-        // operate panel plays Take60-0 on the lesson's model, whose end shows the pin counts of the 30-40 band.
+        // DianCiTie's App: button3 shows the slider (0..100, the clip's length), which the user drags to 35, scrubbing the
+        // lesson's own clip (diancitieapp on its app) to 35 s, and lets go: the operate panel plays Take60-0 on the lesson's
+        // model, whose end shows the pin counts of the 30-40 band.
         [Fact]
         public void DianCiTieSliderShowsPinCounts()
         {
@@ -262,6 +263,8 @@ namespace Tests
             Slider slider = lesson.slider.GetComponent<Slider>();
             Assert.True(EngineLoop.RunUntil(() => slider.gameObject.activeInHierarchy, 10));
             slider.value = 35;
+            EngineLoop.RunFrames(2);
+            Assert.Equal(35, lesson.app["diancitieapp"].time);
             AppLesson.Pointer(slider, UnityEngine.EventSystems.ExecuteEvents.pointerUpHandler);
             int Pins(Text t) => int.Parse(t.text.TrimEnd('枚'));
             Assert.True(EngineLoop.RunUntil(() => Pins(lesson.bt1) >= 28 && Pins(lesson.bt1) <= 30 && Pins(lesson.bt2) >= 19 && Pins(lesson.bt2) <= 21, 10),

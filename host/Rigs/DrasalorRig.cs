@@ -176,7 +176,7 @@ namespace Host
             ["LeBalanceController"] = ("app_anima", 8, new[] { "LeverBalance", "LeverBalance20", "LeverBalance2", "LeverBalance202" }),
             ["ArchimedesController"] = ("anim", 2.5f, Hangs),
             ["DrainLiquidController"] = ("anim", 2.5f, Hangs),
-            ["DianCiTieController"] = ("app", 100, new[] { "diancitieapp" }),
+            ["DianCiTieController"] = ("all", 100, new[] { "diancitieapp" }),
             ["TimeController"] = ("miaobiao", 60, new[] { "Time8" }),
             ["MeasuringAverageSpeedController"] = ("miaobiao", 60, new[] { "Time10" }),
             ["ResistanceController"] = ("anim", 2, new[] { "_resistanceabihe", "_resistancebbihe", "_resistancecbihe", "_resistancedbihe" }),
@@ -1404,7 +1404,7 @@ namespace Host
         // panel, opened by the main panel's App button, starts the lesson's operate step
         // (UIEventID.Play), whose end unlocks its button, and its crosshair Circle, at the screen's centre, is the lesson's aimPos;
         // NuclearEnergyStove's operate panel (Stove) and NuclearEnergy's (Nuclear); DianCiTie's, whose model (all) and slider
-        // ("01", its one entry of Sliders) are the lesson's;
+        // ("01", its one entry of Sliders) are the lesson's, and the model's Animation the lesson's app (the clip the slider scrubs);
         // a pack lesson's (Roer's) pack panel (CommonPackPanel), opened by the main panel's pack button
         // PackBtn (as the Legacy main panel's), starts its take-apart clip (UIEventID.Img: ClickPack),
         // the lesson's second step beside the operate one (each a button of CommonCharacterBase's); its
@@ -1437,7 +1437,7 @@ namespace Host
             {
                 d.slider.name = "01";
                 Slider slider = d.slider.GetComponent<Slider>();
-                (dian.all, dian.slider, dian.Sliders) = (d.all, slider, new[] { slider });
+                (dian.all, dian.slider, dian.Sliders, d.app) = (d.all, slider, new[] { slider }, d.all.GetComponent<Animation>());
             }
             if (lesson is CommonCharacterPackBase)
             {
