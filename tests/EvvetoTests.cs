@@ -25,14 +25,15 @@ namespace Tests
 
         // The scene holds one lesson (no second one made for a helper's field of a lesson's type);
         // page 1 of its concept section (of the app section where it has no concept steps) plays
-        // that step's clip; each "field:value" of pages (a model shown, an array's first, a label's text) is met at the
-        // end of a page's clip, the first on this page, the next ones after a press of the right arrow.
+        // that step's clip; each "field:value" of pages (a model shown, an array's first, a label's text, a mesh "dark": its
+        // renderer off) is met at the end of a page's clip: pages are split by spaces and a page's checks by commas, the first
+        // page is this one, each next one comes after a press of the right arrow.
         [Theory]
         [InlineData("ArchimedesController", "Concept", "_archi3")]
         [InlineData("BoilingController", "Concept", "_boiling3")]
         [InlineData("BuotancyController", "Concept", "_buoy3")]
         [InlineData("CognitiveCurrentController", "Concept", "_Cogn0-30")]
-        [InlineData("CurrentLawController", "Concept", "Current185-192", "dengpaoAll:on _light:on")]
+        [InlineData("CurrentLawController", "Concept", "Current185-192", "dengpaoAll:on,BulbaMesh:on,BulbbMesh:dark _light:on")]
         [InlineData("DianCiTieController", "Concept", "Take130-150", "ciGanXian:on bt1:22枚")]
         [InlineData("LengthController", "Concept", "Length2")]
         [InlineData("DrainLiquidController", "Concept", "_archiguaceliji")]
@@ -52,7 +53,7 @@ namespace Tests
         [InlineData("MoleController", "Concept", "_MoleJinshu")]
         [InlineData("NewtonFirstLawController", "Concept", "_niudun3")]
         [InlineData("OnTheCondController", "Concept", "_force2")]
-        [InlineData("ParallelController", "Concept", "Para180-190")]
+        [InlineData("ParallelController", "Concept", "Para180-190", "allBulb:on,bulbBchilidMesh:dark")]
         [InlineData("ResController", "Concept", "_res3")]
         [InlineData("ResistanceController", "Concept", "_resistance02")]
         [InlineData("SpeedController", "Concept", "speed3")]
@@ -73,12 +74,15 @@ namespace Tests
             string[] want = pages.Split(' ', System.StringSplitOptions.RemoveEmptyEntries);
             for (int i = 0; i < want.Length; i++)
             {
-                string[] w = want[i].Split(':');
                 if (i > 0)
                     Click("SwitchRBtn");
-                object v = lesson.GetType().GetField(w[0]).GetValue(lesson);
-                var c = (Component)(v is System.Array a ? a.GetValue(0) : v);
-                Assert.True(EngineLoop.RunUntil(() => c is Text t ? t.text == w[1] : c.gameObject.activeInHierarchy, 10), scene + ": " + string.Join(":", w));
+                foreach (string[] w in want[i].Split(',').Select(p => p.Split(':')))
+                {
+                    object v = lesson.GetType().GetField(w[0]).GetValue(lesson);
+                    var c = (Component)(v is System.Array a ? a.GetValue(0) : v);
+                    Assert.True(EngineLoop.RunUntil(() => c is Text t ? t.text == w[1] : w[1] == "dark" ? !c.GetComponent<MeshRenderer>().enabled
+                        : c.gameObject.activeInHierarchy, 10), scene + ": " + string.Join(":", w));
+                }
             }
             Assert.Empty(AppLesson.Errors);
         }
@@ -199,7 +203,9 @@ namespace Tests
         // none can be pressed) when the lesson opens or in its concept; the App step shows the one named (its clip's end), or,
         // with the lesson's buttons pressed in turn (a number: seconds let run), each one named in turn: Resistance's wires A
         // and B, each closed (once its opening's end has replayed its first clip), show the first conclusion; Time's stopwatch
-        // stopped in its window (2.5-3 s) shows mytip3, stopped at once the "too early" tip, and after 4.5 s the "too late" one.
+        // stopped in its window (2.5-3 s) shows mytip3, stopped at once the "too early" tip, and after 4.5 s the "too late" one;
+        // Parallel's bulbs (_light, an array: its first) stay dark while its Introduce builds the circuit and are lit by the
+        // build's end, once the main panel's Introduce button is pressed from the App.
         [Theory]
         [InlineData("GravityController", "btn_choose")]
         [InlineData("ElasticController", "btn_fama")]
@@ -217,7 +223,7 @@ namespace Tests
         [InlineData("NewtonFirstLawController", "btn_chosobj")]
         [InlineData("OnTheCondController", "chosPos ok addLeft addright")]
         [InlineData("TwoForceBalanceController", "chosPos ok addLeft addright")]
-        [InlineData("ParallelController", "choosePoint chooseSithch jielun")]
+        [InlineData("ParallelController", "choosePoint chooseSithch jielun _light", "IntroduceBtn 10 _light")]
         [InlineData("BuotancyController", "btn_chosse")]
         [InlineData("FlotageController", "btn_chosse")]
         [InlineData("ArchimedesController", "btn_first btn_last hand")]
@@ -229,7 +235,8 @@ namespace Tests
         public void AppControlsWaitForTheApp(string scene, string controls, string app = null)
         {
             Component lesson = AppLesson.Open(scene, 5);
-            Component[] all = controls.Split(' ').Select(n => (Component)lesson.GetType().GetField(n).GetValue(lesson)).ToArray();
+            Component Of(string n) => lesson.GetType().GetField(n)?.GetValue(lesson) is object v ? (Component)(v is System.Array a ? a.GetValue(0) : v) : null;
+            Component[] all = controls.Split(' ').Select(Of).ToArray();
             Assert.DoesNotContain(all, c => c.gameObject.activeInHierarchy);
             Click("ConceptBtn");
             Assert.DoesNotContain(all, c => c.gameObject.activeInHierarchy);
@@ -238,7 +245,7 @@ namespace Tests
                 Click("AppBtn");
                 foreach (string step in app.Split(' '))
                 {
-                    object o = lesson.GetType().GetField(step)?.GetValue(lesson);
+                    object o = Of(step) ?? (step.EndsWith("Btn") ? AppLesson.Btn(step) : null);
                     if (o is Button b)
                         AppLesson.Click(b, 2);
                     else if (o == null)

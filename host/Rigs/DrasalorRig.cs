@@ -808,13 +808,25 @@ namespace Host
                 ((Behaviour)o).enabled = false;
         }
 
+        // Bulbs whose start the shown-whole rule (SceneData) misreads (<class>.<field>), one placeholder each: shown (true), as
+        // Parallel's allBulb, whose labels follow it from Concept's first page, and CurrentLaw's BulbaMesh, whose renderers its
+        // steps turn on (only a step back, or a method nothing calls, shows them whole); its renderer off (false) until the
+        // lesson's OpenMesh turns it on, as CurrentLaw's BulbbMesh and Parallel's bulbBchilidMesh.
+        static readonly Dictionary<string, bool> Bulbs = new Dictionary<string, bool>
+        {
+            ["ParallelController.allBulb"] = true,
+            ["CurrentLawController.BulbaMesh"] = true,
+            ["ParallelController.bulbBchilidMesh"] = false,
+            ["CurrentLawController.BulbbMesh"] = false,
+        };
+
         // What the lost scene file held for the code of c, in its plainest form: arrays of objects
         // indexed by a constant (ldfld a; ldc.i4 n; ldelem) sized n + 1 with placeholder objects (one
-        // that it picks from at random, ldfld a; call GetRandom, one object; one of Sizes, its size; one that it
-        // shows or enables only whole, ldfld a; ldc.i4.1 (or a variable); call SetObjsActive or SetMonosEnabled, the
-        // compiler's copy to a local aside, one object, started as the opening's Introduce state leaves it: as the
-        // lesson's ClickIntroduce or InitCharacter sets it, else shown where a variable shows it, else hidden (disabled),
-        // as a later step shows it),
+        // that it picks from at random, ldfld a; call GetRandom, one object; one of Sizes, its size; one of Bulbs, one
+        // object, started as Bulbs says; one that it shows or enables only whole, ldfld a; ldc.i4.1 (or a variable); call
+        // SetObjsActive or SetMonosEnabled, the compiler's copy to a local aside, one object, started as the opening's
+        // Introduce state leaves it: as the lesson's ClickIntroduce or InitCharacter sets it (so too one sized by its
+        // constant indexes), else shown where a variable shows it, else hidden (disabled), as a later step shows it),
         // numeric labels (ldfld t; get_text; Parse) showing the digits the code sets them to
         // (ldfld t; ldstr "1"; set_text), else "0", and transforms that it gets a UI control from
         // (ldfld t; callvirt GetComponent<ProceduralImage>) on a UI object holding that control, and text pickers
@@ -874,15 +886,18 @@ namespace Host
                 if (f.GetValue(c) != null || (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)))
                     continue;
                 Type e = f.FieldType.GetElementType();
+                bool bulb = Bulbs.TryGetValue(c.GetType().Name + "." + f.Name, out bool lit);
                 if (f.FieldType.IsArray && (size.TryGetValue(f.MetadataToken, out int n) || Sizes.TryGetValue(c.GetType().Name + "." + f.Name, out n)
-                    || shows.Contains(f.MetadataToken) && (n = 1) > 0) && typeof(UnityEngine.Object).IsAssignableFrom(e))
+                    || (shows.Contains(f.MetadataToken) || bulb) && (n = 1) > 0) && typeof(UnityEngine.Object).IsAssignableFrom(e))
                 {
                     Array a = Array.CreateInstance(e, n);
                     for (int i = 0; i < n; i++)
                         a.SetValue(Placeholder(f.Name + i, e, c.transform), i);
                     f.SetValue(c, a);
-                    var (_, hidden, call) = start.GetValueOrDefault(f.MetadataToken);
-                    if (hidden && shows.Contains(f.MetadataToken) && !size.ContainsKey(f.MetadataToken))
+                    var (rank, hidden, call) = start.GetValueOrDefault(f.MetadataToken);
+                    if (bulb && !lit)
+                        Hide(((Component)a.GetValue(0)).GetComponent<MeshRenderer>(), false);
+                    else if (!bulb && hidden && shows.Contains(f.MetadataToken) && (rank == 3 || !size.ContainsKey(f.MetadataToken)))
                         foreach (object o in a)
                             Hide(o, call == "SetObjsActive");
                 }
