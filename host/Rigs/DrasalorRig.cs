@@ -177,7 +177,7 @@ namespace Host
             ["LeBalanceController"] = ("app_anima", 8, new[] { "LeverBalance", "LeverBalance20", "LeverBalance2", "LeverBalance202" }),
             ["ArchimedesController"] = ("anim", 2.5f, Hangs),
             ["DrainLiquidController"] = ("anim", 2.5f, Hangs),
-            ["DianCiTieController"] = ("app", 100, new[] { "diancitieapp" }),
+            ["DianCiTieController"] = ("all", 100, new[] { "diancitieapp" }),
             ["TimeController"] = ("miaobiao", 60, new[] { "Time8" }),
             ["MeasuringAverageSpeedController"] = ("miaobiao", 60, new[] { "Time10" }),
             ["ResistanceController"] = ("anim", 2, new[] { "_resistanceabihe", "_resistancebbihe", "_resistancecbihe", "_resistancedbihe" }),
@@ -809,13 +809,25 @@ namespace Host
                 ((Behaviour)o).enabled = false;
         }
 
+        // Bulbs whose start the shown-whole rule (SceneData) misreads (<class>.<field>), one placeholder each: shown (true), as
+        // Parallel's allBulb, whose labels follow it from Concept's first page, and CurrentLaw's BulbaMesh, whose renderers its
+        // steps turn on (only a step back, or a method nothing calls, shows them whole); its renderer off (false) until the
+        // lesson's OpenMesh turns it on, as CurrentLaw's BulbbMesh and Parallel's bulbBchilidMesh.
+        static readonly Dictionary<string, bool> Bulbs = new Dictionary<string, bool>
+        {
+            ["ParallelController.allBulb"] = true,
+            ["CurrentLawController.BulbaMesh"] = true,
+            ["ParallelController.bulbBchilidMesh"] = false,
+            ["CurrentLawController.BulbbMesh"] = false,
+        };
+
         // What the lost scene file held for the code of c, in its plainest form: arrays of objects
         // indexed by a constant (ldfld a; ldc.i4 n; ldelem) sized n + 1 with placeholder objects (one
-        // that it picks from at random, ldfld a; call GetRandom, one object; one of Sizes, its size; one that it
-        // shows or enables only whole, ldfld a; ldc.i4.1 (or a variable); call SetObjsActive or SetMonosEnabled, the
-        // compiler's copy to a local aside, one object, started as the opening's Introduce state leaves it: as the
-        // lesson's ClickIntroduce or InitCharacter sets it, else shown where a variable shows it, else hidden (disabled),
-        // as a later step shows it),
+        // that it picks from at random, ldfld a; call GetRandom, one object; one of Sizes, its size; one of Bulbs, one
+        // object, started as Bulbs says; one that it shows or enables only whole, ldfld a; ldc.i4.1 (or a variable); call
+        // SetObjsActive or SetMonosEnabled, the compiler's copy to a local aside, one object, started as the opening's
+        // Introduce state leaves it: as the lesson's ClickIntroduce or InitCharacter sets it (so too one sized by its
+        // constant indexes), else shown where a variable shows it, else hidden (disabled), as a later step shows it),
         // numeric labels (ldfld t; get_text; Parse) showing the digits the code sets them to
         // (ldfld t; ldstr "1"; set_text), else "0", and transforms that it gets a UI control from
         // (ldfld t; callvirt GetComponent<ProceduralImage>) on a UI object holding that control, and text pickers
@@ -875,15 +887,18 @@ namespace Host
                 if (f.GetValue(c) != null || (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)))
                     continue;
                 Type e = f.FieldType.GetElementType();
+                bool bulb = Bulbs.TryGetValue(c.GetType().Name + "." + f.Name, out bool lit);
                 if (f.FieldType.IsArray && (size.TryGetValue(f.MetadataToken, out int n) || Sizes.TryGetValue(c.GetType().Name + "." + f.Name, out n)
-                    || shows.Contains(f.MetadataToken) && (n = 1) > 0) && typeof(UnityEngine.Object).IsAssignableFrom(e))
+                    || (shows.Contains(f.MetadataToken) || bulb) && (n = 1) > 0) && typeof(UnityEngine.Object).IsAssignableFrom(e))
                 {
                     Array a = Array.CreateInstance(e, n);
                     for (int i = 0; i < n; i++)
                         a.SetValue(Placeholder(f.Name + i, e, c.transform), i);
                     f.SetValue(c, a);
-                    var (_, hidden, call) = start.GetValueOrDefault(f.MetadataToken);
-                    if (hidden && shows.Contains(f.MetadataToken) && !size.ContainsKey(f.MetadataToken))
+                    var (rank, hidden, call) = start.GetValueOrDefault(f.MetadataToken);
+                    if (bulb && !lit)
+                        Hide(((Component)a.GetValue(0)).GetComponent<MeshRenderer>(), false);
+                    else if (!bulb && hidden && shows.Contains(f.MetadataToken) && (rank == 3 || !size.ContainsKey(f.MetadataToken)))
                         foreach (object o in a)
                             Hide(o, call == "SetObjsActive");
                 }
@@ -1439,7 +1454,7 @@ namespace Host
         // panel, opened by the main panel's App button, starts the lesson's operate step
         // (UIEventID.Play), whose end unlocks its button, and its crosshair Circle, at the screen's centre, is the lesson's aimPos;
         // NuclearEnergyStove's operate panel (Stove) and NuclearEnergy's (Nuclear); DianCiTie's, whose model (all) and slider
-        // ("01", its one entry of Sliders) are the lesson's;
+        // ("01", its one entry of Sliders) are the lesson's, and the model's Animation the lesson's app (the clip the slider scrubs);
         // a pack lesson's (Roer's) pack panel (CommonPackPanel), opened by the main panel's pack button
         // PackBtn (as the Legacy main panel's), starts its take-apart clip (UIEventID.Img: ClickPack),
         // the lesson's second step beside the operate one (each a button of CommonCharacterBase's); its
@@ -1472,7 +1487,7 @@ namespace Host
             {
                 d.slider.name = "01";
                 Slider slider = d.slider.GetComponent<Slider>();
-                (dian.all, dian.slider, dian.Sliders) = (d.all, slider, new[] { slider });
+                (dian.all, dian.slider, dian.Sliders, d.app) = (d.all, slider, new[] { slider }, d.all.GetComponent<Animation>());
             }
             if (lesson is CommonCharacterPackBase)
             {
