@@ -19,8 +19,8 @@
 // tells SceneMgr.CheckARCallBack "no AR": it opens MainPanel and shows the character.
 // The root and the panels also get the scene data their code
 // reads (SceneData): each array of objects or assets that it indexes by a constant is sized to hold
-// that index (one it walks whole, its size of Sizes; one it only shows or enables whole, one, as the opening's
-// Introduce state leaves it), with blank placeholders; each transform it gets a
+// that index (one it walks whole, its size of Sizes; one it only shows or enables whole, one), each as the opening's
+// Introduce state leaves it (the bulbs of Bulbs as that table says), with blank placeholders; each transform it gets a
 // UI control from a UI object with that control; each label that it parses as a number shows the number it
 // resets the label to (else 0); each asset field a blank asset named after it; each arc or circle
 // slider the handle beside it, a lesson root's on a canvas of its own under "Canvas" (whose raycaster
@@ -44,7 +44,8 @@
 // Roer's operate panel (opened by the main panel's App button), Roer's pack panel (opened by the main
 // panel's PackBtn; its assemble panel has a drag item per part; its achievement panel brings it back),
 // NuclearEnergyStove's toggles and marker (Stove) and NuclearEnergy's material buttons and position toggles (Nuclear)
-// their lesson's methods, and DianCiTie's operate panel the lesson's model and slider (Join), as the scenes joined them.
+// their lesson's methods, and DianCiTie's operate panel the lesson's model and slider, that model's Animation the lesson's app (Join), as
+// the scenes joined them.
 // Every child the rig makes is a blank placeholder; a button has its label (a child Text showing 0,
 // as the lessons' keypad keys), and the helper scripts a lesson's models carry (Helpers) have the
 // objects they find by name.
