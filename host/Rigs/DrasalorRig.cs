@@ -204,7 +204,9 @@ namespace Host
 
         // Arrays that a lesson's code walks whole (<class>.<field>: its size): MechanicalEfficiency's weights
         // (FaMa shows fama[0] to fama[count - 2], count up to 4), LeBalance's explanation groups (a label each),
-        // ProvincialWork's two toggles of the lifting way (with and without the tool).
+        // ProvincialWork's two toggles of the lifting way (with and without the tool), LineRaySegment's segment lines
+        // (HuiTu shows xian[i] between the chosen point and the current one, points 0 to 10) and GlassesAndFixVision's rays
+        // and lenses (shown one at a time, rays 0-7, lenses 0-3), each hidden by its lesson at its start.
         static readonly Dictionary<string, int> Sizes = new Dictionary<string, int>
         {
             ["MechanicalEfficiencyController.fama"] = 3,
@@ -213,6 +215,9 @@ namespace Host
             ["LeBalanceController.text03"] = 1,
             ["LeBalanceController.text04"] = 1,
             ["ProvincialWorkOperatePanel.cs1"] = 2,
+            ["LineRaySegmentController.xian"] = 10,
+            ["GlassesAndFixVisionController.guangxianObjs"] = 8,
+            ["GlassesAndFixVisionController.jingpianObjs"] = 4,
         };
 
         // The menus that a lesson's code opens from a button and closes again (lesson: "menu:control,control ..."), each
