@@ -745,11 +745,12 @@ namespace Tests
             Assert.Equal(from + 0.1f, c.transform.localScale.x, 3);
         }
 
-        // ConductorsAndInsulators' App: the circuit's gap (check), dragged up by the mouse, stays put (the drag turns the view
-        // down, to its lowest pitch, below the floor); a material dragged onto it
-        // and let go sits there, and copper (tong) lights the lamp; let go off the circuit, on the floor below it, it goes back
-        // (PhysicsResetModel) after its wait to just above its start, and the lamp stays off. Copper taken out of the gap onto
-        // the floor puts the lamp out and goes back so; graphite (shimo) then dragged into the gap lights the lamp too.
+        // ConductorsAndInsulators' App: the circuit's gap (check), dragged up by the mouse, stays put (the drag turns the
+        // view down, to its lowest pitch, below the floor); a material dragged onto it (its label on the operate panel
+        // hidden while dragged, shown again after) and let go sits there, and copper (tong) lights the lamp; let go off
+        // the circuit, on the floor below it, it goes back (PhysicsResetModel) after its wait to just above its start, and
+        // the lamp stays off. Copper taken out of the gap onto the floor puts the lamp out and goes back so; graphite
+        // (shimo) then dragged into the gap lights the lamp too.
         [Theory]
         [InlineData(true)]
         [InlineData(false)]
@@ -761,7 +762,14 @@ namespace Tests
             Vector3 start = tong.localPosition, gap = check.position, floor = tong.position + Vector3.down;
             AppTest.MouseDrag(gap, gap + 3 * Vector3.up, 80);
             Assert.Equal(gap, check.position);
-            AppTest.MouseDrag(tong.position, inGap ? gap : floor, 80);
+            var labels = (ConductorsAndInsulatorsOperatePanel)UIMgr.Instance.GetPanel("OperatePanel");
+            string Label() => labels.caozuodaoti.FirstOrDefault(l => l.name == "tong")?.activeSelf.ToString() ?? "none";
+            string seen = Label();
+            AppLesson.Mouse(tong.position, true, 2);
+            AppLesson.Mouse(inGap ? gap : floor, true, 3);
+            seen += " " + Label();
+            AppLesson.Mouse(inGap ? gap : floor, false, 80);
+            Assert.Equal("True False True", seen + " " + Label());
             Assert.Equal((inGap ? check.localPosition : start + new Vector3(0, 0.03f, 0)).ToString(), tong.localPosition.ToString());
             GameObject lamp = ((Light)c.GetType().GetField("deng").GetValue(c)).gameObject;
             Assert.Equal(inGap, lamp.activeSelf);

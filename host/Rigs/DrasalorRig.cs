@@ -206,7 +206,8 @@ namespace Host
         // (FaMa shows fama[0] to fama[count - 2], count up to 4), LeBalance's explanation groups (a label each),
         // ProvincialWork's two toggles of the lifting way (with and without the tool), LineRaySegment's segment lines
         // (HuiTu shows xian[i] between the chosen point and the current one, points 0 to 10) and GlassesAndFixVision's rays
-        // and lenses (shown one at a time, rays 0-7, lenses 0-3), each hidden by its lesson at its start.
+        // and lenses (shown one at a time, rays 0-7, lenses 0-3), each hidden by its lesson at its start,
+        // ConductorsAndInsulators' material labels (one per material, named as it: Labels).
         static readonly Dictionary<string, int> Sizes = new Dictionary<string, int>
         {
             ["MechanicalEfficiencyController.fama"] = 3,
@@ -218,6 +219,7 @@ namespace Host
             ["LineRaySegmentController.xian"] = 10,
             ["GlassesAndFixVisionController.guangxianObjs"] = 8,
             ["GlassesAndFixVisionController.jingpianObjs"] = 4,
+            ["ConductorsAndInsulatorsOperatePanel.caozuodaoti"] = 2,
         };
 
         // The menus that a lesson's code opens from a button and closes again (lesson: "menu:control,control ..."), each
@@ -1193,6 +1195,13 @@ namespace Host
             floor.AddComponent<BoxCollider>().size = new Vector3(20, 0.02f, 20);
         }
 
+        // ConductorsAndInsulators' operate panel (Join): its label of each material (caozuodaoti, two by Sizes) named as the
+        // material, since HideDaoTi hides the label named as the material dragged.
+        static void Labels(ConductorsAndInsulatorsOperatePanel panel)
+        {
+            (panel.caozuodaoti[0].name, panel.caozuodaoti[1].name) = ("shimo", "tong");
+        }
+
         // Effectofforce's experiment (shiyanObj): the bar magnet (tiaoxingcitie), moved by the mouse, that pulls the
         // iron ball (tieqiu, as EffectofforceMagnetic pulls that name) within its reach; the ball, tapped or its button
         // (extMainPanel's clickBtn, above it) pressed, slides to the iron stand (tiejia).
@@ -1438,6 +1447,8 @@ namespace Host
                 Stove(stove);
             if (op is NuclearEnergyOperatePanel nuclear)
                 Nuclear(nuclear);
+            if (op is ConductorsAndInsulatorsOperatePanel labels)
+                Labels(labels);
             if (op is DRASALOR.EVVETO.DianCiTieOperatePanel dian && lesson is DRASALOR.EVVETO.DianCiTieController d)
             {
                 d.slider.name = "01";
