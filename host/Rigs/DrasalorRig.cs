@@ -44,8 +44,8 @@
 // Roer's operate panel (opened by the main panel's App button), Roer's pack panel (opened by the main
 // panel's PackBtn; its assemble panel has a drag item per part; its achievement panel brings it back),
 // NuclearEnergyStove's toggles and marker (Stove) and NuclearEnergy's material buttons and position toggles (Nuclear)
-// their lesson's methods, and DianCiTie's operate panel the lesson's model and slider, that model's Animation the lesson's app (Join), as
-// the scenes joined them.
+// their lesson's methods, DianCiTie's operate panel the lesson's model and slider, that model's Animation the lesson's
+// app, and ConductorsAndInsulators' its labels the materials' names (Join), as the scenes joined them.
 // Every child the rig makes is a blank placeholder; a button has its label (a child Text showing 0,
 // as the lessons' keypad keys), and the helper scripts a lesson's models carry (Helpers) have the
 // objects they find by name.
@@ -209,7 +209,7 @@ namespace Host
         // ProvincialWork's two toggles of the lifting way (with and without the tool), LineRaySegment's segment lines
         // (HuiTu shows xian[i] between the chosen point and the current one, points 0 to 10) and GlassesAndFixVision's rays
         // and lenses (shown one at a time, rays 0-7, lenses 0-3), each hidden by its lesson at its start,
-        // ConductorsAndInsulators' material labels (one per material, named as it: Labels).
+        // ConductorsAndInsulators' material labels (one per material, named as it by Join).
         static readonly Dictionary<string, int> Sizes = new Dictionary<string, int>
         {
             ["MechanicalEfficiencyController.fama"] = 3,
@@ -1214,13 +1214,6 @@ namespace Host
             floor.AddComponent<BoxCollider>().size = new Vector3(20, 0.02f, 20);
         }
 
-        // ConductorsAndInsulators' operate panel (Join): its label of each material (caozuodaoti, two by Sizes) named as the
-        // material, since HideDaoTi hides the label named as the material dragged.
-        static void Labels(ConductorsAndInsulatorsOperatePanel panel)
-        {
-            (panel.caozuodaoti[0].name, panel.caozuodaoti[1].name) = ("shimo", "tong");
-        }
-
         // Effectofforce's experiment (shiyanObj): the bar magnet (tiaoxingcitie), moved by the mouse, that pulls the
         // iron ball (tieqiu, as EffectofforceMagnetic pulls that name) within its reach; the ball, tapped or its button
         // (extMainPanel's clickBtn, above it) pressed, slides to the iron stand (tiejia).
@@ -1468,7 +1461,8 @@ namespace Host
         // The panel controls the lost scenes joined to the lesson: the controls of Joins; Roer's operate
         // panel, opened by the main panel's App button, starts the lesson's operate step
         // (UIEventID.Play), whose end unlocks its button, and its crosshair Circle, at the screen's centre, is the lesson's aimPos;
-        // NuclearEnergyStove's operate panel (Stove) and NuclearEnergy's (Nuclear); DianCiTie's, whose model (all) and slider
+        // NuclearEnergyStove's operate panel (Stove) and NuclearEnergy's (Nuclear); ConductorsAndInsulators', whose material
+        // labels are named as the materials, as HideDaoTi hides the dragged one's; DianCiTie's, whose model (all) and slider
         // ("01", its one entry of Sliders) are the lesson's, and the model's Animation the lesson's app (the clip the slider scrubs);
         // a pack lesson's (Roer's) pack panel (CommonPackPanel), opened by the main panel's pack button
         // PackBtn (as the Legacy main panel's), starts its take-apart clip (UIEventID.Img: ClickPack),
@@ -1499,7 +1493,7 @@ namespace Host
             if (op is NuclearEnergyOperatePanel nuclear)
                 Nuclear(nuclear);
             if (op is ConductorsAndInsulatorsOperatePanel labels)
-                Labels(labels);
+                (labels.caozuodaoti[0].name, labels.caozuodaoti[1].name) = ("shimo", "tong");
             if (op is DRASALOR.EVVETO.DianCiTieOperatePanel dian && lesson is DRASALOR.EVVETO.DianCiTieController d)
             {
                 d.slider.name = "01";
