@@ -279,13 +279,10 @@ namespace Tests
             Open(scene);
             var run = Find<BaolongRunController>();
             Press(run.GetComponent<drasalor_baolong>().FirstUI.transform.Find("modelControlClickBtn"), 250);
-            Input.mousePosition = Camera.main.WorldToScreenPoint(run.transform.position);
             for (int i = 0; i < 3; i++)
             {
-                Input.SetMouseButton(0, true);
-                EngineLoop.RunFrames(1);
-                Input.SetMouseButton(0, false);
-                EngineLoop.RunFrames(1);
+                AppLesson.Mouse(run.transform.position, true);
+                AppLesson.Mouse(run.transform.position, false);
             }
             Assert.True(run.ani.GetBool("Attack"));
             Assert.Empty(Errors);

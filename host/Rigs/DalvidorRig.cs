@@ -53,11 +53,7 @@ namespace Host
         {
             SceneTable.Register(scene, () =>
             {
-                var cam = new GameObject("Main Camera");
-                cam.tag = "MainCamera";
-                cam.AddComponent<Camera>();
-                cam.transform.position = new Vector3(0, 0, -5);
-                new GameObject("LeanTouch").AddComponent<Lean.Touch.LeanTouch>();
+                ZennotiaRig.Camera().transform.position = new Vector3(0, 0, -5);
                 EngineLoop.Post(JoinButtons);
                 var voice = new GameObject("UIinterface").AddComponent<PeiYinAudioManager>();
                 voice.audioPlayer = voice.gameObject.AddComponent<AudioSource>();

@@ -49,12 +49,8 @@ namespace Host
         // Objects the lessons look up by name, as their scenes hold them; the plane toggle is returned.
         static CommonPlaneGroundScript Shared()
         {
-            GameObject cam = new GameObject("Main Camera");
-            cam.tag = "MainCamera";
-            cam.AddComponent<Camera>();
-            cam.AddComponent<UnityStandardAssets.ImageEffects.ColorCorrectionCurves>();
-            // The touch input that turns the models (made first, so that its fingers are read in the frame they change).
-            new GameObject("LeanTouch").AddComponent<Lean.Touch.LeanTouch>();
+            // The camera and the touch input that turns the models (ZennotiaRig.Camera).
+            ZennotiaRig.Camera().AddComponent<UnityStandardAssets.ImageEffects.ColorCorrectionCurves>();
             // The plane toggle (on: the lesson's model on the floor, off: on the page), joined as the scene binds it.
             var ground = new GameObject("GroundPlaneManager").AddComponent<CommonPlaneGroundScript>();
             ground.imagePlaneToggle = Blank("imagePlaneToggle", ground.transform).AddComponent<Toggle>();

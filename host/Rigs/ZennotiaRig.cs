@@ -374,13 +374,15 @@ namespace Host
         }
 
         // The main camera, and the touch input that turns the models (LeanTouch, made before them, so
-        // that its fingers are read in the frame they change).
-        static void Camera()
+        // that its fingers are read in the frame they change); the camera is returned (the DALVIDOR and
+        // top-level scenes make theirs here too).
+        public static GameObject Camera()
         {
             var cam = new GameObject("Main Camera");
             cam.tag = "MainCamera";
             cam.AddComponent<Camera>();
             new GameObject("LeanTouch").AddComponent<Lean.Touch.LeanTouch>();
+            return cam;
         }
 
         public static GameObject Renderer(string name, GameObject parent = null, bool turned = false)
