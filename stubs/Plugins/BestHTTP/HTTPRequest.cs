@@ -1,6 +1,6 @@
 // Stand-in for the BestHTTP plugin's HTTPRequest, HTTPMethods, HTTPRequestStates and
 // OnRequestFinishedDelegate: Send() really sends over HttpClient on a background task and
-// delivers the callback on the player loop's thread (UnityEngine.EngineLoop.Post). A server
+// delivers the callback on the player loop's thread (UnityEngine.EngineLoop.Post; none after a Reset). A server
 // answer of any status gives State=Finished with a Response; a failed connection gives Response
 // null and State=Error with Exception set, or ConnectionTimedOut, TimedOut or Aborted with Exception
 // null, as the plugin does.
@@ -111,7 +111,8 @@ namespace BestHTTP
             HttpRequestMessage message = BuildMessage();
             HttpClient client = ClientFor(ConnectTimeout);
             CancellationTokenSource cts = abort;
-            Task.Run(() => Run(client, message, cts));
+            int sent = EngineLoop.Resets;
+            Task.Run(() => Run(client, message, cts, sent));
             return this;
         }
 
@@ -195,7 +196,7 @@ namespace BestHTTP
             return message;
         }
 
-        async Task Run(HttpClient client, HttpRequestMessage message, CancellationTokenSource cts)
+        async Task Run(HttpClient client, HttpRequestMessage message, CancellationTokenSource cts, int sent)
         {
             State = HTTPRequestStates.Processing;
             HTTPResponse response = null;
@@ -244,6 +245,10 @@ namespace BestHTTP
             }
             EngineLoop.Post(() =>
             {
+                if (sent != EngineLoop.Resets)
+                {
+                    return;
+                }
                 Response = response;
                 Exception = error;
                 State = state;

@@ -1,7 +1,7 @@
 // Stand-in for Unity's UnityEngine.Networking.UnityWebRequest, UnityWebRequestAsyncOperation,
 // UnityWebRequestTexture and UnityWebRequestAssetBundle (engine stand-in). Requests really go out over
 // HttpClient (file:// URLs and rooted local paths are read from disk) on a worker task; the result is handed
-// to the download handler and the request completes on the player loop's thread (EngineLoop.Post), so a
+// to the download handler and the request completes on the player loop's thread (EngineLoop.Post; not after a Reset), so a
 // coroutine that yields SendWebRequest() resumes on a later frame with the response.
 using System;
 using System.Collections.Generic;
@@ -167,7 +167,8 @@ namespace UnityEngine.Networking
                 cancel.CancelAfter(TimeSpan.FromSeconds(timeout));
             string target = url ?? "";
             DownloadHandler handler = downloadHandler;
-            Task.Run(() => Run(target, handler, cancel.Token));
+            int sent = EngineLoop.Resets;
+            Task.Run(() => Run(target, handler, cancel.Token, sent));
             return operation;
         }
 
@@ -186,7 +187,7 @@ namespace UnityEngine.Networking
             uploadHandler?.Dispose();
         }
 
-        async Task Run(string target, DownloadHandler handler, CancellationToken token)
+        async Task Run(string target, DownloadHandler handler, CancellationToken token, int sent)
         {
             Result res = Result.Success;
             string err = null;
@@ -255,7 +256,11 @@ namespace UnityEngine.Networking
                 res = Result.ConnectionError;
                 err = e.Message;
             }
-            EngineLoop.Post(() => Finish(res, err, code, body, headers));
+            EngineLoop.Post(() =>
+            {
+                if (sent == EngineLoop.Resets)
+                    Finish(res, err, code, body, headers);
+            });
         }
 
         static string LocalPath(string target)

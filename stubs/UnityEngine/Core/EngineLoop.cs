@@ -29,6 +29,8 @@ namespace UnityEngine
         static readonly ConcurrentQueue<Action> posted = new ConcurrentQueue<Action>();
         internal static int frame;
         static int generation;
+        // Counts the resets: a reply posted from another thread is dropped when the loop was reset after its request.
+        public static int Resets => generation;
 
         public static event Action Updating;
         // Raised as the player quits (Reset): a plugin drops what it keeps across scenes.
