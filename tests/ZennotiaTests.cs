@@ -156,7 +156,7 @@ namespace Tests
         // turns its button off and its pieces to the placed look, and the last one finishes the model
         // (Shuinian's then in its play look) and shows the finish panel, whose "again" starts over,
         // the pieces back in the look the assembly started with, and a drag turns the model (unlocked
-        // again), not the strip.
+        // again) with the places, not the strip; a part dragged to its turned place is placed.
         [Theory]
         [InlineData("SMStartApp", "Btn_ZhijiPingzhuang", "ZailaiyichiBtn", 3, "SMZhuzhuangManager/Game_Main")]
         [InlineData("LGSCStartApp", "Btn_ZhijiPingzhuang", "ZailaiyichiBtn", 4, "LGSCZuzhuang/Game_Main")]
@@ -186,10 +186,15 @@ namespace Tests
             Assert.True(Btn("btn1").interactable);
             Assert.Equal(look, Pieces(parts));
             Transform turned = GameObject.Find(model).transform, strip = Btn("btn1").transform.parent;
-            Quaternion was = turned.rotation;
+            Transform place = Go("place1").transform;
+            (Quaternion was, Quaternion placeWas) = (turned.rotation, place.rotation);
             float turn = TopLessonsTests.DragAcross();
             Assert.Equal(turn, Quaternion.Angle(was, turned.rotation), 2);
+            Assert.Equal(turn, Quaternion.Angle(placeWas, place.rotation), 2);
             Assert.Equal(Quaternion.identity, strip.rotation);
+            DragToPlace(Btn("btn1"), 1);
+            Assert.False(Btn("btn1").interactable);
+            Assert.Same(placed, place.Find("piece0").GetComponent<MeshRenderer>().sharedMaterial);
             Assert.Empty(Errors);
         }
 

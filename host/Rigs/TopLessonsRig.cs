@@ -529,8 +529,7 @@ namespace Host
         {
             EngineMainUI1 ui = UnityEngine.Object.FindObjectOfType<EngineMainUI1>();
             EngineModeManager model = UnityEngine.Object.FindObjectOfType<EngineModeManager>();
-            ui.btn1 = ZennotiaRig.Assembly(planes, typeof(EngineDrag), typeof(EngineOnTrageer), 5, model, "Game_pingzhuang");
-            EngineLoop.Post(() => Array.ForEach(planes.GetComponentsInChildren<EngineOnTrageer>(), place => place.transform.SetParent(model.zuzhuang.transform)));
+            ui.btn1 = ZennotiaRig.Assembly(planes, typeof(EngineDrag), typeof(EngineOnTrageer), 5, model, () => model.zuzhuang, "Game_pingzhuang");
             EngineLoop.Post(() => ZennotiaRig.AssemblyPage(ui.GetPage(UIPageType.实验).pageObj, ui, new[] { "pingzhuangBtn", "pzCsBtn" }, "btn_zanting", "btn_zhijizuzhuang"));
         }
 

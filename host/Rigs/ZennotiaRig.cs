@@ -150,11 +150,11 @@ namespace Host
                 // The self-assembly's parts: SM's types one to three, LGSC's and Shuinian's Chen1 to
                 // Chen4; their buttons are the strip's, their pieces the model's (Game_Model).
                 foreach (SM.SMPlaneController p in made.OfType<SM.SMPlaneController>())
-                    p.Zhuzhuang.btn1 = Assembly(p, typeof(SMDrag), typeof(SMOnTrageer), 3, p.Zhuzhuang);
-                foreach (LGSC.LGSCPlaneController p in made.OfType<LGSC.LGSCPlaneController>())
-                    made.OfType<LGSCZuzhuang>().First().btn1 = Assembly(p, typeof(LGSCDrag), typeof(LGSCOnTrageer), 4, made.OfType<LGSCZuzhuang>().First());
-                foreach (Shuinian.ShuinianPlaneController p in made.OfType<Shuinian.ShuinianPlaneController>())
-                    made.OfType<MainUISuinian>().First().btn1 = Assembly(p, typeof(ShuinianDrag), typeof(ShuinianOnTrageer), 4, made.OfType<Suinian_ModelManager>().First());
+                    p.Zhuzhuang.btn1 = Assembly(p, typeof(SMDrag), typeof(SMOnTrageer), 3, p.Zhuzhuang, () => p.Zhuzhuang.Game_Main);
+                foreach (LGSCZuzhuang z in made.OfType<LGSCZuzhuang>())
+                    z.btn1 = Assembly(made.OfType<LGSC.LGSCPlaneController>().First(), typeof(LGSCDrag), typeof(LGSCOnTrageer), 4, z, () => z.Game_Main);
+                foreach (Suinian_ModelManager m in made.OfType<Suinian_ModelManager>())
+                    made.OfType<MainUISuinian>().First().btn1 = Assembly(made.OfType<Shuinian.ShuinianPlaneController>().First(), typeof(ShuinianDrag), typeof(ShuinianOnTrageer), 4, m, () => m.Main);
                 foreach (Component c in made)
                     Arrays(c);
                 // ShuiDui's inner model (Game_Rotation[1]) zooms as it turns; a press in the
@@ -332,8 +332,10 @@ namespace Host
         // depth, bujian, also once the model is turned), the pieces it recolours and
         // its button (whose EventTrigger joins its begin and end drag to the part), as the scene lists
         // them in the controller's planes; the buttons are returned. The pieces, together, are the
-        // model whose look the lesson sets (the model owner's field, Game_Model unless named).
-        public static Button[] Assembly(Component planes, Type drag, Type onTrageer, int n, Component model, string modelField = "Game_Model")
+        // model whose look the lesson sets (the model owner's field, Game_Model unless named). Once the
+        // scene has its objects, the places with their pieces are under the parent that the lesson
+        // turns.
+        public static Button[] Assembly(Component planes, Type drag, Type onTrageer, int n, Component model, Func<GameObject> turned, string modelField = "Game_Model")
         {
             FieldInfo list = planes.GetType().GetField("planes");
             Type entry = list.FieldType.GetElementType(), type = drag.GetField("typeIndex").FieldType;
@@ -370,6 +372,7 @@ namespace Host
             }
             list.SetValue(planes, all);
             model.GetType().GetField(modelField).SetValue(model, look.ToArray());
+            EngineLoop.Post(() => Array.ForEach(planes.GetComponentsInChildren(onTrageer), place => place.transform.SetParent(turned().transform)));
             return buttons;
         }
 
