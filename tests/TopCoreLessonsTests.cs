@@ -94,6 +94,26 @@ namespace Tests
             Assert.Empty(AppLesson.Errors);
         }
 
+        // GlassesAndFixVision's App: the weights panel (xuanfamaBtn's bg) starts closed, as its code's flag says, and the
+        // button's first press opens it; the slider (0..40) dragged to the sharp value of the eye that the App picks at
+        // random (10, or 30 for the eye it shows with rays 6) shows the view sharp (no blur material), at 20 blurred.
+        [Fact]
+        public void GlassesSliderFocusesTheView()
+        {
+            var glasses = (GlassesAndFixVisionController)AppLesson.Open("GlassesAndFixVisionController");
+            AppLesson.Click("AppBtn");
+            Transform bg = glasses.caozuoUI.transform.Find("xuanfamaBtn/bg");
+            Assert.Equal(Vector3.zero, bg.localScale);
+            AppLesson.Click(bg.parent.GetComponent<Button>());
+            Assert.Equal(Vector3.one, bg.localScale);
+            foreach (float v in new[] { glasses.guangxianObjs[6].activeSelf ? 30 : 10, 20 })
+            {
+                glasses.slider.value = v;
+                Assert.Equal(v != 20, glasses.rawImage.material == null);
+            }
+            Assert.Empty(AppLesson.Errors);
+        }
+
         // Shared drag rule (Lens's App): a piece dragged by the mouse onto a holder for another lens goes back to its start;
         // the holder's own lens snaps onto its slot.
         [Fact]

@@ -95,8 +95,10 @@ namespace Host
         // Sliders whose code reads their value on another range than 0..1 (<class>.<field>, digits aside:
         // its range): the ohm panels' readings and rheostat percentages, the reading resEvent gives, a
         // radius of 1..8 (BallVolume: "(f-1)/7"), angles in steps (CentralAngle: "(720 - f) / 6", "f / 720";
-        // ParallelLineDetermination: precision 4 times 180), the burning lesson's push of 0..10 ("numf==10") and
-        // the oxygen measure's lighting of 0..100 ("value /100").
+        // ParallelLineDetermination: precision 4 times 180), the burning lesson's push of 0..10 ("numf==10"),
+        // the oxygen measure's lighting of 0..100 ("value /100") and the App sliders of the eye lessons and the
+        // broadcast (GlassesAndFixVision: "v * ... / 40", sharp within 1 of 10 or 30, starting at 20; Eye: "/ 20",
+        // starting at 10; SoundBrocast: "(100 - v)", volume "0.0035f*v", starting at maxValue / 2).
         static readonly Dictionary<string, (float min, float max)> Ranges = new Dictionary<string, (float, float)>
         {
             ["VoltammterOperatePanel.slider"] = (0, 100),
@@ -111,6 +113,9 @@ namespace Host
             ["ParallelLineDeterminationController.s"] = (0, 720),
             ["S_BurnTestController.slider"] = (0, 10),
             ["MeasureOxygenContent._dianHonglinSlider"] = (0, 100),
+            ["GlassesAndFixVisionController.slider"] = (0, 40),
+            ["EyeController.caozuoSlider"] = (0, 20),
+            ["SoundBrocastController.caozuoSlider"] = (0, 100),
         };
 
         // The controls and clip events that the scenes joined to a public handler (lesson: "control:handler ..."; the pulley
@@ -1494,6 +1499,9 @@ namespace Host
                 Nuclear(nuclear);
             if (op is ConductorsAndInsulatorsOperatePanel labels)
                 (labels.caozuodaoti[0].name, labels.caozuodaoti[1].name) = ("shimo", "tong");
+            // The weights panel that the eye and broadcast lessons' button scales open starts closed, as their flag says.
+            if (lesson is GlassesAndFixVisionController || lesson is EyeController || lesson is SoundBrocastController)
+                Model(lesson, "caozuoUI").Find("xuanfamaBtn/bg").localScale = Vector3.zero;
             if (op is DRASALOR.EVVETO.DianCiTieOperatePanel dian && lesson is DRASALOR.EVVETO.DianCiTieController d)
             {
                 d.slider.name = "01";
