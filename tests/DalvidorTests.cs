@@ -288,6 +288,25 @@ namespace Tests
             Assert.Empty(Errors);
         }
 
+        // JiLong: a tap on the ground does nothing before walk mode; in walk mode the dinosaur sets
+        // out for the tapped point.
+        [Fact]
+        public void GroundTapInWalkModeSetsOut()
+        {
+            Open("Drasalor_JiLongCtl");
+            var run = Find<BaolongRunController>();
+            EngineLoop.RunFrames(250);
+            foreach (bool walk in new[] { false, true })
+            {
+                if (walk)
+                    Press(run.GetComponent<drasalor_baolong>().FirstUI.transform.Find("modelControlClickBtn"), 250);
+                AppLesson.Mouse(run.ground.transform.position, true);
+                AppLesson.Mouse(run.ground.transform.position, false);
+                Assert.Equal(walk, run.ani.GetInteger("Move") > 0);
+            }
+            Assert.Empty(Errors);
+        }
+
         static void LockDemo(Component model, string clip)
         {
             var panel = Find<LockPanelBase>();

@@ -347,26 +347,7 @@ namespace Host
                 Scenes.Page(heart, "xinzangFlag").transform.SetParent(heart.xinzangModel.transform, false);
                 Scenes.Page(heart, "SecondUi");
             }
-            if (root.GetType().GetField("prefabRippleEffect") is FieldInfo ripple)
-            {
-                // The tap's water ripple (a prefab, kept under an inactive holder): its effect plays
-                // ClickEffect2 at double speed (ClickEffectAni), over as the lesson destroys the
-                // ripple at half the clip's length.
-                GameObject prefab = Child(Child(root.gameObject, "prefabs", false), "prefabRippleEffect");
-                GameObject effect = Child(prefab, "effect");
-                effect.AddComponent<MeshRenderer>();
-                effect.AddComponent<Animation>().clip = Resources.Load<AnimationClip>("ClickEffect2");
-                effect.AddComponent<ClickEffectAni>();
-                ripple.SetValue(root, prefab);
-            }
-            if (root is BaolongRunController walk)
-            {
-                // The ground the dinosaur walks on, tapped in walk mode, below the camera and to the
-                // right of the body.
-                walk.ground = Child(root.gameObject, "ground");
-                walk.ground.transform.position = new Vector3(3, -1, 5);
-                walk.ground.AddComponent<BoxCollider>().size = new Vector3(4, 0.1f, 4);
-            }
+            Walk(root);
             if (root.GetType().GetField("constructbtn") is FieldInfo structure)
             {
                 // The structure button's text sits on the bottom bar, which the flight hides; the
@@ -408,6 +389,32 @@ namespace Host
             {
                 si.MainMode.game_waike = Child(si.MainMode.gameObject, "game_waike");
                 si.MainMode.game_waike.AddComponent<MeshRenderer>();
+            }
+        }
+
+        // A tap's ripple (the dinosaur's walk mode, the skeleton lesson) and the ground that the
+        // dinosaur walks to in walk mode: the top-level tour's and the DALVIDOR tours' (DalvidorRig.Dinosaur).
+        public static void Walk(Component root)
+        {
+            if (root.GetType().GetField("prefabRippleEffect") is FieldInfo ripple)
+            {
+                // The tap's water ripple (a prefab, kept under an inactive holder): its effect plays
+                // ClickEffect2 at double speed (ClickEffectAni), over as the lesson destroys the
+                // ripple at half the clip's length.
+                GameObject prefab = Child(Child(root.gameObject, "prefabs", false), "prefabRippleEffect");
+                GameObject effect = Child(prefab, "effect");
+                effect.AddComponent<MeshRenderer>();
+                effect.AddComponent<Animation>().clip = Resources.Load<AnimationClip>("ClickEffect2");
+                effect.AddComponent<ClickEffectAni>();
+                ripple.SetValue(root, prefab);
+            }
+            if (root is BaolongRunController walk)
+            {
+                // The ground the dinosaur walks on, tapped in walk mode, below the camera and to the
+                // right of the body.
+                walk.ground = Child(root.gameObject, "ground");
+                walk.ground.transform.position = new Vector3(3, -1, 5);
+                walk.ground.AddComponent<BoxCollider>().size = new Vector3(4, 0.1f, 4);
             }
         }
 
