@@ -251,12 +251,19 @@ namespace Tests
                 Assert.Equal(0f, water.level);
                 Assert.False(pot.isPouring);
             } },
-            { "DGH_StartApp", "next on the structure page counts the pages", () =>
+            { "DGH_StartApp", "next on the structure page counts the pages; two fingers pinching apart there scale the pot up", () =>
             {
                 var page = Find<DGH_UIPage>();
                 Click(page, "structureBtn");
                 Click(page, "nextBtn");
                 Assert.Equal("2/" + DGH_InfoData.pageInfosDic["结构"].mainStr.Length, page.panels[1].numberTxt.text);
+                foreach (var (x, phase) in new[] { (50f, TouchPhase.Began), (75f, TouchPhase.Moved) })
+                {
+                    Input.SetTouches(new Touch { position = new Vector2(500 - x, 500), phase = phase }, new Touch { fingerId = 1, position = new Vector2(500 + x, 500), phase = phase });
+                    EngineLoop.RunFrames(1);
+                }
+                Input.SetTouches();
+                Assert.Equal(1.5f, Find<PouringPot>().transform.localScale.x, 3);
             } },
         };
 

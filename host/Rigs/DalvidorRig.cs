@@ -63,7 +63,7 @@ namespace Host
 
                 List<Component> made = roots.Select(t => new GameObject(t.Name).AddComponent(t)).ToList();
                 foreach (PouringPot pot in made.OfType<PouringPot>())
-                    pot.gameObject.AddComponent<ModelZoom>();
+                    Zoom<ModelZoom>(pot.gameObject);
                 foreach (IAnim model in made.OfType<IAnim>().ToList())
                     LockModel((Component)model, made);
                 foreach (Component tour in made.Where(c => c.GetType().GetMethod("clickConstruct_Child") != null))
@@ -234,7 +234,7 @@ namespace Host
             foreach (GDB_ModdelController cup in made.OfType<GDB_ModdelController>())
             {
                 cup.increaseWaterSpeed = 0.01f;
-                ((GameObject)typeof(GDB_ModdelController).GetField("pot", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(cup)).AddComponent<ModelZoom>();
+                Zoom<ModelZoom>((GameObject)typeof(GDB_ModdelController).GetField("pot", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(cup));
                 foreach (GameObject inner in (GameObject[])typeof(GDB_ModdelController).GetField("neidans", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(cup))
                     inner.AddComponent<LiquidVolumeFX.LiquidVolume>();
             }
@@ -267,15 +267,16 @@ namespace Host
                 page._uiName = UIType.GAME_PAGE;
         }
 
-        // The oxide lab's main atom and two oxygen atoms under the parent of all models, each an
-        // Element with a small sphere collider (the oxygen atoms dragged by SO2Drag, their colliders
-        // off until they are shown), and the two slots they snap into, 0.5 either side of the main
-        // atom.
+        // The oxide lab's main atom and two oxygen atoms under the parent of all models (which the
+        // lab's zoom scales), each an Element with a small sphere collider (the oxygen atoms dragged
+        // by SO2Drag, their colliders off until they are shown), and the two slots they snap into,
+        // 0.5 either side of the main atom.
         static void OxygenAtoms(ElementModelManager lab)
         {
             const BindingFlags own = BindingFlags.Instance | BindingFlags.NonPublic;
             GameObject all = Child(lab.gameObject, "allElement");
             typeof(ElementModelManager).GetField("allElement", own).SetValue(lab, all);
+            typeof(ElementModelManager).GetField("modelZoom", own).SetValue(lab, Zoom<ModelZoom>(all, true));
             typeof(ElementModelManager).GetField("mainElement", own).SetValue(lab, Atom(Child(all, "mainElement")));
             typeof(ElementModelManager).GetField("oElements", own).SetValue(lab, Enumerable.Range(0, 2).Select(i =>
             {
@@ -292,8 +293,9 @@ namespace Host
             }).ToArray());
         }
 
-        // An atom of the element labs: its collider (a small sphere), its shell's material and its
-        // touch rotation, off until the lesson turns it on (the oxide lab's main atom, once bonded).
+        // An atom of the element labs: its collider (a small sphere), its shell's material, its
+        // touch rotation, off until the lesson turns it on (the oxide lab's main atom, once bonded),
+        // and its zoom (zom), the lab's, on the parent of all models.
         static Element Atom(GameObject go)
         {
             Element atom = go.AddComponent<Element>();
@@ -301,17 +303,19 @@ namespace Host
             atom.spCl = go.AddComponent<SphereCollider>();
             atom.spCl.radius = 0.01f;
             atom.outKerMat = new Material(Shader.Find("Standard"));
+            atom.zom = go.GetComponentInParent<ModelZoom>();
             return atom;
         }
 
         // The Na lesson's sodium atom and the chlorine atom to drag (NaDrag, with its collider, 1
-        // across at the scale it comes in with) under the parent of all models, 10 in front of the
-        // camera: the chlorine comes in 2 units beside the sodium and binds to it let go near its
-        // place there, 1 unit beside it; the hand hint points at it.
+        // across at the scale it comes in with) under the parent of all models (which the lab's zoom
+        // scales), 10 in front of the camera: the chlorine comes in 2 units beside the sodium and
+        // binds to it let go near its place there, 1 unit beside it; the hand hint points at it.
         static void SodiumAtoms(NaModelManager lab, List<Component> made)
         {
             GameObject all = Child(lab.gameObject, "allElement");
             all.transform.position = new Vector3(0, 0, 5);
+            typeof(NaModelManager).GetField("modelZoom", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(lab, Zoom<ModelZoom>(all, true));
             NaDrag cl = made.OfType<NaDrag>().First();
             cl.transform.SetParent(all.transform, false);
             Element chlorine = Atom(cl.gameObject);
@@ -489,17 +493,18 @@ namespace Host
             }
         }
 
-        // The Luban lock: the lock (LockBase) of 18 pieces (LockItem, each with its renderer and its
-        // normal, outline and fade materials), and the 17 pieces to assemble (LockModelCompont,
-        // polySurface4 to 20, each with its collider, the materials of LockUitl, its ghost slot on
-        // the lock, a trigger of the same name in a row 2 units above the pieces, and its place
-        // there); the last piece of the lock, left flashing when it stands, takes the click that
-        // turns the lock apart again; the tray (on the lock page: the model panel only scales it
-        // in and out) has item 0 hand out the pieces in its order of names, item 1 the last one,
-        // polySurface4.
+        // The Luban lock: the lock (LockBase, with its zoom, which no code turns on) of 18 pieces
+        // (LockItem, each with its renderer and its normal, outline and fade materials), and the 17
+        // pieces to assemble (LockModelCompont, polySurface4 to 20, each with its collider, the
+        // materials of LockUitl, its ghost slot on the lock, a trigger of the same name in a row 2
+        // units above the pieces, and its place there); the last piece of the lock, left flashing when
+        // it stands, takes the click that turns the lock apart again; the tray (on the lock page: the
+        // model panel only scales it in and out) has item 0 hand out the pieces in its order of names,
+        // item 1 the last one, polySurface4.
         static void LubanLock(LockManager manager, List<Component> made)
         {
             GameObject model = (GameObject)Make(typeof(GameObject), "lock", manager.gameObject, true);
+            Zoom<ModelZoom>(model);
             GameObject page = made.OfType<LockUIPnael>().First().gameObject;
             LockBase lockBase = model.AddComponent<LockBase>();
             typeof(LockBase).GetField("lockAni", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(lockBase, model.GetComponent<Animation>());
@@ -553,6 +558,17 @@ namespace Host
         static Material[] Mats(int n)
         {
             return Enumerable.Range(0, n).Select(_ => new Material(Shader.Find("Standard"))).ToArray();
+        }
+
+        // A model's pinch zoom (ModelZoom, ZENNOTIA's EngineModelZoom): its range, lost with the
+        // scene, is ours, from half to twice the model's scale 1; it starts checking (isCheck) where
+        // the lesson only turns the component on and off.
+        public static T Zoom<T>(GameObject model, bool check = false) where T : Component
+        {
+            T zoom = model.AddComponent<T>();
+            foreach (var (field, value) in new (string, object)[] { ("minScale", 0.5f), ("maxScale", 2f), ("isCheck", check) })
+                typeof(T).GetField(field).SetValue(zoom, value);
+            return zoom;
         }
 
         // The dinosaur of a feature tour: the step script sits on the dinosaur's object beside the

@@ -160,7 +160,7 @@ namespace Host
                 // ShuiDui's inner model (Game_Rotation[1]) zooms as it turns; a press in the
                 // experiment switches both.
                 foreach (ShuiDui.ModelManagerShuiDui sd in made.OfType<ShuiDui.ModelManagerShuiDui>())
-                    sd.Game_Rotation[1].AddComponent<EngineModelZoom>();
+                    DalvidorRig.Zoom<EngineModelZoom>(sd.Game_Rotation[1], true);
                 // SM's turn button runs the model while it is held.
                 foreach (SMMainUI sm in made.OfType<SMMainUI>())
                 {
