@@ -315,7 +315,7 @@ namespace Host
         {
             GameObject all = Child(lab.gameObject, "allElement");
             all.transform.position = new Vector3(0, 0, 5);
-            typeof(NaModelManager).GetField("modelZoom", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(lab, Zoom<ModelZoom>(all, true));
+            typeof(NaModelManager).GetField("modelZoom", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(lab, Zoom<ModelZoom>(all));
             NaDrag cl = made.OfType<NaDrag>().First();
             cl.transform.SetParent(all.transform, false);
             Element chlorine = Atom(cl.gameObject);
