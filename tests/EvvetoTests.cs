@@ -223,7 +223,7 @@ namespace Tests
         [InlineData("NewtonFirstLawController", "btn_chosobj")]
         [InlineData("OnTheCondController", "chosPos ok addLeft addright")]
         [InlineData("TwoForceBalanceController", "chosPos ok addLeft addright")]
-        [InlineData("ParallelController", "choosePoint chooseSithch jielun _light", "IntroduceBtn 10 _light")]
+        [InlineData("ParallelController", "choosePoint chooseSithch jielun _light Biaoge", "IntroduceBtn 10 _light")]
         [InlineData("BuotancyController", "btn_chosse")]
         [InlineData("FlotageController", "btn_chosse")]
         [InlineData("ArchimedesController", "btn_first btn_last hand")]
@@ -313,15 +313,17 @@ namespace Tests
             Assert.Empty(AppLesson.Errors);
         }
 
-        // MeasureTheLengthWithAScale's App: the ruler "20" follows the mouse, shows the tip mytip and goes back to its start
-        // when let go; the "30" (the lesson's mdrag) let go on its slot "pos2" shows the conclusion and lastApp; each press of
-        // the right turn button turns appRuler 10 degrees from 30, and the sixth, at 90, shows pos.
+        // MeasureTheLengthWithAScale's App (whose tips, conclusion, panel and choose button are hidden from the open): the ruler
+        // "20" follows the mouse, shows the tip mytip and goes back to its start when let go; the "30" (the lesson's mdrag) let go
+        // on its slot "pos2" shows the conclusion and lastApp; each press of the right turn button turns appRuler 10 degrees from
+        // 30, and the sixth, at 90, shows pos.
         [Fact]
         public void RulerDraggedAndTurned()
         {
             AppLesson.Open("MeasureTheLengthWithAScaleController");
-            Click("AppBtn");
             MeasureDrag m = Lesson<MeasureTheLengthWithAScaleController>().mdrag;
+            Assert.DoesNotContain(new Component[] { m.mytip, m.tiping, m.endejielun, m.needText, m.panel, m.choose }, c => c.gameObject.activeSelf);
+            Click("AppBtn");
             Vector3 start = m.ruler20.position, away = start + 3 * Vector3.up;
             AppLesson.Mouse(start, true, 2);
             AppLesson.Mouse(away, true, 3);

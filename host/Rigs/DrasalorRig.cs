@@ -835,7 +835,8 @@ namespace Host
         // object, started as Bulbs says; one that it shows or enables only whole, ldfld a; ldc.i4.1 (or a variable); call
         // SetObjsActive or SetMonosEnabled, the compiler's copy to a local aside, one object, started as the opening's
         // Introduce state leaves it: as the lesson's ClickIntroduce or InitCharacter sets it (so too one sized by its
-        // constant indexes), else shown where a variable shows it, else hidden (disabled), as a later step shows it),
+        // constant indexes, and one that ClickIntroduce hides whole though only one at a time is shown, as Parallel's
+        // record rows Biaoge), else shown where a variable shows it, else hidden (disabled), as a later step shows it),
         // numeric labels (ldfld t; get_text; Parse) showing the digits the code sets them to
         // (ldfld t; ldstr "1"; set_text), else "0", and transforms that it gets a UI control from
         // (ldfld t; callvirt GetComponent<ProceduralImage>) on a UI object holding that control, and text pickers
@@ -848,6 +849,7 @@ namespace Host
             var controls = new Dictionary<int, Type>();
             var choices = new List<string>();
             var shows = new HashSet<int>();
+            var resets = new HashSet<int>();
             var start = new Dictionary<int, (int rank, bool hidden, string call)>();
             foreach ((MethodBase body, byte[] il) in Bodies(c.GetType()))
             {
@@ -871,6 +873,8 @@ namespace Host
                         int rank = intro ? 3 : il[j] == 0x17 ? 1 : on ? 2 : 0;
                         if (on)
                             shows.Add(field);
+                        else if (body.Name == "ClickIntroduce")
+                            resets.Add(field);
                         if (rank > start.GetValueOrDefault(field).rank)
                             start[field] = (rank, intro ? !on : rank == 1, whole);
                     }
@@ -906,7 +910,8 @@ namespace Host
                     var (rank, hidden, call) = start.GetValueOrDefault(f.MetadataToken);
                     if (bulb && !lit)
                         Hide(((Component)a.GetValue(0)).GetComponent<MeshRenderer>(), false);
-                    else if (!bulb && hidden && shows.Contains(f.MetadataToken) && (rank == 3 || !size.ContainsKey(f.MetadataToken)))
+                    else if (!bulb && hidden && (shows.Contains(f.MetadataToken) || resets.Contains(f.MetadataToken))
+                        && (rank == 3 || !size.ContainsKey(f.MetadataToken)))
                         foreach (object o in a)
                             Hide(o, call == "SetObjsActive");
                 }
@@ -1255,8 +1260,9 @@ namespace Host
         // The length-with-a-scale lesson's rulers "15", "20" and "30" (MeasureDrag; the lesson's mdrag is the "30", which holds
         // the other two and the turn buttons), in a row beside the slot "pos2", a trigger: each dragged (its QuickDrag; its
         // collider, a kinematic body) from its own start firstPos. The three share their other fields but the slot each is in
-        // (currentObj): the scene's tips and buttons (pos and pos1 hidden until a turn shows them), the turned ruler appRuler,
-        // lastApp (hidden until a ruler is in its slot) and hs, the highlight on each ruler.
+        // (currentObj): the scene's tips and buttons (mytip, tiping, endejielun, needText, panel and choose hidden, as repick
+        // leaves them; pos and pos1 until a turn shows them), the turned ruler appRuler, lastApp (hidden until a ruler is in its
+        // slot) and hs, the highlight on each ruler.
         static void Ruler(DRASALOR.EVVETO.MeasureTheLengthWithAScaleController lesson)
         {
             Transform at = lesson.transform;
@@ -1280,7 +1286,7 @@ namespace Host
             foreach (FieldInfo f in shared.Where(f => f.Name != "currentObj"))
                 foreach (DRASALOR.EVVETO.MeasureDrag d in rulers)
                     f.SetValue(d, f.GetValue(d) ?? f.GetValue(m) ?? Placeholder(f.Name, f.FieldType, at));
-            foreach (Transform hidden in new[] { m.pos, m.pos1, m.lastApp[0] })
+            foreach (Transform hidden in new[] { m.pos, m.pos1, m.lastApp[0], m.mytip, m.tiping, m.endejielun, m.needText, m.panel, m.choose.transform })
                 hidden.gameObject.SetActive(false);
         }
 
