@@ -1499,9 +1499,9 @@ namespace Host
                 Nuclear(nuclear);
             if (op is ConductorsAndInsulatorsOperatePanel labels)
                 (labels.caozuodaoti[0].name, labels.caozuodaoti[1].name) = ("shimo", "tong");
-            // The weights panel that the eye and broadcast lessons' button scales open starts closed, as their flag says.
-            if (lesson is GlassesAndFixVisionController || lesson is EyeController || lesson is SoundBrocastController)
-                Model(lesson, "caozuoUI").Find("xuanfamaBtn/bg").localScale = Vector3.zero;
+            // A lesson's weights panels (famaExtendUIbg, famaExtendUIbg2), which its button scales open while its flag says
+            // closed, start closed as every such flag starts: at scale 0 once the lesson's start has found them.
+            EngineLoop.Post(() => { foreach (FieldInfo f in Fields(lesson.GetType()).Where(f => f.Name.StartsWith("famaExtendUIbg"))) ((Transform)f.GetValue(lesson)).localScale = Vector3.zero; });
             if (op is DRASALOR.EVVETO.DianCiTieOperatePanel dian && lesson is DRASALOR.EVVETO.DianCiTieController d)
             {
                 d.slider.name = "01";
