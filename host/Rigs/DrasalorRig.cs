@@ -45,7 +45,8 @@
 // panel's PackBtn; its assemble panel has a drag item per part; its achievement panel brings it back),
 // NuclearEnergyStove's toggles and marker (Stove) and NuclearEnergy's material buttons and position toggles (Nuclear)
 // their lesson's methods, DianCiTie's operate panel the lesson's model and slider, that model's Animation the lesson's
-// app, and ConductorsAndInsulators' its labels the materials' names (Join), as the scenes joined them.
+// app, and ConductorsAndInsulators' its labels the materials' names (Join), as the scenes joined them; the lessons'
+// weights, rider and height panels start closed, as their flags say (Join).
 // Every child the rig makes is a blank placeholder; a button has its label (a child Text showing 0,
 // as the lessons' keypad keys), and the helper scripts a lesson's models carry (Helpers) have the
 // objects they find by name.
@@ -1505,9 +1506,10 @@ namespace Host
                 Nuclear(nuclear);
             if (op is ConductorsAndInsulatorsOperatePanel labels)
                 (labels.caozuodaoti[0].name, labels.caozuodaoti[1].name) = ("shimo", "tong");
-            // A lesson's weights panels (famaExtendUIbg, famaExtendUIbg2), which its button scales open while its flag says
-            // closed, start closed as every such flag starts: at scale 0 once the lesson's start has found them.
-            EngineLoop.Post(() => { foreach (FieldInfo f in Fields(lesson.GetType()).Where(f => f.Name.StartsWith("famaExtendUIbg"))) ((Transform)f.GetValue(lesson)).localScale = Vector3.zero; });
+            // A lesson's weights, rider and height panels (famaExtendUIbg, famaExtendUIbg2, youmaExtendUIbg, gaoduExtendUIbg),
+            // which its button scales open while its flag says closed, start closed as every such flag starts: at scale 0 once
+            // the lesson's start has found them.
+            EngineLoop.Post(() => { foreach (FieldInfo f in Fields(lesson.GetType()).Where(f => f.Name.Contains("ExtendUIbg"))) ((Transform)f.GetValue(lesson)).localScale = Vector3.zero; });
             if (op is DRASALOR.EVVETO.DianCiTieOperatePanel dian && lesson is DRASALOR.EVVETO.DianCiTieController d)
             {
                 d.slider.name = "01";
