@@ -841,8 +841,8 @@ namespace Host
         // object, started as Bulbs says; one that it shows or enables only whole, ldfld a; ldc.i4.1 (or a variable); call
         // SetObjsActive or SetMonosEnabled, the compiler's copy to a local aside, one object, started as the opening's
         // Introduce state leaves it: as the lesson's ClickIntroduce or InitCharacter sets it (so too one sized by its
-        // constant indexes, and one that ClickIntroduce hides whole though only one at a time is shown, as Parallel's
-        // record rows Biaoge), else shown where a variable shows it, else hidden (disabled), as a later step shows it),
+        // constant indexes or only shown one at a time, as Parallel's record rows Biaoge), else shown where a variable
+        // shows it, else hidden (disabled), as a later step shows it),
         // numeric labels (ldfld t; get_text; Parse) showing the digits the code sets them to
         // (ldfld t; ldstr "1"; set_text), else "0", and transforms that it gets a UI control from
         // (ldfld t; callvirt GetComponent<ProceduralImage>) on a UI object holding that control, and text pickers
@@ -855,7 +855,6 @@ namespace Host
             var controls = new Dictionary<int, Type>();
             var choices = new List<string>();
             var shows = new HashSet<int>();
-            var resets = new HashSet<int>();
             var start = new Dictionary<int, (int rank, bool hidden, string call)>();
             foreach ((MethodBase body, byte[] il) in Bodies(c.GetType()))
             {
@@ -879,8 +878,6 @@ namespace Host
                         int rank = intro ? 3 : il[j] == 0x17 ? 1 : on ? 2 : 0;
                         if (on)
                             shows.Add(field);
-                        else if (body.Name == "ClickIntroduce")
-                            resets.Add(field);
                         if (rank > start.GetValueOrDefault(field).rank)
                             start[field] = (rank, intro ? !on : rank == 1, whole);
                     }
@@ -916,8 +913,7 @@ namespace Host
                     var (rank, hidden, call) = start.GetValueOrDefault(f.MetadataToken);
                     if (bulb && !lit)
                         Hide(((Component)a.GetValue(0)).GetComponent<MeshRenderer>(), false);
-                    else if (!bulb && hidden && (shows.Contains(f.MetadataToken) || resets.Contains(f.MetadataToken))
-                        && (rank == 3 || !size.ContainsKey(f.MetadataToken)))
+                    else if (!bulb && hidden && (rank == 3 || shows.Contains(f.MetadataToken) && !size.ContainsKey(f.MetadataToken)))
                         foreach (object o in a)
                             Hide(o, call == "SetObjsActive");
                 }
