@@ -493,7 +493,7 @@ namespace Host
             }
         }
 
-        // The Luban lock: the lock (LockBase, with its zoom, which no code turns on) of 18 pieces
+        // The Luban lock: the lock (LockBase, with its zoom, checked from the start) of 18 pieces
         // (LockItem, each with its renderer and its normal, outline and fade materials), and the 17
         // pieces to assemble (LockModelCompont, polySurface4 to 20, each with its collider, the
         // materials of LockUitl, its ghost slot on the lock, a trigger of the same name in a row 2
@@ -504,7 +504,7 @@ namespace Host
         static void LubanLock(LockManager manager, List<Component> made)
         {
             GameObject model = (GameObject)Make(typeof(GameObject), "lock", manager.gameObject, true);
-            Zoom<ModelZoom>(model);
+            Zoom<ModelZoom>(model, true);
             GameObject page = made.OfType<LockUIPnael>().First().gameObject;
             LockBase lockBase = model.AddComponent<LockBase>();
             typeof(LockBase).GetField("lockAni", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(lockBase, model.GetComponent<Animation>());
