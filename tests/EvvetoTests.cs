@@ -223,7 +223,7 @@ namespace Tests
         [InlineData("NewtonFirstLawController", "btn_chosobj")]
         [InlineData("OnTheCondController", "chosPos ok addLeft addright")]
         [InlineData("TwoForceBalanceController", "chosPos ok addLeft addright")]
-        [InlineData("ParallelController", "choosePoint chooseSithch jielun _light Biaoge", "IntroduceBtn 10 _light")]
+        [InlineData("ParallelController", "choosePoint chooseSithch jielun _light Biaoge Tilt", "IntroduceBtn 10 _light")]
         [InlineData("BuotancyController", "btn_chosse")]
         [InlineData("FlotageController", "btn_chosse")]
         [InlineData("ArchimedesController", "btn_first btn_last hand")]

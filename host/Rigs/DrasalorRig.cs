@@ -251,7 +251,7 @@ namespace Host
             ["BuotancyController"] = "bg:btn_bufenshui,btn_quanbushui,btn_quanbuyanshui btn_chosse xuanzhong1 xuanzhong2 xuanzhong3 tip shujuf11 shujuf12 shujuf21 shujuf22 shujuf31 shujuf32 _tipxiao _tipjiaoda _tipda",
             ["FlotageController"] = "bg:btn_bufenshui,btn_quanbushui,btn_quanbuyanshui btn_chosse xuanzhong1 xuanzhong2 xuanzhong3 _tipxiao _tipjiaoda _tipda",
             ["CurrentLawController"] = "ChoosePointPanel:APoint,BPoint,CPoint BG:CloseButton,OpenButton xuanzhong1 xuanzhong2 xuanzhong3 dianLiuBiaoA dianLiuBiaoB dianLiuBiaoC frame textA textB textC jieguo Tip Tiping TextureACamera TextureBCamera TextureCCamera",
-            ["ParallelController"] = "choosePointPanel:Apoint,Bpoint,Cpoint BG:open,close choosePoint chooseSithch jielun xuanzhong1 xuanzhong2 xuanzhong3 daoxianA daoxianB daoxianC tip textureCamera textureA frame nkong",
+            ["ParallelController"] = "choosePointPanel:Apoint,Bpoint,Cpoint BG:open,close choosePoint chooseSithch jielun xuanzhong1 xuanzhong2 xuanzhong3 daoxianA daoxianB daoxianC tip textureCamera textureA frame nkong Tilt",
             ["ResistanceController"] = "choosePointPanel:btn_pointA,btn_pointB,btn_pointC,btn_pointD chooseOpenPanel:btn_kaiqi,btn_bihe btn_choosePoint btn_chooseSwitch intobj2 xuanzhonga xuanzhongb xuanzhongc xuanzhongd zongjie1 zongjie2 zongjie3 endjielun myTip",
             ["ResController"] = "kaibg:btn_open,btn_close bg:btn_tongsi,btn_niege btn_kaiguan btn_chosse xiao _tip _tiplianjiadianlu xuanniege xuantoingsi",
             ["EnergyController"] = "chooseFirePanel:btnOpen,btnClose concept_dongneng concept_shineng concept_jiujingdeng uif_slider app_slider app_wenduji app_dengmao needCloseFire",
