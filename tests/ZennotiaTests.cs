@@ -154,9 +154,10 @@ namespace Tests
         // SM, LGSC and Shuinian: on the principle page, the self-assembly button brings the strip; a
         // part dragged from its button onto another's place goes back; each one dragged to its place
         // turns its button off and its pieces to the placed look, and the last one finishes the model
-        // (Shuinian's then in its play look) and shows the finish panel, whose "again" starts over,
-        // the pieces back in the look the assembly started with, and a drag turns the model (unlocked
-        // again) with the places, not the strip; a part dragged to its turned place is placed.
+        // (Shuinian's then in its play look) and shows the finish panel, grown from scale 0 to 1, whose
+        // "again" starts over, the pieces back in the look the assembly started with, and a drag turns
+        // the model (unlocked again) with the places, not the strip; a part dragged to its turned place
+        // is placed.
         [Theory]
         [InlineData("SMStartApp", "Btn_ZhijiPingzhuang", "ZailaiyichiBtn", 3, "SMZhuzhuangManager/Game_Main")]
         [InlineData("LGSCStartApp", "Btn_ZhijiPingzhuang", "ZailaiyichiBtn", 4, "LGSCZuzhuang/Game_Main")]
@@ -175,13 +176,13 @@ namespace Tests
             var placed = ((Material[])planes.GetType().GetField("material").GetValue(planes))[2];
             for (int i = 1; i <= parts; i++)
             {
-                Assert.False(finish.activeSelf);
+                Assert.Equal((false, Vector3.zero), (finish.activeSelf, finish.transform.localScale));
                 DragToPlace(Btn("btn" + i), i);
                 Assert.False(Btn("btn" + i).interactable);
                 if (i < parts)
                     Assert.Same(placed, Go("place" + i).transform.Find("piece0").GetComponent<MeshRenderer>().sharedMaterial);
             }
-            Assert.True(EngineLoop.RunUntil(() => finish.activeSelf, 5));
+            Assert.True(EngineLoop.RunUntil(() => finish.activeSelf && finish.transform.localScale == Vector3.one, 5));
             Press(Btn(again), 60);
             Assert.True(Btn("btn1").interactable);
             Assert.Equal(look, Pieces(parts));

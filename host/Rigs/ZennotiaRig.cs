@@ -470,14 +470,15 @@ namespace Host
         }
 
         // An assembly on its page: its buttons (named by the owner), its opening panel, its
-        // finish panel (hidden until the last part is placed, with the "again" buttons on it) and
-        // its strip, with the part buttons on the strip.
+        // finish panel (hidden until the last part is placed, at scale 0, from which it grows, with
+        // the "again" buttons on it) and its strip, with the part buttons on the strip.
         public static void AssemblyPage(GameObject page, Component owner, string[] again, params string[] buttons)
         {
             Under((GameObject)owner.GetType().GetField("RecttransForm").GetValue(owner), owner, "btn1");
             var wancheng = (GameObject)owner.GetType().GetField("wancheng").GetValue(owner);
             Under(wancheng, owner, again);
             wancheng.SetActive(false);
+            wancheng.transform.localScale = Vector3.zero;
             Under(page, owner, buttons.Concat(new[] { "pingzhuang", "wancheng", "RecttransForm" }).ToArray());
         }
 
