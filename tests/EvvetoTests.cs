@@ -316,7 +316,8 @@ namespace Tests
         // MeasureTheLengthWithAScale's App (whose tips, conclusion, panel and choose button are hidden from the open): the ruler
         // "20" follows the mouse, shows the tip mytip and goes back to its start when let go; the "30" (the lesson's mdrag) let go
         // on its slot "pos2" shows the conclusion and lastApp; each press of the right turn button turns appRuler 10 degrees from
-        // 30, and the sixth, at 90, shows pos.
+        // 30, and the sixth, at 90, shows pos. After Concept and App again (which hide the conclusion and leave the "30" on its
+        // slot), the "30" lifted off its slot, let go beside it and dragged onto it again shows the conclusion.
         [Fact]
         public void RulerDraggedAndTurned()
         {
@@ -334,6 +335,12 @@ namespace Tests
             Assert.True(m.endejielun.gameObject.activeSelf && m.lastApp.Length == 1 && m.lastApp[0].gameObject.activeSelf);
             bool[] shown = Enumerable.Range(0, 6).Select(i => { AppLesson.Click(m.btn_right, 2); return m.pos.gameObject.activeSelf; }).ToArray();
             Assert.Equal(new[] { false, false, false, false, false, true }, shown);
+            Click("ConceptBtn");
+            Click("AppBtn");
+            Assert.False(m.endejielun.gameObject.activeSelf);
+            AppTest.MouseDrag(m.transform.position, away);
+            AppTest.MouseDrag(m.transform.position, m.parents.Find("pos2").position);
+            Assert.True(m.endejielun.gameObject.activeSelf, "the ruler 30 isn't lifted from its slot again");
             Assert.Empty(AppLesson.Errors);
         }
 

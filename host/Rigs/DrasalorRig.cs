@@ -1260,7 +1260,8 @@ namespace Host
         }
 
         // The length-with-a-scale lesson's rulers "15", "20" and "30" (MeasureDrag; the lesson's mdrag is the "30", which holds
-        // the other two and the turn buttons), in a row beside the slot "pos2", a trigger: each dragged (its QuickDrag; its
+        // the other two and the turn buttons), in a row beside the slot "pos2", a trigger on Ignore Raycast (layer 2) so that the
+        // mouse lifts the "30" that repick leaves on it: each dragged (its QuickDrag; its
         // collider, a kinematic body) from its own start firstPos. The three share their other fields but the slot each is in
         // (currentObj): the scene's tips and buttons (mytip, tiping, endejielun, needText, panel and choose hidden, as repick
         // leaves them; pos and pos1 until a turn shows them), the turned ruler appRuler, lastApp (hidden until a ruler is in its
@@ -1271,6 +1272,7 @@ namespace Host
             GameObject slot = Blank("pos2", at);
             slot.transform.localPosition = new Vector3(3, 2, 0);
             slot.AddComponent<BoxCollider>().isTrigger = true;
+            slot.layer = 2;
             DRASALOR.EVVETO.MeasureDrag[] rulers = new[] { "30", "20", "15" }.Select((n, i) =>
             {
                 GameObject ruler = Blank(n, at), start = Blank("firstPos" + n, at);
