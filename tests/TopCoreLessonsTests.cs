@@ -114,6 +114,28 @@ namespace Tests
             Assert.Empty(AppLesson.Errors);
         }
 
+        // Pressure's App: a click on the reversed direction (daofangToggle) turns the tube (fanzhuozi) and takes the other
+        // direction off, so a weight added plays the reversed clip (fan1); the weight taken off again, zhengfangToggle
+        // turns the tube back (fanzhuozi backwards).
+        [Fact]
+        public void DirectionToggleTurnsTheTube()
+        {
+            var pressure = (PressureController)AppLesson.Open("PressureController");
+            AppLesson.Click("AppBtn");
+            Animation tube = pressure.caozuoAni;
+            AppTest.Press(pressure.daofangToggle);
+            Assert.True(tube.IsPlaying("fanzhuozi"));
+            Assert.False(pressure.zhengfangToggle.isOn);
+            AppTest.Press(pressure.countToggle.transform.Find("AddBtn"));
+            Assert.True(tube.IsPlaying("fan1"));
+            EngineLoop.RunUntil(() => !tube.IsPlaying("fan1"), 2);
+            AppTest.Press(pressure.countToggle.transform.Find("SubBtn"));
+            AppTest.Press(pressure.zhengfangToggle);
+            Assert.True(tube.IsPlaying("fanzhuozi") && tube["fanzhuozi"].speed < 0);
+            Assert.False(pressure.daofangToggle.isOn);
+            Assert.Empty(AppLesson.Errors);
+        }
+
         // Shared drag rule (Lens's App): a piece dragged by the mouse onto a holder for another lens goes back to its start;
         // the holder's own lens snaps onto its slot.
         [Fact]

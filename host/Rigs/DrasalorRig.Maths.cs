@@ -32,7 +32,8 @@
 //   for their labels (Labels).
 // - The scene's joins of a lesson's public handlers (Handlers): AudioMgr's audio events, the labels' drags, a tap
 //   on the model of Taps, the maths step toggles' buttons; and the counters' start values (Starts).
-// - The measuring and chemistry lessons at the top level: their balances, sliders, buttons and game pieces (Measures);
+// - The measuring and chemistry lessons at the top level: their balances, sliders, buttons and game pieces, and the
+//   pressure lessons' direction toggles (Measures);
 //   and the controls that any lesson's code shows or turns on only from its App on, held hidden or off (Unshown).
 // For every DRASALOR lesson, each serialized field of a DRASALOR.Core control (CountToggle, TIToggle, MIToggle ...)
 // of the root and the panels is that control with the children its code looks up by name (AddBtn, NumTxt,
@@ -529,7 +530,10 @@ namespace Host
         // - ConvesLensImage: the candle and screen sliders (0..48, the code reads them on 48 cm) in its operate UI, each
         //   moved (DingSliderlazhu, DingSliderguangping), pressed (DingDown) and let go (DingUplz, DingUpgp) through the
         //   lesson; its lens toggles in the lens menu (xuanfamaBtn's bg), in one group (one lens at a time, none at the App's
-        //   start), each raising its onValueChange on a user's click.
+        //   start).
+        // - Pressure, PressureAbount and GasPressure: the direction toggles (zhengfangToggle, daofangToggle) in the direction
+        //   UI (togglecaozuoUI), which the code hides while a weight is on or water pours, in one group (one direction at a
+        //   time; its start turns zhengfang on).
         // - The game pieces, each tapped (the scene's EventTrigger) to the lesson while its QuickTap is on: PeriodicTable's
         //   nine pieces (yuansu1..9) and their places (yuansu1_pos ..., as the code splits the name at '_') in yanshiObj
         //   (caozuoClicked); ChemistryElementSymbol's cards in kapian, each a card under a holder (its Animation) named
@@ -669,7 +673,16 @@ namespace Host
                     {
                         toggle.transform.SetParent(lenses.transform, false);
                         toggle.group = lenses;
-                        toggle.onValueChanged.AddListener(toggle.onValueChange.Invoke);
+                    }
+                    break;
+                case PressureController _:
+                case PressureAbountController _:
+                case GasPressureController _:
+                    ToggleGroup ways = Held<GameObject>("togglecaozuoUI").AddComponent<ToggleGroup>();
+                    foreach (CToggle toggle in new[] { Held<CToggle>("zhengfangToggle"), Held<CToggle>("daofangToggle") })
+                    {
+                        toggle.transform.SetParent(ways.transform, false);
+                        toggle.group = ways;
                     }
                     break;
                 case PeriodicTableController table:

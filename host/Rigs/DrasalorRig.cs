@@ -1568,16 +1568,14 @@ namespace Host
             add.Invoke(evt, new object[] { Expression.Lambda(action, Expression.Call(Expression.Constant(target), m, args), given).Compile() });
         }
 
-        // NuclearEnergyStove's operate panel: its toggles, named as the pairs it judges ("A" ... "F": "EF"), each raising
-        // its onValueChange on a user's click; the marker (move) that flies to a reactor part follows the rod (di) once
-        // there, by its PosFollow (pos).
+        // NuclearEnergyStove's operate panel: its toggles, named as the pairs it judges ("A" ... "F": "EF"); the marker
+        // (move) that flies to a reactor part follows the rod (di) once there, by its PosFollow (pos).
         static void Stove(NuclearEnergyStoveOperatePanel panel)
         {
             foreach (string t in new[] { "a", "b", "c", "d", "e", "f" })
             {
                 var toggle = (CToggle)Fill(panel, panel.GetType().GetField(t));
                 toggle.name = t.ToUpper();
-                toggle.onValueChanged.AddListener(toggle.onValueChange.Invoke);
             }
 #pragma warning disable CS0612
             panel.pos = ((Transform)Fill(panel, panel.GetType().GetField("move"))).gameObject.AddComponent<DRASALOR.App.PosFollow>();

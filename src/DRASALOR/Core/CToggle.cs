@@ -11,21 +11,20 @@ namespace DRASALOR.Core
     {
         public UnityEvent<bool> onValueChange = new UnityEvent<bool>();
 
-        private bool _IsInit;
-
         public bool IsOn
         {
             get { return isOn; }
             set { SetIsOnWithoutNotify(value); }
         }
 
+        protected override void Awake()
+        {
+            base.Awake();
+            onValueChanged.AddListener(onValueChange.Invoke);
+        }
+
         public void Init(bool isOn = false)
         {
-            if (!_IsInit)
-            {
-                _IsInit = true;
-                onValueChanged.AddListener(onValueChange.Invoke);
-            }
             SetIsOnWithoutNotify(isOn);
             SetEnable();
         }
