@@ -566,16 +566,19 @@ namespace Tests
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 
-        // NuclearEnergyStove's App: toggles E and F of its operate panel fly the marker (move) to the rod (di) and, once
-        // there (2.5 s), show the rod's label (diUI) and keep the marker on the rod as the reactor's clip moves it (PosFollow).
+        // NuclearEnergyStove's App: toggles E and F of its operate panel (after A, which the third choice turns off) fly the
+        // marker (move) to the rod (di) and, once there (2.5 s), show the rod's label (diUI) and keep the marker on the rod as
+        // the reactor's clip moves it (PosFollow).
         [Fact]
         public void StoveMarkerFollowsTheRod()
         {
             AppLesson.Open("NuclearEnergyStoveController");
             AppLesson.Click("AppBtn", 60);
             var panel = (NuclearEnergyStoveOperatePanel)UIMgr.Instance.GetPanel("OperatePanel");
+            AppTest.Press(panel.a);
             AppTest.Press(panel.e);
             AppTest.Press(panel.f);
+            Assert.False(panel.a.isOn);
             Assert.True(EngineLoop.RunUntil(() => panel.diUI.activeSelf, 5));
             panel.di.position += new Vector3(1, 2, 0);
             EngineLoop.RunFrames(2);

@@ -43,7 +43,7 @@
 // with their controls under them; StudySimpleInstrument its quiz, tapped (Quiz); the controls and clip events of Joins,
 // Roer's operate panel (opened by the main panel's App button), Roer's pack panel (opened by the main
 // panel's PackBtn; its assemble panel has a drag item per part; its achievement panel brings it back),
-// NuclearEnergyStove's toggles and marker (Stove) and NuclearEnergy's material buttons and position toggles (Nuclear)
+// NuclearEnergyStove's marker (Stove, which names its toggles) and NuclearEnergy's material buttons and position toggles (Nuclear)
 // their lesson's methods, DianCiTie's operate panel the lesson's model and slider, that model's Animation the lesson's
 // app, and ConductorsAndInsulators' its labels the materials' names (Join), as the scenes joined them; the lessons'
 // weights, rider and height panels start closed, as their flags say (Join).

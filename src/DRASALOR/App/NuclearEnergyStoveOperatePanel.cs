@@ -231,7 +231,7 @@ namespace DRASALOR.App
                 {
                     // A third selection turns off the oldest toggle. That re-enters CallBack with
                     // false, which removes it and runs Judge on the remaining pair.
-                    _Toggles.First().IsOn = false;
+                    _Toggles.First().isOn = false;
                 }
             }
             else
