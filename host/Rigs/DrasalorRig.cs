@@ -1261,8 +1261,8 @@ namespace Host
 
         // The length-with-a-scale lesson's rulers "15", "20" and "30" (MeasureDrag; the lesson's mdrag is the "30", which holds
         // the other two and the turn buttons), in a row beside the slot "pos2", a trigger on Ignore Raycast (layer 2) so that the
-        // mouse lifts the "30" that repick leaves on it: each dragged (its QuickDrag; its
-        // collider, a kinematic body) from its own start firstPos. The three share their other fields but the slot each is in
+        // mouse lifts the "30" that repick leaves on it: each dragged (its QuickDrag; its collider, a kinematic body) from its
+        // own start firstPos. The three share their other fields but the slot each is in
         // (currentObj): the scene's tips and buttons (mytip, tiping, endejielun, needText, panel and choose hidden, as repick
         // leaves them; pos and pos1 until a turn shows them), the turned ruler appRuler, lastApp (hidden until a ruler is in its
         // slot) and hs, the highlight on each ruler.
