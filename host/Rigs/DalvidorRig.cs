@@ -583,12 +583,10 @@ namespace Host
             go.AddComponent<drasalor_baolongTexts>();
             var rex = go.AddComponent<drasalor_baolong>();
             // The body, tapped in walk mode: its two parts (matched by name) at the dinosaur's place,
-            // the first with its collider on the layer that the tap's raycast takes (2, Ignore
-            // Raycast), and the ground with the tap's ripple, as the top-level tour's.
+            // the first with its collider, and the ground with the tap's ripple, as the top-level
+            // tour's (TopLessonsRig.Walk).
             var run = go.AddComponent<BaolongRunController>();
             run.modelCollider = new[] { Child(go, "modelCollider0"), Child(go, "modelCollider1") };
-            run.modelCollider[0].AddComponent<BoxCollider>();
-            run.modelCollider[0].layer = 2;
             TopLessonsRig.Walk(run);
             rex.detailsUI = Child(go, "detailsUI");
             GameObject panel = Child(rex.detailsUI, "panel");

@@ -543,6 +543,18 @@ namespace Host
         {
             T Held<T>(string field) where T : class => Fill(lesson, Field(lesson.GetType(), field)) as T;
             Transform Panel(object button) => button is BalanceExtendUI extend ? extend.transform.Find("BG") : ((GameObject)button).transform.Find("bg");
+            // Toggles put under their holder, in one group on it.
+            ToggleGroup Group(GameObject holder, params string[] toggles)
+            {
+                ToggleGroup group = holder.AddComponent<ToggleGroup>();
+                foreach (string field in toggles)
+                {
+                    CToggle toggle = Held<CToggle>(field);
+                    toggle.transform.SetParent(holder.transform, false);
+                    toggle.group = group;
+                }
+                return group;
+            }
             void Rider(string field, object button, UnityAction release)
             {
                 var slider = Held<Slider>(field);
@@ -667,23 +679,12 @@ namespace Host
                             (slider.GetComponent<EventTrigger>() ?? slider.gameObject.AddComponent<EventTrigger>()).triggers.Add(entry);
                         }
                     }
-                    ToggleGroup lenses = ui.Find("xuanfamaBtn").Find("bg").gameObject.AddComponent<ToggleGroup>();
-                    lenses.allowSwitchOff = true;
-                    foreach (CToggle toggle in new[] { Held<CToggle>("tu10tg"), Held<CToggle>("tu5tg") })
-                    {
-                        toggle.transform.SetParent(lenses.transform, false);
-                        toggle.group = lenses;
-                    }
+                    Group(ui.Find("xuanfamaBtn").Find("bg").gameObject, "tu10tg", "tu5tg").allowSwitchOff = true;
                     break;
                 case PressureController _:
                 case PressureAbountController _:
                 case GasPressureController _:
-                    ToggleGroup ways = Held<GameObject>("togglecaozuoUI").AddComponent<ToggleGroup>();
-                    foreach (CToggle toggle in new[] { Held<CToggle>("zhengfangToggle"), Held<CToggle>("daofangToggle") })
-                    {
-                        toggle.transform.SetParent(ways.transform, false);
-                        toggle.group = ways;
-                    }
+                    Group(Held<GameObject>("togglecaozuoUI"), "zhengfangToggle", "daofangToggle");
                     break;
                 case PeriodicTableController table:
                     Transform pieces = Held<GameObject>("yanshiObj").transform, places = Held<GameObject>("destPositionObj").transform;

@@ -113,11 +113,8 @@ namespace Host
             }
             if (root is BaolongRunController run)
             {
-                // The dinosaur's body, tapped in walk mode, 3 in front of the camera: its collider
-                // is on the layer that the tap's raycast takes (2, Ignore Raycast).
+                // The dinosaur's body, tapped in walk mode (Walk), 3 in front of the camera.
                 run.modelCollider[0].transform.position = new Vector3(0, 0, 3);
-                run.modelCollider[0].AddComponent<BoxCollider>();
-                run.modelCollider[0].layer = 2;
             }
             if (root is drasalor_BaolongAnimatorSceneController hunt)
             {
@@ -392,8 +389,9 @@ namespace Host
             }
         }
 
-        // A tap's ripple (the dinosaur's walk mode, the skeleton lesson) and the ground that the
-        // dinosaur walks to in walk mode: the top-level tour's and the DALVIDOR tours' (DalvidorRig.Dinosaur).
+        // A tap's ripple (the dinosaur's walk mode, the skeleton lesson), and the body tapped and the
+        // ground that the dinosaur walks to in walk mode: the top-level tour's and the DALVIDOR tours'
+        // (DalvidorRig.Dinosaur).
         public static void Walk(Component root)
         {
             if (root.GetType().GetField("prefabRippleEffect") is FieldInfo ripple)
@@ -410,6 +408,9 @@ namespace Host
             }
             if (root is BaolongRunController walk)
             {
+                // The body's collider is on the layer that the tap's raycast takes (2, Ignore Raycast).
+                walk.modelCollider[0].AddComponent<BoxCollider>();
+                walk.modelCollider[0].layer = 2;
                 // The ground the dinosaur walks on, tapped in walk mode, below the camera and to the
                 // right of the body.
                 walk.ground = Child(root.gameObject, "ground");
