@@ -1,6 +1,6 @@
 // Stand-in for the BestHTTP plugin's HTTPRequest, HTTPMethods, HTTPRequestStates and
 // OnRequestFinishedDelegate: Send() really sends over HttpClient on a background task and
-// delivers the callback on the player loop's thread (UnityEngine.EngineLoop.Post; none after a Reset). A server
+// delivers the callback on the player loop's thread (UnityEngine.EngineLoop.Poster: none after a Reset). A server
 // answer of any status gives State=Finished with a Response; a failed connection gives Response
 // null and State=Error with Exception set, or ConnectionTimedOut, TimedOut or Aborted with Exception
 // null, as the plugin does.
@@ -111,8 +111,8 @@ namespace BestHTTP
             HttpRequestMessage message = BuildMessage();
             HttpClient client = ClientFor(ConnectTimeout);
             CancellationTokenSource cts = abort;
-            int sent = EngineLoop.Resets;
-            Task.Run(() => Run(client, message, cts, sent));
+            Action<Action> post = EngineLoop.Poster();
+            Task.Run(() => Run(client, message, cts, post));
             return this;
         }
 
@@ -196,7 +196,7 @@ namespace BestHTTP
             return message;
         }
 
-        async Task Run(HttpClient client, HttpRequestMessage message, CancellationTokenSource cts, int sent)
+        async Task Run(HttpClient client, HttpRequestMessage message, CancellationTokenSource cts, Action<Action> post)
         {
             State = HTTPRequestStates.Processing;
             HTTPResponse response = null;
@@ -243,12 +243,8 @@ namespace BestHTTP
                     message.Dispose();
                 }
             }
-            EngineLoop.Post(() =>
+            post(() =>
             {
-                if (sent != EngineLoop.Resets)
-                {
-                    return;
-                }
                 Response = response;
                 Exception = error;
                 State = state;

@@ -1,7 +1,7 @@
 // Stand-in for Unity's UnityEngine.Networking.UnityWebRequest, UnityWebRequestAsyncOperation,
 // UnityWebRequestTexture and UnityWebRequestAssetBundle (engine stand-in). Requests really go out over
 // HttpClient (file:// URLs and rooted local paths are read from disk) on a worker task; the result is handed
-// to the download handler and the request completes on the player loop's thread (EngineLoop.Post; not after a Reset), so a
+// to the download handler and the request completes on the player loop's thread (EngineLoop.Poster: not after a Reset), so a
 // coroutine that yields SendWebRequest() resumes on a later frame with the response.
 using System;
 using System.Collections.Generic;
@@ -167,8 +167,8 @@ namespace UnityEngine.Networking
                 cancel.CancelAfter(TimeSpan.FromSeconds(timeout));
             string target = url ?? "";
             DownloadHandler handler = downloadHandler;
-            int sent = EngineLoop.Resets;
-            Task.Run(() => Run(target, handler, cancel.Token, sent));
+            Action<Action> post = EngineLoop.Poster();
+            Task.Run(() => Run(target, handler, cancel.Token, post));
             return operation;
         }
 
@@ -187,7 +187,7 @@ namespace UnityEngine.Networking
             uploadHandler?.Dispose();
         }
 
-        async Task Run(string target, DownloadHandler handler, CancellationToken token, int sent)
+        async Task Run(string target, DownloadHandler handler, CancellationToken token, Action<Action> post)
         {
             Result res = Result.Success;
             string err = null;
@@ -256,11 +256,7 @@ namespace UnityEngine.Networking
                 res = Result.ConnectionError;
                 err = e.Message;
             }
-            EngineLoop.Post(() =>
-            {
-                if (sent == EngineLoop.Resets)
-                    Finish(res, err, code, body, headers);
-            });
+            post(() => Finish(res, err, code, body, headers));
         }
 
         static string LocalPath(string target)

@@ -29,8 +29,6 @@ namespace UnityEngine
         static readonly ConcurrentQueue<Action> posted = new ConcurrentQueue<Action>();
         internal static int frame;
         static int generation;
-        // Counts the resets: a reply posted from another thread is dropped when the loop was reset after its request.
-        public static int Resets => generation;
 
         public static event Action Updating;
         // Raised as the player quits (Reset): a plugin drops what it keeps across scenes.
@@ -81,6 +79,17 @@ namespace UnityEngine
         {
             if (a != null)
                 posted.Enqueue(a);
+        }
+
+        // Posts for a reply from another thread to a request sent now: dropped if the loop is reset in between.
+        public static Action<Action> Poster()
+        {
+            int gen = generation;
+            return a => Post(() =>
+            {
+                if (gen == generation)
+                    a();
+            });
         }
 
         public static void RunFrames(int n)
