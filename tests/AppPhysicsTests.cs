@@ -413,7 +413,8 @@ namespace Tests
         [Theory]
         [InlineData("SeriesAndParallelController", "OperatePanel/Btn1 OperatePanel/Btn1/OpenBtn OperatePanel/Btn2 OperatePanel/Btn2/OpenBtn lit:l1 off:l2 tip:1")]
         [InlineData("TwoKindsOfChargesController", "OperatePanel/btn1 OperatePanel/btn1/BG/BBBtn clip:bb hidden:OperatePanel/btn2 tip:0 shown:OperatePanel/btn2")]
-        [InlineData("ProvincialWorkController", "OperatePanel/Btn1 OperatePanel/Btn1/BG/cs10 OperatePanel/Btn2 OperatePanel/Btn2/BG/cs20 clip:h10 shown:OperatePanel/Btn2")]
+        [InlineData("ProvincialWorkController", "OperatePanel/Btn1 OperatePanel/Btn1/BG/cs10 OperatePanel/Btn2 OperatePanel/Btn2/BG/cs20 clip:h10 shown:OperatePanel/Btn2"
+            + " OperatePanel/Btn1 OperatePanel/Btn1/BG/cs11 hidden:OperatePanel/Btn2 shown:OperatePanel/Btn2 OperatePanel/Btn1/BG/cs10 hidden:OperatePanel/Btn2 shown:OperatePanel/Btn2")]
         [InlineData("TAndCOfEnergyController", "OperatePanel/Handle@-100,100 lit:deng OperatePanel/Handle^ off:deng")]
         [InlineData("ExploreLightReflectionController", "OperatePanel/circleSlider@0,100 OperatePanel/circleSlider^ clip:r10 shown:OperatePanel/Btn1"
             + " OperatePanel/circleSlider@-100,100 OperatePanel/circleSlider^ clip:r5 shown:OperatePanel/Btn1 OperatePanel/circleSlider@100,100 OperatePanel/circleSlider^ tip:0")]

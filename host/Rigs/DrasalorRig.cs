@@ -1504,6 +1504,10 @@ namespace Host
                 Nuclear(nuclear);
             if (op is ConductorsAndInsulatorsOperatePanel labels)
                 (labels.caozuodaoti[0].name, labels.caozuodaoti[1].name) = ("shimo", "tong");
+            // ProvincialWork's two lifting ways (cs10, cs11) are one choice: one group on their Btn1/BG, left empty at the start.
+            if (op is ProvincialWorkOperatePanel work)
+                foreach (CToggle way in work.cs1)
+                    (way.group = way.transform.parent.GetComponent<ToggleGroup>() ?? way.transform.parent.gameObject.AddComponent<ToggleGroup>()).allowSwitchOff = true;
             // A lesson's weights, rider and height panels (famaExtendUIbg, famaExtendUIbg2, youmaExtendUIbg, gaoduExtendUIbg),
             // which its button scales open while its flag says closed, start closed as every such flag starts: at scale 0 once
             // the lesson's start has found them.
