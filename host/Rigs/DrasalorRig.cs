@@ -45,7 +45,8 @@
 // panel's PackBtn; its assemble panel has a drag item per part; its achievement panel brings it back),
 // NuclearEnergyStove's marker (Stove, which names its toggles) and NuclearEnergy's material buttons and position toggles (Nuclear)
 // their lesson's methods, DianCiTie's operate panel the lesson's model and slider, that model's Animation the lesson's
-// app, and ConductorsAndInsulators' its labels the materials' names (Join), as the scenes joined them; the lessons'
+// app, ConductorsAndInsulators' its labels the materials' names, and ProvincialWork's two lifting ways (cs10, cs11) one
+// group on their Btn1/BG (Join), as the scenes joined them; the lessons'
 // weights, rider and height panels start closed, as their flags say (Join).
 // Every child the rig makes is a blank placeholder; a button has its label (a child Text showing 0,
 // as the lessons' keypad keys), and the helper scripts a lesson's models carry (Helpers) have the
