@@ -114,25 +114,43 @@ namespace Tests
             Assert.Empty(AppLesson.Errors);
         }
 
-        // Pressure's App: a click on the reversed direction (daofangToggle) turns the tube (fanzhuozi) and takes the other
-        // direction off, so a weight added plays the reversed clip (fan1); the weight taken off again, zhengfangToggle
-        // turns the tube back (fanzhuozi backwards).
+        // Pressure's App: a click on the reversed direction (daofangToggle), shown only from App on, turns the tube
+        // (fanzhuozi) and takes the other direction off, so a weight added plays the reversed clip (fan1), with the weight
+        // buttons hidden; the weight taken off again, zhengfangToggle turns the tube back (fanzhuozi backwards).
         [Fact]
         public void DirectionToggleTurnsTheTube()
         {
             var pressure = (PressureController)AppLesson.Open("PressureController");
+            Assert.False(pressure.daofangToggle.gameObject.activeInHierarchy);
+            AppLesson.Click("IntroduceBtn");
+            Assert.False(pressure.daofangToggle.gameObject.activeInHierarchy);
             AppLesson.Click("AppBtn");
             Animation tube = pressure.caozuoAni;
             AppTest.Press(pressure.daofangToggle);
             Assert.True(tube.IsPlaying("fanzhuozi"));
             Assert.False(pressure.zhengfangToggle.isOn);
-            AppTest.Press(pressure.countToggle.transform.Find("AddBtn"));
+            Transform add = pressure.countToggle.transform.Find("AddBtn");
+            AppTest.Press(add);
             Assert.True(tube.IsPlaying("fan1"));
+            Assert.False(add.gameObject.activeInHierarchy);
             EngineLoop.RunUntil(() => !tube.IsPlaying("fan1"), 2);
             AppTest.Press(pressure.countToggle.transform.Find("SubBtn"));
             AppTest.Press(pressure.zhengfangToggle);
             Assert.True(tube.IsPlaying("fanzhuozi") && tube["fanzhuozi"].speed < 0);
             Assert.False(pressure.daofangToggle.isOn);
+            Assert.Empty(AppLesson.Errors);
+        }
+
+        // GasPressure's App: the cup covered (daofangToggle, once the lid clip has run), the pour button (daoshuiBtn, the
+        // operate UI's xuanfamaBtn) hides and the turn-over button (fanzhuanBtn) shows.
+        [Fact]
+        public void CoveredCupIsNotPoured()
+        {
+            var gas = (GasPressureController)AppLesson.Open("GasPressureController");
+            AppLesson.Click("AppBtn");
+            AppTest.Press(gas.daofangToggle);
+            Assert.True(EngineLoop.RunUntil(() => gas.fanzhuanBtn.activeInHierarchy, 5));
+            Assert.False(gas.caozuoUI.transform.Find("xuanfamaBtn").gameObject.activeInHierarchy);
             Assert.Empty(AppLesson.Errors);
         }
 

@@ -533,7 +533,9 @@ namespace Host
         //   start).
         // - Pressure, PressureAbount and GasPressure: the direction toggles (zhengfangToggle, daofangToggle) in the direction
         //   UI (togglecaozuoUI), which the code hides while a weight is on or water pours, in one group (one direction at a
-        //   time; its start turns zhengfang on).
+        //   time; its start turns zhengfang on); the weight counter (countToggle) in its UI (countcaozuoUI), which the code
+        //   hides for a weight's clip; both UIs in the App's operate UI (caozuoUI). GasPressure's pour button (daoshuiBtn),
+        //   which the code hides while the cup is covered, is the operate UI's xuanfamaBtn, whose click pours.
         // - The game pieces, each tapped (the scene's EventTrigger) to the lesson while its QuickTap is on: PeriodicTable's
         //   nine pieces (yuansu1..9) and their places (yuansu1_pos ..., as the code splits the name at '_') in yanshiObj
         //   (caozuoClicked); ChemistryElementSymbol's cards in kapian, each a card under a holder (its Animation) named
@@ -684,7 +686,16 @@ namespace Host
                 case PressureController _:
                 case PressureAbountController _:
                 case GasPressureController _:
-                    Group(Held<GameObject>("togglecaozuoUI"), "zhengfangToggle", "daofangToggle");
+                    Transform app = Held<GameObject>("caozuoUI").transform;
+                    Group(Held<GameObject>("togglecaozuoUI"), "zhengfangToggle", "daofangToggle").transform.SetParent(app, false);
+                    if (lesson is GasPressureController gas)
+                        gas.daoshuiBtn = app.Find("xuanfamaBtn").gameObject;
+                    else
+                    {
+                        Transform count = Held<GameObject>("countcaozuoUI").transform;
+                        count.SetParent(app, false);
+                        Held<CountToggle>("countToggle").transform.SetParent(count, false);
+                    }
                     break;
                 case PeriodicTableController table:
                     Transform pieces = Held<GameObject>("yanshiObj").transform, places = Held<GameObject>("destPositionObj").transform;
