@@ -545,18 +545,6 @@ namespace Host
         {
             T Held<T>(string field) where T : class => Fill(lesson, Field(lesson.GetType(), field)) as T;
             Transform Panel(object button) => button is BalanceExtendUI extend ? extend.transform.Find("BG") : ((GameObject)button).transform.Find("bg");
-            // Toggles put under their holder, in one group on it.
-            ToggleGroup Group(GameObject holder, params string[] toggles)
-            {
-                ToggleGroup group = holder.AddComponent<ToggleGroup>();
-                foreach (string field in toggles)
-                {
-                    CToggle toggle = Held<CToggle>(field);
-                    toggle.transform.SetParent(holder.transform, false);
-                    toggle.group = group;
-                }
-                return group;
-            }
             void Rider(string field, object button, UnityAction release)
             {
                 var slider = Held<Slider>(field);
@@ -681,13 +669,13 @@ namespace Host
                             (slider.GetComponent<EventTrigger>() ?? slider.gameObject.AddComponent<EventTrigger>()).triggers.Add(entry);
                         }
                     }
-                    Group(ui.Find("xuanfamaBtn").Find("bg").gameObject, "tu10tg", "tu5tg").allowSwitchOff = true;
+                    Group(ui.Find("xuanfamaBtn").Find("bg").gameObject, Held<CToggle>("tu10tg"), Held<CToggle>("tu5tg")).allowSwitchOff = true;
                     break;
                 case PressureController _:
                 case PressureAbountController _:
                 case GasPressureController _:
                     Transform app = Held<GameObject>("caozuoUI").transform;
-                    Group(Held<GameObject>("togglecaozuoUI"), "zhengfangToggle", "daofangToggle").transform.SetParent(app, false);
+                    Group(Held<GameObject>("togglecaozuoUI"), Held<CToggle>("zhengfangToggle"), Held<CToggle>("daofangToggle")).transform.SetParent(app, false);
                     if (lesson is GasPressureController gas)
                         gas.daoshuiBtn = app.Find("xuanfamaBtn").gameObject;
                     else
@@ -730,6 +718,19 @@ namespace Host
                     }).ToArray();
                     break;
             }
+        }
+
+        // Toggles put under their holder, in one group on it (the lessons' lens and direction toggles, ProvincialWork's
+        // lifting ways).
+        static ToggleGroup Group(GameObject holder, params CToggle[] toggles)
+        {
+            ToggleGroup group = holder.AddComponent<ToggleGroup>();
+            foreach (CToggle toggle in toggles)
+            {
+                toggle.transform.SetParent(holder.transform, false);
+                toggle.group = group;
+            }
+            return group;
         }
 
         // Each null serialized field of c that holds a DRASALOR.Core control: the control on its own object, with a

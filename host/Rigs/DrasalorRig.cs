@@ -1507,8 +1507,7 @@ namespace Host
                 (labels.caozuodaoti[0].name, labels.caozuodaoti[1].name) = ("shimo", "tong");
             // ProvincialWork's two lifting ways (cs10, cs11) are one choice: one group on their Btn1/BG, left empty at the start.
             if (op is ProvincialWorkOperatePanel work)
-                foreach (CToggle way in work.cs1)
-                    (way.group = way.transform.parent.GetComponent<ToggleGroup>() ?? way.transform.parent.gameObject.AddComponent<ToggleGroup>()).allowSwitchOff = true;
+                Group(work.cs1[0].transform.parent.gameObject, work.cs1).allowSwitchOff = true;
             // A lesson's weights, rider and height panels (famaExtendUIbg, famaExtendUIbg2, youmaExtendUIbg, gaoduExtendUIbg),
             // which its button scales open while its flag says closed, start closed as every such flag starts: at scale 0 once
             // the lesson's start has found them.
