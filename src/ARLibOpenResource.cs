@@ -27,6 +27,8 @@ public class ARLibOpenResource : MonoBehaviour
 
     Stopwatch sw;
 
+    private static DecryptFileStream runningStream;
+
     public static float openTime;
     private void Start()
     {
@@ -63,6 +65,8 @@ public class ARLibOpenResource : MonoBehaviour
                 OpenItemAction.runningAS.Unload(true);
                 OpenItemAction.runningAS = null;
             }
+            runningStream?.Close();
+            runningStream = null;
             DeviceIdGetUtils.closeUnity11();
         }
     }
@@ -116,6 +120,8 @@ public class ARLibOpenResource : MonoBehaviour
             OpenItemAction.runningAS.Unload(true);
             OpenItemAction.runningAS = null;
         }
+        runningStream?.Close();
+        runningStream = null;
 
         if (string.IsNullOrEmpty(path))
         {
@@ -189,9 +195,16 @@ public class ARLibOpenResource : MonoBehaviour
 
         OpenItemAction.runningAS = myLoadedAssetBundle;
 
-        // The stream must stay open while the load request is running, so it is closed only after
-        // the yield.
-        fileStream?.Close();
+        // The stream must stay open while the bundle is in use, so it is closed only when the
+        // bundle failed to load or is unloaded.
+        if (myLoadedAssetBundle == null)
+        {
+            fileStream?.Close();
+        }
+        else
+        {
+            runningStream = fileStream;
+        }
 
         if (myLoadedAssetBundle == null)
         {
