@@ -116,7 +116,7 @@ public partial class BaolongRunController : MonoBehaviour
             {
                 if (!isInShowModel)
                 {
-                    if (hit.collider.gameObject.name == modelCollider[0].name || hit.collider.gameObject.name == modelCollider[1].name)
+                    if (ani.GetInteger("Idle") != -1 && (hit.collider.gameObject.name == modelCollider[0].name || hit.collider.gameObject.name == modelCollider[1].name))
                     {
                         Destroy(Instantiate(clickBodyEffect,
                             new Vector3(hit.point.x, hit.point.y + 0.01f, hit.point.z),
