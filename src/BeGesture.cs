@@ -26,11 +26,11 @@ public class BeGesture : MonoBehaviour
     /// </summary>
     private void Update()
     {
-        if (Input.touchCount <= 0)
+        if (Input.touchCount < 2)
         {
             return;
         }
-        // GetTouch(1) is read even when only one finger is down.
+        // GetTouch(1) is read only when at least two fingers are down.
         Touch newTouch1 = Input.GetTouch(0);
         Touch newTouch2 = Input.GetTouch(1);
         //第2点刚开始接触屏幕, 只记录，不做处理
