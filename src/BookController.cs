@@ -97,6 +97,7 @@ public class BookController : MonoBehaviour
 
             // The server returns paths relative to UrlUtils.baseUrl, so all three platform paths
             // are made absolute before they are downloaded or used to build file paths.
+            if (bsbl != null)
             foreach (var bsb in bsbl)
             {
                 bsb.resourcefileAndroid = UrlUtils.baseUrl + bsb.resourcefileAndroid;
@@ -190,7 +191,7 @@ public class BookController : MonoBehaviour
                         // while it is empty.
                         downloads = new List<BackgroundDownload>();
                         StartCoroutine(resumeDownload());
-                        setBottomBtnState(DownloadState.downloading);
+                        setBottomBtnState(downloads.Count > 0 ? DownloadState.downloading : DownloadState.pre);
 
                     }
                 }
@@ -254,6 +255,7 @@ public class BookController : MonoBehaviour
             if (download.status == BackgroundDownloadStatus.Failed)
             {
                 Debug.Log(download.error);
+                setBottomBtnState(DownloadState.pre);
             }
             else
             {
