@@ -95,13 +95,17 @@ public class BookPullDownRefreshListView : MonoBehaviour
     }
 
     /// <summary>
-    /// Callback for dataSource.requestData. The list only picks up the new data while a load is
-    /// pending.
+    /// Callback for dataSource.requestData. The refresh tip only reacts while a load is pending,
+    /// but a changed book count is always applied to the list.
     /// </summary>
     public void requestDataOver(System.Collections.Generic.List<BookItemBean> bs)
     {
         mGridViewDatas = bs;
         OnDataSourceRefreshFinished();
+        if (mItemTotalCount != mGridViewDatas.Count)
+        {
+            notifyDataHasChanged();
+        }
         
     }
 
