@@ -125,6 +125,7 @@ public class CacheManager : MonoBehaviour
         if (spriteCacheEvent !=null )
         {
               
+            uwr = new UnityWebRequest(url);
             DownloadHandlerTexture downloadTexture = new DownloadHandlerTexture(true);
             uwr.downloadHandler = downloadTexture;
             yield return uwr.SendWebRequest();
@@ -141,6 +142,7 @@ public class CacheManager : MonoBehaviour
         if(clipCacheEvent != null)
         {
 
+            uwr = new UnityWebRequest(url);
             DownloadHandlerAudioClip downloadAudioClip = new DownloadHandlerAudioClip(url, AudioType.WAV);
             uwr.downloadHandler = downloadAudioClip;
             yield return uwr.SendWebRequest();
