@@ -278,6 +278,7 @@ public class ChemistryElementController : ChemistryCharacterBase
         SetObjActive(fireFx, false);
         SetObjActive(operateUI, false);
         SetObjActive(huaxueyuansubiao, false);
+        SetObjActive(m_Desk.gameObject, true);
         SetObjActive(yanshi5Obj, false);
         SetObjActive(bingzhuangtu, false);
         SetObjActive(yanshi1Tag, false);
