@@ -267,10 +267,12 @@ namespace DALVIDOR.Assemble.Model
             }
             else
             {
-                // Relies on the matching enter having set otherRender; an exit without that enter
-                // would hit a null reference.
-                otherRender.material = assHelper.whiteFade;
-                otherRender = null;
+                // Restores the renderer of the collider being left; the remembered renderer is
+                // cleared only when it is that one.
+                MeshRenderer exitRender = other.GetComponent<MeshRenderer>();
+                exitRender.material = assHelper.whiteFade;
+                if (otherRender == exitRender)
+                    otherRender = null;
             }
         }
 
