@@ -125,11 +125,12 @@ namespace DALVIDOR.Assemble.Model
                 if (this.assCompletedModels.Count < 1)
                     return;
             }
-            // The stack is not emptied here, so later undos will hit the same parts again.
+            // The stack is emptied once every part has been removed.
             foreach (var stepModel in this.assCompletedModels)
             {
                 RemoveItem(stepModel, modelStartPos);
             }
+            this.assCompletedModels.Clear();
         }
 
         /// <summary>
