@@ -50,6 +50,7 @@ namespace DALVIDOR
 		public void RemoveModel(Transform _tran)
 		{
 			isinstall = false;
+			isTrigger = false;
 			transform.SetParent(_tran);
 			// Sets world position to the origin after reparenting, not the local position.
 			transform.position = Vector3.zero;
