@@ -245,6 +245,10 @@ namespace DALVIDOR
                 // The "Plane" collider is ignored so the ground is never coloured red.
                 if (other.name!="Plane")
                 {
+                    if (otherRender != null)
+                    {
+                        otherRender.material = lockUilts.GetMaterial(ModelMaterialType.WhiteFade);
+                    }
                     // Assumes every other collider it touches has a MeshRenderer.
                     otherRender = other.GetComponent<MeshRenderer>();
                     otherRender.material = helper.triggerError;
