@@ -152,6 +152,7 @@ namespace DALVIDOR
             cam_2.gameObject.SetActive(true);
             cam_3.gameObject.SetActive(false);
 
+            modelAni["Level_1-4"].time = 0;
             modelAni["Level_1-4"].speed = 7;
             modelAni.Play("Level_1-4");
 
