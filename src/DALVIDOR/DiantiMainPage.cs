@@ -199,6 +199,7 @@ namespace DALVIDOR {
 
         private void OnShowModelEvent() {
             curModelIndex = 0;
+            isClick = false;
             texieImg.SetActive(true);
             panels[0].HideTitle(false);
             ShowOrHideBackButton(true);
