@@ -64,6 +64,7 @@ namespace DALVIDOR {
         /// <param name="_floorLevel"></param>
         public void ToFloor(int _floorLevel) {
             if (_floorLevel < 1 || _floorLevel > 4) { return; }
+            if (isRunning) { return; }
 
             toFloor = _floorLevel;
             // The value is only ±1; 1 plays the pair clip forward (up) and -1 plays it backward
@@ -114,8 +115,7 @@ namespace DALVIDOR {
                 }
             }
 
-            // A request made during a trip is dropped, but toFloor and speed have already been
-            // overwritten. The coroutine then sets curFloor to the new target.
+            // A request made during a trip is dropped before toFloor and speed are changed.
             if (aniName != "" && !isRunning) {
                 // With speed -1 the clip starts at its end. For example, going from floor 3 to 1
                 // plays "Level_1-3" from its full length down to 0.
