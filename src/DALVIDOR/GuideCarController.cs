@@ -80,7 +80,7 @@ namespace DALVIDOR
         {
             if (isMove)
             {
-                mainModel.transform.Translate(zhou.right * moveSpeed * Time.deltaTime);
+                mainModel.transform.Translate(zhou.right * moveSpeed * Time.deltaTime, Space.World);
             }
         }
         /// <summary>
@@ -152,8 +152,6 @@ namespace DALVIDOR
         public void RestPrinciple()
         {
             zhuzi.SetActive(true);
-            AniLeftTime = 0;
-            AniRightTime = 0;
             isMove = false;
             if (curAniName != "")
             {
@@ -170,6 +168,8 @@ namespace DALVIDOR
                 // Speed is set after Play; the clip plays in reverse from its set time.
                 modelAni[curAniName].speed = -5;
             }
+            AniLeftTime = 0;
+            AniRightTime = 0;
         }
         #region 组装部分
         /// <summary>
@@ -208,6 +208,7 @@ namespace DALVIDOR
             for (int i = 0; i < models.Length; i++)
             {
                 models[i].ChangedMaterial(0);
+                models[i].modeState -= ChangedModelState;
                 models[i].modeState += ChangedModelState;
             }
         }
@@ -277,14 +278,14 @@ namespace DALVIDOR
                     models[i].ChangedMaterial(2);
                 }
             }
-            // When Make was partly played, it rewinds at -2.5x and the completion coroutine is
-            // stopped so it cannot reopen the panel.
+            // When Make was partly played, it rewinds at -2.5x; the completion coroutine is
+            // always stopped so it cannot reopen the panel.
+            StopCoroutine("WaitCompaletd");
             if (makeAniTime != 0)
             {
                 modelAni["Make"].time = makeAniTime;
                 modelAni["Make"].speed = -2.5f;
                 modelAni.Play("Make");
-                StopCoroutine("WaitCompaletd");
             }
             makeAniTime = 0;
             makeSpeed = 1;
