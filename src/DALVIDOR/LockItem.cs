@@ -141,7 +141,7 @@ namespace DALVIDOR
         /// </summary>
         public void FreeRotation(float curAngleX)
         {
-            transform.DORotateQuaternion(Quaternion.AngleAxis(curAngleX, new Vector3(1, 0, 0)), rotateSpeed).OnComplete(() =>
+            transform.DOLocalRotateQuaternion(Quaternion.AngleAxis(curAngleX, new Vector3(1, 0, 0)), rotateSpeed).OnComplete(() =>
             {
                 if (curAngleX == 360)
                 {
