@@ -144,6 +144,13 @@ namespace DALVIDOR
         public void EndDrag()
         {
             isDrag = false;
+            // An installed piece stays in place; only the collider that StartDrag turned on is
+            // turned off again.
+            if (isinstall)
+            {
+                GetComponent<BoxCollider>().enabled = false;
+                return;
+            }
             // Installation needs the piece to be touching its own slot at release; otherwise it
             // snaps back and hides.
             if (isTrigger && !isinstall)
@@ -263,10 +270,11 @@ namespace DALVIDOR
             {
                 if (other.name != "Plane")
                 {
-                    // This assumes a non-Plane exit always follows a matching enter; otherwise
-                    // otherRender is null here and throws.
-                    otherRender.material = lockUilts.GetMaterial(ModelMaterialType.WhiteFade);
-                    otherRender = null;
+                    // The piece being left is restored directly, and the kept reference is
+                    // cleared only when it is that piece.
+                    MeshRenderer exitRender = other.GetComponent<MeshRenderer>();
+                    exitRender.material = lockUilts.GetMaterial(ModelMaterialType.WhiteFade);
+                    if (otherRender == exitRender) otherRender = null;
                 }
             }
         }
