@@ -39,8 +39,11 @@ namespace DALVIDOR
 
         public Button onceBtn;
 
+        private float titleAlpha;
+
         void Start()
         {
+            titleAlpha = titleTxt.color.a;
             backBtn.gameObject.SetActive(false);
             demoBtn.onClick.AddListener(DemoButtonClick);
             normalBtn.onClick.AddListener(NormalButtonClick);
@@ -66,6 +69,7 @@ namespace DALVIDOR
             modelPanel.items[0].ResetName();
             modelPanel.items[1].ResetName();
             LockManager.Instance.lockbase.NormalTest();
+            modelPanel.Hide();
             modelPanel.Show();
             HideFinishUI();
         }
@@ -140,6 +144,8 @@ namespace DALVIDOR
         private void OnBackButtonClick()//返回按钮
         {
             ChangedPanel("首页");
+            titleTxt.DOKill();
+            titleTxt.color = new Color(titleTxt.color.r, titleTxt.color.g, titleTxt.color.b, titleAlpha);
             HideFinishUI();
             modelPanel.Hide();
             backBtn.gameObject.SetActive(false);
