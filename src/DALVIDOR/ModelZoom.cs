@@ -4,8 +4,8 @@ using UnityEngine;
 namespace DALVIDOR
 {
     /// <summary>
-    /// Scales this transform uniformly with a two-finger pinch while isCheck is set, and toggles
-    /// the models array only when the new scale lands exactly on certain values.
+    /// Scales this transform uniformly with a two-finger pinch while isCheck is set; reaching
+    /// maxScale shows the selected model, and falling back past 80% of it hides the models.
     /// </summary>
     public class ModelZoom : MonoBehaviour
     {
@@ -78,10 +78,10 @@ namespace DALVIDOR
             Vector3 scale = new Vector3(localScale.x + scaleFactor,
             localScale.y + scaleFactor,
             localScale.z + scaleFactor);
-            // The new scale is applied only when it is strictly between minScale and maxScale on
+            // The new scale is applied only when it is above minScale and at most maxScale on
             // every axis. A step that would go past a limit is dropped whole, not clamped.
             if (scale.x > minScale && scale.y > minScale && scale.z > minScale
-            && scale.x < maxScale && scale.y < maxScale && scale.z < maxScale)
+            && scale.x <= maxScale && scale.y <= maxScale && scale.z <= maxScale)
             {
                 transform.localScale = scale;
                 if (transform.localScale == new Vector3(maxScale, maxScale, maxScale))
@@ -89,10 +89,16 @@ namespace DALVIDOR
                     ShowModel();
                 }
 
-                if (transform.localScale == new Vector3(maxScale - maxScale * 0.2f, maxScale * 0.2f, maxScale * 0.2f))
+                // Zooming out past 80% of maxScale hides the models again.
+                if (localScale.x > maxScale - maxScale * 0.2f && transform.localScale.x <= maxScale - maxScale * 0.2f)
                 {
                     HideAllModel();
                 }
+            }
+            else if (scale.x > maxScale)
+            {
+                // A zoom-in step that would pass maxScale counts as reaching it.
+                ShowModel();
             }
 
             //记住最新的触摸点，下次使用
