@@ -73,7 +73,7 @@ namespace DALVIDOR
             switch (_targetIndex)
             {
                 case 0:
-                    if (_index > _inofsDic[_pageName].TopStr.Length)
+                    if (_index >= _inofsDic[_pageName].TopStr.Length)
                     {
                         Debug.LogError("信息索引越界...");
                     }
@@ -84,7 +84,7 @@ namespace DALVIDOR
 
                     break;
                 case 1:
-                    if (_index > _inofsDic[_pageName].mainStr.Length)
+                    if (_index >= _inofsDic[_pageName].mainStr.Length)
                     {
                         Debug.Log("信息索引越界...");
                     }
@@ -99,7 +99,7 @@ namespace DALVIDOR
                     }
                     break;
                 case 2:
-                    if (_index > _inofsDic[_pageName].tipsStr.Length)
+                    if (_index >= _inofsDic[_pageName].tipsStr.Length)
                     {
                         // The tips box stays hidden after this, since the other branch never sets
                         // it active.
