@@ -254,9 +254,8 @@ namespace DALVIDOR
             panels[0].HideTitle(false);
             ShowOrHideBackButton(true);
             ChangedPage("结构");
-            TagManager.Instance.ShowTag(0);
-            // curIndex is kept from the last visit, so notes reopen on the page left, while the
-            // tag always starts at 0.
+            TagManager.Instance.ShowTag(curIndex);
+            // curIndex is kept from the last visit, so notes and tag reopen on the page left.
             panels[1].SetPageInfo(QYL_DataInfo.InfosDic, "结构", 1, curIndex);
             panels[1].SetPageInfo(QYL_DataInfo.InfosDic, "结构", 2, 0);
             panels[1].SetPageInfo(QYL_DataInfo.InfosDic, "结构", 3, curIndex + 1);
