@@ -140,6 +140,10 @@ namespace DALVIDOR
 			xunhuanquan.SetActive(true);
 			modelAni[_name].speed = _speed;
 			modelAni.Play(_name);
+			if (_callBack != null)
+			{
+				DOTween.Sequence().AppendInterval(modelAni[_name].length / _speed).AppendCallback(delegate { _callBack(); });
+			}
 		}
 
 		/// <summary>
