@@ -192,7 +192,7 @@ namespace DALVIDOR
         private void LeftButtonDown()
         {
             panels[2].SetPageInfo(ZNC_DataInfo.pageInfosDic, "原理", 1, 2);
-            GameObject.Find("UIinterface").SendMessage("playAniClip", 3, SendMessageOptions.DontRequireReceiver);
+            GameObject.Find("UIinterface")?.SendMessage("playAniClip", 3, SendMessageOptions.DontRequireReceiver);
             GuideCarController.Instance.RotateToLeft();
         }
 
@@ -210,7 +210,7 @@ namespace DALVIDOR
         private void UpButtonDown()
         {
             panels[2].SetPageInfo(ZNC_DataInfo.pageInfosDic, "原理", 1, 1);
-            GameObject.Find("UIinterface").SendMessage("playAniClip", 2, SendMessageOptions.DontRequireReceiver);
+            GameObject.Find("UIinterface")?.SendMessage("playAniClip", 2, SendMessageOptions.DontRequireReceiver);
             GuideCarController.Instance.Forward();
         }
 
@@ -291,9 +291,8 @@ namespace DALVIDOR
             panels[0].HideTitle(false);
             ShowOrHideBackButton(true);
             ChangedPage("结构");
-            // The tag resets to 0 while curIndex keeps its last value, so the tag and the page
-            // text can differ.
-            TagManager.Instance.ShowTag(0);
+            // The tag follows curIndex, so the tag and the page text stay on the same part.
+            TagManager.Instance.ShowTag(curIndex);
             panels[1].SetPageInfo(ZNC_DataInfo.pageInfosDic, "结构", 1, curIndex);
             panels[1].SetPageInfo(ZNC_DataInfo.pageInfosDic, "结构", 2, 0);
             panels[1].SetPageInfo(ZNC_DataInfo.pageInfosDic, "结构", 3, curIndex + 1);
