@@ -20,6 +20,16 @@ namespace DRASALOR.App
         public Transform luoxianguanHand;
         private int _DaoXianHandRotateCount = 0;
         private int _LuoXianGuanHandRotateCount = 0;
+        private bool _HandPoseSaved = false;
+        private Quaternion _DaoXianHandStartRot;
+        private Quaternion _LuoXianGuanHandStartRot;
+
+        private void RestoreHandPose()
+        {
+            if (!_HandPoseSaved) return;
+            if (daoxianHand) daoxianHand.localRotation = _DaoXianHandStartRot;
+            if (luoxianguanHand) luoxianguanHand.localRotation = _LuoXianGuanHandStartRot;
+        }
 
         private Transform _Test;
 
@@ -102,6 +112,7 @@ namespace DRASALOR.App
                             }
 
                             ResetAnim(_TestAnim, "ci");
+                            RestoreHandPose();
                             if (daoxianHand)
                             {
                                 // The hand is turned back by -180 degrees. After three 60-degree
@@ -124,6 +135,7 @@ namespace DRASALOR.App
                             DOScale(_Test, characterScale, 0.4f)
                                 .SetEase(Ease.OutBack);
                             ResetAnim(_TestAnim, "liu");
+                            RestoreHandPose();
                             if (daoxianHand)
                             {
                                 daoxianHand.Rotate(daoxianHand.right, -180f, Space.World);
@@ -137,6 +149,7 @@ namespace DRASALOR.App
                                 _OperatePanel.ShowBtn2();
                             }
                             ResetAnim("ci");
+                            RestoreHandPose();
                             if (luoxianguanHand)
                             {
                                 luoxianguanHand.Rotate(luoxianguanHand.right, -180f, Space.World);
@@ -205,6 +218,7 @@ namespace DRASALOR.App
                             }
 
                             ResetAnim(_TestAnim, "liu");
+                            RestoreHandPose();
                             if (daoxianHand)
                             {
                                 daoxianHand.Rotate(daoxianHand.right, -180f, Space.World);
@@ -226,6 +240,7 @@ namespace DRASALOR.App
                             DOScale(m_Character, characterScale, 0.4f)
                                 .SetEase(Ease.OutBack);
                             ResetAnim("ci");
+                            RestoreHandPose();
                             if (luoxianguanHand)
                             {
                                 luoxianguanHand.Rotate(luoxianguanHand.right, -180f, Space.World);
@@ -239,6 +254,7 @@ namespace DRASALOR.App
                                 _OperatePanel.ShowBtn2();
                             }
                             ResetAnim("liu");
+                            RestoreHandPose();
                             if (luoxianguanHand)
                             {
                                 luoxianguanHand.Rotate(luoxianguanHand.right, -180f, Space.World);
@@ -260,6 +276,7 @@ namespace DRASALOR.App
             DOKill(m_Character);
             _DaoXianHandRotateCount = _LuoXianGuanHandRotateCount = 0;
             _State = RuleState.None;
+            RestoreHandPose();
 
             if (_OperatePanel)
                 _OperatePanel.ClosePanel();
@@ -326,6 +343,7 @@ namespace DRASALOR.App
                 });
 
             ResetAnim(_TestAnim, "ci");
+            RestoreHandPose();
             if (daoxianHand)
             {
                 daoxianHand.Rotate(daoxianHand.right, -180f, Space.World);
@@ -407,6 +425,9 @@ namespace DRASALOR.App
         protected override void OnStart()
         {
             _Test = GetAssignChild("test");
+            if (daoxianHand) _DaoXianHandStartRot = daoxianHand.localRotation;
+            if (luoxianguanHand) _LuoXianGuanHandStartRot = luoxianguanHand.localRotation;
+            _HandPoseSaved = true;
             _OperatePanel = GetUIViewT<AmpereRuleOperatePanel>(UIPanelName.OperatePanel);
 
             if (_Test)
