@@ -212,9 +212,9 @@ namespace DRASALOR.App
         private int Check()
         {
             // Reads the angle back from the animated transform rather than from the slider; Unity
-            // reports 0..360, so the value is clamped to 0..180 before rounding. For example, 44.6
-            // gives 45.
-            int result = Mathf.RoundToInt(Mathf.Clamp(t1.localEulerAngles.z, 0f, 180f));
+            // reports 0..360, so the value is unwrapped around 90 and clamped to 0..180 before
+            // rounding. For example, 44.6 gives 45.
+            int result = Mathf.RoundToInt(Mathf.Clamp(90f + Mathf.DeltaAngle(90f, t1.localEulerAngles.z), 0f, 180f));
 
             if (txt)
             {
