@@ -158,6 +158,7 @@ namespace DRASALOR.App
             SetObjActive(anim5, false);
             SetObjActive(app, false);
             CloseUIViews(DRASALOR.Core.UIPanelName.TipPanel, DRASALOR.Core.UIPanelName.OperatePanel);
+            CloseUIView(DRASALOR.Core.UIPanelName.TipPanelBg);
         }
 
         protected override void ClickIntroduce()
