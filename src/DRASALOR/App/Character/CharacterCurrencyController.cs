@@ -182,6 +182,7 @@ namespace DRASALOR.App.Character
                                 }
                                 else
                                 {
+                                    SetObjActive(item.triggerObject, true);
                                     break;
                                 }
                             }
@@ -379,7 +380,7 @@ namespace DRASALOR.App.Character
                                 }
                                 else
                                 {
-                                    // Unlike the left-button path, a leading trigger entry here
+                                    // As in the left-button path, a leading trigger entry here
                                     // shows its button so the step can be started by tap.
                                     SetObjActive(item.triggerObject, true);
                                     break;
@@ -528,8 +529,8 @@ namespace DRASALOR.App.Character
                 {
                     if (item.triggerObject == null)
                     {
-                        // m_currentProgess is set only when a segment starts. A trigger-first step
-                        // leaves it at -1, so its end callback stops the chain after one segment.
+                        // m_currentProgess is set to 0 whether a segment starts or a trigger
+                        // button waits, so the end callback can advance the chain.
                         m_currentProgess = 0;
                         PlayAniBeginAndEndCallBack(item.animalName, item.beginFrame, item.endFrame, OnAppAnimaPlayEndCallback);
                         m_currentInfo = item;
@@ -537,6 +538,7 @@ namespace DRASALOR.App.Character
                     }
                     else
                     {
+                        m_currentProgess = 0;
                         SetObjActive(item.triggerObject, true);
                         break;
                     }
