@@ -139,6 +139,11 @@ namespace DRASALOR.App.Character
             // fire during the new run.
             CancelInvoke();
             ResetAnim("yanshi1_r");
+            SetObjActive(_xijieBiaodashi, false);
+            SetObjActive(_dengpaoMsg, false);
+            SetObjActive(_jiujingdengBtn.gameObject, false);
+            SetObjActive(_qumutanSlider.gameObject.transform.parent.gameObject, false);
+            SetObjActive(_mutanjinruSlider.gameObject.transform.parent.gameObject, false);
             SetObjActive(_mutanBtn.gameObject, true);
             SetRigthButton(false);
         }
