@@ -196,6 +196,7 @@ namespace DRASALOR.App.Character
                 }
                 else
                 {
+                    tieFenzi.transform.DOKill();
                     tieFenzi.transform.DOLocalMove(localPosition, 0);
                     tieFenzi.transform.localScale = new Vector3(1, 1, 1);
 
