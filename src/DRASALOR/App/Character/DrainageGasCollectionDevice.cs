@@ -149,9 +149,9 @@ namespace DRASALOR.App.Character
                     // value of 0 reaches the clip's last frame.
                     SetAnimTime("caozuo2_dao", (1 - value) * aniLength);
                     anim.Sample();
-                    // Only an exact 0 ends the pour step. It hides this slider and hands over to
+                    // A value within 0.01 of 0 ends the pour step. It hides this slider and hands over to
                     // the cover slider, which is reset to 0 before its range is set.
-                    if (value == 0)
+                    if (value <= 0.01)
                     {
                         SetObjActive(_shaobeiSlider.gameObject.transform.parent.gameObject, false);
                         SetObjActive(_pinggaiSlider.gameObject.transform.parent.gameObject, true);
@@ -191,7 +191,7 @@ namespace DRASALOR.App.Character
                     Animation anim = PlayAnim("caozuo3_gai", 0, PlayMode.StopAll);
                     //将滑块的实际角度转换为动画的正确播放比例
                     float aniLength = GetAnimLength("caozuo3_gai");
-                    SetAnimTime("caozuo3_gai", value * aniLength);
+                    SetAnimTime("caozuo3_gai", value);
                     anim.Sample();
                     // The cover step ends only when the slider sits exactly at the maxValue set in
                     // the pour handler. That value is the length of the caozuo3_gai clip.
