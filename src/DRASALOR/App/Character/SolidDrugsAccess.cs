@@ -602,12 +602,19 @@ namespace DRASALOR.App.Character
             })
             .AddClipEndCallback("2_8", () =>
             {
-                // This callback plays "2_9" even in App mode, where the slider also scrubs it.
-                PlayAnim("2_9", 0.5f, PlayMode.StopAll);
+                // In App these clips are scrubbed by sliders, as on the powder path, so their end
+                // must not start the next clip.
+                if (!isInApp)
+                {
+                    PlayAnim("2_9", 0.5f, PlayMode.StopAll);
+                }
             })
             .AddClipEndCallback("2_9", () =>
             {
-                PlayAnim("2_10", 0.5f, PlayMode.StopAll);
+                if (!isInApp)
+                {
+                    PlayAnim("2_10", 0.5f, PlayMode.StopAll);
+                }
             })
             .AddClipEndCallback("2_10", () =>
             {
