@@ -276,6 +276,7 @@ namespace DRASALOR.App.Character
             if (_xijietuBtn)
             {
                 _xijietuBtn.onClick.AddListener(()=>{
+                    CancelInvoke("autoCloseXijieTu");
                     if (!m_bRepeat)
                     {
                         SetObjActive(_shiguanshuaBtn.gameObject, true);
