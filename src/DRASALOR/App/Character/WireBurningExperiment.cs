@@ -272,6 +272,7 @@ namespace DRASALOR.App.Character
         protected override void ClickConcept()
         {
             base.ClickConcept();
+            inAppFlag = false;
             CancelInvoke();
             ResetAnim("yanshi_init");
             SetRigthButton(true);
@@ -280,6 +281,7 @@ namespace DRASALOR.App.Character
         protected override void ClickIntroduce()
         {
             base.ClickIntroduce();
+            inAppFlag = false;
             CancelInvoke();
             ResetAnim("yanshi_init");
             PlayAnim("yindao", 0.5f, PlayMode.StopAll);
