@@ -445,6 +445,7 @@ namespace DRASALOR.App
                 else
                 {
                     _IsWeiZhi1 = false;
+                    DOKill(lunhua);
                     SetMonoEnabled(ding, false);
                     SetMonoEnabled(hua, true);
                     SetObjActive(dinghualun, false);
@@ -521,6 +522,7 @@ namespace DRASALOR.App
                 else
                 {
                     _IsWeiZhi2 = false;
+                    DOKill(lunhua);
                     // The wheel is snapped to dongweizhi before the return tween, so the return
                     // always starts from the same place.
                     SetPos(lunhua, dongweizhi.position);
