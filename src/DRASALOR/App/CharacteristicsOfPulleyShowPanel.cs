@@ -182,9 +182,13 @@ namespace DRASALOR.App
 
         public override void ClosePanel(params object[] objs)
         {
-            // Closing through ClosePanel resets the panel at once, with no animation and no close
-            // message. Both exist only on the mask-click path.
+            // Closing through ClosePanel resets the panel at once, with no animation. The close
+            // message is sent here only when a running mask-click close is cut short.
+            bool closing = _CloseSeq != null && _CloseSeq.IsActive();
             InitPanel();
+            SetUIEffectVolume(1);
+            if (closing)
+                SendMsg(MsgID.msg_sys_ui_event_phy_chara_pulley_close);
             m_OnClosePanel?.Invoke();
         }
 
