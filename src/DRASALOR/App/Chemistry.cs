@@ -302,8 +302,15 @@ namespace DRASALOR.App
 
         public override void ClosePanel(params object[] objs)
         {
-            // Closing from outside skips the animation and simply resets and hides the panel.
+            // Closing from outside skips the animation, resets and hides the panel, then restores
+            // narration and sends the close message.
+            bool wasOpen = gameObject.activeSelf;
             InitPanel();
+            if (wasOpen)
+            {
+                SetUIEffectVolume(1f);
+                SendMsg(6017);
+            }
         }
 
         public override void InitPanel(params object[] objs)
