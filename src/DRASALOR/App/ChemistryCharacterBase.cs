@@ -45,6 +45,7 @@ namespace DRASALOR.App
             // Scale limits are factors of the starting x scale, so a prefab scaled differently
             // keeps the same relative zoom range.
             m_OriginalScale = Transform.localScale;
+            m_OriginalRot = Transform.localRotation;
             m_ClampScaleMax = m_OriginalScale.x * m_BaseAttr.ScaleClampMaxFactor;
             m_ClampScaleMin = m_OriginalScale.x * m_BaseAttr.ScaleClampMinFactor;
             //获取组件
