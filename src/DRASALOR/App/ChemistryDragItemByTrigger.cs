@@ -144,7 +144,8 @@ namespace DRASALOR.App
             {
                 for (int i = 0; i < _DragItems.Count; i++)
                 {
-                    _DragItems[i].EnableDrag();
+                    if (!_DragItems[i]._IsMatch)
+                        _DragItems[i].EnableDrag();
                 }
             }
         }
