@@ -144,7 +144,7 @@ namespace DRASALOR.App
             SetObjActive(dianchi, false);
             SetObjActive(shiyan1, false);
             SetObjActive(shiyan2, false);
-            SetObjActive(liu, true);
+            SetObjActive(liu, false);
 
             if (_OperatePanel) _OperatePanel.InitPanel();
 
