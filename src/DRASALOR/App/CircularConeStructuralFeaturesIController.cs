@@ -141,6 +141,10 @@ namespace DRASALOR.App
         {
             StopAllCoroutines();
             DOKill(m_Character);
+            if (qi)
+            {
+                qi.DOKill();
+            }
             SetObjActive(anim1, false);
             SetObjActive(anim2, false);
             SetObjActive(anim3, false);
@@ -377,6 +381,11 @@ namespace DRASALOR.App
                         ResetAnim("idle");
                         SetObjsActive(abcd, false);
                         CloseUIView(UIPanelName.OperatePanel);
+                        _T1 = false;
+                        _T2 = false;
+                        _T3 = false;
+                        _T4 = false;
+                        _Match.Clear();
                         Init();
                         // Picking the same axis again skips the 3 second move of qi, since qi
                         // already sits at that axis pose, and replays the rotation at once.
@@ -519,8 +528,8 @@ namespace DRASALOR.App
                     OpenUIView(UIPanelName.TipPanel, "以三角形斜边上的高为旋转轴，形成圆锥体");
                     break;
             }
-            // Selection state is cleared only here, at the end of the sequence, and the operate
-            // panel is only reopened here, so a new axis cannot be picked while the clips play.
+            // Selection state is cleared again here, at the end of the sequence, and the operate
+            // panel is only reopened here.
             PlayAnim(_AnimName + 2);
             _T1 = false;
             _T2 = false;
