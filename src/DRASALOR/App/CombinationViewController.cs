@@ -155,9 +155,10 @@ namespace DRASALOR.App
                 t1.onBtnClick.AddListener(() =>
                 {
                     _T = T.ob;
-                    // Each toggle switches the view and sets the slider back to 0; if the value
-                    // actually changes, the listener shows the new view's first frame.
-                    s.value = 0;
+                    // Each toggle switches the view and sets the slider back to 0; the listener is
+                    // then notified and shows the new view's first frame.
+                    s.SetValueWithoutNotify(0);
+                    s.onValueChanged.Invoke(0);
                 });
             }
             if(t2)
@@ -165,7 +166,8 @@ namespace DRASALOR.App
                 t2.onBtnClick.AddListener(() =>
                 {
                     _T = T.oo;
-                    s.value = 0;
+                    s.SetValueWithoutNotify(0);
+                    s.onValueChanged.Invoke(0);
                 });
             }
             if (t3)
@@ -173,7 +175,8 @@ namespace DRASALOR.App
                 t3.onBtnClick.AddListener(() =>
                 {
                     _T = T.op;
-                    s.value = 0;
+                    s.SetValueWithoutNotify(0);
+                    s.onValueChanged.Invoke(0);
                 });
             }
             if (s)
