@@ -89,6 +89,7 @@ namespace DRASALOR.App {
     public override void InitCharacter() {
       StopAllCoroutines();
       m_Character.DOKill();
+      if (bi) bi.DOKill();
       SetObjActive(anim1, false);
       SetObjActive(anim2, false);
       SetObjActive(anim3, false);
@@ -182,6 +183,7 @@ namespace DRASALOR.App {
           bi.DOLocalMove(_Record.LocalPosition, 4)?.SetEase(Ease.Linear)?.OnComplete(() => {
             // The marker at (1,1) makes s visible, so after returning to the recorded spot s is
             // shown again and the operate panel reopens.
+            _BiPos.SetPos(1, 1);
             SetObjActive(s);
             OpenUIView(UIPanelName.OperatePanel);
           });
