@@ -136,6 +136,8 @@ namespace DRASALOR.App
         {
             StopAllCoroutines();
             m_Character.DOKill(false);
+            if (qi) qi.DOKill();
+            if (zhuan) zhuan.DOKill();
             SetObjActive(anim1, false);
             SetObjActive(anim2, false);
             SetObjActive(anim3, false);
@@ -339,8 +341,8 @@ namespace DRASALOR.App
                 if (!_Match.Contains(s)) _Match.Add(s);
                 // Reached when two points are picked. The points are hidden and the operate panel
                 // is closed, so no third point can be picked while the shape moves. The toggles
-                // are cleared, so _T1.._T4 and _Match keep whatever was picked until Wait clears
-                // them.
+                // are cleared, and so are _T1.._T4 and _Match once RotAndPos has read the pair,
+                // so a point picked while the shape turns starts a new selection.
                 if (_Match.Count >= 2)
                 {
                     StopAllAnim();
@@ -349,6 +351,11 @@ namespace DRASALOR.App
                     CloseUIView(UIPanelName.OperatePanel);
                     Init();
                     RotAndPos();
+                    _T1 = false;
+                    _T2 = false;
+                    _T3 = false;
+                    _T4 = false;
+                    _Match.Clear();
                 }
                 else if (_Match.Count == 1)
                 {
