@@ -117,6 +117,7 @@ namespace DRASALOR.App
             // Clears tweens, the operate panel and the bulb material so every stage starts from
             // the same scene.
             DOKill(m_Character);
+            StopCoroutine("Deng");
             CloseUIView(UIPanelName.OperatePanel);
             SetSharedMaterial(paoMesh, normal);
             SetObjActive(deng, false);
