@@ -35,6 +35,7 @@ namespace DRASALOR.App
         {
             // The previous tween is killed first so two tweens never drive Value at once.
             _VT.Kill(false);
+            if (img) img.DOKill(false);
             DOKill(_Btn1Bg, false);
             _Btn1Flag = false;
             SetScale(_Btn1Bg, Vector3.zero);
@@ -58,6 +59,7 @@ namespace DRASALOR.App
                 img.fillAmount = 0f;
                 img.DOFillAmount(1f, time);
             }
+            _VT = DOTween.To(() => Value, k => Value = k, 1f, time).SetEase(Ease.Linear);
             // The button starts hidden here, unlike Time(), which shows it.
             SetObjActive(_Btn1, false);
         }
