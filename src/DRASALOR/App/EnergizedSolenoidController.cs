@@ -128,13 +128,13 @@ namespace DRASALOR.App
         }
 
         /// <summary>
-        /// _IsZheng takes b, while "fu" plays when b is true and "zhen" when b is false; both end
+        /// _IsZheng takes b, while "zhen" plays when b is true and "fu" when b is false; both end
         /// by calling ZhenOrFu.
         /// </summary>
         protected override void SwitchPower(bool b)
         {
             _IsZheng = b;
-            PlayAnim(b ? "fu" : "zhen", 1f, PlayMode.StopSameLayer);
+            PlayAnim(b ? "zhen" : "fu", 1f, PlayMode.StopSameLayer);
         }
 
         private void ZhenOrFu()
