@@ -185,6 +185,8 @@ namespace DRASALOR.App
             }
             else return;
 
+            if (t1 == null || t2 == null) return;
+
             // The object name joins both part names, which IsExist later searches for.
             GameObject go = new GameObject($"{d1.name}{d2.name}")
             {
