@@ -63,6 +63,7 @@ namespace DRASALOR.App
                             StopAllAnim(reJiAnim);
                             ResetAnim("zheng4");
                             SwitchTagBack(5);
+                            StartCoroutine(nameof(Zhuan));
                             DOShowCharacter(0.333f, 0.5f, true);
                             break;
                         case 3:
