@@ -55,7 +55,7 @@ namespace DRASALOR.App
                             SetObjActive(_10, false);
                             SetObjActive(_5, true);
                             SetObjsActive(_5E, true);
-                            SetObjActive(lu, false);
+                            SetObjActive(dianlu, false);
                             SetObjActive(shiyan, true);
                             SetObjActive(heiban, true);
                             SetObjsActive(gongsi, false);
