@@ -54,8 +54,8 @@ namespace DRASALOR.App
         /// </summary>
         private RecordPos                        _Pos = new RecordPos(4, 0);
         /// <summary>
-        /// Only Row1 to Row8 are registered in OnStart, so row keys 8 to 10 have no entry and
-        /// SetBiPos falls back to Vector3.zero for them.
+        /// Row1 to Row11 are registered in OnStart under row keys 0 to 10; SetBiPos falls back to
+        /// Vector3.zero for a missing key.
         /// </summary>
         private Dictionary<int, Transform[]>     _Dians = new Dictionary<int, Transform[]>(11);
         protected override void ClickBtnLeft(BtnState btnState, int progress)
@@ -234,6 +234,9 @@ namespace DRASALOR.App
             _Dians.Add(5, Row6);
             _Dians.Add(6, Row7);
             _Dians.Add(7, Row8);
+            _Dians.Add(8, Row9);
+            _Dians.Add(9, Row10);
+            _Dians.Add(10, Row11);
         }
 
         /// <summary>
