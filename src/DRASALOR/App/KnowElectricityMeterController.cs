@@ -411,6 +411,12 @@ namespace DRASALOR.App
             {
                 SetObjActive(jiaoliudian1, false);
             }
+
+            GameObject RawImage1 = yanshi.transform.Find("Nested_IAM[0]/Nested_IAM[2]/frame/RawImage").gameObject;
+            if (RawImage1)
+            {
+                SetObjActive(RawImage1, true);
+            }
             SetObjActive(xijie, false);
         }
 
