@@ -77,7 +77,7 @@ namespace DRASALOR.App
             SetObjActive(app, false);
             // The shadow plane is shown for every mode and hidden again only in ClickApp.
             SetObjActive(ShadowPlane);
-            CloseUIViews(UIPanelName.OperatePanel, UIPanelName.TipPanel);
+            CloseUIViews(UIPanelName.OperatePanel, UIPanelName.TipPanel, UIPanelName.PlaneTipPanel);
         }
 
         protected override void ClickIntroduce()
