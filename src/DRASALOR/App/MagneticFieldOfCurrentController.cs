@@ -206,12 +206,12 @@ namespace DRASALOR.App
         }
 
         /// <summary>
-        /// The bool is stored as the direction flag; true plays "fu", false plays "zhen".
+        /// The bool is stored as the direction flag; true plays "zhen", false plays "fu".
         /// </summary>
         protected override void SwitchPower(bool b)
         {
             _IsZheng = b;
-            PlayAnim(b ? "fu" : "zhen");
+            PlayAnim(b ? "zhen" : "fu");
         }
 
         /// <summary>
