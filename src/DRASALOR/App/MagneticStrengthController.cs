@@ -135,6 +135,9 @@ namespace DRASALOR.App
             base.InitCharacter();
             _IsZhan = false;
             _Ci = GuanType.c1;
+            SetObjActive(ci1, true);
+            SetObjActive(ci2, false);
+            SetObjActive(ci3, false);
             // The slider starts at zero current, so closing the switch before moving the slider
             // sets no value, because Zhan only handles OneA and Dot5A.
             _Slider = SliderFlag.ZeroA;
