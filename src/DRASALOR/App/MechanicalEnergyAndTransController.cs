@@ -89,7 +89,7 @@ namespace DRASALOR.App
             set
             {
                 _V1 = value;
-                PlayAnim("normalgun", 0, PlayMode.StopAll);
+                PlayAnim("normalgun", 0, PlayMode.StopSameLayer);
                 SetAnimNormalizedTime("normalgun", _V1);
             }
         }
@@ -108,7 +108,7 @@ namespace DRASALOR.App
             set
             {
                 _V2 = value;
-                PlayAnim("normaldan", 0, PlayMode.StopAll);
+                PlayAnim("normaldan", 0, PlayMode.StopSameLayer);
                 SetAnimNormalizedTime("normaldan", _V2);
             }
         }
@@ -380,7 +380,7 @@ namespace DRASALOR.App
             // Live drag: scrubs the rolling clip straight to the slider value without changing V1.
             if (msg is MsgFloat mf)
             {
-                PlayAnim("normalgun", 0, PlayMode.StopAll);
+                PlayAnim("normalgun", 0, PlayMode.StopSameLayer);
                 SetAnimNormalizedTime("normalgun", mf.Value);
 
             }
@@ -423,7 +423,7 @@ namespace DRASALOR.App
         {
             if (msg is MsgFloat mf)
             {
-                PlayAnim("normaldan", 0, PlayMode.StopAll);
+                PlayAnim("normaldan", 0, PlayMode.StopSameLayer);
                 // Drag of the arc slider, inverted the same way as V2 in EvvetoIVEvent.
                 SetAnimNormalizedTime("normaldan", 1 - mf.Value);
             }
@@ -478,7 +478,7 @@ namespace DRASALOR.App
             _OperatePanel = GetUIViewT<MechanicalEnergyAndTransOperatePanel>(UIPanelName.OperatePanel);
 
             // The bounce clips share layer 1 and the rolling clips share layer 2, so "dan2" and
-            // "gun2", or the two normal clips, can play together. A PlayMode.StopAll call only
+            // "gun2", or the two normal clips, can play together. A PlayMode.StopSameLayer call only
             // stops clips on the same layer.
             SetAnimLayer("dan2", 1);
             SetAnimLayer("gun2", 2);
