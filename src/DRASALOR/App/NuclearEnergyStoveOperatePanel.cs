@@ -200,6 +200,7 @@ namespace DRASALOR.App
         private void CallBack(CToggle t, bool b)
         {
             DOKill(move, false);
+            SetObjActive(_Btn1, true);
             SetMonoEnabled(pos, false);
             SetScale(xian, Vector3.one);
             SetScale(move, Vector3.one);
