@@ -228,11 +228,11 @@ namespace DRASALOR.App {
         }
 
         /// <summary>
-        /// b comes from the panel's power state; true plays "fu", false plays "zhen".
+        /// b comes from the panel's power state; true plays "zhen", false plays "fu".
         /// </summary>
         protected override void SwitchPower(bool b) {
             _IsZheng = b;
-            PlayAnim(b ? "fu" : "zhen", 1, PlayMode.StopSameLayer);
+            PlayAnim(b ? "zhen" : "fu", 1, PlayMode.StopSameLayer);
         }
 
         /// <summary>
