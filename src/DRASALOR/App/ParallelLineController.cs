@@ -294,7 +294,7 @@ namespace DRASALOR.App
             }
             else if (_A2 == 30)
             {
-                if (_A1 == 0 || _A1 == 360)
+                if (_A1 == 180)
                 {
                     success = true;
                 }
