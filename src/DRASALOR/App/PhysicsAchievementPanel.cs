@@ -7,6 +7,7 @@ namespace DRASALOR.App
     public class PhysicsAchievementPanel : PhysicsUIBase
     {
         protected Text m_TipTxt;
+        private bool m_OpenedBeforeStart;
 
         public override void OpenPanel(params object[] objs)
         {
@@ -21,6 +22,7 @@ namespace DRASALOR.App
             {
                 SetText(m_TipTxt, m_TextData.OtherTxtArr, objs[0].ChangeType<int>());
             }
+            m_OpenedBeforeStart = true;
             SetActive(true);
             // Starting at zero scale lets the OutBack tween pop the panel open.
             SetScale(UnityEngine.Vector3.zero);
@@ -49,7 +51,10 @@ namespace DRASALOR.App
             AddBtnClickEvent( "AgainBtn", ClickAgain);
             AddBtnClickEvent( "CloseBtn", ClickClose);
 
-            SetActive(false);
+            if (!m_OpenedBeforeStart)
+            {
+                SetActive(false);
+            }
         }
 
         protected virtual void ClickAgain()
