@@ -235,7 +235,7 @@ namespace DRASALOR.App
                 case (ushort)PhysicsUIEvent.EnableRightBtn:
                     // At the last application page the right arrow stays disabled so a re-enable
                     // request cannot move past the end.
-                    if (m_TextData && m_TextData.AppStrArr.Length - 1 == m_Progress)
+                    if (m_BtnState == BtnState.App && m_TextData && m_TextData.AppStrArr.Length - 1 == m_Progress)
                     {
                         DisableRightBtn();
                     }
@@ -246,7 +246,7 @@ namespace DRASALOR.App
                     break;
                 case (ushort)PhysicsUIEvent.EnableAllBtn:
                     EnableLeftBtn();
-                    if (m_TextData && m_TextData.AppStrArr.Length - 1 == m_Progress)
+                    if (m_BtnState == BtnState.App && m_TextData && m_TextData.AppStrArr.Length - 1 == m_Progress)
                     {
                         DisableRightBtn();
                     }
