@@ -155,8 +155,8 @@ namespace DRASALOR.App
                            }
                        });
             }
-            // The UI effect volume is muted while the panel is open and set back to 1 only at the
-            // end of the close animation in ClickMask.
+            // The UI effect volume is muted while the panel is open and set back to 1 at the end
+            // of the close animation in ClickMask, or at once in ClosePanel.
             SetUIEffectVolume(0);
             StopUIEffectMusic();
             PlayOtherEffectMusic("PhysicsShowPanelOpen", false);
@@ -168,6 +168,8 @@ namespace DRASALOR.App
             // Closing from code skips the animation and resets everything at once through
             // InitPanel.
             InitPanel();
+            SetUIEffectVolume(1);
+            SendMsg(6017);
         }
 
         public override void InitPanel(params object[] objs)
