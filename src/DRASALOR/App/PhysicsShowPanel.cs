@@ -96,8 +96,8 @@ namespace DRASALOR.App
                     });
             }
             
-            // Effect sounds are muted while the panel is open and restored when the close
-            // animation completes.
+            // Effect sounds are muted while the panel is open and restored when the panel
+            // closes.
             SetUIEffectVolume(0);
             StopUIEffectMusic();
             PlayOtherEffectMusic("PhysicsShowPanelOpen", false);
@@ -109,6 +109,8 @@ namespace DRASALOR.App
         {
             // Closing this way skips the animation. It resets state and hides the panel
             // immediately.
+            SetUIEffectVolume(1f);
+            SendMsg(6017);
             InitPanel();
         }
 
@@ -130,7 +132,7 @@ namespace DRASALOR.App
                 m_CanvasGroup.blocksRaycasts = true;
             }
 
-            if (isHasSummary) SetText(m_SummaryTxt, m_TextData.EmptyStr);
+            if (isHasSummary && m_TextData) SetText(m_SummaryTxt, m_TextData.EmptyStr);
             if (!m_Items.IsNullOrEmpty())
             {
                 for (int i = 0; i < m_ItemLen; i++)
