@@ -162,7 +162,7 @@ namespace DRASALOR.App
                 .Append (m_CanvasGroup.DOFade (1, 0.5f))
                 .Append (_Left.DOAnchorPos3DX (-_BG.sizeDelta.x / 2, 0.5f, false))
                 .Insert (0.5f, _Right.DOAnchorPos3DX (_BG.sizeDelta.x / 2, 0.5f, false))
-                .Insert (0.5f, _Line.DOSizeDelta (new Vector2 (_BG.sizeDelta.x, _BG.sizeDelta.y / 30), 0.5f, false))
+                .Insert (0.5f, _Line.DOSizeDelta (new Vector2 (_BG.sizeDelta.x, _BGHeight / 30), 0.5f, false))
                 .InsertCallback (1f, OnOpenLineHidden)
                 .Append (_BG.DOSizeDelta (new Vector2 (_BG.sizeDelta.x, _BGHeight), 0.5f, false).SetEase (Ease.OutBack))
                 .OnComplete (OnOpenComplete);
