@@ -390,6 +390,7 @@ namespace DRASALOR.App
                             break;
                         case 3:
                             InitCharacter();
+                            SetObjActive(heiban, true);
                             PlayAnim("step4");
                             break;
                     }
