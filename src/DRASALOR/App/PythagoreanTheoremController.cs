@@ -202,9 +202,9 @@ namespace DRASALOR.App
             {
                 // Stops any flip still running and squares the cards up before the tip opens, so a
                 // half-turned card never stays on screen behind the result.
-                ra.DOKill();
-                rb.DOKill();
-                rc.DOKill();
+                ra.DOKill(true);
+                rb.DOKill(true);
+                rc.DOKill(true);
                 SetLocalRotate(ra, Vector3.zero);
                 SetLocalRotate(rb, Vector3.zero);
                 SetLocalRotate(rc, Vector3.zero);
