@@ -144,10 +144,12 @@ namespace DRASALOR.App
             {
                 t1.onBtnClick.AddListener(() =>
                 {
-                    // Setting the slider to 0 fires onValueChanged, which shows the newly chosen
-                    // clip at its start.
+                    // The slider is reset to 0 and the newly chosen clip is shown at its start,
+                    // since onValueChanged does not fire when the slider is already at 0.
                     _T = T.ab;
                     s.value = 0;
+                    PlayAnim("ab", 0);
+                    SetAnimNormalizedTime("ab", 0);
                 });
             }
             if (t2)
@@ -156,6 +158,8 @@ namespace DRASALOR.App
                 {
                     _T = T.bc;
                     s.value = 0;
+                    PlayAnim("bc", 0);
+                    SetAnimNormalizedTime("bc", 0);
                 });
             }
             if (t3)
@@ -164,6 +168,8 @@ namespace DRASALOR.App
                 {
                     _T = T.bb;
                     s.value = 0;
+                    PlayAnim("bb", 0);
+                    SetAnimNormalizedTime("bb", 0);
                 });
             }
             if (s)
