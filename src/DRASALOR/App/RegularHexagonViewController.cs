@@ -135,10 +135,12 @@ namespace DRASALOR.App
             {
                 t1.onBtnClick.AddListener(() =>
                 {
-                    // Resetting the slider to 0 fires onValueChanged, showing the selected clip's
-                    // first frame.
+                    // The slider is reset to 0 and the chosen clip shown at its start, since
+                    // onValueChanged does not fire when the slider is already at 0.
                     _Is = true;
                     s.value = 0;
+                    PlayAnim("up", 0);
+                    SetAnimNormalizedTime("up", 0);
                 });
             }
             if (t2)
@@ -147,6 +149,8 @@ namespace DRASALOR.App
                 {
                     _Is = false;
                     s.value = 0;
+                    PlayAnim("down", 0);
+                    SetAnimNormalizedTime("down", 0);
                 });
             }
             if (s)
