@@ -117,7 +117,7 @@ namespace DRASALOR.App
                 m_CanvasGroup.blocksRaycasts = true;
             }
 
-            if (isHasSummary)
+            if (isHasSummary && m_TextData)
             {
                 SetText(m_SummaryTxt, m_TextData.EmptyStr);
             }
