@@ -257,11 +257,10 @@ namespace DRASALOR.App
             SetObjActive(chuanbinglianObj, false);
             SetObjActive(zhuozi, false);
             SetObjActive(m_Desk, false);
-            // Called with no state argument, unlike the false calls elsewhere; the current objects
-            // are left to the helper's default.
-            SetObjsActive(dianliuS0);
-            SetObjsActive(dianliuS1);
-            SetObjsActive(dianliuS2);
+            // The current objects start hidden, matching the false calls elsewhere.
+            SetObjsActive(dianliuS0, false);
+            SetObjsActive(dianliuS1, false);
+            SetObjsActive(dianliuS2, false);
             SetMonoEnabled(l1, false);
             SetMonoEnabled(l2, false);
             SetMonoEnabled(s0, false);
