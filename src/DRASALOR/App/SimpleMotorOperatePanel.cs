@@ -17,8 +17,8 @@ namespace DRASALOR.App
         /// </summary>
         bool _IsPower;
         /// <summary>
-        /// Position of the second switch, flipped by _SwitchBtn3; InitPanel does not reset it, so
-        /// it keeps its value across panel resets.
+        /// Position of the second switch, flipped by _SwitchBtn3; InitPanel resets it to false
+        /// along with the handles.
         /// </summary>
         bool _IsN;
 
@@ -55,6 +55,7 @@ namespace DRASALOR.App
         public override void InitPanel(params object[] objs)
         {
             _IsPower = false;
+            _IsN = false;
             _Btn1Flag = false;
             _Btn2Flag = false;
             _Btn3Flag = false;
