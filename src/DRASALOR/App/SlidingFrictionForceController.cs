@@ -203,7 +203,7 @@ namespace DRASALOR.App
         protected override void EvvetoIIIEvent(MsgBase msg)
         {
             // Weight without towel, weight with towel and the bare cart each have a clip; towel
-            // without weight plays nothing here, yet the text still switches.
+            // without weight has no clip, so the buttons come straight back and the text stays.
             if(_IsFaMa && !_IsMaoJin)
             {
                 StopAllAnim();
@@ -220,6 +220,11 @@ namespace DRASALOR.App
             {
                 StopAllAnim();
                 PlayAnim("xiaoche", 0.28f, PlayMode.StopAll);
+            }
+            else
+            {
+                if (_OperatePanel) { _OperatePanel.ShowBtn1(); _OperatePanel.ShowBtn2(); }
+                return;
             }
             SwitchAppTxt(2);
         }
