@@ -138,6 +138,7 @@ namespace DRASALOR.App
             // Closing from outside resets at once with no animation and no 6017 message, unlike
             // the mask click.
             InitPanel();
+            SetUIEffectVolume(1.0f);
             m_OnClosePanel?.Invoke();
         }
 
@@ -255,8 +256,8 @@ namespace DRASALOR.App
                         .Append(m_CanvasGroup.DOFade(0.0f, 0.5f))
                         .OnComplete(() =>
                         {
-                            // The effect volume muted on open is restored only when this animation
-                            // finishes.
+                            // On this path the effect volume muted on open is restored when this
+                            // animation finishes.
                             SetUIEffectVolume(1.0f);
                             SendMsg((ushort)6017);
                             SetActive(false);
