@@ -108,10 +108,10 @@ namespace DRASALOR.App
                         break;
                     case ZType.SiLengZhu:
                         _Zhu = ZType.WuLengZhu;
-                        // This sets the pyramid selector to the fourth shape, while the prism
-                        // moves to the fifth. A later switch to pyramids then shows the fourth
+                        // This sets the pyramid selector to the fifth shape, matching the prism.
+                        // A later switch to pyramids then shows the fifth
                         // pyramid.
-                        _Zhui = UType.SiLengZhui;
+                        _Zhui = UType.WuLengZhui;
                         _Index1 = 0;
                         // The fifth prism's default view starts at turn index 1, matching clip
                         // "z201"; the sixth starts at 0 ("z300"). These starts must stay equal to
