@@ -191,6 +191,7 @@ namespace DRASALOR.App
                 {
                     closed = false;
                     _Match.RemoveLast();
+                    toggle.ActiveConfirm();
                     OpenUIView(UIPanelName.TipPanel, "不能将三棱锥完全展开");
                 }
 
