@@ -489,6 +489,13 @@ namespace DRASALOR.App
             _QiAnim.RemoveClipEndCallback("qi", Qi);
 
             m_Animation.RemoveClipEndCallback("yin2", Yin2).RemoveClipEndCallback("shui2", Shui);
+
+            var inst = MgrSingletonBase<AudioMgr>.Instance;
+
+            if (inst)
+            {
+                inst.onUIAudioPlayProgressChange.RemoveListener(AudioPlayCallBack);
+            }
         }
 
         #region 动画结束回调
