@@ -26,6 +26,8 @@ namespace DRASALOR.App
         private Animation _Hui1Anim;
         private Animation _Hui2Anim;
 
+        private UnityAction<string> _OnUIAudioPlayEnd;
+
         #region 按钮点击事件
 
         /// <summary>
@@ -383,7 +385,7 @@ namespace DRASALOR.App
 
             // The hui clips wait for their page narration to end rather than a timed cue. The
             // lambda parameter hides the slider field inside this handler.
-            MgrSingletonBase<AudioMgr>.Instance.onUIAudioPlayEnd.AddListener(s =>
+            _OnUIAudioPlayEnd = s =>
             {
                 if (s == $"{BtnState.Concept}{2}")
                 {
@@ -396,7 +398,8 @@ namespace DRASALOR.App
                 {
                     PlayAnim(_Hui2Anim, "hui2");
                 }
-            });
+            };
+            MgrSingletonBase<AudioMgr>.Instance.onUIAudioPlayEnd.AddListener(_OnUIAudioPlayEnd);
 
 
             SetObjActive(bg, false);
@@ -413,13 +416,18 @@ namespace DRASALOR.App
         }
 
         /// <summary>
-        /// Only the clip-end callbacks are unhooked. The slider, pointer and audio listeners from
-        /// OnStart are not removed here.
+        /// The clip-end callbacks and the narration-end listener are unhooked. The slider and
+        /// pointer listeners from OnStart are not removed here.
         /// </summary>
         protected override void Destroy()
         {
             m_Animation.RemoveClipEndCallback("s1", Show).RemoveClipEndCallback("s2", Show)
                 .RemoveClipEndCallback("s3", Show);
+
+            if (_OnUIAudioPlayEnd != null && MgrSingletonBase<AudioMgr>.Instance)
+            {
+                MgrSingletonBase<AudioMgr>.Instance.onUIAudioPlayEnd.RemoveListener(_OnUIAudioPlayEnd);
+            }
         }
 
         private void Show()
