@@ -223,6 +223,7 @@ namespace DRASALOR.App
             InitCharacter();
             SetObjActive(UI, true);
             SetObjActive(fadianji, true);
+            SetMonoEnabled(deng, true);
             PlayAnim("fadian", 0.45f);
             DOShowCharacter(isKill: false);
         }
