@@ -310,6 +310,10 @@ namespace DRASALOR.App
         {
             // Removes the same callbacks that OnStart added, so the removals must stay in step
             // with those additions.
+            if (MgrSingletonBase<AudioMgr>.Instance)
+            {
+                MgrSingletonBase<AudioMgr>.Instance.onUIAudioPlayProgressChange.RemoveListener(AudioPlayCallBack);
+            }
             _FenAnim.RemoveClipEndCallback("fen", Fen).RemoveClipEndCallback("gu", Gu);
             _Cai1Anim.RemoveClipEndCallback("cai1", Cai1);
             _Cai2Anim.RemoveClipEndCallback("cai2", Cai2);
