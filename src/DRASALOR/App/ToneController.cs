@@ -329,6 +329,10 @@ namespace DRASALOR.App
 
         protected override void Destroy()
         {
+            if (MgrSingletonBase<AudioMgr>.Instance)
+            {
+                MgrSingletonBase<AudioMgr>.Instance.onUIAudioPlayProgressChange.RemoveListener(AudioPlayCallBack);
+            }
             _YinAnim.RemoveClipEndCallback("nan", Nan).RemoveClipEndCallback("nv", Nv);
             _ChiAnim.RemoveClipEndCallback("chi1", Chi1).RemoveClipEndCallback("chi2", Chi2);
         }
