@@ -327,6 +327,15 @@ namespace DRASALOR.App
         /// </summary>
         private void Check()
         {
+            if ((_T1 ? 1 : 0) + (_T2 ? 1 : 0) + (_T3 ? 1 : 0) + (_T4 ? 1 : 0) == 2)
+            {
+                SetObjActive(jaab, false);
+                SetObjActive(jabc, false);
+                SetObjActive(jbab, false);
+                SetObjActive(jbbc, false);
+                SetObjActive(jajb, false);
+                SetObjActive(abbc, false);
+            }
             if (_T1 && _T2 && !_T3 && !_T4)
             {
                 CloseUIView(UIPanelName.OperatePanel);
