@@ -248,6 +248,8 @@ namespace DRASALOR.App
                 CloseUIView(UIPanelName.OperatePanel);
                 OpenUIView(UIPanelName.TipPanel, 0);
                 SetObjActive(idle, false);
+                SetObjActive(obc, false);
+                SetObjActive(oac, false);
                 SetObjActive(oab, true);
                 // Started by name so StopAllCoroutines in InitCharacter or a later toggle click
                 // cancels the pending reset.
@@ -259,6 +261,8 @@ namespace DRASALOR.App
                 CloseUIView(UIPanelName.OperatePanel);
                 OpenUIView(UIPanelName.TipPanel, 0);
                 SetObjActive(idle, false);
+                SetObjActive(oab, false);
+                SetObjActive(oac, false);
                 SetObjActive(obc, true);
                 StartCoroutine(nameof(S));
             }
@@ -269,6 +273,8 @@ namespace DRASALOR.App
                 // This pairing opens tip panel page 1, while the other two pairings share page 0.
                 OpenUIView(UIPanelName.TipPanel, 1);
                 SetObjActive(idle, false);
+                SetObjActive(oab, false);
+                SetObjActive(obc, false);
                 SetObjActive(oac, true);
                 StartCoroutine(nameof(S));
             }
