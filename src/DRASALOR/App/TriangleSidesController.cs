@@ -303,12 +303,13 @@ namespace DRASALOR.App
                 toggle1.onBtnClick.AddListener(() =>
                 {
                     // Every option does the same: stop the highlight pass and any pending reset,
-                    // close both panels, then flip its own flag. A second press of the same option
-                    // only closes things and plays nothing.
+                    // close both panels, then flip its own flag and clear the others. A second
+                    // press of the same option only closes things and plays nothing.
                     Kill();
                     StopAllCoroutines();
                     CloseUIViews(UIPanelName.TipPanel, UIPanelName.OperatePanel);
                     _T1 = !_T1;
+                    _T2 = _T3 = _T4 = _T5 = _T6 = false;
                     if (_T1)
                     {
                         // The operate panel was already closed just above; the option's clip, the
@@ -341,9 +342,10 @@ namespace DRASALOR.App
                     Kill();
                     StopAllCoroutines();
                     CloseUIViews(UIPanelName.TipPanel, UIPanelName.OperatePanel);
-                    // Each option flips only its own flag, so one press of another option after
-                    // this one still plays that option's clip.
+                    // Each option flips its own flag and clears the others, so one press of another
+                    // option after this one still plays that option's clip.
                     _T2 = !_T2;
+                    _T1 = _T3 = _T4 = _T5 = _T6 = false;
                     if (_T2)
                     {
                         CloseUIView(UIPanelName.OperatePanel);
@@ -368,6 +370,7 @@ namespace DRASALOR.App
                     StopAllCoroutines();
                     CloseUIViews(UIPanelName.TipPanel, UIPanelName.OperatePanel);
                     _T3 = !_T3;
+                    _T1 = _T2 = _T4 = _T5 = _T6 = false;
                     if (_T3)
                     {
                         CloseUIView(UIPanelName.OperatePanel);
@@ -392,6 +395,7 @@ namespace DRASALOR.App
                     StopAllCoroutines();
                     CloseUIViews(UIPanelName.TipPanel, UIPanelName.OperatePanel);
                     _T4 = !_T4;
+                    _T1 = _T2 = _T3 = _T5 = _T6 = false;
                     if (_T4)
                     {
                         CloseUIView(UIPanelName.OperatePanel);
@@ -417,6 +421,7 @@ namespace DRASALOR.App
                     StopAllCoroutines();
                     CloseUIViews(UIPanelName.TipPanel, UIPanelName.OperatePanel);
                     _T5 = !_T5;
+                    _T1 = _T2 = _T3 = _T4 = _T6 = false;
                     if (_T5)
                     {
                         CloseUIView(UIPanelName.OperatePanel);
@@ -442,6 +447,7 @@ namespace DRASALOR.App
                     StopAllCoroutines();
                     CloseUIViews(UIPanelName.TipPanel, UIPanelName.OperatePanel);
                     _T6 = !_T6;
+                    _T1 = _T2 = _T3 = _T4 = _T5 = false;
                     if (_T6)
                     {
                         CloseUIView(UIPanelName.OperatePanel);
