@@ -273,10 +273,11 @@ namespace DRASALOR.Core
         {
             if (!callbacks.IsNullOrEmpty())
             {
-                // Count is read once, so callbacks registered during the loop do not run until the
-                // next event, and one unregistering another during the loop can go out of range.
-                for (int i = 0, count = callbacks.Count; i < count; i++)
-                    callbacks[i]?.Invoke();
+                // A copy is iterated, so callbacks registered during the loop do not run until the
+                // next event, and callbacks unregistered during the loop still run this time.
+                var snapshot = callbacks.ToArray();
+                for (int i = 0, count = snapshot.Length; i < count; i++)
+                    snapshot[i]?.Invoke();
             }
         }
     }
