@@ -166,6 +166,16 @@ namespace DRASALOR.Core
         MsgString _MsgS = new MsgString();
 
         /// <summary>
+        /// True only while the UI clip is paused by PauseUIEffectMusic.
+        /// </summary>
+        bool _isUIPaused = false;
+
+        /// <summary>
+        /// True only while the character and other clips are paused by their Pause methods.
+        /// </summary>
+        bool _isCharacterPaused = false, _isOtherPaused = false;
+
+        /// <summary>
         /// Returns the clip length in seconds, or 0 when nothing was played. The previous end
         /// callback is stopped first, so a replaced clip never reports its end. With isLoop the end
         /// event still fires only once, one clip length after the start.
@@ -177,6 +187,7 @@ namespace DRASALOR.Core
                 UIEffectAudio.loop = isLoop;
                 UIEffectAudio.clip = audioClip;
                 UIEffectAudio.Play();
+                _isUIPaused = false;
 
                 // StopCoroutine by name only stops coroutines started by name, so every start and
                 // stop of this callback must use the string form.
@@ -206,6 +217,7 @@ namespace DRASALOR.Core
             if (UIEffectAudio && UIEffectAudio.clip && (isStopPlaying || !UIEffectAudio.isPlaying))
             {
                 UIEffectAudio.Play();
+                _isUIPaused = false;
 
                 StopCoroutine("OnUIAudioPlayCallBack");
                 onUIAudioPlayStart?.Invoke(UIEffectAudio.clip.name);
@@ -222,6 +234,7 @@ namespace DRASALOR.Core
             {
                 StopCoroutine("OnUIAudioPlayCallBack");
                 UIEffectAudio.Pause();
+                _isUIPaused = true;
                 MgrSingletonBase<MgrCenter>.Instance.SendMsg(_MsgS.Changer(3025, UIEffectAudio.clip.name));
             }
         }
@@ -232,11 +245,12 @@ namespace DRASALOR.Core
         /// </summary>
         public void UnpauseUIEffectMusic()
         {
-            if (UIEffectAudio && UIEffectAudio.clip && !UIEffectAudio.isPlaying)
+            if (UIEffectAudio && UIEffectAudio.clip && !UIEffectAudio.isPlaying && _isUIPaused)
             {
                 StopCoroutine("OnUIAudioPlayCallBack");
                 StartCoroutine("OnUIAudioPlayCallBack", UIEffectAudio.clip);
                 UIEffectAudio.UnPause();
+                _isUIPaused = false;
                 MgrSingletonBase<MgrCenter>.Instance.SendMsg(_MsgS.Changer(3026, UIEffectAudio.clip.name));
             }
         }
@@ -283,6 +297,7 @@ namespace DRASALOR.Core
                 CharacterEffectAudio.loop = isLoop;
                 CharacterEffectAudio.clip = audioClip;
                 CharacterEffectAudio.Play();
+                _isCharacterPaused = false;
 
                 StopCoroutine("OnCharacterAudioPlayCallBack");
                 onCharacterAudioPlayStart?.Invoke(audioClip.name);
@@ -303,6 +318,7 @@ namespace DRASALOR.Core
             if (CharacterEffectAudio && CharacterEffectAudio.clip && (isStopPlaying || !CharacterEffectAudio.isPlaying))
             {
                 CharacterEffectAudio.Play();
+                _isCharacterPaused = false;
 
                 StopCoroutine("OnCharacterAudioPlayCallBack");
                 onCharacterAudioPlayStart?.Invoke(CharacterEffectAudio.clip.name);
@@ -320,17 +336,19 @@ namespace DRASALOR.Core
             {
                 StopCoroutine("OnCharacterAudioPlayCallBack");
                 CharacterEffectAudio.Pause();
+                _isCharacterPaused = true;
                 MgrSingletonBase<MgrCenter>.Instance.SendMsg(_MsgS.Changer(6062, CharacterEffectAudio.clip.name));
             }
         }
 
         public void UnpauseCharacterEffectMusic()
         {
-            if (CharacterEffectAudio && CharacterEffectAudio.clip && !CharacterEffectAudio.isPlaying)
+            if (CharacterEffectAudio && CharacterEffectAudio.clip && !CharacterEffectAudio.isPlaying && _isCharacterPaused)
             {
                 StopCoroutine("OnCharacterAudioPlayCallBack");
                 StartCoroutine("OnCharacterAudioPlayCallBack", CharacterEffectAudio.clip);
                 CharacterEffectAudio.UnPause();
+                _isCharacterPaused = false;
                 MgrSingletonBase<MgrCenter>.Instance.SendMsg(_MsgS.Changer(6063, CharacterEffectAudio.clip.name));
             }
         }
@@ -368,6 +386,7 @@ namespace DRASALOR.Core
                 OtherEffectAudio.loop = isLoop;
                 OtherEffectAudio.clip = audioClip;
                 OtherEffectAudio.Play();
+                _isOtherPaused = false;
 
                 StopCoroutine("OnOtherAudioPlayCallBack");
                 onOtherAudioPlayStart?.Invoke(audioClip.name);
@@ -388,6 +407,7 @@ namespace DRASALOR.Core
             if (OtherEffectAudio && OtherEffectAudio.clip && (isStopPlaying || !OtherEffectAudio.isPlaying))
             {
                 OtherEffectAudio.Play();
+                _isOtherPaused = false;
 
                 StopCoroutine("OnOtherAudioPlayCallBack");
                 onOtherAudioPlayStart?.Invoke(OtherEffectAudio.clip.name);
@@ -405,16 +425,18 @@ namespace DRASALOR.Core
             {
                 StopCoroutine("OnOtherAudioPlayCallBack");
                 OtherEffectAudio.Pause();
+                _isOtherPaused = true;
             }
         }
 
         public void UnpauseOtherEffectMusic()
         {
-            if (OtherEffectAudio && OtherEffectAudio.clip && !OtherEffectAudio.isPlaying)
+            if (OtherEffectAudio && OtherEffectAudio.clip && !OtherEffectAudio.isPlaying && _isOtherPaused)
             {
                 StopCoroutine("OnOtherAudioPlayCallBack");
                 StartCoroutine("OnOtherAudioPlayCallBack", OtherEffectAudio.clip);
                 OtherEffectAudio.UnPause();
+                _isOtherPaused = false;
             }
         }
 
