@@ -294,7 +294,10 @@ namespace DRASALOR.Core
             {
                 m_Rect = this.GetAssignChildT<RectTransform>(Transform.parent, "Handle", true);
 
-                m_CircleRadius = Mathf.Sqrt(Mathf.Pow(m_Rect.localPosition.x, 2) + Mathf.Pow(m_Rect.localPosition.y, 2));
+                if (m_Rect)
+                {
+                    m_CircleRadius = Mathf.Sqrt(Mathf.Pow(m_Rect.localPosition.x, 2) + Mathf.Pow(m_Rect.localPosition.y, 2));
+                }
             }
 
             if (m_Rect)
@@ -357,6 +360,7 @@ namespace DRASALOR.Core
                             }
                             else
                             {
+                                m_Angle = m_Angle >= initAngle ? m_Angle - initAngle : m_Angle + 360 - initAngle;
                                 m_IsExcute = true;
                             }
                         }
