@@ -172,7 +172,7 @@ namespace DRASALOR.Core
                 if (isForward)
                 {
                     // 首先检测模型资源非屏幕上，则发送请求返回角色植入物
-                    if (_TargetPos.x > Screen.width || _TargetPos.x < 0 || _TargetPos.y > Screen.height || _TargetPos.y < 0)
+                    if (_TargetPos.z < 0 || _TargetPos.x > Screen.width || _TargetPos.x < 0 || _TargetPos.y > Screen.height || _TargetPos.y < 0)
                     {
                         SendMsg(6006);
                     }
@@ -382,7 +382,7 @@ namespace DRASALOR.Core
                     // downward.
                     float dirDownForwardLookAt = Vector3.Dot(Vector3.down, projectForward);
                     float dirDownForwardAngle = Vector3.Angle(Vector3.down, projectForward);
-                    float dirDownForwardCrossY = Vector3.Cross(Vector3.down, projectForward).y;
+                    float dirDownForwardCrossY = Vector3.Cross(Vector3.down, projectForward).x;
                     // Y < 0 or X > 0 --> 向下与向前平行之间的面与XOZ平面之间的角度在[-90, 90]范围内则翻转路径
                     if (dirDownForwardLookAt > 0 || _LookAt > 0)
                     {
