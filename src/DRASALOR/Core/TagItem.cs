@@ -160,7 +160,7 @@ namespace DRASALOR.Core
                 _StartPos = _Camera.WorldToScreenPoint(_CurrTarget.position);
                 // A target outside the screen rectangle hides the tag at once instead of fading,
                 // and freezes movement through _IsInScreen.
-                if (_StartPos.x > Screen.width || _StartPos.x < 0 || _StartPos.y > Screen.height || _StartPos.y < 0)
+                if (_StartPos.z < 0 || _StartPos.x > Screen.width || _StartPos.x < 0 || _StartPos.y > Screen.height || _StartPos.y < 0)
                 {
                     _IsInScreen = false;
                     _Group.alpha = 0;
@@ -509,7 +509,7 @@ namespace DRASALOR.Core
             if (_CurrTarget)
             {
                 _StartPos = _Camera.WorldToScreenPoint(_CurrTarget.position);
-                if (_StartPos.x > Screen.width || _StartPos.x < 0 || _StartPos.y > Screen.height || _StartPos.y < 0)
+                if (_StartPos.z < 0 || _StartPos.x > Screen.width || _StartPos.x < 0 || _StartPos.y > Screen.height || _StartPos.y < 0)
                 {
                     // Sent once on enable when the target starts off screen.
                     SendMsg(6006);
@@ -569,7 +569,7 @@ namespace DRASALOR.Core
                             var targetForward = Vector3.ProjectOnPlane(_CurrTarget.forward, Vector3.right).normalized;
                             var lookDown = Vector3.Dot(Vector3.down, targetForward);
                             var down = Vector3.Angle(Vector3.down, targetForward);
-                            var downCrossY = Vector3.Cross(Vector3.down, targetForward).y;
+                            var downCrossY = Vector3.Cross(Vector3.down, targetForward).x;
                             if (lookDown > 0)
                             {
                                 float x = (downCrossY > 0 ? (180 - down) : (down - 180));
