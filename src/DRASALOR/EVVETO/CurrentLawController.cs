@@ -1313,6 +1313,8 @@ namespace DRASALOR.EVVETO
             num = 0;
             sum = 0;
             isPart1 = true;
+            isPart2 = false;
+            wireWayA = false;
             isPart4 = false;
             playAnima("Take0-0");
             
