@@ -231,6 +231,7 @@ namespace DRASALOR.EVVETO
                             // Clearing ispart4 makes Update hide all markers on every frame until
                             // ClickApp sets it again.
                             ispart4 = false;
+                            ispratApp = false;
                             SetObjActive(pos7, false);
                             SetObjActive(pos8, false);
                             playAnima("Length4", 0.35f);
@@ -275,7 +276,7 @@ namespace DRASALOR.EVVETO
                             SetObjActive(obj, false);
                             ispart4 = false;
                             // Going forward to step 4 also clears ispratApp, so marker matching
-                            // stops. Going back (ClickBtnLeft) leaves it as it was.
+                            // stops. Going back (ClickBtnLeft) clears it as well.
                             ispratApp = false;
                             CloseUIView(UIPanelName.TagPanel);
                             playAnima("Length4", 0.35f);
