@@ -342,7 +342,7 @@ namespace DRASALOR.EVVETO
         }
         private void fangyishuitong()
         {
-            playAnima("_archiyst", 0.2f);
+            playAnima("_archiyst1", 0.2f);
             SetObjActive(btn_last, false);
             islastopen = false;
             SetObjActive(lastBG, false);
