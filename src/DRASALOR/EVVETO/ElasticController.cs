@@ -34,11 +34,10 @@ namespace DRASALOR.EVVETO
                     // The time is set to the clip length before playing so that negative playback
                     // starts from the stretched end.
                     anim.GetComponent<Animation>()["_elast4-5"].time = anim.GetComponent<Animation>()["_elast4-5"].length;
-                    // This speed of -1 is overwritten by playAnima with its positive argument, so
-                    // the clip's direction depends on how the Animation component treats the time
-                    // set above.
+                    // This speed of -1 is overwritten by playAnima with its negative argument, so
+                    // the clip runs backwards from the time set above.
                     anim.GetComponent<Animation>()["_elast4-5"].speed = -1;
-                    playAnima("_elast4-5", 0.3f);
+                    playAnima("_elast4-5", -0.3f);
                     currFa = 4;
                     addF.interactable = true;
                 }
@@ -46,28 +45,28 @@ namespace DRASALOR.EVVETO
                 {
                     anim.GetComponent<Animation>()["_elast3-4"].time = anim.GetComponent<Animation>()["_elast3-4"].length;
                     anim.GetComponent<Animation>()["_elast3-4"].speed = -1;
-                    playAnima("_elast3-4", 0.3f);
+                    playAnima("_elast3-4", -0.3f);
                     currFa = 3;
                 }
                 else if (currFa == 3)
                 {
                     anim.GetComponent<Animation>()["_elast2-3"].time = anim.GetComponent<Animation>()["_elast2-3"].length;
                     anim.GetComponent<Animation>()["_elast2-3"].speed = -1;
-                    playAnima("_elast2-3", 0.3f);
+                    playAnima("_elast2-3", -0.3f);
                     currFa = 2;
                 }
                 else if (currFa == 2)
                 {
                     anim.GetComponent<Animation>()["_elast1-2"].time = anim.GetComponent<Animation>()["_elast1-2"].length;
                     anim.GetComponent<Animation>()["_elast1-2"].speed = -1;
-                    playAnima("_elast1-2", 0.3f);
+                    playAnima("_elast1-2", -0.3f);
                     currFa = 1;
                 }
                 else if (currFa == 1)
                 {
                     anim.GetComponent<Animation>()["_elast0-1"].time = anim.GetComponent<Animation>()["_elast0-1"].length;
                     anim.GetComponent<Animation>()["_elast0-1"].speed = -1;
-                    playAnima("_elast0-1", 0.3f);
+                    playAnima("_elast0-1", -0.3f);
                     currFa = 0;
                     // With no weights left, removal is turned off; adding turns it back on.
                     downF.interactable = false;
