@@ -363,6 +363,9 @@ namespace DRASALOR.EVVETO
                                 SetObjActive(app_praFire, true);
                                 SetObjActive(sanjiaojia, true);
                                 isopen = false;
+                                SetObjActive(chooseFirePanel, false);
+                                SetObjActive(btnClose, false);
+                                SetObjActive(btnOpen, true);
                                 SetObjActive(concept_dongneng, false);
                                 SetObjActive(concept_shineng, false);
                                 SetObjActive(concept_fire, true);
