@@ -31,12 +31,14 @@ namespace DRASALOR.EVVETO
         public Transform[] lastApp;
         public Transform ruler15;
         public Transform ruler20;//防止连续拖拽
+        private bool rulerStartCaptured;
 
         private void Start()
         {
             // Capture the ruler's starting local position once so OnEnable and repick can restore
             // it; it must run before any drag or rotation moves the ruler.
             ooooooooooooo = appRuler.localPosition;
+            rulerStartCaptured = true;
             q.onDragEnd.AddListener(endDrag);
             q.onDragStart.AddListener(startDrag);
             choose.onClick.AddListener(showPanel);
@@ -58,7 +60,8 @@ namespace DRASALOR.EVVETO
             HighlightEffect[] Mos = hs;
             SetMonosEnabled(Mos, true);
             appRuler.localEulerAngles = new Vector3(0, 30, 0);
-            appRuler.localPosition = ooooooooooooo;
+            if (rulerStartCaptured)
+                appRuler.localPosition = ooooooooooooo;
         }
 
         /// <summary>
