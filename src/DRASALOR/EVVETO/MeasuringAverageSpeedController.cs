@@ -205,6 +205,7 @@ namespace DRASALOR.EVVETO
                         SetObjActive(speed2, true);
 
                         canb = true;
+                        currentState = 3;
                         SetObjActive(_tip, true);
                     }
                     else if (miaobiao.GetComponent<Animation>()["Time10"].time < 4.2f)
@@ -574,6 +575,7 @@ namespace DRASALOR.EVVETO
             canb = false;
             playAnima("averagespeedapp", 1);
             SetObjActive(miaobiao1, false);
+            SetObjActive(miaobiao, true);
             otheranima.GetComponent<Animation>().Play("Time9");
             isfirstPoint = false;
             SetObjActive(time1, false);
