@@ -403,6 +403,7 @@ namespace DRASALOR.EVVETO
             SetObjsActive(liangtong, true);
             SetObjsActive(part4Obj, true);
             shuiliusuanUIfollow(false);
+            ispart2 = false;
             ispart4 = true;
             playAnima("_Mole110-180");
 
