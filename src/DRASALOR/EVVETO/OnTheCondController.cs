@@ -419,6 +419,7 @@ namespace DRASALOR.EVVETO
 
             SetObjActive(hand, false);
             SetObjActive(chosPos, false);
+            SetObjActive(ok, false);
         }
 
         /// <summary>
