@@ -198,6 +198,15 @@ namespace DRASALOR.EVVETO
         {
             tiptext.text = "1";
             firstPoint = false;
+            SetObjActive(kong, true);
+            SetObjActive(nkong, false);
+            showa = false;
+            showb = false;
+            showc = false;
+            aover = false;
+            bover = false;
+            cover = false;
+            SetObjsActive(Biaoge, false);
         }
 
         //关闭试电笔
