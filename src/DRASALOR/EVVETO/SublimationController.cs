@@ -111,7 +111,6 @@ namespace DRASALOR.EVVETO
             // clip 7.
             if (enterreshui)
             {
-                enterreshui = false;
                 playAnima("_sublimation6", 0.2f);
             }
             else if (!enterreshui)
