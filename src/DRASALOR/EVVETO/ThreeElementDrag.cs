@@ -39,6 +39,11 @@ namespace DRASALOR.EVVETO
             obj.GetComponent<QuickDrag>().enabled = false;
             obj.position = firstPos.position;
             obj.parent = parents;
+            if (currentObj != null)
+            {
+                currentObj.GetComponent<BoxCollider>().enabled = true;
+                currentObj = null;
+            }
             SetObjActive(liPos, false);
             isdrag = false;
             obj.GetComponent<BoxCollider>().enabled = true;
