@@ -509,8 +509,11 @@ namespace DRASALOR.EVVETO
             ispart2 = false;
             playAnimaOO("Time6",0.35f);
             b.color = new Color(0.67f, 0.67f, 0.67f);
+            a.color = Color.white;
             SetObjActive(xuanzhongb, true);
+            SetObjActive(xuanzhonga, false);
             btn_B.interactable = false;
+            btn_A.interactable = true;
             miaobiao.GetComponent<Animation>().Play("Time9");
             miaobiao.GetComponent<Animation>().Play("Time9");
             SetObjActive(btn_biao, true);
@@ -522,6 +525,10 @@ namespace DRASALOR.EVVETO
             SetObjActive(dangban, false);
             isopen = false;
             posa = true;
+            currentState = 1;
+            SetObjActive(guiling, true);
+            SetObjActive(jishi, false);
+            SetObjActive(tingzhi, false);
         }
     }
 }
