@@ -266,6 +266,7 @@ namespace DRASALOR.EVVETO
             }
             SetObjActive(hand, false);
             SetObjActive(chosPos, false);
+            SetObjActive(ok, false);
         }
         /// <summary>
         /// Resets the application step and shows addLeft so pupils can begin placing weights at
