@@ -239,6 +239,7 @@ namespace DRASALOR.EVVETO
             BtnFunc(btn_slider, showSliderBG);
             BtnFunc(btn_kaiqi, playKaiqi);
             BtnFunc(btn_bihe, playBihe);
+            slider.onValueChanged.AddListener(changeValue);
         }
 
         /// <summary>
