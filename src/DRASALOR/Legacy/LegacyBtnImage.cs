@@ -9,7 +9,7 @@ namespace DRASALOR.Legacy
     /// <summary>
     /// UI按钮图片，可在EventTrigger里添加事件
     /// </summary>
-    public class LegacyBtnImage : Image, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler
+    public class LegacyBtnImage : Image, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler
     {
         [SerializeField]
         public Sprite replaceSprite;
@@ -31,8 +31,7 @@ namespace DRASALOR.Legacy
 
 
         /// <summary>
-        /// Unity calls this only if IPointerClickHandler is declared; as listed, that interface is
-        /// absent.
+        /// Unity calls this only if IPointerClickHandler is declared; the class declares it.
         /// </summary>
         public void OnPointerClick(PointerEventData eventData)
         {
