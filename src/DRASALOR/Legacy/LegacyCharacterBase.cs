@@ -64,9 +64,9 @@ namespace DRASALOR.Legacy
         protected LegacyCharacterBase()
         {
             m_OriginalPos = Vector3.zero;
-            // All-zero quaternion until a placement callback overwrites it; resetting rotation
+            // Identity rotation until a placement callback overwrites it; resetting rotation
             // before that assigns this value.
-            m_OriginalRot = new Quaternion(0, 0, 0, 0);
+            m_OriginalRot = Quaternion.identity;
             m_OriginalScale = Vector3.one;
             m_MoveSpeed = Vector3.zero;
             m_MoveDir = Vector3.zero;
@@ -88,6 +88,9 @@ namespace DRASALOR.Legacy
             // Coroutines and every DOTween tween in the app are rewound before the reset, so no
             // delayed message or running scale tween overwrites the restored state.
             StopAllCoroutines();
+            // This transform's running pop-in is completed first, so the rewind cannot leave the
+            // character at its zero start scale.
+            transform.DOKill(true);
             // RewindAll is global and affects tweens on other objects too.
             DOTween.RewindAll();
             StopEffectMusic2();
