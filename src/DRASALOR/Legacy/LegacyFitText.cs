@@ -41,7 +41,8 @@ namespace DRASALOR.Legacy
                     var info = lines[i];
                     if (info.startCharIdx < text.Length)
                     {
-                        bool matches = Regex.IsMatch(text[info.startCharIdx].ToString(), PATTERN);
+                        bool matches = Regex.IsMatch(text[info.startCharIdx].ToString(), PATTERN)
+                            && text[info.startCharIdx - 1] != '\n';
                         if (matches)
                         {
                             // Fallback: break one character before the punctuation.
