@@ -134,7 +134,7 @@ namespace DRASALOR.Legacy
                 {
                     // The out-of-screen notice is sent on top of playing. It does not stop the
                     // animation.
-                    if (_TargetPos.x > Screen.width || _TargetPos.x < 0 || _TargetPos.y > Screen.height || _TargetPos.y < 0)
+                    if (_TargetPos.z < 0 || _TargetPos.x > Screen.width || _TargetPos.x < 0 || _TargetPos.y > Screen.height || _TargetPos.y < 0)
                     {
                         SendMsg((ushort)LegacyGameMsgID.PlayMeshAnimOutScreenResp);
                     }
@@ -314,7 +314,7 @@ namespace DRASALOR.Legacy
                     Vector3 temp = Vector3.ProjectOnPlane(transform.forward, Vector3.right).normalized;
                     float dot = Vector3.Dot(Vector3.down, temp);
                     float angle = Vector3.Angle(Vector3.down, temp);
-                    float cross = Vector3.Cross(Vector3.down, temp).y;
+                    float cross = Vector3.Cross(Vector3.down, temp).x;
                     if (dot > 0 || _LookAt > 0)
                     {
                         float dir1 = cross > 0 ? 180.0f - angle : angle - 180;
