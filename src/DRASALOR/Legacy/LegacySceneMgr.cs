@@ -40,8 +40,8 @@ namespace DRASALOR.Legacy
         public string SceneName { get; protected set; }
         public Camera CurrentCam { get; protected set; }
         /// <summary>
-        /// Falls back to a scene search by name and caches the result; it throws if no object named
-        /// "shadowPlane" exists.
+        /// Falls back to a scene search by name and caches the result; it returns null if no object
+        /// named "shadowPlane" exists.
         /// </summary>
         public Transform Plane
         {
@@ -49,7 +49,8 @@ namespace DRASALOR.Legacy
             {
                 if (!m_ShadowPlane)
                 {
-                    return m_ShadowPlane = GameObject.Find("shadowPlane").transform;
+                    GameObject plane = GameObject.Find("shadowPlane");
+                    return m_ShadowPlane = plane ? plane.transform : null;
                 }
                 return m_ShadowPlane;
             }
@@ -66,8 +67,8 @@ namespace DRASALOR.Legacy
             }
         }
         /// <summary>
-        /// The fallback search result is not cached, so every access without a serialized camera
-        /// repeats the lookup.
+        /// The fallback search result is cached, so the camera stays reachable after it is
+        /// deactivated.
         /// </summary>
         public Camera MainCam
         {
@@ -75,7 +76,7 @@ namespace DRASALOR.Legacy
             {
                 if (!m_MainCam)
                 {
-                    return GetT<Camera>(GameObject.Find("Main Camera"));
+                    return m_MainCam = GetT<Camera>(GameObject.Find("Main Camera"));
                 }
                 return m_MainCam;
             }
