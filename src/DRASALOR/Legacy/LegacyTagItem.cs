@@ -142,7 +142,7 @@ namespace DRASALOR.Legacy
             if (_Group && _Camera && _CurrTarget)
             {
                 _StartPos = _Camera.WorldToScreenPoint(_CurrTarget.position);
-                if (_StartPos.x > Screen.width || _StartPos.x < 0 || _StartPos.y > Screen.height || _StartPos.y < 0)
+                if (_StartPos.z < 0 || _StartPos.x > Screen.width || _StartPos.x < 0 || _StartPos.y > Screen.height || _StartPos.y < 0)
                 {
                     _IsInScreen = false;
                     // The tag is hidden instantly off screen, with no fade.
@@ -468,7 +468,7 @@ namespace DRASALOR.Legacy
             if (_CurrTarget)
             {
                 _StartPos = _Camera.WorldToScreenPoint(_CurrTarget.position);
-                if (_StartPos.x > Screen.width || _StartPos.x < 0 || _StartPos.y > Screen.height || _StartPos.y < 0)
+                if (_StartPos.z < 0 || _StartPos.x > Screen.width || _StartPos.x < 0 || _StartPos.y > Screen.height || _StartPos.y < 0)
                 {
                     SendMsg((ushort)EventType.TargetNotInScreen);
                 }
@@ -515,7 +515,7 @@ namespace DRASALOR.Legacy
                             Vector3 targetForwardProjection = Vector3.ProjectOnPlane(_CurrTarget.forward, Vector3.right).normalized;
                             float cosAngle = Vector3.Dot(Vector3.down, targetForwardProjection);
                             float angle = Vector3.Angle(Vector3.down, targetForwardProjection);
-                            float crossY = Vector3.Cross(Vector3.down, targetForwardProjection).y;
+                            float crossY = Vector3.Cross(Vector3.down, targetForwardProjection).x;
                             if (cosAngle > 0)
                             {
                                 float s = crossY > 0 ? 180 - angle : angle - 180;
