@@ -63,6 +63,12 @@ public class DaFenQiController : MonoBehaviour
 
     }
 
+    void OnDestroy()
+    {
+        DefaultTrackableEventHandler.onfoundEvent -= onFound;
+        DefaultTrackableEventHandler.onlostEvent -= onLost;
+    }
+
     void Update()
     {
         if (ETCInput.GetButton("PressBtn"))
