@@ -109,6 +109,7 @@ public class ExamPicItemView : MonoBehaviour
     public void preinit()
     {
         button.interactable = false;
+        isright = false;
         stateController.reset();
         itemText.text = "";
         itemView.sprite = null;
