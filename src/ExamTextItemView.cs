@@ -100,6 +100,7 @@ public class ExamTextItemView : MonoBehaviour
     public void preinit()
     {
         button.interactable = false;
+        isright = false;
         stateController.reset();
         xuanxiangText.text = "";
         daanText.text = "";
