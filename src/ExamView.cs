@@ -630,7 +630,9 @@ public class ExamView : MonoBehaviour
         // Downloads are decoded as MPEG audio whatever the url's extension.
         DownloadHandlerAudioClip downloadAudioClip = new DownloadHandlerAudioClip(url, AudioType.MPEG);
         uwr.downloadHandler = downloadAudioClip;
-        yield return uwr.SendWebRequest();
+        UnityWebRequest request = uwr;
+        yield return request.SendWebRequest();
+        if (uwr != request) yield break;
 
         AudioClip audioClip = null;
         string errorStr = null;
