@@ -138,6 +138,7 @@ public class EyeController : PhysicsCharacterBase
                         ClickConcept();
                         break;
                     case 1:
+                        imgMohu(false);
                         SetObjActive(danao, true);
                         SetObjActive(guang2_1, false);
                         SetObjActive(tag4, false);
@@ -191,6 +192,7 @@ public class EyeController : PhysicsCharacterBase
                         // This step is reached by going back from the App view, so the whole scene
                         // is rebuilt and the "app" clip is rewound before replaying "yanshi6".
                         InitScene();
+                        SetObjActive(danao, true);
                         SetObjActive(guang4_1, true);
                         SetObjActive(biaozhu, true);
                         SetObjActive(shu, true);
