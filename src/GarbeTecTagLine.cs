@@ -116,13 +116,13 @@ public partial class GarbeTecTagLine : MonoBehaviour
         _Camera = Camera.main;
         if (_Camera)
         {
-            // CalRotate runs before CalTarget, so on the first enable _CurrTarget is still null
-            // and no character rotation happens; later enables use the previously chosen target.
-            CalRotate();
             if (targets != null && targets.Length > 0)
             {
                 CalTarget();
             }
+
+            // CalRotate runs after CalTarget, so it uses the target chosen on this enable.
+            CalRotate();
 
             ShowTagItemNearby();
         }
@@ -154,7 +154,7 @@ public partial class GarbeTecTagLine : MonoBehaviour
 
         // Outside the screen the tag is hidden at once, bypassing the fade, and movement stops
         // because LateUpdate checks _IsInScreen.
-        if (_StartPos.x > Screen.width || _StartPos.x < 0 ||
+        if (_StartPos.z < 0 || _StartPos.x > Screen.width || _StartPos.x < 0 ||
             _StartPos.y > Screen.height || _StartPos.y < 0)
         {
             _IsInScreen = false;
@@ -216,7 +216,7 @@ public partial class GarbeTecTagLine : MonoBehaviour
                 // character by the same amount as in CalRotate's OnDirDownHide case.
                 float crossY2 = Vector3.Dot(Vector3.up, _CurrTarget.forward);
                 float angle2 = Vector3.Angle(Vector3.up, _CurrTarget.forward);
-                float crossY = Vector3.Cross(Vector3.up, _CurrTarget.forward).y;
+                float crossY = Vector3.Cross(Vector3.up, _CurrTarget.forward).x;
                 if (crossY2 > 0)
                 {
                     RotateCharacterX(crossY > 0 ? 180 - angle2 : angle2 - 180);
@@ -349,6 +349,7 @@ public partial class GarbeTecTagLine : MonoBehaviour
     /// </summary>
     private void OnTimeOutHide()
     {
+        _Group.alpha = 1;
         _Timer -= Time.deltaTime;
         // On expiry the timer is reset before deactivating, so re-enabling starts a full showTime
         // again.
@@ -533,7 +534,7 @@ public partial class GarbeTecTagLine : MonoBehaviour
                 case GarbeTecTagHideStrategy.OnDirDownHide:
                     float crossY2 = Vector3.Dot(Vector3.down, _CurrTarget.forward);
                     float angle2 = Vector3.Angle(Vector3.down, _CurrTarget.forward);
-                    float crossY = Vector3.Cross(Vector3.down, _CurrTarget.forward).y;
+                    float crossY = Vector3.Cross(Vector3.down, _CurrTarget.forward).x;
                     Vector3 dir = Vector3.ProjectOnPlane(_CurrTarget.forward, Vector3.up).normalized;
                     _LookAt = Vector3.Dot(_Forward, dir);
                     _Angle = Vector3.Angle(_Forward, dir);
