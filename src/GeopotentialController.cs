@@ -190,6 +190,7 @@ using UnityEngine.UI;
         ResetAllAnim();
         ResetAnim("start");
         CancelInvoke();
+        isOnHighPosition = false;
         // The drop history is cleared on every mode change, so comparisons only count drops from
         // the current session.
         caozuoHistory = new List<string>();
