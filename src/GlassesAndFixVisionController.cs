@@ -179,6 +179,7 @@ public class GlassesAndFixVisionController : PhysicsCharacterBase
                         {
                             SetObjActive(aniObj, true);
                             SetObjActive(xijie, true);
+                            SetObjActive(shuju1, false);
                             imgMohu(true);
                             SetObjsActive(jingpianObjs, false);
                             SetObjActive(heiban, false);
@@ -348,9 +349,9 @@ public class GlassesAndFixVisionController : PhysicsCharacterBase
 
         imgMohu(false);
 
-        // Setting the value may raise onValueChanged, which can switch blur on again after the
-        // imgMohu(false) above.
-        slider.value = 20;
+        // Setting the value without notification keeps onValueChanged from switching blur on
+        // again after the imgMohu(false) above.
+        slider.SetValueWithoutNotify(20);
         mohuM.SetFloat("_Distance", 0.018f);
     }
 
