@@ -68,6 +68,7 @@ public class ItemSceneController : MonoBehaviour
     public GameObject closeDig;
 
     public MemberController memberController;
+    internal static DecryptFileStream runningBundleStream;
     // Use this for initialization
     void Start()
     {
@@ -83,6 +84,11 @@ public class ItemSceneController : MonoBehaviour
         {
             OpenItemAction.runningAS.Unload(true);
             OpenItemAction.runningAS = null;
+            if (runningBundleStream != null)
+            {
+                runningBundleStream.Dispose();
+                runningBundleStream = null;
+            }
         }
 
         var canvas = GameObject.Find("FirstSceneManager");
@@ -879,6 +885,11 @@ public class ItemSceneController : MonoBehaviour
         {
             OpenItemAction.runningAS.Unload(true);
             OpenItemAction.runningAS = null;
+            if (runningBundleStream != null)
+            {
+                runningBundleStream.Dispose();
+                runningBundleStream = null;
+            }
         }
         if (downloadStateRefresh)
         {
@@ -892,8 +903,14 @@ public class ItemSceneController : MonoBehaviour
         string cachePath = ZhishiCacheManager.getInstance().resourcePath(mData);
         DecryptFileStream fileStream = null;   //文件流
         AssetBundleCreateRequest bundleLoadRequest;
-        // Encrypted bundles are read through a decrypting stream that must stay open until loading
-        // finishes, so it is disposed only after the request completes.
+        // A stream left by a bundle that was unloaded elsewhere still holds the file, so it is disposed here.
+        if (runningBundleStream != null && OpenItemAction.runningAS == null)
+        {
+            runningBundleStream.Dispose();
+            runningBundleStream = null;
+        }
+        // Encrypted bundles are read through a decrypting stream that must stay open while the
+        // bundle is in use, so it is disposed only when the bundle is unloaded.
         if (cachePath.EndsWith(AppSetting.EncryptionFileExt)) {
             fileStream = new DecryptFileStream(cachePath, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.None, 4096, false);
             bundleLoadRequest = AssetBundle.LoadFromStreamAsync(fileStream);
@@ -903,7 +920,7 @@ public class ItemSceneController : MonoBehaviour
 
         yield return bundleLoadRequest;
         AssetBundle myLoadedAssetBundle = bundleLoadRequest.assetBundle;
-        if (fileStream != null) {
+        if (fileStream != null && myLoadedAssetBundle == null) {
             fileStream.Dispose();
         }
 
@@ -919,6 +936,7 @@ public class ItemSceneController : MonoBehaviour
         // The bundle is kept in the shared slot so backFormOthers or the next item page can unload
         // it.
         OpenItemAction.runningAS = myLoadedAssetBundle;
+        runningBundleStream = fileStream;
         // The scene name is the file name before its first dot, so ".../solar.unity3d" gives
         // "solar".
         var sceneIndex = LoadingScreen.url.LastIndexOf("/");
