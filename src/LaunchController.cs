@@ -440,13 +440,13 @@ public partial class LaunchController : MonoBehaviour
             currentHeight++;
 
             // The loop body doesn't depend on j, so it has the effect of one pass. The check below
-            // returns before any text, move or image fade once the height reaches 6, so the last
-            // step up to maxTop = 6 still counts but nothing on screen changes.
+            // skips the text and narration once the height reaches 6; the move and image fade
+            // still run for the last step up to maxTop = 6.
             for (int j = 0; j < ChongQiStr.Length; j++)
             {
                 if (currentHeight >= 6)
                 {
-                    return;
+                    break;
                 }
 
                 // Indexed by the new height, so ChongQiStr[0] is only a placeholder and entries 1
@@ -495,7 +495,10 @@ public partial class LaunchController : MonoBehaviour
             // decrement, so FangQiStr and ani3Clips hold levels 0 to maxTop - 1.
             for (int i = 0; i < FangQiStr.Length; i++)
             {
-                PlayGameText.text = "<color=#FFFFFF00>缩进</color>" + FangQiStr[currentHeight];
+                if (currentHeight < FangQiStr.Length)
+                {
+                    PlayGameText.text = "<color=#FFFFFF00>缩进</color>" + FangQiStr[currentHeight];
+                }
 
                 if (auidoPlayer.clip != ani3Clips[currentHeight])
                 {
