@@ -37,7 +37,7 @@ public class LoginScriptExe : MonoBehaviour
         pswtext.enabled = !ison;
         smstext.enabled = ison;
 
-        smmLoginPage.SetActive(!ison);
+        smmLoginPage.SetActive(ison);
 
     }
 
