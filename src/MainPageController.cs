@@ -905,6 +905,7 @@ public class MainPageController : MonoBehaviour
 			LoopListViewItem2 item = mLoopListView.GetShownItemByItemIndex(0);
 			if (item == null)
 			{
+				notifyDataHasChanged();
 				return;
 			}
 			UpdateLoadingTip(item);
