@@ -128,6 +128,7 @@ public class MoleculeRunController : ChemistryCharacterBase
                         // that only step 4 shows.
                         SetObjActive(_dengpaoBtn.gameObject, false);
                         StopAllCoroutines();
+                        UnpauseUIEffectMusic();
                         SetObjActive(shiyanqicai2, false);
                         fade2.resetColor();
                         setanitimeState("yanshi4Reset", GetAnimLength("yanshi4Reset"));
@@ -305,6 +306,7 @@ public class MoleculeRunController : ChemistryCharacterBase
         SetMonoEnabled(anshuiFx, false);
         StopAllAnim();
         StopAllCoroutines();
+        UnpauseUIEffectMusic();
         ResetAllAnim();
         ResetAnim("yanshi1");
         CancelInvoke();
