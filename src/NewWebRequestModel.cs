@@ -469,7 +469,8 @@ public class NewWebRequestModel : MonoBehaviour
                 // The body is parsed as JSON with "code" and "message" fields even on a failed
                 // response; a body of another shape still reaches this parse.
                 var jsonObject = new JSONObject(response.DataAsText);
-                str = ShowToastMessageByCode(jsonObject["code"].i, jsonObject["message"].str);
+                if (jsonObject.HasField("code") && jsonObject.HasField("message"))
+                    str = ShowToastMessageByCode(jsonObject["code"].i, jsonObject["message"].str);
             }
         }
 
