@@ -15,6 +15,7 @@ public class ObjectPool : MonoBehaviour
     private static ObjectPool instance;
     private Dictionary<GameObject, List<GameObject>> Pool;
     private Dictionary<GameObject, GameObject> Prefabs;
+    private Dictionary<GameObject, GameObject> Templates;
 
     /// <summary>
     /// Holds only the latest tween: once the first step completes, it is replaced by the
@@ -28,10 +29,11 @@ public class ObjectPool : MonoBehaviour
     {
         Pool = new Dictionary<GameObject, List<GameObject>>();
         Prefabs = new Dictionary<GameObject, GameObject>();
+        Templates = new Dictionary<GameObject, GameObject>();
     }
     public static ObjectPool GetInstance()
     {
-        if (instance == null)
+        if ((object)instance == null)
         {
             instance = new ObjectPool();
         }
@@ -110,6 +112,7 @@ public class ObjectPool : MonoBehaviour
         // scale they were made with.
         prefab.transform.localScale = new Vector3(r, r, r);
         result = GameObject.Instantiate(prefab);
+        Templates[result] = Buttll;
         result.name = objName;
         result.transform.SetParent(game_Prent.transform);
         result.transform.position = tras;
@@ -141,14 +144,15 @@ public class ObjectPool : MonoBehaviour
     {
         // Recycled objects are hidden here; GetObj reactivates them before reuse.
         Obj.SetActive(false);
-        if (Pool.ContainsKey(Obj))
+        GameObject key = Templates.ContainsKey(Obj) ? Templates[Obj] : Obj;
+        if (Pool.ContainsKey(key))
         {
-            Pool[Obj].Add(Obj);
+            Pool[key].Add(Obj);
         }
         else
         {
             Debug.LogError("走到这了吗？");
-            Pool.Add(Obj, new List<GameObject>() { Obj });
+            Pool.Add(key, new List<GameObject>() { Obj });
         }
     }
 }

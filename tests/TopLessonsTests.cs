@@ -706,7 +706,7 @@ namespace Tests
                 Assert.True(Vector3.Distance(new Vector3(-0.29f, 0.12f, -0.8f), b.transform.localPosition) < 1e-3f);
                 pool.RecycleObj(b);
                 Assert.False(b.activeSelf);
-                Assert.Same(b, pool.GetObj("bubble1", Vector3.zero, false, parent, b));
+                Assert.Same(b, pool.GetObj("bubble1", Vector3.zero, false, parent, Resources.Load<GameObject>("bubble")));
                 Assert.True(b.activeSelf);
             } },
             { "lamSmoke: the helicopter's rotor smoke, three levels under the copter, runs through a flight", () =>
