@@ -104,6 +104,7 @@ public class PlaneDiscoveryAniController : MonoBehaviour
             m_HandAnimation.SetActive(false);
 
             // Any other reason shows no toast, but it still hides the hand and sets the flag.
+            if (!m_IsLostTrackingDisplayed)
             switch (Session.LostTrackingReason)
             {
                 case LostTrackingReason.InsufficientLight:
