@@ -182,8 +182,8 @@ public class PressureController : PhysicsCharacterBase
                         SetObjActive(shuju2, true);
                         DOShowCharacter(heiban.transform, 1, 0.5f);
 
-                        ResetAnim("yanshi1");
-                        setanitimeState("yanshi1", GetAnimLength("yanshi1"));
+                        ResetAnim("yanshi2");
+                        setanitimeState("yanshi2", GetAnimLength("yanshi2"));
                         PlayAnim("yanshi3", 0.36f);
                         break;
                     case 4:
