@@ -56,8 +56,8 @@ public class QRImageScanController : MonoBehaviour
     }
 
     /// <summary>
-    /// Repeated detections are ignored while a lookup is in flight. The flag is cleared only when
-    /// the request fails; a match leaves this scene.
+    /// Repeated detections are ignored while a lookup is in flight. The flag is cleared when the
+    /// request fails or returns no targets; a match leaves this scene.
     /// </summary>
     private void OnFound(string s)
     {
@@ -79,6 +79,10 @@ public class QRImageScanController : MonoBehaviour
                         // The first returned target is the one counted and opened.
                         UserWebRequestModel.ImageCount(data.id);
                         openResource(data); 
+                    }
+                    else
+                    {
+                        isFounding = false;
                     }
                 }
                 else
