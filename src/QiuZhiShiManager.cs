@@ -33,18 +33,22 @@ public class QiuZhiShiManager : MonoBehaviour {
             PublicFunction.Toast("请填写完整");
             return;
         }
-        // The form is hidden and cleared right away, before the reply arrives; a failure shows
-        // nothing.
+        // The form is hidden and cleared only once the reply reports success; a failure shows
+        // the reason and keeps the input.
         UserWebRequestModel.qiuzhishi(name.text, content.text, (bool success, object result, string reson) =>
         {
             if (success)
             {
                 PublicFunction.Toast("提交成功，该知识上架后将通知您");
+                hide();
+                name.text = "";
+                content.text = "";
+            }
+            else
+            {
+                PublicFunction.Toast(string.IsNullOrEmpty(reson) ? "提交失败" : reson);
             }
         });
-        hide();
-        name.text = "";
-        content.text = "";
     }
 
 
