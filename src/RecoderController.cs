@@ -84,12 +84,14 @@ public class RecoderController : MonoBehaviour
         changevalue = 0;
         // Tweens changevalue linearly from 0 to 1 over the same length as the scheduled stop, so
         // the fill reaches full when the stop fires. Update copies it into fillAmount each frame.
-        DOTween.To(() => changevalue, x => changevalue = x, 1, luzhishichang).SetEase(Ease.Linear);
+        DOTween.To(() => changevalue, x => changevalue = x, 1, luzhishichang).SetEase(Ease.Linear).SetTarget(this);
         player.StartRecording();
     }
 
     public void stopRecorder()
     {
+        CancelInvoke("stopRecorder");
+        DOTween.Kill(this);
         stopimg.SetActive(false);
         
         player.StopRecording(onStopped);
@@ -126,6 +128,12 @@ public class RecoderController : MonoBehaviour
 
     void onStopped(String videoPathAndroid)
     {
+        if (PublicFunction.getPlatform() == "ios")
+        {
+            recordFinishedHandler(videoPathAndroid);
+            return;
+        }
+
         isrecing = false;
         fillImg.fillAmount = 0;
         String folderpath = "";
