@@ -124,13 +124,18 @@ public class RegistScript : MonoBehaviour
 
 
 
-            // Its callback is empty and loginSuccess runs straight away, so the next screen is
-            // opened without waiting for the login reply.
+            // The next screen is opened only once the login reply reports success.
             NewWebRequestModel.doLogin(phoneNum.text, psd.text, (bool success1, object result1, string reson1) =>
             {
+                if (success1)
+                {
+                    LoginScript.loginSuccess(false);
+                }
+                else
+                {
+                    PublicFunction.Toast(reson1);
+                }
             });
-
-            LoginScript.loginSuccess(false);
         }
         else
         {
