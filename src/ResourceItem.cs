@@ -137,6 +137,7 @@ public class ResourceItem : MonoBehaviour
 
                 daPrice = "" + data.dayPrice;
                 priceDayText.text = daPrice + "币/天";
+                priceDayText.gameObject.SetActive(true);
                 string wePrice = "0";
 
                 wePrice = "" + data.weekPrice;
