@@ -184,10 +184,10 @@ namespace SN
         /// </summary>
         /// <param name="_flag"></param>
         public void OnOffBtn(bool _flag){
-            // Button and drag flag are set together so the part cannot be dragged while its button
-            // looks disabled, or the reverse.
+            // Switching the button also ends any drag in progress, so the part only follows the
+            // mouse once it is grabbed again.
             this.btn.interactable=_flag;
-            onDrag.IsDrag=_flag;
+            onDrag.IsDrag=false;
         }
     }
 }
