@@ -122,11 +122,10 @@ public class SearchController : MonoBehaviour
             }
             //保存搜索历史
             addHistory(searchText.text);
-            // DetachChildren only unparents old cards; they are not destroyed and stay in the
-            // scene.
-            kexueLayout.DetachChildren();
-            tushuLayout.DetachChildren();
-            zhutiLayout.DetachChildren();
+            // Old cards are destroyed and unparented before new results arrive.
+            clearChildren(kexueLayout);
+            clearChildren(tushuLayout);
+            clearChildren(zhutiLayout);
             ZhiShiWebRequestModel.getSearchResult(searchText.text, searchCount, 1
             , (success, result, reson) =>
             {
@@ -147,7 +146,7 @@ public class SearchController : MonoBehaviour
         //会显示历史记录
         else
         {
-            lishiLayout.DetachChildren();
+            clearChildren(lishiLayout);
             string[] values = GetStringArray();
             // Duplicates are dropped before building buttons; empty entries are skipped below.
             values = values.Distinct().ToArray();
@@ -194,6 +193,15 @@ public class SearchController : MonoBehaviour
                 Invoke("refresh", 0.1f);
             }
         }
+    }
+
+    private void clearChildren(Transform layout)
+    {
+        foreach (Transform child in layout)
+        {
+            Destroy(child.gameObject);
+        }
+        layout.DetachChildren();
     }
 
     void refresh()
