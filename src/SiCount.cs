@@ -22,9 +22,9 @@ public class SiCount : MonoBehaviour
 
     public void Check()
     {
-        // Removing at i moves the next item into slot i and the loop then skips it, so one Check
-        // can leave coloured items in the list.
-        for (int i = 0; i < boxs.Count; i++)
+        // The list is walked from the end so that removing at i never shifts an unvisited item,
+        // and one Check removes every coloured item.
+        for (int i = boxs.Count - 1; i >= 0; i--)
         {
             if (boxs[i].isColorChaned)
             {
