@@ -125,6 +125,7 @@ public class TelescopeController : PhysicsCharacterBase
                         break;
                     case 2:
                         SetObjActive(xiangziObj,true);
+                        SetObjsActive(noyanshi4objs, true);
                         SetObjActive(guangluObj, false);
                         SetObjActive(caozuoObj, false);
                         PlayAnim("yanshi3", 0.36f, PlayMode.StopAll);
