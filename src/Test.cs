@@ -48,6 +48,7 @@ public class Test : MonoBehaviour
 
             faileText.text = download.status + "   error :" + download.error;
         }
+        download = null;
     }
 
     // Use this when you start application and there are some background downloads from previous session.
@@ -65,6 +66,7 @@ public class Test : MonoBehaviour
         progress.text = (download.progress * 100) + "%";
         yield return download;
         download.Dispose();
+        download = null;
     }
 
     // Update is called once per frame
