@@ -172,6 +172,7 @@ public class TestVolumeMassController : PhysicsCharacterBase
                         break;
                     case 1:
                         SetObjActive(shuju_5, false);
+                        StopAnim("yanshi3");
                         famatext.text = "0g";
                         youmatext.text = "0g";
                         lvkuaitext.text = "0g";
