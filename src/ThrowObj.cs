@@ -26,7 +26,7 @@ public partial class ThrowObj : MonoBehaviour {
         // g = t(1 - t/T) is zero at both ends. With T at 1.5 it peaks at 0.375 when t is 0.75.
         float g = jumpTimer - jumpTimer*j;
         Vector3 x = Vector3.Lerp(posStart, posEnd, j);
-        transform.position = x+(g*Vector3.down);
+        transform.position = x+(g*Vector3.up);
         if (jumpTimer >= jumpTime)
         {
             jumpTimer = 0;
