@@ -150,7 +150,7 @@ public class TushuPeiTaoDemo : MonoBehaviour
 	private IEnumerator LoadScene()
 	{
 		string text = "drasalor_chunfen.unity3d";
-		string text2 = "file://" + Application.dataPath + "/Raw/" + text;
+		string text2 = (Application.platform == RuntimePlatform.Android) ? (Application.streamingAssetsPath + "/" + text) : ("file://" + Application.dataPath + "/Raw/" + text);
 		// On iOS dataPath/Raw holds StreamingAssets; version 20 keys the cache entry.
 		WWW download = WWW.LoadFromCacheOrDownload(text2, 20);
 		yield return download;
