@@ -911,6 +911,7 @@ public class WebRequestModel : MonoBehaviour
 		});
 		request.AddField("token", Token);
 		request.AddField("platform", PublicFunction.getPlatform());
+		request.AddField("offset", offset + "");
 		request.Send();
 	}
 	/// <summary>
