@@ -79,17 +79,16 @@ namespace ZENNOTIA
 
                     transform.localScale = scale;
 
-                    // Exact float comparison against maxScale; since scale is kept strictly below
-                    // maxScale just above, this match depends on the assigned value equalling it
-                    // exactly.
-                    if (transform.localScale == new Vector3(maxScale, maxScale, maxScale))
-                    {
-                        ShowModel();
-                    }
-                    if (transform.localScale == new Vector3(maxScale - (maxScale * 0.2f), maxScale * 0.2f, maxScale * 0.2f))
+                    // Zooming back out past 80% of maxScale hides the models again.
+                    if (localScale.x > maxScale - (maxScale * 0.2f) && transform.localScale.x <= maxScale - (maxScale * 0.2f))
                     {
                         HideAllModel();
                     }
+                }
+                else if (scaleFactor > 0)
+                {
+                    // A zoom-in step that would reach maxScale shows the selected model.
+                    ShowModel();
                 }
             }
 
