@@ -77,8 +77,8 @@ namespace ZENNOTIA
 
 
         /// <summary>
-        /// Every call starts a new tween without killing the old one; with infinite loops several
-        /// may drive the same transform.
+        /// Every call kills the previous tween before starting a new one, so only one drives the
+        /// transform.
         /// </summary>
         public void Show(Vector3 _startPos,Vector3 _endPos)
         {
@@ -90,6 +90,10 @@ namespace ZENNOTIA
             handImg.position = _startPos;
             // The hand always jumps back to the start, then moves toward the target over moveTime
             // seconds.
+            if (move != null)
+            {
+                move.Kill();
+            }
             move = handImg.DOMove(_endPos, moveTime, false);           
 
             move.SetEase(tweenType);
