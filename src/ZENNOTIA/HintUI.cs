@@ -41,6 +41,7 @@ namespace ZENNOTIA
 
           // Loops forever from start to end, so OnComplete never fires while loops are -1; hiding
           // depends on OffMove.
+          if (move != null) move.Kill();
           move =   rectTrans.DOMove(endPosToScreen, 1.5f).SetEase(Ease.Linear).SetLoops(-1);
             move.OnComplete(() =>
             {
