@@ -105,6 +105,10 @@ public class ZhuTiPullDownRefreshListView : MonoBehaviour
         // The list is replaced by reference, not copied.
         mGridViewDatas = bs;
         OnDataSourceRefreshFinished();
+        if (mItemTotalCount != mGridViewDatas.Count)
+        {
+            notifyDataHasChanged();
+        }
     }
 
 
