@@ -427,7 +427,8 @@ namespace Tests
         }
 
         // CacheManager: a picture is downloaded once into persistentDataPath/Cache/<ext>/<id>.<ext>,
-        // and asked again it comes from that file.
+        // and asked again it comes from that file; asked after that as a texture under another id,
+        // it is downloaded and kept too.
         [Fact]
         public void CacheManagerDownloadsOnceThenReadsItsFile()
         {
@@ -443,6 +444,10 @@ namespace Tests
             Assert.True(Wait(() => got.Count == 2));
             Assert.Equal(asked, Server.Requests.Count);
             Assert.All(got, s => Assert.Equal(new Rect(0, 0, 3, 2), s.rect));
+            Texture2D tex = null;
+            CacheManager.GetCache().DownLoad(url, "43", (Texture2D t) => tex = t);
+            Assert.True(Wait(() => File.Exists(Path.Combine(Application.persistentDataPath, "Cache", "png", "43.png"))));
+            Assert.Equal(3, tex.width);
         }
 
         // The splash scene's toast box (DoNotDestroyOnLoad_perName) is kept across scenes; opening
