@@ -125,10 +125,13 @@ namespace Tests
                 Assert.False(page.landFinishUI.activeSelf || QYL_Controller.Instance.gameAni.isPlaying);
                 Assert.Equal(Vector3.zero, popup.localScale);
             } },
-            { "LockStartApp", "demo, then next plays the first assembly level", () =>
+            { "LockStartApp", "simple assembly and back, then the demo (its title shown); next plays the first assembly level", () =>
             {
                 var panel = Find<LockUIPnael>();
+                Click(panel, "normalBtn", 60);
+                Click(panel, "backBtn");
                 Click(panel, "demoBtn");
+                Assert.Equal(1f, panel.titleTxt.color.a);
                 Assert.True(Until(() => panel.nextLevelBtn.interactable));
                 Click(panel, "nextLevelBtn");
                 var lockBase = LockManager.Instance.lockbase;
