@@ -777,7 +777,7 @@ namespace Tests
             Assert.True(a.cardBtn.interactable);
         }
 
-        // The count games' crystal: colouring opens its panel, where a gem dragged onto a face
+        // The count games' crystal (which one finger on the screen leaves alone): colouring opens its panel, where a gem dragged onto a face
         // colours it with the gem's colour; with every face coloured the game is complete (its
         // done panel, closed until then, opens); once more (btn_cx) puts every face back to its
         // idle material and reopens the first panel.
@@ -787,6 +787,11 @@ namespace Tests
         public void CountGameColoursTheFacesAndOnceMoreResetsThem(string scene, string count, string face)
         {
             Component c = Open<Component>(scene);
+            // One finger on the screen: the crystal's pinch zoom waits for a second one.
+            Input.SetTouches(new Touch { phase = TouchPhase.Moved });
+            Run(2);
+            Input.SetTouches();
+            NoErrors();
             c = GameObject.Find(count).GetComponent(count);
             Transform panel = ((GameObject)Field(c, "game_02")).transform;
             Assert.False(panel.gameObject.activeSelf || ((GameObject)Field(c, "game_03")).activeSelf);
