@@ -427,9 +427,8 @@ namespace DALVIDOR {
             panels[0].HideTitle(false);
             ShowOrHideBackButton(true);
             ChangedPage("结构");
-            // The tag is always set to 0 while the page text uses curIndex, so after navigating
-            // away and back the two can differ.
-            TagManager.Instance.ShowTag(0);
+            // The tag follows curIndex, so the tag and the page text stay on the same part.
+            TagManager.Instance.ShowTag(curIndex);
             panels[1].SetPageInfo(SC_DataInfo.pageInfosDic, "结构", 1, curIndex);
             panels[1].SetPageInfo(SC_DataInfo.pageInfosDic, "结构", 2, 0);
             panels[1].SetPageInfo(SC_DataInfo.pageInfosDic, "结构", 3, curIndex + 1);
