@@ -159,9 +159,8 @@ namespace DALVIDOR
             panels[0].HideTitle(false);
             ShowOrHideBackButton(true);
             ChangedPage("结构");
-            TagManager.Instance.ShowTag(0);
-            // curIndex is kept between visits, but the tag is reset to 0. The tag can therefore
-            // disagree with the text until the user pages.
+            TagManager.Instance.ShowTag(curIndex);
+            // curIndex is kept between visits, so the tag and the text reopen on the part left.
             panels[1].SetPageInfo(GDB_InfoData.pageInfosDic, "结构", 1, curIndex);
             panels[1].SetPageInfo(GDB_InfoData.pageInfosDic, "结构", 2, 0);
             panels[1].SetPageInfo(GDB_InfoData.pageInfosDic, "结构", 3, curIndex + 1);
