@@ -47,17 +47,17 @@ namespace DRASALOR.App.Character
 
             if (!bChange)
                 return;
-            // t is passed straight to Lerp, which clamps at 1; with the default 1.5 s length the
-            // colour reaches the target at 1 s and holds.
+            // t is divided by ChangeTimeLength before Lerp, which clamps at 1; the colour reaches
+            // the target at ChangeTimeLength seconds and holds.
             t += Time.deltaTime;
-            if (t < ChangeTimeLength)
+            if (t - Time.deltaTime < ChangeTimeLength)
             {
 
 
                 // Target alpha is fixed at 100/255, about 0.39, whatever the start alpha was.
                 Color newColor = new Color(r / 255, g / 255, b / 255, 100f / 255.0f);
 
-                water.liquidColor1 = Color.Lerp(orgColor, newColor, t);
+                water.liquidColor1 = Color.Lerp(orgColor, newColor, t / ChangeTimeLength);
 
             }
 
