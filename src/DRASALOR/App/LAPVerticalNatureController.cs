@@ -198,16 +198,17 @@ namespace DRASALOR.App
 
         private void Check1()
         {
-            // localEulerAngles.z lies in 0..360, so anything past 180 clamps to 180. For example,
-            // 200 is shown as 180°. c1 marks exactly 90°.
-            _Angle1 = Mathf.RoundToInt(Mathf.Clamp(t1.localEulerAngles.z, 0f, 180f));
+            // localEulerAngles.z lies in 0..360; it is unwrapped around 90, so a value just below
+            // 360 reads as 0, and then clamped to 0..180. For example, 200 is shown as 180°. c1
+            // marks exactly 90°.
+            _Angle1 = Mathf.RoundToInt(Mathf.Clamp(90f + Mathf.DeltaAngle(90f, t1.localEulerAngles.z), 0f, 180f));
             if (txt1) txt1.text = _Angle1 + @"°";
             SetObjActive(c1, _Angle1 == 90);
         }
 
         private void Check2()
         {
-            _Angle2 = Mathf.RoundToInt(Mathf.Clamp(t2.localEulerAngles.z, 0f, 180f));
+            _Angle2 = Mathf.RoundToInt(Mathf.Clamp(90f + Mathf.DeltaAngle(90f, t2.localEulerAngles.z), 0f, 180f));
             if (txt2) txt2.text = _Angle2 + @"°";
             SetObjActive(c2, _Angle2 == 90);
         }
