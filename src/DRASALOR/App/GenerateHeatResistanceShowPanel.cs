@@ -153,7 +153,11 @@ namespace DRASALOR.App
         }
         public override void ClosePanel(params object[] objs)
         {
+            bool closing = _CloseSeq != null && _CloseSeq.IsActive();
             InitPanel();
+            SetUIEffectVolume(1);
+            if (closing)
+                SendMsg((ushort)MsgHeatResistanceId.CloseHeatResistanceShowPanel);
             m_OnClosePanel?.Invoke();
         }
         public override void InitPanel(params object[] objs)
