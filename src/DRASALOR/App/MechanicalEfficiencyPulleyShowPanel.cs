@@ -138,7 +138,11 @@ namespace DRASALOR.App
         /// </summary>
         public override void ClosePanel(params object[] objs)
         {
+            bool closing = _CloseSeq != null && _CloseSeq.IsActive();
             InitPanel();
+            SetUIEffectVolume(1);
+            if (closing)
+                SendMsg(MC.physics_mecha_pully_ShowCloseSuccess);
             m_OnClosePanel?.Invoke();
         }
         #endregion
