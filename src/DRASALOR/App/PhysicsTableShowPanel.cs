@@ -148,12 +148,16 @@ namespace DRASALOR.App
         }
 
         /// <summary>
-        /// An external close resets immediately, without the close animation and without sending
-        /// the closed message.
+        /// An external close resets immediately, without the close animation. It restores the
+        /// volume, and sends the closed message only when it cuts a running close short.
         /// </summary>
         public override void ClosePanel(params object[] objs)
         {
+            bool closing = _CloseSeq != null && _CloseSeq.IsActive();
             InitPanel();
+            SetUIEffectVolume(1);
+            if (closing)
+                SendMsg(OnAppShowClosedMsgId);
         }
 
         public override void InitPanel(params object[] objs)
