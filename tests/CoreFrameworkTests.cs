@@ -92,9 +92,9 @@ namespace Tests
             Assert.Equal(BtnState.Introduce, Field<BtnState>(Main, "m_BtnState"));
         }
 
-        // The lesson end to end: open, Introduce, Concept, App; the App step's operate panel turns
-        // the wire hand three times, the wire clip plays, and at its end the main panel shows the
-        // first extend text.
+        // The lesson end to end: open, Introduce, Concept, App (left once before the hand's turns and
+        // entered again); the App step's operate panel turns the wire hand three times, back to its
+        // pose, the wire clip plays, and at its end the main panel shows the first extend text.
         [Fact]
         public void AmpereRuleRunsToItsAppStep()
         {
@@ -105,6 +105,10 @@ namespace Tests
             Click("ConceptBtn");
             Animation wire = Child("test").GetComponent<Animation>();
             Assert.True(wire.IsPlaying("ci"));
+            Transform hand = Object.FindObjectOfType<AmpereRuleController>().daoxianHand;
+            Quaternion pose = hand.localRotation;
+            Click("AppBtn");
+            Click("ConceptBtn");
             Click("AppBtn");
             UIBase op = UIMgr.Instance.GetPanel("OperatePanel");
             Assert.True(op.gameObject.activeSelf);
@@ -115,6 +119,7 @@ namespace Tests
             EngineLoop.RunFrames(1);
             Assert.False(btn1.gameObject.activeSelf);
             Assert.True(wire.IsPlaying("ci"));
+            Assert.True(hand.localRotation == pose, "wire hand at " + hand.localRotation.eulerAngles);
             Assert.True(EngineLoop.RunUntil(() => Title == "Extend title 0"));
             Assert.Equal("Extend0", AudioMgr.Instance.UIEffectAudio.clip.name);
         }
