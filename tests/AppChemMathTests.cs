@@ -26,6 +26,7 @@ namespace Tests
             "CharcoalBurningExperiment ConceptR clip:character/yanshi1 _mutanBtn>clip:character/caozuo1",
             "CompositionOfMatter Concept clip:character/yanshi1_1 _o2Btn>_o2FenziBtn>_returnBtn>_shuiBtn>_shuiFenziBtn>_returnBtn>_tieBtn>_tieFenziBtn>_returnBtn>panel:ShowPanel",
             "DrainageGasCollectionDevice Concept clip:character/Concept0 _shuicaoBtn>_shaobeiBtn>_o2pingBtn>_shaobeiSlider=0>_pinggaiSlider=max>_o2pingyiBtn>_zhuangzhiyiBtn>_h2o2Slider=1>_o2pingShouJiBtn>_o2pingGaiBtn>panel:ShowPanel",
+            "DrainageGasCollectionDevice Concept clip:character/Concept0 _shuicaoBtn>_shaobeiBtn>_o2pingBtn>_shaobeiSlider=0.005>_pinggaiSlider=max>_o2pingyiBtn>_zhuangzhiyiBtn>_h2o2Slider=1>_o2pingShouJiBtn>_o2pingGaiBtn>panel:ShowPanel",
             "ImproveOxygenContent Concept clip:character/Concept0 _xiangzi2Btn>zhongzhaoBtn>quHongLinSlider=0>jiujingdengBtn>_honglindianranSlider=100>_honglindianranSlider=0>_honglinDownSlider=max>panel:ShowPanel",
             "LiquidDrugsAccess Concept clip:character/Concept0 shihuishuiBtn>daoSlider=0>fentaiBtn>dijiaBtn>dijiaBtn>dijiaBtn>panel:ShowPanel",
             "MeasureOxygenContent ConceptR clip:character/1_1 _rightDownSlider=1>_jqpButton>_leftDownSlider=0>_jiaziSlider=max>_honglinButton>_honglinSlider=1>_jiujingdengButton>_dianHonglinSlider=100>_dianHonglinSlider=0>_honglinDownSlider=max>_jiaziSlider=0>panel:ShowPanel",
