@@ -339,6 +339,21 @@ namespace Tests
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 
+        // ParallelLine's App: lines at 180 and 30 degrees are parallel; the second dial let go there turns both lines green
+        // and opens the success tip (0).
+        [Fact]
+        public void ParallelLinesAt180And30AreParallel()
+        {
+            Component c = OpenApp("ParallelLineController");
+            Field<Transform>(c, "t1").localEulerAngles = new Vector3(0, 0, 180);
+            Field<Transform>(c, "t2").localEulerAngles = new Vector3(0, 0, 30);
+            Use("s1=0.5");
+            Use("s2=0.5");
+            Assert.Equal(Color.green, Field<MeshRenderer>(c, "m1").sharedMaterial.color);
+            Assert.Equal("0", Tip().text);
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
+
         // A step-table chemistry lesson's App section: its first step plays App0 on the model, from and to frames counted
         // in the rate of the model's default clip, and at its end frame the step's end callback stops it.
         [Fact]
