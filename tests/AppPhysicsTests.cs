@@ -292,17 +292,32 @@ namespace Tests
         }
 
         // An operate control looked up under another one (Circuit's OpenBtn, in the Btn1 menu): opened
-        // and pressed, it closes the circuit, and the lesson plays its "open" clip.
+        // and pressed, it closes the circuit, and the lesson plays its "open" clip. Before, the open circuit shows no current (liu).
         [Fact]
         public void NestedSwitchClosesTheCircuit()
         {
-            AppLesson.Open("CircuitController");
+            Component c = AppLesson.Open("CircuitController");
             AppLesson.Click("AppBtn", 90);
+            Assert.False(((GameObject)c.GetType().GetField("liu").GetValue(c)).activeSelf);
             Transform menu = UIMgr.Instance.GetPanel("OperatePanel").transform.Find("Btn1");
             AppLesson.Click(menu.GetComponent<Button>());
             Assert.False(AppLesson.Playing("open"));
             AppLesson.Click(menu.Find("OpenBtn").GetComponent<Button>(), 2);
             Assert.True(AppLesson.Playing("open"));
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
+
+        // MagneticFieldOfCurrent's power switch (SwitchBtn, in the Btn2 menu) turns the battery round: its first press plays the reversed
+        // side's clip ("fu"), the side that the lesson then keeps for the needle.
+        [Fact]
+        public void PowerSwitchPlaysTheNewSide()
+        {
+            AppLesson.Open("MagneticFieldOfCurrentController");
+            AppLesson.Click("AppBtn", 90);
+            Transform menu = UIMgr.Instance.GetPanel("OperatePanel").transform.Find("Btn2");
+            AppLesson.Click(menu.GetComponent<Button>());
+            AppLesson.Click(menu.Find("SwitchBtn").GetComponent<Button>(), 2);
+            Assert.True(AppLesson.Playing("fu") && !AppLesson.Playing("zhen"));
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 
