@@ -49,7 +49,7 @@ namespace Tests
             "CCPositionRelationController ConceptR clip:anim/anim3; CCTSuperficialAreaController ConceptR shown:anim3; CCTVolumeController ConceptR shown:anim3",
             "CentralAngleController ConceptR clip:anim/anim3; CentralSymmetricController ConceptR clip:anim/anim3; CentralSymmetricFigureController ConceptR shown:anim3",
             "CircularConeStructuralFeaturesIController ConceptR shown:anim3; CircularConeStructuralFeaturesIIController ConceptR shown:anim3; CircularTruncatedStructuralFeaturesIController ConceptR shown:anim3",
-            "CircularTruncatedStructuralFeaturesIIController ConceptR shown:anim3; CombinationViewController ConceptR clip:anim/anim3; CongruentTriangleController ConceptR shown:anim3 ConfirmBtn>panel:TipPanel",
+            "CircularTruncatedStructuralFeaturesIIController ConceptR shown:anim3; CombinationViewController ConceptR clip:anim/anim3; CongruentTriangleController ConceptR shown:anim3 RightBtn>ConfirmBtn>tip:0>panel:OperatePanel>ConfirmBtn>tip:2",
             "CoordinatesTranslationController Concept on:anim2; CubeExpansionDiagramIController ConceptR shown:anim3",
             "CubeExpansionDiagramIIController ConceptR shown:anim3 ConfirmBtn>SubBtn>ConfirmBtn>shown:ddbb",
             "CubeExpansionDiagramIIIController ConceptR shown:anim3 " + string.Concat(Enumerable.Repeat("ConfirmBtn>RightBtn>", 5)) + "ConfirmBtn>tip:0",
@@ -351,6 +351,33 @@ namespace Tests
             Use("s2=0.5");
             Assert.Equal(Color.green, Field<MeshRenderer>(c, "m1").sharedMaterial.color);
             Assert.Equal("0", Tip().text);
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
+
+        // KnowCircle's grid (rows Row1..Row11): the marker, moved down from its start cell (4, 0) to the ninth row, sits on
+        // that row's first cell.
+        [Fact]
+        public void KnowCircleMarkerReachesTheNinthRow()
+        {
+            Component c = OpenApp("KnowCircleController");
+            for (int i = 0; i < 4; i++)
+                Use("DownBtn");
+            Assert.Equal(Field<Transform[]>(c, "Row9")[0].localPosition, Field<Transform>(c, "yuangiu").localPosition);
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
+
+        // The solids turned about an axis of their figure (qi): a new axis (B and C) picked, then the Concept section
+        // entered while qi still moves to it; the move's end (3 s) opens no tip or operate panel over the concept.
+        [Theory]
+        [InlineData("CircularConeStructuralFeaturesIController")]
+        [InlineData("CylinderlStructuralFeaturesIController")]
+        public void ConceptStopsTheAxisMove(string lesson)
+        {
+            OpenApp(lesson);
+            Use("toggle2");
+            Use("toggle3");
+            AppLesson.Click("ConceptBtn", 150);
+            Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<UIBase>(), u => u.name == "OperatePanel" || u.name == "TipPanel" || u.name == "BubbleTextPanel");
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 
