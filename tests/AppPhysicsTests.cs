@@ -602,6 +602,45 @@ namespace Tests
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 
+        // NuclearEnergyStove's App: a toggle turned off while the marker flies (E and F) brings back the Btn1 menu that
+        // the flight hid.
+        [Fact]
+        public void StoveFlightCutShortShowsItsMenu()
+        {
+            AppLesson.Open("NuclearEnergyStoveController");
+            AppLesson.Click("AppBtn", 60);
+            var panel = (NuclearEnergyStoveOperatePanel)UIMgr.Instance.GetPanel("OperatePanel");
+            GameObject menu = panel.transform.GetAssignChild("Btn1").gameObject;
+            AppTest.Press(panel.e);
+            AppTest.Press(panel.f);
+            Assert.False(menu.activeSelf);
+            AppTest.Press(panel.f, 90);
+            Assert.True(menu.activeSelf);
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
+
+        // Concept pages stepped back with the left arrow: JouleLaw's page 3 from 4, then the Introduce section, shows its
+        // lamp (lu); HeatMachineEta's page 2 from 3 runs the heat engine's strokes again.
+        [Theory]
+        [InlineData("JouleLawController", 4)]
+        [InlineData("HeatMachineEtaController", 3)]
+        public void LeftArrowStepsBackToAWorkingPage(string lesson, int pages)
+        {
+            Component c = AppLesson.Open(lesson);
+            AppLesson.Click("ConceptBtn", 70);
+            for (int i = 0; i < pages; i++)
+                AppLesson.Click("SwitchRBtn", 70);
+            AppLesson.Click("SwitchLBtn", 2);
+            if (lesson == "JouleLawController")
+            {
+                AppLesson.Click("IntroduceBtn");
+                Assert.True(((Animation)c.GetType().GetField("lu").GetValue(c)).gameObject.activeInHierarchy);
+            }
+            else
+                Assert.True(AppLesson.Playing("xiqi"));
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
+
         // Anim-event bridges that no scene holds, fired by a clip's events: the obsolete App CustomAnimEvent plays a clip by "name;speed" (AnimParams) and switches the tag (3010 with the id); Core's
         // CustomAnimEvent plays a UI sound by "name;loop" (the App copy's AudioParams); the obsolete App SeqFramePlay shows its frames.
         [Fact]
