@@ -29,6 +29,7 @@ namespace DRASALOR.App
 			if (CharacterMgr.Instance) CharacterMgr.Instance.AddCharacter(name, this);
 
 			m_OriginalScale = Transform.localScale;
+			m_OriginalRot = Transform.localRotation;
 			// Scale limits are derived from the x component only. With an original x of 2 and a
 			// max factor of 1.5, the limit is 3.
 			m_ClampScaleMax = m_OriginalScale.x * m_BaseAttr.ScaleClampMaxFactor;
