@@ -173,6 +173,11 @@ namespace DRASALOR.App
                 return;
             }
 
+            if (a == null || b == null)
+            {
+                return;
+            }
+
             // The line's object name is the two term names joined together. IsExist finds it later
             // by a substring search for each name, so a pair is found in either order.
             var gameObject = new GameObject(d1.name + d2.name)
