@@ -233,7 +233,7 @@ namespace DRASALOR.App
 			}
 			
 			//判断是否有总结UI
-			if (isHasSummary)
+			if (isHasSummary && m_TextData)
 			{
 				//总结内容恢复默认
 				SetText(m_SummaryTxt, m_TextData.EmptyStr);
