@@ -218,6 +218,11 @@ public class SoundBrocastController : PhysicsCharacterBase
     {
         ClickIntroduce();
     }
+    protected override void Destroy()
+    {
+        if (MgrSingletonBase<AudioMgr>.Instance)
+            MgrSingletonBase<AudioMgr>.Instance.onUIAudioPlayProgressChange.RemoveListener(AudioPlayCallBack);
+    }
     protected override void OnStart()
     {
         //注册监听
