@@ -75,8 +75,8 @@ namespace Tests
             "PolarCoordinateSystemController Concept on:anim2 panel:OperatePanel>dim:DownBtn>dim:UpBtn; PolygonInnerAnglesController ConceptR shown:anim3; PolyhedralClassificationController ConceptR shown:anim3",
             "PrismStructuralFeaturesIController1 ConceptR shown:anim3 UpBtn>RightBtn>pose:1_5; PrismStructuralFeaturesIIController ConceptR shown:anim3 ConfirmBtn>AddBtn>AddBtn>ConfirmBtn>clip:ac",
             "PyramidStructuralFeaturesIController ConceptR shown:anim2 AddBtn>ConfirmBtn>shown:sac>tip:1",
-            "PyramidStructuralFeaturesIIController ConceptR shown:anim3 SubBtn>ConfirmBtn>clip:sdh; PythagoreanTheoremController ConceptR shown:anim3; RectangleViewController ConceptR clip:anim/anim3",
-            "RegularHexagonViewController ConceptR clip:anim/anim3; RegularPolygonsAndCircleController ConceptR clip:a/anim3; ReversePythagoreanTheoremController ConceptR shown:anim3",
+            "PyramidStructuralFeaturesIIController ConceptR shown:anim3 SubBtn>ConfirmBtn>clip:sdh; PythagoreanTheoremController ConceptR shown:anim3; RectangleViewController ConceptR clip:anim/anim3 t2>pose:bc",
+            "RegularHexagonViewController ConceptR clip:anim/anim3 t2>pose:down>t1>pose:up; RegularPolygonsAndCircleController ConceptR clip:a/anim3; ReversePythagoreanTheoremController ConceptR shown:anim3",
             "RotationOfFigureController ConceptR shown:anim3 panel:OperatePanelI; SimpleAssemblyStructuralFeaturesController ConceptR shown:anim3; SineAngleTheoremController ConceptR clip:anim/anim3",
             "SJXPredicateController ConceptR clip:anim/anim3; SJXPropertyController ConceptR clip:anim/anim3; SolidAndPlaneGraphicsController ConceptR shown:anim2",
             "SolidFgureExpansionDiagramController ConceptR shown:anim2 ConfirmBtn>AddBtn>ConfirmBtn>AddBtn>ConfirmBtn>shown:ABACAD",
@@ -502,7 +502,7 @@ namespace Tests
         }
 
         // PythagoreanTheorem's counters: 3, 4 and 5 pressed up on a, b and c (each card turned to its number), then
-        // confirmed, are judged a Pythagorean triple.
+        // confirmed, are judged a Pythagorean triple; confirmed while the last card still turns, that card shows its number.
         [Fact]
         public void PythagoreanCountersMakeATriple()
         {
@@ -511,10 +511,11 @@ namespace Tests
             {
                 var add = Field<CountToggle>(c, counter).transform.Find("AddBtn").GetComponent<Button>();
                 for (int i = 0; i < n; i++)
-                    Tap(add);
+                    Tap(add, counter == "cc" && i == n - 1 ? 1 : 30);
             }
             Assert.Equal("3 4 5", string.Join(" ", new[] { "ta", "tb", "tc" }.Select(t => Field<TextMesh>(c, t).text)));
             Tap(Field<Button>(c, "QueDing"));
+            Assert.True(Field<TextMesh>(c, "tc").gameObject.activeSelf);
             Assert.Equal("3²+4²=5²，3、4、5是一组勾股数", Tip().text);
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
@@ -634,7 +635,8 @@ namespace Tests
         }
 
         // SolidAndPlaneGraphics (UType pyramids, ZType prisms): in point mode each tap on its model shows the next pyramid,
-        // round to the first; its face button then shows the prism of that turn, and a tap the next prism.
+        // round to the first; its face button then shows the prism of that turn, and a tap the next prism; a further tap
+        // (the five-sided prism) and its point button show the five-sided pyramid.
         [Fact]
         public void SolidAndPlaneGraphicsCyclesItsShapes()
         {
@@ -658,7 +660,10 @@ namespace Tests
             seen.Add(Shown());
             TapModel();
             seen.Add(Shown());
-            Assert.Equal("siLengZhui wuLengZhui liuLengZhui sanLengZhui sanLengZhu siLengZhu", string.Join(" ", seen));
+            TapModel();
+            Tap(Field<TToggle>(c, "dian").GetComponent<Button>());
+            seen.Add(Shown());
+            Assert.Equal("siLengZhui wuLengZhui liuLengZhui sanLengZhui sanLengZhu siLengZhu wuLengZhui", string.Join(" ", seen));
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
     }
