@@ -244,6 +244,28 @@ namespace Tests
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 
+        // Back from the App's first page to the last Concept page (ProvincialWork's step4), the blackboard of every Concept
+        // page shows again; TAndCOfEnergy's Concept lights the generator's lamp, as its first page does when stepped to.
+        [Fact]
+        public void BackToConceptShowsTheBlackboard()
+        {
+            AppLesson.Open("ProvincialWorkController");
+            AppLesson.Click("ConceptBtn", 70);
+            for (int i = 0; i < Host.DrasalorRig.Pages; i++)
+                AppLesson.Click("SwitchRBtn", 70);
+            AppLesson.Click("SwitchLBtn", 70);
+            Assert.True(AppLesson.Child<Transform>("heiban").gameObject.activeSelf);
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
+
+        [Fact]
+        public void ConceptLightsTheGeneratorLamp()
+        {
+            Component c = AppLesson.Open("TAndCOfEnergyController");
+            AppLesson.Click("ConceptBtn");
+            Assert.True(((Light)c.GetType().GetField("deng").GetValue(c)).enabled);
+        }
+
         // A step that hides the shadow plane (KnowVoltage's reset, before its introduction) leaves the
         // lesson and what the step shows on screen: the lesson sits beside the plane.
         [Fact]
