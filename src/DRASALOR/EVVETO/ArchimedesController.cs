@@ -169,7 +169,7 @@ namespace DRASALOR.EVVETO
         /// </summary>
         void fangyishuitong()
         {
-            playAnima("_archiyst");
+            playAnima("_archiyst1");
             SetObjActive(btn_last, false);
             islastopen = false;
             SetObjActive(lastBG, false);
