@@ -123,5 +123,23 @@ namespace Tests
             Assert.True(EngineLoop.RunUntil(() => Title == "Extend title 0"));
             Assert.Equal("Extend0", AudioMgr.Instance.UIEffectAudio.clip.name);
         }
+
+        // Two end callbacks on the concept's wire clip, the first a one-shot that removes itself as it runs: the
+        // second still runs at the same end.
+        [Fact]
+        public void OneShotClipEndCallbackLetsTheNextOneRun()
+        {
+            Open();
+            Click("ConceptBtn");
+            Animation wire = Child("test").GetComponent<Animation>();
+            int first = 0, second = 0;
+            System.Action once = null;
+            once = () => { first++; wire.RemoveClipEndCallback("ci", once); };
+            wire.AddClipEndCallback("ci", once).AddClipEndCallback("ci", () => second++);
+            wire.Play("ci");
+            Assert.True(EngineLoop.RunUntil(() => first == 1, 10));
+            Assert.Equal(1, second);
+            Assert.Empty(AppLesson.Errors);
+        }
     }
 }
