@@ -204,6 +204,8 @@ namespace Tests
         // with the lesson's buttons pressed in turn (a number: seconds let run), each one named in turn: Resistance's wires A
         // and B, each closed (once its opening's end has replayed its first clip), show the first conclusion; Time's stopwatch
         // stopped in its window (2.5-3 s) shows mytip3, stopped at once the "too early" tip, and after 4.5 s the "too late" one;
+        // MeasuringAverageSpeed's, after a step back to the last concept page (which shows another stopwatch) and on to the
+        // App again, stopped in A's window (8.1-8.5 s) shows mytip3;
         // Parallel's bulbs (_light, an array: its first) stay dark while its Introduce builds the circuit and are lit by the
         // build's end, once the main panel's Introduce button is pressed from the App.
         [Theory]
@@ -216,7 +218,7 @@ namespace Tests
         [InlineData("ResController", "btn_chosse btn_kaiguan")]
         [InlineData("UniformController", "btn_chosseSpeed")]
         [InlineData("TimeController", "btn_biao btn_chossePos", "btn_biao 2.7 btn_biao mytip3 btn_biao btn_biao btn_biao myTip1 btn_biao btn_biao 4.5 btn_biao myTip2")]
-        [InlineData("MeasuringAverageSpeedController", "btn_biao btn_chossePos")]
+        [InlineData("MeasuringAverageSpeedController", "btn_biao btn_chossePos", "SwitchLBtn SwitchRBtn btn_biao 8.2 btn_biao mytip3")]
         [InlineData("BoilingController", "btn_dianhuo btn_biao")]
         [InlineData("MeltingController", "btn_choose")]
         [InlineData("SublimationController", "btn_choose")]
