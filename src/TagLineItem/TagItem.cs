@@ -158,7 +158,7 @@ namespace TagLineItem
 
             // A target off screen hides the tag instantly, not with a fade, and stops the move
             // logic in LateUpdate through _IsInScreen.
-            if (_StartPos.x > Screen.width || _StartPos.x < 0 || _StartPos.y > Screen.height || _StartPos.y < 0)
+            if (_StartPos.z < 0 || _StartPos.x > Screen.width || _StartPos.x < 0 || _StartPos.y > Screen.height || _StartPos.y < 0)
             {
                 _IsInScreen = false;
                 _Group.alpha = 0;
@@ -539,7 +539,7 @@ namespace TagLineItem
             if (_CurrTarget)
             {
                 _StartPos = _Camera.WorldToScreenPoint(_CurrTarget.position);
-                if (_StartPos.x > Screen.width || _StartPos.x < 0 || _StartPos.y > Screen.height || _StartPos.y < 0)
+                if (_StartPos.z < 0 || _StartPos.x > Screen.width || _StartPos.x < 0 || _StartPos.y > Screen.height || _StartPos.y < 0)
                 {
                     // An off-screen target at enable resets the tag's own scale to the character's
                     // original scale, not the character's.
@@ -602,7 +602,7 @@ namespace TagLineItem
                             Vector3 tLookAtFor = Vector3.ProjectOnPlane(_CurrTarget.forward, Vector3.right).normalized;
                             float y = Vector3.Dot(Vector3.down, tLookAtFor);
                             float tAngleFor = Vector3.Angle(Vector3.down, tLookAtFor);
-                            float tCrossYFor = Vector3.Cross(Vector3.down, tLookAtFor).y;
+                            float tCrossYFor = Vector3.Cross(Vector3.down, tLookAtFor).x;
                             Vector3 tForward = Vector3.ProjectOnPlane(_CurrTarget.forward, Vector3.up).normalized;
                             _LookAt = Vector3.Dot(_Forward, tForward);
                             _Angle = Vector3.Angle(_Forward, tForward);
