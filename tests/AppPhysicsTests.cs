@@ -703,7 +703,8 @@ namespace Tests
 
         // The shared panels a lesson opens by name, as the rig places them in its scene. KnowDynamometer's concept
         // opens PhysicsTagPanel: its tag items show the tag texts in order, the panel's own tag (0) alone, then the
-        // lesson's tag message (3010, every 3 s) shows only the next one; its introduction closes the panel.
+        // lesson's tag message (3010, every 3 s) shows only the next one, which hides once its target is behind the
+        // camera (moved past it); its introduction closes the panel.
         // KnowAmmeter's concept opens PhysicsAnimPanel, which plays its mesh anim forward (the length label counts
         // up to its number); the third concept page closes it, which clears the label.
         [Fact]
@@ -718,6 +719,13 @@ namespace Tests
             Assert.Equal("TagDetail 1", tags[1].GetComponentInChildren<Text>(true).text);
             Assert.Equal(new[] { 0 }, Shown());
             Assert.True(EngineLoop.RunUntil(() => Shown().SequenceEqual(new[] { 1 }), 10));
+            CanvasGroup shown = tags[1].GetComponent<CanvasGroup>();
+            Assert.True(EngineLoop.RunUntil(() => shown.alpha == 1, 10));
+            Camera cam = Camera.main;
+            Transform target = (Transform)typeof(TagItem).GetField("_CurrTarget", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(tags[1]);
+            cam.transform.position = target.position + 10 * cam.transform.forward;
+            EngineLoop.RunFrames(2);
+            Assert.Equal(0f, shown.alpha);
             AppLesson.Click("IntroduceBtn");
             Assert.False(tagPanel.gameObject.activeSelf);
             Assert.Empty(AppLesson.Errors);
