@@ -667,6 +667,11 @@ namespace DRASALOR.Legacy.App
         // 结束拖动
         protected override void EndDrag(int id)
         {
+            // Update clears m_IsDrag when the snap starts; the snap tweens then own the object.
+            if (!m_IsDrag)
+            {
+                return;
+            }
             m_IsDrag = false;
 
             if (m_Drag != null)
