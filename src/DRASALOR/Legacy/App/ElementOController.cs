@@ -785,6 +785,8 @@ namespace DRASALOR.Legacy.App
             switch (id)
             {
                 case 0:
+                    if (!m_IsDrag)
+                        break;
                     m_IsDrag = false;
                     // The collider stays off during the return tween, so the piece cannot be
                     // grabbed mid-return.
@@ -802,6 +804,8 @@ namespace DRASALOR.Legacy.App
                         });
                     break;
                 case 1:
+                    if (!_IsDrag1)
+                        break;
                     _IsDrag1 = false;
                     if (drag1)
                         SetColliderEnabled(m_SphereColl[1], false);
@@ -818,6 +822,8 @@ namespace DRASALOR.Legacy.App
                         });
                     break;
                 case 2:
+                    if (!_IsDrag2)
+                        break;
                     _IsDrag2 = false;
                     if (drag2)
                         SetColliderEnabled(m_SphereColl[2], false);
