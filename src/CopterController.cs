@@ -77,7 +77,7 @@ public partial class CopterController : MonoBehaviour
         // alpha 0.
         getAllMaterialHide();
 
-        // These subscriptions are static events and are never removed in this class.
+        // These subscriptions are static events, removed again in OnDestroy.
         DefaultTrackableEventHandler.onfoundEvent += onFound;
         DefaultTrackableEventHandler.onlostEvent += onLost;
     }
@@ -95,6 +95,12 @@ public partial class CopterController : MonoBehaviour
     void onLost()
     {
 
+    }
+
+    void OnDestroy()
+    {
+        DefaultTrackableEventHandler.onfoundEvent -= onFound;
+        DefaultTrackableEventHandler.onlostEvent -= onLost;
     }
 
     /// <summary>
