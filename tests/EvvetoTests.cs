@@ -169,11 +169,12 @@ namespace Tests
         // holder, snaps in; the circuit built, the switch button, the close button and the rheostat button
         // are pressed in turn; the operate panel's rheostat slider (0..100, its value a percentage), moved to
         // 40, shows its percentage and, let go, records a reading: Voltammter's 40-50 band (0.17 A, 1.7 V),
-        // MeasureTheResistance's U = 0.25 s + 0.5 and I = 0.023 s + 0.15 (10.50 V, 1.07 A).
+        // MeasureTheResistance's U = 0.25 s + 0.5 and I = 0.023 s + 0.15 (10.50 V, 1.07 A). Voltammter's own rheostat
+        // slider, moved, scrubs its clip _voltmmNew.
         [Theory]
-        [InlineData("VoltammterController", "btn_bihe", "_voltmmbihe", "0.17", "1.7")]
+        [InlineData("VoltammterController", "btn_bihe", "_voltmmbihe", "0.17", "1.7", "_voltmmNew")]
         [InlineData("MeasureTheResistanceController", "btn_kai", "_measOpen", "1.07", "10.50")]
-        public void RheostatGivesItsReading(string scene, string close, string clip, string current, string volt)
+        public void RheostatGivesItsReading(string scene, string close, string clip, string current, string volt, string scrub = null)
         {
             Component lesson = AppLesson.Open(scene, 5);
             Click("AppBtn");
@@ -188,6 +189,11 @@ namespace Tests
             }
             foreach (string button in new[] { "btn_kaiguan", close, "btn_slider" })
                 AppLesson.Click(Field(button), 2);
+            if (scrub != null)
+            {
+                ((Slider)lesson.GetType().GetField("slider").GetValue(lesson)).value = 0.5f;
+                Assert.True(AppLesson.Playing(scrub), scrub);
+            }
             UIBase panel = UIMgr.Instance.GetPanel("OperatePanel");
             Slider rheostat = (Slider)panel.GetType().GetField("slider").GetValue(panel);
             rheostat.value = 40;
@@ -203,9 +209,9 @@ namespace Tests
         // none can be pressed) when the lesson opens or in its concept; the App step shows the one named (its clip's end), or,
         // with the lesson's buttons pressed in turn (a number: seconds let run), each one named in turn: Resistance's wires A
         // and B, each closed (once its opening's end has replayed its first clip), show the first conclusion; Time's stopwatch
-        // stopped in its window (2.5-3 s) shows mytip3, stopped at once the "too early" tip, and after 4.5 s the "too late" one;
-        // MeasuringAverageSpeed's, after a step back to the last concept page (which shows another stopwatch) and on to the
-        // App again, stopped in A's window (8.1-8.5 s) shows mytip3;
+        // stopped in its window (2.5-3 s) shows mytip3, stopped at once the "too early" tip, and after 4.5 s the "too late" one,
+        // and a run started, left for the Concept and back, starts afresh; MeasuringAverageSpeed's, after a step back to the
+        // last concept page (which shows another stopwatch) and on to the App again, stopped in A's window (8.1-8.5 s) shows mytip3;
         // Parallel's bulbs (_light, an array: its first) stay dark while its Introduce builds the circuit and are lit by the
         // build's end, once the main panel's Introduce button is pressed from the App.
         [Theory]
@@ -217,7 +223,8 @@ namespace Tests
             + " btn_choosePoint btn_pointB btn_chooseSwitch btn_kaiqi zongjie1")]
         [InlineData("ResController", "btn_chosse btn_kaiguan")]
         [InlineData("UniformController", "btn_chosseSpeed")]
-        [InlineData("TimeController", "btn_biao btn_chossePos", "btn_biao 2.7 btn_biao mytip3 btn_biao btn_biao btn_biao myTip1 btn_biao btn_biao 4.5 btn_biao myTip2")]
+        [InlineData("TimeController", "btn_biao btn_chossePos", "btn_biao 2.7 btn_biao mytip3 btn_biao btn_biao btn_biao myTip1 btn_biao btn_biao 4.5 btn_biao myTip2"
+            + " btn_biao btn_biao ConceptBtn AppBtn btn_biao 2.7 btn_biao mytip3")]
         [InlineData("MeasuringAverageSpeedController", "btn_biao btn_chossePos", "SwitchLBtn SwitchRBtn btn_biao 8.2 btn_biao mytip3")]
         [InlineData("BoilingController", "btn_dianhuo btn_biao")]
         [InlineData("MeltingController", "btn_choose")]
