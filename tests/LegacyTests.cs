@@ -487,6 +487,19 @@ namespace Tests
             Assert.False(Child<Button>("InfoPanel", "SwitchLBtn").interactable);
         }
 
+        // Shared rule: the main panel's reset, pressed while the model still pops up, leaves it at
+        // its full size.
+        [Fact]
+        public void ResetDuringPopInKeepsTheModel()
+        {
+            Open("ElementClController");
+            Transform model = Character().transform;
+            Assert.NotEqual(Vector3.one, model.localScale);
+            Press("MainPanel", "InitBtn");
+            EngineLoop.RunFrames(30);
+            Assert.Equal(Vector3.one, model.localScale);
+        }
+
         // Shared rule: a drag released away from the electron's slot returns it to where the drag
         // began, and the lesson stays on its step.
         [Fact]
