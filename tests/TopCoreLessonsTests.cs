@@ -171,6 +171,24 @@ namespace Tests
             Assert.Empty(AppLesson.Errors);
         }
 
+        // Geopotential's App: the height menu's raise button lifts the holder (its clip "shangsheng"); after the Concept
+        // and the App again, which set the holder down, it lifts it again.
+        [Fact]
+        public void GeopotentialRaisesAgainAfterLeaving()
+        {
+            GeopotentialController lesson = (GeopotentialController)AppLesson.Open("GeopotentialController");
+            foreach (string section in new[] { "IntroduceBtn", "ConceptBtn" })
+            {
+                AppLesson.Click(section);
+                AppLesson.Click("AppBtn");
+                AppLesson.Click(lesson.gaoduuibtn.GetComponent<Button>());
+                AppLesson.Click(lesson.gaodu_highuibtn.GetComponent<Button>(), 1);
+                Assert.True(AppLesson.Playing("shangsheng"), section);
+                EngineLoop.RunFrames(150);
+            }
+            Assert.Empty(AppLesson.Errors);
+        }
+
         // Shared step rule: past the last concept page (as many as the lesson's arrow handlers step through: Eye
         // and DifferenceGass 6, ChemistryElement 5) the right arrow goes on to the app section, where the physics
         // base keeps it on up to the last app page and the chemistry one switches it off.
