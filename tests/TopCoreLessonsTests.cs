@@ -189,6 +189,20 @@ namespace Tests
             Assert.Empty(AppLesson.Errors);
         }
 
+        // Eye: the left arrow from the app section back to the last concept page shows the brain (danao) again.
+        [Fact]
+        public void EyeBackFromTheAppShowsTheBrain()
+        {
+            EyeController lesson = (EyeController)AppLesson.Open("EyeController");
+            AppLesson.Click("ConceptBtn", 70);
+            for (int i = 0; i < 6; i++)
+                AppLesson.Click("SwitchRBtn", 70);
+            Assert.False(lesson.danao.activeInHierarchy);
+            AppLesson.Click("SwitchLBtn");
+            Assert.True(lesson.danao.activeInHierarchy);
+            Assert.Empty(AppLesson.Errors);
+        }
+
         // Shared step rule: past the last concept page (as many as the lesson's arrow handlers step through: Eye
         // and DifferenceGass 6, ChemistryElement 5) the right arrow goes on to the app section, where the physics
         // base keeps it on up to the last app page and the chemistry one switches it off.
