@@ -614,6 +614,23 @@ namespace Tests
                 l.targets = t;
                 l.tagHideStrategy = GarbeTecTagHideStrategy.OnOppositeDirHide;
             }) },
+            { "GarbeTecTagLine: a timed label (OnTimeOutHide) shows, and goes once its time is up", () =>
+            {
+                GameObject label = Scene("label", g =>
+                {
+                    GameObject part = new GameObject("part");
+                    part.transform.position = new Vector3(0, 0, 5);
+                    g.AddComponent<RectTransform>();
+                    Child(g, "Circle").AddComponent<RectTransform>().gameObject.AddComponent<Image>();
+                    GarbeTecTagLine l = g.AddComponent<GarbeTecTagLine>();
+                    l.targets = new[] { part.transform };
+                    l.tagHideStrategy = GarbeTecTagHideStrategy.OnTimeOutHide;
+                });
+                Run(20);
+                Assert.Equal(1f, label.GetComponent<CanvasGroup>().alpha);
+                Run(90);
+                Assert.False(label.activeSelf);
+            } },
             { "TagLine: a label hidden from behind its part (isHideAtOnce)", () => LabelHidesFromBehind((g, t) =>
             {
                 TagLine l = g.AddComponent<TagLine>();
