@@ -266,6 +266,22 @@ namespace Tests
             Assert.Empty(AppLesson.Errors);
         }
 
+        // Sublimation's App: hot water, cold, then hot again (each from the choice button, once the last clip's end has shown it)
+        // plays the clip of heating after both, _sublimation8.
+        [Fact]
+        public void SublimationHotAgainPlaysItsClip()
+        {
+            SublimationController lesson = (SublimationController)AppLesson.Open("SublimationController", 5);
+            Click("AppBtn");
+            foreach (Button water in new[] { lesson.reshui, lesson.lengshui, lesson.reshui })
+            {
+                AppLesson.Click(lesson.btn_choose, 2);
+                AppLesson.Click(water, 2);
+            }
+            Assert.True(AppLesson.Playing("_sublimation8"));
+            Assert.Empty(AppLesson.Errors);
+        }
+
         // DianCiTie's App: button3 shows the slider (0..100, the clip's length), which the user drags to 35, scrubbing the
         // lesson's own clip (diancitieapp on its app) to 35 s, and lets go: the operate panel plays Take60-0 on the lesson's
         // model, whose end shows the pin counts of the 30-40 band.
