@@ -282,6 +282,19 @@ namespace Tests
             Assert.Empty(AppLesson.Errors);
         }
 
+        // TwoForceBalance's App: with both weights placed (50 each, each from its menu) the release button shows; pressed,
+        // it goes until the next round's weights are placed.
+        [Fact]
+        public void TwoForceReleaseGoesOncePressed()
+        {
+            TwoForceBalanceController lesson = (TwoForceBalanceController)AppLesson.Open("TwoForceBalanceController", 5);
+            Click("AppBtn");
+            foreach (Button b in new[] { lesson.addLeft, lesson.left50, lesson.addright, lesson.right50, lesson.ok })
+                AppLesson.Click(b, 2);
+            Assert.False(lesson.ok.gameObject.activeInHierarchy);
+            Assert.Empty(AppLesson.Errors);
+        }
+
         // DianCiTie's App: button3 shows the slider (0..100, the clip's length), which the user drags to 35, scrubbing the
         // lesson's own clip (diancitieapp on its app) to 35 s, and lets go: the operate panel plays Take60-0 on the lesson's
         // model, whose end shows the pin counts of the 30-40 band.
