@@ -44,6 +44,11 @@ public class LoadingScreen : MonoBehaviour
             OpenItemAction.runningAS.Unload(true);
             OpenItemAction.runningAS = null;
         }
+        if (ItemSceneController.runningBundleStream != null)
+        {
+            ItemSceneController.runningBundleStream.Dispose();
+            ItemSceneController.runningBundleStream = null;
+        }
         AssetBundleCreateRequest request;
         DecryptFileStream fileStream = null;
         bool cached = data != null && url == (PublicFunction.getPlatform() == "android" ? data.resourcefileAndroid : data.resourcefileIos);
@@ -67,9 +72,10 @@ public class LoadingScreen : MonoBehaviour
             request = AssetBundle.LoadFromMemoryAsync(bytes);
         }
         yield return request;
+        // The bundle reads from the stream while in use; it is disposed where the bundle is unloaded.
         if (fileStream != null)
         {
-            fileStream.Dispose();
+            ItemSceneController.runningBundleStream = fileStream;
         }
         AssetBundle bundle = request.assetBundle;
         if (bundle == null || bundle.GetAllScenePaths().Length == 0)
