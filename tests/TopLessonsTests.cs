@@ -855,6 +855,24 @@ namespace Tests
             NoErrors();
         }
 
+        // Airship: up raises it a level a press; at the top (6) it has risen there and up is off;
+        // down from the top brings it a level lower.
+        [Fact]
+        public void AirshipClimbsToTheTopAndComesDown()
+        {
+            LaunchController c = Open<LaunchController>("LaunchController");
+            Press(c.playBtn.transform, 0);
+            for (int i = 0; i < c.maxTop; i++)
+                Press(c.upBtn, 0);
+            Run(120);
+            float level = 1 / (float)Field(c, "UpOrDownSpeedValue");
+            Assert.False(c.upBtn.interactable);
+            Assert.Equal(c.maxTop * level, c.feiting.transform.localPosition.y, 3);
+            Press(c.downBtn, 120);
+            Assert.Equal((c.maxTop - 1) * level, c.feiting.transform.localPosition.y, 3);
+            NoErrors();
+        }
+
         // The craft lesson opens on its start page; the type button shows the first of its three
         // types with its voice (PeiyinStepExtrea); the type page's arrows step text and voice
         // together, back from the first to the third, next past it to the first, then the second
