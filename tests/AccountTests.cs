@@ -112,6 +112,8 @@ namespace Tests
             var u = Server.AddUser(Phone, Pwd);
             OpenLogin();
             var exe = Find<LoginScriptExe>();
+            Press(exe.tabchangetg);
+            Assert.True(exe.tabchangetg.isOn && exe.smmLoginPage.activeSelf);
             exe.phoneInput.text = Phone;
             exe.smsInput.text = Sms(Phone, () => Press(exe.yzmBtn));
             Assert.True(Wait(() => !exe.yzmBtn.interactable));
