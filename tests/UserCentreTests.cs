@@ -268,6 +268,23 @@ namespace Tests
             Assert.Equal(108, u.Coins);
         }
 
+        // A failed submit (the server answers an HTML error page) tells of the failed connection and
+        // keeps the form with what the user wrote.
+        [Fact]
+        public void AskForKnowledgeThatFailsKeepsTheForm()
+        {
+            LogIn(splash: true);
+            OpenUserCentre();
+            var ask = Find<QiuZhiShiManager>();
+            Server.Route("POST app/usercenter/userinterest", r => new Server.Reply { Status = 502, ContentType = "text/html", Data = System.Text.Encoding.UTF8.GetBytes("<html>502 Bad Gateway</html>") });
+            Tap(ask, "show");
+            (ask.name.text, ask.content.text) = ("火山", "想看火山喷发的实验");
+            Tap(ask.main.transform, "submit");
+            Assert.True(Wait(() => Toast == "与服务器连接失败！请检查网络或稍后再试！"));
+            Assert.True(ask.main.activeSelf);
+            Assert.Equal(("火山", "想看火山喷发的实验"), (ask.name.text, ask.content.text));
+        }
+
         [Fact]
         public void AskForKnowledgeListsAnswersAndReplies()
         {
