@@ -188,6 +188,30 @@ namespace Tests
             Assert.Equal(lesson == null, Loaded("QRcodeScanScene"));
         }
 
+        // An image the server finds no resource for (an empty list) leaves the scan open: the image
+        // found again asks again.
+        [Fact]
+        public void ImageTargetWithNoResourceIsAskedForAgain()
+        {
+            DataSet("huojian");
+            Server.Route("GET app/product/imageRecognition", r => global::Server.AppServer.Ok(new { records = new object[0] }));
+            Open("QRcodeScanScene", 2);
+            Press(GameObject.Find("modeToggle").GetComponent<UnityEngine.UI.Toggle>());
+            EngineLoop.RunFrames(2);
+            var target = Object.FindObjectsOfType<Vuforia.TrackableBehaviour>().Single(t => t.TrackableName == "huojian");
+            int Asks() { lock (Server.Requests) return Server.Requests.Count(q => q == "GET app/product/imageRecognition"); }
+            target.OnTrackerUpdate(Vuforia.TrackableBehaviour.Status.TRACKED);
+            Assert.True(Wait(() => Asks() == 1));
+            // The camera keeps finding the image, frame after frame.
+            Assert.True(Wait(() =>
+            {
+                target.OnTrackerUpdate(Vuforia.TrackableBehaviour.Status.NO_POSE);
+                target.OnTrackerUpdate(Vuforia.TrackableBehaviour.Status.TRACKED);
+                return Asks() == 2;
+            }));
+            Assert.True(Loaded("QRcodeScanScene"));
+        }
+
         // A page code of another book is refused by the dialog, whose close has the next code read.
         [Fact]
         public void BookPageCodeOfAnotherBookIsRefusedAndTheNextRead()
