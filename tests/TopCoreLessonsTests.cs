@@ -111,6 +111,10 @@ namespace Tests
                 glasses.slider.value = v;
                 Assert.Equal(v != 20, glasses.rawImage.material == null);
             }
+            // Left sharp, the App gives way to the Introduce, which starts sharp too.
+            glasses.slider.value = glasses.guangxianObjs[6].activeSelf ? 30 : 10;
+            AppLesson.Click("IntroduceBtn");
+            Assert.Null(glasses.rawImage.material);
             Assert.Empty(AppLesson.Errors);
         }
 
