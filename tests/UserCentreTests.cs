@@ -488,6 +488,23 @@ namespace Tests
             Assert.True(photo.qiehuanAni.IsPlaying("rec2photo"));
         }
 
+        // A recording stopped early and started again runs its own 15 s: the first one's stop is not
+        // left pending.
+        [Fact]
+        public void RecordingStartedAgainRunsItsFullLength()
+        {
+            KeepToasts();
+            var photo = OpenMenu().GetComponentInChildren<PhotoController>();
+            var rec = photo.GetComponent<RecoderController>();
+            Press(photo.photo2recBtn, 0);
+            Press(photo.mainBtn, 150);
+            Press(photo.mainBtn, 0);
+            Assert.False(rec.isRecodering());
+            Press(photo.mainBtn, 360);
+            Assert.True(rec.isRecodering() && rec.stopimg.activeSelf);
+            DropGalleryCopies();
+        }
+
         // Photo mode's capture (the menu's ShareController) goes to the phone's fixed path
         // /storage/emulated/0/DCIM; saved on its share page, it is kept when the page closes (the
         // test removes it).
