@@ -38,6 +38,7 @@ namespace C
             startPosToScreen = Camera.main.WorldToScreenPoint(statrPos.position);
             endPosToScreen = Camera.main.WorldToScreenPoint(endPos.position);
             rectTrans.position = startPosToScreen;
+            if (move != null) move.Kill();
             // SetLoops(-1) repeats forever, so OnComplete does not run; OffMove stops it.
             move = rectTrans.DOMove(endPosToScreen, 1.5f).SetEase(Ease.Linear).SetLoops(-1).OnComplete(()=>
             {
