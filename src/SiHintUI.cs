@@ -33,6 +33,7 @@ public partial class SiHintUI : MonoBehaviour
         startPosToScreen = Camera.main.WorldToScreenPoint(statrPos.position);
         endPosToScreen = Camera.main.WorldToScreenPoint(endPos.position);
         rectTrans.position = startPosToScreen;
+        if (move != null) move.Kill();
         move = rectTrans.DOMove(endPosToScreen, 1.5f);
         move.SetEase(Ease.Linear);
         // An infinite loop never completes, so this OnComplete handler does not fire; the hint
