@@ -153,8 +153,10 @@ namespace Tests
             Press(hot.btn);
             Assert.True(Wait(() => search.kexueLayout.childCount == 1));
             Assert.Equal("生动科学（1)", search.kexueText.text);
-            Assert.Equal("凸透镜成像", search.kexueLayout.GetComponentInChildren<ResourceItem>().mainTitleText.text);
-            Assert.Equal("8币/周", search.kexueLayout.GetComponentInChildren<ResourceItem>().priceWeekText.text);
+            var card = search.kexueLayout.GetComponentInChildren<ResourceItem>();
+            Assert.Equal("凸透镜成像", card.mainTitleText.text);
+            Assert.Equal("8币/周", card.priceWeekText.text);
+            Assert.True(card.priceDayText.gameObject.activeSelf);
             Assert.Equal("透镜", PlayerPrefs.GetString("HistoryKeyWordsStringArray0"));
 
             // A word nothing matches: no cards, and the word is still kept.
