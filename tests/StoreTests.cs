@@ -164,6 +164,8 @@ namespace Tests
             Press(searchButton);
             Assert.True(Wait(() => search.kexueText.text == "生动科学（0)"));
             Assert.False(search.kexueLayout.gameObject.activeSelf);
+            // The earlier search's card is gone, not left at the scene's root.
+            Assert.True(card == null);
             // Back on the main page, the search box shows the history, whose words search again.
             Press(main.searchCanvas.transform.Find("back"));
             Assert.True(main.mainCanvas.activeSelf);
