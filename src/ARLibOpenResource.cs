@@ -27,8 +27,6 @@ public class ARLibOpenResource : MonoBehaviour
 
     Stopwatch sw;
 
-    private static DecryptFileStream runningStream;
-
     public static float openTime;
     private void Start()
     {
@@ -65,8 +63,8 @@ public class ARLibOpenResource : MonoBehaviour
                 OpenItemAction.runningAS.Unload(true);
                 OpenItemAction.runningAS = null;
             }
-            runningStream?.Close();
-            runningStream = null;
+            ItemSceneController.runningBundleStream?.Close();
+            ItemSceneController.runningBundleStream = null;
             DeviceIdGetUtils.closeUnity11();
         }
     }
@@ -120,8 +118,8 @@ public class ARLibOpenResource : MonoBehaviour
             OpenItemAction.runningAS.Unload(true);
             OpenItemAction.runningAS = null;
         }
-        runningStream?.Close();
-        runningStream = null;
+        ItemSceneController.runningBundleStream?.Close();
+        ItemSceneController.runningBundleStream = null;
 
         if (string.IsNullOrEmpty(path))
         {
@@ -203,7 +201,7 @@ public class ARLibOpenResource : MonoBehaviour
         }
         else
         {
-            runningStream = fileStream;
+            ItemSceneController.runningBundleStream = fileStream;
         }
 
         if (myLoadedAssetBundle == null)
