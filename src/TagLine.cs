@@ -191,7 +191,7 @@ public partial class TagLine : MonoBehaviour
         }
 
         //不在屏幕中显示
-        if (_StartPos.x > Screen.width || _StartPos.x < 0f || _StartPos.y > Screen.height || _StartPos.y < 0f)
+        if (_StartPos.z < 0f || _StartPos.x > Screen.width || _StartPos.x < 0f || _StartPos.y > Screen.height || _StartPos.y < 0f)
         {
             _IsInScreen = false;
             if (_Group)
