@@ -63,6 +63,8 @@ public class ARLibOpenResource : MonoBehaviour
                 OpenItemAction.runningAS.Unload(true);
                 OpenItemAction.runningAS = null;
             }
+            ItemSceneController.runningBundleStream?.Close();
+            ItemSceneController.runningBundleStream = null;
             DeviceIdGetUtils.closeUnity11();
         }
     }
@@ -116,6 +118,8 @@ public class ARLibOpenResource : MonoBehaviour
             OpenItemAction.runningAS.Unload(true);
             OpenItemAction.runningAS = null;
         }
+        ItemSceneController.runningBundleStream?.Close();
+        ItemSceneController.runningBundleStream = null;
 
         if (string.IsNullOrEmpty(path))
         {
@@ -189,9 +193,16 @@ public class ARLibOpenResource : MonoBehaviour
 
         OpenItemAction.runningAS = myLoadedAssetBundle;
 
-        // The stream must stay open while the load request is running, so it is closed only after
-        // the yield.
-        fileStream?.Close();
+        // The stream must stay open while the bundle is in use, so it is closed only when the
+        // bundle failed to load or is unloaded.
+        if (myLoadedAssetBundle == null)
+        {
+            fileStream?.Close();
+        }
+        else
+        {
+            ItemSceneController.runningBundleStream = fileStream;
+        }
 
         if (myLoadedAssetBundle == null)
         {

@@ -26,6 +26,7 @@ namespace Tests
             "CharcoalBurningExperiment ConceptR clip:character/yanshi1 _mutanBtn>clip:character/caozuo1",
             "CompositionOfMatter Concept clip:character/yanshi1_1 _o2Btn>_o2FenziBtn>_returnBtn>_shuiBtn>_shuiFenziBtn>_returnBtn>_tieBtn>_tieFenziBtn>_returnBtn>panel:ShowPanel",
             "DrainageGasCollectionDevice Concept clip:character/Concept0 _shuicaoBtn>_shaobeiBtn>_o2pingBtn>_shaobeiSlider=0>_pinggaiSlider=max>_o2pingyiBtn>_zhuangzhiyiBtn>_h2o2Slider=1>_o2pingShouJiBtn>_o2pingGaiBtn>panel:ShowPanel",
+            "DrainageGasCollectionDevice Concept clip:character/Concept0 _shuicaoBtn>_shaobeiBtn>_o2pingBtn>_shaobeiSlider=0.005>_pinggaiSlider=max>_o2pingyiBtn>_zhuangzhiyiBtn>_h2o2Slider=1>_o2pingShouJiBtn>_o2pingGaiBtn>panel:ShowPanel",
             "ImproveOxygenContent Concept clip:character/Concept0 _xiangzi2Btn>zhongzhaoBtn>quHongLinSlider=0>jiujingdengBtn>_honglindianranSlider=100>_honglindianranSlider=0>_honglinDownSlider=max>panel:ShowPanel",
             "LiquidDrugsAccess Concept clip:character/Concept0 shihuishuiBtn>daoSlider=0>fentaiBtn>dijiaBtn>dijiaBtn>dijiaBtn>panel:ShowPanel",
             "MeasureOxygenContent ConceptR clip:character/1_1 _rightDownSlider=1>_jqpButton>_leftDownSlider=0>_jiaziSlider=max>_honglinButton>_honglinSlider=1>_jiujingdengButton>_dianHonglinSlider=100>_dianHonglinSlider=0>_honglinDownSlider=max>_jiaziSlider=0>panel:ShowPanel",
@@ -48,7 +49,7 @@ namespace Tests
             "CCPositionRelationController ConceptR clip:anim/anim3; CCTSuperficialAreaController ConceptR shown:anim3; CCTVolumeController ConceptR shown:anim3",
             "CentralAngleController ConceptR clip:anim/anim3; CentralSymmetricController ConceptR clip:anim/anim3; CentralSymmetricFigureController ConceptR shown:anim3",
             "CircularConeStructuralFeaturesIController ConceptR shown:anim3; CircularConeStructuralFeaturesIIController ConceptR shown:anim3; CircularTruncatedStructuralFeaturesIController ConceptR shown:anim3",
-            "CircularTruncatedStructuralFeaturesIIController ConceptR shown:anim3; CombinationViewController ConceptR clip:anim/anim3; CongruentTriangleController ConceptR shown:anim3 ConfirmBtn>panel:TipPanel",
+            "CircularTruncatedStructuralFeaturesIIController ConceptR shown:anim3; CombinationViewController ConceptR clip:anim/anim3; CongruentTriangleController ConceptR shown:anim3 RightBtn>ConfirmBtn>tip:0>panel:OperatePanel>ConfirmBtn>tip:2",
             "CoordinatesTranslationController Concept on:anim2; CubeExpansionDiagramIController ConceptR shown:anim3",
             "CubeExpansionDiagramIIController ConceptR shown:anim3 ConfirmBtn>SubBtn>ConfirmBtn>shown:ddbb",
             "CubeExpansionDiagramIIIController ConceptR shown:anim3 " + string.Concat(Enumerable.Repeat("ConfirmBtn>RightBtn>", 5)) + "ConfirmBtn>tip:0",
@@ -74,8 +75,8 @@ namespace Tests
             "PolarCoordinateSystemController Concept on:anim2 panel:OperatePanel>dim:DownBtn>dim:UpBtn; PolygonInnerAnglesController ConceptR shown:anim3; PolyhedralClassificationController ConceptR shown:anim3",
             "PrismStructuralFeaturesIController1 ConceptR shown:anim3 UpBtn>RightBtn>pose:1_5; PrismStructuralFeaturesIIController ConceptR shown:anim3 ConfirmBtn>AddBtn>AddBtn>ConfirmBtn>clip:ac",
             "PyramidStructuralFeaturesIController ConceptR shown:anim2 AddBtn>ConfirmBtn>shown:sac>tip:1",
-            "PyramidStructuralFeaturesIIController ConceptR shown:anim3 SubBtn>ConfirmBtn>clip:sdh; PythagoreanTheoremController ConceptR shown:anim3; RectangleViewController ConceptR clip:anim/anim3",
-            "RegularHexagonViewController ConceptR clip:anim/anim3; RegularPolygonsAndCircleController ConceptR clip:a/anim3; ReversePythagoreanTheoremController ConceptR shown:anim3",
+            "PyramidStructuralFeaturesIIController ConceptR shown:anim3 SubBtn>ConfirmBtn>clip:sdh; PythagoreanTheoremController ConceptR shown:anim3; RectangleViewController ConceptR clip:anim/anim3 t2>pose:bc",
+            "RegularHexagonViewController ConceptR clip:anim/anim3 t2>pose:down>t1>pose:up; RegularPolygonsAndCircleController ConceptR clip:a/anim3; ReversePythagoreanTheoremController ConceptR shown:anim3",
             "RotationOfFigureController ConceptR shown:anim3 panel:OperatePanelI; SimpleAssemblyStructuralFeaturesController ConceptR shown:anim3; SineAngleTheoremController ConceptR clip:anim/anim3",
             "SJXPredicateController ConceptR clip:anim/anim3; SJXPropertyController ConceptR clip:anim/anim3; SolidAndPlaneGraphicsController ConceptR shown:anim2",
             "SolidFgureExpansionDiagramController ConceptR shown:anim2 ConfirmBtn>AddBtn>ConfirmBtn>AddBtn>ConfirmBtn>shown:ABACAD",
@@ -338,6 +339,48 @@ namespace Tests
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 
+        // ParallelLine's App: lines at 180 and 30 degrees are parallel; the second dial let go there turns both lines green
+        // and opens the success tip (0).
+        [Fact]
+        public void ParallelLinesAt180And30AreParallel()
+        {
+            Component c = OpenApp("ParallelLineController");
+            Field<Transform>(c, "t1").localEulerAngles = new Vector3(0, 0, 180);
+            Field<Transform>(c, "t2").localEulerAngles = new Vector3(0, 0, 30);
+            Use("s1=0.5");
+            Use("s2=0.5");
+            Assert.Equal(Color.green, Field<MeshRenderer>(c, "m1").sharedMaterial.color);
+            Assert.Equal("0", Tip().text);
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
+
+        // KnowCircle's grid (rows Row1..Row11): the marker, moved down from its start cell (4, 0) to the ninth row, sits on
+        // that row's first cell.
+        [Fact]
+        public void KnowCircleMarkerReachesTheNinthRow()
+        {
+            Component c = OpenApp("KnowCircleController");
+            for (int i = 0; i < 4; i++)
+                Use("DownBtn");
+            Assert.Equal(Field<Transform[]>(c, "Row9")[0].localPosition, Field<Transform>(c, "yuangiu").localPosition);
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
+
+        // The solids turned about an axis of their figure (qi): a new axis (B and C) picked, then the Concept section
+        // entered while qi still moves to it; the move's end (3 s) opens no tip or operate panel over the concept.
+        [Theory]
+        [InlineData("CircularConeStructuralFeaturesIController")]
+        [InlineData("CylinderlStructuralFeaturesIController")]
+        public void ConceptStopsTheAxisMove(string lesson)
+        {
+            OpenApp(lesson);
+            Use("toggle2");
+            Use("toggle3");
+            AppLesson.Click("ConceptBtn", 150);
+            Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<UIBase>(), u => u.name == "OperatePanel" || u.name == "TipPanel" || u.name == "BubbleTextPanel");
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
+
         // A step-table chemistry lesson's App section: its first step plays App0 on the model, from and to frames counted
         // in the rate of the model's default clip, and at its end frame the step's end callback stops it.
         [Fact]
@@ -459,7 +502,7 @@ namespace Tests
         }
 
         // PythagoreanTheorem's counters: 3, 4 and 5 pressed up on a, b and c (each card turned to its number), then
-        // confirmed, are judged a Pythagorean triple.
+        // confirmed, are judged a Pythagorean triple; confirmed while the last card still turns, that card shows its number.
         [Fact]
         public void PythagoreanCountersMakeATriple()
         {
@@ -468,10 +511,11 @@ namespace Tests
             {
                 var add = Field<CountToggle>(c, counter).transform.Find("AddBtn").GetComponent<Button>();
                 for (int i = 0; i < n; i++)
-                    Tap(add);
+                    Tap(add, counter == "cc" && i == n - 1 ? 1 : 30);
             }
             Assert.Equal("3 4 5", string.Join(" ", new[] { "ta", "tb", "tc" }.Select(t => Field<TextMesh>(c, t).text)));
             Tap(Field<Button>(c, "QueDing"));
+            Assert.True(Field<TextMesh>(c, "tc").gameObject.activeSelf);
             Assert.Equal("3²+4²=5²，3、4、5是一组勾股数", Tip().text);
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
@@ -591,7 +635,8 @@ namespace Tests
         }
 
         // SolidAndPlaneGraphics (UType pyramids, ZType prisms): in point mode each tap on its model shows the next pyramid,
-        // round to the first; its face button then shows the prism of that turn, and a tap the next prism.
+        // round to the first; its face button then shows the prism of that turn, and a tap the next prism; a further tap
+        // (the five-sided prism) and its point button show the five-sided pyramid.
         [Fact]
         public void SolidAndPlaneGraphicsCyclesItsShapes()
         {
@@ -615,7 +660,10 @@ namespace Tests
             seen.Add(Shown());
             TapModel();
             seen.Add(Shown());
-            Assert.Equal("siLengZhui wuLengZhui liuLengZhui sanLengZhui sanLengZhu siLengZhu", string.Join(" ", seen));
+            TapModel();
+            Tap(Field<TToggle>(c, "dian").GetComponent<Button>());
+            seen.Add(Shown());
+            Assert.Equal("siLengZhui wuLengZhui liuLengZhui sanLengZhui sanLengZhu siLengZhu wuLengZhui", string.Join(" ", seen));
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
     }

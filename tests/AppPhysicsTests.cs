@@ -244,6 +244,28 @@ namespace Tests
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 
+        // Back from the App's first page to the last Concept page (ProvincialWork's step4), the blackboard of every Concept
+        // page shows again; TAndCOfEnergy's Concept lights the generator's lamp, as its first page does when stepped to.
+        [Fact]
+        public void BackToConceptShowsTheBlackboard()
+        {
+            AppLesson.Open("ProvincialWorkController");
+            AppLesson.Click("ConceptBtn", 70);
+            for (int i = 0; i < Host.DrasalorRig.Pages; i++)
+                AppLesson.Click("SwitchRBtn", 70);
+            AppLesson.Click("SwitchLBtn", 70);
+            Assert.True(AppLesson.Child<Transform>("heiban").gameObject.activeSelf);
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
+
+        [Fact]
+        public void ConceptLightsTheGeneratorLamp()
+        {
+            Component c = AppLesson.Open("TAndCOfEnergyController");
+            AppLesson.Click("ConceptBtn");
+            Assert.True(((Light)c.GetType().GetField("deng").GetValue(c)).enabled);
+        }
+
         // A step that hides the shadow plane (KnowVoltage's reset, before its introduction) leaves the
         // lesson and what the step shows on screen: the lesson sits beside the plane.
         [Fact]
@@ -292,17 +314,32 @@ namespace Tests
         }
 
         // An operate control looked up under another one (Circuit's OpenBtn, in the Btn1 menu): opened
-        // and pressed, it closes the circuit, and the lesson plays its "open" clip.
+        // and pressed, it closes the circuit, and the lesson plays its "open" clip. Before, the open circuit shows no current (liu).
         [Fact]
         public void NestedSwitchClosesTheCircuit()
         {
-            AppLesson.Open("CircuitController");
+            Component c = AppLesson.Open("CircuitController");
             AppLesson.Click("AppBtn", 90);
+            Assert.False(((GameObject)c.GetType().GetField("liu").GetValue(c)).activeSelf);
             Transform menu = UIMgr.Instance.GetPanel("OperatePanel").transform.Find("Btn1");
             AppLesson.Click(menu.GetComponent<Button>());
             Assert.False(AppLesson.Playing("open"));
             AppLesson.Click(menu.Find("OpenBtn").GetComponent<Button>(), 2);
             Assert.True(AppLesson.Playing("open"));
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
+
+        // MagneticFieldOfCurrent's power switch (SwitchBtn, in the Btn2 menu) turns the battery round: its first press plays the reversed
+        // side's clip ("fu"), the side that the lesson then keeps for the needle.
+        [Fact]
+        public void PowerSwitchPlaysTheNewSide()
+        {
+            AppLesson.Open("MagneticFieldOfCurrentController");
+            AppLesson.Click("AppBtn", 90);
+            Transform menu = UIMgr.Instance.GetPanel("OperatePanel").transform.Find("Btn2");
+            AppLesson.Click(menu.GetComponent<Button>());
+            AppLesson.Click(menu.Find("SwitchBtn").GetComponent<Button>(), 2);
+            Assert.True(AppLesson.Playing("fu") && !AppLesson.Playing("zhen"));
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 
@@ -587,6 +624,45 @@ namespace Tests
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 
+        // NuclearEnergyStove's App: a toggle turned off while the marker flies (E and F) brings back the Btn1 menu that
+        // the flight hid.
+        [Fact]
+        public void StoveFlightCutShortShowsItsMenu()
+        {
+            AppLesson.Open("NuclearEnergyStoveController");
+            AppLesson.Click("AppBtn", 60);
+            var panel = (NuclearEnergyStoveOperatePanel)UIMgr.Instance.GetPanel("OperatePanel");
+            GameObject menu = panel.transform.GetAssignChild("Btn1").gameObject;
+            AppTest.Press(panel.e);
+            AppTest.Press(panel.f);
+            Assert.False(menu.activeSelf);
+            AppTest.Press(panel.f, 90);
+            Assert.True(menu.activeSelf);
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
+
+        // Concept pages stepped back with the left arrow: JouleLaw's page 3 from 4, then the Introduce section, shows its
+        // lamp (lu); HeatMachineEta's page 2 from 3 runs the heat engine's strokes again.
+        [Theory]
+        [InlineData("JouleLawController", 4)]
+        [InlineData("HeatMachineEtaController", 3)]
+        public void LeftArrowStepsBackToAWorkingPage(string lesson, int pages)
+        {
+            Component c = AppLesson.Open(lesson);
+            AppLesson.Click("ConceptBtn", 70);
+            for (int i = 0; i < pages; i++)
+                AppLesson.Click("SwitchRBtn", 70);
+            AppLesson.Click("SwitchLBtn", 2);
+            if (lesson == "JouleLawController")
+            {
+                AppLesson.Click("IntroduceBtn");
+                Assert.True(((Animation)c.GetType().GetField("lu").GetValue(c)).gameObject.activeInHierarchy);
+            }
+            else
+                Assert.True(AppLesson.Playing("xiqi"));
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
+
         // Anim-event bridges that no scene holds, fired by a clip's events: the obsolete App CustomAnimEvent plays a clip by "name;speed" (AnimParams) and switches the tag (3010 with the id); Core's
         // CustomAnimEvent plays a UI sound by "name;loop" (the App copy's AudioParams); the obsolete App SeqFramePlay shows its frames.
         [Fact]
@@ -627,7 +703,8 @@ namespace Tests
 
         // The shared panels a lesson opens by name, as the rig places them in its scene. KnowDynamometer's concept
         // opens PhysicsTagPanel: its tag items show the tag texts in order, the panel's own tag (0) alone, then the
-        // lesson's tag message (3010, every 3 s) shows only the next one; its introduction closes the panel.
+        // lesson's tag message (3010, every 3 s) shows only the next one, which hides once its target is behind the
+        // camera (moved past it); its introduction closes the panel.
         // KnowAmmeter's concept opens PhysicsAnimPanel, which plays its mesh anim forward (the length label counts
         // up to its number); the third concept page closes it, which clears the label.
         [Fact]
@@ -642,6 +719,13 @@ namespace Tests
             Assert.Equal("TagDetail 1", tags[1].GetComponentInChildren<Text>(true).text);
             Assert.Equal(new[] { 0 }, Shown());
             Assert.True(EngineLoop.RunUntil(() => Shown().SequenceEqual(new[] { 1 }), 10));
+            CanvasGroup shown = tags[1].GetComponent<CanvasGroup>();
+            Assert.True(EngineLoop.RunUntil(() => shown.alpha == 1, 10));
+            Camera cam = Camera.main;
+            Transform target = (Transform)typeof(TagItem).GetField("_CurrTarget", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(tags[1]);
+            cam.transform.position = target.position + 10 * cam.transform.forward;
+            EngineLoop.RunFrames(2);
+            Assert.Equal(0f, shown.alpha);
             AppLesson.Click("IntroduceBtn");
             Assert.False(tagPanel.gameObject.activeSelf);
             Assert.Empty(AppLesson.Errors);

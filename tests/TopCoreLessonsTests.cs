@@ -111,6 +111,10 @@ namespace Tests
                 glasses.slider.value = v;
                 Assert.Equal(v != 20, glasses.rawImage.material == null);
             }
+            // Left sharp, the App gives way to the Introduce, which starts sharp too.
+            glasses.slider.value = glasses.guangxianObjs[6].activeSelf ? 30 : 10;
+            AppLesson.Click("IntroduceBtn");
+            Assert.Null(glasses.rawImage.material);
             Assert.Empty(AppLesson.Errors);
         }
 
@@ -168,6 +172,38 @@ namespace Tests
             Assert.Equal(start, Part("凹透镜1").position);
             AppTest.MouseDrag(Part("凸透镜1").position, holder.transform.position + new Vector3(0.3f, 0, 0));
             Assert.Equal(holder.targetPos1.position, Part("凸透镜1").position);
+            Assert.Empty(AppLesson.Errors);
+        }
+
+        // Geopotential's App: the height menu's raise button lifts the holder (its clip "shangsheng"); after the Concept
+        // and the App again, which set the holder down, it lifts it again.
+        [Fact]
+        public void GeopotentialRaisesAgainAfterLeaving()
+        {
+            GeopotentialController lesson = (GeopotentialController)AppLesson.Open("GeopotentialController");
+            foreach (string section in new[] { "IntroduceBtn", "ConceptBtn" })
+            {
+                AppLesson.Click(section);
+                AppLesson.Click("AppBtn");
+                AppLesson.Click(lesson.gaoduuibtn.GetComponent<Button>());
+                AppLesson.Click(lesson.gaodu_highuibtn.GetComponent<Button>(), 1);
+                Assert.True(AppLesson.Playing("shangsheng"), section);
+                EngineLoop.RunFrames(150);
+            }
+            Assert.Empty(AppLesson.Errors);
+        }
+
+        // Eye: the left arrow from the app section back to the last concept page shows the brain (danao) again.
+        [Fact]
+        public void EyeBackFromTheAppShowsTheBrain()
+        {
+            EyeController lesson = (EyeController)AppLesson.Open("EyeController");
+            AppLesson.Click("ConceptBtn", 70);
+            for (int i = 0; i < 6; i++)
+                AppLesson.Click("SwitchRBtn", 70);
+            Assert.False(lesson.danao.activeInHierarchy);
+            AppLesson.Click("SwitchLBtn");
+            Assert.True(lesson.danao.activeInHierarchy);
             Assert.Empty(AppLesson.Errors);
         }
 

@@ -614,6 +614,23 @@ namespace Tests
                 l.targets = t;
                 l.tagHideStrategy = GarbeTecTagHideStrategy.OnOppositeDirHide;
             }) },
+            { "GarbeTecTagLine: a timed label (OnTimeOutHide) shows, and goes once its time is up", () =>
+            {
+                GameObject label = Scene("label", g =>
+                {
+                    GameObject part = new GameObject("part");
+                    part.transform.position = new Vector3(0, 0, 5);
+                    g.AddComponent<RectTransform>();
+                    Child(g, "Circle").AddComponent<RectTransform>().gameObject.AddComponent<Image>();
+                    GarbeTecTagLine l = g.AddComponent<GarbeTecTagLine>();
+                    l.targets = new[] { part.transform };
+                    l.tagHideStrategy = GarbeTecTagHideStrategy.OnTimeOutHide;
+                });
+                Run(20);
+                Assert.Equal(1f, label.GetComponent<CanvasGroup>().alpha);
+                Run(90);
+                Assert.False(label.activeSelf);
+            } },
             { "TagLine: a label hidden from behind its part (isHideAtOnce)", () => LabelHidesFromBehind((g, t) =>
             {
                 TagLine l = g.AddComponent<TagLine>();
@@ -706,7 +723,7 @@ namespace Tests
                 Assert.True(Vector3.Distance(new Vector3(-0.29f, 0.12f, -0.8f), b.transform.localPosition) < 1e-3f);
                 pool.RecycleObj(b);
                 Assert.False(b.activeSelf);
-                Assert.Same(b, pool.GetObj("bubble1", Vector3.zero, false, parent, b));
+                Assert.Same(b, pool.GetObj("bubble1", Vector3.zero, false, parent, Resources.Load<GameObject>("bubble")));
                 Assert.True(b.activeSelf);
             } },
             { "lamSmoke: the helicopter's rotor smoke, three levels under the copter, runs through a flight", () =>
@@ -777,7 +794,7 @@ namespace Tests
             Assert.True(a.cardBtn.interactable);
         }
 
-        // The count games' crystal: colouring opens its panel, where a gem dragged onto a face
+        // The count games' crystal (which one finger on the screen leaves alone): colouring opens its panel, where a gem dragged onto a face
         // colours it with the gem's colour; with every face coloured the game is complete (its
         // done panel, closed until then, opens); once more (btn_cx) puts every face back to its
         // idle material and reopens the first panel.
@@ -787,6 +804,11 @@ namespace Tests
         public void CountGameColoursTheFacesAndOnceMoreResetsThem(string scene, string count, string face)
         {
             Component c = Open<Component>(scene);
+            // One finger on the screen: the crystal's pinch zoom waits for a second one.
+            Input.SetTouches(new Touch { phase = TouchPhase.Moved });
+            Run(2);
+            Input.SetTouches();
+            NoErrors();
             c = GameObject.Find(count).GetComponent(count);
             Transform panel = ((GameObject)Field(c, "game_02")).transform;
             Assert.False(panel.gameObject.activeSelf || ((GameObject)Field(c, "game_03")).activeSelf);
@@ -830,6 +852,24 @@ namespace Tests
             Assert.False(controls.enabled || c.rotateJoystick.activeSelf);
             Press(c.construBtn, 0);
             Assert.True(c.itemZhishiIndtroduceObj.activeSelf);
+            NoErrors();
+        }
+
+        // Airship: up raises it a level a press; at the top (6) it has risen there and up is off;
+        // down from the top brings it a level lower.
+        [Fact]
+        public void AirshipClimbsToTheTopAndComesDown()
+        {
+            LaunchController c = Open<LaunchController>("LaunchController");
+            Press(c.playBtn.transform, 0);
+            for (int i = 0; i < c.maxTop; i++)
+                Press(c.upBtn, 0);
+            Run(120);
+            float level = 1 / (float)Field(c, "UpOrDownSpeedValue");
+            Assert.False(c.upBtn.interactable);
+            Assert.Equal(c.maxTop * level, c.feiting.transform.localPosition.y, 3);
+            Press(c.downBtn, 120);
+            Assert.Equal((c.maxTop - 1) * level, c.feiting.transform.localPosition.y, 3);
             NoErrors();
         }
 

@@ -268,6 +268,23 @@ namespace Tests
             Assert.Equal(108, u.Coins);
         }
 
+        // A failed submit (the server answers an HTML error page) tells of the failed connection and
+        // keeps the form with what the user wrote.
+        [Fact]
+        public void AskForKnowledgeThatFailsKeepsTheForm()
+        {
+            LogIn(splash: true);
+            OpenUserCentre();
+            var ask = Find<QiuZhiShiManager>();
+            Server.Route("POST app/usercenter/userinterest", r => new Server.Reply { Status = 502, ContentType = "text/html", Data = System.Text.Encoding.UTF8.GetBytes("<html>502 Bad Gateway</html>") });
+            Tap(ask, "show");
+            (ask.name.text, ask.content.text) = ("火山", "想看火山喷发的实验");
+            Tap(ask.main.transform, "submit");
+            Assert.True(Wait(() => Toast == "与服务器连接失败！请检查网络或稍后再试！"));
+            Assert.True(ask.main.activeSelf);
+            Assert.Equal(("火山", "想看火山喷发的实验"), (ask.name.text, ask.content.text));
+        }
+
         [Fact]
         public void AskForKnowledgeListsAnswersAndReplies()
         {
@@ -469,6 +486,23 @@ namespace Tests
             DropGalleryCopies();
             Press(photo.rec2photoBtn, 0);
             Assert.True(photo.qiehuanAni.IsPlaying("rec2photo"));
+        }
+
+        // A recording stopped early and started again runs its own 15 s: the first one's stop is not
+        // left pending.
+        [Fact]
+        public void RecordingStartedAgainRunsItsFullLength()
+        {
+            KeepToasts();
+            var photo = OpenMenu().GetComponentInChildren<PhotoController>();
+            var rec = photo.GetComponent<RecoderController>();
+            Press(photo.photo2recBtn, 0);
+            Press(photo.mainBtn, 150);
+            Press(photo.mainBtn, 0);
+            Assert.False(rec.isRecodering());
+            Press(photo.mainBtn, 360);
+            Assert.True(rec.isRecodering() && rec.stopimg.activeSelf);
+            DropGalleryCopies();
         }
 
         // Photo mode's capture (the menu's ShareController) goes to the phone's fixed path
