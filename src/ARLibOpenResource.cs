@@ -63,8 +63,7 @@ public class ARLibOpenResource : MonoBehaviour
                 OpenItemAction.runningAS.Unload(true);
                 OpenItemAction.runningAS = null;
             }
-            ItemSceneController.runningBundleStream?.Close();
-            ItemSceneController.runningBundleStream = null;
+            ItemSceneController.CloseBundleStream();
             DeviceIdGetUtils.closeUnity11();
         }
     }
@@ -118,8 +117,7 @@ public class ARLibOpenResource : MonoBehaviour
             OpenItemAction.runningAS.Unload(true);
             OpenItemAction.runningAS = null;
         }
-        ItemSceneController.runningBundleStream?.Close();
-        ItemSceneController.runningBundleStream = null;
+        ItemSceneController.CloseBundleStream();
 
         if (string.IsNullOrEmpty(path))
         {

@@ -69,6 +69,15 @@ public class ItemSceneController : MonoBehaviour
 
     public MemberController memberController;
     internal static DecryptFileStream runningBundleStream;
+
+    /// <summary>
+    /// Disposes the decrypting stream kept open for the running bundle, if any.
+    /// </summary>
+    internal static void CloseBundleStream()
+    {
+        runningBundleStream?.Dispose();
+        runningBundleStream = null;
+    }
     // Use this for initialization
     void Start()
     {
@@ -84,11 +93,7 @@ public class ItemSceneController : MonoBehaviour
         {
             OpenItemAction.runningAS.Unload(true);
             OpenItemAction.runningAS = null;
-            if (runningBundleStream != null)
-            {
-                runningBundleStream.Dispose();
-                runningBundleStream = null;
-            }
+            CloseBundleStream();
         }
 
         var canvas = GameObject.Find("FirstSceneManager");
@@ -885,11 +890,7 @@ public class ItemSceneController : MonoBehaviour
         {
             OpenItemAction.runningAS.Unload(true);
             OpenItemAction.runningAS = null;
-            if (runningBundleStream != null)
-            {
-                runningBundleStream.Dispose();
-                runningBundleStream = null;
-            }
+            CloseBundleStream();
         }
         if (downloadStateRefresh)
         {
@@ -904,10 +905,9 @@ public class ItemSceneController : MonoBehaviour
         DecryptFileStream fileStream = null;   //文件流
         AssetBundleCreateRequest bundleLoadRequest;
         // A stream left by a bundle that was unloaded elsewhere still holds the file, so it is disposed here.
-        if (runningBundleStream != null && OpenItemAction.runningAS == null)
+        if (OpenItemAction.runningAS == null)
         {
-            runningBundleStream.Dispose();
-            runningBundleStream = null;
+            CloseBundleStream();
         }
         // Encrypted bundles are read through a decrypting stream that must stay open while the
         // bundle is in use, so it is disposed only when the bundle is unloaded.

@@ -44,11 +44,7 @@ public class LoadingScreen : MonoBehaviour
             OpenItemAction.runningAS.Unload(true);
             OpenItemAction.runningAS = null;
         }
-        if (ItemSceneController.runningBundleStream != null)
-        {
-            ItemSceneController.runningBundleStream.Dispose();
-            ItemSceneController.runningBundleStream = null;
-        }
+        ItemSceneController.CloseBundleStream();
         AssetBundleCreateRequest request;
         DecryptFileStream fileStream = null;
         bool cached = data != null && url == (PublicFunction.getPlatform() == "android" ? data.resourcefileAndroid : data.resourcefileIos);
