@@ -178,12 +178,7 @@ namespace DRASALOR.App
                 toggle4.Init(false);
             SetObjActive(app, true);
             SetObjActive(idle, true);
-            SetObjActive(jaab, false);
-            SetObjActive(jabc, false);
-            SetObjActive(jbab, false);
-            SetObjActive(jbbc, false);
-            SetObjActive(jajb, false);
-            SetObjActive(abbc, false);
+            HideResults();
             SetObjActive(a, false);
             SetObjActive(b, false);
             SetObjActive(ab, false);
@@ -321,6 +316,19 @@ namespace DRASALOR.App
         }
 
         /// <summary>
+        /// Hides the six judgement results (jaab, jabc, jbab, jbbc, jajb, abbc).
+        /// </summary>
+        private void HideResults()
+        {
+            SetObjActive(jaab, false);
+            SetObjActive(jabc, false);
+            SetObjActive(jbab, false);
+            SetObjActive(jbbc, false);
+            SetObjActive(jajb, false);
+            SetObjActive(abbc, false);
+        }
+
+        /// <summary>
         /// Only combinations of exactly two conditions react. One, three or four selections, or
         /// none, leave the operate panel open and change nothing. Tip index 1 is shown for ab + bc,
         /// 2 for a + b, and 0 for each side-angle pairing.
@@ -329,12 +337,7 @@ namespace DRASALOR.App
         {
             if ((_T1 ? 1 : 0) + (_T2 ? 1 : 0) + (_T3 ? 1 : 0) + (_T4 ? 1 : 0) == 2)
             {
-                SetObjActive(jaab, false);
-                SetObjActive(jabc, false);
-                SetObjActive(jbab, false);
-                SetObjActive(jbbc, false);
-                SetObjActive(jajb, false);
-                SetObjActive(abbc, false);
+                HideResults();
             }
             if (_T1 && _T2 && !_T3 && !_T4)
             {
