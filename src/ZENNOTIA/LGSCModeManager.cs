@@ -212,6 +212,7 @@ namespace ZENNOTIA {
                 IsAnim = false;
                 Game_Water[2].SetActive(true);
                 Int_Zuo = 0;
+                Int_Shui = 0;
                 Game_Tu.GetComponent<MeshRenderer>().material = Mate_Tu[0];
                 LGSCMainUIManager.Instance.Showhidden(false);
             }
