@@ -289,6 +289,8 @@ namespace ZENNOTIA
         {
             // The meat is shrunk back, and the completion hides it and stops the model. The tween
             // may kill itself from its own completion here.
+            if (mainScript.toushiTweer != null)
+                mainScript.toushiTweer.Kill(false);
             mainScript.toushiTweer = mainScript.rouObj.transform.DOScale(new Vector3(0.1f, 0.1f, 0.1f), 0.1f).OnComplete(delegate ()
             {
                 if (mainScript.toushiTweer != null)
