@@ -292,6 +292,8 @@ namespace ZENNOTIA
         public void backformConstruct_Child()
         {
             //食物刚刚拿没有动「。。」会触发onComplete,可能是dotween的一贯作风吧，kill
+            if (mainScript.toushiTweer != null)
+                mainScript.toushiTweer.Kill();
             mainScript.toushiTweer = mainScript.rouObj.transform.DOScale(new Vector3(0.1f, 0.1f, 0.1f), 0.1f).OnComplete(delegate ()
             {
 
