@@ -70,9 +70,9 @@ namespace ZENNOTIA
 
             transform.DOMove(vec, timer,false).OnComplete(()=> 
             {
-                if (callback!=null)
+                if (_callback!=null)
                 {
-                    callback();
+                    _callback();
                 }
             });
         }
