@@ -149,7 +149,7 @@ public class ZhiShiWebRequestModel : NewWebRequestModel
     /// <param name="callback"></param>
     public static void getSearchResult(string kw, int size, int cp, OnRequestCallbackCommon callback)
     {
-        HTTPRequest request = new HTTPRequest(new System.Uri(NewUrlUtils.baseUrl + NewUrlUtils.searchAll + "?size=" + size + "&cp=" + cp + "&kw=" + kw), HTTPMethods.Get, (request, response) =>
+        HTTPRequest request = new HTTPRequest(new System.Uri(NewUrlUtils.baseUrl + NewUrlUtils.searchAll + "?size=" + size + "&cp=" + cp + "&kw=" + System.Uri.EscapeDataString(kw)), HTTPMethods.Get, (request, response) =>
         {
             if (response != null && response.IsSuccess)
             {
