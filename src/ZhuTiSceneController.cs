@@ -66,7 +66,7 @@ public class ZhuTiSceneController : MonoBehaviour
             buyPagePriceBtnText.text = ((mData.weekPrice)).ToString();
             buyPageTitle.text = mData.title;
             introduceText.text = "　　" + mData.introduce;
-            resourceCountText.text = String.Format("累计{0}个知识", mData.resList.Count);
+            resourceCountText.text = String.Format("累计{0}个知识", mData.resList != null ? mData.resList.Count : 0);
             buyBtn.onClick.AddListener(() =>
             {
                 showBuyPage(true);
