@@ -20,6 +20,7 @@ public class drasalor_BaolongAnimatorSceneController : MonoBehaviour
     public GameObject yunshiObj;
     public GameObject backBtn;
     public GameObject baozhaEffect;
+    Vector3 yunshiStartPos;
 
     string[] introduceTxts;
 
@@ -28,6 +29,7 @@ public class drasalor_BaolongAnimatorSceneController : MonoBehaviour
         yilong = flyAni.gameObject;
         flyPath = yilong.GetComponent<DOTweenPath>();
         introduceTxts = GetComponent<drasalor_baolongTexts>().aniStepTexts;
+        yunshiStartPos = yunshiObj.transform.localPosition;
     }
 
     // Update is called once per frame
@@ -156,6 +158,7 @@ public class drasalor_BaolongAnimatorSceneController : MonoBehaviour
         effect.SetActive(false);
         baozhaEffect.SetActive(false);
         yunshiObj.SetActive(false);
+        yunshiObj.transform.localPosition = yunshiStartPos;
         curStep = 0;
         huoshanObj.SetActive(false);
         backBtn.SetActive(false);
