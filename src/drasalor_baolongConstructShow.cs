@@ -191,6 +191,7 @@ public class drasalor_baolongConstructShow : MonoBehaviour
         }
         else{
             mainScript.kejiActionManage.startDisappear(true);
+            mainScript.yachiCamera.SetActive(false);
         }
         // As elsewhere, scaling 1 to 1 is only a timer; it re-enables the arrows after diguiTime
         // seconds.
