@@ -173,9 +173,9 @@ public partial class drasalor_chunfen : MonoBehaviour
             mainPageT.DOAnchorPosX(AppSetting.liuhaiWid + mainPageT.anchoredPosition3D.x, 0);
         }
 
-        // When inArMode is false, the model sits under the plane finder's parent. Otherwise the
+        // When inArMode is true, the model sits under the plane finder's parent. Otherwise the
         // image-target setup is used.
-        if (!inArMode)
+        if (inArMode)
         {
             planeFinder.SetActive(true);
             planePatent.SetActive(true);
