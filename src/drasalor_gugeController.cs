@@ -345,9 +345,10 @@ public partial class drasalor_gugeController : MonoBehaviour
             }
         }
 
-        // A new selection cancels the previous joint's end timer so it can't close the view early.
+        // A new selection cancels the previous joint's end timers so they can't close the view early.
         // lastShowObj is hidden before the new one is shown.
         CancelInvoke("endGuanjiePlay");
+        CancelInvoke("endGuanjieAction");
         if (lastShowObj != null)
         {
             lastShowObj.SetActive(false);
