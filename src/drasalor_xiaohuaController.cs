@@ -223,6 +223,8 @@ public partial class drasalor_xiaohuaController : MonoBehaviour
             {
                 pageFlagTween.Kill();
             }
+            PingguoOfAni.SetActive(false);
+            juziOfAni.SetActive(false);
             // Clears isAnimating and the overlay, so a new fruit can be eaten after leaving and
             // re-entering.
             resetAniParam();
