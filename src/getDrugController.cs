@@ -264,14 +264,16 @@ public class getDrugController : ChemistryCharacterBase
         CancelInvoke();
         sliderBtn.close();
         famaBtn.close();
-        // The rider starts at maxValue. youmaSlide treats reaching 0 as zeroed.
-        slider.value=slider.maxValue;
         luomuslider.Init();
         fangyaoCircle.Init();
         quyaoCircle.Init();
         enableAllToggle(true, true);
         curSelectToggle = new List<Toggle>();
         _IsTiaoLing = true;
+        _youmaAni = null;
+        // The rider starts at maxValue. youmaSlide treats reaching 0 as zeroed. Set after the flags,
+        // so the change samples the zeroing clip at its start instead of ending a weighing.
+        slider.value=slider.maxValue;
         quyaoMassText.text = "";
         fangyaoMassText.text = "";
         _curVolue = 0;
