@@ -223,10 +223,11 @@ public class xitongController : MonoBehaviour
         CancelInvoke("enableRotateScript");
         Invoke("enableRotateScript", 0.5f);
         changeSliderTipText(value);
-        // The end position 8 hides the last system and the slider label and shows the flag effect
+        // The end position 8 hides every system and the slider label and shows the flag effect
         // instead.
         if (value==8)
         {
+            setXiTongStateAtValue(xitongOrderList.Count, 0f);
             danaoObj.SetActive(false);
             flagEffect.SetActive(true);
             sliderText.transform.parent.gameObject.SetActive(false);
