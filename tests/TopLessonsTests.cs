@@ -232,7 +232,7 @@ namespace Tests
                 Press(c.leftArrow, 0);
                 Assert.Equal("赤道", c.firstTitleText.text);
             } },
-            { "xitongController: the slider names the system and ends on the flag", () =>
+            { "xitongController: the slider names the system and ends on the flag, with every system hidden", () =>
             {
                 xitongController c = Open<xitongController>("xitongController");
                 c.bottomSlider.value = 2.3f;
@@ -240,6 +240,7 @@ namespace Tests
                 Assert.False(c.flagEffect.activeSelf);
                 c.bottomSlider.value = c.bottomSlider.maxValue;
                 Assert.True(c.flagEffect.activeSelf);
+                Assert.False(c.gugeObj.activeSelf || c.huxiObj.activeSelf || c.danaoObj.activeSelf);
             } },
             { "xitongController: the switch button shows the system toggles with the whole body; a toggle shows its system alone, and with none on the flag shows", () =>
             {
