@@ -289,7 +289,7 @@ namespace Tests
                 Press(c.huxiModeUIs.transform.Find("backBtn"), 0);
                 Assert.True(c.mainIntroduceObj.activeSelf && !c.huxiModeUIs.activeSelf && !c.feiAni.isPlaying);
             } },
-            { "drasalor_xiaohuaController: a fruit dragged from the plate to the mouth is eaten; another let go while it is eaten goes back with a tip, its text set", () =>
+            { "drasalor_xiaohuaController: a fruit dragged from the plate to the mouth is eaten; another let go while it is eaten goes back with a tip, its text set; leaving the page hides the eaten fruit", () =>
             {
                 var c = Open<drasalor_xiaohuaController>("drasalor_xiaohuaController");
                 Assert.False(c.panziObj.activeSelf || c.juziOfAni.activeSelf || c.PingguoOfAni.activeSelf || c.heloObj.activeSelf);
@@ -303,6 +303,8 @@ namespace Tests
                 Assert.Equal(start, orange.position);
                 Assert.True(c.caozuoTips.activeSelf);
                 Assert.Equal("已经吃饱啦，待会再吃吧", c.caozuoTips.GetComponentInChildren<Text>().text);
+                Press(c.quweiIntroduce.transform.Find("backBtn"));
+                Assert.False(c.PingguoOfAni.activeSelf);
             } },
             { "drasalor_xueyexunhuanController: the circulation button shows the circulation and its page, again hides them; the heart button opens the heart, whose flag shows while it is turned away, back returns and hides the flag", () =>
             {
