@@ -306,6 +306,16 @@ namespace Tests
                 Press(c.quweiIntroduce.transform.Find("backBtn"));
                 Assert.False(c.PingguoOfAni.activeSelf);
             } },
+            { "drasalor_gugeController: a joint picked in the 3 s after the last joint's demo ends stays shown, with its window", () =>
+            {
+                var c = Open<drasalor_gugeController>("drasalor_gugeController");
+                Press(c.construBtn, 15);
+                Next(c); // the first joint
+                Run(200); // its 6 s demo ends
+                Next(c);
+                Run(100);
+                Assert.True(c.chezhouObj.activeSelf && c.detailWindow.activeSelf);
+            } },
             { "drasalor_xueyexunhuanController: the circulation button shows the circulation and its page, again hides them; the heart button opens the heart, whose flag shows while it is turned away, back returns and hides the flag", () =>
             {
                 var c = Open<drasalor_xueyexunhuanController>("drasalor_xueyexunhuanController");
