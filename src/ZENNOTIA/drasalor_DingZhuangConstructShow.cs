@@ -267,6 +267,10 @@ namespace ZENNOTIA
         /// </summary>
         public void backformConstruct_Child()
         {
+            if (mainScript.toushiTweer != null)
+            {
+                mainScript.toushiTweer.Kill(false);
+            }
             // The kill inside the completion handler targets a tween that has already finished.
             mainScript.toushiTweer = mainScript.rouObj.transform.DOScale(new Vector3(0.1f, 0.1f, 0.1f), 0.1f).OnComplete(()=>{
                 if (mainScript.toushiTweer != null)
