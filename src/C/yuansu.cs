@@ -47,9 +47,9 @@ namespace C{
             callback = _callback;
             transform.DOMove(vec, timer).OnComplete(() =>
             {
-                if (callback != null)
+                if (_callback != null)
                 {
-                    callback();
+                    _callback();
                 }
             });
         }
