@@ -88,6 +88,23 @@ namespace Tests
             Assert.True(ui.Btn_You.interactable);
         }
 
+        // LGSC: the soil changes at every second tap; a new run starts the stages over.
+        [Fact]
+        public void LgscNewRunRestartsTheSoil()
+        {
+            Open("LGSCStartApp");
+            var ui = LGSCMainUIManager.Instance;
+            var model = LGSCModeManager.Instance;
+            Press(ui.experimentBtn, 0);
+            for (int i = 0; i < 8; i++)
+                Press(i % 2 == 0 ? ui.Btn_Zuo : ui.Btn_You, 40);
+            Press(ui.backBtn, 0);
+            Press(ui.experimentBtn, 0);
+            Press(ui.Btn_Zuo, 40);
+            Press(ui.Btn_You, 40);
+            Assert.Equal(1, System.Array.IndexOf(model.Mate_Tu, model.Game_Tu.GetComponent<MeshRenderer>().sharedMaterial));
+        }
+
         // Shuinian: on the experiment page, adding water goes to step 2 and enables removing.
         [Fact]
         public void ShuinianAddWater()
