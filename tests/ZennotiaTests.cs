@@ -478,5 +478,22 @@ namespace Tests
             Assert.Equal(length, root.lengthObj.GetComponentsInChildren<TextMesh>(true)[0].text);
             Assert.Empty(Errors);
         }
+
+        // Dinosaur tours: leaving the text page while the feeding step's meat still grows stops its
+        // growth; the meat goes back to its base scale.
+        [Theory]
+        [InlineData(typeof(drasalor_DingZhuangConstructShow))]
+        [InlineData(typeof(drasalor_JianLongConstructShow))]
+        [InlineData(typeof(drasalor_SnajiaoLongConstructShow))]
+        public void DinosaurLeftWhileFeedingStopsTheMeat(System.Type show)
+        {
+            Open(show.Name, Host.DalvidorRig.Register);
+            var root = Object.FindObjectOfType<drasalor_baolong>();
+            Press(root.FirstUI.transform.Find("textControlClickBtn"), 0);
+            Press(root.rightArrowBtn, 60);
+            Press(root.detailsUI.transform.Find("backFormTextControlBtn"), 360);
+            Assert.Equal(0.1f, root.rouObj.transform.localScale.x, 3);
+            Assert.Empty(Errors);
+        }
     }
 }
