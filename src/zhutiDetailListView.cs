@@ -32,8 +32,7 @@ public class zhutiDetailListView : MonoBehaviour
     }
 
     /// <summary>
-    /// Replaces the data and selects the first entry by name. Null data is not guarded: reading the
-    /// count throws before the list is built.
+    /// Replaces the data and selects the first entry by name. Null data builds an empty list.
     /// </summary>
     public void initListView(List<BookResourceItemBean> data, Action<BookResourceItemBean> clickhandler) 
     {
@@ -42,7 +41,7 @@ public class zhutiDetailListView : MonoBehaviour
             curClickedName = data[0].name;
         }
         this.clickhandler = clickhandler;
-        mItemTotalCount = mGridViewDatas.Count;
+        mItemTotalCount = mGridViewDatas != null ? mGridViewDatas.Count : 0;
         // Rows are rounded up, so 7 items give 7/3 = 2 and one more for the remainder, 3 rows with
         // the last holding a single cell.
         int row= mItemTotalCount / mItemCountPerRow;
