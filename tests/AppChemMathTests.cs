@@ -134,6 +134,21 @@ namespace Tests
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 
+        // getDrug's App pressed again after the weights are placed and the rider moved partway starts over at the
+        // rider's zeroing: once its opening clip ends, the rider's slider button shows.
+        [Fact]
+        public void GetDrugAppAgainMidWeighingStartsAtTheRider()
+        {
+            Component c = AppLesson.Open("getDrugController");
+            AppLesson.Click("AppBtn", 1);
+            foreach (string press in "slider=0>luomuslider=0.5>famaBtn>20g>20g2>slider=5".Split('>'))
+                Use(press);
+            AppLesson.Click("AppBtn", 1);
+            Assert.True(EngineLoop.RunUntil(() => Field<GameObject>(c, "operateUI").activeInHierarchy, 20), "operateUI");
+            Assert.True(Field<BalanceExtendUI>(c, "sliderBtn").gameObject.activeInHierarchy, "sliderBtn");
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
+
         // Controls that the code shows or turns on only from its App (or a later step) on, and what its Introduce hides until
         // a later step (tips, lab panels, later models), can't be pressed or seen at the lesson's start; the step given (its
         // main panel's buttons in turn) shows the first of them again; a step "<label>=<text>": the lesson's label reads the text
