@@ -264,12 +264,13 @@ namespace ZENNOTIA
                 mainScript.yachiCamera.SetActive(true);
                 mainScript.kejiActionManage.gameObject.SetActive(true);
                 // The technology scene is activated before it starts appearing. Every other step
-                // only calls its disappear routine.
+                // calls its disappear routine and turns the teeth camera off.
                 mainScript.kejiActionManage.startAppear(true);
             }
             else
             {
                 mainScript.kejiActionManage.startDisappear(true);
+                mainScript.yachiCamera.SetActive(false);
             }
 
             // A scale tween to 1 is used as a timer. Its duration is the per-step lock time: 1 s
