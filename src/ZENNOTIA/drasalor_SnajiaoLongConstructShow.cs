@@ -273,6 +273,7 @@ namespace ZENNOTIA
             else
             {
                 mainScript.kejiActionManage.startDisappear(true);
+                mainScript.yachiCamera.SetActive(false);
             }
 
 
