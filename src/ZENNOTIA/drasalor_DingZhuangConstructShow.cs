@@ -250,6 +250,7 @@ namespace ZENNOTIA
             else
             {
                 mainScript.kejiActionManage.startDisappear(true);
+                mainScript.yachiCamera.SetActive(false);
             }
 
             // Scaling to 1 is used only as a timer: after length seconds the arrow buttons are
