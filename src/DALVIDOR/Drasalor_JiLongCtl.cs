@@ -239,6 +239,7 @@ namespace DALVIDOR
             else
             {
                 this.mainScript.kejiActionManage.startDisappear(true);
+                this.mainScript.yachiCamera.SetActive(false);
             }
             // Pages 6 to 8 switch on idle animations at 4 to 6 second spacing; every other page
             // switches them off.
