@@ -150,6 +150,16 @@ namespace Tests
                 Run(60);
                 Assert.True(c.rightArrowBtn.interactable);
             } },
+            { "drasalor_baolongConstructShow: the teeth step (the eighth) turns the teeth camera on, and the next step turns it off", () =>
+            {
+                drasalor_baolong c = Open<drasalor_baolong>("drasalor_baolong");
+                Press(c.FirstUI.transform.Find("textControlClickBtn"), 0);
+                for (int i = 0; i < 7; i++)
+                    Press(c.rightArrowBtn, 0);
+                Assert.True(c.yachiCamera.activeSelf);
+                Press(c.rightArrowBtn, 0);
+                Assert.False(c.yachiCamera.activeSelf);
+            } },
             { "drasalor_baolongAniTextShowController: its pages open hidden; walk mode's attack button attacks and shows an attack caption in the bubble beside it, sized to the text, for 4 s; back leaves walk mode", () =>
             {
                 var c = Open<drasalor_baolongAniTextShowController>("drasalor_baolong");
