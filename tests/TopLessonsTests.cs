@@ -242,6 +242,12 @@ namespace Tests
                 Press(c.leftArrow, 0);
                 Assert.Equal("赤道", c.firstTitleText.text);
             } },
+            { "drasalor_chunfen: in AR mode (the default) the model sits under the plane finder's parent", () =>
+            {
+                drasalor_chunfen c = Open<drasalor_chunfen>("drasalor_chunfen");
+                Assert.True(c.planeFinder.activeSelf);
+                Assert.Same(c.planePatent.transform, c.mainModel.parent);
+            } },
             { "xitongController: the slider names the system and ends on the flag, with every system hidden", () =>
             {
                 xitongController c = Open<xitongController>("xitongController");
