@@ -200,10 +200,11 @@ namespace Tests
                 Assert.True(c.dixing.activeSelf && c.fallowCamera.activeSelf);
                 Assert.Equal("Untagged", c.skyboxCamera.tag);
             } },
-            { "drasalor_BaolongAnimatorSceneController: play, then next, then nothing past the last step", () =>
+            { "drasalor_BaolongAnimatorSceneController: play, then next, then nothing past the last step; back puts the meteor back at its start", () =>
             {
                 var c = Open<drasalor_BaolongAnimatorSceneController>("drasalor_BaolongAnimatorSceneController");
                 string[] texts = c.GetComponent<drasalor_baolongTexts>().aniStepTexts;
+                Vector3 start = c.yunshiObj.transform.localPosition;
                 Assert.False(c.nextBtn.activeSelf);
                 Press(c.transform.Find("startPlayBtn"), 0);
                 Assert.Equal(texts[0], c.introduceText.text);
@@ -217,6 +218,8 @@ namespace Tests
                 Assert.True(c.yunshiObj.activeSelf);
                 Run(190);
                 Assert.True(c.backBtn.activeSelf && c.baozhaEffect.activeSelf);
+                Press(c.backBtn.transform, 0);
+                Assert.Equal(start, c.yunshiObj.transform.localPosition);
             } },
             { "drasalor_jilongController: without AR it opens in its sky view and the dinosaur walks in; then eat shows the fish, construct and eat locked until it is eaten; the AR toggle reloads it, back in the sky view", () =>
             {
