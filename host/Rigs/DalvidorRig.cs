@@ -430,6 +430,7 @@ namespace Host
             new[] { "drasalor_baolong GameManager BeMainUI SiMainUI MainUI", "changeClothes RePlay periodicClick" },
             new[] { "drasalor_BaolongAnimatorSceneController", "startPlay" },
             new[] { "drasalor_BaolongAnimatorSceneController", "clickNextBtn", "nextBtn" },
+            new[] { "drasalor_BaolongAnimatorSceneController", "reset", "backBtn" },
             new[] { "drasalor_jilongController drasalor_xueyexunhuanController", "nextZhishi", "nextBtn" },
             new[] { "drasalor_jilongController drasalor_xueyexunhuanController", "preZhishi", "preBtn" },
             new[] { "drasalor_feiController drasalor_gugeController drasalor_xiaohuaController", "nextZhishi preZhishi", "itemZhishiIndtroduceObj" },

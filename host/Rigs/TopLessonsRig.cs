@@ -130,6 +130,9 @@ namespace Host
                 path.onComplete.AddListener(hunt.pathOver);
                 // Its next button shows once a step has played.
                 hunt.nextBtn = Hidden("nextBtn", root.transform);
+                // The meteor, hidden above the scene until the fifth step drops it to the dinosaur.
+                hunt.yunshiObj = Hidden("yunshiObj", root.transform);
+                hunt.yunshiObj.transform.localPosition = new Vector3(0, 10, 0);
             }
             if (root is drasalor_jilongController dino)
             {
