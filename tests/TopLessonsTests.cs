@@ -150,6 +150,16 @@ namespace Tests
                 Run(60);
                 Assert.True(c.rightArrowBtn.interactable);
             } },
+            { "drasalor_baolongConstructShow: the teeth step (the eighth) turns the teeth camera on, and the next step turns it off", () =>
+            {
+                drasalor_baolong c = Open<drasalor_baolong>("drasalor_baolong");
+                Press(c.FirstUI.transform.Find("textControlClickBtn"), 0);
+                for (int i = 0; i < 7; i++)
+                    Press(c.rightArrowBtn, 0);
+                Assert.True(c.yachiCamera.activeSelf);
+                Press(c.rightArrowBtn, 0);
+                Assert.False(c.yachiCamera.activeSelf);
+            } },
             { "drasalor_baolongAniTextShowController: its pages open hidden; walk mode's attack button attacks and shows an attack caption in the bubble beside it, sized to the text, for 4 s; back leaves walk mode", () =>
             {
                 var c = Open<drasalor_baolongAniTextShowController>("drasalor_baolong");
@@ -190,10 +200,11 @@ namespace Tests
                 Assert.True(c.dixing.activeSelf && c.fallowCamera.activeSelf);
                 Assert.Equal("Untagged", c.skyboxCamera.tag);
             } },
-            { "drasalor_BaolongAnimatorSceneController: play, then next, then nothing past the last step", () =>
+            { "drasalor_BaolongAnimatorSceneController: play, then next, then nothing past the last step; back puts the meteor back at its start", () =>
             {
                 var c = Open<drasalor_BaolongAnimatorSceneController>("drasalor_BaolongAnimatorSceneController");
                 string[] texts = c.GetComponent<drasalor_baolongTexts>().aniStepTexts;
+                Vector3 start = c.yunshiObj.transform.localPosition;
                 Assert.False(c.nextBtn.activeSelf);
                 Press(c.transform.Find("startPlayBtn"), 0);
                 Assert.Equal(texts[0], c.introduceText.text);
@@ -207,6 +218,8 @@ namespace Tests
                 Assert.True(c.yunshiObj.activeSelf);
                 Run(190);
                 Assert.True(c.backBtn.activeSelf && c.baozhaEffect.activeSelf);
+                Press(c.backBtn.transform, 0);
+                Assert.Equal(start, c.yunshiObj.transform.localPosition);
             } },
             { "drasalor_jilongController: without AR it opens in its sky view and the dinosaur walks in; then eat shows the fish, construct and eat locked until it is eaten; the AR toggle reloads it, back in the sky view", () =>
             {
@@ -232,7 +245,13 @@ namespace Tests
                 Press(c.leftArrow, 0);
                 Assert.Equal("赤道", c.firstTitleText.text);
             } },
-            { "xitongController: the slider names the system and ends on the flag", () =>
+            { "drasalor_chunfen: in AR mode (the default) the model sits under the plane finder's parent", () =>
+            {
+                drasalor_chunfen c = Open<drasalor_chunfen>("drasalor_chunfen");
+                Assert.True(c.planeFinder.activeSelf);
+                Assert.Same(c.planePatent.transform, c.mainModel.parent);
+            } },
+            { "xitongController: the slider names the system and ends on the flag, with every system hidden", () =>
             {
                 xitongController c = Open<xitongController>("xitongController");
                 c.bottomSlider.value = 2.3f;
@@ -240,6 +259,7 @@ namespace Tests
                 Assert.False(c.flagEffect.activeSelf);
                 c.bottomSlider.value = c.bottomSlider.maxValue;
                 Assert.True(c.flagEffect.activeSelf);
+                Assert.False(c.gugeObj.activeSelf || c.huxiObj.activeSelf || c.danaoObj.activeSelf);
             } },
             { "xitongController: the switch button shows the system toggles with the whole body; a toggle shows its system alone, and with none on the flag shows", () =>
             {
@@ -288,7 +308,7 @@ namespace Tests
                 Press(c.huxiModeUIs.transform.Find("backBtn"), 0);
                 Assert.True(c.mainIntroduceObj.activeSelf && !c.huxiModeUIs.activeSelf && !c.feiAni.isPlaying);
             } },
-            { "drasalor_xiaohuaController: a fruit dragged from the plate to the mouth is eaten; another let go while it is eaten goes back with a tip, its text set", () =>
+            { "drasalor_xiaohuaController: a fruit dragged from the plate to the mouth is eaten; another let go while it is eaten goes back with a tip, its text set; leaving the page hides the eaten fruit", () =>
             {
                 var c = Open<drasalor_xiaohuaController>("drasalor_xiaohuaController");
                 Assert.False(c.panziObj.activeSelf || c.juziOfAni.activeSelf || c.PingguoOfAni.activeSelf || c.heloObj.activeSelf);
@@ -302,6 +322,18 @@ namespace Tests
                 Assert.Equal(start, orange.position);
                 Assert.True(c.caozuoTips.activeSelf);
                 Assert.Equal("已经吃饱啦，待会再吃吧", c.caozuoTips.GetComponentInChildren<Text>().text);
+                Press(c.quweiIntroduce.transform.Find("backBtn"));
+                Assert.False(c.PingguoOfAni.activeSelf);
+            } },
+            { "drasalor_gugeController: a joint picked in the 3 s after the last joint's demo ends stays shown, with its window", () =>
+            {
+                var c = Open<drasalor_gugeController>("drasalor_gugeController");
+                Press(c.construBtn, 15);
+                Next(c); // the first joint
+                Run(200); // its 6 s demo ends
+                Next(c);
+                Run(100);
+                Assert.True(c.chezhouObj.activeSelf && c.detailWindow.activeSelf);
             } },
             { "drasalor_xueyexunhuanController: the circulation button shows the circulation and its page, again hides them; the heart button opens the heart, whose flag shows while it is turned away, back returns and hides the flag", () =>
             {

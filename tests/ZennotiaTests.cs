@@ -88,6 +88,23 @@ namespace Tests
             Assert.True(ui.Btn_You.interactable);
         }
 
+        // LGSC: the soil changes at every second tap; a new run starts the stages over.
+        [Fact]
+        public void LgscNewRunRestartsTheSoil()
+        {
+            Open("LGSCStartApp");
+            var ui = LGSCMainUIManager.Instance;
+            var model = LGSCModeManager.Instance;
+            Press(ui.experimentBtn, 0);
+            for (int i = 0; i < 8; i++)
+                Press(i % 2 == 0 ? ui.Btn_Zuo : ui.Btn_You, 40);
+            Press(ui.backBtn, 0);
+            Press(ui.experimentBtn, 0);
+            Press(ui.Btn_Zuo, 40);
+            Press(ui.Btn_You, 40);
+            Assert.Equal(1, System.Array.IndexOf(model.Mate_Tu, model.Game_Tu.GetComponent<MeshRenderer>().sharedMaterial));
+        }
+
         // Shuinian: on the experiment page, adding water goes to step 2 and enables removing.
         [Fact]
         public void ShuinianAddWater()
@@ -459,6 +476,23 @@ namespace Tests
             Press(root.FirstUI.transform.Find("textControlClickBtn"), 60);
             Assert.True(root.renObj.activeSelf);
             Assert.Equal(length, root.lengthObj.GetComponentsInChildren<TextMesh>(true)[0].text);
+            Assert.Empty(Errors);
+        }
+
+        // Dinosaur tours: leaving the text page while the feeding step's meat still grows stops its
+        // growth; the meat goes back to its base scale.
+        [Theory]
+        [InlineData(typeof(drasalor_DingZhuangConstructShow))]
+        [InlineData(typeof(drasalor_JianLongConstructShow))]
+        [InlineData(typeof(drasalor_SnajiaoLongConstructShow))]
+        public void DinosaurLeftWhileFeedingStopsTheMeat(System.Type show)
+        {
+            Open(show.Name, Host.DalvidorRig.Register);
+            var root = Object.FindObjectOfType<drasalor_baolong>();
+            Press(root.FirstUI.transform.Find("textControlClickBtn"), 0);
+            Press(root.rightArrowBtn, 60);
+            Press(root.detailsUI.transform.Find("backFormTextControlBtn"), 360);
+            Assert.Equal(0.1f, root.rouObj.transform.localScale.x, 3);
             Assert.Empty(Errors);
         }
     }

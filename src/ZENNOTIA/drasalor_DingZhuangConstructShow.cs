@@ -250,6 +250,7 @@ namespace ZENNOTIA
             else
             {
                 mainScript.kejiActionManage.startDisappear(true);
+                mainScript.yachiCamera.SetActive(false);
             }
 
             // Scaling to 1 is used only as a timer: after length seconds the arrow buttons are
@@ -267,6 +268,10 @@ namespace ZENNOTIA
         /// </summary>
         public void backformConstruct_Child()
         {
+            if (mainScript.toushiTweer != null)
+            {
+                mainScript.toushiTweer.Kill(false);
+            }
             // The kill inside the completion handler targets a tween that has already finished.
             mainScript.toushiTweer = mainScript.rouObj.transform.DOScale(new Vector3(0.1f, 0.1f, 0.1f), 0.1f).OnComplete(()=>{
                 if (mainScript.toushiTweer != null)

@@ -264,12 +264,13 @@ namespace ZENNOTIA
                 mainScript.yachiCamera.SetActive(true);
                 mainScript.kejiActionManage.gameObject.SetActive(true);
                 // The technology scene is activated before it starts appearing. Every other step
-                // only calls its disappear routine.
+                // calls its disappear routine and turns the teeth camera off.
                 mainScript.kejiActionManage.startAppear(true);
             }
             else
             {
                 mainScript.kejiActionManage.startDisappear(true);
+                mainScript.yachiCamera.SetActive(false);
             }
 
             // A scale tween to 1 is used as a timer. Its duration is the per-step lock time: 1 s
@@ -289,6 +290,8 @@ namespace ZENNOTIA
         {
             // The meat is shrunk back, and the completion hides it and stops the model. The tween
             // may kill itself from its own completion here.
+            if (mainScript.toushiTweer != null)
+                mainScript.toushiTweer.Kill(false);
             mainScript.toushiTweer = mainScript.rouObj.transform.DOScale(new Vector3(0.1f, 0.1f, 0.1f), 0.1f).OnComplete(delegate ()
             {
                 if (mainScript.toushiTweer != null)
