@@ -40,7 +40,7 @@ namespace UnityEngine.Video
 
         public VideoPlayer()
         {
-            AnimNetLoop.Register(this);
+            MediaLoop.Register(this);
         }
 
         public event EventHandler prepareCompleted;

@@ -54,7 +54,7 @@ namespace UnityEngine
 
         public Animator()
         {
-            AnimNetLoop.Register(this);
+            MediaLoop.Register(this);
         }
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
@@ -115,7 +115,7 @@ namespace UnityEngine
                 s.normalizedTime = normalizedTime;
             else if (!same)
                 s.normalizedTime = 0f;
-            AnimNetLoop.Register(this);
+            MediaLoop.Register(this);
         }
 
         public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity)

@@ -243,7 +243,7 @@ namespace UnityEngine
 
         public Animation()
         {
-            AnimNetLoop.Register(this);
+            MediaLoop.Register(this);
         }
 
         public AnimationClip clip { get; set; }
@@ -325,7 +325,7 @@ namespace UnityEngine
             AnimationState state = GetState(animation);
             if (state == null)
                 return false;
-            AnimNetLoop.Register(this);
+            MediaLoop.Register(this);
             StopOthers(state, mode, 0f);
             state.Start(0f);
             return true;
@@ -346,7 +346,7 @@ namespace UnityEngine
             AnimationState state = GetState(animation);
             if (state == null)
                 return;
-            AnimNetLoop.Register(this);
+            MediaLoop.Register(this);
             StopOthers(state, mode, fadeLength);
             state.Start(fadeLength);
         }
@@ -356,7 +356,7 @@ namespace UnityEngine
             AnimationState state = GetState(animation);
             if (state == null)
                 return;
-            AnimNetLoop.Register(this);
+            MediaLoop.Register(this);
             if (!state.enabled)
             {
                 state.Start(fadeLength);
@@ -379,7 +379,7 @@ namespace UnityEngine
             AnimationState state = GetState(animation);
             if (state == null)
                 return null;
-            AnimNetLoop.Register(this);
+            MediaLoop.Register(this);
             if (queueMode == QueueMode.PlayNow || !isPlaying)
                 StartQueued(state, fade, mode);
             else

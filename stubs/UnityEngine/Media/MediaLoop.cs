@@ -10,7 +10,7 @@ namespace UnityEngine
         void Tick(float deltaTime);
     }
 
-    internal static class AnimNetLoop
+    internal static class MediaLoop
     {
         static readonly List<IFrameTicked> items = new List<IFrameTicked>();
         static readonly HashSet<IFrameTicked> known = new HashSet<IFrameTicked>();
