@@ -52,11 +52,11 @@ namespace DALVIDOR
                 }
                 // txtLen must parse as a float; a value such as "12.5" counts the label down from
                 // 12.5 to 0.0 over 0.2 seconds.
-                float num = float.Parse(this.txtLen);
+                float length = float.Parse(this.txtLen);
                 this.length3dTween = DOTween.To(delegate (float _len) {
                     this.Text3d[0].text = _len.ToString("f1") + "米";
                     this.Text3d[1].text = _len.ToString("f1") + "米";
-                }, num, 0f, 0.2f).SetEase<Tweener>(Ease.Linear).OnComplete<Tweener>(delegate {
+                }, length, 0f, 0.2f).SetEase<Tweener>(Ease.Linear).OnComplete<Tweener>(delegate {
                     this.aniText.SetActive(false);
                 });
                 this.lengthAni.Play("baolonglength");
@@ -90,7 +90,7 @@ namespace DALVIDOR
         /// </summary>
         public void clickConstruct_Child(int curindex)
         {
-            float num = float.Parse(this.txtLen);
+            float length = float.Parse(this.txtLen);
             float num2 = 1f;
             this.mainScript.leftArrowBtn.interactable = false;
             this.mainScript.rightArrowBtn.interactable = false;
@@ -132,7 +132,7 @@ namespace DALVIDOR
                 this.length3dTween = DOTween.To(delegate (float pNewValue) {
                     this.Text3d[0].text = pNewValue.ToString("f1") + "米";
                     this.Text3d[1].text = pNewValue.ToString("f1") + "米";
-                }, 0f, num, 1f).SetEase<Tweener>(Ease.Linear);
+                }, 0f, length, 1f).SetEase<Tweener>(Ease.Linear);
                 this.lengthAni.Play("baolonglength 1");
             }
             else if (this.aniText.activeSelf && ((curindex == 1) || (curindex == (this.mainScript.introduceTxts.Length - 1))))
@@ -144,7 +144,7 @@ namespace DALVIDOR
                 this.length3dTween = DOTween.To(delegate (float pNewValue) {
                     this.Text3d[0].text = pNewValue.ToString("f1") + "米";
                     this.Text3d[1].text = pNewValue.ToString("f1") + "米";
-                }, num, 0f, 0.5f).SetEase<Tweener>(Ease.Linear).OnComplete<Tweener>(delegate {
+                }, length, 0f, 0.5f).SetEase<Tweener>(Ease.Linear).OnComplete<Tweener>(delegate {
                     this.aniText.SetActive(false);
                 });
                 this.mainScript.renObj.SetActive(false);
