@@ -85,18 +85,18 @@ namespace DALVIDOR
 
         /// <summary>
         /// Entering page curindex: every branch below either starts that page's effect or tears it
-        /// down, so moving between any two pages leaves no leftovers. num2 is the seconds the
+        /// down, so moving between any two pages leaves no leftovers. arrowLockTime is the seconds the
         /// arrows stay locked.
         /// </summary>
         public void clickConstruct_Child(int curindex)
         {
             float length = float.Parse(this.txtLen);
-            float num2 = 1f;
+            float arrowLockTime = 1f;
             this.mainScript.leftArrowBtn.interactable = false;
             this.mainScript.rightArrowBtn.interactable = false;
             if (curindex == 0)
             {
-                num2 = 1.5f;
+                arrowLockTime = 1.5f;
                 if (this.length3dTween != null)
                 {
                     this.length3dTween.Kill(false);
@@ -154,7 +154,7 @@ namespace DALVIDOR
             }
             if (curindex == 2)
             {
-                num2 = 1.7f;
+                arrowLockTime = 1.7f;
                 this.runManager.obj.gameObject.SetActive(false);
                 this.mainScript.tianpingObj.localPosition = this.runManager.obj.localPosition;
                 this.mainScript.tianpingObj.gameObject.SetActive(true);
@@ -175,7 +175,7 @@ namespace DALVIDOR
             }
             if (curindex == 1)
             {
-                num2 = 1.5f;
+                arrowLockTime = 1.5f;
                 if (this.isEatRou)
                 {
                     this.EatRou(true);
@@ -196,7 +196,7 @@ namespace DALVIDOR
             }
             if (curindex == 3)
             {
-                num2 = 1f;
+                arrowLockTime = 1f;
                 this.runManager.ground.SetActive(false);
                 this.mainScript.doRotate2ARCamera(this.runManager.obj);
                 this.mainScript.shiqi3dUI.SetActive(true);
@@ -227,7 +227,7 @@ namespace DALVIDOR
             if (curindex == 5)
             {
                 this.mainScript.doRotate2ARCamera(this.runManager.obj);
-                num2 = 2f;
+                arrowLockTime = 2f;
                 if (this.isPlay)
                 {
                     this.runManager.aniEat();
@@ -252,8 +252,8 @@ namespace DALVIDOR
                 this.runManager.toogleIdleAni(false, 10f, 20f);
             }
             // A scale tween to 1 used as a timer: this assumes the object is already at scale 1,
-            // so it changes nothing visible and only re-enables the arrows after num2 seconds.
-            base.transform.DOScale(1f, num2).OnComplete(delegate {
+            // so it changes nothing visible and only re-enables the arrows after arrowLockTime seconds.
+            base.transform.DOScale(1f, arrowLockTime).OnComplete(delegate {
                 this.mainScript.leftArrowBtn.interactable = true;
                 this.mainScript.rightArrowBtn.interactable = true;
             });
