@@ -115,8 +115,8 @@ namespace DALVIDOR
                 // The figure is raised 23 units and then dropped back over 1 second, landing
                 // exactly at its original height.
                 transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y + 23f, transform.localPosition.z);
-                Tweener tweener3 = this.mainScript.renObj.transform.DOLocalMoveY(this.mainScript.renObj.transform.localPosition.y - 23f, 1f, false);
-                tweener3.OnComplete<Tweener>(delegate {
+                Tweener dropTweener = this.mainScript.renObj.transform.DOLocalMoveY(this.mainScript.renObj.transform.localPosition.y - 23f, 1f, false);
+                dropTweener.OnComplete<Tweener>(delegate {
                     this.runManager.anifangyu();
                     this.mainScript.renLengthObj.SetActive(true);
                     this.renLengthAni.Play("baolonglength 1");
