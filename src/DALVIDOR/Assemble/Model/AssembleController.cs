@@ -150,16 +150,16 @@ namespace DALVIDOR.Assemble.Model
         /// <returns>是否全部组装完成</returns>
         public bool AllModelCompleted()
         {
-            bool flag = true;
+            bool allInstalled = true;
             // An empty list counts as complete.
             for (int i = 0; i < assembleModels.Length; i++)
             {
                 if (!assembleModels[i].isinstall)
                 {
-                    flag = false;
+                    allInstalled = false;
                 }
             }
-            return flag;
+            return allInstalled;
         }
 
         /// <summary>
