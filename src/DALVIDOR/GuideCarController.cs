@@ -250,15 +250,15 @@ namespace DALVIDOR
         /// <returns></returns>
         public bool AllCompleted()
         {
-            bool flag = true;
+            bool allInstalled = true;
             for (int i = 0; i < models.Length; i++)
             {
                 if (!models[i].isinstall)
                 {
-                    flag = false;
+                    allInstalled = false;
                 }
             }
-            return flag;
+            return allInstalled;
         }
         /// <summary>
         /// 重置拼装模型数据
