@@ -162,16 +162,16 @@ namespace DALVIDOR
         /// </summary>
         public bool AllCompleted()
         {
-            bool flag = true;
+            bool allInstalled = true;
             for (int i = 0; i < assModels.Length; i++)
             {
                 // An empty assModels counts as complete.
                 if (!assModels[i].isinstall)
                 {
-                    flag = false;
+                    allInstalled = false;
                 }
             }
-            return flag;
+            return allInstalled;
         }
 
         /// <summary>
