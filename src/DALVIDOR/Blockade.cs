@@ -311,19 +311,19 @@ namespace DALVIDOR
         /// </summary>
         private IEnumerator ShowOutLine()
         {
-            int num = 0;
+            int itemIndex = 0;
             while (true)
             {
-                if (num >= (this.items.Length - 1))
+                if (itemIndex >= (this.items.Length - 1))
                 {
                     this.items[this.items.Length - 1].OpenTwinkle(this.helper.codeMat, this.helper.triggerRight);
                     this.nextButtonState(true, "拆解", "开始拆解");
                     break;
                 }
-                this.items[num].OpenTwinkle(this.helper.codeMat, this.helper.triggerRight);
+                this.items[itemIndex].OpenTwinkle(this.helper.codeMat, this.helper.triggerRight);
                 yield return new WaitForSeconds(1f);
-                this.items[num].ClosedTwinkle();
-                num++;
+                this.items[itemIndex].ClosedTwinkle();
+                itemIndex++;
             }
         }
 
