@@ -106,9 +106,9 @@ namespace DALVIDOR
                 // past facing the camera so the side faces the viewer.
                 Quaternion localRotation = this.runManager.obj.localRotation;
                 this.runManager.obj.LookAt(this.mainScript.arCamera.position);
-                float y = this.runManager.obj.localRotation.eulerAngles.y;
+                float cameraYaw = this.runManager.obj.localRotation.eulerAngles.y;
                 this.runManager.obj.localRotation = localRotation;
-                this.runManager.obj.DOLocalRotate(new Vector3(localRotation.eulerAngles.x, y + 90f, localRotation.eulerAngles.z), 0.5f, RotateMode.Fast);
+                this.runManager.obj.DOLocalRotate(new Vector3(localRotation.eulerAngles.x, cameraYaw + 90f, localRotation.eulerAngles.z), 0.5f, RotateMode.Fast);
                 this.mainScript.renObj.SetActive(true);
                 this.mainScript.renLengthObj.SetActive(false);
                 Transform transform = this.mainScript.renObj.transform;
