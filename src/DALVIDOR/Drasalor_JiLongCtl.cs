@@ -202,9 +202,9 @@ namespace DALVIDOR
                 this.mainScript.shiqi3dUI.SetActive(true);
                 // The current scale is the target size; the object starts from zero and grows back
                 // to it, then the name swings in with an elastic ease.
-                float x = this.mainScript.shiqi3dUI.transform.localScale.x;
+                float scaleV = this.mainScript.shiqi3dUI.transform.localScale.x;
                 this.mainScript.shiqi3dUI.transform.localScale = new Vector3(0f, 0f, 0f);
-                this.mainScript.shiqi3dUI.transform.DOScale(x, 0.5f).OnComplete(delegate {
+                this.mainScript.shiqi3dUI.transform.DOScale(scaleV, 0.5f).OnComplete(delegate {
                     this.mainScript.shiqiName3d.DOLocalRotate(new Vector3(0f, this.mainScript.shiqiRotateVy, 0f), 1f, RotateMode.Fast).SetEase(Ease.OutElastic);
                 });
             }
@@ -213,10 +213,10 @@ namespace DALVIDOR
                 this.runManager.ground.SetActive(true);
                 // Same capture and restore as in backformConstruct_Child, so hiding never leaves
                 // the object at scale 0 for its next reveal.
-                float vy = this.mainScript.shiqi3dUI.transform.localScale.x;
+                float scaleV = this.mainScript.shiqi3dUI.transform.localScale.x;
                 this.mainScript.shiqiName3d.DOLocalRotate(new Vector3(0f, -90f, 0f), 0.5f, RotateMode.Fast);
                 this.mainScript.shiqi3dUI.transform.DOScale(0f, 0.5f).OnComplete(delegate {
-                    this.mainScript.shiqi3dUI.transform.localScale = new Vector3(vy, vy, vy);
+                    this.mainScript.shiqi3dUI.transform.localScale = new Vector3(scaleV, scaleV, scaleV);
                     this.mainScript.shiqi3dUI.SetActive(false);
                 });
             }
