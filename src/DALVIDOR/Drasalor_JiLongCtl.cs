@@ -111,10 +111,10 @@ namespace DALVIDOR
                 this.runManager.obj.DOLocalRotate(new Vector3(localRotation.eulerAngles.x, cameraYaw + 90f, localRotation.eulerAngles.z), 0.5f, RotateMode.Fast);
                 this.mainScript.renObj.SetActive(true);
                 this.mainScript.renLengthObj.SetActive(false);
-                Transform transform = this.mainScript.renObj.transform;
+                Transform renTransform = this.mainScript.renObj.transform;
                 // The figure is raised 23 units and then dropped back over 1 second, landing
                 // exactly at its original height.
-                transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y + 23f, transform.localPosition.z);
+                renTransform.localPosition = new Vector3(renTransform.localPosition.x, renTransform.localPosition.y + 23f, renTransform.localPosition.z);
                 Tweener dropTweener = this.mainScript.renObj.transform.DOLocalMoveY(this.mainScript.renObj.transform.localPosition.y - 23f, 1f, false);
                 dropTweener.OnComplete<Tweener>(delegate {
                     this.runManager.anifangyu();
