@@ -104,11 +104,11 @@ namespace DALVIDOR
                 // LookAt is used only to read the yaw toward the AR camera; the original rotation
                 // is restored at once so the tween below turns smoothly from it, ending 90 degrees
                 // past facing the camera so the side faces the viewer.
-                Quaternion localRotation = this.runManager.obj.localRotation;
+                Quaternion originalRotation = this.runManager.obj.localRotation;
                 this.runManager.obj.LookAt(this.mainScript.arCamera.position);
                 float cameraYaw = this.runManager.obj.localRotation.eulerAngles.y;
-                this.runManager.obj.localRotation = localRotation;
-                this.runManager.obj.DOLocalRotate(new Vector3(localRotation.eulerAngles.x, cameraYaw + 90f, localRotation.eulerAngles.z), 0.5f, RotateMode.Fast);
+                this.runManager.obj.localRotation = originalRotation;
+                this.runManager.obj.DOLocalRotate(new Vector3(originalRotation.eulerAngles.x, cameraYaw + 90f, originalRotation.eulerAngles.z), 0.5f, RotateMode.Fast);
                 this.mainScript.renObj.SetActive(true);
                 this.mainScript.renLengthObj.SetActive(false);
                 Transform renTransform = this.mainScript.renObj.transform;
