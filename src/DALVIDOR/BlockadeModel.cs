@@ -166,8 +166,7 @@ namespace DALVIDOR
                     // Offset move first slides to a point beside the slot (offsetX, offsetY,
                     // offsetZ), then snaps in. For example a slot at (0,0,0) with offsets
                     // (0.1,0,0.1) passes through (0.1,0,0.1).
-                    Vector3 vector = targetPos.localPosition + new Vector3(offsetX, offsetY, offsetZ);
-                    transform.DOLocalMove(vector, moveTime).SetEase(Ease.Linear).OnComplete(() =>
+                    transform.DOLocalMove(targetPos.localPosition + new Vector3(offsetX, offsetY, offsetZ), moveTime).SetEase(Ease.Linear).OnComplete(() =>
                     {
                         // After the offset slide, "polySurface4" is left beside its slot and does
                         // not snap in.
