@@ -1,4 +1,4 @@
-// Store pages (issue 4), each from its scene's own script against the web-server stand-in: the
+// Store pages, each from its scene's own script against the web-server stand-in: the
 // main page, product cards, search, theme packs, item detail, books and the physics index.
 using System;
 using System.Collections.Generic;
@@ -394,7 +394,7 @@ namespace Tests
             Assert.Equal(("member", 2), (Server.Orders[0].Kind, Server.Orders[0].ItemId));
         }
 
-        // The AR issue's test: an item's lesson opens from the main page through LoadingScene; the
+        // An item's lesson opens from the main page through LoadingScene; the
         // toolbar's close goes back to the item page (its bundle let go), whose back returns to the main page.
         [Fact]
         public void ItemLessonOpensThroughLoadingSceneAndIsLeft()
