@@ -1,4 +1,4 @@
-// Account jobs (issue 3), each through its scene's own script as the host opens it, against the
+// Account jobs, each through its scene's own script as the host opens it, against the
 // web-server stand-in: captcha and SMS codes are read from the server object.
 using System;
 using System.Linq;
