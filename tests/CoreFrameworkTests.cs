@@ -1,4 +1,4 @@
-// Tests of the DRASALOR.Core framework and the App lesson rig (issue 7) as the lessons use them, through
+// Tests of the DRASALOR.Core framework and the App lesson rig as the lessons use them, through
 // DrasalorRig: each opens the AmpereRuleController scene (managers, texts, "MainPanel", "OperatePanel",
 // "Character"; the no-AR start runs one frame after the load), or TestSolidMass's for its tag panel, and
 // presses the main panel's, the operate panel's or the toolbar's buttons.
