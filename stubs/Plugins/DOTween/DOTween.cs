@@ -106,8 +106,7 @@ namespace DG.Tweening
         // A virtual tween: setter gets the values from startValue to endValue.
         public static Tweener To(DOSetter<float> setter, float startValue, float endValue, float duration)
         {
-            var t = To(() => startValue, x => setter(x), endValue, duration, (a, b, r) => a + (b - a) * r, (a, b) => a + b);
-            return t;
+            return To(() => startValue, x => setter(x), endValue, duration, (a, b, r) => a + (b - a) * r, (a, b) => a + b);
         }
 
         public static int Kill(object targetOrId, bool complete = false)
