@@ -70,7 +70,7 @@ namespace Host
                     Set(c, "AppleCamera", apple.GetComponent<Camera>());
                     Set(c, "MainCamera", UnityEngine.Camera.main);
                     Set(c, "Lean_01", main.GetComponent(rotate));
-                    Set(c, "Lean_01", new[] { (C.LeanTouchRotateX)main.GetComponent<C.LeanTouchRotateX>() });
+                    Set(c, "Lean_01", new[] { main.GetComponent<C.LeanTouchRotateX>() });
                 }
                 if (made[2] is ZENNOTIA.ModeManager cu)
                     cu.Pos = new[] { Child(second.gameObject, "Pos0").transform };
