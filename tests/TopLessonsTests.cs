@@ -835,13 +835,13 @@ namespace Tests
         [InlineData("SiStartManager", "SiCount", "SiOnTrageer")]
         public void CountGameColoursTheFacesAndOnceMoreResetsThem(string scene, string count, string face)
         {
-            Component c = Open<Component>(scene);
+            Open<Component>(scene);
             // One finger on the screen: the crystal's pinch zoom waits for a second one.
             Input.SetTouches(new Touch { phase = TouchPhase.Moved });
             Run(2);
             Input.SetTouches();
             NoErrors();
-            c = GameObject.Find(count).GetComponent(count);
+            Component c = GameObject.Find(count).GetComponent(count);
             Transform panel = ((GameObject)Field(c, "game_02")).transform;
             Assert.False(panel.gameObject.activeSelf || ((GameObject)Field(c, "game_03")).activeSelf);
             Press((Button)Field(c, "btn_shangse"), 30);
