@@ -1227,11 +1227,11 @@ namespace Host
         // (extMainPanel's clickBtn, above it) pressed, slides to the iron stand (tiejia).
         static void Magnet(EffectofforceController lesson, Transform character)
         {
-            Transform obj = ((GameObject)Fill(lesson, lesson.GetType().GetField("shiyanObj"))).transform;
+            Transform experiment = ((GameObject)Fill(lesson, lesson.GetType().GetField("shiyanObj"))).transform;
             GameObject Body(string name, float x)
             {
                 var go = new GameObject(name, typeof(BoxCollider), typeof(Rigidbody));
-                go.transform.SetParent(obj, false);
+                go.transform.SetParent(experiment, false);
                 go.transform.localPosition = new Vector3(x, 1, 0);
                 return go;
             }
@@ -1239,7 +1239,7 @@ namespace Host
             magnet.gameObject.AddComponent<DRASALOR.App.Effectofforce.EffectofforceCubeMove>();
             (magnet.m_MagneticLayers, magnet.m_Radius, magnet.m_Force) = (~0, 2, 10);
             var ball = Body("tieqiu", 0.5f).AddComponent<DRASALOR.App.Effectofforce.EffectofforceClickCube>();
-            ball.toTiejia = Blank("tiejia", obj);
+            ball.toTiejia = Blank("tiejia", experiment);
             ball.toTiejia.transform.localPosition = new Vector3(2, 2, 0);
             ball.followUI = character.Find("clickBtn").gameObject;
             ball.followUI.transform.SetParent(((GameObject)Fill(lesson, lesson.GetType().GetField("extMainPanel"))).transform, false);
