@@ -790,8 +790,8 @@ namespace Tests
         {
             Component c = AppLesson.Open("EffectofforceController");
             AppLesson.Click("AppBtn", 60);
-            Transform obj = ((GameObject)c.GetType().GetField("shiyanObj").GetValue(c)).transform;
-            Rigidbody magnet = obj.Find("tiaoxingcitie").GetComponent<Rigidbody>(), ball = obj.Find("tieqiu").GetComponent<Rigidbody>();
+            Transform experiment = ((GameObject)c.GetType().GetField("shiyanObj").GetValue(c)).transform;
+            Rigidbody magnet = experiment.Find("tiaoxingcitie").GetComponent<Rigidbody>(), ball = experiment.Find("tieqiu").GetComponent<Rigidbody>();
             Vector3 at = magnet.position;
             Assert.Equal(at.x + 1, ball.position.x, 1);
             AppLesson.Mouse(at, true, 2);
@@ -816,7 +816,7 @@ namespace Tests
             Assert.False(button.gameObject.activeSelf);
             Assert.True(ball.isKinematic);
             EngineLoop.RunFrames(40);
-            Assert.Equal(obj.Find("tiejia").position.ToString(), ball.position.ToString());
+            Assert.Equal(experiment.Find("tiejia").position.ToString(), ball.position.ToString());
             Assert.False(ball.isKinematic);
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
