@@ -26,7 +26,7 @@ namespace Host
                 Scenes.Setup(server.Start());
                 Scenes.OpenSplash();
                 var clock = Stopwatch.StartNew();
-                double frame = 1.0 / 30, next = 0;
+                double frame = Time.FrameStep, next = 0;
                 while (seconds < 0 || clock.Elapsed.TotalSeconds < seconds)
                 {
                     EngineLoop.Step();
