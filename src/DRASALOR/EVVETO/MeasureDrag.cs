@@ -24,7 +24,7 @@ namespace DRASALOR.EVVETO
         public Button btn_right;
         public Transform mytip;
         public Transform appRuler;
-        private Vector3 ooooooooooooo;
+        private Vector3 appRulerStartPos;
         public float _mytime;
         public Transform pos1; // 选择失败的提示位置
         public Transform pos; // 选择成功的提示位置
@@ -37,7 +37,7 @@ namespace DRASALOR.EVVETO
         {
             // Capture the ruler's starting local position once so OnEnable and repick can restore
             // it; it must run before any drag or rotation moves the ruler.
-            ooooooooooooo = appRuler.localPosition;
+            appRulerStartPos = appRuler.localPosition;
             rulerStartCaptured = true;
             q.onDragEnd.AddListener(endDrag);
             q.onDragStart.AddListener(startDrag);
@@ -61,7 +61,7 @@ namespace DRASALOR.EVVETO
             SetMonosEnabled(Mos, true);
             appRuler.localEulerAngles = new Vector3(0, 30, 0);
             if (rulerStartCaptured)
-                appRuler.localPosition = ooooooooooooo;
+                appRuler.localPosition = appRulerStartPos;
         }
 
         /// <summary>
@@ -169,7 +169,7 @@ namespace DRASALOR.EVVETO
             SetObjActive(endejielun, false);
             SetObjActive(panel, false);
             SetObjActive(choose, false);
-            appRuler.localPosition = ooooooooooooo;
+            appRuler.localPosition = appRulerStartPos;
             appRuler.localEulerAngles = new Vector3(0, 30, 0);
         }
 
