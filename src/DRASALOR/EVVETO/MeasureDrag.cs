@@ -57,8 +57,7 @@ namespace DRASALOR.EVVETO
         /// </summary>
         private void OnEnable()
         {
-            HighlightEffect[] Mos = hs;
-            SetMonosEnabled(Mos, true);
+            SetMonosEnabled(hs, true);
             appRuler.localEulerAngles = new Vector3(0, 30, 0);
             if (rulerStartCaptured)
                 appRuler.localPosition = appRulerStartPos;
@@ -149,8 +148,7 @@ namespace DRASALOR.EVVETO
         /// </summary>
         public void repick()
         {
-            HighlightEffect[] Mos = hs;
-            SetMonosEnabled(Mos, true);
+            SetMonosEnabled(hs, true);
             //各个物体重置
             ruler15.GetComponent<QuickDrag>().enabled = true;
             ruler15.GetComponent<BoxCollider>().enabled = true;
@@ -202,8 +200,7 @@ namespace DRASALOR.EVVETO
         {
             if (other.name == "pos" || other.name == "pos2")
             {
-                HighlightEffect[] Mos = hs;
-                SetMonosEnabled(Mos, false);
+                SetMonosEnabled(hs, false);
                 currentObj = other.transform;
             }
         }
@@ -216,8 +213,7 @@ namespace DRASALOR.EVVETO
         {
             if (other.name == "pos" || other.name == "pos2")
             {
-                HighlightEffect[] Mos = hs;
-                SetMonosEnabled(Mos, true);
+                SetMonosEnabled(hs, true);
                 currentObj = null;
             }
         }
