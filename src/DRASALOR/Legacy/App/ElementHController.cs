@@ -449,8 +449,7 @@ namespace DRASALOR.Legacy.App
                 case 0:
                     {
                         // 特效隐藏
-                        Component[] a = m_Effects;
-                        SetObjsActive(a, false);
+                        SetObjsActive(m_Effects, false);
 
                         // This tweens Alpha up to m_AlphaMax over m_ShowOrHideDuration. It is not
                         // rewound, so an early switch can leave it part way.
@@ -488,8 +487,7 @@ namespace DRASALOR.Legacy.App
                         SetObjActive(m_Character, true);
 
                         // 特效开启
-                        Component[] a = m_Effects;
-                        SetObjsActive(a, true);
+                        SetObjsActive(m_Effects, true);
 
                         SetObjActive(m_Drag, false);
 
@@ -540,8 +538,7 @@ namespace DRASALOR.Legacy.App
                         SetObjActive(m_Drag, false);
 
                         // 特效关闭
-                        Component[] a = m_Effects;
-                        SetObjsActive(a, false);
+                        SetObjsActive(m_Effects, false);
 
                         // 患者的大小显示最大
                         DOTween.To(() => { return Alpha; }, x => { Alpha = x; }, m_AlphaMax, m_ShowOrHideDuration);
@@ -559,8 +556,7 @@ namespace DRASALOR.Legacy.App
                 case 1:
                     {
                         // 特效开启
-                        Component[] a = m_Effects;
-                        SetObjsActive(a, true);
+                        SetObjsActive(m_Effects, true);
 
                         // 患者的大小显示最小
                         DOTween.To(() => { return Alpha; }, x => { Alpha = x; }, 0, m_ShowOrHideDuration);
@@ -589,8 +585,7 @@ namespace DRASALOR.Legacy.App
                         SetObjActive(m_Drag, true);
 
                         // 流动特效开启
-                        Component[] a = m_Effects;
-                        SetObjsActive(a, true);
+                        SetObjsActive(m_Effects, true);
 
                         // 移动
                         if (m_Character)
