@@ -161,8 +161,7 @@ namespace DRASALOR.Legacy.App
             {
                 case 0:
 
-                    var _mShow = m_Effects;
-                    SetObjsActive(_mShow, false);
+                    SetObjsActive(m_Effects, false);
 
 
                     // Fades alpha to the maximum over m_ShowOrHideDuration; the tween is not
@@ -191,8 +190,7 @@ namespace DRASALOR.Legacy.App
                     SetObjActive(m_Character, true);
                     SetObjActive(m_Drag, false);
 
-                    var _mShow2 = m_Effects;
-                    SetObjsActive(_mShow2, true);
+                    SetObjsActive(m_Effects, true);
 
                     SendMsg(3017);
                     SendIntMsg(3006, 0);
@@ -223,8 +221,7 @@ namespace DRASALOR.Legacy.App
                         SetObjActive(m_Character, true);
                         SetObjActive(m_Drag, false);
 
-                        var _mShow = m_Effects;
-                        SetObjsActive(_mShow, false);
+                        SetObjsActive(m_Effects, false);
 
                         DOTween.To(delegate { return Alpha; }, delegate (float x) { Alpha = x; }, m_AlphaMax, m_ShowOrHideDuration);
 
@@ -235,8 +232,7 @@ namespace DRASALOR.Legacy.App
                     break;
                 case 1:
                     {
-                        var _mShow = m_Effects;
-                        SetObjsActive(_mShow, true);
+                        SetObjsActive(m_Effects, true);
 
                         // Fades the shell to fully transparent while the effects are on, rather
                         // than to m_AlphaMin.
@@ -263,8 +259,7 @@ namespace DRASALOR.Legacy.App
 
                         SetObjActive(m_Drag, true);
 
-                        var _mShow = m_Effects;
-                        SetObjsActive(_mShow, true);
+                        SetObjsActive(m_Effects, true);
 
                         if (m_Character)
                         {
