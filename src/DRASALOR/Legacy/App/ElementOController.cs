@@ -420,8 +420,6 @@ namespace DRASALOR.Legacy.App
             switch (step)
             {
                 case 0:
-                    // The local copy shadows the field. Each case reads this.m_Effects again.
-                    var m_Effects = this.m_Effects;
                     SetObjsActive(m_Effects, false);
                     DOTween.To(() => Alpha, x => Alpha = x, m_AlphaMax, m_ShowOrHideDuration);
                     SwitchTagBack(0);
@@ -451,7 +449,6 @@ namespace DRASALOR.Legacy.App
                     SetObjActive(m_Replace, false);
                     SetObjActive(m_Drag, false);
 
-                    m_Effects = this.m_Effects;
                     SetObjsActive(m_Effects, true);
 
                     SendMsg(MsgEvents.LegacyHideGuidePanel);
@@ -489,10 +486,9 @@ namespace DRASALOR.Legacy.App
                     SetScale(m_OriginalScale);
                     SetLocalRotate(m_OriginalRot);
 
-                    Collider[] colliders = m_SphereColl;
                     // All sphere colliders stay off until the split-apart move ends. This stops a
                     // drag from starting mid-animation.
-                    SetCollidersEnabled(colliders, false);
+                    SetCollidersEnabled(m_SphereColl, false);
 
                     // m_DragPRS is only created in OnStart when a "drag" child exists, so it can
                     // be null here.
@@ -510,7 +506,6 @@ namespace DRASALOR.Legacy.App
                     SetObjActive(dianzi1, false);
                     SetObjActive(dianzi2, false);
 
-                    m_Effects = this.m_Effects;
                     SetObjsActive(m_Effects, true);
 
                     // The atom and the drag piece slide apart over the same duration. The bob
@@ -578,7 +573,6 @@ namespace DRASALOR.Legacy.App
                     SetObjActive(m_DianZi, true);
                     SetObjActive(m_DianZiD, true);
                     SetObjActive(m_Character, true);
-                    var m_Effects = this.m_Effects;
                     SetObjsActive(m_Effects, false);
 
                     SetObjActive(drag1, false);
@@ -592,7 +586,6 @@ namespace DRASALOR.Legacy.App
                     SwitchTagBack(0);
                     break;
                 case 1:
-                    m_Effects = this.m_Effects;
                     SetObjsActive(m_Effects, true);
 
                     // The alpha fades to 0 here, not to m_AlphaMin as in other steps.
@@ -620,7 +613,6 @@ namespace DRASALOR.Legacy.App
                     SetObjActive(m_DianZi, true);
                     SetObjActive(m_DianZiD, true);
                     SetObjActive(m_Drag, true);
-                    m_Effects = this.m_Effects;
                     SetObjsActive(m_Effects, true);
 
                     SetObjActive(drag1, false);
@@ -693,8 +685,7 @@ namespace DRASALOR.Legacy.App
 
                     SetLocalPos(m_Character, Vector3.zero);
 
-                    Collider[] colliders = m_SphereColl;
-                    SetCollidersEnabled(colliders, false);
+                    SetCollidersEnabled(m_SphereColl, false);
 
                     if (m_DragPRS != null)
                         m_DragPRS.ResetPRS();
