@@ -553,14 +553,10 @@ namespace DRASALOR.EVVETO
         /// </summary>
         public void closeText()
         {
-            Component[] a = text01;
-            SetObjsActive(a, false);
-            a = text02;
-            SetObjsActive(a, false);
-            a = text03;
-            SetObjsActive(a, false);
-            a = text04;
-            SetObjsActive(a, false);
+            SetObjsActive(text01, false);
+            SetObjsActive(text02, false);
+            SetObjsActive(text03, false);
+            SetObjsActive(text04, false);
         }
         protected override void ClickApp()
         {
