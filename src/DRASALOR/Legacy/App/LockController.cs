@@ -140,10 +140,8 @@ namespace DRASALOR.Legacy.App
                 ResetAllAnim();
             }
 
-            var tan = tanzi;
-            SetMaterials(tan, normal);
-            tan = tanhuang;
-            SetMaterials(tan, normal);
+            SetMaterials(tanzi, normal);
+            SetMaterials(tanhuang, normal);
 
             SetLocalPos(yaoshi1, _YaoShi1Pos);
             SetLocalPos(yaoshi2, _YaoShi2Pos);
@@ -539,16 +537,14 @@ namespace DRASALOR.Legacy.App
                     // StopCoroutine with a name only stops coroutines started with a name, so
                     // these highlight coroutines must keep being started by string.
                     StopCoroutine("TanZiAnim");
-                    var tan = tanzi;
-                    SetMaterials(tan, normal);
+                    SetMaterials(tanzi, normal);
                     SetObjActive(suoxin, true);
                     SetObjActive(ring, true);
                     SwitchTagBack(0);
                     break;
                 case 1:
                     StopCoroutine("TanHuangAnim");
-                    tan = tanhuang;
-                    SetMaterials(tan, normal);
+                    SetMaterials(tanhuang, normal);
 
                     StartCoroutine("TanZiAnim");
                     break;
@@ -595,8 +591,7 @@ namespace DRASALOR.Legacy.App
                 case 2:
                     StopCoroutine("TanZiAnim");
 
-                    var tan = tanzi;
-                    SetMaterials(tan, normal);
+                    SetMaterials(tanzi, normal);
 
                     StartCoroutine("TanHuangAnim");
                     break;
@@ -604,8 +599,7 @@ namespace DRASALOR.Legacy.App
                 case 3:
                     StopCoroutine("TanHuangAnim");
 
-                    tan = tanhuang;
-                    SetMaterials(tan, normal);
+                    SetMaterials(tanhuang, normal);
                     SetObjActive(yaoshi1, true);
                     break;
                 case 4:
