@@ -84,9 +84,9 @@ namespace DRASALOR.Legacy
             T[] array = trans.GetComponentsInChildren<T>(true);
             if (array != null && array.Length > 0)
             {
-                int num = array.Length;
-                System.Collections.Generic.List<T> list = new System.Collections.Generic.List<T>(num);
-                for (int i = 0; i < num; i++)
+                int count = array.Length;
+                System.Collections.Generic.List<T> list = new System.Collections.Generic.List<T>(count);
+                for (int i = 0; i < count; i++)
                 {
                     if (array[i].transform != trans)
                     {
