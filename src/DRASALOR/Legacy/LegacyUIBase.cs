@@ -247,24 +247,24 @@ namespace DRASALOR.Legacy
         }
         protected void AddToggleChangedEvent(Toggle toggle, UnityEngine.Events.UnityAction<bool> action)
         {
-            // The (object) cast makes this a plain reference check; toggle uses Unity's overloaded
+            // action gets a plain delegate null check; toggle uses Unity's overloaded
             // bool, so destroyed components count as missing. Each call adds another listener, so
             // calling twice fires the action twice.
-            if (toggle && (object)action != null)
+            if (toggle && action != null)
             {
                 toggle.onValueChanged.AddListener(action);
             }
         }
         protected void AddSliderChangedEvent(Slider slider, UnityEngine.Events.UnityAction<float> action)
         {
-            if (slider && (object)action != null)
+            if (slider && action != null)
             {
                 slider.onValueChanged.AddListener(action);
             }
         }
         protected void AddBtnClickEvent(Button btn, UnityEngine.Events.UnityAction action)
         {
-            if (btn && (object)action != null)
+            if (btn && action != null)
             {
                 btn.onClick.AddListener(action);
             }
@@ -278,7 +278,7 @@ namespace DRASALOR.Legacy
         /// </summary>
         protected void AddJoystickMoveStartEvent(ETCJoystick joystick, UnityEngine.Events.UnityAction action)
         {
-            if (joystick && (object)action != null)
+            if (joystick && action != null)
             {
                 joystick.onMoveStart.AddListener(action);
             }
@@ -289,84 +289,84 @@ namespace DRASALOR.Legacy
         /// <param name="action">Vector2 value is the delta of the move.</param>
         protected void AddJoystickMoveEvent(ETCJoystick joystick, UnityEngine.Events.UnityAction<Vector2> action)
         {
-            if (joystick && (object)action != null)
+            if (joystick && action != null)
             {
                 joystick.onMove.AddListener(action);
             }
         }
         protected void AddJoystickMoveEndEvent(ETCJoystick joystick, UnityEngine.Events.UnityAction action)
         {
-            if (joystick && (object)action != null)
+            if (joystick && action != null)
             {
                 joystick.onMoveEnd.AddListener(action);
             }
         }
         protected void AddJoystickDownDownEvent(ETCJoystick joystick, UnityEngine.Events.UnityAction action)
         {
-            if (joystick && (object)action != null)
+            if (joystick && action != null)
             {
                 joystick.OnDownDown.AddListener(action);
             }
         }
         protected void AddJoystickDownUpEvent(ETCJoystick joystick, UnityEngine.Events.UnityAction action)
         {
-            if (joystick && (object)action != null)
+            if (joystick && action != null)
             {
                 joystick.OnDownUp.AddListener(action);
             }
         }
         protected void AddJoystickDownLeftEvent(ETCJoystick joystick, UnityEngine.Events.UnityAction action)
         {
-            if (joystick && (object)action != null)
+            if (joystick && action != null)
             {
                 joystick.OnDownLeft.AddListener(action);
             }
         }
         protected void AddJoystickDownRightEvent(ETCJoystick joystick, UnityEngine.Events.UnityAction action)
         {
-            if (joystick && (object)action != null)
+            if (joystick && action != null)
             {
                 joystick.OnDownRight.AddListener(action);
             }
         }
         protected void AddJoystickPressDownEvent(ETCJoystick joystick, UnityEngine.Events.UnityAction action)
         {
-            if (joystick && (object)action != null)
+            if (joystick && action != null)
             {
                 joystick.OnPressDown.AddListener(action);
             }
         }
         protected void AddJoystickPressUpEvent(ETCJoystick joystick, UnityEngine.Events.UnityAction action)
         {
-            if (joystick && (object)action != null)
+            if (joystick && action != null)
             {
                 joystick.OnPressUp.AddListener(action);
             }
         }
         protected void AddJoystickPressLeftEvent(ETCJoystick joystick, UnityEngine.Events.UnityAction action)
         {
-            if (joystick && (object)action != null)
+            if (joystick && action != null)
             {
                 joystick.OnPressLeft.AddListener(action);
             }
         }
         protected void AddJoystickPressRightEvent(ETCJoystick joystick, UnityEngine.Events.UnityAction action)
         {
-            if (joystick && (object)action != null)
+            if (joystick && action != null)
             {
                 joystick.OnPressRight.AddListener(action);
             }
         }
         protected void AddJoystickTouchStartEvent(ETCJoystick joystick, UnityEngine.Events.UnityAction action)
         {
-            if (joystick && (object)action != null)
+            if (joystick && action != null)
             {
                 joystick.onTouchStart.AddListener(action);
             }
         }
         protected void AddJoystickTouchUpEvent(ETCJoystick joystick, UnityEngine.Events.UnityAction action)
         {
-            if (joystick && (object)action != null)
+            if (joystick && action != null)
             {
                 joystick.onTouchUp.AddListener(action);
             }
@@ -376,21 +376,21 @@ namespace DRASALOR.Legacy
         #region Joystick Button事件调用
         protected void AddButtonDownEvent(ETCButton btn, UnityEngine.Events.UnityAction action)
         {
-            if (btn && (object)action != null)
+            if (btn && action != null)
             {
                 btn.onDown.AddListener(action);
             }
         }
         protected void AddButtonUpEvent(ETCButton btn, UnityEngine.Events.UnityAction action)
         {
-            if (btn && (object)action != null)
+            if (btn && action != null)
             {
                 btn.onUp.AddListener(action);
             }
         }
         protected void AddButtonPressEvent(ETCButton btn, UnityEngine.Events.UnityAction action)
         {
-            if (btn && (object)action != null)
+            if (btn && action != null)
             {
                 btn.onPressed.AddListener(action);
             }
@@ -472,7 +472,7 @@ namespace DRASALOR.Legacy
         /// </summary>
         protected void AddPointerDownEvent(Transform ui, UnityEngine.Events.UnityAction<UnityEngine.EventSystems.PointerEventData> action)
         {
-            if (ui && (object)action != null)
+            if (ui && action != null)
             {
                 var et = LegacyUIEventTrigger.Get(ui);
                 et.onPointerDown += action;
@@ -480,7 +480,7 @@ namespace DRASALOR.Legacy
         }
         protected void AddPointerUpEvent(Transform ui, UnityEngine.Events.UnityAction<UnityEngine.EventSystems.PointerEventData> action)
         {
-            if (ui && (object)action != null)
+            if (ui && action != null)
             {
                 var et = LegacyUIEventTrigger.Get(ui);
                 et.onPointerUp += action;
@@ -488,7 +488,7 @@ namespace DRASALOR.Legacy
         }
         protected void AddPointerClickEvent(Transform ui, UnityEngine.Events.UnityAction<UnityEngine.EventSystems.PointerEventData> action)
         {
-            if (ui && (object)action != null)
+            if (ui && action != null)
             {
                 var et = LegacyUIEventTrigger.Get(ui);
                 et.onPointerClick += action;
@@ -496,7 +496,7 @@ namespace DRASALOR.Legacy
         }
         protected void AddPointerEnterEvent(Transform ui, UnityEngine.Events.UnityAction<UnityEngine.EventSystems.PointerEventData> action)
         {
-            if (ui && (object)action != null)
+            if (ui && action != null)
             {
                 var et = LegacyUIEventTrigger.Get(ui);
                 et.onPointerEnter += action;
@@ -504,7 +504,7 @@ namespace DRASALOR.Legacy
         }
         protected void AddPointerExitEvent(Transform ui, UnityEngine.Events.UnityAction<UnityEngine.EventSystems.PointerEventData> action)
         {
-            if (ui && (object)action != null)
+            if (ui && action != null)
             {
                 var et = LegacyUIEventTrigger.Get(ui);
                 et.onPointerExit += action;
@@ -512,7 +512,7 @@ namespace DRASALOR.Legacy
         }
         protected void AddBeginDragEvent(Transform ui, UnityEngine.Events.UnityAction<UnityEngine.EventSystems.PointerEventData> action)
         {
-            if (ui && (object)action != null)
+            if (ui && action != null)
             {
                 var et = LegacyUIEventTrigger.Get(ui);
                 et.onBeginDrag += action;
@@ -520,7 +520,7 @@ namespace DRASALOR.Legacy
         }
         protected void AddEndDragEvent(Transform ui, UnityEngine.Events.UnityAction<UnityEngine.EventSystems.PointerEventData> action)
         {
-            if (ui && (object)action != null)
+            if (ui && action != null)
             {
                 var et = LegacyUIEventTrigger.Get(ui);
                 et.onEndDrag += action;
@@ -528,7 +528,7 @@ namespace DRASALOR.Legacy
         }
         protected void AddDragEvent(Transform ui, UnityEngine.Events.UnityAction<UnityEngine.EventSystems.PointerEventData> action)
         {
-            if (ui && (object)action != null)
+            if (ui && action != null)
             {
                 var et = LegacyUIEventTrigger.Get(ui);
                 et.onDrag += action;
@@ -536,7 +536,7 @@ namespace DRASALOR.Legacy
         }
         protected void AddCancelEvent(Transform ui, UnityEngine.Events.UnityAction<UnityEngine.EventSystems.BaseEventData> action)
         {
-            if (ui && (object)action != null)
+            if (ui && action != null)
             {
                 var et = LegacyUIEventTrigger.Get(ui);
                 et.onCancel += action;
@@ -544,7 +544,7 @@ namespace DRASALOR.Legacy
         }
         protected void AddDeselectEvent(Transform ui, UnityEngine.Events.UnityAction<UnityEngine.EventSystems.BaseEventData> action)
         {
-            if (ui && (object)action != null)
+            if (ui && action != null)
             {
                 var et = LegacyUIEventTrigger.Get(ui);
                 et.onDeselect += action;
@@ -552,7 +552,7 @@ namespace DRASALOR.Legacy
         }
         protected void AddDropEvent(Transform ui, UnityEngine.Events.UnityAction<UnityEngine.EventSystems.PointerEventData> action)
         {
-            if (ui && (object)action != null)
+            if (ui && action != null)
             {
                 var et = LegacyUIEventTrigger.Get(ui);
                 et.onDrop += action;
@@ -560,7 +560,7 @@ namespace DRASALOR.Legacy
         }
         protected void AddInitializePotentialDragEvent(Transform ui, UnityEngine.Events.UnityAction<UnityEngine.EventSystems.PointerEventData> action)
         {
-            if (ui && (object)action != null)
+            if (ui && action != null)
             {
                 var et = LegacyUIEventTrigger.Get(ui);
                 et.onInitializePotentialDrag += action;
@@ -568,7 +568,7 @@ namespace DRASALOR.Legacy
         }
         protected void AddMoveEvent(Transform ui, UnityEngine.Events.UnityAction<UnityEngine.EventSystems.AxisEventData> action)
         {
-            if (ui && (object)action != null)
+            if (ui && action != null)
             {
                 var et = LegacyUIEventTrigger.Get(ui);
                 et.onMove += action;
@@ -576,7 +576,7 @@ namespace DRASALOR.Legacy
         }
         protected void AddScrollEvent(Transform ui, UnityEngine.Events.UnityAction<UnityEngine.EventSystems.PointerEventData> action)
         {
-            if (ui && (object)action != null)
+            if (ui && action != null)
             {
                 var et = LegacyUIEventTrigger.Get(ui);
                 et.onScroll += action;
@@ -584,7 +584,7 @@ namespace DRASALOR.Legacy
         }
         protected void AddSelectEvent(Transform ui, UnityEngine.Events.UnityAction<UnityEngine.EventSystems.BaseEventData> action)
         {
-            if (ui && (object)action != null)
+            if (ui && action != null)
             {
                 var et = LegacyUIEventTrigger.Get(ui);
                 et.onSelect += action;
@@ -592,7 +592,7 @@ namespace DRASALOR.Legacy
         }
         protected void AddSubmitEvent(Transform ui, UnityEngine.Events.UnityAction<UnityEngine.EventSystems.BaseEventData> action)
         {
-            if (ui && (object)action != null)
+            if (ui && action != null)
             {
                 var et = LegacyUIEventTrigger.Get(ui);
                 et.onSubmit += action;
@@ -604,7 +604,7 @@ namespace DRASALOR.Legacy
         /// </summary>
         protected void OnUpdateSelected(Transform ui, UnityEngine.Events.UnityAction<UnityEngine.EventSystems.BaseEventData> action)
         {
-            if (ui && (object)action != null)
+            if (ui && action != null)
             {
                 var et = LegacyUIEventTrigger.Get(ui);
                 et.onUpdateSelected += action;
