@@ -35,7 +35,7 @@ namespace DRASALOR.Legacy.App
         protected override void OnAwake()
         {
             m_MsgV2 = new LegacyMsgVector2();
-            m_MsgIds = new List<ushort>() { (ushort)3019 };
+            m_MsgIds = new List<ushort>() { 3019 };
             RegistSelf(this, m_MsgIds);
         }
 
