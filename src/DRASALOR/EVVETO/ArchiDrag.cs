@@ -78,7 +78,7 @@ namespace DRASALOR.EVVETO
                 obj.GetComponent<BoxCollider>().enabled = false;
                 // Message 3008 with progress 2 moves the lesson state forward once the block lands
                 // in the basin.
-                SendParamMsg<BtnState, int>(_MsgP, (ushort)3008, BtnState.Concept,2);
+                SendParamMsg<BtnState, int>(_MsgP, 3008, BtnState.Concept,2);
 
                 SetObjActive(btn_first, false);
                 btn_1.interactable = false;
