@@ -180,7 +180,7 @@ namespace DRASALOR.EVVETO
         /// </summary>
         void showlastbtn()
         {
-            SendParamMsg<BtnState, int>(_MsgP, (ushort)3008, BtnState.Concept, 1);
+            SendParamMsg<BtnState, int>(_MsgP, 3008, BtnState.Concept, 1);
             SetObjActive(btn_first, false);
             SetObjActive(btn_last, true);
         }
@@ -362,7 +362,7 @@ namespace DRASALOR.EVVETO
             if (changeText == true && t == 0)
             {
                 t = 1;
-                SendParamMsg<BtnState, int>(_MsgP, (ushort)3008, BtnState.Concept, 1);
+                SendParamMsg<BtnState, int>(_MsgP, 3008, BtnState.Concept, 1);
                 changeText = false;
             }
 
@@ -717,7 +717,7 @@ namespace DRASALOR.EVVETO
             SetObjActive(hand, false);
             // Entering the App stage sends 3008 with progress 0, then resets the same state repick
             // does, except the next button is disabled and the show/hide buttons are swapped.
-            SendParamMsg<BtnState, int>(_MsgP, (ushort)3008, BtnState.Concept, 0);
+            SendParamMsg<BtnState, int>(_MsgP, 3008, BtnState.Concept, 0);
 
             CloseUIView(UIPanelName.TagPanel);
             playAnima("_archi7");
