@@ -60,7 +60,7 @@ namespace DRASALOR.Legacy.App
 
         protected override void OnAwake()
         {
-            m_MsgIds = new List<ushort>() { (ushort)3014 };
+            m_MsgIds = new List<ushort>() { 3014 };
             RegistSelf(this, m_MsgIds);
         }
 
