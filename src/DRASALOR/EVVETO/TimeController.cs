@@ -187,7 +187,7 @@ namespace DRASALOR.EVVETO
             // 0.1 that takes 6.5 real seconds.
             if (mytime >= 0.65f)
             {
-                shi = (int)(shi + 1);
+                shi = shi + 1;
                 mytime = 0;
             }
             // Seconds jump by 11 each frame, so the display runs quickly rather than showing real
@@ -197,7 +197,7 @@ namespace DRASALOR.EVVETO
             {
                 // Each rollover adds 19 minutes and resets seconds; after 6 frames (66 ≥ 60)
                 // minutes go 0 → 19.
-                fen = (int)fen + (int)19f;
+                fen = fen + 19;
                 miao = 0;
             }
             // Minutes wrap to 0 without carrying into hours; hours come only from mytime.
