@@ -15,7 +15,7 @@ namespace DRASALOR.EVVETO
     public class DianCiTieController : PhysicsCharacterBase
     {
         [Foldout("Evveto", true)]
-        int num;
+        int sliderValue;
 
         /// <summary>
         /// Static, so the operate panel can set it back to true when the slider is released;
@@ -117,7 +117,7 @@ namespace DRASALOR.EVVETO
             }
             // The cast truncates the slider value, so 90.9 becomes 90. showBt1Num uses that value
             // to choose its band.
-            num = (int)slider.GetComponent<Slider>().value;
+            sliderValue = (int)slider.GetComponent<Slider>().value;
             if (isFouth)
             {
                 // Takes only the integer part for display by splitting the formatted number at
@@ -160,19 +160,19 @@ namespace DRASALOR.EVVETO
         }
         /// <summary>
         /// This is the end event of "Take60-0". It sets random pin counts in bands of 10 based on
-        /// num. Random.Range with int arguments excludes the upper bound, so Range(15, 17) gives 15
-        /// or 16. For num 10 or below the counts are fixed at 36 and 26, and fewer pins are shown
-        /// as num gets larger.
+        /// sliderValue. Random.Range with int arguments excludes the upper bound, so Range(15, 17) gives 15
+        /// or 16. For sliderValue 10 or below the counts are fixed at 36 and 26, and fewer pins are shown
+        /// as sliderValue gets larger.
         /// </summary>
         void showBt1Num()
         {
-            if (num <= 10)
+            if (sliderValue <= 10)
             {
                 bt1.text = 36 + "枚";
                 bt2.text = 26 + "枚";
             }
             // The first two assignments are always overwritten by the random values that follow.
-            if (num <= 100 && num > 90)
+            if (sliderValue <= 100 && sliderValue > 90)
             {
                 bt1.text = 10 + "枚";
                 bt2.text = 6 + "枚";
@@ -181,56 +181,56 @@ namespace DRASALOR.EVVETO
                 int num2 = UnityEngine.Random.Range(9, 11);
                 bt2.text = num2 + "枚";
             }
-            if (num <= 90 && num > 80)
+            if (sliderValue <= 90 && sliderValue > 80)
             {
                 int num1 = UnityEngine.Random.Range(11, 13);
                 bt1.text = num1 + "枚";
                 int num2 = UnityEngine.Random.Range(8, 10);
                 bt2.text = num2 + "枚";
             }
-            if (num <= 80 && num > 70)
+            if (sliderValue <= 80 && sliderValue > 70)
             {
                 int num1 = UnityEngine.Random.Range(15, 17);
                 bt1.text = num1 + "枚";
                 int num2 = UnityEngine.Random.Range(9, 11);
                 bt2.text = num2 + "枚";
             }
-            if (num <= 70 && num > 60)
+            if (sliderValue <= 70 && sliderValue > 60)
             {
                 int num1 = UnityEngine.Random.Range(17, 22);
                 bt1.text = num1 + "枚";
                 int num2 = UnityEngine.Random.Range(12, 14);
                 bt2.text = num2 + "枚";
             }
-            if (num <= 60 && num > 50)
+            if (sliderValue <= 60 && sliderValue > 50)
             {
                 int num1 = UnityEngine.Random.Range(23, 25);
                 bt1.text = num1 + "枚";
                 int num2 = UnityEngine.Random.Range(15, 17);
                 bt2.text = num2 + "枚";
             }
-            if (num <= 50 && num > 40)
+            if (sliderValue <= 50 && sliderValue > 40)
             {
                 int num1 = UnityEngine.Random.Range(26, 28);
                 bt1.text = num1 + "枚";
                 int num2 = UnityEngine.Random.Range(17, 19);
                 bt2.text = num2 + "枚";
             }
-            if (num <= 40 && num > 30)
+            if (sliderValue <= 40 && sliderValue > 30)
             {
                 int num1 = UnityEngine.Random.Range(28, 31);
                 bt1.text = num1 + "枚";
                 int num2 = UnityEngine.Random.Range(19, 22);
                 bt2.text = num2 + "枚";
             }
-            if (num <= 30 && num > 20)
+            if (sliderValue <= 30 && sliderValue > 20)
             {
                 int num1 = UnityEngine.Random.Range(31, 33);
                 bt1.text = num1 + "枚";
                 int num2 = UnityEngine.Random.Range(22, 24);
                 bt2.text = num2 + "枚";
             }
-            if (num <= 20 && num > 10)
+            if (sliderValue <= 20 && sliderValue > 10)
             {
                 int num1 = UnityEngine.Random.Range(33, 36);
                 bt1.text = num1 + "枚";
@@ -445,7 +445,7 @@ namespace DRASALOR.EVVETO
         protected override void ClickConcept()
         {
             huaDong1.GetComponent<HighlightEffect>().enabled = false;
-            // Resetting the value also sets num to 0 on the next Update, which puts showBt1Num in
+            // Resetting the value also sets sliderValue to 0 on the next Update, which puts showBt1Num in
             // its lowest band.
             slider.GetComponent<Slider>().value = 0.0f;
             part1 = false;
