@@ -176,66 +176,66 @@ namespace DRASALOR.EVVETO
             {
                 bt1.text = 10 + "枚";
                 bt2.text = 6 + "枚";
-                int num1 = UnityEngine.Random.Range(15, 17);
-                bt1.text = num1 + "枚";
-                int num2 = UnityEngine.Random.Range(9, 11);
-                bt2.text = num2 + "枚";
+                int bt1PinCount = UnityEngine.Random.Range(15, 17);
+                bt1.text = bt1PinCount + "枚";
+                int bt2PinCount = UnityEngine.Random.Range(9, 11);
+                bt2.text = bt2PinCount + "枚";
             }
             if (sliderValue <= 90 && sliderValue > 80)
             {
-                int num1 = UnityEngine.Random.Range(11, 13);
-                bt1.text = num1 + "枚";
-                int num2 = UnityEngine.Random.Range(8, 10);
-                bt2.text = num2 + "枚";
+                int bt1PinCount = UnityEngine.Random.Range(11, 13);
+                bt1.text = bt1PinCount + "枚";
+                int bt2PinCount = UnityEngine.Random.Range(8, 10);
+                bt2.text = bt2PinCount + "枚";
             }
             if (sliderValue <= 80 && sliderValue > 70)
             {
-                int num1 = UnityEngine.Random.Range(15, 17);
-                bt1.text = num1 + "枚";
-                int num2 = UnityEngine.Random.Range(9, 11);
-                bt2.text = num2 + "枚";
+                int bt1PinCount = UnityEngine.Random.Range(15, 17);
+                bt1.text = bt1PinCount + "枚";
+                int bt2PinCount = UnityEngine.Random.Range(9, 11);
+                bt2.text = bt2PinCount + "枚";
             }
             if (sliderValue <= 70 && sliderValue > 60)
             {
-                int num1 = UnityEngine.Random.Range(17, 22);
-                bt1.text = num1 + "枚";
-                int num2 = UnityEngine.Random.Range(12, 14);
-                bt2.text = num2 + "枚";
+                int bt1PinCount = UnityEngine.Random.Range(17, 22);
+                bt1.text = bt1PinCount + "枚";
+                int bt2PinCount = UnityEngine.Random.Range(12, 14);
+                bt2.text = bt2PinCount + "枚";
             }
             if (sliderValue <= 60 && sliderValue > 50)
             {
-                int num1 = UnityEngine.Random.Range(23, 25);
-                bt1.text = num1 + "枚";
-                int num2 = UnityEngine.Random.Range(15, 17);
-                bt2.text = num2 + "枚";
+                int bt1PinCount = UnityEngine.Random.Range(23, 25);
+                bt1.text = bt1PinCount + "枚";
+                int bt2PinCount = UnityEngine.Random.Range(15, 17);
+                bt2.text = bt2PinCount + "枚";
             }
             if (sliderValue <= 50 && sliderValue > 40)
             {
-                int num1 = UnityEngine.Random.Range(26, 28);
-                bt1.text = num1 + "枚";
-                int num2 = UnityEngine.Random.Range(17, 19);
-                bt2.text = num2 + "枚";
+                int bt1PinCount = UnityEngine.Random.Range(26, 28);
+                bt1.text = bt1PinCount + "枚";
+                int bt2PinCount = UnityEngine.Random.Range(17, 19);
+                bt2.text = bt2PinCount + "枚";
             }
             if (sliderValue <= 40 && sliderValue > 30)
             {
-                int num1 = UnityEngine.Random.Range(28, 31);
-                bt1.text = num1 + "枚";
-                int num2 = UnityEngine.Random.Range(19, 22);
-                bt2.text = num2 + "枚";
+                int bt1PinCount = UnityEngine.Random.Range(28, 31);
+                bt1.text = bt1PinCount + "枚";
+                int bt2PinCount = UnityEngine.Random.Range(19, 22);
+                bt2.text = bt2PinCount + "枚";
             }
             if (sliderValue <= 30 && sliderValue > 20)
             {
-                int num1 = UnityEngine.Random.Range(31, 33);
-                bt1.text = num1 + "枚";
-                int num2 = UnityEngine.Random.Range(22, 24);
-                bt2.text = num2 + "枚";
+                int bt1PinCount = UnityEngine.Random.Range(31, 33);
+                bt1.text = bt1PinCount + "枚";
+                int bt2PinCount = UnityEngine.Random.Range(22, 24);
+                bt2.text = bt2PinCount + "枚";
             }
             if (sliderValue <= 20 && sliderValue > 10)
             {
-                int num1 = UnityEngine.Random.Range(33, 36);
-                bt1.text = num1 + "枚";
-                int num2 = UnityEngine.Random.Range(24, 26);
-                bt2.text = num2 + "枚";
+                int bt1PinCount = UnityEngine.Random.Range(33, 36);
+                bt1.text = bt1PinCount + "枚";
+                int bt2PinCount = UnityEngine.Random.Range(24, 26);
+                bt2.text = bt2PinCount + "枚";
             }
         }
 
