@@ -62,7 +62,7 @@ namespace DRASALOR.EVVETO
         public Button button3;
         public Transform slider;
         public Transform showValue;
-        int a;
+        int shownPercent;
         /// <summary>
         /// True only in the app step; while it is false, Update hides the slider and button3 every
         /// frame and turns off both UIFollow components.
@@ -126,8 +126,8 @@ namespace DRASALOR.EVVETO
                 // throws.
                 string[] sArray = slider.GetComponent<Slider>().value.ToString().Split('.');
 
-                a = int.Parse(sArray[0]);
-                showValue.GetComponent<Text>().text = a + "%".ToString();
+                shownPercent = int.Parse(sArray[0]);
+                showValue.GetComponent<Text>().text = shownPercent + "%".ToString();
             }
             if (!isFouth)
             {
