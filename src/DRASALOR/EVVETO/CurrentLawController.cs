@@ -109,14 +109,14 @@ namespace DRASALOR.EVVETO
         public Transform dianliubiao;
 
         /// <summary>
-        /// Seconds accumulated by timerUp; it wraps to 0 each time num is bumped.
+        /// Seconds accumulated by timerUp; it wraps to 0 each time revealStep is bumped.
         /// </summary>
         private float timeer;
         /// <summary>
         /// Step counter for OpenObj: 0 to 7 each reveal one part, so the full set appears after
         /// about 7 seconds of frames with isPart1 set.
         /// </summary>
-        private int num;
+        private int revealStep;
         public bool isPart2;
         public bool isOver;
         private bool wireWayA;
@@ -720,7 +720,7 @@ namespace DRASALOR.EVVETO
         void smallBulbLight()
         {
             SetObjsActive(_light, true);
-            num = 0;
+            revealStep = 0;
             isOver = false;
             isPart1 = false;
             wireWayA = true;
@@ -739,7 +739,7 @@ namespace DRASALOR.EVVETO
                 tipText.text = "1";
             }
 
-            // While isPart1 is set, OpenObj plays "Idel" each frame and unhides parts by num. Once
+            // While isPart1 is set, OpenObj plays "Idel" each frame and unhides parts by revealStep. Once
             // isOver is set, "Take0-130" takes over; its event at 1 clears isPart1.
             if (isPart1)
             {
@@ -786,35 +786,35 @@ namespace DRASALOR.EVVETO
             SetObjsActive(image_ABCL1L2, false);
             // Renderer is forced on each frame; other paths (OpenMesh) may have toggled it.
             wireWay[1].GetComponent<MeshRenderer>().enabled = true;
-            if (num == 0)
+            if (revealStep == 0)
             {
                 SetObjActive(singleSwitch, true);
             }
-            if (num == 1)
+            if (revealStep == 1)
             {
                 SetObjActive(battery, true);
             }
-            if (num == 2)
+            if (revealStep == 2)
             {
                 SetObjActive(smallBulb[0], true);
             }
-            if (num == 3)
+            if (revealStep == 3)
             {
                 SetObjActive(smallBulb[1], true);
             }
-            if (num == 4)
+            if (revealStep == 4)
             {
                 SetObjActive(wireWay[0], true);
             }
-            if (num == 5)
+            if (revealStep == 5)
             {
                 SetObjActive(wireWay[1], true);
             }
-            if (num == 6)
+            if (revealStep == 6)
             {
                 SetObjActive(wireWay[2], true);
             }
-            if (num == 7)
+            if (revealStep == 7)
             {
                 SetObjActive(wireWay[3], true);
                 isOver = true;
@@ -830,7 +830,7 @@ namespace DRASALOR.EVVETO
             timeer += Time.deltaTime;
             if (timeer >= 1f)
             {
-                num++;
+                revealStep++;
                 timeer = 0f;
             }
         }
@@ -969,7 +969,7 @@ namespace DRASALOR.EVVETO
             switch (btnState)
             {
                 case BtnState.Introduce: //自己思考
-                    num = 0;
+                    revealStep = 0;
                     SetObjActive(TextureACamera, false);
                     SetObjActive(TextureA,false);
                     SetObjActive(TextureCCamera, false);
@@ -1230,7 +1230,7 @@ namespace DRASALOR.EVVETO
 
         /// <summary>
         /// Full reset for the watching stage: point buttons, counter, reading flags, pictures and
-        /// parts all go back to the start, then the timed reveal restarts through isPart1 and num =
+        /// parts all go back to the start, then the timed reveal restarts through isPart1 and revealStep =
         /// 0.
         /// </summary>
         protected override void ClickIntroduce()
@@ -1310,7 +1310,7 @@ namespace DRASALOR.EVVETO
             SetObjActive(dianLiuBiaoC, false);
             SetObjsActive(dianLiuNum,false);
             SetObjsActive(ceLiangAll,false);
-            num = 0;
+            revealStep = 0;
             sum = 0;
             isPart1 = true;
             isPart2 = false;
@@ -1399,7 +1399,7 @@ namespace DRASALOR.EVVETO
             SetObjsActive(dengpaoAll,true);
             SetObjsActive(dianLiuBiaoAWire,true);
             
-            num = 0;
+            revealStep = 0;
             sum = 0;
             SetObjsActive(_light, false);
             isPart1 = false;
@@ -1481,7 +1481,7 @@ namespace DRASALOR.EVVETO
             SetObjActive(ChoosePoint, false);
             SetObjActive(ChooseKaiGuan, false);
             
-            num = 0;
+            revealStep = 0;
             isPart4 = true;
             isPart1 = false;
             isPart2 = false;
