@@ -980,8 +980,7 @@ namespace DRASALOR.Core
                 // is active.
                 if (Input.touchCount > 0)
                 {
-                    Vector3 pos = CurrentCam.ScreenToWorldPoint(new Vector3(Input.GetTouch(0).position.x, Input.GetTouch(0).position.y, depth));
-                    return pos;
+                    return CurrentCam.ScreenToWorldPoint(new Vector3(Input.GetTouch(0).position.x, Input.GetTouch(0).position.y, depth));
                 }
             }
             return Vector3.zero;
