@@ -69,7 +69,7 @@ namespace DRASALOR.EVVETO
         private bool isapp;
 
         //记录关火之前的火焰的时间，后续点燃会用此数据
-        private float zzz;
+        private float lastSyncedTime;
 
         public Transform sanjiaojia;
 
@@ -102,12 +102,12 @@ namespace DRASALOR.EVVETO
                 app_slider.GetComponent<Slider>().value = anim.GetComponent<Animation>()["_Energy0-640"].time;
                 // Kept so that, once jilu goes false, the slider can be pinned to this last synced
                 // time.
-                zzz = anim.GetComponent<Animation>()["_Energy0-640"].time;
+                lastSyncedTime = anim.GetComponent<Animation>()["_Energy0-640"].time;
             }
             if (!jilu)
             {
                 //在动画播放过程中，将滑动条拉回
-                app_slider.GetComponent<Slider>().value = zzz;
+                app_slider.GetComponent<Slider>().value = lastSyncedTime;
             }
         }
 
