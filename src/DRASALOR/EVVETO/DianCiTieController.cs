@@ -28,7 +28,7 @@ namespace DRASALOR.EVVETO
         /// Zero until showChangePanel has run once; it picks "Take65-90" for the first opening and
         /// "Take60-90" for later ones, and the reset paths set it back to 0.
         /// </summary>
-        int z;
+        int changePanelOpenCount;
         public Transform dianCiTie;
         public Transform feiTie;
         Vector3 ciTieStartPos, feiTieStartPos;
@@ -88,21 +88,21 @@ namespace DRASALOR.EVVETO
             bt2.text = 0 + "枚";
             if (isStart)
             {
-                // The two checks must stay in this order: the second block sets z to 1, so
+                // The two checks must stay in this order: the second block sets changePanelOpenCount to 1, so
                 // swapping them would run both animations on the first click.
-                if (z != 0)
+                if (changePanelOpenCount != 0)
                 {
                     huaDong1.GetComponent<UIFollow>().enabled = true;
                     playAnima("Take60-90", 0.3f);
                     SetObjActive(slider, true);
                 }
 
-                if (z == 0)
+                if (changePanelOpenCount == 0)
                 {
                     huaDong1.GetComponent<UIFollow>().enabled = true;
                     playAnima("Take65-90", 0.3f);
                     SetObjActive(slider, true);
-                    z++;
+                    changePanelOpenCount++;
                 }
             }
             isStart = false;
@@ -329,7 +329,7 @@ namespace DRASALOR.EVVETO
                             
                             // Going back to this step re-arms showChangePanel, so its next call
                             // plays the first-time clip again.
-                            z = 0;
+                            changePanelOpenCount = 0;
                             isStart = true;
                             SetObjActive(shiYanQiCai, true);
                            
@@ -435,7 +435,7 @@ namespace DRASALOR.EVVETO
             dianCiTie.position = ciTieStartPos;
             feiTie.position = feiTieStartPos;
             isFouth = false;
-            z = 0;
+            changePanelOpenCount = 0;
             // Rewinds every clip on the shared Animation, so none is left at the pose of an
             // earlier step.
             all.GetComponent<Animation>().Rewind();
@@ -449,7 +449,7 @@ namespace DRASALOR.EVVETO
             // its lowest band.
             slider.GetComponent<Slider>().value = 0.0f;
             part1 = false;
-            z = 0;
+            changePanelOpenCount = 0;
             isStart = true;
             dianCiTie.position = ciTieStartPos;
             feiTie.position = feiTieStartPos;
@@ -513,7 +513,7 @@ namespace DRASALOR.EVVETO
             // Must be true before the next Update runs, or Update hides the slider and button3
             // again.
             isFouth = true;
-            z = 0;
+            changePanelOpenCount = 0;
             huaDong2.GetComponent<UIFollow>().enabled = true;
             SetObjActive(button1, true);
             SetObjActive(button2, true);
