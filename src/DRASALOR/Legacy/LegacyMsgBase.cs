@@ -24,7 +24,7 @@ namespace DRASALOR.Legacy
         {
             // Integer division rounds the id down to a block of 3000. For example, 7205 becomes
             // 6000.
-            return (LegacyManagerID)(m_MsgId / 3000 * 3000);
+            return (LegacyManagerID)(m_MsgId / LegacyProConst.MSG_SPAN * LegacyProConst.MSG_SPAN);
         }
 
         public LegacyMsgBase()
