@@ -13,7 +13,7 @@ namespace DRASALOR.Core
         {
             // Integer division rounds the id down to a multiple of 3000. For example, 7450 / 3000
             // * 3000 = 6000, so every id in one block of 3000 maps to the same ManagerID.
-            return (ManagerID)(ushort)(m_MsgId / ProConst.MSG_SPAN * ProConst.MSG_SPAN);
+            return (ManagerID)(m_MsgId / ProConst.MSG_SPAN * ProConst.MSG_SPAN);
         }
 
         public MsgBase()
