@@ -15,8 +15,8 @@ namespace DRASALOR.Legacy.App
 
             base.ClickOperate();
 
-            // Holds the current local x (despite the name) as the end point of the slide-in tween.
-            float oriZ = this.transform.localPosition.x;
+            // Holds the current local x as the end point of the slide-in tween.
+            float oriX = this.transform.localPosition.x;
             SetLocalRotate(new Vector3(0, m_OpenAnimRotateY, 0));
             // Shifts the model left by m_OpenAnimStartPos so the tween can slide it back; with x 1
             // and offset 0.5 it starts at 0.5 and ends at 1.
@@ -25,7 +25,7 @@ namespace DRASALOR.Legacy.App
             SetScale(m_OriginalScale);
             // Negative speed plays the move clip in reverse while the model slides in.
             PlayAnim("move", -m_OpenAnimAnimSpeed, PlayMode.StopSameLayer);
-            transform.DOLocalMoveX(oriZ, m_OpenAnimMoveDuration).SetEase(Ease.Linear).OnComplete(() =>
+            transform.DOLocalMoveX(oriX, m_OpenAnimMoveDuration).SetEase(Ease.Linear).OnComplete(() =>
             {
                 //The animation is paused.
                 SetPinchActive(true);
