@@ -547,8 +547,8 @@ namespace DRASALOR.Legacy
                 _EndPos = _TagRect.position;
                 Vector3 endn = _EndPos - _StartPos;
                 _LineRect.sizeDelta = new Vector2(endn.magnitude, lineWidth);
-                float dd = Mathf.Atan2(endn.y, endn.x) * Mathf.Rad2Deg;
-                _LineRect.localRotation = Quaternion.Euler(0, 0, dd);
+                float angle = Mathf.Atan2(endn.y, endn.x) * Mathf.Rad2Deg;
+                _LineRect.localRotation = Quaternion.Euler(0, 0, angle);
             }
         }
 
