@@ -545,9 +545,9 @@ namespace DRASALOR.Legacy
                 // the distance makes it reach the tag. Example: an offset of (100, 100) gives a
                 // length of about 141.4 and a rotation of 45 degrees.
                 _EndPos = _TagRect.position;
-                Vector3 endn = _EndPos - _StartPos;
-                _LineRect.sizeDelta = new Vector2(endn.magnitude, lineWidth);
-                float angle = Mathf.Atan2(endn.y, endn.x) * Mathf.Rad2Deg;
+                Vector3 dir = _EndPos - _StartPos;
+                _LineRect.sizeDelta = new Vector2(dir.magnitude, lineWidth);
+                float angle = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
                 _LineRect.localRotation = Quaternion.Euler(0, 0, angle);
             }
         }
