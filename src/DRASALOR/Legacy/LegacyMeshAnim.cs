@@ -311,10 +311,10 @@ namespace DRASALOR.Legacy
                 case LegacyAnimRotateStrategy.OnDirDownRotate:
                     // The object's forward is projected onto the plane perpendicular to world
                     // right and measured against world down.
-                    Vector3 temp = Vector3.ProjectOnPlane(transform.forward, Vector3.right).normalized;
-                    float dot = Vector3.Dot(Vector3.down, temp);
-                    float angle = Vector3.Angle(Vector3.down, temp);
-                    float cross = Vector3.Cross(Vector3.down, temp).x;
+                    Vector3 projectForward = Vector3.ProjectOnPlane(transform.forward, Vector3.right).normalized;
+                    float dot = Vector3.Dot(Vector3.down, projectForward);
+                    float angle = Vector3.Angle(Vector3.down, projectForward);
+                    float cross = Vector3.Cross(Vector3.down, projectForward).x;
                     if (dot > 0 || _LookAt > 0)
                     {
                         float dir1 = cross > 0 ? 180.0f - angle : angle - 180;
