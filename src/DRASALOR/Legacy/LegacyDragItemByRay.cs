@@ -109,8 +109,8 @@ namespace DRASALOR.Legacy
                 // layer 15.
                 if (Physics.Raycast(LegacySceneMgr.Instance.CurrentCam.transform.position, transform.position - LegacySceneMgr.Instance.CurrentCam.transform.position, out _Hit, 1000f, 1 << 15))
                 {
-                    string n = _Hit.collider.name;
-                    switch (n)
+                    string hitName = _Hit.collider.name;
+                    switch (hitName)
                     {
                         case "shadowPlane":
                             _IsCurrent = true;
@@ -123,7 +123,7 @@ namespace DRASALOR.Legacy
                             }
                             break;
                         // A match is a hit collider named exactly like this object.
-                        case var _ when n == name:
+                        case var _ when hitName == name:
                             _IsPlane = true;
                             _IsMatch = true;
                             _CurrentHitName = "";
@@ -131,7 +131,7 @@ namespace DRASALOR.Legacy
                             {
                                 _IsCurrent = false;
                                 // Green at about 40% alpha (0.392 of 255 is roughly 100).
-                                SetMeshRendererByObjName(n, new Color(0, 1.0f, 0, 0.392f));
+                                SetMeshRendererByObjName(hitName, new Color(0, 1.0f, 0, 0.392f));
                             }
                             break;
                         default:
@@ -140,10 +140,10 @@ namespace DRASALOR.Legacy
                             _IsMatch = false;
                             // _CurrentHitName keeps the red from being repainted every frame while
                             // the ray stays on the same wrong part.
-                            if (isChangeRed && _CurrentHitName != n)
+                            if (isChangeRed && _CurrentHitName != hitName)
                             {
-                                _CurrentHitName = n;
-                                SetMeshRendererByObjName(n, new Color(1, 0, 0, 0.392f));
+                                _CurrentHitName = hitName;
+                                SetMeshRendererByObjName(hitName, new Color(1, 0, 0, 0.392f));
                             }
                             break;
                     }
