@@ -278,12 +278,12 @@ namespace DRASALOR.EVVETO
             else if (!cover && firstPoint) //题干最上面的问号
             {
                 // int.Parse throws if tipText holds anything but an integer. Every reset in this
-                // class writes "1", and e only grows from there.
-                int e = int.Parse(tipText.text);
-                if (e>=0) //1可以展示
+                // class writes "1", and tipCount only grows from there.
+                int tipCount = int.Parse(tipText.text);
+                if (tipCount>=0) //1可以展示
                 {
-                    e++;
-                    tipText.text = e.ToString();
+                    tipCount++;
+                    tipText.text = tipCount.ToString();
                 }
                 SetObjActive(Tiping, true);
                 
@@ -321,11 +321,11 @@ namespace DRASALOR.EVVETO
             }
             else if (!bover && firstPoint ) //题干最上面的问号
             {
-                int e = int.Parse(tipText.text);
-                if (e==0 || e>=1) //1可以展示
+                int tipCount = int.Parse(tipText.text);
+                if (tipCount==0 || tipCount>=1) //1可以展示
                 {
-                    e++;
-                    tipText.text = e.ToString();
+                    tipCount++;
+                    tipText.text = tipCount.ToString();
                 }
                 SetObjActive(Tiping, true);
                 
@@ -361,11 +361,11 @@ namespace DRASALOR.EVVETO
             }
             else if (!aover && firstPoint) //题干最上面的问号
             {
-                int e = int.Parse(tipText.text);
-                if (e==0 || e>=1) //1可以展示
+                int tipCount = int.Parse(tipText.text);
+                if (tipCount==0 || tipCount>=1) //1可以展示
                 {
-                    e++;
-                    tipText.text = e.ToString();
+                    tipCount++;
+                    tipText.text = tipCount.ToString();
                 }
                 SetObjActive(Tiping, true);
                 
