@@ -237,11 +237,11 @@ namespace DRASALOR.EVVETO
             {
                 // The counter is read back from the label text, so tiptext is the only store of
                 // the count. The >= 0 check means a negative value is never increased.
-                int fg = int.Parse(tiptext.text);
-                if (fg >= 0)
+                int tipCount = int.Parse(tiptext.text);
+                if (tipCount >= 0)
                 {
-                    fg = fg + 1;
-                    tiptext.text = fg.ToString();
+                    tipCount = tipCount + 1;
+                    tiptext.text = tipCount.ToString();
                 }
                 SetObjActive(Tilt, true);
                 SetObjActive(Biaoge[2], true);
@@ -274,11 +274,11 @@ namespace DRASALOR.EVVETO
             else if (!bover && firstPoint)
             {
               
-                int fg = int.Parse(tiptext.text);
-                if (fg >= 0)
+                int tipCount = int.Parse(tiptext.text);
+                if (tipCount >= 0)
                 {
-                    fg = fg + 1;
-                    tiptext.text = fg.ToString();
+                    tipCount = tipCount + 1;
+                    tiptext.text = tipCount.ToString();
                 }
                 SetObjActive(Tilt, true);
                 SetObjActive(Biaoge[1], true);
@@ -310,11 +310,11 @@ namespace DRASALOR.EVVETO
             else if (!aover && firstPoint)
             {
 
-                int fg = int.Parse(tiptext.text);
-                if (fg >= 0)
+                int tipCount = int.Parse(tiptext.text);
+                if (tipCount >= 0)
                 {
-                    fg = fg + 1;
-                    tiptext.text = fg.ToString();
+                    tipCount = tipCount + 1;
+                    tiptext.text = tipCount.ToString();
                 }
                 SetObjActive(Tilt, true);
                 SetObjActive(Biaoge[0], true);
