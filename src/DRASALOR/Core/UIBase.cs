@@ -538,7 +538,7 @@ namespace DRASALOR.Core
         /// <summary>
         /// 添加实时获取当前选中物体事件
         /// </summary>
-        protected Transform OnUpdateSelected(Transform ui, UnityAction<BaseEventData> action)
+        protected Transform AddUpdateSelectedEvent(Transform ui, UnityAction<BaseEventData> action)
         {
             if (ui != null && action != null)
             {
@@ -548,11 +548,11 @@ namespace DRASALOR.Core
             return ui;
         }
 
-        protected Transform OnUpdateSelected(string uiName, UnityAction<BaseEventData> action)
+        protected Transform AddUpdateSelectedEvent(string uiName, UnityAction<BaseEventData> action)
         {
             // The name is resolved through GetAssignChild. If that returns null, nothing is
             // registered and null is returned.
-            return OnUpdateSelected(GetAssignChild(uiName), action);
+            return AddUpdateSelectedEvent(GetAssignChild(uiName), action);
         }
 
         protected Transform AddSubmitEvent(string uiName, UnityAction<BaseEventData> action)

@@ -602,7 +602,7 @@ namespace DRASALOR.Legacy
         /// Despite the name, this adds an update-selected listener and does not handle the event
         /// itself.
         /// </summary>
-        protected void OnUpdateSelected(Transform ui, UnityEngine.Events.UnityAction<UnityEngine.EventSystems.BaseEventData> action)
+        protected void AddUpdateSelectedEvent(Transform ui, UnityEngine.Events.UnityAction<UnityEngine.EventSystems.BaseEventData> action)
         {
             if (ui && action != null)
             {
@@ -614,9 +614,9 @@ namespace DRASALOR.Legacy
         /// The string overloads resolve the child with GetChild. A missing child gives null and is
         /// skipped by the checks above.
         /// </summary>
-        protected void OnUpdateSelected(string uiName, UnityEngine.Events.UnityAction<UnityEngine.EventSystems.BaseEventData> action)
+        protected void AddUpdateSelectedEvent(string uiName, UnityEngine.Events.UnityAction<UnityEngine.EventSystems.BaseEventData> action)
         {
-            OnUpdateSelected(GetChild(uiName), action);
+            AddUpdateSelectedEvent(GetChild(uiName), action);
         }
         protected void AddSubmitEvent(string uiName, UnityEngine.Events.UnityAction<UnityEngine.EventSystems.BaseEventData> action)
         {
