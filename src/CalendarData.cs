@@ -10,17 +10,17 @@ public class CalendarData
 	{
 		List<DateTime> list = new List<DateTime>();
 		DateTime dateTime = new DateTime(month.Year, month.Month, 1);
-		int num = (int)dateTime.DayOfWeek;
+		int leadDays = (int)dateTime.DayOfWeek;
 		// Sunday becomes 7, so a Sunday 1st leads with a whole prior week.
-		if (num.Equals(0))
+		if (leadDays.Equals(0))
 		{
-			num = 7;
+			leadDays = 7;
 		}
-		for (int i = num; i > 0; i--)
+		for (int i = leadDays; i > 0; i--)
 		{
 			list.Add(dateTime.AddDays((double)(-(double)i)));
 		}
-		for (int j = 0; j < 42 - num; j++)
+		for (int j = 0; j < 42 - leadDays; j++)
 		{
 			list.Add(dateTime.AddDays((double)j));
 		}
