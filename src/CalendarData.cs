@@ -18,11 +18,11 @@ public class CalendarData
 		}
 		for (int i = leadDays; i > 0; i--)
 		{
-			list.Add(dateTime.AddDays((double)(-(double)i)));
+			list.Add(dateTime.AddDays(-i));
 		}
 		for (int j = 0; j < 42 - leadDays; j++)
 		{
-			list.Add(dateTime.AddDays((double)j));
+			list.Add(dateTime.AddDays(j));
 		}
 		return list;
 	}
