@@ -9,8 +9,8 @@ public class CalendarData
 	public List<DateTime> Days(DateTime month)
 	{
 		List<DateTime> list = new List<DateTime>();
-		DateTime dateTime = new DateTime(month.Year, month.Month, 1);
-		int leadDays = (int)dateTime.DayOfWeek;
+		DateTime firstOfMonth = new DateTime(month.Year, month.Month, 1);
+		int leadDays = (int)firstOfMonth.DayOfWeek;
 		// Sunday becomes 7, so a Sunday 1st leads with a whole prior week.
 		if (leadDays.Equals(0))
 		{
@@ -18,11 +18,11 @@ public class CalendarData
 		}
 		for (int i = leadDays; i > 0; i--)
 		{
-			list.Add(dateTime.AddDays(-i));
+			list.Add(firstOfMonth.AddDays(-i));
 		}
 		for (int j = 0; j < 42 - leadDays; j++)
 		{
-			list.Add(dateTime.AddDays(j));
+			list.Add(firstOfMonth.AddDays(j));
 		}
 		return list;
 	}
@@ -30,11 +30,11 @@ public class CalendarData
 	public List<DateTime> Months(DateTime year)
 	{
 		List<DateTime> list = new List<DateTime>();
-		DateTime dateTime = new DateTime(year.Year, 1, 1);
-		list.Add(dateTime);
+		DateTime firstOfYear = new DateTime(year.Year, 1, 1);
+		list.Add(firstOfYear);
 		for (int i = 1; i < 12; i++)
 		{
-			list.Add(dateTime.AddMonths(i));
+			list.Add(firstOfYear.AddMonths(i));
 		}
 		return list;
 	}
