@@ -220,7 +220,7 @@ public class ItemSceneController : MonoBehaviour
     {
         // The category name comes from the matching category list for KEPU and XUEKE items,
         // otherwise from the item itself; it stays unchanged when no list entry matches.
-        if ((int)mData.zhishiType == (int)zhishiType.KEPU)
+        if (mData.zhishiType == zhishiType.KEPU)
         {
             if (NewCategaryDataSource.mData != null)
             {
@@ -563,7 +563,7 @@ public class ItemSceneController : MonoBehaviour
         string compareTime = "";
         // KEPU items use the popular-science membership end date; XUEKE items count any of the
         // four junior-school subject memberships.
-        if ((int)mData.zhishiType == (int)zhishiType.KEPU && meminfo.kepuhuiyuan)
+        if (mData.zhishiType == zhishiType.KEPU && meminfo.kepuhuiyuan)
         {
             isMember = true;
             compareTime = meminfo.kepuEndTime;
@@ -704,7 +704,7 @@ public class ItemSceneController : MonoBehaviour
         }
 
         // KEPU items open the membership page with option 0, all others with option 1.
-        if ((int)mData.zhishiType == (int)zhishiType.KEPU)
+        if (mData.zhishiType == zhishiType.KEPU)
         {
             mc.showBuyPageWithDefaultValue(0);
         }
