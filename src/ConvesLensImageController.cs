@@ -43,11 +43,11 @@ public class ConvesLensImageController : PhysicsCharacterBase
 
     public Text fTextTitle;
     PhysicsSortShowPanel _ShowPanel;
-    bool flag1 = false;
-    bool flag2 = false;
-    bool flag3 = false;
-    bool flag4 = false;
-    bool flag5 = false;
+    bool reducedRowFilled = false;
+    bool sameSizeRowFilled = false;
+    bool enlargedRowFilled = false;
+    bool noImageRowFilled = false;
+    bool virtualRowFilled = false;
     public PhysicsGuidePanel _GuidePanel;
     public PhysicsGuidePanel _GuidePanel2;
     Tweener uiScaleTween;
@@ -331,10 +331,10 @@ public class ConvesLensImageController : PhysicsCharacterBase
         // Scale 0 hides the candle image on the screen without deactivating it. up() shows it
         // again by setting a non-zero scale.
         fireRawImage.localScale = new Vector3(0, 0, 0);
-        flag2 = false;
-        flag3 = false;
-        flag4 = false;
-        flag5 = false;
+        sameSizeRowFilled = false;
+        enlargedRowFilled = false;
+        noImageRowFilled = false;
+        virtualRowFilled = false;
 
         if (_GuidePanel) _GuidePanel.ClosePanel();
         if (_GuidePanel2) _GuidePanel2.ClosePanel();
@@ -510,11 +510,11 @@ public class ConvesLensImageController : PhysicsCharacterBase
         {
             // Choosing a lens clears the once-per-row flags and calls InitUIView on the show
             // panel, so the results table is filled again for this lens.
-            flag1 = false;
-            flag2 = false;
-            flag3 = false;
-            flag4 = false;
-            flag5 = false;
+            reducedRowFilled = false;
+            sameSizeRowFilled = false;
+            enlargedRowFilled = false;
+            noImageRowFilled = false;
+            virtualRowFilled = false;
             fTextTitle.text = "f=10cm";
             InitUIView(UIPanelName.ShowPanel);
             istu10 = true;
@@ -548,11 +548,11 @@ public class ConvesLensImageController : PhysicsCharacterBase
         }
         if (on)
         {
-            flag1 = false;
-            flag2 = false;
-            flag3 = false;
-            flag4 = false;
-            flag5 = false;
+            reducedRowFilled = false;
+            sameSizeRowFilled = false;
+            enlargedRowFilled = false;
+            noImageRowFilled = false;
+            virtualRowFilled = false;
             fTextTitle.text = "f=5cm";
             InitUIView(UIPanelName.ShowPanel);
             istu5 = true;
@@ -648,8 +648,8 @@ public class ConvesLensImageController : PhysicsCharacterBase
     /// Works out the image for the current candle and screen positions and the chosen lens. Each
     /// candle stop has a sharp screen position, a wider blurred band around it that uses mohuM, and
     /// outside that band no image. needtip is true only when the screen handle is released. Only
-    /// then is the tip panel opened and the results table filled, once per row, through flag1 to
-    /// flag5.
+    /// then is the tip panel opened and the results table filled, once per row, through reducedRowFilled
+    /// to virtualRowFilled.
     /// </summary>
     void up(bool needtip)
     {
@@ -667,9 +667,9 @@ public class ConvesLensImageController : PhysicsCharacterBase
                     if (needtip)
                     {
                         OpenUIView(UIPanelName.TipPanel, 0);
-                        if (!flag1)
+                        if (!reducedRowFilled)
                         {
-                            flag1 = true;
+                            reducedRowFilled = true;
                             _ShowPanel.SetString("30", "倒立", "缩小", "实像", "14.6");
                         }
                     }
@@ -695,9 +695,9 @@ public class ConvesLensImageController : PhysicsCharacterBase
                     if (needtip)
                     {
                         OpenUIView(UIPanelName.TipPanel, 1);
-                        if (!flag2)
+                        if (!sameSizeRowFilled)
                         {
-                            flag2 = true;
+                            sameSizeRowFilled = true;
                             _ShowPanel.SetString("20", "倒立", "等大", "实像", "20");
                         }
                     }
@@ -725,9 +725,9 @@ public class ConvesLensImageController : PhysicsCharacterBase
                     if (needtip)
                     {
                         OpenUIView(UIPanelName.TipPanel, 2);
-                        if (!flag3)
+                        if (!enlargedRowFilled)
                         {
-                            flag3 = true;
+                            enlargedRowFilled = true;
                             _ShowPanel.SetString("13", "倒立", "放大", "实像", "40");
                         }
                     }
@@ -753,9 +753,9 @@ public class ConvesLensImageController : PhysicsCharacterBase
                 if (needtip)
                 {
                     OpenUIView(UIPanelName.TipPanel, 3);
-                    if (!flag4)
+                    if (!noImageRowFilled)
                     {
-                        flag4 = true;
+                        noImageRowFilled = true;
                         _ShowPanel.SetString("10", "不成像", "", "", "");
                     }
                 }
@@ -769,9 +769,9 @@ public class ConvesLensImageController : PhysicsCharacterBase
                 if (needtip)
                 {
                     OpenUIView(UIPanelName.TipPanel, 4);
-                    if (!flag5)
+                    if (!virtualRowFilled)
                     {
-                        flag5 = true;
+                        virtualRowFilled = true;
                         _ShowPanel.SetString("6", "正立", "放大", "虚像", "");
                     }
                 }
@@ -800,9 +800,9 @@ public class ConvesLensImageController : PhysicsCharacterBase
                     if (needtip)
                     {
                         OpenUIView(UIPanelName.TipPanel, 0);
-                        if (!flag1)
+                        if (!reducedRowFilled)
                         {
-                            flag1 = true;
+                            reducedRowFilled = true;
                             _ShowPanel.SetString("15", "倒立", "缩小", "实像", "7.3");
 
                         }
@@ -830,9 +830,9 @@ public class ConvesLensImageController : PhysicsCharacterBase
                     if (needtip)
                     {
                         OpenUIView(UIPanelName.TipPanel, 1);
-                        if (!flag2)
+                        if (!sameSizeRowFilled)
                         {
-                            flag2 = true;
+                            sameSizeRowFilled = true;
                             _ShowPanel.SetString("10", "倒立", "等大", "实像", "10");
 
                         }
@@ -860,9 +860,9 @@ public class ConvesLensImageController : PhysicsCharacterBase
                     if (needtip)
                     {
                         OpenUIView(UIPanelName.TipPanel, 2);
-                        if (!flag3)
+                        if (!enlargedRowFilled)
                         {
-                            flag3 = true;
+                            enlargedRowFilled = true;
                             _ShowPanel.SetString("7", "倒立", "放大", "实像", "20");
 
                         }
@@ -888,9 +888,9 @@ public class ConvesLensImageController : PhysicsCharacterBase
                 if (needtip)
                 {
                     OpenUIView(UIPanelName.TipPanel, 3);
-                    if (!flag4)
+                    if (!noImageRowFilled)
                     {
-                        flag4 = true;
+                        noImageRowFilled = true;
                         _ShowPanel.SetString("5", "不成像", "", "", "");
 
                     }
@@ -905,9 +905,9 @@ public class ConvesLensImageController : PhysicsCharacterBase
                 if (needtip)
                 {
                     OpenUIView(UIPanelName.TipPanel, 4);
-                    if (!flag5)
+                    if (!virtualRowFilled)
                     {
-                        flag5 = true;
+                        virtualRowFilled = true;
                         _ShowPanel.SetString("3", "正立", "放大", "虚像", "");
 
                     }
