@@ -283,8 +283,8 @@ public partial class BaolongRunController : MonoBehaviour
     public static Vector3 GetLookAtEuler(Transform  originalObj,Vector3 targetPoint)
     {
         // Includes the height difference, so pitch is part of the result. Callers use only y.
-        Vector3 vector3 = targetPoint - originalObj.position;
-        Quaternion qua = Quaternion.LookRotation(vector3);
+        Vector3 toTarget = targetPoint - originalObj.position;
+        Quaternion qua = Quaternion.LookRotation(toTarget);
         Vector3 euler = qua.eulerAngles;
         return euler;
     }
