@@ -285,8 +285,7 @@ public partial class BaolongRunController : MonoBehaviour
         // Includes the height difference, so pitch is part of the result. Callers use only y.
         Vector3 toTarget = targetPoint - originalObj.position;
         Quaternion qua = Quaternion.LookRotation(toTarget);
-        Vector3 euler = qua.eulerAngles;
-        return euler;
+        return qua.eulerAngles;
     }
 
     void FixedUpdate()
