@@ -16,7 +16,7 @@ public class Bezier : MonoBehaviour
 
     int layerOrder;
     bool update = false;
-    int num = 0;
+    int packedAngle = 0;
     void Start()
     {
 
@@ -34,11 +34,11 @@ public class Bezier : MonoBehaviour
     {
         if (jiajiao != null)
         {
-            // num packs degrees and minutes as degrees*100+minutes, so 2326 shows as 23°26';
+            // packedAngle packs degrees and minutes as degrees*100+minutes, so 2326 shows as 23°26';
             // minutes stay below 60 only because the tween ends on that value, and intermediate
             // values can show up to 99.
-            int left = num / 100;
-            int right = num % 100;
+            int left = packedAngle / 100;
+            int right = packedAngle % 100;
             jiajiao.text = "" + left + "°" + right + "'";
         }
         
@@ -82,9 +82,9 @@ public class Bezier : MonoBehaviour
     public void drawAngle()
     {
         lineRenderer.enabled = true;
-        // Tweens num from its current value to 2326 over 1.5 seconds; call reset first so it
+        // Tweens packedAngle from its current value to 2326 over 1.5 seconds; call reset first so it
         // counts up from zero.
-        DOTween.To(() => num,x=> num =x, 2326, 1.5f); 
+        DOTween.To(() => packedAngle,x=> packedAngle =x, 2326, 1.5f); 
         text.SetActive(true);
         StartCoroutine(DrawCurve());
     }
@@ -99,7 +99,7 @@ public class Bezier : MonoBehaviour
         update = false;
         lineRenderer.enabled = false;
         text.SetActive(false);
-        num = 0;
+        packedAngle = 0;
     }
     /// <summary>
     /// 计算二阶贝赛尔曲线上的点
