@@ -372,7 +372,7 @@ public class BookController : MonoBehaviour
             {
                 // Products that are not being tracked count as already finished, each worth 1. For
                 // example, with 3 products, 2 tracked at 0.5 each: (1.0 + 1) / 3 = 0.667.
-                float progress = ((float)progressSum + (data.productlist.Count - downloads.Count)) / (float)data.productlist.Count;
+                float progress = (progressSum + (data.productlist.Count - downloads.Count)) / (float)data.productlist.Count;
                 // Truncates to one decimal place of a percent, for example 0.6667 becomes 66.6.
                 float value = (int)(progress * 1000) * 1.0f / 10;
                 ProgressText.text = "正在下载" + value + "%";
