@@ -610,9 +610,9 @@ public class getDrugController : ChemistryCharacterBase
 
     void calZuoPanScale()
     {
-        float tempf = 1f;
+        float powderScale = 1f;
         // Pan powder scale is linear in mass. For example, 43 g gives 0.86.
-        tempf = (float)_curVolue/50;
-        scale_zuopan_fenmo.localScale = new Vector3(tempf,tempf,tempf);
+        powderScale = (float)_curVolue/50;
+        scale_zuopan_fenmo.localScale = new Vector3(powderScale,powderScale,powderScale);
     }
 }
