@@ -303,8 +303,8 @@ public class getDrugController : ChemistryCharacterBase
     }
     void quyaoSlide(float numf)
     {
-        float tempf = GetAnimLength("quyao")*numf;
-        setanitimeState("quyao",tempf);
+        float clipTime = GetAnimLength("quyao")*numf;
+        setanitimeState("quyao",clipTime);
         // Dial bands: (0.1,0.3) is +1 g, (0.3,0.7) is +5 g, (0.7,1] is +10 g. The exact values 0.3
         // and 0.7 and anything at or below 0.1 leave the previous label.
         if (numf < 0.3f && numf > 0.1f)
@@ -365,8 +365,8 @@ public class getDrugController : ChemistryCharacterBase
 
     void fangyaoSlide(float numf)
     {
-        float tempf = GetAnimLength("quyao2") * numf;
-        setanitimeState("quyao2",tempf);
+        float clipTime = GetAnimLength("quyao2") * numf;
+        setanitimeState("quyao2",clipTime);
         // Only the far end of the remove dial, 0.6 and above, arms a 1 g removal.
         if (numf < 0.6f)
         {
@@ -403,8 +403,8 @@ public class getDrugController : ChemistryCharacterBase
             // While zeroing, the clip position runs in reverse of the slider value. This divides
             // by 10, which assumes maxValue is 10, so 10 is the start of the clip and 0 is the
             // full clip.
-            float tempf = GetAnimLength("caozuo1_2") / 10 * (slider.maxValue - numf);
-            setanitimeState("caozuo1_2",tempf);
+            float clipTime = GetAnimLength("caozuo1_2") / 10 * (slider.maxValue - numf);
+            setanitimeState("caozuo1_2",clipTime);
             // Exact equality: zeroing completes only when the slider reaches its minimum value
             // exactly.
             if (numf == 0f)
@@ -421,8 +421,8 @@ public class getDrugController : ChemistryCharacterBase
             {
                 return;
             }
-            float tempf = GetAnimLength(_youmaAni) / 10 * numf;
-            setanitimeState(_youmaAni,tempf);
+            float clipTime = GetAnimLength(_youmaAni) / 10 * numf;
+            setanitimeState(_youmaAni,clipTime);
             // The rider reaching 10 ends weight placement and moves on to the powder step.
             if (numf == 10f)
             {
@@ -442,8 +442,8 @@ public class getDrugController : ChemistryCharacterBase
             numf = 1-numf;
         }
 
-        float tempf = GetAnimLength("caozuo1_4") * numf*2;
-        setanitimeState("caozuo1_4",tempf);
+        float clipTime = GetAnimLength("caozuo1_4") * numf*2;
+        setanitimeState("caozuo1_4",clipTime);
         // After folding, numf is at most 0.5, so levelling counts as done for raw slider values
         // from 0.4 to 0.6.
         if(Mathf.Abs(numf-0.5f) <= 0.1f){
