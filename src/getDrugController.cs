@@ -189,8 +189,8 @@ public class getDrugController : ChemistryCharacterBase
             calZuoPanScale();
             // Only the last 15 g before 50 tilt the beam. For example, 38 g gives 3/15 of the
             // "balance" clip, and 35 g or less leaves it at the start.
-            int tempint = _curVolue - 35;
-            setanitimeState("balance", GetAnimLength("balance")/15 * (tempint<0?0:tempint));
+            int tiltGrams = _curVolue - 35;
+            setanitimeState("balance", GetAnimLength("balance")/15 * (tiltGrams<0?0:tiltGrams));
             // Exactly 43 g finishes the task. Less reopens the add dial, and more opens the remove
             // dial.
             if(_curVolue == 43){
@@ -385,8 +385,8 @@ public class getDrugController : ChemistryCharacterBase
             // The pan and beam are updated right away here, unlike adding, where they update when
             // the spoon clip ends.
             calZuoPanScale();
-            int tempint = _curVolue - 35;
-            setanitimeState("balance",GetAnimLength("balance")/15 * (tempint<0?0:tempint));
+            int tiltGrams = _curVolue - 35;
+            setanitimeState("balance",GetAnimLength("balance")/15 * (tiltGrams<0?0:tiltGrams));
         }else{
             return;
         }
