@@ -84,15 +84,15 @@ public class ARLibOpenResource : MonoBehaviour
         }
         else if (path == "cardbook")
         {
-            string d = DeviceIdGetUtils.getCardbookJson111();
+            string cardbookJson = DeviceIdGetUtils.getCardbookJson111();
             // Without card book data there is nothing to show, so closeUnity11 is called and no
             // scene is loaded.
-            if(string.IsNullOrEmpty(d))
+            if(string.IsNullOrEmpty(cardbookJson))
             {
                 DeviceIdGetUtils.closeUnity11();
                 return;
             }
-            BookItemBean itemB = DataParseUtils.parseBookitem(new JSONObject(d));
+            BookItemBean itemB = DataParseUtils.parseBookitem(new JSONObject(cardbookJson));
             OpenItemAction.curCardBookName = itemB.title;
             OpenItemAction.mCardBookList = itemB.resList;
             SceneManager.LoadScene("CardBookMain");
