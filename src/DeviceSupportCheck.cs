@@ -62,7 +62,7 @@ public class DeviceSupportCheck : MonoBehaviour
     public CameraRotateAround CameraControl;
     public GameObject noARrotateBtn;
     public ARArrowTip arrowTip;
-    float ss = -1500;
+    float examBtnStartX = -1500;
     void Awake()
     {
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
@@ -391,7 +391,7 @@ public class DeviceSupportCheck : MonoBehaviour
     {
         // From() tweens the first child from local x = -1500 to its current position: 0.8 s long,
         // starting after 0.15 s.
-        examBtnParent.transform.GetChild(0).DOLocalMoveX(ss, 0.8f).From().SetEase(Ease.OutBack).SetDelay(0.15f);
+        examBtnParent.transform.GetChild(0).DOLocalMoveX(examBtnStartX, 0.8f).From().SetEase(Ease.OutBack).SetDelay(0.15f);
     }
 
     private void initCameraRotate()
