@@ -113,16 +113,16 @@ public class ChargePageController : MonoBehaviour
     public void back()
     {
         SceneManager.UnloadScene("ChargePage");
-        GameObject go = GameObject.Find("ItemSceneManager");
-        if (go != null)
+        GameObject itemSceneManager = GameObject.Find("ItemSceneManager");
+        if (itemSceneManager != null)
         {
-            go.GetComponent<ItemSceneController>().queryCoinValue();
+            itemSceneManager.GetComponent<ItemSceneController>().queryCoinValue();
         }
 
-        GameObject go1 = GameObject.Find("zhutiSceneManager");
-        if (go1 != null)
+        GameObject zhutiSceneManager = GameObject.Find("zhutiSceneManager");
+        if (zhutiSceneManager != null)
         {
-            go1.GetComponent<ZhuTiSceneController>().queryCoinValue();
+            zhutiSceneManager.GetComponent<ZhuTiSceneController>().queryCoinValue();
         }
     }
 
