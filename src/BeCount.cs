@@ -58,12 +58,12 @@ public class BeCount : MonoBehaviour
         {
             // Finds the yaw that faces the AR camera, restores the old yaw, then tweens to it, so
             // only the Y rotation changes and it turns smoothly.
-            float ry = shuijing.transform.localRotation.eulerAngles.y;
+            float oldYaw = shuijing.transform.localRotation.eulerAngles.y;
             shuijing.transform.LookAt(beStartManager.arCamera.transform.position);
             shuijing.transform.localRotation = Quaternion.Euler(0f, shuijing.transform.localRotation.eulerAngles.y, 0f);
-            float ryy = shuijing.transform.localRotation.eulerAngles.y;
-            shuijing.transform.localRotation = Quaternion.Euler(0f, ry, 0f);
-            shuijing.transform.DOLocalRotate(new Vector3(0f, ryy, 0f), 0.6f);
+            float cameraYaw = shuijing.transform.localRotation.eulerAngles.y;
+            shuijing.transform.localRotation = Quaternion.Euler(0f, oldYaw, 0f);
+            shuijing.transform.DOLocalRotate(new Vector3(0f, cameraYaw, 0f), 0.6f);
         }
         shuijing.transform.DOScale(new Vector3(0.03f, 0.03f, 0.03f), 0.5f);
         shuijing.GetComponent<BeGesture>().enabled = false;
