@@ -127,55 +127,55 @@ public class DianNengBiaoController : MonoBehaviour
             case 1:
                 var txt1 = buttonObj1.transform.Find("Text").GetComponent<Text>();
                 // int.Parse expects the text to hold a single digit; anything else throws.
-                int num1 = int.Parse(txt1.text) + 1;
+                int digit1 = int.Parse(txt1.text) + 1;
                 // Wrap: 9 + 1 = 10 becomes 0.
-                if (num1 > 9)
+                if (digit1 > 9)
                 {
-                    num1 = 0;
+                    digit1 = 0;
                 }
-                txt1.text = num1.ToString();
+                txt1.text = digit1.ToString();
                 // The controller receives the 1-based digit index and the new value.
-                controller.SetWheelValue(selectIndex, num1);
+                controller.SetWheelValue(selectIndex, digit1);
                 break;
             case 2:
                 var txt2 = buttonObj2.transform.Find("Text").GetComponent<Text>();
-                int num2 = int.Parse(txt2.text) + 1;
-                if (num2 > 9)
+                int digit2 = int.Parse(txt2.text) + 1;
+                if (digit2 > 9)
                 {
-                    num2 = 0;
+                    digit2 = 0;
                 }
-                txt2.text = num2.ToString();
-                controller.SetWheelValue(selectIndex, num2);
+                txt2.text = digit2.ToString();
+                controller.SetWheelValue(selectIndex, digit2);
                 break;
             case 3:
                 var txt3 = buttonObj3.transform.Find("Text").GetComponent<Text>();
-                int num3 = int.Parse(txt3.text) + 1;
-                if (num3 > 9)
+                int digit3 = int.Parse(txt3.text) + 1;
+                if (digit3 > 9)
                 {
-                    num3 = 0;
+                    digit3 = 0;
                 }
-                txt3.text = num3.ToString();
-                controller.SetWheelValue(selectIndex, num3);
+                txt3.text = digit3.ToString();
+                controller.SetWheelValue(selectIndex, digit3);
                 break;
             case 4:
                 var txt4 = buttonObj4.transform.Find("Text").GetComponent<Text>();
-                int num4 = int.Parse(txt4.text) + 1;
-                if (num4 > 9)
+                int digit4 = int.Parse(txt4.text) + 1;
+                if (digit4 > 9)
                 {
-                    num4 = 0;
+                    digit4 = 0;
                 }
-                txt4.text = num4.ToString();
-                controller.SetWheelValue(selectIndex, num4);
+                txt4.text = digit4.ToString();
+                controller.SetWheelValue(selectIndex, digit4);
                 break;
             case 5:
                 var txt5 = buttonObj5.transform.Find("Text").GetComponent<Text>();
-                int num5 = int.Parse(txt5.text) + 1;
-                if (num5 > 9)
+                int digit5 = int.Parse(txt5.text) + 1;
+                if (digit5 > 9)
                 {
-                    num5 = 0;
+                    digit5 = 0;
                 }
-                txt5.text = num5.ToString();
-                controller.SetWheelValue(selectIndex, num5);
+                txt5.text = digit5.ToString();
+                controller.SetWheelValue(selectIndex, digit5);
                 break;
             default:break;
         }
@@ -191,54 +191,54 @@ public class DianNengBiaoController : MonoBehaviour
         {
             case 1:
                 var txt1 = buttonObj1.transform.Find("Text").GetComponent<Text>();
-                int num1 = int.Parse(txt1.text) - 1;
+                int digit1 = int.Parse(txt1.text) - 1;
                 // Wrap: 0 - 1 = -1 becomes 9.
-                if (num1 < 0)
+                if (digit1 < 0)
                 {
-                    num1 = 9;
+                    digit1 = 9;
                 }
-                txt1.text = num1.ToString();
-                controller.SetWheelValue(selectIndex, num1);
+                txt1.text = digit1.ToString();
+                controller.SetWheelValue(selectIndex, digit1);
                 break;
             case 2:
                 var txt2 = buttonObj2.transform.Find("Text").GetComponent<Text>();
-                int num2 = int.Parse(txt2.text) - 1;
-                if (num2 < 0)
+                int digit2 = int.Parse(txt2.text) - 1;
+                if (digit2 < 0)
                 {
-                    num2 = 9;
+                    digit2 = 9;
                 }
-                txt2.text = num2.ToString();
-                controller.SetWheelValue(selectIndex, num2);
+                txt2.text = digit2.ToString();
+                controller.SetWheelValue(selectIndex, digit2);
                 break;
             case 3:
                 var txt3 = buttonObj3.transform.Find("Text").GetComponent<Text>();
-                int num3 = int.Parse(txt3.text) - 1;
-                if (num3 < 0)
+                int digit3 = int.Parse(txt3.text) - 1;
+                if (digit3 < 0)
                 {
-                    num3 = 9;
+                    digit3 = 9;
                 }
-                txt3.text = num3.ToString();
-                controller.SetWheelValue(selectIndex, num3);
+                txt3.text = digit3.ToString();
+                controller.SetWheelValue(selectIndex, digit3);
                 break;
             case 4:
                 var txt4 = buttonObj4.transform.Find("Text").GetComponent<Text>();
-                int num4 = int.Parse(txt4.text) - 1;
-                if (num4 < 0)
+                int digit4 = int.Parse(txt4.text) - 1;
+                if (digit4 < 0)
                 {
-                    num4 = 9;
+                    digit4 = 9;
                 }
-                txt4.text = num4.ToString();
-                controller.SetWheelValue(selectIndex, num4);
+                txt4.text = digit4.ToString();
+                controller.SetWheelValue(selectIndex, digit4);
                 break;
             case 5:
                 var txt5 = buttonObj5.transform.Find("Text").GetComponent<Text>();
-                int num5 = int.Parse(txt5.text) - 1;
-                if (num5 < 0)
+                int digit5 = int.Parse(txt5.text) - 1;
+                if (digit5 < 0)
                 {
-                    num5 = 9;
+                    digit5 = 9;
                 }
-                txt5.text = num5.ToString();
-                controller.SetWheelValue(selectIndex, num5);
+                txt5.text = digit5.ToString();
+                controller.SetWheelValue(selectIndex, digit5);
                 break;
             default: break;
         }
