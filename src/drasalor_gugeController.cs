@@ -245,20 +245,20 @@ public partial class drasalor_gugeController : MonoBehaviour
         itemZhishiIndtroduceObj.SetActive(true);
         // An alpha 0 fade with zero duration followed by a fade to 1 makes each Graphic fade in
         // over 0.5 s from transparent, whatever alpha it had before.
-        Component[] componentsInChildren = itemZhishiIndtroduceObj.GetComponentsInChildren<Component>();
-        foreach (Component c1 in componentsInChildren)
+        Component[] components = itemZhishiIndtroduceObj.GetComponentsInChildren<Component>();
+        foreach (Component component in components)
         {
-            if (c1 is Graphic)
+            if (component is Graphic)
             {
-                (c1 as Graphic).CrossFadeAlpha(0, 0, true);
+                (component as Graphic).CrossFadeAlpha(0, 0, true);
             }
         }
 
-        foreach (Component c1 in componentsInChildren)
+        foreach (Component component in components)
         {
-            if (c1 is Graphic)
+            if (component is Graphic)
             {
-                (c1 as Graphic).CrossFadeAlpha(1, 0.5f, true);
+                (component as Graphic).CrossFadeAlpha(1, 0.5f, true);
             }
         }
     }
@@ -267,20 +267,20 @@ public partial class drasalor_gugeController : MonoBehaviour
     {
         isModelShowScene = true;
         mainIntroduceObj.SetActive(true);
-        Component[] componentsInChildren = mainIntroduceObj.GetComponentsInChildren<Component>();
-        foreach (Component c1 in componentsInChildren)
+        Component[] components = mainIntroduceObj.GetComponentsInChildren<Component>();
+        foreach (Component component in components)
         {
-            if (c1 is Graphic)
+            if (component is Graphic)
             {
-                (c1 as Graphic).CrossFadeAlpha(0, 0, true);
+                (component as Graphic).CrossFadeAlpha(0, 0, true);
             }
         }
 
-        foreach (Component c1 in componentsInChildren)
+        foreach (Component component in components)
         {
-            if (c1 is Graphic)
+            if (component is Graphic)
             {
-                (c1 as Graphic).CrossFadeAlpha(1, 0.5f, true);
+                (component as Graphic).CrossFadeAlpha(1, 0.5f, true);
             }
         }
     }
