@@ -134,14 +134,14 @@ namespace DRASALOR.App
 			});
 			s.onPointerUp.AddListener(delegate
 			{
-				int num = Check();
+				int angle = Check();
 				// Release tips: 45 or 90 exactly gives 2, strictly between gives 0, and anything
 				// else gives 1.
-				if (num == 45 || num == 90)
+				if (angle == 45 || angle == 90)
 				{
 					OpenUIView(UIPanelName.TipPanel, 2);
 				}
-				else if (num > 45 && num < 90)
+				else if (angle > 45 && angle < 90)
 				{
 					OpenUIView(UIPanelName.TipPanel, 0);
 				}
@@ -156,12 +156,12 @@ namespace DRASALOR.App
 		{
 			// The clamp limits the displayed angle to 30..120 even if the rotation overshoots.
 			// Rounding makes the green state require an exact whole degree.
-			int num = Mathf.RoundToInt(Mathf.Clamp(t.localEulerAngles.z, 30f, 120f));
-			SetText(t1, num + "°");
-			SetText(t2, num + "°");
-			SetSharedMaterialColor(m90, (num == 90) ? Color.green : Color.blue);
-			SetSharedMaterialColor(m45, (num == 45) ? Color.green : Color.blue);
-			return num;
+			int angle = Mathf.RoundToInt(Mathf.Clamp(t.localEulerAngles.z, 30f, 120f));
+			SetText(t1, angle + "°");
+			SetText(t2, angle + "°");
+			SetSharedMaterialColor(m90, (angle == 90) ? Color.green : Color.blue);
+			SetSharedMaterialColor(m45, (angle == 45) ? Color.green : Color.blue);
+			return angle;
 		}
 	}
 }
