@@ -133,14 +133,14 @@ namespace DRASALOR.App
 			SetSharedMaterialColor(mesh, Color.blue);
 			// localEulerAngles.z is already in 0..360, so the clamp only bounds it. Rounding means
 			// only exact whole-degree hits count as correct, e.g. 89.6 rounds to 90.
-			int num = Mathf.RoundToInt(Mathf.Clamp(t.localEulerAngles.z, 0f, 360f));
+			int angle = Mathf.RoundToInt(Mathf.Clamp(t.localEulerAngles.z, 0f, 360f));
 			switch (_Index)
 			{
 				case 1:
 					// Each task accepts two angles 180 degrees apart. The hint index depends on
 					// the side and the direction of the miss. Angles outside every range, e.g. 10
 					// for task 1, show no hint.
-					if (num == 90 || num == 270)
+					if (angle == 90 || angle == 270)
 					{
 						SetObjsActive(gs, true);
 						SetSharedMaterialColor(mesh, Color.green);
@@ -148,67 +148,67 @@ namespace DRASALOR.App
 						// pending restart.
 						StartCoroutine("S");
 					}
-					else if (num > 30 && num < 90)
+					else if (angle > 30 && angle < 90)
 					{
 						OpenUIView(UIPanelName.TipPanel, 3);
 					}
-					else if (num > 210 && num < 270)
+					else if (angle > 210 && angle < 270)
 					{
 						OpenUIView(UIPanelName.TipPanel, 1);
 					}
-					else if (num > 90 && num < 150)
+					else if (angle > 90 && angle < 150)
 					{
 						OpenUIView(UIPanelName.TipPanel, 4);
 					}
-					else if (num > 270 && num < 330)
+					else if (angle > 270 && angle < 330)
 					{
 						OpenUIView(UIPanelName.TipPanel, 2);
 					}
 					break;
 				case 2:
-					if (num == 30 || num == 210)
+					if (angle == 30 || angle == 210)
 					{
 						SetObjsActive(gs, true);
 						SetSharedMaterialColor(mesh, Color.green);
 						StartCoroutine("S");
 					}
-					else if ((num >= 0 && num < 30) || (num > 330 && num <= 360))
+					else if ((angle >= 0 && angle < 30) || (angle > 330 && angle <= 360))
 					{
 						OpenUIView(UIPanelName.TipPanel, 3);
 					}
-					else if (num > 150 && num < 210)
+					else if (angle > 150 && angle < 210)
 					{
 						OpenUIView(UIPanelName.TipPanel, 1);
 					}
-					else if (num > 30 && num < 90)
+					else if (angle > 30 && angle < 90)
 					{
 						OpenUIView(UIPanelName.TipPanel, 4);
 					}
-					else if (num > 210 && num < 270)
+					else if (angle > 210 && angle < 270)
 					{
 						OpenUIView(UIPanelName.TipPanel, 2);
 					}
 					break;
 				case 3:
-					if (num == 150 || num == 330)
+					if (angle == 150 || angle == 330)
 					{
 						SetObjsActive(gs, true);
 						SetSharedMaterialColor(mesh, Color.green);
 						StartCoroutine("S");
 					}
-					else if (num > 90 && num < 150)
+					else if (angle > 90 && angle < 150)
 					{
 						OpenUIView(UIPanelName.TipPanel, 3);
 					}
-					else if (num > 270 && num < 330)
+					else if (angle > 270 && angle < 330)
 					{
 						OpenUIView(UIPanelName.TipPanel, 1);
 					}
-					else if ((num >= 0 && num < 30) || (num > 330 && num <= 360))
+					else if ((angle >= 0 && angle < 30) || (angle > 330 && angle <= 360))
 					{
 						OpenUIView(UIPanelName.TipPanel, 2);
 					}
-					else if (num > 150 && num < 210)
+					else if (angle > 150 && angle < 210)
 					{
 						OpenUIView(UIPanelName.TipPanel, 4);
 					}
@@ -235,25 +235,25 @@ namespace DRASALOR.App
 			SetAnimNormalizedTime("a" + _Index, f);
 			SetObjsActive(gs, false);
 			SetSharedMaterialColor(mesh, Color.blue);
-			int num = Mathf.RoundToInt(Mathf.Clamp(t.localEulerAngles.z, 0f, 360f));
+			int angle = Mathf.RoundToInt(Mathf.Clamp(t.localEulerAngles.z, 0f, 360f));
 			switch (_Index)
 			{
 				case 1:
-					if (num == 90 || num == 270)
+					if (angle == 90 || angle == 270)
 					{
 						SetObjsActive(gs, true);
 						SetSharedMaterialColor(mesh, Color.green);
 					}
 					break;
 				case 2:
-					if (num == 30 || num == 210)
+					if (angle == 30 || angle == 210)
 					{
 						SetObjsActive(gs, true);
 						SetSharedMaterialColor(mesh, Color.green);
 					}
 					break;
 				case 3:
-					if (num == 150 || num == 330)
+					if (angle == 150 || angle == 330)
 					{
 						SetObjsActive(gs, true);
 						SetSharedMaterialColor(mesh, Color.green);
