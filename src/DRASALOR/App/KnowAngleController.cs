@@ -269,13 +269,13 @@ namespace DRASALOR.App
         /// </summary>
         private void Up()
         {
-            var int0 = Check();
+            var angle = Check();
 
-            if(int0 == 360)
+            if(angle == 360)
             {
                 OpenUIView(UIPanelName.TipPanel, 1);
             }
-            else if (int0 == 180)
+            else if (angle == 180)
             {
                 OpenUIView(UIPanelName.TipPanel, 0);
             }
