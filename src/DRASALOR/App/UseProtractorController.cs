@@ -242,14 +242,14 @@ namespace DRASALOR.App
         {
             if (_O)
             {
-                bool flag = false;
+                bool aligned = false;
                 int r = Check();
                 string n = "";
                 if (_O.name == "30")
                 {
                     if (r == 90 || r == 240)
                     {
-                        flag = true;
+                        aligned = true;
                         n = "30";
                     }
                 }
@@ -257,7 +257,7 @@ namespace DRASALOR.App
                 {
                     if (r == 90 || r == 225)
                     {
-                        flag = true;
+                        aligned = true;
                         n = "45";
                     }
                 }
@@ -265,7 +265,7 @@ namespace DRASALOR.App
                 {
                     if (r == 90 || r == 210)
                     {
-                        flag = true;
+                        aligned = true;
                         n = "60";
                     }
                 }
@@ -273,7 +273,7 @@ namespace DRASALOR.App
                 {
                     if (r == 90 || r == 150)
                     {
-                        flag = true;
+                        aligned = true;
                         n = "120";
                     }
                 }
@@ -281,7 +281,7 @@ namespace DRASALOR.App
                 {
                     if (r == 90 || r == 270)
                     {
-                        flag = true;
+                        aligned = true;
                         n = "180";
                     }
                 }
@@ -289,7 +289,7 @@ namespace DRASALOR.App
                 {
                     if (r == 270 || r == 210)
                     {
-                        flag = true;
+                        aligned = true;
                         n = "120";
                     }
                 }
@@ -297,7 +297,7 @@ namespace DRASALOR.App
                 {
                     if (r == 270 || r == 150)
                     {
-                        flag = true;
+                        aligned = true;
                         n = "60";
                     }
                 }
@@ -305,7 +305,7 @@ namespace DRASALOR.App
                 {
                     if (r == 270 || r == 135)
                     {
-                        flag = true;
+                        aligned = true;
                         n = "45";
                     }
                 }
@@ -313,11 +313,11 @@ namespace DRASALOR.App
                 {
                     if (r == 270 || r == 120)
                     {
-                        flag = true;
+                        aligned = true;
                         n = "30";
                     }
                 }
-                if (flag)
+                if (aligned)
                 {
                     OpenUIView(UIPanelName.TipPanel, "测量出∠AOB是" + n + "°");
                     CloseUIView(UIPanelName.OperatePanel);
