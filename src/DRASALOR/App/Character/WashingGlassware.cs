@@ -72,7 +72,7 @@ namespace DRASALOR.App.Character
         /// Arms a shake or up-down stroke: set near the slider's low end, cleared when a stroke
         /// finishes, so one stroke counts once.
         /// </summary>
-        bool flag=true;
+        bool _strokeArmed=true;
 
         protected override void OnStart()
         {
@@ -188,7 +188,7 @@ namespace DRASALOR.App.Character
             // Cleared so the up-down slider needs a return to its low end before a stroke counts.
             m_Animation.AddClipEndCallback("caozuo5_1", () =>
             {
-                flag = false;
+                _strokeArmed = false;
                 SetObjActive(_shiguanupdownSlider.gameObject.transform.parent.gameObject, true);
             });
             m_Animation.AddClipEndCallback("caozuo5_3", () =>
@@ -343,9 +343,9 @@ namespace DRASALOR.App.Character
                     // The 0.1 low margin re-arms the stroke; the 0.01 high margin completes it.
                     if (val <= 0.1)
                     {
-                        flag = true;
+                        _strokeArmed = true;
                     }
-                    if (1 - val <= 0.01 && flag)
+                    if (1 - val <= 0.01 && _strokeArmed)
                     {
                         _yaohuangCount++;
                         // One full stroke is enough; the count is reset when caozuo2_4 ends.
@@ -354,7 +354,7 @@ namespace DRASALOR.App.Character
                             SetObjActive(_shuicaoBtn.gameObject, true);
                             shuicaoEffect.highlighted = true;
                         }
-                        flag = false;
+                        _strokeArmed = false;
                     }
 
                 });
@@ -404,9 +404,9 @@ namespace DRASALOR.App.Character
                     a.Sample();
                     if (val <= 0.1)
                     {
-                        flag = true;
+                        _strokeArmed = true;
                     }
-                    if (1 - val <= 0.01 && flag)
+                    if (1 - val <= 0.01 && _strokeArmed)
                     {
                         SetObjActive(_shiguanupdownSlider.gameObject.transform.parent.gameObject, false);
                         PlayAnim("caozuo6", 0.5f);
