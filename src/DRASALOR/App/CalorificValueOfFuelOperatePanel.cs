@@ -79,7 +79,7 @@ namespace DRASALOR.App
 
             AddBtnClickEvent(dian, () =>
                 {
-                    int num = mucai.Num + yanmei.Num + jiaotan.Num;
+                    int count = mucai.Num + yanmei.Num + jiaotan.Num;
                     // Heat per piece is 1.2 for wood, 2.9 for bituminous coal and 3 for coke.
                     float value = 1.2f * mucai.Num + 2.9f * yanmei.Num + 3 * jiaotan.Num;
                     // The two accepted answers both sum to 33.6: 1.2 + 17.4 + 15, and 3.6 + 0 +
@@ -88,7 +88,7 @@ namespace DRASALOR.App
                              (mucai.Num == 3 && yanmei.Num == 0 && jiaotan.Num == 10);
                     // The controller reads the values as int count, float heat and bool hit, in
                     // that order.
-                    this.SendParamMsg(_MsgP, (ushort) MsgEvent.热值设计, num, value, b);
+                    this.SendParamMsg(_MsgP, (ushort) MsgEvent.热值设计, count, value, b);
                     ClosePanel();
                 });
             SetActive(false);
