@@ -84,11 +84,11 @@ namespace DRASALOR.App
                     float value = 1.2f * mucai.Num + 2.9f * yanmei.Num + 3 * jiaotan.Num;
                     // The two accepted answers both sum to 33.6: 1.2 + 17.4 + 15, and 3.6 + 0 +
                     // 30.
-                    bool b = (mucai.Num == 1 && yanmei.Num == 6 && jiaotan.Num == 5) ||
+                    bool hit = (mucai.Num == 1 && yanmei.Num == 6 && jiaotan.Num == 5) ||
                              (mucai.Num == 3 && yanmei.Num == 0 && jiaotan.Num == 10);
                     // The controller reads the values as int count, float heat and bool hit, in
                     // that order.
-                    this.SendParamMsg(_MsgP, (ushort) MsgEvent.热值设计, count, value, b);
+                    this.SendParamMsg(_MsgP, (ushort) MsgEvent.热值设计, count, value, hit);
                     ClosePanel();
                 });
             SetActive(false);
