@@ -369,13 +369,13 @@ namespace DRASALOR.App
         {
             if (!items.IsNullOrEmpty())
             {
-                for (int i = 0, num = items.Length; i < num; i++)
+                for (int i = 0, itemCount = items.Length; i < itemCount; i++)
                 {
                     // Does not depend on i, so the restore pass repeats for each item checked
                     // before the matching name.
                     if (checkArr.Contain(name))
                     {
-                        for (int j = 0; j < num; j++)
+                        for (int j = 0; j < itemCount; j++)
                         {
                             DragItemByRay item2 = items[j];
                             if (packFinishName.Contains(item2.name))
@@ -403,11 +403,11 @@ namespace DRASALOR.App
         {
             if (!items.IsNullOrEmpty())
             {
-                for (int i = 0, num = items.Length; i < num; i++)
+                for (int i = 0, itemCount = items.Length; i < itemCount; i++)
                 {
                     if (checkArr.Contain(name))
                     {
-                        for (int j = 0; j < num; j++)
+                        for (int j = 0; j < itemCount; j++)
                         {
                             DragItemByRay item2 = items[j];
                             if (packFinishName.Contains(item2.name))
@@ -487,11 +487,11 @@ namespace DRASALOR.App
         {
             if (!items.IsNullOrEmpty())
             {
-                for (int i = 0, num = items.Length; i < num; i++)
+                for (int i = 0, itemCount = items.Length; i < itemCount; i++)
                 {
                     if (checkArr.Contain(name))
                     {
-                        for (int j = 0; j < num; j++)
+                        for (int j = 0; j < itemCount; j++)
                         {
                             DragItemByTrigger item2 = items[j];
                             if (packFinishName.Contains(item2.name))
@@ -514,11 +514,11 @@ namespace DRASALOR.App
         {
             if (!items.IsNullOrEmpty())
             {
-                for (int i = 0, num = items.Length; i < num; i++)
+                for (int i = 0, itemCount = items.Length; i < itemCount; i++)
                 {
                     if (checkArr.Contain(name))
                     {
-                        for (int j = 0; j < num; j++)
+                        for (int j = 0; j < itemCount; j++)
                         {
                             DragItemByTrigger item2 = items[j];
                             if (packFinishName.Contains(item2.name))
