@@ -377,11 +377,11 @@ namespace DRASALOR.App
                     {
                         for (int j = 0; j < itemCount; j++)
                         {
-                            DragItemByRay item2 = items[j];
-                            if (packFinishName.Contains(item2.name))
+                            DragItemByRay item = items[j];
+                            if (packFinishName.Contains(item.name))
                             {
-                                SetObjActive(item2.GameObject, true);
-                                SetObjActive(item2.MeshObj, false);
+                                SetObjActive(item.GameObject, true);
+                                SetObjActive(item.MeshObj, false);
                             }
                         }
                     }
@@ -409,11 +409,11 @@ namespace DRASALOR.App
                     {
                         for (int j = 0; j < itemCount; j++)
                         {
-                            DragItemByRay item2 = items[j];
-                            if (packFinishName.Contains(item2.name))
+                            DragItemByRay item = items[j];
+                            if (packFinishName.Contains(item.name))
                             {
-                                SetObjActive(item2.MeshObj, true);
-                                SetObjActive(item2.GameObject, false);
+                                SetObjActive(item.MeshObj, true);
+                                SetObjActive(item.GameObject, false);
                             }
                         }
                     }
@@ -493,11 +493,11 @@ namespace DRASALOR.App
                     {
                         for (int j = 0; j < itemCount; j++)
                         {
-                            DragItemByTrigger item2 = items[j];
-                            if (packFinishName.Contains(item2.name))
+                            DragItemByTrigger item = items[j];
+                            if (packFinishName.Contains(item.name))
                             {
-                                SetObjActive(item2.GameObject, true);
-                                SetObjActive(item2.MeshObj, false);
+                                SetObjActive(item.GameObject, true);
+                                SetObjActive(item.MeshObj, false);
                             }
                         }
                     }
@@ -520,11 +520,11 @@ namespace DRASALOR.App
                     {
                         for (int j = 0; j < itemCount; j++)
                         {
-                            DragItemByTrigger item2 = items[j];
-                            if (packFinishName.Contains(item2.name))
+                            DragItemByTrigger item = items[j];
+                            if (packFinishName.Contains(item.name))
                             {
-                                SetObjActive(item2.MeshObj, true);
-                                SetObjActive(item2.GameObject, false);
+                                SetObjActive(item.MeshObj, true);
+                                SetObjActive(item.GameObject, false);
                             }
                         }
                     }
