@@ -609,22 +609,22 @@ namespace DRASALOR.App.Character
         {
             foreach (var item in _IntroduceArr)
             {
-                foreach (var item1 in item.hiddenObjects)
+                foreach (var hiddenObject in item.hiddenObjects)
                 {
-                    if (!allControllerObjects.Contains(item1) && item1 != null)
+                    if (!allControllerObjects.Contains(hiddenObject) && hiddenObject != null)
                     {
-                        allControllerObjects.Add(item1);
+                        allControllerObjects.Add(hiddenObject);
                     }
                 }
-                foreach (var item2 in item.aloneObjects)
+                foreach (var aloneObject in item.aloneObjects)
                 {
-                    if (!allControllerObjects.Contains(item2) && item2 != null)
+                    if (!allControllerObjects.Contains(aloneObject) && aloneObject != null)
                     {
-                        allControllerObjects.Add(item2);
+                        allControllerObjects.Add(aloneObject);
                     }
-                    if (!allAloneControllerObjects.Contains(item2) && item2 != null)
+                    if (!allAloneControllerObjects.Contains(aloneObject) && aloneObject != null)
                     {
-                        allAloneControllerObjects.Add(item2);
+                        allAloneControllerObjects.Add(aloneObject);
                     }
                 }
             }
@@ -632,22 +632,22 @@ namespace DRASALOR.App.Character
 
             foreach (var item in _ConceptArr)
             {
-                foreach (var item1 in item.hiddenObjects)
+                foreach (var hiddenObject in item.hiddenObjects)
                 {
-                    if (!allControllerObjects.Contains(item1) && item1 != null)
+                    if (!allControllerObjects.Contains(hiddenObject) && hiddenObject != null)
                     {
-                        allControllerObjects.Add(item1);
+                        allControllerObjects.Add(hiddenObject);
                     }
                 }
-                foreach (var item2 in item.aloneObjects)
+                foreach (var aloneObject in item.aloneObjects)
                 {
-                    if (!allControllerObjects.Contains(item2) && item2 != null)
+                    if (!allControllerObjects.Contains(aloneObject) && aloneObject != null)
                     {
-                        allControllerObjects.Add(item2);
+                        allControllerObjects.Add(aloneObject);
                     }
-                    if (!allAloneControllerObjects.Contains(item2) && item2 != null)
+                    if (!allAloneControllerObjects.Contains(aloneObject) && aloneObject != null)
                     {
-                        allAloneControllerObjects.Add(item2);
+                        allAloneControllerObjects.Add(aloneObject);
                     }
                 }
             }
@@ -655,22 +655,22 @@ namespace DRASALOR.App.Character
 
             foreach (var item in _AppArr)
             {
-                foreach (var item1 in item.hiddenObjects)
+                foreach (var hiddenObject in item.hiddenObjects)
                 {
-                    if (!allControllerObjects.Contains(item1) && item1 != null)
+                    if (!allControllerObjects.Contains(hiddenObject) && hiddenObject != null)
                     {
-                        allControllerObjects.Add(item1);
+                        allControllerObjects.Add(hiddenObject);
                     }
                 }
-                foreach (var item2 in item.aloneObjects)
+                foreach (var aloneObject in item.aloneObjects)
                 {
-                    if (!allControllerObjects.Contains(item2) && item2 != null)
+                    if (!allControllerObjects.Contains(aloneObject) && aloneObject != null)
                     {
-                        allControllerObjects.Add(item2);
+                        allControllerObjects.Add(aloneObject);
                     }
-                    if (!allAloneControllerObjects.Contains(item2) && item2 != null)
+                    if (!allAloneControllerObjects.Contains(aloneObject) && aloneObject != null)
                     {
-                        allAloneControllerObjects.Add(item2);
+                        allAloneControllerObjects.Add(aloneObject);
                     }
                 }
             }
