@@ -26,8 +26,8 @@ namespace DRASALOR.App
         /// Each is set once an animation branch has run, so each tip is shown once until
         /// InitCharacter clears them.
         /// </summary>
-        private bool _1;
-        private bool _4;
+        private bool _App1Played;
+        private bool _App4Played;
         private JNuclearFusionOperatePanel _OperatePanel;
 
         protected override void ClickBtnLeft(BtnState btnState, int progress)
@@ -141,8 +141,8 @@ namespace DRASALOR.App
         {
             StopAllCoroutines();
             m_Character.DOKill();
-            _1 = false;
-            _4 = false;
+            _App1Played = false;
+            _App4Played = false;
             heneng.SetObjActive(false);
             he.SetObjActive(false);
             ju.SetObjActive(false);
@@ -200,9 +200,9 @@ namespace DRASALOR.App
             {
                 if (m.Value >= 1)
                 {
-                    if (!_1)
+                    if (!_App1Played)
                     {
-                        _1 = true;
+                        _App1Played = true;
 
                         App1();
                         OpenUIView(UIPanelName.TipPanel, 1);
@@ -210,9 +210,9 @@ namespace DRASALOR.App
                 }
                 else
                 {
-                    if (!_4)
+                    if (!_App4Played)
                     {
-                        _4 = true;
+                        _App4Played = true;
                         App4();
                         OpenUIView(UIPanelName.TipPanel, 0);
                     }
