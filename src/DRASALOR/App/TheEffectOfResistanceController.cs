@@ -195,9 +195,9 @@ namespace DRASALOR.App
             if((msgInt = msg as MsgInt)!=null)
             {
                 // The panel sends the enum through a byte, so the value is cast back the same way.
-                var temp = (TheEffectOfResistanceOperatePanel.SelectObj)((byte)msgInt.Value);
+                var selected = (TheEffectOfResistanceOperatePanel.SelectObj)((byte)msgInt.Value);
                 StopAllAnim();
-                switch (temp)
+                switch (selected)
                 {
                     case TheEffectOfResistanceOperatePanel.SelectObj.maojin:
                         StopAllAnim();
