@@ -275,10 +275,10 @@ namespace DRASALOR.App
             // until they are selected and moved, because SetBiPos touches only the current choice.
             SetBiPos();
 
-            var temp = DOShowCharacter(1, 0.5f, false);
+            var showTween = DOShowCharacter(1, 0.5f, false);
             // DOShowCharacter can return no tween. In that case the operate panel is not opened.
-            if (temp == null) return;
-            temp.OnComplete(delegate
+            if (showTween == null) return;
+            showTween.OnComplete(delegate
             {
                 OpenUIView(UIPanelName.OperatePanel);
             });
