@@ -145,21 +145,21 @@ namespace DRASALOR.App.Effectofforce
             }
 
 
-            Vector3 temp = CurrentCam.WorldToScreenPoint(Transform.position);
+            Vector3 screenPos = CurrentCam.WorldToScreenPoint(Transform.position);
             GameObject tempCharacter = GameObject.Find("Character");
 
             if (tempCharacter)
             {
                 // Raised 30 px times the Character's x scale. A scale of 2 gives 60 px.
-                temp.y += 30 * tempCharacter.transform.localScale.x;
+                screenPos.y += 30 * tempCharacter.transform.localScale.x;
             }
             else
             {
-                temp.y += 30;
+                screenPos.y += 30;
             }
 
 
-            followUI.transform.position = temp;
+            followUI.transform.position = screenPos;
 
             if (IsARMode)
             {
