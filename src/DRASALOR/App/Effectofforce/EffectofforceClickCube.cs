@@ -146,12 +146,12 @@ namespace DRASALOR.App.Effectofforce
 
 
             Vector3 screenPos = CurrentCam.WorldToScreenPoint(Transform.position);
-            GameObject tempCharacter = GameObject.Find("Character");
+            GameObject character = GameObject.Find("Character");
 
-            if (tempCharacter)
+            if (character)
             {
                 // Raised 30 px times the Character's x scale. A scale of 2 gives 60 px.
-                screenPos.y += 30 * tempCharacter.transform.localScale.x;
+                screenPos.y += 30 * character.transform.localScale.x;
             }
             else
             {
