@@ -213,8 +213,7 @@ namespace DRASALOR.App
         {
             // The reading is clamped to 10 to 170, so a target outside that range could never be
             // met.
-            int r = Mathf.RoundToInt(Mathf.Clamp(t1.localEulerAngles.z,10, 170));
-            return r;
+            return Mathf.RoundToInt(Mathf.Clamp(t1.localEulerAngles.z,10, 170));
         }
 
 
