@@ -57,7 +57,7 @@ namespace DRASALOR.App
                         }
 
                         SetObjActive(detailObj, true);
-                        SendMsg((ushort)3031);
+                        SendMsg(3031);
                     }
                 }
             }
@@ -130,7 +130,7 @@ namespace DRASALOR.App
             StopUIEffectMusic();
             PlayOtherEffectMusic("PhysicsShowPanelOpen");
             m_OnOpenPanel?.Invoke();
-            SendMsg((ushort)6016);
+            SendMsg(6016);
         }
 
         public override void ClosePanel(params object[] objs)
@@ -259,7 +259,7 @@ namespace DRASALOR.App
                             // On this path the effect volume muted on open is restored when this
                             // animation finishes.
                             SetUIEffectVolume(1.0f);
-                            SendMsg((ushort)6017);
+                            SendMsg(6017);
                             SetActive(false);
                         });
                 }
