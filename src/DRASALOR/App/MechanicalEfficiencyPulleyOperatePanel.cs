@@ -94,14 +94,14 @@ namespace DRASALOR.App
                 // slider both start at the bottom.
                 SetSlider(slider, 0);
                 SwitchAppTxt(1);
-                SendMsg((ushort)6078);
+                SendMsg(6078);
             });
 
             AddBtnClickEvent(_Jian, () =>
             {
                 SetSlider(slider, 0);
                 SwitchAppTxt(1);
-                SendMsg((ushort)6079);
+                SendMsg(6079);
             });
 
             // Drag events are wired only when both the character and the slider exist; otherwise
