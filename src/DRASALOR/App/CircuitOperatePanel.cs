@@ -247,14 +247,14 @@ namespace DRASALOR.App
             {
                 SetObjActive(_OpenBtn, false);
                 SetObjActive(_CloseBtn, true);
-                SendMsg((ushort)6071);
+                SendMsg(6071);
             });
 
             AddBtnClickEvent(_CloseBtn, () =>
             {
                 SetObjActive(_CloseBtn, false);
                 SetObjActive(_OpenBtn, true);
-                SendMsg((ushort)6072);
+                SendMsg(6072);
             });
 
             // The lamp choices are mutually exclusive: selecting one deselects the other, and
