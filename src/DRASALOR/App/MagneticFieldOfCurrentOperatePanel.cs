@@ -160,14 +160,14 @@ namespace DRASALOR.App
                 // Btn2 hides until the "close" clip reports 3027. Nothing in this panel shows it
                 // again after open.
                 SetObjActive(_Btn2, false);
-                SendMsg((ushort)6071);
+                SendMsg(6071);
             });
             AddBtnClickEvent(_CloseBtn, () =>
             {
                 SetObjActive(_OpenBtn, true);
                 SetObjActive(_CloseBtn, false);
                 SetObjActive(_Btn2, false);
-                SendMsg((ushort)6072);
+                SendMsg(6072);
             });
             // Hidden at start; the controller opens the panel from the app view.
             SetActive(false);
