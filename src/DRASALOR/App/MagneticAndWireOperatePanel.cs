@@ -350,7 +350,7 @@ namespace DRASALOR.App
                 }
 
                 SwitchAppTxt(2);
-                SendMsg((ushort)6071);
+                SendMsg(6071);
             });
             
             /// 关闭按键
@@ -361,7 +361,7 @@ namespace DRASALOR.App
                 SetObjActive(_Btn2, false);
                 SetObjActive(_Btn3, false);
                 SwitchAppTxt(3);
-                SendMsg((ushort)6072);
+                SendMsg(6072);
             });
             // The panel starts hidden after its lookups and click handlers are set up.
             SetActive(false);
