@@ -41,13 +41,13 @@ namespace DRASALOR.App
             {
                 SetObjActive(btn1, false);
                 SetObjActive(btn2, false);
-                SendMsg((ushort)6078);
+                SendMsg(6078);
             });
             AddBtnClickEvent(btn2, () =>
             {
                 SetObjActive(btn1, false);
                 SetObjActive(btn2, false);
-                SendMsg((ushort)6079);
+                SendMsg(6079);
             });
             SetActive(false);
         }
