@@ -90,7 +90,7 @@ namespace DRASALOR.App
 
             PlayUIEffectMusic("PhysicsShowPanelOpen");
             m_OnOpenPanel?.Invoke();
-            SendMsg((ushort)6016);
+            SendMsg(6016);
         }
 
         public override void ClosePanel(params object[] objs)
@@ -240,7 +240,7 @@ namespace DRASALOR.App
                         .Append(m_CanvasGroup.DOFade(0, 0.5F))
                         .OnComplete(() =>
                         {
-                            SendMsg((ushort)6017);
+                            SendMsg(6017);
                             SetActive(false);
                         });
                 }
@@ -273,7 +273,7 @@ namespace DRASALOR.App
             // An index of 0 is a reset. It hides everything without reporting a completed step.
             if (index > 0)
             {
-                SendMsg((ushort)3031);
+                SendMsg(3031);
             }
         }
     }
