@@ -108,12 +108,12 @@ namespace DRASALOR.App
 
             AddBtnClickEvent(_Jia, () =>
             {
-                SendMsg((ushort)6078);
+                SendMsg(6078);
             });
 
             AddBtnClickEvent(_Jian, () =>
             {
-                SendMsg((ushort)6079);
+                SendMsg(6079);
             });
             // Hidden after wiring; the panel is shown later through its open call.
             SetActive(false);
