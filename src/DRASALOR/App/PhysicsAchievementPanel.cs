@@ -59,7 +59,7 @@ namespace DRASALOR.App
 
         protected virtual void ClickAgain()
         {
-            SendMsg((ushort)6013);
+            SendMsg(6013);
             ClosePanel();
         }
 
@@ -69,7 +69,7 @@ namespace DRASALOR.App
             // once.
             DOScale(0f, m_OpenDuration, 0f).OnComplete(() =>
             {
-                SendMsg((ushort)6072);
+                SendMsg(6072);
                 ClosePanel();
             }).SetEase(Ease.InBack);
         }
