@@ -274,16 +274,16 @@ namespace DRASALOR.App
             // Either direction clip ending reports 3028, which the panel uses to show Btn1 again.
             AddAnimEndEvent("zhen", () =>
             {
-                SendMsg((ushort)3028);
+                SendMsg(3028);
             });
             AddAnimEndEvent("fu", () =>
             {
-                SendMsg((ushort)3028);
+                SendMsg(3028);
             });
             // The end of "close" reports 3027, which makes Btn2 visible again.
             AddAnimEndEvent("close", () =>
             {
-                SendMsg((ushort)3027);
+                SendMsg(3027);
             });
             AddAnimEndEvent("open", () =>
             {
