@@ -346,22 +346,22 @@ namespace DRASALOR.App
         //切换到其他标签模式
         public void SwitchTag(int tagId)
         {
-            MgrCenter.Instance.SendMsg(new MsgInt((ushort)MsgId.MSG_Btn_TagClick, tagId));
+            MgrCenter.Instance.SendMsg(new MsgInt(MsgId.MSG_Btn_TagClick, tagId));
         }
 
         public void SwitchMeshAnim(int tagId)
         {
-            MgrCenter.Instance.SendMsg(new MsgInt((ushort)MsgId.MSG_SWITCH_MESH_ANIM, tagId));
+            MgrCenter.Instance.SendMsg(new MsgInt(MsgId.MSG_SWITCH_MESH_ANIM, tagId));
         }
 
         protected void SwitchExtendTxt(int index = 0)
         {
-            MgrCenter.Instance.SendMsg(new MsgParam<BtnState, int>((ushort)MsgId.MSG_Btn_ExtendDisplay, BtnState.Extend, index));
+            MgrCenter.Instance.SendMsg(new MsgParam<BtnState, int>(MsgId.MSG_Btn_ExtendDisplay, BtnState.Extend, index));
         }
 
         protected void SwitchAppTxt(int index = 0)
         {
-            MgrCenter.Instance.SendMsg(new MsgParam<BtnState, int>((ushort)MsgId.MSG_Btn_ExtendDisplay, BtnState.App, index));
+            MgrCenter.Instance.SendMsg(new MsgParam<BtnState, int>(MsgId.MSG_Btn_ExtendDisplay, BtnState.App, index));
         }
 
         public void SendMsg(int msgId)
