@@ -28,7 +28,7 @@ namespace DRASALOR.App.Effectofforce
             }
             // m_Position is declared in another part of this partial class; it shifts the pull
             // centre off the transform.
-            Collider[] colliders = Physics.OverlapSphere(transform.position + m_Position, m_Radius * worldScale, (int)m_MagneticLayers);//物理检测 获取磁铁 可吸引对象
+            Collider[] colliders = Physics.OverlapSphere(transform.position + m_Position, m_Radius * worldScale, m_MagneticLayers);//物理检测 获取磁铁 可吸引对象
             foreach (Collider  hit in colliders)
             {
                 // A hit on a layer without a Rigidbody is skipped rather than failing.
