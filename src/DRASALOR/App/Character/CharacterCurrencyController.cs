@@ -801,7 +801,7 @@ namespace DRASALOR.App.Character
             // An end frame not after the begin frame means play to the clip's last frame.
             if (fend <= fbegin)
                 fend = (int)frames;
-            var endtime = (float)(fend / frames) * lengthTime;
+            var endtime = (fend / frames) * lengthTime;
             if (action != null)
             {
                 AddAnimEvent(aniName, endtime, action);
