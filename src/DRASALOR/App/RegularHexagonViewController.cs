@@ -21,7 +21,7 @@ namespace DRASALOR.App
         public Slider s;
 
         public float[] speed = new float[6];
-        private bool _Is = true;
+        private bool _IsUp = true;
         
         #region 行为控制主函数
 
@@ -98,10 +98,10 @@ namespace DRASALOR.App
             InitCharacter();
             t1.Init(true);
             t2.Init(false);
-            // Slider and _Is are reset with the toggles so dragging first scrubs "up" from its
+            // Slider and _IsUp are reset with the toggles so dragging first scrubs "up" from its
             // start.
             s.value = 0;
-            _Is = true;
+            _IsUp = true;
             // Speed 0 holds the clip still; the slider drives it through normalized time.
             PlayAnim("up", 0);
             SetAnimNormalizedTime("up", 0);
@@ -137,7 +137,7 @@ namespace DRASALOR.App
                 {
                     // The slider is reset to 0 and the chosen clip shown at its start, since
                     // onValueChanged does not fire when the slider is already at 0.
-                    _Is = true;
+                    _IsUp = true;
                     s.value = 0;
                     PlayAnim("up", 0);
                     SetAnimNormalizedTime("up", 0);
@@ -147,7 +147,7 @@ namespace DRASALOR.App
             {
                 t2.onBtnClick.AddListener(() =>
                 {
-                    _Is = false;
+                    _IsUp = false;
                     s.value = 0;
                     PlayAnim("down", 0);
                     SetAnimNormalizedTime("down", 0);
@@ -155,11 +155,11 @@ namespace DRASALOR.App
             }
             if (s)
             {
-                // f is used as normalized time, 0 at the clip start and 1 at its end; _Is chooses
+                // f is used as normalized time, 0 at the clip start and 1 at its end; _IsUp chooses
                 // between "up" and "down".
                 s.onValueChanged.AddListener(f =>
                 {
-                    if (_Is)
+                    if (_IsUp)
                     {
                         PlayAnim("up", 0);
                         SetAnimNormalizedTime("up", f);
