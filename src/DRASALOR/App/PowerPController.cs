@@ -37,11 +37,11 @@ namespace DRASALOR.App
         /// </summary>
         private bool _IsExecute;
         /// <summary>
-        /// _Flag1 and _Flag2 record whether the n1 or s1 clip and the n2 or s2 clip have finished.
+        /// _PowerClipDone and _NSClipDone record whether the n1 or s1 clip and the n2 or s2 clip have finished.
         /// The drags are enabled again only when both are true.
         /// </summary>
-        private bool _Flag1 = true;
-        private bool _Flag2 = true;
+        private bool _PowerClipDone = true;
+        private bool _NSClipDone = true;
         /// <summary>
         /// _X1 and _X2 hold the last x positions of the drags. Update compares against them to find
         /// the movement direction each frame.
@@ -184,8 +184,8 @@ namespace DRASALOR.App
             DOKill(_Test);
             _IsShowTag = false;
             _IsExecute = false;
-            _Flag1 = true;
-            _Flag2 = true;
+            _PowerClipDone = true;
+            _NSClipDone = true;
 
             CloseUIView(UIPanelName.TagPanel);
             CloseUIView(UIPanelName.OperatePanel);
@@ -287,7 +287,7 @@ namespace DRASALOR.App
 
         /// <summary>
         /// Plays n1 or s1 at speed 1 while the drags are disabled. Func1 re-enables them when the
-        /// clip ends, and only if _Flag2 is also true.
+        /// clip ends, and only if _NSClipDone is also true.
         /// </summary>
         protected override void SwitchPower(bool b)
         {
@@ -295,7 +295,7 @@ namespace DRASALOR.App
             SetMonoEnabled(drag2, false);
             Stop();
             _IsExecute = false;
-            _Flag1 = false;
+            _PowerClipDone = false;
             _X1 = drag1.transform.position.x;
             _X2 = drag2.transform.position.x;
             if (b)
@@ -309,7 +309,7 @@ namespace DRASALOR.App
         }
 
         /// <summary>
-        /// The same pattern as SwitchPower, for n2 or s2 and _Flag2. Func2 re-enables the drags.
+        /// The same pattern as SwitchPower, for n2 or s2 and _NSClipDone. Func2 re-enables the drags.
         /// </summary>
         protected override void SwitchNS(bool b)
         {
@@ -317,7 +317,7 @@ namespace DRASALOR.App
             SetMonoEnabled(drag2, false);
             Stop();
             _IsExecute = false;
-            _Flag2 = false;
+            _NSClipDone = false;
             _X1 = drag1.transform.position.x;
             _X2 = drag2.transform.position.x;
             if (b)
@@ -502,8 +502,8 @@ namespace DRASALOR.App
         /// </summary>
         private void Func1()
         {
-            _Flag1 = true;
-            if (_Flag1 && _Flag2)
+            _PowerClipDone = true;
+            if (_PowerClipDone && _NSClipDone)
             {
                 SetMonoEnabled(drag1, true);
                 SetMonoEnabled(drag2, true);
@@ -515,8 +515,8 @@ namespace DRASALOR.App
 
         private void Func2()
         {
-            _Flag2 = true;
-            if (_Flag1 && _Flag2)
+            _NSClipDone = true;
+            if (_PowerClipDone && _NSClipDone)
             {
                 SetMonoEnabled(drag1, true);
                 SetMonoEnabled(drag2, true);
