@@ -253,8 +253,7 @@ namespace DRASALOR.App
 
         public override void ProcessEvent(MsgBase msg)
         {
-            var t = msg.MsgId;
-            switch (t)
+            switch (msg.MsgId)
             {
                 case MsgIdARModel.OperateState:
                     DisableSwipeAndPinch();
