@@ -261,8 +261,7 @@ namespace DRASALOR.App
 		}
 		public override void ProcessEvent(MsgBase msg)
 		{
-			var code = msg.MsgId;
-			switch (code)
+			switch (msg.MsgId)
 			{
 				case 3030:
 					if (msg is MsgInt)
