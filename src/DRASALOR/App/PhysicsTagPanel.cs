@@ -34,8 +34,7 @@ namespace DRASALOR.App
 
         public override void ProcessEvent(MsgBase msg)
         {
-            var id = msg.MsgId;
-            switch (id)
+            switch (msg.MsgId)
             {
                 case SwitchTagSeqMsgId:
                     if (msg is MsgInt msgIntS)
