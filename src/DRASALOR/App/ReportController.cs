@@ -140,8 +140,7 @@ namespace DRASALOR.App
 
         public override void ProcessEvent(MsgBase msg)
         {
-            var msgId = msg.MsgId;
-            if (msgId == 3030)
+            if (msg.MsgId == 3030)
             {
                 if (msg is MsgInt msgInt)
                 {
