@@ -37,15 +37,11 @@ namespace DRASALOR.App
         public void Show(string str)
         {
             _Current = str;
-            _Dict.ForEach((s, t) =>
+            _Dict.ForEach((key, cToggle) =>
             {
-                string comStr = _Current;
-                string key = s;
-                CToggle cToggle = t;
-
                 if (cToggle)
                 {
-                    if (key == comStr)
+                    if (key == _Current)
                     {
                         cToggle.SetEnable();
                     }
