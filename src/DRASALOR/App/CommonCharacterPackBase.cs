@@ -289,11 +289,11 @@ namespace DRASALOR.App
         /// </summary>
         protected virtual Sequence PackFinishHandler(CommonDragItemAttr dragAttr)
         {
-            Vector3 _OriginalScale = this.Transform.localScale;
+            Vector3 originalScale = this.Transform.localScale;
 
             return DOTween.Sequence()
-                .Append(DOScale(_OriginalScale * dragAttr.DragFinishScaleMaxFactor, dragAttr.DragFinishScaleDuration))
-                .Append(DOScale(_OriginalScale * dragAttr.DragFinishScaleMinFactor, dragAttr.DragFinishScaleDuration))
+                .Append(DOScale(originalScale * dragAttr.DragFinishScaleMaxFactor, dragAttr.DragFinishScaleDuration))
+                .Append(DOScale(originalScale * dragAttr.DragFinishScaleMinFactor, dragAttr.DragFinishScaleDuration))
                 .InsertCallback(dragAttr.DragFinishScaleDuration * 2, () =>
                 {
                     OpenUIView(UIPanelName.AchievementPanel);
