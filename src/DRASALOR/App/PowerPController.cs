@@ -271,16 +271,16 @@ namespace DRASALOR.App
                 _IsExecute = false;
                 _X1 = drag1.transform.position.x;
                 _X2 = drag2.transform.position.x;
-                Vector2 c = gesture.deltaPosition;
+                Vector2 delta = gesture.deltaPosition;
                 if (tran)
                 {
                     // The dominant swipe axis decides the rotation: horizontal uses -x and
                     // vertical uses y.
-                    RotateCharacterLocalY(tran, Mathf.Abs(c.x) > Mathf.Abs(c.y) ? -c.x : c.y);
+                    RotateCharacterLocalY(tran, Mathf.Abs(delta.x) > Mathf.Abs(delta.y) ? -delta.x : delta.y);
                 }
                 else
                 {
-                    RotateCharacterLocalY(Mathf.Abs(c.x) > Mathf.Abs(c.y) ? -c.x : c.y);
+                    RotateCharacterLocalY(Mathf.Abs(delta.x) > Mathf.Abs(delta.y) ? -delta.x : delta.y);
                 }
             });
         }
