@@ -413,10 +413,10 @@ namespace DRASALOR.App
             OpenUIView(UIPanelName.TipPanel, 1);
             CloseUIView(UIPanelName.OperatePanel);
             yield return new WaitForSeconds(3.5f);
-            var a = _Index;
+            var savedIndex = _Index;
             ClickApp();
             Hide();
-            _Index = a;
+            _Index = savedIndex;
             _Current = cao[_Index];
             cao[_Index].EnableHighlight();
         }
