@@ -481,8 +481,7 @@ namespace DRASALOR.App
         /// </summary>
         private void SetBiPos()
         {
-            var ii = _C;
-            switch (ii)
+            switch (_C)
             {
                 case Choose.A: // 对象A
                     var tt1 = _PosA.x;
