@@ -484,34 +484,34 @@ namespace DRASALOR.App
             switch (_C)
             {
                 case Choose.A: // 对象A
-                    var tt1 = _PosA.x;
-                    var ii1 = _PosA.y;
-                    SetLocalPos(a, _Dians.IsNullOrEmpty() ? Vector3.zero : _Dians.ContainsKey(tt1) ? _Dians[tt1][ii1].localPosition : Vector3.zero);
-                    SetObjActive(a, tt1 != 0 || ii1 != 4);
+                    var ax = _PosA.x;
+                    var ay = _PosA.y;
+                    SetLocalPos(a, _Dians.IsNullOrEmpty() ? Vector3.zero : _Dians.ContainsKey(ax) ? _Dians[ax][ay].localPosition : Vector3.zero);
+                    SetObjActive(a, ax != 0 || ay != 4);
                     break;
                 case Choose.B: // 对象B
-                    var tt2 = _PosB.x;
-                    var ii2 = _PosB.y;
-                    SetLocalPos(b, _Dians.IsNullOrEmpty() ? Vector3.zero : _Dians.ContainsKey(tt2) ? _Dians[tt2][ii2].localPosition : Vector3.zero);
-                    SetObjActive(b, tt2 != 1 || ii2 != 3);
+                    var bx = _PosB.x;
+                    var by = _PosB.y;
+                    SetLocalPos(b, _Dians.IsNullOrEmpty() ? Vector3.zero : _Dians.ContainsKey(bx) ? _Dians[bx][by].localPosition : Vector3.zero);
+                    SetObjActive(b, bx != 1 || by != 3);
                     break;
                 case Choose.C: // 对象C
-                    var tt3 = _PosC.x;
-                    var ii3 = _PosC.y;
-                    SetLocalPos(c, _Dians.IsNullOrEmpty() ? Vector3.zero : _Dians.ContainsKey(tt3) ? _Dians[tt3][ii3].localPosition : Vector3.zero);
-                    SetObjActive(c, tt3 != 3 || ii3 != 4);
+                    var cx = _PosC.x;
+                    var cy = _PosC.y;
+                    SetLocalPos(c, _Dians.IsNullOrEmpty() ? Vector3.zero : _Dians.ContainsKey(cx) ? _Dians[cx][cy].localPosition : Vector3.zero);
+                    SetObjActive(c, cx != 3 || cy != 4);
                     break;
                 case Choose.D: // 对象D
-                    var tt4 = _PosD.x;
-                    var ii4 = _PosD.y;
-                    SetLocalPos(d, _Dians.IsNullOrEmpty() ? Vector3.zero : _Dians.ContainsKey(tt4) ? _Dians[tt4][ii4].localPosition : Vector3.zero);
-                    SetObjActive(d, tt4 != 4 || ii4 != 6);
+                    var dx = _PosD.x;
+                    var dy = _PosD.y;
+                    SetLocalPos(d, _Dians.IsNullOrEmpty() ? Vector3.zero : _Dians.ContainsKey(dx) ? _Dians[dx][dy].localPosition : Vector3.zero);
+                    SetObjActive(d, dx != 4 || dy != 6);
                     break;
                 case Choose.E: // 对象E
-                    var tt5 = _PosE.x;
-                    var ii5 = _PosE.y;
-                    SetLocalPos(e, _Dians.IsNullOrEmpty() ? Vector3.zero : _Dians.ContainsKey(tt5) ? _Dians[tt5][ii5].localPosition : Vector3.zero);
-                    SetObjActive(e, tt5 != 1 || ii5 != 8);
+                    var ex = _PosE.x;
+                    var ey = _PosE.y;
+                    SetLocalPos(e, _Dians.IsNullOrEmpty() ? Vector3.zero : _Dians.ContainsKey(ex) ? _Dians[ex][ey].localPosition : Vector3.zero);
+                    SetObjActive(e, ex != 1 || ey != 8);
                     break;
             }
             
