@@ -208,10 +208,10 @@ namespace DRASALOR.App.Character
             }
             // Clip lengths are read up front so the timed callbacks below can fire at a fixed
             // fraction of each clip, e.g. yindao at 200/230 of its length.
-            var t1 = GetAnimLength("yindao");
-            var t2 = GetAnimLength("yanshi1");
-            var t3 = GetAnimLength("yanshi2");
-            var t4 = GetAnimLength("yanshi3");
+            var yindaoLength = GetAnimLength("yindao");
+            var yanshi1Length = GetAnimLength("yanshi1");
+            var yanshi2Length = GetAnimLength("yanshi2");
+            var yanshi3Length = GetAnimLength("yanshi3");
             
             // The nested calls each return the animation passed in, so the innermost registration
             // is made first and the chain reads from the inside out: one start, end or timed
@@ -219,7 +219,7 @@ namespace DRASALOR.App.Character
             AnimationEx.AddClipEndCallback(AnimationEx.AddClipEndCallback(AnimationEx.AddClipEndCallback(AnimationEx.AddClipEndCallback(AnimationEx.AddClipEndCallback(AnimationEx.AddClipEndCallback(AnimationEx.AddClipEndCallback(AnimationEx.AddClipEndCallback(AnimationEx.AddClipEndCallback(AnimationEx.AddClipEndCallback(AnimationEx.AddClipEndCallback(AnimationEx.AddClipEndCallback(AnimationEx.AddClipEndCallback(AnimationEx.AddClipEndCallback(AnimationEx.AddClipCallback(AnimationEx.AddClipEndCallback(AnimationEx.AddClipEndCallback(AnimationEx.AddClipCallback(AnimationEx.AddClipEndCallback(AnimationEx.AddClipCallback(AnimationEx.AddClipCallback(AnimationEx.AddClipStartCallback(AnimationEx.AddClipEndCallback(AnimationEx.AddClipCallback(AnimationEx.AddClipStartCallback(m_Animation, "yindao", () =>
             {
                 showTag(0);
-            }), "yindao", t1 * 200 / 230, () =>
+            }), "yindao", yindaoLength * 200 / 230, () =>
             {
                 showTag(-1);
             }), "yindao", () =>
@@ -230,16 +230,16 @@ namespace DRASALOR.App.Character
             }), "yanshi1", () =>
             {
                 showTag(-1);
-            }), "yanshi1", t2 * 50f / 150f, () =>
+            }), "yanshi1", yanshi1Length * 50f / 150f, () =>
             {
                 showTag(4, false);
-            }), "yanshi1", t2 * 100f / 150f, () =>
+            }), "yanshi1", yanshi1Length * 100f / 150f, () =>
             {
                 showTag(5, false);
             }), "yanshi1", () =>
             {
                 showTag(6, false);
-            }), "yanshi2", t3 * 50f / 160f, () =>
+            }), "yanshi2", yanshi2Length * 50f / 160f, () =>
             {
                 // Freezes yanshi2 at 50/160 of its length for 3 seconds, then continueYanshi2
                 // resumes it.
@@ -256,7 +256,7 @@ namespace DRASALOR.App.Character
                 showTag(9, false);
                 showTag(11, false);
                 showTag(12, false);
-            }), "yanshi3", t4 * 30f / 130f, () =>
+            }), "yanshi3", yanshi3Length * 30f / 130f, () =>
             {
                 showTag(-1);
                 showTag(10, false);
