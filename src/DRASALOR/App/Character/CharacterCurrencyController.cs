@@ -874,7 +874,7 @@ namespace DRASALOR.App.Character
         public float GetPlayAnimationSpeed(string animalName, string audioName, float defaultSpeed)
         {
             var currentLength = GetAnimLength(animalName);
-            float speed = 0;
+            float audioLength = 0;
             // Animation speed is chosen so the clip lasts as long as the voice clip. For example,
             // a 4 s clip with 2 s of audio gives speed 2.
             if (MgrSingletonBase<AudioMgr>.Instance == null)
@@ -884,8 +884,8 @@ namespace DRASALOR.App.Character
             AudioClip ac = MgrSingletonBase<AudioMgr>.Instance.GetAudioClip(audioName);
             if (ac != null)
             {
-                speed = ac.length;
-                return 1.0f * (currentLength / speed);
+                audioLength = ac.length;
+                return 1.0f * (currentLength / audioLength);
             }
             return defaultSpeed;
         }
