@@ -80,7 +80,7 @@ namespace DRASALOR.App
                 {
                     DOScale(_Btn1Bg, 0, 0.4f)?.SetEase(Ease.InBack);
                 }
-                SendBoolMsg((ushort)DRASALOR.Core.MsgId._6073ici_BtnSwitch, _Btn1Flag);
+                SendBoolMsg(DRASALOR.Core.MsgId._6073ici_BtnSwitch, _Btn1Flag);
             });
             // Open and close swap visibility, so only one of the two is ever shown and the circuit
             // state cannot be sent twice in a row.
@@ -88,13 +88,13 @@ namespace DRASALOR.App
             {
                 SetObjActive(_CloseBtn, true);
                 SetObjActive(_OpenBtn, false);
-                SendMsg((ushort)DRASALOR.Core.MsgId._6071iou_BtnOpen);
+                SendMsg(DRASALOR.Core.MsgId._6071iou_BtnOpen);
             });
             AddBtnClickEvent(_CloseBtn, () =>
             {
                 SetObjActive(_OpenBtn, true);
                 SetObjActive(_CloseBtn, false);
-                SendMsg((ushort)DRASALOR.Core.MsgId._6072ici_BtnClose);
+                SendMsg(DRASALOR.Core.MsgId._6072ici_BtnClose);
             });
             // The panel starts hidden and is shown through the UI view system.
             SetActive(false);

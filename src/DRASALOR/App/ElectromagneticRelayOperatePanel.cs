@@ -112,19 +112,19 @@ namespace DRASALOR.App
                 {
                     DOScale(_Btn1Bg, 0, 0.4f)?.SetEase(Ease.InBack);
                 }
-                SendBoolMsg((ushort)DRASALOR.Core.MsgId._6073ici_BtnSwitch, _Btn1Flag);
+                SendBoolMsg(DRASALOR.Core.MsgId._6073ici_BtnSwitch, _Btn1Flag);
             });
             AddBtnClickEvent(_OpenBtn, () =>
             {
                 // The group is hidden while the water moves, so a second click cannot change the
                 // counts in the middle of an animation.
                 SetObjActive(_Btn1, false);
-                SendMsg((ushort)DRASALOR.Core.MsgId._6071iou_BtnOpen);
+                SendMsg(DRASALOR.Core.MsgId._6071iou_BtnOpen);
             });
             AddBtnClickEvent(_CloseBtn, () =>
             {
                 SetObjActive(_Btn1, false);
-                SendMsg((ushort)DRASALOR.Core.MsgId._6072ici_BtnClose);
+                SendMsg(DRASALOR.Core.MsgId._6072ici_BtnClose);
             });
             // The panel starts hidden until the controller opens it.
             SetActive(false);

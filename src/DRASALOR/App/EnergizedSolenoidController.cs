@@ -139,7 +139,7 @@ namespace DRASALOR.App
 
         private void ZhenOrFu()
         {
-            SendMsg((ushort)MsgId._3028zbhfb_ZhenbianhuanFanbian);
+            SendMsg(MsgId._3028zbhfb_ZhenbianhuanFanbian);
         }
 
         private void Close()
