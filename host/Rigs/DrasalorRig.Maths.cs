@@ -152,7 +152,7 @@ namespace Host
 
         // The MIIIToggles that a lesson's scene held in one group (<lesson>: "a,b c,d,e", a group each): the options of one
         // choice, whose handlers each set one field of the lesson to a value of its own (KnowProjection's view _IsP and
-        // object _S, KnowSquare's _TTT, Axisymmetric's shape, ThreeViews' _T1/_T2 and _T3/_T4, RotationOfFigure's shape
+        // object _S, KnowSquare's _IsFirstCase, Axisymmetric's shape, ThreeViews' _T1/_T2 and _T3/_T4, RotationOfFigure's shape
         // and angle) or show one model of the set (SJXProperty, CentralSymmetric); ThreeViews, SJXProperty and CentralSymmetric
         // clear their group's choice. The other MIIIToggles, each of which flips its own flag, held none.
         static readonly Dictionary<string, string> Groups = new Dictionary<string, string>

@@ -20,7 +20,7 @@ namespace DRASALOR.App
         private bool _T1 = false, _T2 = false, _T3 = false, _T4 = false;
         private  Text txt1;
         private Text txt2;
-        private bool _TTT = true;
+        private bool _IsFirstCase = true;
         #region 父类方法重写
 
 
@@ -114,7 +114,7 @@ namespace DRASALOR.App
             t2_3.Init(false);
             t2_4.Init(false);
 
-            _TTT = true;
+            _IsFirstCase = true;
             _T1 = false;
             _T2 = false;
             _T3 = false;
@@ -194,7 +194,7 @@ namespace DRASALOR.App
                     t2_3.Init(false);
                     t2_4.Init(false);
 
-                    _TTT = true;
+                    _IsFirstCase = true;
                     _T1 = false;
                     _T2 = false;
                     _T3 = false;
@@ -216,7 +216,7 @@ namespace DRASALOR.App
                     t2_3.Init(false);
                     t2_4.Init(false);
 
-                    _TTT = false;
+                    _IsFirstCase = false;
                     _T1 = false;
                     _T2 = false;
                     _T3 = false;
@@ -319,9 +319,9 @@ namespace DRASALOR.App
             // Any previous hint is cleared before the new choice is judged.
             CloseUIView(UIPanelName.TipPanel);
 
-            // _TTT picks the case: true after t1_1 is chosen, false after t1_2. Each answer
+            // _IsFirstCase picks the case: true after t1_1 is chosen, false after t1_2. Each answer
             // handler sets only its own flag from false, so exactly one branch runs.
-            if (_TTT)
+            if (_IsFirstCase)
             {
                 if (_T1)
                 {
@@ -396,7 +396,7 @@ namespace DRASALOR.App
             t2_3.Init(false);
             t2_4.Init(false);
 
-            _TTT = true;
+            _IsFirstCase = true;
             _T1 = false;
             _T2 = false;
             _T3 = false;
@@ -430,7 +430,7 @@ namespace DRASALOR.App
             t2_3.Init(false);
             t2_4.Init(false);
 
-            _TTT = false;
+            _IsFirstCase = false;
             _T1 = false;
             _T2 = false;
             _T3 = false;
