@@ -31,12 +31,12 @@ public class ResourceTest : MonoBehaviour
 
         string path = Application.streamingAssetsPath + "/" + name;
         PublicFunction.Log("path  " + path);
-        AssetBundleCreateRequest sssss = AssetBundle.LoadFromFileAsync(path);
+        AssetBundleCreateRequest bundleRequest = AssetBundle.LoadFromFileAsync(path);
         
-        yield return sssss;
+        yield return bundleRequest;
 
         // A null bundle means the load failed, and no scene is opened.
-        if (sssss.assetBundle == null)
+        if (bundleRequest.assetBundle == null)
         {
             PublicFunction.Log("加载失败");
 
@@ -46,14 +46,14 @@ public class ResourceTest : MonoBehaviour
 
         // The scene name is the last path segment cut at its first dot. For example,
         // ".../lesson1.unity3d" gives "lesson1".
-        int a = path.LastIndexOf("/");
-        string b = path.Substring(a+1);
-        Debug.Log(b);
-        var bs = b.Split('.');
-        string c = bs[0];
-        Debug.Log(c);
+        int slashIndex = path.LastIndexOf("/");
+        string fileName = path.Substring(slashIndex+1);
+        Debug.Log(fileName);
+        var nameParts = fileName.Split('.');
+        string bundleSceneName = nameParts[0];
+        Debug.Log(bundleSceneName);
         
-        SceneManager.LoadScene(c);
+        SceneManager.LoadScene(bundleSceneName);
     }
 
     public void toupiao()
@@ -75,12 +75,12 @@ public class ResourceTest : MonoBehaviour
                 DownloadHandlerAssetBundle.GetContent(request);
 
                 yield return new WaitForSeconds(1);
-                int a = _Path.LastIndexOf("/");
-                string b = _Path.Substring(a + 1);
-                Debug.Log(b);
-                string c = b.Split('.')[0];
-                Debug.Log(c);
-                SceneManager.LoadScene(c);
+                int slashIndex = _Path.LastIndexOf("/");
+                string fileName = _Path.Substring(slashIndex + 1);
+                Debug.Log(fileName);
+                string bundleSceneName = fileName.Split('.')[0];
+                Debug.Log(bundleSceneName);
+                SceneManager.LoadScene(bundleSceneName);
             }
         }
     }
