@@ -27,9 +27,8 @@ public class ResourceTest : MonoBehaviour
     /// </summary>
     IEnumerator LoadScene()
     {
-        var name = sceneName;
 
-        string path = Application.streamingAssetsPath + "/" + name;
+        string path = Application.streamingAssetsPath + "/" + sceneName;
         PublicFunction.Log("path  " + path);
         AssetBundleCreateRequest bundleRequest = AssetBundle.LoadFromFileAsync(path);
         
