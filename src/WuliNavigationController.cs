@@ -93,20 +93,20 @@ public class WuliNavigationController : MonoBehaviour
             }
         }
         PublicFunction.Log(itemname);
-        bool flag = false;
+        bool found = false;
         List<ZhiShiItemBean> totalDatas = XueKeCategaryDataSource.getTotalData();
         foreach (ZhiShiItemBean zs in totalDatas)
         {
             // Needs an exact title match in the subject data; the first match is opened.
             if (zs.title == itemname)
             {
-                flag = true;
+                found = true;
                 PublicFunction.toLoadItemScene(zs,true,"");
                 break;
             }
         }
 
-        if (!flag)
+        if (!found)
         {
             PublicFunction.Toast("没用找到对应的知识");
         }
