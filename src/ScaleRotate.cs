@@ -48,13 +48,13 @@ public class ScaleRotate : MonoBehaviour
             //两个距离之差，为正表示放大手势， 为负表示缩小手势  
             float offset = (newDistance - oldDistance)/100;
             //放大因子， 一个像素按 0.01倍来算(100可调整)  
-            var ss = transform.localScale;
-            var sss = new Vector3(ss.x + offset, ss.y + offset, ss.z + offset);
+            var scale = transform.localScale;
+            var newScale = new Vector3(scale.x + offset, scale.y + offset, scale.z + offset);
             // The step is dropped entirely if any axis would leave 0.5–2, so the scale sticks at
             // the limit instead of clamping.
-            if (sss.x >= 0.5f && sss.y >= 0.5f && sss.z >= 0.5f && sss.x <= 2f && sss.y <= 2f && sss.z <= 2f)
+            if (newScale.x >= 0.5f && newScale.y >= 0.5f && newScale.z >= 0.5f && newScale.x <= 2f && newScale.y <= 2f && newScale.z <= 2f)
             {
-                transform.localScale = sss;
+                transform.localScale = newScale;
             }
             //将当前手指位置设为旧手指位置  
             oldTouch1 = newTouch1;
