@@ -135,10 +135,10 @@ public class SearchController : MonoBehaviour
                 {
                     listss = (List<ZhiShiItemBean>)result;
                 }
-                SearchResultBean a = new SearchResultBean();
-                a.productcount = listss.Count;
-                a.productlist = listss;
-                HandleOnRequestSearchResult(success, a, reson);
+                SearchResultBean searchResult = new SearchResultBean();
+                searchResult.productcount = listss.Count;
+                searchResult.productlist = listss;
+                HandleOnRequestSearchResult(success, searchResult, reson);
             }
             );
 
