@@ -57,12 +57,12 @@ public class SearchController : MonoBehaviour
             , (success, result, reason) =>
             {
 
-                List<HotSearchBean> listss = new List<HotSearchBean>();
+                List<HotSearchBean> hotSearches = new List<HotSearchBean>();
                 if (success)
                 {
-                    listss = (List<HotSearchBean>)result;
+                    hotSearches = (List<HotSearchBean>)result;
                 }
-                HandleOnRequestHotSearch(success, listss, reason);
+                HandleOnRequestHotSearch(success, hotSearches, reason);
             }
             );
     }
@@ -130,14 +130,14 @@ public class SearchController : MonoBehaviour
             , (success, result, reson) =>
             {
                 // A failed request still reaches the handler with an empty list and zero count.
-                List<ZhiShiItemBean> listss = new List<ZhiShiItemBean>();
+                List<ZhiShiItemBean> products = new List<ZhiShiItemBean>();
                 if (success)
                 {
-                    listss = (List<ZhiShiItemBean>)result;
+                    products = (List<ZhiShiItemBean>)result;
                 }
                 SearchResultBean searchResult = new SearchResultBean();
-                searchResult.productcount = listss.Count;
-                searchResult.productlist = listss;
+                searchResult.productcount = products.Count;
+                searchResult.productlist = products;
                 HandleOnRequestSearchResult(success, searchResult, reson);
             }
             );
