@@ -67,8 +67,8 @@ public class OrderBean {
 
         }
         // The cast drops the fraction, e.g. 19.9 is shown as "￥19元".
-        int ff= (int)json["price"].f; 
-        truePrice = "￥" + ff + "元";
+        int priceYuan= (int)json["price"].f; 
+        truePrice = "￥" + priceYuan + "元";
         
     }
 
@@ -77,12 +77,12 @@ public class OrderBean {
 
         type = OrderType.chanpin;
         commonParse(json);
-        int ff = (int)json["price"].f;
-        productPrice =   ff + "币/周";
+        int weekCoins = (int)json["price"].f;
+        productPrice =   weekCoins + "币/周";
        
         // The coin amount is shown without its fraction.
-        int fff= (int)json["amount"].f;
-        price = "<color=#333333>实付：</color>" + fff + "科学币";
+        int paidCoins= (int)json["amount"].f;
+        price = "<color=#333333>实付：</color>" + paidCoins + "科学币";
 
         JSONObject productObj = json["product"];
 
