@@ -286,8 +286,7 @@ public class PublicFunction : MonoBehaviour
         if (!string.IsNullOrEmpty(url))
         {
             string[] first = url.Split('/');
-            string name = first[first.Length - 1];
-            return name;
+            return first[first.Length - 1];
         }
         else
         {
@@ -507,8 +506,7 @@ public class PublicFunction : MonoBehaviour
 
         // HH is the 24-hour clock. This is the format the date parsers in this class split on.
         DateTime nowdt = DateTime.Now;
-        string sj = string.Format("{0:yyyy-MM-dd HH:mm:ss}", nowdt);
-        return sj;
+        return string.Format("{0:yyyy-MM-dd HH:mm:ss}", nowdt);
     }
 
     /// <summary>
@@ -649,8 +647,7 @@ public class PublicFunction : MonoBehaviour
 
     public static bool isIOsLiuHaiPhone()
     {
-        bool lh = false;
-        return lh;
+        return false;
     }
 
     /// <summary>
