@@ -360,27 +360,27 @@ public class UseGraduateController : DRASALOR.App.ChemistryCharacterBase
         setanitimeState("daoshui", outtime);//反向播放动画
         // Reads the poured volume from the marker's x scale, rounded to the nearest whole number.
         // Example: a scale of 27.6 gives 28, which the chain below shows as 30.
-        int num = (int)(mlFlagTf.localScale.x + 0.5);
+        int volumeMl = (int)(mlFlagTf.localScale.x + 0.5);
 
         // Rounds up to the next multiple of 5 between 5 and 40. Zero and anything above 40 pass
         // through unchanged.
-        if (num <= 5 && num > 0)
-            num = 5;
-        else if (num <= 10 && num > 5)
-            num = 10;
-        else if (num <= 15 && num > 10)
-            num = 15;
-        else if (num <= 20 && num > 15)
-            num = 20;
-        else if (num <= 25 && num > 20)
-            num = 25;
-        else if (num <= 30 && num > 25)
-            num = 30;
-        else if (num <= 35 && num > 30)
-            num = 35;
-        else if (num <= 40 && num > 35)
-            num = 40;
-        mlTextshow.text = "≈" + num + "毫升";
+        if (volumeMl <= 5 && volumeMl > 0)
+            volumeMl = 5;
+        else if (volumeMl <= 10 && volumeMl > 5)
+            volumeMl = 10;
+        else if (volumeMl <= 15 && volumeMl > 10)
+            volumeMl = 15;
+        else if (volumeMl <= 20 && volumeMl > 15)
+            volumeMl = 20;
+        else if (volumeMl <= 25 && volumeMl > 20)
+            volumeMl = 25;
+        else if (volumeMl <= 30 && volumeMl > 25)
+            volumeMl = 30;
+        else if (volumeMl <= 35 && volumeMl > 30)
+            volumeMl = 35;
+        else if (volumeMl <= 40 && volumeMl > 35)
+            volumeMl = 40;
+        mlTextshow.text = "≈" + volumeMl + "毫升";
     }
 
     private void shixianSlide(float numf)
