@@ -816,12 +816,12 @@ public class UserWebRequestModel : NewWebRequestModel
             jsonobjlist.Add(jObj);
         }
         // The list is copied into an array because the JSONObject constructor here takes an array.
-        JSONObject[] array = new JSONObject[jsonobjlist.Count];
+        JSONObject[] answerArray = new JSONObject[jsonobjlist.Count];
         for (int i = 0; i < jsonobjlist.Count; i++)
         {
-            array[i] = jsonobjlist[i];
+            answerArray[i] = jsonobjlist[i];
         }
-        dataPara.AddField("answerList", new JSONObject( array));
+        dataPara.AddField("answerList", new JSONObject( answerArray));
         String str = dataPara.ToString();
         Log(str);
         request.RawData = Encoding.UTF8.GetBytes(str);
