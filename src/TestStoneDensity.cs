@@ -362,8 +362,7 @@ public class TestStoneDensity : PhysicsCharacterBase
         {
             DOTween.To(delegate (float pNewValue)
             {
-                string num = pNewValue.ToString("0");
-                shiguantext.text = num;
+                shiguantext.text = pNewValue.ToString("0");
             }, 0f, 50f, 1.111111f).SetEase(Ease.Linear);
         });
         AddAnimEvent("yanshi3", 5.628f, () =>
@@ -506,8 +505,7 @@ public class TestStoneDensity : PhysicsCharacterBase
 
         DOTween.To(delegate(float pNewValue)
             {
-                string num = pNewValue.ToString("0");
-                shiguantext.text = num;
+                shiguantext.text = pNewValue.ToString("0");
             }, 0f, 50f, 1.111111f)
             .SetEase(Ease.Linear);
 
