@@ -149,17 +149,17 @@ public class TushuPeiTaoDemo : MonoBehaviour
 
 	private IEnumerator LoadScene()
 	{
-		string text = "drasalor_chunfen.unity3d";
-		string text2 = (Application.platform == RuntimePlatform.Android) ? (Application.streamingAssetsPath + "/" + text) : ("file://" + Application.dataPath + "/Raw/" + text);
+		string bundleFileName = "drasalor_chunfen.unity3d";
+		string bundleUrl = (Application.platform == RuntimePlatform.Android) ? (Application.streamingAssetsPath + "/" + bundleFileName) : ("file://" + Application.dataPath + "/Raw/" + bundleFileName);
 		// On iOS dataPath/Raw holds StreamingAssets; version 20 keys the cache entry.
-		WWW download = WWW.LoadFromCacheOrDownload(text2, 20);
+		WWW download = WWW.LoadFromCacheOrDownload(bundleUrl, 20);
 		yield return download;
 		// Reading assetBundle loads the bundle, which makes its scene loadable by name below.
 		_ = download.assetBundle;
-		int num = text2.LastIndexOf("/");
-		string text3 = text2.Substring(num + 1);
-		Debug.Log(text3);
-		Debug.Log(text3.Split('.')[0]);
+		int slashIndex = bundleUrl.LastIndexOf("/");
+		string urlFileName = bundleUrl.Substring(slashIndex + 1);
+		Debug.Log(urlFileName);
+		Debug.Log(urlFileName.Split('.')[0]);
 		scanUI.SetActive(value: false);
 		Application.LoadLevelAdditive("drasalor_chunfen");
 	}
