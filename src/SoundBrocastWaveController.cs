@@ -22,7 +22,7 @@ public class SoundBrocastWaveController : MonoBehaviour {
     public float decrement = 0.025f;
 
     //是否继续
-    private bool f = true;
+    private bool keepRunning = true;
 
     //线程休眠时间
     int time;
@@ -94,13 +94,13 @@ public class SoundBrocastWaveController : MonoBehaviour {
     {
         // Clearing the flag ends the worker loop after its current pass, so the thread does not
         // outlive the component.
-        f = false;
+        keepRunning = false;
     }
    
 
     void ThreadWave()
     {
-        while (f)
+        while (keepRunning)
         {
             Thread.Sleep(time);
             // Edge cells are skipped so the neighbour reads stay in range. The border stays at
