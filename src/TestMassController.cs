@@ -1535,45 +1535,45 @@ public class TestMassController : PhysicsCharacterBase
         // StopAllAnim runs here after the wait, so the tweezers stay hidden and no clip is left
         // holding the last frame.
         hideAllNiezi();
-        string str = "0g";
+        string massText = "0g";
         // The balance total comes from the action key, not from the animation. A key ending in "f"
         // places a weight and sums every number in it, so "20_20_10_200f" gives 20+20+10+200 = 250
         // and shows "250g". Every key must keep its underscore-separated gram values, or int.Parse
         // throws.
         if (name.EndsWith("f"))
         {
-            string string1 = name.Remove(name.Length - 1);
+            string grams = name.Remove(name.Length - 1);
             int add = 0;
-            if (string1.Contains("_"))
-                foreach (string Str in string1.Split('_'))
+            if (grams.Contains("_"))
+                foreach (string Str in grams.Split('_'))
                 {
                     add += int.Parse(Str);
                 }
             else
             {
-                add += int.Parse(string1);
+                add += int.Parse(grams);
             }
-            str = add + "g";
+            massText = add + "g";
         }
         else
         {
             // A key ending in "q" removes the last weight in the key, so that weight is counted as
             // zero. For example, "20_10_50q" gives 20+10+0 = 30 and shows "30g". A single-weight
             // removal such as "100q" has no underscore, skips the sum and shows "0g".
-            string string2 = name.Remove(name.Length - 1);
+            string grams = name.Remove(name.Length - 1);
             int add = 0;
-            if (string2.Contains("_"))
+            if (grams.Contains("_"))
             {   
-                string[] ss = string2.Split('_');
-                ss[ss.Length - 1] = "0";
-                foreach (string Str in ss)
+                string[] gramValues = grams.Split('_');
+                gramValues[gramValues.Length - 1] = "0";
+                foreach (string Str in gramValues)
                 {
                     add += int.Parse(Str);
                 }
             }
-            str = add + "g";
+            massText = add + "g";
         }
-        setfamaMassText(str);
+        setfamaMassText(massText);
     }
 
     private void setfamaMassText(string text) {
