@@ -74,10 +74,10 @@ public class SpriteCacheUtils : MonoBehaviour
             return;
         }
         //获取文件类型
-        string[] ss = url.Split('.');
+        string[] urlParts = url.Split('.');
         // The file extension is the text after the last dot, and it names both the cache subfolder
         // and the file suffix.
-        string _suffix = ss[ss.Length-1];
+        string _suffix = urlParts[urlParts.Length-1];
         string _name="{0}."+_suffix;
 
        
@@ -114,10 +114,10 @@ public class SpriteCacheUtils : MonoBehaviour
         {
             //有文件就不需要再次http请求，proto:／／或者proto:／（/Documents/）获取
             var path = Path.Combine(Path.Combine(cachePath, _suffix), string.Format(_name, identifyId));
-            var url1 = "file:///"+path;
+            var fileUrl = "file:///"+path;
             //http调取本地资源
             if(this.gameObject.activeSelf)
-                StartCoroutine(DownLoadByUnityWebRequest(url1, url,bgImage,overHandler));
+                StartCoroutine(DownLoadByUnityWebRequest(fileUrl, url,bgImage,overHandler));
         }
     }
 
@@ -151,25 +151,25 @@ public class SpriteCacheUtils : MonoBehaviour
         DownloadHandlerTexture downloadTexture = new DownloadHandlerTexture(true);
         uwr.downloadHandler = downloadTexture;
         yield return uwr.SendWebRequest();
-        Texture2D t1= null;
+        Texture2D texture= null;
         if(!uwr.isNetworkError&&uwr.isDone){
-            t1 = downloadTexture.texture;
+            texture = downloadTexture.texture;
         }else{
             Debug.Log("isNetworkErrorisNetworkErrorisNetworkError");
         }
         // On failure the image stays as it was and the callback never runs.
-        if(t1==null){
+        if(texture==null){
             yield break;
         }
-        var sp1 =Sprite.Create(t1, new Rect(0, 0, t1.width, t1.height), Vector2.one * 0.5f);
+        var sprite =Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.one * 0.5f);
         if(bgImage.name == key){
-            bgImage.sprite = sp1;
+            bgImage.sprite = sprite;
         }
         
         bgImage.DOFade(0,0);
         bgImage.DOFade(1,aniduration);
         if (!spriteDatasMap.ContainsKey(key))
-             spriteDatasMap.Add(key,sp1);
+             spriteDatasMap.Add(key,sprite);
         if(callback!=null)
             callback(key);
     }
