@@ -25,10 +25,10 @@ public class SoundBrocastController : PhysicsCharacterBase
     Transform famaExtendUIbg;
     public Slider caozuoSlider;
 
-    bool _Flag1 = false;
-    bool _Flag2 = false;
-    bool _Flag3 = false;
-    bool _Flag4 = false;
+    bool _yanshi1Started = false;
+    bool _yanshi2Started = false;
+    bool _yanshi4Started = false;
+    bool _drillSoundPlayed = false;
 
     public ParticleSystem waveFX;
     protected override void ClickBtnRight(BtnState btnState, int progress)
@@ -44,10 +44,10 @@ public class SoundBrocastController : PhysicsCharacterBase
                     case 1:
                         // Clearing the flags lets AudioPlayCallBack start its demo again when the
                         // narration passes the same progress mark a second time.
-                        _Flag1 = false;
-                        _Flag2 = false;
-                        _Flag3 = false;
-                        _Flag4 = false;
+                        _yanshi1Started = false;
+                        _yanshi2Started = false;
+                        _yanshi4Started = false;
+                        _drillSoundPlayed = false;
                         // The volume tween from naolingjianruo or naolingzengda has to be killed
                         // before the volume is reset. A live tween would keep writing over the
                         // 0.35 set on the next line.
@@ -64,10 +64,10 @@ public class SoundBrocastController : PhysicsCharacterBase
                         SetAnimTime("yanshi2", GetAnimLength("yanshi2"));
                         break;
                     case 2:
-                        _Flag1 = false;
-                        _Flag2 = false;
-                        _Flag3 = false;
-                        _Flag4 = false;
+                        _yanshi1Started = false;
+                        _yanshi2Started = false;
+                        _yanshi4Started = false;
+                        _drillSoundPlayed = false;
                         if (volueTween != null)
                         {
                             volueTween.Kill();
@@ -84,10 +84,10 @@ public class SoundBrocastController : PhysicsCharacterBase
                         PlayAnim("yanshi3_1", 0.36f, PlayMode.StopAll);
                         break;
                     case 3:
-                        _Flag1 = false;
-                        _Flag2 = false;
-                        _Flag3 = false;
-                        _Flag4 = false;
+                        _yanshi1Started = false;
+                        _yanshi2Started = false;
+                        _yanshi4Started = false;
+                        _drillSoundPlayed = false;
                         StopCharacterEffectMusic();
                         SetObjActive(changjing4, true);
                         SetObjActive(changjing3, false);
@@ -95,10 +95,10 @@ public class SoundBrocastController : PhysicsCharacterBase
                         setanitimeState("yanshi1", 0);
                         break;
                     case 4:
-                        _Flag1 = false;
-                        _Flag2 = false;
-                        _Flag3 = false;
-                        _Flag4 = false;
+                        _yanshi1Started = false;
+                        _yanshi2Started = false;
+                        _yanshi4Started = false;
+                        _drillSoundPlayed = false;
                         StopCharacterEffectMusic();
                         StopAllCoroutines();
                         SetObjActive(changjing5, true);
@@ -130,10 +130,10 @@ public class SoundBrocastController : PhysicsCharacterBase
                         ClickConcept();
                         break;
                     case 1:
-                        _Flag1 = false;
-                        _Flag2 = false;
-                        _Flag3 = false;
-                        _Flag4 = false;
+                        _yanshi1Started = false;
+                        _yanshi2Started = false;
+                        _yanshi4Started = false;
+                        _drillSoundPlayed = false;
                         StopCharacterEffectMusic();
                         SetObjActive(changjing2, true);
                         SetObjActive(changjing3, false);
@@ -142,10 +142,10 @@ public class SoundBrocastController : PhysicsCharacterBase
                         SetAnimTime("yanshi2", GetAnimLength("yanshi2"));
                         break;
                     case 2:
-                        _Flag1 = false;
-                        _Flag2 = false;
-                        _Flag3 = false;
-                        _Flag4 = false;
+                        _yanshi1Started = false;
+                        _yanshi2Started = false;
+                        _yanshi4Started = false;
+                        _drillSoundPlayed = false;
                         StopCharacterEffectMusic();
                         StopAllCoroutines();
                         SetObjActive(changjing3, true);
@@ -155,10 +155,10 @@ public class SoundBrocastController : PhysicsCharacterBase
                         PlayAnim("yanshi3_1", 0.36f, PlayMode.StopAll);
                         break;
                     case 3:
-                        _Flag1 = false;
-                        _Flag2 = false;
-                        _Flag3 = false;
-                        _Flag4 = false;
+                        _yanshi1Started = false;
+                        _yanshi2Started = false;
+                        _yanshi4Started = false;
+                        _drillSoundPlayed = false;
                         StopCharacterEffectMusic();
                         StopAllCoroutines();
                         SetObjActive(changjing4, true);
@@ -262,10 +262,10 @@ public class SoundBrocastController : PhysicsCharacterBase
     /// </summary>
     void InitScene()
     {
-        _Flag1 = false;
-        _Flag2 = false;
-        _Flag3 = false;
-        _Flag4 = false;
+        _yanshi1Started = false;
+        _yanshi2Started = false;
+        _yanshi4Started = false;
+        _drillSoundPlayed = false;
         if (volueTween != null)
         {
             volueTween.Kill();
@@ -421,9 +421,9 @@ public class SoundBrocastController : PhysicsCharacterBase
         // pass, and the steps reset the flags.
         if (audioName == "Concept" + 0)
         {
-            if (!_Flag1 && progress >= 7)
+            if (!_yanshi1Started && progress >= 7)
             {
-                _Flag1 = true;
+                _yanshi1Started = true;
                 PauseUIEffectMusic();
                 StartCoroutine(yanshi1Action());
             }
@@ -431,9 +431,9 @@ public class SoundBrocastController : PhysicsCharacterBase
         }else if (audioName == "Concept" + 1)
         {
 
-            if (!_Flag2 && progress >= 5.2f)
+            if (!_yanshi2Started && progress >= 5.2f)
             {
-                _Flag2 = true;
+                _yanshi2Started = true;
                 PauseUIEffectMusic();
                 StartCoroutine(yanshi2Action());
            
@@ -441,17 +441,17 @@ public class SoundBrocastController : PhysicsCharacterBase
 
         }else if (audioName == "Concept" + 3)
         {
-            // Because this is an else-if, _Flag4 can only be set on a callback that arrives after
-            // _Flag3 was already set. If the first callback past 9.6 is already past 14, the drill
-            // sound is pushed back to the next callback.
-            if (!_Flag3 && progress >= 9.6f)
+            // Because this is an else-if, _drillSoundPlayed can only be set on a callback that
+            // arrives after _yanshi4Started was already set. If the first callback past 9.6 is
+            // already past 14, the drill sound is pushed back to the next callback.
+            if (!_yanshi4Started && progress >= 9.6f)
             {
-                _Flag3 = true;
+                _yanshi4Started = true;
                 StartCoroutine(yanshi4Action());
             }
-            else if(!_Flag4 && progress>= 14)
+            else if(!_drillSoundPlayed && progress>= 14)
             {
-                _Flag4 = true;
+                _drillSoundPlayed = true;
                 PlayCharacterEffectMusic("dianzuan",true);
             }
         }
