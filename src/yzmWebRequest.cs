@@ -29,15 +29,15 @@ public class yzmWebRequest : MonoBehaviour
         // On a null response or a failure, the old picture stays in place.
         if (response != null && response.IsSuccess)
         {
-            Texture2D t = response.DataAsTexture2D;
+            Texture2D texture = response.DataAsTexture2D;
 
             // A pivot at the bottom-left and 1 pixel per unit keep the sprite at the texture's
             // exact pixel size.
-            Sprite ss = Sprite.Create(t, new Rect(0, 0, t.width, t.height), Vector2.zero, 1);
+            Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero, 1);
 
             if (yzmImage != null)
             {
-                yzmImage.sprite = ss;
+                yzmImage.sprite = sprite;
             }
         }
     }
