@@ -31,13 +31,13 @@ public class ShuxueDateSource : ListViewDataSourceBase
         ZhiShiWebRequestModel.getMainPageCategoryList(2, 100, 1, (success, result, reson) =>
         {
 
-            List<CategoryBean> ss = new List<CategoryBean>();
+            List<CategoryBean> categories = new List<CategoryBean>();
             if (success)
             {
-                ss = (List<CategoryBean>)result;
+                categories = (List<CategoryBean>)result;
             }
 
-            xuekecategoryData.getData(ss, new List<ZhiShiItemBean>(), (List<ZhiShiItemBean> data, List<int> indexList) =>
+            xuekecategoryData.getData(categories, new List<ZhiShiItemBean>(), (List<ZhiShiItemBean> data, List<int> indexList) =>
             {
                 listView.requestDataOver(data);
             }, xuekeName);
