@@ -32,10 +32,10 @@ public class ResoureTab : MonoBehaviour
         this.normalColor = Color.white;
     }
 
-    public void setIconSprite(Sprite s1, Sprite s2)
+    public void setIconSprite(Sprite normalIcon, Sprite activeIcon)
     {
-        normalIconSprite = s1;
-        activeIconSprite = s2;
+        normalIconSprite = normalIcon;
+        activeIconSprite = activeIcon;
     }
 
     public void setTipImg(Sprite s)
