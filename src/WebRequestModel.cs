@@ -1240,14 +1240,14 @@ public class WebRequestModel : MonoBehaviour
 		request.AddField("token",Token);
 		request.Send(); 
 	}
-	public static void qiuzhishi(string s1,string s2)
+	public static void qiuzhishi(string knowledgeName,string interestContent)
 	{
 		HTTPRequest request = new HTTPRequest(new Uri(UrlUtils.baseUrl + UrlUtils.qiuzhishi), HTTPMethods.Post, delegate (HTTPRequest request, HTTPResponse response)
 		{
 		});
 		request.AddField("token", Token);
-		request.AddField("knowledgename", s1);
-		request.AddField("interestcontent", s2);
+		request.AddField("knowledgename", knowledgeName);
+		request.AddField("interestcontent", interestContent);
 		request.Send();
 	}
 	/// <param name="deviceid"></param>
