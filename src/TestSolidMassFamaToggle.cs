@@ -18,13 +18,13 @@ public class TestSolidMassFamaToggle : MonoBehaviour
         toggle.onValueChanged.AddListener(OnValueChanged);
     }
 
-    void OnValueChanged(bool s)
+    void OnValueChanged(bool isOn)
     {
-        TestSolidMassToggleParam d = new TestSolidMassToggleParam();
-        d.toggle = toggle;
-        d.name = name;
-        d.change = s;
-        GameObject.Find("Character").SendMessage("toggleChanged", d);
+        TestSolidMassToggleParam toggleParam = new TestSolidMassToggleParam();
+        toggleParam.toggle = toggle;
+        toggleParam.name = name;
+        toggleParam.change = isOn;
+        GameObject.Find("Character").SendMessage("toggleChanged", toggleParam);
     }
 
     public void setStillisOn()
