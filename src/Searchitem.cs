@@ -15,15 +15,15 @@ public class Searchitem : MonoBehaviour
 
     }
 
-    public void init(string s)
+    public void init(string keyword)
     {
-        content = s;
-        if (s.Length>6)
+        content = keyword;
+        if (keyword.Length>6)
         {
             // Example: an 8-character term shows its first 6 characters followed by "...".
-            s = s.Substring(0, 6) + "...";
+            keyword = keyword.Substring(0, 6) + "...";
         }
-        text.text = s;
+        text.text = keyword;
 
     }
 }
