@@ -84,7 +84,7 @@ public class SearchController : MonoBehaviour
                         searchOfMainPage.text = bean.hotsearchword;
                     }
 
-                    GameObject child = GameObject.Instantiate(searchDataPre) as GameObject;
+                    GameObject child = GameObject.Instantiate(searchDataPre);
 
                     // Setting parent keeps world position, so scale is reset to 1 afterwards.
                     child.transform.parent = remenLayout;
@@ -154,7 +154,7 @@ public class SearchController : MonoBehaviour
             {
                 if (!string.IsNullOrEmpty(value))
                 {
-                    GameObject child = GameObject.Instantiate(searchDataPre) as GameObject;
+                    GameObject child = GameObject.Instantiate(searchDataPre);
 
                     child.transform.parent = lishiLayout;
                     child.transform.localScale = new Vector3(1, 1, 1);
@@ -233,7 +233,7 @@ public class SearchController : MonoBehaviour
             {
                 ZhiShiItemBean t = data.productlist[i];
 
-                GameObject card = GameObject.Instantiate(kexueScript.ZhiShiCard) as GameObject;
+                GameObject card = GameObject.Instantiate(kexueScript.ZhiShiCard);
                 card.transform.parent = kexueLayout;
                 card.transform.localScale = new Vector3(1, 1, 1);
 
@@ -260,7 +260,7 @@ public class SearchController : MonoBehaviour
             {
                 BookItemBean t = data.booklist[i];
 
-                GameObject card = GameObject.Instantiate(bookScript.bookPrefab) as GameObject;
+                GameObject card = GameObject.Instantiate(bookScript.bookPrefab);
                 BookItem bi = card.GetComponent<BookItem>();
                 bi.init(t);
                 bi.init();
