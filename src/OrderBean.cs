@@ -51,15 +51,15 @@ public class OrderBean {
         else//现金支付
         {
             int paytype = (int)json["cashPayType"].i;
-            if (paytype == 30)
+            if (paytype == PayWebRequestModel.payType_ios)
             {
                 payTypeStr = "苹果支付";
             }
-            else if (paytype == 20)
+            else if (paytype == PayWebRequestModel.payType_ali)
             {
                 payTypeStr = "支付宝支付";
             }
-            else if (paytype == 10)
+            else if (paytype == PayWebRequestModel.payType_weixin)
             {
                 payTypeStr = "微信支付";
             }
@@ -110,16 +110,16 @@ public class OrderBean {
         if( json["payType"].type == JSONObject.Type.NUMBER ){
                
                int paytype=(int)json["payType"].i;
-               if (paytype == 30)
+               if (paytype == PayWebRequestModel.payType_ios)
                {
             			payTypeStr = "苹果支付";
 
                }
-               else if (paytype == 20)
+               else if (paytype == PayWebRequestModel.payType_ali)
                {
             			
                         payTypeStr = "支付宝支付";
-               }else if(paytype==10){
+               }else if(paytype==PayWebRequestModel.payType_weixin){
                
                         payTypeStr = "微信支付";
                }
