@@ -80,8 +80,8 @@ public class ZhuTiPullDownRefreshListView : MonoBehaviour
     void initListView()
     {
         mItemTotalCount = mGridViewDatas.Count;
-        int n = mItemTotalCount / 2;
-        if (mItemTotalCount % 2 > 0)
+        int n = mItemTotalCount / mItemCountPerRow;
+        if (mItemTotalCount % mItemCountPerRow > 0)
         {
             n++;
         }
@@ -124,8 +124,8 @@ public class ZhuTiPullDownRefreshListView : MonoBehaviour
             itemIndex = 0;
         }
         itemIndex++;
-        int n = itemIndex / 2;
-        if (itemIndex % 2 > 0)
+        int n = itemIndex / mItemCountPerRow;
+        if (itemIndex % mItemCountPerRow > 0)
         {
             n++;
         }
@@ -328,8 +328,8 @@ public class ZhuTiPullDownRefreshListView : MonoBehaviour
     void notifyDataHasChanged()
     {
         mItemTotalCount = mGridViewDatas.Count;
-        int n = mItemTotalCount / 2;
-        if (mItemTotalCount % 2 > 0)
+        int n = mItemTotalCount / mItemCountPerRow;
+        if (mItemTotalCount % mItemCountPerRow > 0)
         {
             n++;
         }
