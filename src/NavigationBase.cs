@@ -89,12 +89,12 @@ public class NavigationBase : MonoBehaviour {
             go.transform.localScale = new Vector3(1, 1, 1); 
         }
 
-        var go1 = GameObject.Instantiate(catePrefab);
-        var image = go1.GetComponent<Image>();
-        go1.GetComponentInChildren<Text>().text = name;
-        go1.transform.SetParent(cateNameParent);
-        go1.transform.localScale = new Vector3(1, 1, 1);
-        RectTransform r = go1.GetComponent<RectTransform>();
+        var cateLabel = GameObject.Instantiate(catePrefab);
+        var image = cateLabel.GetComponent<Image>();
+        cateLabel.GetComponentInChildren<Text>().text = name;
+        cateLabel.transform.SetParent(cateNameParent);
+        cateLabel.transform.localScale = new Vector3(1, 1, 1);
+        RectTransform r = cateLabel.GetComponent<RectTransform>();
         // Label height = item row height × item count, e.g. 4 items of 90 -> 360, so the label
         // lines up with its items.
         r.sizeDelta = new Vector2(r.sizeDelta.x, itemPrefab.GetComponent<RectTransform>().sizeDelta.y * list.Count);
