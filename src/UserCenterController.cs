@@ -322,23 +322,23 @@ public class UserCenterController : MonoBehaviour
         bool delCurCache = false;
 
         UserCenterCacheItemUI[] ls = cacheUiParent.GetComponentsInChildren<UserCenterCacheItemUI>();
-        // v counts the rows that remain; at zero the delete button is disabled.
-        int v = ls.Length;
+        // remainingCount counts the rows that remain; at zero the delete button is disabled.
+        int remainingCount = ls.Length;
         foreach (var x in ls)
         {
             if (x.check.isOn)
             {
                 ZhishiCacheManager.getInstance().deleteCache(x.getDirName());
-                // Destroy takes effect at frame end, so the button state is set from v rather than
-                // from a recount.
+                // Destroy takes effect at frame end, so the button state is set from remainingCount
+                // rather than from a recount.
                 Destroy(x.gameObject);
-                v--;
+                remainingCount--;
                 delCurCache = true;
             }
         }
         PublicFunction.Toast("删除成功！");
 
-        if (v == 0)
+        if (remainingCount == 0)
         {
             deleteCacheBtn.interactable = false;
         }
