@@ -374,8 +374,7 @@ public class UserCenterController : MonoBehaviour
             {
                 if (success)
                 {
-                    UserInfoBean resultd = ((UserInfoBean)result);
-                    onUserInfoBack(success, resultd, reson);
+                    onUserInfoBack(success, (UserInfoBean)result, reson);
                 }
                 else
                 {
