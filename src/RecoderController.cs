@@ -139,15 +139,15 @@ public class RecoderController : MonoBehaviour
         String folderpath = "";
         // Only the last path segment is kept. The file is copied into the gallery folder under the
         // same name.
-        String[] fss = videoPathAndroid.Split('/');
-        String fn = fss[fss.Length - 1];
+        String[] pathParts = videoPathAndroid.Split('/');
+        String videoFileName = pathParts[pathParts.Length - 1];
 
         folderpath = "/mnt/sdcard/DCIM/Screenshots";
 
         if (!System.IO.Directory.Exists(folderpath))
             System.IO.Directory.CreateDirectory(folderpath);
 
-        folderpath = folderpath + "/" + fn;
+        folderpath = folderpath + "/" + videoFileName;
 
         // File.Copy is called without overwrite, so it throws if a file with that name already
         // exists there.
