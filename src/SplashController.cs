@@ -27,12 +27,12 @@ public class splashController : MonoBehaviour
             arKitInitObj.SetActive(true);
         }
         Handheld.PlayFullScreenMovie("startApp.mp4", Color.white, FullScreenMovieControlMode.Hidden);
-        var token1 = PlayerPrefs.GetString(AppSetting.Token,"");
+        var savedToken = PlayerPrefs.GetString(AppSetting.Token,"");
         // A stored token is split on '_' and its first part taken as the user id.
-        if(token1!=""){
-            string[] tstr = token1.Split('_');
-            NewWebRequestModel.Token = token1;
-            NewWebRequestModel.UserId = tstr[0];
+        if(savedToken!=""){
+            string[] tokenParts = savedToken.Split('_');
+            NewWebRequestModel.Token = savedToken;
+            NewWebRequestModel.UserId = tokenParts[0];
         }
         StartCoroutine(splashAniAc());
     }
