@@ -879,36 +879,36 @@ public class TestSolidMassController : DRASALOR.App.PhysicsCharacterBase
 
     bool checkListHas20and10()
     {
-        bool r20 = false;
-        bool r10 = false;
+        bool has20 = false;
+        bool has10 = false;
         foreach (Toggle t in curSelectToggle)
         {
             if (t.gameObject.name.Contains("20"))
             {
-                r20 = true;
+                has20 = true;
             }
 
             if (t.gameObject.name.Contains("10"))
             {
-                r10 = true;
+                has10 = true;
             }
         }
 
-        return r20 && r10;
+        return has20 && has10;
     }
 
     bool checkListHas20double()
     {
-        int r20 = 0;
+        int count = 0;
         foreach (Toggle t in curSelectToggle)
         {
             if (t.gameObject.name.Contains("20"))
             {
-                r20++;
+                count++;
             }
         }
 
-        return r20 >= 2;
+        return count >= 2;
     }
 
     bool checkListHas20()
