@@ -121,12 +121,12 @@ public class PublicFunction : MonoBehaviour
         else
         {
             List<Scene> scenes = new List<Scene>();
-            Scene[] scenes2 = SceneManager.GetAllScenes();
-            for (int i = 0; i < scenes2.Length; i++)
+            Scene[] allScenes = SceneManager.GetAllScenes();
+            for (int i = 0; i < allScenes.Length; i++)
             {
-                if ("ItemScene".Equals(scenes2[i].name))
+                if ("ItemScene".Equals(allScenes[i].name))
                 {
-                    scenes.Add(scenes2[i]);
+                    scenes.Add(allScenes[i]);
                 }
             }
             for (int i = 0; i < scenes.Count; i++)
