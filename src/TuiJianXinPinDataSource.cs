@@ -57,10 +57,10 @@ public class TuiJianXinPinDataSource : MonoBehaviour
         {
             if (success)
             {
-                List<ZhiShiItemBean> datas2 = (List<ZhiShiItemBean>)result;
-                if (datas2 != null)
+                List<ZhiShiItemBean> datas = (List<ZhiShiItemBean>)result;
+                if (datas != null)
                 {
-                    foreach (ZhiShiItemBean bean in datas2)
+                    foreach (ZhiShiItemBean bean in datas)
                     {
                         tuijianAndxinpinDatas.Add(bean);
                     }
