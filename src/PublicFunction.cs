@@ -829,29 +829,29 @@ public class PublicFunction : MonoBehaviour
     /// </summary>
     public static bool compareVersion(string newVersion, string currentVersion)
     {
-        bool newVersion2 = false;
+        bool isNewer = false;
         try
         {
             string[] nversion = newVersion.Split('.');
             string[] cversion = currentVersion.Split('.');
             if (int.Parse(nversion[0]) > int.Parse(cversion[0]))
             {
-                newVersion2 = true;
+                isNewer = true;
             }
             if (int.Parse(nversion[0]) == int.Parse(cversion[0]) && int.Parse(nversion[1]) > int.Parse(cversion[1]))
             {
-                newVersion2 = true;
+                isNewer = true;
             }
             if (int.Parse(nversion[0]) == int.Parse(cversion[0]) && int.Parse(nversion[1]) == int.Parse(cversion[1]) && int.Parse(nversion[2]) > int.Parse(cversion[2]))
             {
-                newVersion2 = true;
+                isNewer = true;
             }
         }
         catch (Exception e)
         {
             Debug.Log("versionCompare error:" + e.Message);
         }
-        return newVersion2;
+        return isNewer;
     }
 
 
