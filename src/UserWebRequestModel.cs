@@ -477,7 +477,7 @@ public class UserWebRequestModel : NewWebRequestModel
     {
         String reqPara = "";
         String textPara = "";
-        String reqPara2 = "";
+        String photoPara = "";
         // Only one field is sent per call, chosen in this order: birth date, nickname, gender,
         // education, photo. For example, passing both a nickname and a birth date updates only the
         // birth date.
@@ -506,7 +506,7 @@ public class UserWebRequestModel : NewWebRequestModel
             reqPara = "profilePhotoUrl";
             textPara = profilePhotoUrl;
             // A photo update also repeats the URL as profilePhoto, escaped separately.
-            reqPara2 = "&profilePhoto=" + Uri.EscapeDataString(profilePhotoUrl);
+            photoPara = "&profilePhoto=" + Uri.EscapeDataString(profilePhotoUrl);
         }
         else
         {
@@ -517,7 +517,7 @@ public class UserWebRequestModel : NewWebRequestModel
         }
         // fieldValue is escaped, but UserId is placed into the path as-is.
         HTTPRequest request = new HTTPRequest(new Uri(NewUrlUtils.baseUrl + NewUrlUtils.submitUserInfo + UserId + "?fieldName="
-            +reqPara + "&fieldValue=" + Uri.EscapeDataString(textPara) + reqPara2), HTTPMethods.Post, delegate (HTTPRequest request, HTTPResponse response) {
+            +reqPara + "&fieldValue=" + Uri.EscapeDataString(textPara) + photoPara), HTTPMethods.Post, delegate (HTTPRequest request, HTTPResponse response) {
 
 
             if (response != null && response.IsSuccess)
