@@ -70,9 +70,9 @@ public class PressureController : PhysicsCharacterBase
     {
         var oriRot = obj.localRotation;
         obj.LookAt(CurrentCam.transform.position);
-        var len = obj.localRotation.eulerAngles.y - 90;
+        var y = obj.localRotation.eulerAngles.y - 90;
         obj.localRotation = oriRot;
-        var vec = new Vector3(oriRot.eulerAngles.x, len, oriRot.eulerAngles.z);
+        var vec = new Vector3(oriRot.eulerAngles.x, y, oriRot.eulerAngles.z);
 
         return obj.DOLocalRotate(vec, 0.5f, RotateMode.Fast);
     }
