@@ -297,7 +297,8 @@ namespace Tests
 
         // DianCiTie's App: button3 shows the slider (0..100, the clip's length), which the user drags to 35, scrubbing the
         // lesson's own clip (diancitieapp on its app) to 35 s, and lets go: the operate panel plays Take60-0 on the lesson's
-        // model, whose end shows the pin counts of the 30-40 band.
+        // model, whose end shows the pin counts of the 30-40 band. Opened again and let go at 95, it shows the 90-100
+        // band's 10 and 6 pins, fewer than the 80-90 band's.
         [Fact]
         public void DianCiTieSliderShowsPinCounts()
         {
@@ -314,6 +315,12 @@ namespace Tests
             int Pins(Text t) => int.Parse(t.text.TrimEnd('枚'));
             Assert.True(EngineLoop.RunUntil(() => Pins(lesson.bt1) >= 28 && Pins(lesson.bt1) <= 30 && Pins(lesson.bt2) >= 19 && Pins(lesson.bt2) <= 21, 10),
                 lesson.bt1.text + " " + lesson.bt2.text);
+            AppLesson.Click(lesson.button3, 2);
+            Assert.True(EngineLoop.RunUntil(() => slider.gameObject.activeInHierarchy, 10));
+            slider.value = 95;
+            EngineLoop.RunFrames(2);
+            AppLesson.Pointer(slider, UnityEngine.EventSystems.ExecuteEvents.pointerUpHandler);
+            Assert.True(EngineLoop.RunUntil(() => lesson.bt1.text == "10枚" && lesson.bt2.text == "6枚", 10), lesson.bt1.text + " " + lesson.bt2.text);
             Assert.Empty(AppLesson.Errors);
         }
 

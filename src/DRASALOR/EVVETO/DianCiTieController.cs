@@ -161,8 +161,8 @@ namespace DRASALOR.EVVETO
         /// <summary>
         /// This is the end event of "Take60-0". It sets random pin counts in bands of 10 based on
         /// sliderValue. Random.Range with int arguments excludes the upper bound, so Range(15, 17) gives 15
-        /// or 16. For sliderValue 10 or below the counts are fixed at 36 and 26, and fewer pins are shown
-        /// as sliderValue gets larger.
+        /// or 16. For sliderValue 10 or below the counts are fixed at 36 and 26, above 90 at 10 and 6, and
+        /// fewer pins are shown as sliderValue gets larger.
         /// </summary>
         void showBt1Num()
         {
@@ -171,15 +171,10 @@ namespace DRASALOR.EVVETO
                 bt1.text = 36 + "枚";
                 bt2.text = 26 + "枚";
             }
-            // The first two assignments are always overwritten by the random values that follow.
             if (sliderValue <= 100 && sliderValue > 90)
             {
                 bt1.text = 10 + "枚";
                 bt2.text = 6 + "枚";
-                int bt1PinCount = UnityEngine.Random.Range(15, 17);
-                bt1.text = bt1PinCount + "枚";
-                int bt2PinCount = UnityEngine.Random.Range(9, 11);
-                bt2.text = bt2PinCount + "枚";
             }
             if (sliderValue <= 90 && sliderValue > 80)
             {
