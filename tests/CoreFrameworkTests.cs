@@ -124,6 +124,28 @@ namespace Tests
             Assert.Equal("Extend0", AudioMgr.Instance.UIEffectAudio.clip.name);
         }
 
+        // SetTextDOScale, with a string and with a string array and index: the given transform starts at zero scale and
+        // grows back to full size, with the text set.
+        [Fact]
+        public void SetTextDOScaleGrowsTheGivenTransform()
+        {
+            Open();
+            Text txt = new GameObject("Txt").AddComponent<Text>();
+            txt.transform.SetParent(Main.transform);
+            MethodInfo str = typeof(UIBase).GetMethod("SetTextDOScale", BindingFlags.Instance | BindingFlags.NonPublic, null,
+                new[] { typeof(Transform), typeof(Text), typeof(string), typeof(float) }, null);
+            MethodInfo arr = typeof(UIBase).GetMethod("SetTextDOScale", BindingFlags.Instance | BindingFlags.NonPublic, null,
+                new[] { typeof(Transform), typeof(Text), typeof(string[]), typeof(int), typeof(float) }, null);
+            str.Invoke(Main, new object[] { txt.transform, txt, "a", 0.4f });
+            Run(1);
+            Assert.True(txt.transform.localScale == Vector3.one, "string: " + txt.transform.localScale);
+            Assert.Equal("a", txt.text);
+            arr.Invoke(Main, new object[] { txt.transform, txt, new[] { "a", "b" }, 1, 0.4f });
+            Run(1);
+            Assert.True(txt.transform.localScale == Vector3.one, "string array: " + txt.transform.localScale);
+            Assert.Equal("b", txt.text);
+        }
+
         // Two end callbacks on the concept's wire clip, the first a one-shot that removes itself as it runs: the
         // second still runs at the same end.
         [Fact]

@@ -1049,7 +1049,7 @@ namespace DRASALOR.Core
                 SetText(txt, str);
                 // When the scale tween comes back null, the method returns with the transform left
                 // at zero scale.
-                var dot = DOScale(1, duration);
+                var dot = DOScale(tran, 1, duration);
                 if (dot == null)
                     return tran;
                 dot.SetEase(Ease.OutBack);
@@ -1070,7 +1070,7 @@ namespace DRASALOR.Core
                 tran.DOKill();
                 tran.localScale = Vector3.zero;
                 SetText(txt, strArr[index]);
-                var dot = DOScale(1, duration);
+                var dot = DOScale(tran, 1, duration);
                 if (dot == null)
                     return tran;
                 dot.SetEase(Ease.OutBack);
