@@ -146,6 +146,15 @@ namespace Tests
             Assert.Equal("b", txt.text);
         }
 
+        // Vector3Ex.Invert negates the caller's vector.
+        [Fact]
+        public void InvertNegatesTheVector()
+        {
+            Vector3 v = new Vector3(1, -2, 3);
+            v.Invert();
+            Assert.Equal(new Vector3(-1, 2, -3), v);
+        }
+
         // Two end callbacks on the concept's wire clip, the first a one-shot that removes itself as it runs: the
         // second still runs at the same end.
         [Fact]

@@ -10,8 +10,9 @@ namespace DRASALOR.Core
         /// 设置指定坐标
         public static Vector3 SetX(this Vector3 vector, float x) { return new Vector3(x, vector.y, vector.z); }
         /// <summary>
-        /// Every method here returns a new vector and leaves the receiver as it was, so assign the
-        /// result back, e.g. transform.position = transform.position.SetY(0).
+        /// Every method here but Invert returns a new vector and leaves the receiver as it was, so assign
+        /// the result back, e.g. transform.position = transform.position.SetY(0). Invert negates the
+        /// caller's own vector variable.
         /// </summary>
         public static Vector3 SetY(this Vector3 vector, float y) { return new Vector3(vector.x, y, vector.z); }
         public static Vector3 SetZ(this Vector3 vector, float z) { return new Vector3(vector.x, vector.y, z); }
@@ -55,7 +56,7 @@ namespace DRASALOR.Core
             var z = Mathf.Abs(vector.z - compared.z);
             return x <= threshold && y <= threshold && z <= threshold;
         }
-        public static void Invert(this Vector3 vector)
+        public static void Invert(ref this Vector3 vector)
         {
             vector.x = -vector.x;
             vector.y = -vector.y;
