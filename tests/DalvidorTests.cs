@@ -193,6 +193,19 @@ namespace Tests
                 Assert.Equal("1/3", number.text);
                 Assert.True(Until(() => TagManager.Instance.tags[0].activeSelf));
             } },
+            { "NaMainPage", "the bond hides the sodium's nucleus; back on page 2 it shows and turns again", () =>
+            {
+                var page = Find<NaMainPage>();
+                var na = (Element)Get(NaModelManager.Instance, "mainElement");
+                Click(page, "nextBtn");
+                Click(page, "nextBtn");
+                var cl = Find<NaDrag>();
+                Assert.True(Until(() => cl.transform.localPosition.x == 2));
+                MouseDrag(cl.transform.position, cl.targetPos.position);
+                Assert.True(Until(() => !na.erp.activeSelf));
+                Click(page, "preBtn");
+                Assert.True(na.erp.activeSelf && na.atomAin.IsPlaying("Rate"));
+            } },
             { "ElementModelManager", "the main atom comes in with its label; the oxygen atoms dragged onto their slots, then the beaker and the lamp", () =>
             {
                 var page = Find<SO2GamePage>();

@@ -74,8 +74,8 @@ namespace DALVIDOR
             }
             else
             {
-                erp.gameObject.SetActive(false);
                 PlayOrStopAni(false);
+                erp.gameObject.SetActive(false);
             }
         }
 
