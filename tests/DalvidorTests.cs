@@ -231,6 +231,19 @@ namespace Tests
                 Assert.True(((GameObject)Get(m, "allElement")).activeSelf);
                 Assert.False(game.interactable || m.isHecheng);
             } },
+            { "ElementModelManager", "an oxygen atom let go on the slot that the first is still moving into takes the other slot", () =>
+            {
+                var page = Find<SO2GamePage>();
+                var m = ElementModelManager.Instance;
+                Press(page.startBtn, 90);
+                var slots = (TargetGrid[])Get(m, "soTargetPos");
+                var atoms = (Element[])Get(m, "oElements");
+                MouseDrag(atoms[0].transform.position, slots[0].transform.position);
+                MouseDrag(atoms[1].transform.position, slots[0].transform.position);
+                Assert.True(Until(() => ((Button)Get(page, "gameBtn")).interactable));
+                Assert.Same(slots[1].transform, atoms[1].transform.parent);
+                Assert.True(slots.All(s => s.isOccupy));
+            } },
             { "Drasalor_JiLongCtl", "the text page's first step counts up to the dinosaur's length", () =>
             {
                 var rex = Find<drasalor_baolong>();

@@ -233,6 +233,7 @@ namespace DALVIDOR
                 offsetX = -0.006f;
             }
             oElements[_index].transform.SetParent(soTargetPos[_targetPosIndex].transform);
+            soTargetPos[_targetPosIndex].isOccupy = true;
             oElements[_index].transform.DOLocalMove(new Vector3(offsetX, 0, 0), 1f).OnComplete(() =>
              {
                  guangHuan.Play();
@@ -240,9 +241,6 @@ namespace DALVIDOR
                  {
                      HeCheng(_index);
                      isHecheng = true;
-                     // The slot is marked taken only after the 1 s move ends, so a drop during
-                     // that move can claim the same slot.
-                     soTargetPos[_targetPosIndex].isOccupy = true;
                  });
 
              });

@@ -8,7 +8,7 @@ namespace DALVIDOR
     public class TargetGrid : MonoBehaviour
     {
         /// <summary>
-        /// Set once an atom has snapped into this slot; cleared when the atoms are shown again.
+        /// Set once an atom is let go into this slot; cleared when the atoms are shown again.
         /// </summary>
         public bool isOccupy;
     }
