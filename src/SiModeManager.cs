@@ -257,6 +257,7 @@ public class SiModeManager : MonoBehaviour
             _x = -0.6f;
         }
         O_Model[_index].transform.SetParent(soTargetPos[_targetPosIndex].transform);
+        soTargetPos[_targetPosIndex].isOccupy = true;
         O_Model[_index].transform.DOLocalMove(new Vector3(_x, 0, 0), 1f).OnComplete(() =>
         {
            guangHuan.gameObject.SetActive(true);
@@ -265,9 +266,6 @@ public class SiModeManager : MonoBehaviour
             {
                 
                 HeCheng(_index);
-                // The slot is marked occupied only after the 1 s move finishes, so a second drop
-                // during that second can choose the same slot.
-                soTargetPos[_targetPosIndex].isOccupy = true;
             }
                );
         }

@@ -3,7 +3,7 @@ using UnityEngine;
 public class SiTargetGrid : MonoBehaviour {
 
     /// <summary>
-    /// Set only after an oxygen atom has finished moving in; cleared by ODown.
+    /// Set once an oxygen atom is let go into this slot; cleared by ODown.
     /// </summary>
     public bool isOccupy;
 }

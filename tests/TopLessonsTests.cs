@@ -380,6 +380,23 @@ namespace Tests
                 Press(c.nextBtn, 0);
                 Assert.Equal("1/3", c.progressText.text);
             } },
+            { "SiModeManager: an oxygen atom let go while the first still moves into its slot takes the other slot", () =>
+            {
+                SiMainUI c = Open<SiMainUI>("SiStartManager");
+                Press(c.nextBtn, 0);
+                Press(c.nextBtn, 30);
+                SiModeManager m = SiModeManager.Instance;
+                foreach (ZENNOTIA.yuansu atom in m.O_Model.Take(2))
+                {
+                    // Each let go on the first slot, the second while the first still moves in.
+                    atom.transform.position = m.soTargetPos[0].transform.position;
+                    atom.SendMessage("OnMouseUp");
+                    Run(2);
+                }
+                Run(90);
+                Assert.Same(m.soTargetPos[0].transform, m.O_Model[0].transform.parent);
+                Assert.Same(m.soTargetPos[1].transform, m.O_Model[1].transform.parent);
+            } },
             { "EngineMainUI1: the principle page steps to the intake clip", () =>
             {
                 EngineMainUI1 c = Open<EngineMainUI1>("WLStartApp");

@@ -389,6 +389,15 @@ namespace Host
             {
                 si.MainMode.game_waike = Child(si.MainMode.gameObject, "game_waike");
                 si.MainMode.game_waike.AddComponent<MeshRenderer>();
+                // The two oxygen atoms that fact 3 brings in, each dragged (SiDrag) and let go by
+                // the silicon atom, and their two slots, either side of it.
+                for (int i = 0; i < 2; i++)
+                {
+                    SiDrag drag = si.O_Model[i].gameObject.AddComponent<SiDrag>();
+                    drag._index = i;
+                    drag.targetPos = si.MainMode.transform;
+                    si.soTargetPos[i].transform.localPosition = new Vector3(i * 0.6f - 0.3f, 0, 0);
+                }
             }
         }
 
