@@ -37,8 +37,8 @@ public class CacheManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Callbacks are kept in static fields, so a later call of the same kind replaces the earlier
-    /// callback. None is ever cleared, so every callback set so far runs on each later load.
+    /// Callbacks are kept in static fields until the load that was started for them takes them,
+    /// so each result reaches the callback of its own call.
     /// </summary>
     public void DownLoad(string url, string identifyId, UnityAction<Texture2D> callback)
     {
@@ -107,9 +107,16 @@ public class CacheManager : MonoBehaviour
     /// </summary>
     private IEnumerator DownLoadByUnityWebRequest(string url, Action<byte[]> callback = null)
     {
+        // Takes the callbacks of this call before its first wait, so a later call keeps its own.
+        UnityAction<Texture2D> textureEvent = textureCacheEvent;
+        UnityAction<Sprite> spriteEvent = spriteCacheEvent;
+        UnityAction<AudioClip> clipEvent = clipCacheEvent;
+        textureCacheEvent = null;
+        spriteCacheEvent = null;
+        clipCacheEvent = null;
         UnityWebRequest uwr = new UnityWebRequest(url);
       
-        if (textureCacheEvent!=null)
+        if (textureEvent!=null)
         {
 
          DownloadHandlerTexture downloadTexture = new DownloadHandlerTexture(true);
@@ -120,9 +127,9 @@ public class CacheManager : MonoBehaviour
             {
             t = downloadTexture.texture;
             }
-            textureCacheEvent(t);
+            textureEvent(t);
         }
-        if (spriteCacheEvent !=null )
+        if (spriteEvent !=null )
         {
               
             uwr = new UnityWebRequest(url);
@@ -137,9 +144,9 @@ public class CacheManager : MonoBehaviour
 
           // The sprite covers the whole texture, with its pivot at the centre.
           Sprite s= t != null ? Sprite.Create(t, new Rect(0, 0, t.width, t.height),Vector2.one * 0.5f) : null;
-            spriteCacheEvent(s);
+            spriteEvent(s);
         }
-        if(clipCacheEvent != null)
+        if(clipEvent != null)
         {
 
             uwr = new UnityWebRequest(url);
@@ -151,7 +158,7 @@ public class CacheManager : MonoBehaviour
             {
                 t = downloadAudioClip.audioClip;
             }
-            clipCacheEvent(t);
+            clipEvent(t);
         }
 
 

@@ -474,6 +474,24 @@ namespace Tests
             Assert.Equal(3, tex.width);
         }
 
+        // CacheManager: two pictures asked at once each reach their own caller, and a later load
+        // calls neither of them again.
+        [Fact]
+        public void CacheManagerGivesEachDownloadItsOwnCallback()
+        {
+            Server.Route("img/a.png", r => new global::Server.Reply { ContentType = "image/png", Data = new Texture2D(3, 2).EncodeToPNG() });
+            Server.Route("img/b.png", r => new global::Server.Reply { ContentType = "image/png", Data = new Texture2D(5, 4).EncodeToPNG() });
+            var got = new List<string>();
+            CacheManager.GetCache().DownLoad(Server.BaseUrl + "img/a.png", "1", (Texture2D t) => got.Add("a" + t.width));
+            CacheManager.GetCache().DownLoad(Server.BaseUrl + "img/b.png", "2", (Texture2D t) => got.Add("b" + t.width));
+            Assert.True(Wait(() => got.Count == 2));
+            Assert.Equal(new[] { "a3", "b5" }, got.OrderBy(g => g));
+            Sprite sprite = null;
+            CacheManager.GetCache().DownLoad(Server.BaseUrl + "img/a.png", "3", (Sprite s) => sprite = s);
+            Assert.True(Wait(() => sprite != null));
+            Assert.Equal(2, got.Count);
+        }
+
         // The splash scene's toast box (DoNotDestroyOnLoad_perName) is kept across scenes; opening
         // the splash again does not add a second one.
         [Fact]
