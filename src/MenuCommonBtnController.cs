@@ -199,9 +199,9 @@ public class MenuCommonBtnController : MonoBehaviour
         // ReadPixels only reads the finished frame after rendering is complete.
         yield return new WaitForEndOfFrame();
 
-        // Climbs from persistentDataPath up to the storage root, so the file ends up in
-        // DCIM/<album>.
-        string sdCardPath = "/../../../../DCIM/" + albumName + "/" + screenshotFilename;
+        // On Android, climbs from persistentDataPath up to the storage root, so the file ends up in
+        // DCIM/<album>; elsewhere DCIM/<album> is kept in persistentDataPath.
+        string sdCardPath = (Application.platform == RuntimePlatform.Android ? "/../../../../DCIM/" : "/DCIM/") + albumName + "/" + screenshotFilename;
 
         string path = Application.persistentDataPath + sdCardPath;
 

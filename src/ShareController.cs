@@ -105,7 +105,8 @@ public class ShareController : MonoBehaviour
     }
     
     /// <summary>
-    /// Captures the screen to a PNG under the DCIM album, then shows it on the share page.
+    /// Captures the screen to a PNG under the DCIM album (the phone's on Android, else one in
+    /// persistentDataPath), then shows it on the share page.
     /// </summary>
     public IEnumerator newScreenCaptureMothed() {
         string albumName =AppSetting.screenshotFold;
@@ -117,7 +118,7 @@ public class ShareController : MonoBehaviour
         string screenshotFilename = "photo_" + ScreenshotManager.ScreenShotNumber + "_" + timesp + ".png";
         // ReadPixels must run after rendering finishes, or the frame buffer is incomplete.
         yield return new WaitForEndOfFrame();
-        string screenShotPath = "/storage/emulated/0/DCIM/" + albumName + "/" + screenshotFilename;
+        string screenShotPath = (Application.platform == RuntimePlatform.Android ? "/storage/emulated/0/DCIM/" : Application.persistentDataPath + "/DCIM/") + albumName + "/" + screenshotFilename;
         Directory.CreateDirectory(Path.GetDirectoryName(screenShotPath));
         Texture2D texture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
         Rect rect = new Rect(0, 0, Screen.width, Screen.height);

@@ -21,6 +21,12 @@ namespace Tests
             UserCenterController.toDownloadPageFlag = false;
         }
 
+        public override void Dispose()
+        {
+            Application.platform = RuntimePlatform.LinuxPlayer;
+            base.Dispose();
+        }
+
         // A part that the scene held, by its path under the parent.
         static T Part<T>(Component parent, string name) { return parent.transform.Find(name).GetComponent<T>(); }
 
@@ -393,7 +399,8 @@ namespace Tests
         }
 
         // The lesson menu (CommonUICanvas) of a lesson scene that LoadingScreen opens: its photo
-        // button hides the UI, writes the screen as a PNG and shows the share page.
+        // button hides the UI, writes the screen as a PNG and shows the share page. On Android the
+        // PNG goes to the phone's DCIM; off Android, to DCIM in persistentDataPath.
         [Fact]
         public void PhotoIsWrittenAsPng()
         {
@@ -405,6 +412,7 @@ namespace Tests
             Canvas ui = menu.GetComponent<Canvas>();
             EngineLoop.RunFrames(2);
             Assert.False(menu.transform.Find("shareUI").gameObject.activeSelf);
+            Application.platform = RuntimePlatform.Android;
             Press(Part<Button>(menu, "photoArea/bottomImg"), 0);
             Assert.False(ui.enabled);
             EngineLoop.RunFrames(2);
@@ -412,6 +420,10 @@ namespace Tests
             Assert.Matches(@"photo_\d+_\d\d-\d\d-\d\d\.png$", photo);
             Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, File.ReadAllBytes(photo).Take(4));
             Assert.True(menu.transform.Find("shareUI").gameObject.activeSelf);
+            Assert.True(ui.enabled);
+            Application.platform = RuntimePlatform.LinuxPlayer;
+            Press(Part<Button>(menu, "photoArea/bottomImg"), 2);
+            Assert.Single(Directory.GetFiles(Path.Combine(Application.persistentDataPath, "DCIM"), "*.png", SearchOption.AllDirectories));
             Assert.True(ui.enabled);
         }
 
@@ -505,16 +517,16 @@ namespace Tests
             DropGalleryCopies();
         }
 
-        // Photo mode's capture (the menu's ShareController) goes to the phone's fixed path
-        // /storage/emulated/0/DCIM; saved on its share page, it is kept when the page closes (the
-        // test removes it).
+        // Photo mode's capture (the menu's ShareController) goes, off Android, to DCIM in
+        // persistentDataPath (on Android, to the phone's /storage/emulated/0/DCIM); saved on its
+        // share page, it is kept when the page closes (the test removes it).
         [Fact]
         public void SavedPhotoIsKeptWhenSharePageCloses()
         {
             var camera = OpenMenu().GetComponentInChildren<PhotoController>();
             var share = camera.sc;
             Press(camera.mainBtn, 0);
-            string photo = "/storage/emulated/0/DCIM/" + AppSetting.screenshotFold + "/photo_" + ScreenshotManager.ScreenShotNumber + "_" + DateTime.Now.ToString("dd-MM-yy") + ".png";
+            string photo = Application.persistentDataPath + "/DCIM/" + AppSetting.screenshotFold + "/photo_" + ScreenshotManager.ScreenShotNumber + "_" + DateTime.Now.ToString("dd-MM-yy") + ".png";
             Assert.True(Wait(() => share.sharePicPage.activeSelf));
             Assert.True(File.Exists(photo));
             Press(share.saveBtn, 0);
