@@ -200,6 +200,7 @@ public class BookPullDownRefreshListView : MonoBehaviour
             LoopListViewItem2 item = mLoopListView.GetShownItemByItemIndex(0);
             if (item == null)
             {
+                notifyDataHasChanged();
                 return;
             }
             UpdateLoadingTip(item);

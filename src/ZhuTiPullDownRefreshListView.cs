@@ -205,6 +205,7 @@ public class ZhuTiPullDownRefreshListView : MonoBehaviour
             LoopListViewItem2 item = mLoopListView.GetShownItemByItemIndex(0);
             if (item == null)
             {
+                notifyDataHasChanged();
                 return;
             }
             UpdateLoadingTip(item);

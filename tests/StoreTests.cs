@@ -222,6 +222,40 @@ namespace Tests
             Assert.Equal("余额：5科学币", page.CoinValueText.text);
         }
 
+        // A pull-down refresh of the theme packs whose answer comes while the list is scrolled past
+        // its header row still shows the answer: the pack renamed on the server meanwhile.
+        [Fact]
+        public void ThemePackRefreshShowsItsAnswerWithTheHeaderOutOfView()
+        {
+            LogIn();
+            var main = OpenMain();
+            var packs = main.GetComponent<ZhuTiPullDownRefreshListView>();
+            LoopListView2 list = packs.mLoopListView;
+            TopTab(1);
+            Press(main.zhutiTab.GetComponent<ResoureTab>().btn);
+            Assert.True(Wait(() => Field<LoadingTipStatus>(packs, "mLoadingTipStatus") == LoadingTipStatus.None && Shown<ZhuTiItem>(list).Count == 2));
+            Assert.Equal("太空主题包", Shown<ZhuTiItem>(list)[0].titleText.text);
+            Field<System.Text.Json.Nodes.JsonObject>(Server, "store")["products"].AsArray().First(p => (int)p["id"] == 101)["mainTitle"] = "星空主题包";
+            void Drag(float rise)
+            {
+                var e = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current);
+                UnityEngine.EventSystems.ExecuteEvents.Execute(list.gameObject, e, UnityEngine.EventSystems.ExecuteEvents.beginDragHandler);
+                UnityEngine.EventSystems.ExecuteEvents.Execute(list.gameObject, e, UnityEngine.EventSystems.ExecuteEvents.dragHandler);
+                e.position = new Vector2(0, rise);
+                UnityEngine.EventSystems.ExecuteEvents.Execute(list.gameObject, e, UnityEngine.EventSystems.ExecuteEvents.endDragHandler);
+            }
+            // Pulled down past the header and let go; then, while it loads, scrolled up a row.
+            list.ScrollRect.content.anchoredPosition3D = new Vector3(0, -130, 0);
+            Drag(0);
+            Assert.Equal(LoadingTipStatus.WaitLoad, Field<LoadingTipStatus>(packs, "mLoadingTipStatus"));
+            list.ScrollRect.content.anchoredPosition3D = Vector3.zero;
+            Drag(LoopListView2.RowHeight);
+            Assert.Null(list.GetShownItemByItemIndex(0));
+            Assert.True(Wait(() => Field<LoadingTipStatus>(packs, "mLoadingTipStatus") != LoadingTipStatus.WaitLoad));
+            Assert.Equal("星空主题包", Shown<ZhuTiItem>(list)[0].titleText.text);
+            Assert.Empty(errors);
+        }
+
         // The chosen resource opens through LoadingScene to its lesson (its bundle let go when it closes); one without a bundle is refused.
         [Fact]
         public void ThemePackOpensTheChosenResource()
