@@ -418,6 +418,29 @@ namespace Tests
             Assert.Empty(Errors);
         }
 
+        // A callout label on its first enable turns the model it labels toward the camera: a model
+        // turned a quarter round turns back to face it.
+        [Fact]
+        public void StructureTagTurnsTheModelAtItsFirstEnable()
+        {
+            Open("SMStartApp");
+            EngineLoop.RunFrames(20);
+            Transform model = GameObject.Find("tagModel").transform;
+            model.rotation = Quaternion.Euler(0, 90, 0);
+            var tag = new GameObject("ownTag", typeof(RectTransform));
+            tag.SetActive(false);
+            var label = tag.AddComponent<TagLineItem.TagItem>();
+            var circle = new GameObject("Circle", typeof(RectTransform));
+            circle.transform.SetParent(tag.transform, false);
+            circle.AddComponent<Image>();
+            label.targets = new[] { model.Find("part0") };
+            label.character = model;
+            tag.SetActive(true);
+            EngineLoop.RunFrames(30);
+            Assert.Equal(180f, model.eulerAngles.y, 1);
+            Assert.Empty(Errors);
+        }
+
         [Fact]
         public void WaterCompassTypesWrap()
         {

@@ -119,13 +119,13 @@ namespace TagLineItem
             _Camera = Camera.main;
             if (_Camera)
             {
-                CalRotate();
                 if (targets != null && targets.Length != 0)
                 {
-                    // With several targets the nearest one is chosen before the tag is placed, so
-                    // the first position matches the target it will follow.
+                    // With several targets the nearest one is chosen before the character is turned
+                    // and the tag is placed, so both match the target it will follow.
                     CalTarget();
                 }
+                CalRotate();
                 ShowTagItemNearby();
             }
         }
