@@ -441,6 +441,23 @@ namespace Tests
             Assert.Empty(Errors);
         }
 
+        // A callout label shown while its part is behind the camera gives the model it labels back
+        // its original scale (here after a zoom to twice it) and keeps its own.
+        [Fact]
+        public void StructureTagShownOffScreenRestoresTheModelScale()
+        {
+            Open("SMStartApp");
+            Transform model = GameObject.Find("tagModel").transform;
+            GameObject tag = Object.FindObjectOfType<EngineTagsManager>().index[0];
+            model.localScale = 2 * Vector3.one;
+            Camera.main.transform.rotation = Quaternion.Euler(0, 180, 0);
+            Press(Page().structBtn, 0);
+            Assert.True(tag.activeSelf);
+            Assert.Equal(Vector3.one, model.localScale);
+            Assert.Equal(Vector3.one, tag.transform.localScale);
+            Assert.Empty(Errors);
+        }
+
         [Fact]
         public void WaterCompassTypesWrap()
         {

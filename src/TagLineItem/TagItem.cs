@@ -541,9 +541,11 @@ namespace TagLineItem
                 _StartPos = _Camera.WorldToScreenPoint(_CurrTarget.position);
                 if (_StartPos.z < 0 || _StartPos.x > Screen.width || _StartPos.x < 0 || _StartPos.y > Screen.height || _StartPos.y < 0)
                 {
-                    // An off-screen target at enable resets the tag's own scale to the character's
-                    // original scale, not the character's.
-                    transform.localScale = _OriginalScale;
+                    // An off-screen target at enable resets the character to its original scale.
+                    if (character)
+                    {
+                        character.localScale = _OriginalScale;
+                    }
                 }
                 //展示时或目标点转动时，角色朝向相机的速度，若需要转动的范围180 - Mathf.Abs(angle)
                 if (isRotateCharacter)
