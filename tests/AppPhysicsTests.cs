@@ -459,6 +459,8 @@ namespace Tests
         [InlineData("CalorificValueOfFuelController", "OperatePanel/mucai/AddBtn OperatePanel/yanmei/AddBtn*6 OperatePanel/jiaotan/AddBtn*5 OperatePanel/dian tip:1")]
         [InlineData("CompareHeatController", "OperatePanel/btn1 tip:0 tip:1 report:1 shown:OperatePanel/btn2")]
         [InlineData("GasolineAndDieseController", "OperatePanel/Btn1 OperatePanel/Btn1/BG/T4 OperatePanel/Btn1/BG/YunXingBtn clip:qyyasuo tip:1")]
+        [InlineData("ForceOfFrictionController", "OperatePanel/btn2 OperatePanel/btn2/Tog clip:maojinfang")]
+        [InlineData("ForceOfFrictionController", "OperatePanel/btn1 OperatePanel/btn1/Tog clip:famafang shown:OperatePanel/btn2 OperatePanel/btn2 OperatePanel/btn2/Tog clip:maojinfangfama")]
         [InlineData("TimbreController", "app/makebei clip:qiao3")]
         [InlineData("ToneController", "app/3 clip:3")]
         [InlineData("NuclearEnergyController", "OperatePanel/dian OperatePanel/BG/zhong tip:0 OperatePanel/BG/zhong OperatePanel/zhong OperatePanel/BG/zhong tip:2"

@@ -156,7 +156,7 @@ namespace DRASALOR.App
             StopAnim("famashou");
             if (_IsMaoJin)
             {
-                if (_IsFaMa)
+                if (!_IsFaMa)
                 {
                     PlayAnim("maojinfang", 1f);
                 }
@@ -167,7 +167,7 @@ namespace DRASALOR.App
             }
             else
             {
-                if (_IsFaMa)
+                if (!_IsFaMa)
                 {
                     PlayAnim("maojinshou", 1f);
                 }
