@@ -520,6 +520,27 @@ namespace Tests
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 
+        // CharacteristicsOfPulley's movable pulley (App, the xuan menu's L2): its slider dragged over the pulley's whole travel
+        // records the whole drag in the table: 5.0 cm up for the load and 10.0 cm for the rope.
+        [Fact]
+        public void MovablePulleyReadsItsDrag()
+        {
+            AppLesson.Open("CharacteristicsOfPulleyController");
+            AppLesson.Click("AppBtn", 60);
+            var panel = (CharacteristicsOfPulleyOperatePanel)UIMgr.Instance.GetPanel("OperatePanel");
+            Transform menu = panel.transform.GetAssignChild("xuan");
+            AppLesson.Click(menu.GetComponent<Button>());
+            AppLesson.Click(menu.GetAssignChild("L2").GetComponent<Button>());
+            Assert.True(EngineLoop.RunUntil(() => panel.dong.gameObject.activeInHierarchy, 5));
+            AppLesson.Pointer(panel.dong, ExecuteEvents.pointerDownHandler);
+            panel.dong.value = 1;
+            EngineLoop.RunFrames(2);
+            AppLesson.Pointer(panel.dong, ExecuteEvents.pointerUpHandler);
+            Transform row = ((CharacteristicsOfPulleyShowPanel)UIMgr.Instance.GetPanel("ShowPanel")).dongDetails[0];
+            Assert.Equal("5.0cm 竖直向上 10.0cm", string.Join(" ", new[] { 1, 2, 4 }.Select(i => row.GetChild(i).GetComponent<Text>().text)));
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
+
         // Click-select parts (EnergyUtilzaztionDrag, IntegralMultiplicationFormulaDrag), shown by the App step: two parts
         // clicked in turn are judged as a pair: a listed pair is joined by a green line, another by a red one, named after
         // both; both are unhighlighted.

@@ -447,6 +447,8 @@ namespace Host
                 foreach (ArcSlider dial in panels.Values.SelectMany(p => p.GetComponentsInChildren<ArcSlider>(true)))
                     dial.node = stops;
             Named(lesson, panels);
+            if (lesson is CharacteristicsOfPulleyController pulley)
+                Pulleys(pulley, (CharacteristicsOfPulleyShowPanel)panels["ShowPanel"]);
             MathsScene(lesson, panels);
             foreach (FieldInfo f in Fields(root).Where(f => f.GetValue(lesson) == null))
                 f.SetValue(lesson, panels.Values.FirstOrDefault(p => p.GetType() == f.FieldType));
@@ -1104,6 +1106,27 @@ namespace Host
             var shot = ammo.gameObject.AddComponent<BoxCollider>();
             (shot.isTrigger, shot.size) = (true, 0.2f * Vector3.one);
             ammo.gameObject.AddComponent<TriggerCheck>();
+        }
+
+        // CharacteristicsOfPulley's pulleys: the clips that their sliders scrub (dong, ding) lift their check points (dongCheck,
+        // dingCheck, on the model) through their ranges (dongRange, dingRange); its record table a row of six texts for each.
+        static void Pulleys(CharacteristicsOfPulleyController pulley, CharacteristicsOfPulleyShowPanel table)
+        {
+            Transform model = pulley.transform.Find("character");
+            foreach ((string clip, FloatRange range) in new[] { ("dong", pulley.dongRange), ("ding", pulley.dingRange) })
+            {
+                Transform check = Model(pulley, clip + "Check");
+                check.SetParent(model, false);
+                model.GetComponent<Animation>().GetClip(clip).SetCurve(check.name, typeof(Transform), "localPosition.y", AnimationCurve.Linear(0, range.Min, 1, range.Max));
+            }
+            Transform[] Row(string name)
+            {
+                GameObject row = Blank(name, table.transform);
+                for (int i = 0; i < 6; i++)
+                    Blank("t" + i, row.transform).AddComponent<Text>();
+                return new[] { row.transform };
+            }
+            (table.dongDetails, table.dingDetails) = (Row("dongRow"), Row("dingRow"));
         }
 
         // An experiment or pack lesson's parts (item: PhysicsDragItemByTrigger, DragItemByTrigger): as many drag items

@@ -71,12 +71,11 @@ namespace DRASALOR.App
                 // The direction is judged against the height stored in DongDown, so DongDown has
                 // to run before this for the comparison to mean anything.
                 _IsUp = _PosRecord < dongCheck.localPosition.y;
-                // The reading falls as the drag grows: f = (1 - |Δy| / dongRange.Range) * 5. With
-                // a Range of about 0.0208, a drag of 0.0104 gives (1 - 0.5) * 5 = 2.5, so the
-                // value shown is "2.5" and the doubled value is "5.0". A drag of the full Range
-                // gives 0, and no text is set. A drag longer than the Range gives a negative
-                // value.
-                var f = (1 - Mathf.Abs(_PosRecord - dongCheck.localPosition.y) / dongRange.Range) * 5;
+                // The reading grows with the drag, as the fixed pulley's: f = |Δy| /
+                // dongRange.Range * 5. With a Range of about 0.0208, a drag of 0.0104 gives 2.5,
+                // so the value shown is "2.5" and the doubled value is "5.0". A release with no
+                // drag gives 0, and no text is set.
+                var f = Mathf.Abs(_PosRecord - dongCheck.localPosition.y) / dongRange.Range * 5;
                 if (!Mathf.Approximately(f, 0))
                 {
                     var txt = f.ToString("f1");
@@ -120,7 +119,7 @@ namespace DRASALOR.App
             if (dingCheck)
             {
                 _IsUp = _PosRecord < dingCheck.localPosition.y;
-                // Unlike the movable pulley, this reading grows with the drag: f = |Δy| /
+                // As for the movable pulley, this reading grows with the drag: f = |Δy| /
                 // dingRange.Range * 5. With a Range of about 0.0208, a drag of 0.0104 gives 2.5.
                 // The same text appears on both sides, with opposite directions.
                 var f = Mathf.Abs(_PosRecord - dingCheck.localPosition.y) / dingRange.Range * 5;
