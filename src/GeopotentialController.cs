@@ -355,7 +355,7 @@ using UnityEngine.UI;
         {
             SendIntMsg(3030, 1);
         }
-        if ((isYiGao && (isErGao || isSanGao)) || (isYiDi && (isErDi || isSanDi)))
+        if ((isYiGao && (isErGao || isSanGao)) || (isErGao && isSanGao) || (isYiDi && (isErDi || isSanDi)) || (isErDi && isSanDi))
         {
             SendIntMsg(3030, 0);
         }

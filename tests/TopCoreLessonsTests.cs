@@ -193,6 +193,22 @@ namespace Tests
             Assert.Empty(AppLesson.Errors);
         }
 
+        // Geopotential's App: balls 2 and 3 dropped from the same (low) height report the comparison (3030, 0).
+        [Fact]
+        public void GeopotentialComparesBallsTwoAndThree()
+        {
+            GeopotentialController lesson = (GeopotentialController)AppLesson.Open("GeopotentialController");
+            var report = AppLesson.Probe.On(3030);
+            AppLesson.Click("AppBtn");
+            foreach (GameObject ball in new[] { lesson.qiu2uibtn, lesson.qiu3uibtn })
+            {
+                AppLesson.Click(ball.GetComponent<Button>());
+                Assert.True(EngineLoop.RunUntil(() => lesson.caozuoUI.activeSelf, 20));
+            }
+            Assert.True(report.Last is DRASALOR.Core.MsgInt row && row.Value == 0, "no same-height report");
+            Assert.Empty(AppLesson.Errors);
+        }
+
         // Eye: the left arrow from the app section back to the last concept page shows the brain (danao) again.
         [Fact]
         public void EyeBackFromTheAppShowsTheBrain()
