@@ -317,15 +317,15 @@ public partial class BallonController : MonoBehaviour
             reqiqiuMain.transform.DOScale(new Vector3(0, 0, 0), 0.1f).OnComplete(()=> {
                 ReQiQiu.localPosition = new Vector3(ReQiQiu.localPosition.x, chuachangY, ReQiQiu.localPosition.z);
                 reqiqiuMain.transform.DOScale(new Vector3(.5f, .5f, .5f), 1.5f);
-            });
-            // This runs at the same time as the scale tween. It drops the balloon from chuachangY
-            // to its Awake position over aniDuration with a bounce, and enables the buttons only
-            // when it has landed.
-            ReQiQiu.DOLocalMoveY(modelOrginalP.y, aniDuration, false).SetEase(Ease.OutBounce).OnComplete(() =>
-            {
-                gameBtn.interactable = true;
-                construBtn.interactable = true;
-                inDetailState = false;
+                // This runs at the same time as the scale tween. It drops the balloon from chuachangY
+                // to its Awake position over aniDuration with a bounce, and enables the buttons only
+                // when it has landed.
+                ReQiQiu.DOLocalMoveY(modelOrginalP.y, aniDuration, false).SetEase(Ease.OutBounce).OnComplete(() =>
+                {
+                    gameBtn.interactable = true;
+                    construBtn.interactable = true;
+                    inDetailState = false;
+                });
             });
         }
     }

@@ -296,6 +296,15 @@ namespace Tests
                 Assert.Same(c.landSuccess, landing.sprite);
                 Assert.True(landing.transform.parent.gameObject.activeSelf);
             } },
+            { "BallonController: the entrance drops the balloon from chuachangY, bouncing down to where it stood at the start", () =>
+            {
+                BallonController c = Open<BallonController>("BallonController");
+                float start = ((Vector3)Field(c, "modelOrginalP")).y;
+                Run(5);
+                Assert.True(c.ReQiQiu.localPosition.y > start + c.chuachangY / 2, "no drop from chuachangY");
+                Run((int)(c.aniDuration * 30) + 5);
+                Assert.Equal(start, c.ReQiQiu.localPosition.y, 3);
+            } },
             { "drasalor_feiController: the running mode plays the lung; faster shows 7 km/h at double speed; back leaves it", () =>
             {
                 var c = Open<drasalor_feiController>("drasalor_feiController");
