@@ -435,7 +435,7 @@ public class TestStoneDensity : PhysicsCharacterBase
         // A new list replaces the old one, dropping all weights counted from the previous attempt.
         curSelectToggle = new List<Toggle>();
         enableAllToggle(true, true);
-        youmaSlider.value = 0;
+        youmaSlider.SetValueWithoutNotify(0);
 
         isfangzhi20g_2 = false;
         isfangzhi100 = false;

@@ -366,7 +366,7 @@ public class TestVolumeMassController : PhysicsCharacterBase
         curSelectToggle = new List<Toggle>();
 
         enableAllToggle(true, true);
-        youmaSlider.value = 0;
+        youmaSlider.SetValueWithoutNotify(0);
 
         isfangzhi20g_2 = false;
         isfangzhi100 = false;

@@ -354,7 +354,7 @@ public class TestWaterMassController : PhysicsCharacterBase
 		// A fresh list, so weights chosen in an earlier run do not count towards the checks.
 		curSelectToggle = new List<Toggle>();
 		enableAllToggle(true,true);
-		youmaSlider.value = 0;
+		youmaSlider.SetValueWithoutNotify(0);
 		isfangzhi20g_2=false;
 		isfangzhi100=false;
 		isIncaozuoName = "";

@@ -149,6 +149,22 @@ namespace Tests
             Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
         }
 
+        // A measuring lesson's Concept pressed while its App's rider is off zero mid-weighing leaves the rider's reading hidden.
+        [Theory]
+        [InlineData("TestWaterMassController", "shaobeiUIBtn>youmaSlider=0.5")]
+        [InlineData("TestVolumeMassController", "5>youmaSlider=2")]
+        [InlineData("TestStoneDensity", "shikuaiuibtn>youmaSlider=0.1")]
+        public void ConceptMidWeighingHidesTheRiderReading(string lesson, string app)
+        {
+            Component c = AppLesson.Open(lesson);
+            AppLesson.Click("AppBtn", 1);
+            foreach (string press in app.Split('>'))
+                Use(press);
+            AppLesson.Click("ConceptBtn", 60);
+            Assert.False(Field<GameObject>(c, "youmatextMesh").activeSelf, "rider reading shown");
+            Assert.True(AppLesson.Errors.Count == 0, string.Join("\n", AppLesson.Errors));
+        }
+
         // Controls that the code shows or turns on only from its App (or a later step) on, and what its Introduce hides until
         // a later step (tips, lab panels, later models), can't be pressed or seen at the lesson's start; the step given (its
         // main panel's buttons in turn) shows the first of them again; a step "<label>=<text>": the lesson's label reads the text
