@@ -193,18 +193,18 @@ public class drasalor_xueyexunhuanController : MonoBehaviour
         // Swap the scene while the screen is fully faded to black, then fade back in; each fade
         // takes FadeDuration seconds.
         fadeImage.DOFade(1, FadeDuration).OnComplete(() => {
-            mainInduceText.text = mainIntroduceTxts[2];
-            mainInduceText.fontSize = mainIntroduceTextSizes[2];
-            mainTipText.text = backtext;
-            xinzangModel.SetActive(true);
-            playAuido(btn2Clip);
-            SecondUi.SetActive(true);
             // If circulation was on, calling playAni toggles it off, restoring opaque materials
             // and the overview texts before the heart view.
             if (btn1state)
             {
                 playAni();
             }
+            mainInduceText.text = mainIntroduceTxts[2];
+            mainInduceText.fontSize = mainIntroduceTextSizes[2];
+            mainTipText.text = backtext;
+            xinzangModel.SetActive(true);
+            playAuido(btn2Clip);
+            SecondUi.SetActive(true);
             fadeImage.DOFade(0, FadeDuration).OnComplete(() => {
             });
         });

@@ -360,6 +360,17 @@ namespace Tests
                 Press(c.SecondUi.transform.Find("backBtn"), 35);
                 Assert.True(c.modelMain.activeSelf && c.scene1Aniui.activeSelf && !c.xinzangModel.activeSelf && !c.xinzangFlag.activeInHierarchy);
             } },
+            { "drasalor_xueyexunhuanController: the heart button with the circulation on turns it off, then narrates the heart with its text and tip", () =>
+            {
+                var c = Open<drasalor_xueyexunhuanController>("drasalor_xueyexunhuanController");
+                Press(c.chuchangBtns[1], 0);
+                Press(c.chuchangBtns[2], 35);
+                AudioSource voice = c.GetComponent<AudioSource>();
+                Assert.True(voice.isPlaying && voice.clip == c.btn2Clip, "no heart narration");
+                Assert.Equal(((string[])Field(c, "mainIntroduceTxts"))[2], c.mainInduceText.text);
+                Assert.Equal((string)Field(c, "backtext"), c.mainTipText.text);
+                Assert.False(c.xunhuandain.activeSelf || c.uiAniMain.activeSelf);
+            } },
             { "drasalor_jilongController: on an Android phone with ground plane it opens in AR; placed on the floor it walks in, then the joystick walks it the way pushed and its release hides the arrow", () =>
             {
                 Application.platform = RuntimePlatform.Android;
